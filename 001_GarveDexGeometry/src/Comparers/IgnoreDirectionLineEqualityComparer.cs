@@ -1,0 +1,44 @@
+using System;
+using System.Collections.Generic;
+
+namespace GarveDex.Geometry.Comparers;
+
+public class IgnoreDirectionLineEqualityComparer : IEqualityComparer<Line>
+{
+    private readonly int _precision;
+
+    private readonly double _tolerance;
+
+    private IEqualityComparer<XYZ> _pointEqualityComparer;
+
+    public IgnoreDirectionLineEqualityComparer()
+        : this(4)
+    {
+    }
+
+    public IgnoreDirectionLineEqualityComparer(int precision)
+        : this(precision, new PointEqualityComparer(precision))
+    {
+    }
+
+    public IgnoreDirectionLineEqualityComparer(int precision, IEqualityComparer<XYZ> pointEqualityComparer)
+    {
+        _precision = precision;
+        _tolerance = Math.Pow(10, -(double)_precision);
+        _pointEqualityComparer = pointEqualityComparer;
+    }
+
+    public bool Equals(Line line1, Line line2)
+    {
+        XYZ endPoint = line1.GetEndPoint(0);
+        XYZ endPoint2 = line1.GetEndPoint(1);
+        XYZ endPoint3 = line2.GetEndPoint(0);
+        XYZ endPoint4 = line2.GetEndPoint(1);
+        return (_pointEqualityComparer.Equals(endPoint, endPoint3) && _pointEqualityComparer.Equals(endPoint2, endPoint4)) || (_pointEqualityComparer.Equals(endPoint, endPoint4) && _pointEqualityComparer.Equals(endPoint2, endPoint3));
+    }
+
+    public int GetHashCode(Line line)
+    {
+        return _pointEqualityComparer.GetHashCode(line.GetEndPoint(0)) | _pointEqualityComparer.GetHashCode(line.GetEndPoint(1));
+    }
+}

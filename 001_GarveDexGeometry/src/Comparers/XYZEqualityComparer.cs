@@ -1,0 +1,26 @@
+namespace GarveDex.Geometry.Comparers
+{
+	public class XYZEqualityComparer : IEqualityComparer<XYZ>
+	{
+		public bool Equals(XYZ b1, XYZ b2)
+		{
+			return PointUtils.IsTwoPointsEqualByDoubleComparison(b1, b2, 0.0001);
+		}
+
+		public int GetHashCode(XYZ bx)
+		{
+			return XYZEqualityComparer.PointString(bx).GetHashCode();
+		}
+
+		public static string PointString(XYZ p)
+		{
+			return string.Format("({0},{1},{2})", XYZEqualityComparer.RealString(p.X), XYZEqualityComparer.RealString(p.Y), XYZEqualityComparer.RealString(p.Z));
+		}
+
+		public static string RealString(double a)
+		{
+			return a.ToString("0.####");
+		}
+	}
+
+}

@@ -1,0 +1,8 @@
+namespace GarveDex.Geometry;
+
+public enum ElementGeometryType
+{
+    Undefined,
+    Solid,
+    Instance
+}

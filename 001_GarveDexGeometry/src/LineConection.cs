@@ -1,0 +1,9 @@
+namespace GarveDex.Geometry
+{
+    public enum LineConection
+    {
+        Undefined,
+        Start,
+        End
+    }
+}

@@ -1,0 +1,10 @@
+namespace GarveDex.Geometry.Polygons.PolygonCut
+{
+    public enum GpcOperation
+    {
+        Difference,
+        Intersection,
+        XOr,
+        Union
+    }
+}

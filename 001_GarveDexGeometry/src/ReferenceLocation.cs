@@ -1,0 +1,11 @@
+namespace GarveDex.Geometry
+{
+    public enum ReferenceLocation
+    {
+        Unknown,
+        Point,
+        Edge,
+        Face,
+        ReferencePlane
+    }
+}

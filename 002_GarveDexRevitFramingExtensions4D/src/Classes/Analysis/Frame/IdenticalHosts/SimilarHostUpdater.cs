@@ -1,0 +1,79 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Autodesk.Revit.UI;
+using GarveDex.ElementUtils;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses;
+using GarveDex.Revit.FramingExtensions4D.Classes.Selection;
+using ConfigurationType = GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Config.ConfigurationType;
+
+namespace GarveDex.Revit.FramingExtensions4D.Classes.Analysis.Frame.IdenticalHosts
+{
+	public class SimilarHostUpdater
+	{
+		private Func<List<WallAndFrames>, Result> _update;
+
+		private UIDocument _uidoc;
+
+		public SimilarHostUpdater(UIDocument uidoc, Func<List<WallAndFrames>, Result> update)
+		{
+			_uidoc = uidoc;
+			_update = update;
+		}
+
+		public static Result PrompToUpdateIdenticalHosts(UIDocument uiDoc, Func<List<WallAndFrames>, Result> updateCallback, string progressCaption)
+		{
+			Result result = Result.Cancelled;
+			try
+			{
+				List<StudInfo> invalidStudInfo = new List<StudInfo>();
+				List<WallAndFrames> list = FramedHostObjectSelectionManager.GetHostsAndFramesFromStudOrHost(uiDoc.Document, uiDoc, out invalidStudInfo, "", false, true, false, false, false, null);
+				list = SortUtilities.SortByLevelAndId(list);
+				SelectionUtils.ClearSelection(uiDoc);
+				if (!list.Any())
+				{
+					return Result.Cancelled;
+				}
+				if (list.Count > 1)
+				{
+					list = FramedHostObjectSelectionManager.GetHostsAndFramesFromStudOrHost(uiDoc.Document, uiDoc, out invalidStudInfo, "", false, true, false, false, false, null);
+				}
+				if (list.Count == 1)
+				{
+					SimilarHostUpdater similarHostUpdater = new SimilarHostUpdater(uiDoc, updateCallback);
+					return similarHostUpdater.Update(list.FirstOrDefault(), progressCaption);
+				}
+				return Result.Cancelled;
+			}
+			catch
+			{
+			}
+			return result;
+		}
+
+		public Result Update(WallAndFrames selectedHost, string copyToSimilarProgressCaption)
+		{
+			Result result = Result.Cancelled;
+			try
+			{
+				selectedHost.Frames.RemoveAll((TotalFrame x) => x.GetConfigurationType() != ConfigurationType.Wood);
+				if (selectedHost.Frames.Count == 0)
+				{
+					selectedHost.Frames.Add(TotalFrameUtils.GetMainFrame(selectedHost.FrameHost));
+				}
+				if (selectedHost.Frames.Any() && UniqueFrameFilter.IsCommandAllowedToProceedMainSecondaryAssemblySituation(selectedHost))
+				{
+					result = _update(new List<WallAndFrames> { selectedHost });
+					if (result == Result.Succeeded && UniqueFrameFilter.IsCommandAllowedToProceed(selectedHost))
+					{
+						return CopyFramesToSimilar.CopyToSimilar(selectedHost, _uidoc, copyToSimilarProgressCaption, CopyFrameOptions.GetDefaultOptions(_uidoc, false));
+					}
+				}
+			}
+			catch
+			{
+			}
+			return result;
+		}
+	}
+}

@@ -1,0 +1,17 @@
+using GarveDex.ElementExtentions.StorageClasses;
+
+using Autodesk.Revit.DB;
+
+namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Util
+{
+    public class ElementAndKeyValue
+    {
+        public Element Element;
+        public KeyValue KeyValue;
+        public ElementAndKeyValue(Element element, KeyValue keyValue)
+        {
+            Element = element;
+            KeyValue = keyValue;
+        }
+    }
+}

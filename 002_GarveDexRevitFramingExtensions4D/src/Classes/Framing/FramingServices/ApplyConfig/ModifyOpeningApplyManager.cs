@@ -1,0 +1,90 @@
+using System;
+using System.Windows;
+using GarveDex.CommonControls.UI.TreeConfiguration.Classes;
+using GarveDex.Common.Excecutors.AppDomainBasedStatic;
+using GarveDex.ElementUtils;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Opening;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Opening.OpeningModel;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Sorting;
+using GarveDex.Revit.FramingExtensions4D.Classes.Framing.Update;
+using GarveDex.Revit.FramingExtensions4D.Classes.Selection;
+using GarveDex.Revit.FramingExtensions4D.Classes.Utils;
+using GarveDex.Revit.FramingExtensions4D.Forms;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.UI;
+using Autodesk.Revit.UI.Selection;
+using AcHFamilyInstance = Autodesk.Revit.DB.FamilyInstance;
+using AcHWall = Autodesk.Revit.DB.Wall;
+
+namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices.ApplyConfig
+{
+    public class ModifyOpeningApplyManager : OpeningApplyConfigurationManagerBase
+    {
+        private readonly Action _onOkAction;
+
+        public ModifyOpeningApplyManager(MainWindow window, UIDocument uiDoc,
+            OpeningOpeningJoinType openingToOpeningJoinType, WallOpeningType openingType,
+            Action onOkAction) : base(window, uiDoc, openingToOpeningJoinType, openingType)
+        {
+            _onOkAction = onOkAction;
+        }
+
+        public bool? Show()
+        {
+            ModlessCommandState.Active = true;
+            InjectApplyButton();
+            _window.buttonOk.Click += ButtonOkOnClick;
+            _window.Closing += (sender, args) => { ModlessCommandState.Active = false; };
+            return _runModeManager.ShowOpening(_window);
+        }
+        
+        private void ButtonOkOnClick(object sender, RoutedEventArgs e)
+        {
+            TaskExecutor.GetModellesFramingTaskExecutor("Ac.FramingTaskExecutor")?.Invoke(() =>
+            {
+                try
+                {
+                    _onOkAction?.Invoke();
+                }
+                catch
+                {
+                    // ignored
+                }
+            });
+        }
+
+        protected override void OnApply()
+        {
+            try
+            {
+                _window?.Hide();
+                try
+                {
+                    TaskExecutor.GetModellesFramingTaskExecutor("Ac.FramingTaskExecutor")?.Invoke(() =>
+                    {
+                        try
+                        {
+                            _onOkAction?.Invoke();
+                        }
+                        catch
+                        {
+                            // ignored
+                        }
+
+                        _window.Show();
+                    });
+                }
+                catch
+                {
+                    // ignored
+                }
+            }
+            catch
+            {
+                // ignored
+            }
+        }
+    }
+}

@@ -1,0 +1,30 @@
+using GarveDex.ElementUtils;
+using GarveDex.ProgressBar;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.OpeningModel.Configurations;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Opening;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Sorting;
+using GarveDex.Revit.FramingExtensions4D.Classes.Framing.Update;
+using Autodesk.Revit.DB;
+using AcHWall = Autodesk.Revit.DB.Wall;
+using AcHFamilyInstance = Autodesk.Revit.DB.FamilyInstance;
+
+namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices.ApplyConfig
+{
+    public class OpeningSettingApplyer
+    {
+        private readonly Document _doc;
+        private readonly TotalFrame _frame;
+
+        public OpeningSettingApplyer(Document doc, TotalFrame frame)
+        {
+            _doc = doc;
+            _frame = frame;
+            
+        }
+        
+        public void Apply(FrameOpening fOpening, FrameInfoOpeningConfig openingConfig)
+        {
+        }
+    }
+}

@@ -1,0 +1,17 @@
+using System.Windows;
+using GarveDex.BimCore.ViewModels;
+using GarveDex.Wpf.Preload;
+
+
+namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices.Selection.ByFilter;
+
+public partial class FilterWindow : Window
+{
+    public FilterWindow()
+    {
+        Preloader.Load();
+
+        InitializeComponent();
+    }
+
+}

@@ -1,0 +1,26 @@
+using GarveDex.Revit.FramingExtensions4D.Classes.ModifyParameters;
+using System.Windows;
+using BorderedWindow = GarveDex.Wpf.Styles.Views.BorderWindow;
+
+namespace GarveDex.Revit.FramingExtensions4D.Classes.Library.View
+{
+    /// <summary>
+    /// Interaction logic for MultiItemSelectModifyUpdateDeleteWindow.xaml
+    /// </summary>
+    public partial class MultiItemSelectModifyUpdateDeleteWindow
+    {
+        public MultiItemSelectModifyUpdateDeleteWindow()
+        {
+            Wpf.Preload.Preloader.Load();
+
+            InitializeComponent();
+            Style = FindResource("MainWindowStyle") as Style;
+        }
+
+        private void ButtonBase_OnClick(object sender, RoutedEventArgs e)
+        {
+            DialogResult = true;
+            Close();
+        }
+    }
+}

@@ -1,0 +1,4 @@
+namespace GarveDex.Revit.FramingExtensions4D.Classes.Split.PlateSplit.SplitWithLastElementMinimalLength {
+    public class LastElementMinimalLengthSplitter {
+    }
+}

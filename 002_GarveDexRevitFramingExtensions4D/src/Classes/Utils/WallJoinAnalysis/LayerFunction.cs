@@ -1,0 +1,10 @@
+namespace GarveDex.Revit.FramingExtensions4D.Classes.Utils.WallJoinAnalysis
+{
+    public enum LayerFunction
+    {
+        All,
+        Core,
+        External,
+        Internal,
+    }
+}

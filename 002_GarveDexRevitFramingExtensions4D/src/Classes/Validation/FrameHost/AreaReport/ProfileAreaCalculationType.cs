@@ -1,0 +1,8 @@
+namespace GarveDex.Revit.FramingExtensions4D.Classes.Validation.FrameHost.AreaReport
+{
+    public enum ProfileAreaCalculationType
+    {
+        WithInnerLoops,
+        WithoutInnerLoops
+    }
+}

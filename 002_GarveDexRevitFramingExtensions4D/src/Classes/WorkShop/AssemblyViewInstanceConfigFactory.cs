@@ -1,0 +1,30 @@
+using GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.Managers.xx;
+namespace GarveDex.Revit.FramingExtensions4D.Classes.WorkShop;
+
+using GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.ExtendedData;
+using Autodesk.Revit.DB;
+using Ac.Products.Mech.Revit.UI.Modeless.SheetMgr.AssemblyView;
+using GarveDex.Revit.FramingDimensioning.BusinessLogic.Model.Rule;
+using FramingDimensioning.BusinessLogic.Model.Rule;
+using interoperability;
+using System.Collections.Generic;
+
+    public class AssemblyViewInstanceConfigFactory
+    {		
+		public AssemblyViewInstanceConfigFactory()
+        {
+
+        }
+		public AssemblyViewInstanceConfig Create(DefaultWorkShopmanager workshopConf, List<MeasureConfiguration> allSaDimensioningConfigs)
+        {
+            List<MeasureConfiguration> defaultDimensionsConfig = workshopConf.AssemblyViewsConfig.GetDistinctDimensionConfigs(allSaDimensioningConfigs);
+			AssemblyViewInstanceConfig assemblyViewInstanceConfig = new AssemblyViewInstanceConfig(workshopConf, defaultDimensionsConfig);
+			return assemblyViewInstanceConfig;
+		}
+		public AssemblyViewInstanceConfig CreateInstanceConfiguration(Autodesk.Revit.DB.AssemblyInstance assembly)
+		{
+			AssemblyInfo assemblyInfo = AssemblyInfo.Get(assembly);
+			DefaultWorkShopmanager defaultWorkShopmanager = FramingExtensions4D.Classes.WorkShop.Managers.WorkShopmanagerBase.Get(assemblyInfo.ConfigurationName);
+			return defaultWorkShopmanager != null ? Create(defaultWorkShopmanager, SmartAssembliesCache.GetAllDimensioningConfigsFullV2()) : null;
+		}
+	}

@@ -1,0 +1,148 @@
+using System;
+using Autodesk.Revit.DB;
+using GarveDex.Revit.FramingExtensions4D.Classes;
+using System.ComponentModel;
+using GarveDex.Revit.DocumentExtentions;
+using GarveDex.Revit.WorkshopDrawings.Managers;
+using GarveDex.Repository.Configuration.Controllers;
+using Ac.Mui;
+using GarveDex.Revit.BimCore.Utilities;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel;
+using GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.FramingDimensionConfig.ViewModel;
+using GarveDex.Revit.FramingExtensions4D.Forms.SmartAssemblies.DimensioningConfig;
+using GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.VM;
+using GarveDex.Revit.FramingExtensions4D.Classes.XmlConfigurations;
+using System.Xml.Serialization;
+
+
+namespace GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.Managers.xx
+{
+    [Serializable]
+    public class DefaultWorkShopmanager: WorkShopmanagerBase, IWorkShopmanager
+    {
+        private Document _doc;
+
+        public string Version { get; set; } = "1";
+		
+
+        SheetTemplateConfigItem _sheetConfig;
+        TagTemplateConfigItem _tagConfig;
+        MaterialTakeOffTemplateConfigItem _takeOffConfig;
+        ScheduleTemplateConfigItem _scheduleConfig;
+        private ScheduleTemplateConfigItem _singleScheduleConfig;
+        private AssemblyViewConfig _assemblyViewsConfig;
+
+
+
+        public DefaultWorkShopmanager()
+        {
+
+
+
+        }
+
+        public DefaultWorkShopmanager(Document doc)
+        {
+            Doc = doc;
+            _sheetConfig = SheetTemplateConfigItem.GetConfig(Doc);
+            _tagConfig = TagTemplateConfigItem.GetConfig(Doc);
+            _takeOffConfig = MaterialTakeOffTemplateConfigItem.GetConfig(Doc);
+            _scheduleConfig = ScheduleTemplateConfigItem.GetConfig(Doc, "PartListTemplate.xml");
+            _singleScheduleConfig = ScheduleTemplateConfigItem.GetConfig(Doc, "ScheduleTemplate.xml");
+
+
+            _assemblyViewsConfig=  AssemblyViewConfig.GetConfig(doc);
+
+            
+            AssemblyViewConfigRepository.RefreshConfigValuesAfterReadFromFile(doc, this, null, null);
+
+
+        }
+
+        public ScheduleTemplateConfigItem SingleScheduleConfig
+        {
+            get { return _singleScheduleConfig; }
+            set { if (_singleScheduleConfig != value) { _singleScheduleConfig = value; OnPropertyChanged("SingleScheduleConfig"); } }
+        }
+
+        public AssemblyViewConfig AssemblyViewsConfig
+        {
+            get { return _assemblyViewsConfig; }
+            set { if (_assemblyViewsConfig != value) { _assemblyViewsConfig = value; OnPropertyChanged("AssemblyViewsConfig"); } }
+        }
+        [XmlIgnore]
+        public IViewConfig ViewsConfig
+        {
+            get { return _assemblyViewsConfig; }
+        }
+
+
+        public override ScheduleTemplateConfigItem ScheduleConfig
+        {
+            get { return _scheduleConfig; }
+            set { if (_scheduleConfig != value) { _scheduleConfig = value; OnPropertyChanged("ScheduleConfig"); } }
+        }
+
+        public override MaterialTakeOffTemplateConfigItem TakeOffConfig
+        {
+            get { return _takeOffConfig; }
+            set { if (_takeOffConfig != value) { _takeOffConfig = value; OnPropertyChanged("TakeOffConfig"); } }
+        }
+
+        public override TagTemplateConfigItem TagConfig
+        {
+            get { return _tagConfig; }
+            set { if (_tagConfig != value) { _tagConfig = value; OnPropertyChanged("TagConfig"); } }
+        }
+
+        public override SheetTemplateConfigItem SheetConfig
+        {
+            get { return _sheetConfig; }
+            set { if (_sheetConfig != value) { _sheetConfig = value; OnPropertyChanged("SheetConfig"); } }
+        }
+
+        [XmlIgnore]
+        public SmartAssembliesSettingsVM Settings { get { return null; } }
+
+        [XmlIgnore]
+        public Document Doc
+        {
+            get { return _doc; }
+            set
+            {
+                if (_doc != value)
+                {
+                    _doc = value;
+                    OnPropertyChanged("Doc");
+                }
+            }
+        }
+
+
+        public void OnItemPropertyChanged(object sender, PropertyChangedEventArgs e)
+        {
+            try
+            {
+                if (e.PropertyName == "AssemblieViewType" ||
+                     e.PropertyName == "ViewTemplateId" ||
+                     e.PropertyName == "CreateView" ||
+
+                     e.PropertyName == "LayerType" ||
+                     e.PropertyName == "ViewNumber" ||
+                     e.PropertyName == "SheetNumberPostfix" ||
+                     e.PropertyName == "SheetNumberPrefix"
+                    )
+                {
+                    AssemblyViewsConfig.IsAllItemsUniquelyComparable(Doc, ConfigurationName);
+                }
+            }
+            catch { }
+        }
+        public GuidAndName GetConfigurationData()
+        {
+            return new GuidAndName(GUID, ConfigurationName);
+        }
+
+
+    }
+}

@@ -1,0 +1,54 @@
+namespace GarveDex.Revit.FramingExtensions4D.Forms.Converters;
+
+using System;
+using System.Globalization;
+using System.Linq;
+using System.Windows.Data;
+using System.Windows.Markup;
+using Wpf.Extensions.Enums;
+using Classes.WorkShop;
+using BusinessLogic.Model.Rule.Global.Measure.CutParser.Model;
+
+/// <summary>
+///     MultiBinding converter for RevitAssemblyViewType enum.
+/// </summary>
+public class MultiBindingNoSheet : MarkupExtension, IMultiValueConverter
+{
+    #region Methods
+
+    public object Convert(object[] values, Type targetType, object parameter, CultureInfo culture)
+    {
+        try
+        {
+            var list = (values[0] as EnumerationMember[]).ToList();
+
+            // remove sheet, if we're not at sheet
+            if (values.Length > 1 && values[1] is RevitAssemblyViewType assemblyViewType)
+            {
+                if (assemblyViewType != RevitAssemblyViewType.AssemblySheet)
+                {
+                    list.RemoveAll(x => (RevitAssemblyViewType)x.Value == RevitAssemblyViewType.AssemblySheet);
+                }
+
+                // schedule, no mater what we choose.
+                list.RemoveAll(x => ((RevitAssemblyViewType)x.Value).IsSchedule());
+            }
+
+            return list.ToArray();
+        }
+        catch
+        {
+        }
+
+        return values?.FirstOrDefault();
+    }
+
+    public object[] ConvertBack(object value, Type[] targetTypes, object parameter, CultureInfo culture)
+    {
+        throw new NotSupportedException("Not implemented");
+    }
+
+    public override object ProvideValue(IServiceProvider serviceProvider) => this;
+
+    #endregion
+}

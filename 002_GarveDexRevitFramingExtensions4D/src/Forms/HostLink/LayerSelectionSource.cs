@@ -1,0 +1,9 @@
+namespace GarveDex.Revit.FramingExtensions4D.Forms.HostLink
+{
+    public enum LayerSelectionSource
+    {
+        Framing,
+        SheathingPaneling,
+        Row,
+    }
+}

@@ -1,0 +1,21 @@
+using GarveDex.Revit.FramingExtensions4D.Classes.CNC.ExportConfig;
+using GarveDex.Revit.FramingExtensions4D.Classes.Utils;
+
+namespace GarveDex.Revit.FramingExtensions4D.Forms.PartConfiguration.VM.Tabs.Cnc
+{
+    public class ElementNamingConfigTab : MouseMoveChangeImageTabBase
+    {
+        public ElementNamingConfigTab()
+        {
+            TAG = "ElementIdNameConfigTab";
+            DisplayName = FramingLocalizationUtils.GetString("globalCaptionElementIdentification", "Element Identification");
+            BaseImagePath = "pack://application:,,,/GarveDex.Revit.FramingExtensions4D;component\\Forms\\PartConfiguration\\Resources\\Images\\Tabs\\CNC\\";
+            BaseImageName = "CNC_Mark_Tab";
+            SetDefaultImages();
+        }
+
+        public void RefreshTabImages(AdvancedConfigVM settings)
+        {
+        }
+    }
+}

@@ -1,0 +1,20 @@
+using GarveDex.Revit.FramingExtensions4D.Classes.Utils;
+
+namespace GarveDex.Revit.FramingExtensions4D.Forms.PartConfiguration.VM.Tabs.Layout
+{
+    public class DivisionProfileOuterTabProvider : MouseMoveChangeImageTabBase
+    {
+        public DivisionProfileOuterTabProvider()
+        {
+            TAG = "DivisionProfileTab";
+            DisplayName = FramingLocalizationUtils.GetString("globalCaptionOuterSheating", "");
+            BaseImagePath = "pack://application:,,,/GarveDex.Revit.FramingExtensions4D;component\\Forms\\PartConfiguration\\Resources\\Images\\Tabs\\SheathingLayout\\";
+            BaseImageName = "Sheathing_LayoutTree_Tab2";
+            SetDefaultImages();
+        }
+
+        public void RefreshTabImages(SheathingConfigurationVM settings)
+        {
+        }
+    }
+}

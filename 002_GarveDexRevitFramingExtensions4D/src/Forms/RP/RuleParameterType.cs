@@ -1,0 +1,11 @@
+namespace GarveDex.Revit.FramingExtensions4D.Forms.RP
+{
+    public enum RuleParameterType
+    {
+        None,
+        Angle,
+        Length,
+        SingleColumn,
+        DoubleColumn,
+    }
+}

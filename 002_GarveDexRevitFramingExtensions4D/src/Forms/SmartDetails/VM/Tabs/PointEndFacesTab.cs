@@ -1,0 +1,25 @@
+using GarveDex.CommonControls.UI.TreeConfiguration.Classes;
+using GarveDex.Revit.FramingExtensions4D.Classes.Utils;
+using GarveDex.Wpf.Extensions;
+using GarveDex.Wpf.Extensions.EventsHandlers.WeakAction;
+using System;
+using System.Runtime.InteropServices;
+
+namespace GarveDex.Revit.FramingExtensions4D.Forms.SmartDetails.VM.Tabs
+{
+    public class PointEndFacesTab : MouseMoveChangeImageTabBase
+    {
+        public PointEndFacesTab(WeakAction<TreeViewTabProviderWithAddRemove> addTabAction,
+                           WeakAction<TreeViewTabProviderWithAddRemove> removeTabAction,
+                           WeakFunc<bool> canAddTab,
+                           WeakFunc<bool> canRemoveTab)
+        : base(addTabAction, removeTabAction, canAddTab, canRemoveTab)
+        {
+            TAG = "PointEndFacesTab";
+            TabInnerImage = "pack://application:,,,/GarveDex.Revit.FramingExtensions4D;component\\Forms\\SmartDetails\\Resources\\Images\\Tabs\\" + LocalizedFileNameProvider.GetLocalizedFileName("PointEndFacesTree_Tab1_2D_X.png");
+        }
+
+        [DllImport("gdi32.dll")]
+        public static extern bool DeleteObject(IntPtr hObject);
+    }
+}

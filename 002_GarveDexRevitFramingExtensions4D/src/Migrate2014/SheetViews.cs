@@ -1,0 +1,28 @@
+using GarveDex.Revit.FramingExtensions4D.drawingsHelpers;
+using Autodesk.Revit.DB;
+using System;
+using GarveDex.Revit.FramingExtensions4D._3DFramingVisulalisation.WallPanelsGeneratorHelpers;
+
+namespace GarveDex.Revit.FramingExtensions4D.Migrate2014
+{
+    public static class SheetViews
+    {
+      
+
+        public static Viewport CreateViewInSheet(ViewSheet newSheet, View neededViewOnSheet, UV newLocCenter)
+        {
+            try
+            {
+                var vp = Viewport.Create(newSheet.Document, newSheet.Id, neededViewOnSheet.Id, new XYZ(newLocCenter.U, newLocCenter.V, 0));
+                return vp;
+            }
+            catch (Exception e)
+            {
+
+            }
+
+            return null;
+
+        }
+    }
+}

@@ -1,0 +1,11 @@
+using System;
+
+namespace GarveDex.Revit.FramingExtensions4D.SortMark.BuisnessLogic.OneByOneMarking.Persistance
+{
+    public class SMOneByOneElementNumber
+    {
+        public string ConfigurationGUID { get; set; }
+        public int AssignedNumber { get; set; }
+        public string LastConfigNumberGUID { get; set; } = Guid.NewGuid().ToString();
+    }
+}

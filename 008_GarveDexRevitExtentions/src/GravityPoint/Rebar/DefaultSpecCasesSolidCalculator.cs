@@ -1,0 +1,20 @@
+using GarveDex.ElementUtils;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.DB.Structure;
+
+namespace GarveDex.Revit.Extentions.GravityPoint.Rebar;
+
+public class DefaultSpecCasesSolidCalculator: NoSolidRebarMassBase
+{
+    public DefaultSpecCasesSolidCalculator(Document doc) : base(doc, true)
+    {
+
+    }
+
+    protected override View3D? GetView()
+    {
+        return new Autodesk.Revit.UI.UIDocument(_doc).ActiveView as View3D;
+    }
+
+    
+}

@@ -1,0 +1,7 @@
+namespace GarveDex.Revit.SortAndCope
+{
+    class CurrentComponentId
+    {
+        public static string Id = "CG";
+    }
+}

@@ -1,0 +1,39 @@
+using System;
+using Ac.Extensions;
+using Ac.Mui;
+using GarveDex.Revit.Extentions;
+using Autodesk.Revit.ApplicationServices;
+using Autodesk.Revit.Attributes;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.UI;
+
+namespace GarveDex.Revit.FloorPlus.Commands.AddAdditional
+{
+    [Regeneration(RegenerationOption.Manual)]
+    [Transaction(TransactionMode.Manual)]
+    public class cFrameByLines : IExternalCommand
+    {
+        public Result Execute(ExternalCommandData commandData, ref string message, ElementSet elements)
+        {
+            return Execute(commandData.Application);
+        }
+
+        public static Result Execute(UIApplication uiApp)
+        {
+            return Start(uiApp);
+        }
+
+        public static Result Start(UIApplication uiApp, Action calledFromCLT = null)
+        {
+            var instance = new Core
+            {
+                UiApp = uiApp,
+                Action = "cFrameByLines",
+                TransactionName = Localization.GetString("cFrameByLines")
+            };
+            instance.CalledFromCLT = calledFromCLT;
+            instance.Start();
+            return instance.Result;
+        }
+    }
+}

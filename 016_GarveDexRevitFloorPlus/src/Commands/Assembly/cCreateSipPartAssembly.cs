@@ -1,0 +1,30 @@
+using Ac.Mui;
+using GarveDex.Revit.Extentions;
+using Autodesk.Revit.ApplicationServices;
+using Autodesk.Revit.Attributes;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.UI;
+
+namespace GarveDex.Revit.FloorPlus.Commands.Assembly
+{
+    [Regeneration(RegenerationOption.Manual)]
+    [Transaction(TransactionMode.Manual)]
+    public class cCreateSipPartAssembly : IExternalCommand
+    {
+        public Result Execute(ExternalCommandData commandData, ref string message, ElementSet elements)
+        {
+            return Execute(commandData.Application);
+        }
+        public static Result Execute(UIApplication uiApp)
+        {
+            var instance = new Core
+            {
+                UiApp = uiApp,
+                Action = "cCreatePartAssembly",
+                TransactionName = Localization.GetString("cCreatePartAssembly")
+            };
+            instance.Start();
+            return instance.Result;
+        }
+    }
+}

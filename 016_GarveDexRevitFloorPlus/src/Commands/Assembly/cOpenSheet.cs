@@ -1,0 +1,28 @@
+using Ac.Mui;
+using GarveDex.Revit.Extentions;
+using Autodesk.Revit.ApplicationServices;
+using Autodesk.Revit.Attributes;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.UI;
+
+namespace GarveDex.Revit.FloorPlus.Commands.Assembly
+{
+    [Regeneration(RegenerationOption.Manual)]
+    [Transaction(TransactionMode.Manual)]
+    public class cOpenSheet : IExternalCommand
+    {
+
+        public Result Execute(ExternalCommandData commandData, ref string message, ElementSet elements)
+        {
+            var instance = new Core
+            {
+                UiApp = commandData.Application,
+                Action = "cOpenSheet",
+                IsStartTransaction = false
+            };
+            instance.Start();
+            return instance.Result;
+        }
+    }
+
+}

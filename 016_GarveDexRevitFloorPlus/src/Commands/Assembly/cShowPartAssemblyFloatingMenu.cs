@@ -1,0 +1,31 @@
+using Ac.Mui;
+using GarveDex.Revit.Extentions;
+using Autodesk.Revit.ApplicationServices;
+using Autodesk.Revit.Attributes;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.UI;
+
+namespace GarveDex.Revit.FloorPlus.Commands.Assembly
+{
+    [Regeneration(RegenerationOption.Manual)]
+    [Transaction(TransactionMode.Manual)]
+    public class cShowPartAssemblyFloatingMenu : IExternalCommand
+    {
+        public Result Execute(ExternalCommandData commandData, ref string message, ElementSet elements)
+        {
+            return Execute(commandData.Application);
+        }
+
+        public static Result Execute(UIApplication uiApp)
+        {
+            var instance = new Core
+            {
+                UiApp = uiApp,
+                Action = "cShowPartAssemblyFloatingMenu",
+                TransactionName = Localization.GetString("cShowPartAssemblyFloatingMenu")
+            };
+            instance.Start();
+            return instance.Result;
+        }
+    }
+}

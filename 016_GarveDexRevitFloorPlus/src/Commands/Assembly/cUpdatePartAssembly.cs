@@ -1,0 +1,39 @@
+using System;
+using Ac.Extensions;
+using Ac.Plugin.Base.Functionality;
+using GarveDex.Revit.ElementUtils;
+using GarveDex.Revit.Extentions;
+using GarveDex.Revit.Extentions.Categories;
+using GarveDex.Revit.Extentions.PartAssembly;
+using GarveDex.Revit.Licensing;
+using GarveDex.Revit.SmartTags;
+using Autodesk.Revit.ApplicationServices;
+using Autodesk.Revit.Attributes;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.UI;
+using Element = Autodesk.Revit.DB.Element;
+
+namespace GarveDex.Revit.FloorPlus.Commands.Assembly
+{
+    [Regeneration(RegenerationOption.Manual)]
+    [Transaction(TransactionMode.Manual)]
+    public class cUpdatePartAssembly : IExternalCommand
+    {
+        public Result Execute(ExternalCommandData commandData, ref string message, ElementSet elements)
+        {
+            return Execute(commandData.Application);
+        }
+
+        public static Result Execute(UIApplication uiApp)
+        {
+            var instance = new Core
+            {
+                UiApp = uiApp,
+                Action = "cUpdatePartAssembly",
+                TransactionName = Ac.Mui.Localization.GetString("cUpdatePartAssembly")
+            };
+            instance.Start();
+            return instance.Result;
+        }
+    }
+}

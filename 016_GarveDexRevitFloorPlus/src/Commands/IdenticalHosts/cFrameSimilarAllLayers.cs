@@ -1,0 +1,33 @@
+using System;
+using Ac.Extensions;
+using Ac.Mui;
+using GarveDex.Revit.Extentions;
+using Autodesk.Revit.ApplicationServices;
+using Autodesk.Revit.Attributes;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.UI;
+
+namespace GarveDex.Revit.FloorPlus.Commands.IdenticalHosts
+{
+    [Regeneration(RegenerationOption.Manual)]
+    [Transaction(TransactionMode.Manual)]
+    public class cFrameSimilarAllLayers : IExternalCommand
+    {
+        public Result Execute(ExternalCommandData commandData, ref string message, ElementSet elements)
+        {
+            return Execute(commandData.Application);
+        }
+
+        public static Result Execute(UIApplication uiApp)
+        {
+            var instance = new Core
+            {
+                UiApp = uiApp,
+                Action = "cFrameSimilarAllLayers",
+                TransactionName = Localization.GetString("cFrameSimilarAllLayers")
+            };
+            instance.Start();
+            return instance.Result;
+        }
+    }
+}

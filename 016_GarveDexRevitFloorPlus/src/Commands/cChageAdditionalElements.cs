@@ -1,0 +1,54 @@
+using Ac.Mui;
+using Ac.Mui.WPF;
+
+using Autodesk.Revit.Attributes;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.UI;
+
+using GarveDex.CncUtils;
+using GarveDex.ElementUtils;
+using GarveDex.FramingDimensioning.Enums;
+using GarveDex.LoggingUtility;
+using GarveDex.Revit.Common.revitUtils;
+using GarveDex.Revit.Common.Settings;
+using GarveDex.Revit.Extentions;
+using GarveDex.Revit.FloorPlus.AdditionalElements;
+using GarveDex.Revit.FloorPlus.ExploreMenuRibbon;
+using GarveDex.Revit.FloorPlus.Settings;
+using GarveDex.Revit.MenuBuilder.Sections;
+using Autodesk.Revit.DB.Structure;
+using System;
+using Ac.Mui.Resources;
+
+namespace GarveDex.Revit.FloorPlus.Commands
+{
+    [Regeneration(RegenerationOption.Manual)]
+    [Transaction(TransactionMode.Manual)]
+    public class cChageAdditionalElements : IExternalCommand
+    {
+        public Result Execute(ExternalCommandData commandData, ref string message, ElementSet elements)
+        {
+            return Execute(commandData.Application);
+        }
+
+        public static Result Execute(UIApplication uiApp)
+        {
+            return Start(uiApp);
+        }
+
+        public static Result Start(UIApplication uiApp, Action calledFromCLT = null)
+        {
+            Core core = new Core
+            {
+                UiApp = uiApp,
+                Action = nameof(cChageAdditionalElements),
+                TransactionName = Localization.GetString(nameof(cChageAdditionalElements))
+            };
+
+            core.CalledFromCLT = calledFromCLT;
+
+            core.Start();
+            return core.Result;
+        }
+    }
+}

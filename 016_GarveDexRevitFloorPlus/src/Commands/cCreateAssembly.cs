@@ -1,0 +1,48 @@
+using Ac.Mui;
+using Ac.Mui.WPF;
+
+using Autodesk.Revit.Attributes;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.UI;
+
+using GarveDex.Common.Helpers;
+using GarveDex.ElementUtils;
+using GarveDex.FramingDimensioning.Assemblies;
+using GarveDex.LoggingUtility;
+using GarveDex.Revit.Common.revitUtils;
+using GarveDex.Revit.Common.Settings;
+using GarveDex.Revit.Extentions;
+using GarveDex.Revit.FloorPlus.Enums;
+using GarveDex.Revit.FloorPlus.FramingAssemblies;
+using GarveDex.Revit.FloorPlus.Settings;
+using GarveDex.Revit.MenuBuilder.Sections;
+
+using Autodesk.Revit.DB.Analysis;
+using Ac.Mui.Resources;
+
+namespace GarveDex.Revit.FloorPlus.Commands
+{
+    [Regeneration(RegenerationOption.Manual)]
+    [Transaction(TransactionMode.Manual)]
+    public class cCreateAssembly : IExternalCommand
+    {
+        public Result Execute(ExternalCommandData commandData, ref string message, ElementSet elements)
+        {
+            Core core = new Core
+            {
+                UiApp = commandData.Application,
+                Action = nameof(cCreateAssembly),
+                TransactionName = Localization.GetString(nameof(cCreateAssembly))
+            };
+
+            core.Start();
+
+            return core.Result;
+        }
+
+        public bool IsCommandAvailable(UIApplication applicationData, CategorySet selectedCategories)
+        {
+            return true;
+        }
+    }
+}

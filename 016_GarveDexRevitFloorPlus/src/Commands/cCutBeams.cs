@@ -1,0 +1,28 @@
+using Ac.Mui;
+using Autodesk.Revit.Attributes;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.UI;
+
+namespace GarveDex.Revit.FloorPlus.Commands;
+
+[Regeneration(RegenerationOption.Manual)]
+[Transaction(TransactionMode.Manual)]
+public class cCutBeams : IExternalCommand
+{
+    public Result Execute(ExternalCommandData commandData, ref string message, ElementSet elements)
+    {
+        return Execute(commandData.Application);
+    }
+
+    public static Result Execute(UIApplication uiApp)
+    {
+        var core = new Core
+        {
+            UiApp = uiApp,
+            Action = nameof(cCutBeams),
+            TransactionName = Localization.GetString(nameof(cCutBeams))
+        };
+        core.Start();
+        return core.Result;
+    }
+}

@@ -1,0 +1,41 @@
+using Ac.Mui;
+using Ac.Mui.WPF;
+using Autodesk.Revit.Attributes;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.UI;
+using GarveDex.ElementUtils;
+using GarveDex.ElementUtils.Structure;
+using GarveDex.LoggingUtility;
+using GarveDex.Revit.Common.revitUtils;
+using GarveDex.Revit.Common.Settings;
+using GarveDex.Revit.Extentions;
+using GarveDex.Revit.FloorPlus.Settings;
+using GarveDex.Revit.MenuBuilder.Sections;
+using System;
+using Ac.Mui.Resources;
+
+namespace GarveDex.Revit.FloorPlus.Commands
+{
+    [Regeneration(RegenerationOption.Manual)]
+    [Transaction(TransactionMode.Manual)]
+    public class cDisassembleAssembly : IExternalCommand
+    {
+        public Result Execute(ExternalCommandData commandData, ref string message, ElementSet elements)
+        {
+            return Execute(commandData.Application);
+        }
+
+        public static Result Execute(UIApplication uiApp)
+        {
+            Core core = new Core
+            {
+                UiApp = uiApp,
+                Action = nameof(cDisassembleAssembly),
+                TransactionName = Localization.GetString(nameof(cDisassembleAssembly))
+            };
+
+            core.Start();
+            return core.Result;
+        }
+    }
+}

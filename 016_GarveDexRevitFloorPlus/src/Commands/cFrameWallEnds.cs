@@ -1,0 +1,38 @@
+using System;
+using Ac.Mui;
+using Autodesk.Revit.Attributes;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.UI;
+
+namespace GarveDex.Revit.FloorPlus.Commands;
+
+[Regeneration(RegenerationOption.Manual)]
+[Transaction(TransactionMode.Manual)]
+public class cFrameWallEnds : IExternalCommand
+{
+    public Result Execute(ExternalCommandData commandData, ref string message, ElementSet elements)
+    {
+        return Start(commandData.Application);
+    }
+
+    public static Result Start(UIApplication uiApp, Action? calledFromCLT = null, bool checkForLicence = true)
+    {
+        var core = new Core
+        {
+            UiApp = uiApp,
+            Action = nameof(cFrameWallEnds),
+            TransactionName = Localization.GetString(nameof(cFrameWallEnds), "Frame Floor"),
+            CalledFromCLT = calledFromCLT
+        };
+        if (checkForLicence)
+            core.Start();
+        else
+            core.StartProtected();
+        return core.Result;
+    }
+
+    public bool IsCommandAvailable(UIApplication applicationData, CategorySet selectedCategories)
+    {
+        return true;
+    }
+}

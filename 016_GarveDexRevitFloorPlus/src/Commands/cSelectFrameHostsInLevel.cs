@@ -1,0 +1,30 @@
+using Ac.Mui;
+using Autodesk.Revit.Attributes;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.UI;
+
+namespace GarveDex.Revit.FloorPlus.Commands;
+
+[Regeneration(RegenerationOption.Manual)]
+[Transaction(TransactionMode.Manual)]
+public class cSelectFrameHostsInLevel : IExternalCommand
+{
+    public Result Execute(ExternalCommandData commandData, ref string message, ElementSet elements)
+    {
+        return Execute(commandData.Application);
+    }
+
+    public static Result Execute(UIApplication uiApp)
+    {
+        var core = new Core
+        {
+            UiApp = uiApp,
+            Action = nameof(cSelectFrameHostsInLevel),
+            TransactionName = Localization.GetString(nameof(cSelectFrameHostsInLevel))
+        };
+
+        core.Start();
+
+        return core.Result;
+    }
+}

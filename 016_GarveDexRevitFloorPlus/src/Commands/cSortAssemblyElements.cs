@@ -1,0 +1,38 @@
+using Ac.Mui;
+using Autodesk.Revit.Attributes;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.UI;
+using GarveDex.LoggingUtility;
+using GarveDex.Revit.Common.revitUtils;
+using GarveDex.Revit.Common.Settings;
+using GarveDex.Revit.Extentions;
+using GarveDex.Revit.FloorPlus.Settings;
+using GarveDex.Revit.MenuBuilder.Sections;
+using System;
+using Ac.Mui.Resources;
+
+namespace GarveDex.Revit.FloorPlus.Commands
+{
+    [Regeneration(RegenerationOption.Manual)]
+    [Transaction(TransactionMode.Manual)]
+    public class cSortAssemblyElements : IExternalCommand
+    {
+        public Result Execute(ExternalCommandData commandData, ref string message, ElementSet elements)
+        {
+            Core core = new Core
+            {
+                UiApp = commandData.Application,
+                Action = nameof(cSortAssemblyElements),
+                TransactionName = Localization.GetString(nameof(cSortAssemblyElements))
+            };
+
+            core.Start();
+            return core.Result;
+        }
+
+        public bool IsCommandAvailable(UIApplication applicationData, CategorySet selectedCategories)
+        {
+            return true;
+        }
+    }
+}

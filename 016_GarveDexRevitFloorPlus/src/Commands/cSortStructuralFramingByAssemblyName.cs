@@ -1,0 +1,33 @@
+using Ac.Mui;
+using Autodesk.Revit.Attributes;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.UI;
+using GarveDex.LoggingUtility;
+using GarveDex.Revit.Common.revitUtils;
+using GarveDex.Revit.Common.Settings;
+using GarveDex.Revit.Extentions;
+using GarveDex.Revit.FloorPlus.Settings;
+using GarveDex.Revit.MenuBuilder.Sections;
+using System;
+using Ac.Mui.Resources;
+
+namespace GarveDex.Revit.FloorPlus.Commands
+{
+    [Regeneration(RegenerationOption.Manual)]
+    [Transaction(TransactionMode.Manual)]
+    public class cSortStructuralFramingByAssemblyName : IExternalCommand
+    {
+        public Result Execute(ExternalCommandData commandData, ref string message, ElementSet elements)
+        {
+            Core core = new Core
+            {
+                UiApp = commandData.Application,
+                Action = nameof(cSortStructuralFramingByAssemblyName),
+                TransactionName = Localization.GetString(nameof(cSortStructuralFramingByAssemblyName))
+            };
+
+            core.Start();
+            return core.Result;
+        }
+    }
+}

@@ -1,0 +1,29 @@
+using Ac.Mui;
+using Autodesk.Revit.Attributes;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.UI;
+
+namespace GarveDex.Revit.FloorPlus.Commands;
+
+[Regeneration(RegenerationOption.Manual)]
+[Transaction(TransactionMode.Manual)]
+public class cWPFDefaultOptions : IExternalCommand
+{
+    public Result Execute(ExternalCommandData commandData, ref string message, ElementSet elements)
+    {
+        var core = new Core();
+
+        core.UiApp = commandData.Application;
+        core.Action = nameof(cWPFDefaultOptions);
+        core.TransactionName = Localization.GetString(nameof(cWPFDefaultOptions));
+
+        core.Start();
+
+        return core.Result;
+    }
+
+    public bool IsCommandAvailable(UIApplication applicationData, CategorySet selectedCategories)
+    {
+        return true;
+    }
+}

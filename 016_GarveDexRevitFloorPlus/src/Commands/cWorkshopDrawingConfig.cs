@@ -1,0 +1,30 @@
+using Ac.Mui;
+using Autodesk.Revit.Attributes;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.UI;
+
+namespace GarveDex.Revit.FloorPlus.Commands;
+
+[Regeneration(RegenerationOption.Manual)]
+[Transaction(TransactionMode.Manual)]
+public class cWorkshopDrawingConfig : IExternalCommand
+{
+    public Result Execute(ExternalCommandData commandData, ref string message, ElementSet elements)
+    {
+        var core = new Core
+        {
+            UiApp = commandData.Application,
+            Action = nameof(cWorkshopDrawingConfig),
+            TransactionName = Localization.GetString(nameof(cWorkshopDrawingConfig))
+        };
+
+        core.Start();
+
+        return core.Result;
+    }
+
+    public bool IsCommandAvailable(UIApplication applicationData, CategorySet selectedCategories)
+    {
+        return true;
+    }
+}

@@ -1,0 +1,9 @@
+namespace GarveDex.SmartBrowser.Mui
+{
+    public class SmartBrowserMuiHack
+    {
+        public SmartBrowserMuiHack()
+        {
+        }
+    }
+}

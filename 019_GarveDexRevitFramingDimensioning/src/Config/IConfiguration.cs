@@ -1,0 +1,7 @@
+namespace GarveDex.Revit.FramingDimensioning.BusinessLogic.Config
+{
+    public interface IConfiguration
+    {
+        string Name { get; }
+    }
+}

@@ -1,0 +1,11 @@
+namespace GarveDex.Revit.FramingDimensioning.Common.Messaging
+{
+    public interface IMessenger
+    {
+        void ShowMessage(string text, string caption);
+
+        void ShowError(string text, string caption);
+
+        bool AskQuestion(string text, string caption);
+    }
+}

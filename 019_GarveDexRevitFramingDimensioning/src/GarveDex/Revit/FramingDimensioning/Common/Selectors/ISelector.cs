@@ -1,0 +1,7 @@
+namespace GarveDex.Revit.FramingDimensioning.Common.Selectors
+{
+    public interface ISelector<T>
+    {
+        T Get();
+    }
+}

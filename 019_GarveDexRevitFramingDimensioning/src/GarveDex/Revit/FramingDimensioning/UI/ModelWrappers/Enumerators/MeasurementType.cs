@@ -1,0 +1,9 @@
+namespace GarveDex.Revit.FramingDimensioning.UI.ModelWrappers.Enumerators
+{
+    public enum MeasurementType
+    {
+        Vertical,
+        Horizontal,
+        Diagonal
+    }
+}

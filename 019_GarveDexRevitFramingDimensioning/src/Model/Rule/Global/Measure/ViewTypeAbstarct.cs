@@ -1,0 +1,13 @@
+namespace GarveDex.Revit.FramingDimensioning.BusinessLogic.Model.Rule.Global.Measure
+{
+    public enum ViewTypeAbstarct
+    {
+        INVALID = default(int),
+        
+        TopBottom,
+        
+        FrontBack,
+        
+        LeftRight,
+    }
+}

@@ -1,0 +1,8 @@
+namespace GarveDex.Revit.FramingDimensioning.BusinessLogic.Model.Rule
+{
+    public enum NestedElementsFiltering
+    {
+        SharedNestedElementsAsSeparate,
+        SharedNestedElementsAsMainElement,
+    }
+}

@@ -1,0 +1,9 @@
+namespace GarveDex.Revit.FramingDimensioning.BusinessLogic.Model.Rule
+{
+    public enum PointFaceOrHostBasedFilter
+    {
+        All,
+        OnlyHosted,
+        OnlyFaceBased,
+    }
+}

@@ -1,0 +1,10 @@
+namespace GarveDex.Revit.FramingDimensioning.BusinessLogic.Model.Rule
+{
+    public enum SearchForNearestDirection
+    {
+        OnNearestSide,
+        OnBothSides,
+        OnLeftSide,
+        OnRightSide,
+    }
+}

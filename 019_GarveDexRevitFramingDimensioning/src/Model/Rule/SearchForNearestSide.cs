@@ -1,0 +1,8 @@
+namespace GarveDex.Revit.FramingDimensioning.BusinessLogic.Model.Rule
+{
+    public enum SearchForNearestSide
+    {
+        Center,
+        NearestSide
+    }
+}

@@ -1,0 +1,7 @@
+namespace GarveDex.Revit.FramingDimensioning.BusinessLogic.Providers
+{
+    public static class FramingDimensioningTranslationProvider
+    {
+        public static ITranslationProvider TranslationProvider;
+    }
+}

@@ -1,0 +1,10 @@
+using Autodesk.Revit.DB;
+using Autodesk.Revit.UI;
+
+namespace GarveDex.Revit.FramingDimensioning.BusinessLogic.Service.Interfaces
+{
+    public interface IViewProvider
+    {
+        View GetView();
+    }
+}

@@ -1,0 +1,7 @@
+namespace GarveDex.CncUtils.ExportDestination.Model;
+
+public enum CncExportDirectoryLocation
+{
+    ProjectDirectory = 0,
+    CustomDirectory = 1,
+}

@@ -1,0 +1,7 @@
+namespace GarveDex.CncUtils.ExportDestination.Model;
+
+public enum CncExportFileNameType
+{
+    Default = 0,
+    Custom = 1,
+}

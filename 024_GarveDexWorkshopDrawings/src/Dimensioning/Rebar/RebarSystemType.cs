@@ -1,0 +1,10 @@
+namespace GarveDex.WorkshopDrawings.Dimensioning.Rebar {
+    /// <summary>
+    /// Implicit values from 0; reordering changes any stored numeric value.
+    /// </summary>
+    public enum RebarSystemType {
+        Rebar,
+        RebarInSystemPath,
+        RebarInSystemArea
+    }
+}

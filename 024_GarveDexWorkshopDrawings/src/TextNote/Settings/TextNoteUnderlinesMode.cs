@@ -1,0 +1,15 @@
+using GarveDex.Wpf.Extensions.Attributes;
+
+namespace GarveDex.WorkshopDrawings.TextNote.Settings {
+    /// <summary>
+    /// Values 0 to 2 in declaration order; append new modes to keep stored values.
+    /// </summary>
+    public enum TextNoteUnderlinesMode {
+        [LocalizationKey("labelNoUnderlines", "No Underlines")]
+        NoUnderlines,
+        [LocalizationKey("labelUnderlines", "Underlines")]
+        Underlines,
+        [LocalizationKey("labelConnectedUnderlines", "Connected Underlines")]
+        ConnectedUnderlines
+    }
+}

@@ -1,0 +1,6 @@
+namespace GarveDex.BimTreeCore;
+
+public class BimTreeCoreHack
+{
+    
+}
