@@ -1,0 +1,26 @@
+// Stand-in for the Revit API (RevitAPI.dll), written from this project's calls; not Autodesk's code.
+using System.Text.RegularExpressions;
+
+namespace Autodesk.Revit.DB
+{
+    /// <summary>A category of elements; a document holds one Category object per built-in category (Document.Settings.Categories).</summary>
+    public partial class Category : APIObject
+    {
+        /// <summary>Stand-in: a category with the name given, or one made from the enum name ("OST_StructuralFraming" is "Structural Framing").</summary>
+        public Category(BuiltInCategory builtInCategory, string name = null)
+        {
+            BuiltInCategory = builtInCategory;
+            Id = new ElementId(builtInCategory);
+            Name = name ?? Regex.Replace(builtInCategory.ToString().Replace("OST_", ""), "(?<=[a-z])(?=[A-Z])", " ");
+        }
+
+        public ElementId Id { get; }
+        public string Name { get; set; }
+        public BuiltInCategory BuiltInCategory { get; }
+        public Category Parent { get; set; }
+
+        public static Category GetCategory(Document document, BuiltInCategory categoryId) => document.Settings.Categories[categoryId];
+
+        public static Category GetCategory(Document document, ElementId categoryId) => document.Settings.Categories[(BuiltInCategory)categoryId.Value];
+    }
+}

@@ -1,0 +1,162 @@
+// Stand-in for the Revit API (RevitAPI.dll), written from this project's calls; not Autodesk's code.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace Autodesk.Revit.DB
+{
+    /// <summary>
+    /// A model: the elements it holds, by id. The host and tests give it elements with Add (a stand-in member);
+    /// it records which elements were added, modified and deleted (AddedElementIds, ModifiedElementIds,
+    /// DeletedElementIds: stand-in members) so the host can print what a command changed. While a transaction
+    /// is open each change is logged with its undo, and a rollback undoes the changes made since its start.
+    /// </summary>
+    public partial class Document : IDisposable
+    {
+        private readonly Dictionary<ElementId, Element> _elements = new Dictionary<ElementId, Element>();
+        private readonly List<Action> _undoLog = new List<Action>();
+        private readonly HashSet<ElementId> _added = new HashSet<ElementId>();
+        private readonly HashSet<ElementId> _modified = new HashSet<ElementId>();
+        private readonly HashSet<ElementId> _deleted = new HashSet<ElementId>();
+        private long _nextId = 1;
+
+        /// <summary>Stand-in: a new empty document with the title and path given.</summary>
+        public Document(string title = "Project1", string pathName = "")
+        {
+            Title = title;
+            PathName = pathName;
+        }
+
+        public string Title { get; set; }
+        public string PathName { get; set; }
+        public bool IsFamilyDocument { get; set; }
+        public bool IsReadOnly { get; set; }
+        public Settings Settings { get; } = new Settings();
+
+        /// <summary>Stand-in: settable so the host can give the document its application.</summary>
+        public Autodesk.Revit.ApplicationServices.Application Application { get; set; }
+
+        /// <summary>Stand-in: settable so the host's model file can choose the units.</summary>
+        public DisplayUnit DisplayUnitSystem { get; set; } = DisplayUnit.METRIC;
+
+        /// <summary>The project information element, made on first use.</summary>
+        public ProjectInfo ProjectInformation =>
+            Elements.OfType<ProjectInfo>().FirstOrDefault() ?? Insert(new ProjectInfo { Category = Settings.Categories[BuiltInCategory.OST_ProjectInformation] });
+
+        /// <summary>Regeneration is the host engine's work; the stand-in's elements hold no derived state.</summary>
+        public void Regenerate() { }
+
+        /// <summary>True while a transaction (or sub-transaction) of this document is open.</summary>
+        public bool IsModifiable => OpenTransactions > 0;
+
+        /// <summary>Stand-in: the elements the document holds, in the order they were added.</summary>
+        public IEnumerable<Element> Elements => _elements.Values.OrderBy(e => e.Id.Value);
+
+        /// <summary>Stand-in: ids of the elements added, modified and deleted since the document was given to the run.</summary>
+        public ICollection<ElementId> AddedElementIds => _added.ToList();
+        public ICollection<ElementId> ModifiedElementIds => _modified.ToList();
+        public ICollection<ElementId> DeletedElementIds => _deleted.ToList();
+
+        /// <summary>
+        /// Stand-in: gives the document an element. It gets the id asked for when that is free, else the next
+        /// free one, and a UniqueId; inside a transaction the addition is recorded as a change.
+        /// </summary>
+        public T Add<T>(T element, ElementId id = null) where T : Element
+        {
+            id = Insert(element, id).Id;
+            if (IsModifiable)
+            {
+                _added.Add(id);
+                Log(() => { _elements.Remove(id); _added.Remove(id); });
+            }
+            return element;
+        }
+
+        private T Insert<T>(T element, ElementId id = null) where T : Element
+        {
+            if (id == null || id == ElementId.InvalidElementId || _elements.ContainsKey(id)) id = new ElementId(_nextId);
+            _nextId = Math.Max(_nextId, id.Value + 1);
+            element.Id = id;
+            element.Document = this;
+            if (string.IsNullOrEmpty(element.UniqueId)) element.UniqueId = Guid.NewGuid().ToString() + "-" + id.Value.ToString("x8");
+            _elements[id] = element;
+            return element;
+        }
+
+        public Element GetElement(ElementId id) => id != null && _elements.TryGetValue(id, out var e) ? e : null;
+
+        public Element GetElement(string uniqueId) => _elements.Values.FirstOrDefault(e => e.UniqueId == uniqueId);
+
+        /// <summary>Deletes the element and the elements that depend on it (hosted instances, parts of an assembly); returns all deleted ids.</summary>
+        public ICollection<ElementId> Delete(ElementId elementId)
+        {
+            var deleted = new List<ElementId>();
+            DeleteWithDependents(elementId, deleted);
+            return deleted;
+        }
+
+        public ICollection<ElementId> Delete(ICollection<ElementId> elementIds)
+        {
+            var deleted = new List<ElementId>();
+            foreach (var id in elementIds.ToList()) DeleteWithDependents(id, deleted);
+            return deleted;
+        }
+
+        private void DeleteWithDependents(ElementId id, List<ElementId> deleted)
+        {
+            if (!_elements.TryGetValue(id, out var element)) return;
+            _elements.Remove(id);
+            deleted.Add(id);
+            if (IsModifiable)
+            {
+                bool wasAdded = _added.Remove(id), wasModified = _modified.Remove(id);
+                if (!wasAdded) _deleted.Add(id);
+                Log(() =>
+                {
+                    _elements[id] = element;
+                    if (wasAdded) _added.Add(id); else _deleted.Remove(id);
+                    if (wasModified) _modified.Add(id);
+                });
+            }
+            foreach (var dependent in _elements.Values.Where(e => e.DependsOn(id)).Select(e => e.Id).ToList())
+                DeleteWithDependents(dependent, deleted);
+        }
+
+        internal bool Contains(Element element) => element.Id != null && _elements.TryGetValue(element.Id, out var e) && ReferenceEquals(e, element);
+
+        /// <summary>Records a change of an element; inside a transaction, with its undo.</summary>
+        internal void RecordModified(Element element, Action undo)
+        {
+            if (!IsModifiable || !Contains(element)) return;
+            var id = element.Id;
+            bool isNew = !_added.Contains(id) && _modified.Add(id);
+            Log(() => { undo(); if (isNew) _modified.Remove(id); });
+        }
+
+        // Transactions: the undo log, and how many transactions are open.
+        internal int OpenTransactions { get; set; }
+        internal int LogMark => _undoLog.Count;
+
+        private void Log(Action undo)
+        {
+            if (IsModifiable) _undoLog.Add(undo);
+        }
+
+        /// <summary>Undoes every change logged after the mark, newest first.</summary>
+        internal void UndoTo(int mark)
+        {
+            for (int i = _undoLog.Count - 1; i >= mark; i--) _undoLog[i]();
+            _undoLog.RemoveRange(mark, _undoLog.Count - mark);
+        }
+
+        /// <summary>Forgets the undo log once no transaction or group is open.</summary>
+        internal void ForgetLog()
+        {
+            if (OpenTransactions == 0 && OpenGroups == 0) _undoLog.Clear();
+        }
+
+        internal int OpenGroups { get; set; }
+
+        public void Dispose() { }
+    }
+}
