@@ -1,4 +1,3 @@
-namespace Autodesk.Revit.DB { public class XYZ {} }
 namespace Autodesk.Revit.DB.Structure { class _N {} }
 namespace Autodesk.Revit.DB.ExtensibleStorage { class _N {} }
 namespace Autodesk.Revit.DB.Events { class _N {} }

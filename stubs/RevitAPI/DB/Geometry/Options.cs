@@ -1,0 +1,11 @@
+// Stand-in for the Revit API (RevitAPI.dll), written from this project's calls; not Autodesk's code.
+namespace Autodesk.Revit.DB
+{
+    /// <summary>What Element.get_Geometry returns: references, detail level, hidden objects.</summary>
+    public partial class Options
+    {
+        public bool ComputeReferences { get; set; }
+        public bool IncludeNonVisibleObjects { get; set; }
+        public ViewDetailLevel DetailLevel { get; set; }
+    }
+}

@@ -1,0 +1,15 @@
+// Stand-in for the Revit API (RevitAPI.dll), written from this project's calls; not Autodesk's code.
+using System.Collections.Generic;
+
+namespace Autodesk.Revit.DB
+{
+    /// <summary>The pieces of a curve inside (or outside) a solid.</summary>
+    public partial class SolidCurveIntersection
+    {
+        internal readonly List<Curve> Segments = new List<Curve>();
+
+        public int SegmentCount => Segments.Count;
+
+        public Curve GetCurveSegment(int index) => Segments[index];
+    }
+}
