@@ -1,0 +1,149 @@
+// Stand-in for the Revit API (RevitAPIUI.dll), written from this project's calls; not Autodesk's code.
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows.Media;
+
+namespace Autodesk.Revit.UI
+{
+    public enum RibbonItemType { PushButton, PulldownButton, SplitButton, ToggleButton, ComboBox, ComboBoxMember, TextBox }
+
+    /// <summary>An item an add-in created on a panel; it keeps what it was given, so the host can list it.</summary>
+    public abstract class RibbonItem
+    {
+        ContextualHelp _contextualHelp;
+
+        internal RibbonItem(RibbonItemData data, RibbonItemType itemType)
+        {
+            Name = data.Name;
+            ItemText = data.Text;
+            ToolTip = data.ToolTip;
+            LongDescription = data.LongDescription;
+            ToolTipImage = data.ToolTipImage;
+            _contextualHelp = data.ContextualHelp;
+            ItemType = itemType;
+        }
+
+        public string Name { get; }
+        public RibbonItemType ItemType { get; }
+        public string ItemText { get; set; }
+        public string ToolTip { get; set; }
+        public string LongDescription { get; set; }
+        public ImageSource ToolTipImage { get; set; }
+        public bool Enabled { get; set; } = true;
+        public bool Visible { get; set; } = true;
+
+        public ContextualHelp GetContextualHelp() => _contextualHelp;
+        public void SetContextualHelp(ContextualHelp contextualHelp) { _contextualHelp = contextualHelp; }
+    }
+
+    public abstract class RibbonButton : RibbonItem
+    {
+        internal RibbonButton(ButtonData data, RibbonItemType itemType) : base(data, itemType)
+        {
+            Image = data.Image;
+            LargeImage = data.LargeImage;
+        }
+
+        public ImageSource Image { get; set; }
+        public ImageSource LargeImage { get; set; }
+    }
+
+    public class PushButton : RibbonButton
+    {
+        internal PushButton(PushButtonData data, RibbonItemType itemType = RibbonItemType.PushButton) : base(data, itemType)
+        {
+            AssemblyName = data.AssemblyName;
+            ClassName = data.ClassName;
+            AvailabilityClassName = data.AvailabilityClassName;
+        }
+
+        public string AssemblyName { get; set; }
+        public string ClassName { get; set; }
+        public string AvailabilityClassName { get; set; }
+    }
+
+    public class ToggleButton : PushButton
+    {
+        internal ToggleButton(ToggleButtonData data) : base(data, RibbonItemType.ToggleButton) { }
+    }
+
+    /// <summary>A button that drops down push buttons.</summary>
+    public class PulldownButton : RibbonButton
+    {
+        readonly List<PushButton> _items = new List<PushButton>();
+
+        internal PulldownButton(PulldownButtonData data, RibbonItemType itemType = RibbonItemType.PulldownButton) : base(data, itemType) { }
+
+        public PushButton AddPushButton(PushButtonData buttonData)
+        {
+            var button = buttonData is ToggleButtonData toggle ? new ToggleButton(toggle) : new PushButton(buttonData);
+            _items.Add(button);
+            return button;
+        }
+
+        public IList<PushButton> AddPushButton(IList<PushButtonData> buttonsData)
+        {
+            var buttons = new List<PushButton>();
+            foreach (var data in buttonsData)
+                buttons.Add(AddPushButton(data));
+            return buttons;
+        }
+
+        public void AddSeparator() { _items.Add(null); }
+
+        public IList<PushButton> GetItems() => _items.Where(i => i != null).ToList();
+    }
+
+    /// <summary>A pulldown whose face runs its current button; by default the first one added.</summary>
+    public class SplitButton : PulldownButton
+    {
+        PushButton _current;
+
+        internal SplitButton(SplitButtonData data) : base(data, RibbonItemType.SplitButton) { }
+
+        public bool IsSynchronizedWithCurrentItem { get; set; } = true;
+
+        public PushButton CurrentButton
+        {
+            get => _current ?? GetItems().FirstOrDefault();
+            set => _current = value;
+        }
+    }
+
+    public class ComboBoxMember : RibbonButton
+    {
+        internal ComboBoxMember(ComboBoxMemberData data) : base(data, RibbonItemType.ComboBoxMember) { }
+    }
+
+    public class ComboBox : RibbonItem
+    {
+        readonly List<ComboBoxMember> _items = new List<ComboBoxMember>();
+        ComboBoxMember _current;
+
+        internal ComboBox(ComboBoxData data) : base(data, RibbonItemType.ComboBox) { }
+
+        public ComboBoxMember Current
+        {
+            get => _current ?? _items.FirstOrDefault();
+            set => _current = value;
+        }
+
+        public ComboBoxMember AddItem(ComboBoxMemberData memberData)
+        {
+            var member = new ComboBoxMember(memberData);
+            _items.Add(member);
+            return member;
+        }
+
+        public IList<ComboBoxMember> GetItems() => new List<ComboBoxMember>(_items);
+    }
+
+    public class TextBox : RibbonItem
+    {
+        internal TextBox(TextBoxData data) : base(data, RibbonItemType.TextBox) { }
+
+        public object Value { get; set; }
+        public string PromptText { get; set; }
+        public double Width { get; set; }
+    }
+}
