@@ -19,6 +19,15 @@ namespace Autodesk.Revit.DB
         public BuiltInCategory BuiltInCategory { get; }
         public Category Parent { get; set; }
 
+        /// <summary>Stand-in: settable; model categories take bound (project and shared) parameters.</summary>
+        public bool AllowsBoundParameters { get; set; } = true;
+
+        /// <summary>The subcategories (the host may add to them).</summary>
+        public CategoryNameMap SubCategories { get; } = new CategoryNameMap();
+
+        /// <summary>Whether the category shows in the view; the stand-in's views hide no category.</summary>
+        public bool get_Visible(View view) => true;
+
         public static Category GetCategory(Document document, BuiltInCategory categoryId) => document.Settings.Categories[categoryId];
 
         public static Category GetCategory(Document document, ElementId categoryId) => document.Settings.Categories[(BuiltInCategory)categoryId.Value];

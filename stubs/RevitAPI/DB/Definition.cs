@@ -3,7 +3,17 @@ namespace Autodesk.Revit.DB
 {
     public abstract partial class Definition : APIObject
     {
-        protected Definition(string name) { Name = name; }
+        private readonly ForgeTypeId _dataType;
+
+        protected Definition(string name, ForgeTypeId dataType = null)
+        {
+            Name = name;
+            _dataType = dataType ?? new ForgeTypeId();
+        }
+
         public string Name { get; }
+
+        /// <summary>The spec of the parameter's values (empty when not known).</summary>
+        public ForgeTypeId GetDataType() => _dataType;
     }
 }

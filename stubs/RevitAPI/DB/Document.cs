@@ -43,6 +43,27 @@ namespace Autodesk.Revit.DB
         public ProjectInfo ProjectInformation =>
             Elements.OfType<ProjectInfo>().FirstOrDefault() ?? Insert(new ProjectInfo { Category = Settings.Categories[BuiltInCategory.OST_ProjectInformation] });
 
+        /// <summary>Stand-in: settable so the host (UIDocument.ActiveView) can give the document its active view.</summary>
+        public View ActiveView { get; set; }
+
+        /// <summary>The types and parameters of a family document; null in a project.</summary>
+        public FamilyManager FamilyManager => IsFamilyDocument ? _familyManager ?? (_familyManager = new FamilyManager()) : null;
+        private FamilyManager _familyManager;
+
+        private readonly Dictionary<ElementTypeGroup, ElementId> _defaultTypes = new Dictionary<ElementTypeGroup, ElementId>();
+
+        public ElementId GetDefaultElementTypeId(ElementTypeGroup defaultTypeId) =>
+            _defaultTypes.TryGetValue(defaultTypeId, out var id) ? id : ElementId.InvalidElementId;
+
+        public void SetDefaultElementTypeId(ElementTypeGroup defaultTypeId, ElementId typeId) => _defaultTypes[defaultTypeId] = typeId;
+
+        /// <summary>Loading a family file is Revit's work: the stand-in loads none and returns false.</summary>
+        public bool LoadFamilySymbol(string filename, string symbolName, IFamilyLoadOptions familyLoadOptions, out FamilySymbol symbol)
+        {
+            symbol = null;
+            return false;
+        }
+
         /// <summary>Regeneration is the host engine's work; the stand-in's elements hold no derived state.</summary>
         public void Regenerate() { }
 

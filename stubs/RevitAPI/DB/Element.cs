@@ -20,7 +20,6 @@ namespace Autodesk.Revit.DB
         public Document Document { get; internal set; }
         public ElementId Id { get; internal set; } = ElementId.InvalidElementId;
         public string UniqueId { get; set; }
-        public bool IsValidObject => Document != null && Document.Contains(this);
 
         public virtual string Name
         {
@@ -41,10 +40,17 @@ namespace Autodesk.Revit.DB
         /// <summary>Stand-in: the view that owns this element (view-specific elements), else invalid.</summary>
         public ElementId OwnerViewId { get; set; } = ElementId.InvalidElementId;
         public ElementId LevelId { get; set; } = ElementId.InvalidElementId;
-        public ElementId AssemblyInstanceId { get; set; } = ElementId.InvalidElementId;
-        public ElementId GroupId { get; set; } = ElementId.InvalidElementId;
-        public bool Pinned { get; set; }
-        public bool ViewSpecific => OwnerViewId != ElementId.InvalidElementId;
+        private ElementId _assemblyInstanceId = ElementId.InvalidElementId;
+
+        /// <summary>The assembly the element is a member of (while that assembly is in the document).</summary>
+        public ElementId AssemblyInstanceId => Document?.GetElement(_assemblyInstanceId) is AssemblyInstance ? _assemblyInstanceId : ElementId.InvalidElementId;
+
+        internal void SetAssemblyInstanceId(ElementId assemblyId)
+        {
+            var old = _assemblyInstanceId;
+            _assemblyInstanceId = assemblyId;
+            Changed(() => _assemblyInstanceId = old);
+        }
 
         public ElementId GetTypeId() => _typeId;
 
@@ -59,7 +65,6 @@ namespace Autodesk.Revit.DB
             return typeId;
         }
 
-        public bool IsValidType(ElementId typeId) => Document?.GetElement(typeId) is ElementType;
 
         public ParameterSet Parameters
         {
@@ -88,6 +93,33 @@ namespace Autodesk.Revit.DB
         public Parameter LookupParameter(string name) => _parameters.FirstOrDefault(p => p.Definition?.Name == name);
 
         public IList<Parameter> GetParameters(string name) => _parameters.Where(p => p.Definition?.Name == name).ToList();
+
+        /// <summary>Stand-in: the geometry the host or a test gave the element (Revit's engine would compute it).</summary>
+        public IList<GeometryObject> Geometry { get; } = new List<GeometryObject>();
+
+        /// <summary>The element's geometry, or null when it has none.</summary>
+        public GeometryElement get_Geometry(Options options)
+        {
+            if (Geometry.Count == 0) return null;
+            var geometry = new GeometryElement();
+            geometry.Objects.AddRange(Geometry);
+            return geometry;
+        }
+
+        /// <summary>The box around the element's location (its point, or its curve's ends and middle), or null without one.</summary>
+        public BoundingBoxXYZ get_BoundingBox(View view)
+        {
+            var points = new List<XYZ>();
+            if (Location is LocationPoint lp && lp.Point != null) points.Add(lp.Point);
+            if (Location is LocationCurve lc && lc.Curve != null)
+                points.AddRange(new[] { lc.Curve.GetEndPoint(0), lc.Curve.Evaluate(0.5, true), lc.Curve.GetEndPoint(1) });
+            if (points.Count == 0) return null;
+            return new BoundingBoxXYZ
+            {
+                Min = new XYZ(points.Min(p => p.X), points.Min(p => p.Y), points.Min(p => p.Z)),
+                Max = new XYZ(points.Max(p => p.X), points.Max(p => p.Y), points.Max(p => p.Z))
+            };
+        }
 
         public virtual void Dispose() { }
 

@@ -1,4 +1,6 @@
 // Stand-in for the Revit API (RevitAPI.dll), written from this project's calls; not Autodesk's code.
+using System.Drawing;
+
 namespace Autodesk.Revit.DB
 {
     public partial class ElementType : Element
@@ -11,5 +13,8 @@ namespace Autodesk.Revit.DB
             get => (this as FamilySymbol)?.Family?.Name ?? _familyName;
             set => _familyName = value ?? "";
         }
+
+        /// <summary>Previews are rendered by Revit: the stand-in's types have none (null).</summary>
+        public Bitmap GetPreviewImage(Size size) => null;
     }
 }

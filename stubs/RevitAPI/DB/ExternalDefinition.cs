@@ -6,7 +6,7 @@ namespace Autodesk.Revit.DB
     /// <summary>The definition of a shared parameter, known by its GUID.</summary>
     public partial class ExternalDefinition : Definition
     {
-        public ExternalDefinition(string name, Guid guid) : base(name) { GUID = guid; }
+        public ExternalDefinition(string name, Guid guid, ForgeTypeId dataType = null) : base(name, dataType) { GUID = guid; }
         public Guid GUID { get; }
     }
 }

@@ -9,9 +9,11 @@ namespace Autodesk.Revit.DB
     /// A placed family type (beam, column, stud, detail). The host gives it its type (SetTypeId), host element,
     /// structural type and orientation; it keeps the copings (cuts by other beams) added to and removed from it.
     /// </summary>
-    public partial class FamilyInstance : Instance
+    public partial class FamilyInstance : Instance, IExtension
     {
         private readonly List<ElementId> _copings = new List<ElementId>();
+        private readonly bool[] _extended = new bool[2];
+        private bool _workPlaneFlipped;
 
         public FamilySymbol Symbol
         {
@@ -25,9 +27,47 @@ namespace Autodesk.Revit.DB
         /// <summary>Stand-in: settable so the host can give the instance its structural type.</summary>
         public StructuralType StructuralType { get; set; } = StructuralType.NonStructural;
 
+        /// <summary>Stand-in: settable so the host can give the instance its structural usage.</summary>
+        public StructuralInstanceUsage StructuralUsage { get; set; }
+
+        /// <summary>Stand-in: settable so the host can nest the instance in another one.</summary>
+        public FamilyInstance SuperComponent { get; set; }
+
+        /// <summary>Stand-in: settable so the host can give a face-hosted instance its face.</summary>
+        public Reference HostFace { get; set; }
+
         /// <summary>Stand-in: settable so the host can give the instance its orientation.</summary>
         public XYZ FacingOrientation { get; set; }
         public XYZ HandOrientation { get; set; }
+
+        public bool CanFlipWorkPlane => Symbol?.Family?.FamilyPlacementType == FamilyPlacementType.WorkPlaneBased;
+
+        public bool IsWorkPlaneFlipped
+        {
+            get => _workPlaneFlipped;
+            set { var old = _workPlaneFlipped; _workPlaneFlipped = value; Changed(() => _workPlaneFlipped = old); }
+        }
+
+        /// <summary>The end extensions of a framing member (beams and braces); null for other instances.</summary>
+        public IExtension ExtensionUtility => StructuralType == StructuralType.Beam || StructuralType == StructuralType.Brace ? this : null;
+
+        void IExtension.set_Extended(int end, bool extended)
+        {
+            var old = _extended[end];
+            _extended[end] = extended;
+            Changed(() => _extended[end] = old);
+        }
+
+        /// <summary>Uses the hand and facing orientations as X and Y axes when the host gave them.</summary>
+        public override Transform GetTransform()
+        {
+            var transform = base.GetTransform();
+            if (HandOrientation == null || FacingOrientation == null) return transform;
+            transform.BasisX = HandOrientation;
+            transform.BasisY = FacingOrientation;
+            transform.BasisZ = HandOrientation.CrossProduct(FacingOrientation);
+            return transform;
+        }
 
         /// <summary>Cuts this instance with another one (a coping); false when it already cuts it.</summary>
         public bool AddCoping(FamilyInstance cutter)
@@ -48,6 +88,6 @@ namespace Autodesk.Revit.DB
         /// <summary>The ids of the instances that cope this one (those still in the document).</summary>
         public ICollection<ElementId> GetCopingIds() => _copings.Where(id => Document?.GetElement(id) != null).ToList();
 
-        internal override bool DependsOn(ElementId id) => base.DependsOn(id) || Host?.Id == id;
+        internal override bool DependsOn(ElementId id) => base.DependsOn(id) || Host?.Id == id || SuperComponent?.Id == id;
     }
 }

@@ -4,7 +4,7 @@ namespace Autodesk.Revit.DB
     /// <summary>The definition of a built-in (or project) parameter; its id is the built-in parameter's value.</summary>
     public partial class InternalDefinition : Definition
     {
-        public InternalDefinition(string name, BuiltInParameter builtInParameter = BuiltInParameter.INVALID) : base(name)
+        public InternalDefinition(string name, BuiltInParameter builtInParameter = BuiltInParameter.INVALID, ForgeTypeId dataType = null) : base(name, dataType)
         {
             BuiltInParameter = builtInParameter;
         }

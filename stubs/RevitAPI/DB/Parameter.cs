@@ -31,7 +31,6 @@ namespace Autodesk.Revit.DB
         public bool IsShared => Definition is ExternalDefinition;
         public Guid GUID => Definition is ExternalDefinition d ? d.GUID : throw new InvalidOperationException("Not a shared parameter.");
         public bool HasValue => _value != null;
-        public bool UserModifiable => !IsReadOnly;
 
         public double AsDouble() => _value is IConvertible c && StorageType == StorageType.Double ? c.ToDouble(CultureInfo.InvariantCulture) : 0.0;
         public int AsInteger() => _value is IConvertible c && StorageType == StorageType.Integer ? c.ToInt32(CultureInfo.InvariantCulture) : 0;

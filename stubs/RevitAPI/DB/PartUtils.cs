@@ -1,7 +1,26 @@
 // Stand-in for the Revit API (RevitAPI.dll), written from this project's calls; not Autodesk's code.
+using System.Collections.Generic;
+using System.Linq;
+
 namespace Autodesk.Revit.DB
 {
     public static partial class PartUtils
     {
+        public static bool ArePartsValidForDivide(Document document, ICollection<ElementId> elementIds) =>
+            elementIds.Count > 0 && elementIds.All(id => document.GetElement(id) is Part);
+
+        public static bool ArePartsValidForMerge(Document document, ICollection<ElementId> partIds) =>
+            partIds.Count > 1 && partIds.All(id => document.GetElement(id) is Part);
+
+        /// <summary>Replaces the parts by one part of the first one's category and type; returns the maker of the merge.</summary>
+        public static PartMaker CreateMergedPart(Document document, ICollection<ElementId> partIds)
+        {
+            var first = (Part)document.GetElement(partIds.First());
+            var merged = new Part { Category = first.Category };
+            merged.SetTypeId(first.GetTypeId());
+            document.Delete(partIds);
+            document.Add(merged);
+            return document.Add(new PartMaker());
+        }
     }
 }

@@ -7,8 +7,20 @@ namespace Autodesk.Revit.DB
         public static ForgeTypeId Angle { get; } = new ForgeTypeId("autodesk.spec.aec:angle-2.0.0");
         public static ForgeTypeId Length { get; } = new ForgeTypeId("autodesk.spec.aec:length-2.0.0");
         public static ForgeTypeId HvacVelocity { get; } = new ForgeTypeId("autodesk.spec.aec.hvac:velocity-2.0.0");
-        public static ForgeTypeId String { get; } = new ForgeTypeId("autodesk.spec:string-2.0.0");
-        public static ForgeTypeId Reference { get; } = new ForgeTypeId("autodesk.spec:reference-2.0.0");
-        public static ForgeTypeId Boolean { get; } = new ForgeTypeId("autodesk.spec:bool-1.0.0");
+
+        public static class String
+        {
+            public static ForgeTypeId Text { get; } = new ForgeTypeId("autodesk.spec:spec.string-2.0.0");
+        }
+
+        public static class Boolean
+        {
+            public static ForgeTypeId YesNo { get; } = new ForgeTypeId("autodesk.spec:spec.bool-1.0.0");
+        }
+
+        public static class Reference
+        {
+            public static ForgeTypeId Image { get; } = new ForgeTypeId("autodesk.spec:reference.image-1.0.0");
+        }
     }
 }

@@ -7,6 +7,7 @@ namespace Autodesk.Revit.DB
     public partial class Transaction : IDisposable
     {
         private readonly ChangeScope _scope;
+        private FailureHandlingOptions _failureHandlingOptions = new FailureHandlingOptions();
 
         public Transaction(Document document) : this(document, "") { }
 
@@ -23,6 +24,8 @@ namespace Autodesk.Revit.DB
         public TransactionStatus RollBack() => _scope.RollBack();
         public TransactionStatus GetStatus() => _scope.Status;
         public bool HasStarted() => _scope.HasStarted();
+        public FailureHandlingOptions GetFailureHandlingOptions() => _failureHandlingOptions;
+        public void SetFailureHandlingOptions(FailureHandlingOptions options) => _failureHandlingOptions = options;
         public void Dispose() => _scope.Dispose();
     }
 }

@@ -3,5 +3,7 @@ namespace Autodesk.Revit.DB.Structure
 {
     public partial class RebarShape : ElementType
     {
+        /// <summary>Stand-in: settable so the host can say whether the shape is a stirrup or tie.</summary>
+        public RebarStyle RebarStyle { get; set; }
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the Revit API (RevitAPI.dll), written from this project's calls; not Autodesk's code.
 namespace Autodesk.Revit.DB
 {
-    public partial class DetailCurve : CurveElement
+    /// <summary>The element that made parts (by division or merge).</summary>
+    public partial class PartMaker : Element
     {
     }
 }
