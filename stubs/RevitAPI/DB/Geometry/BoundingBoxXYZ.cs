@@ -8,5 +8,13 @@ namespace Autodesk.Revit.DB
         public XYZ Max { get; set; }
         public Transform Transform { get; set; } = Transform.Identity;
         public bool Enabled { get; set; } = true;
+
+        private readonly bool[] _minEnabled = { true, true, true };
+        private readonly bool[] _maxEnabled = { true, true, true };
+
+        /// <summary>Whether the box bounds the given dimension (0 x, 1 y, 2 z) at its minimum.</summary>
+        public void set_MinEnabled(int dimension, bool value) => _minEnabled[dimension] = value;
+
+        public void set_MaxEnabled(int dimension, bool value) => _maxEnabled[dimension] = value;
     }
 }

@@ -12,6 +12,8 @@ namespace Autodesk.Revit.DB
 
         public bool IsBound { get; private set; }
 
+        public Reference Reference { get; internal set; }
+
         /// <summary>The point at a raw parameter.</summary>
         internal abstract XYZ PointAt(double parameter);
 
@@ -97,10 +99,22 @@ namespace Autodesk.Revit.DB
 
         public Curve CreateReversed() => Reversed();
 
-        /// <summary>Points along the curve, ends included.</summary>
-        public IList<XYZ> Tessellate()
+        /// <summary>The curve moved by offset along the cross product of its tangent and referenceVector (an arc changes its radius).</summary>
+        public Curve CreateOffset(double offset, XYZ referenceVector)
         {
-            int segments = this is Line ? 1 : Math.Max(2, (int)Math.Ceiling(Math.Abs(_endParameter - _startParameter) / (Math.PI / 36)));
+            if (this is Arc arc)
+            {
+                double radius = arc.Radius + offset * Math.Sign(arc.Normal.DotProduct(referenceVector));
+                return Arc.Create(arc.Center, radius, arc.GetEndParameter(0), arc.GetEndParameter(1), arc.XDirection, arc.YDirection);
+            }
+            XYZ side = TangentAt(0).CrossProduct(referenceVector).Normalize();
+            return CreateTransformed(Transform.CreateTranslation(side.Multiply(offset)));
+        }
+
+        /// <summary>Points along the curve, ends included.</summary>
+        internal IList<XYZ> Tessellate()
+        {
+            int segments = this is Line ? 1 : Math.Max(2, (int)Math.Ceiling(Math.Abs(_endParameter - _startParameter) / (Math.PI / 180)));
             var points = new List<XYZ>();
             for (int i = 0; i <= segments; i++)
                 points.Add(Evaluate((double)i / segments, true));
