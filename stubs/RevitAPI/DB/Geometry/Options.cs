@@ -7,5 +7,6 @@ namespace Autodesk.Revit.DB
         public bool ComputeReferences { get; set; }
         public bool IncludeNonVisibleObjects { get; set; }
         public ViewDetailLevel DetailLevel { get; set; }
+        public View View { get; set; }
     }
 }
