@@ -1,0 +1,7 @@
+// Stand-in for the Revit API (RevitAPI.dll), written from this project's calls; not Autodesk's code.
+namespace Autodesk.Revit.Creation
+{
+    public partial class Document : ItemFactoryBase
+    {
+    }
+}
