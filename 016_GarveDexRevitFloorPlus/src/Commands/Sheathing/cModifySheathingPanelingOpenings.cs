@@ -1,0 +1,23 @@
+using Ac.Mui;
+using Autodesk.Revit.Attributes;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.UI;
+
+namespace GarveDex.Revit.FloorPlus.Commands.Sheathing;
+
+[Regeneration(RegenerationOption.Manual)]
+[Transaction(TransactionMode.Manual)]
+public class cModifySheathingPanelingOpenings : IExternalCommand
+{
+    public Result Execute(ExternalCommandData commandData, ref string message, ElementSet elements)
+    {
+        var core = new Core
+        {
+            UiApp = commandData.Application,
+            Action = nameof(cModifySheathingPanelingOpenings),
+            TransactionName = Localization.GetString(nameof(cModifySheathingPanelingOpenings))
+        };
+        core.Start();
+        return core.Result;
+    }
+}
