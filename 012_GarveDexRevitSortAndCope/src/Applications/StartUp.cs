@@ -33,7 +33,7 @@ namespace GarveDex.Revit.SortAndCope.Applications
         {
             // Reset the culture first, so the license check and the language choice run under the
             // original culture. A failed check returns Failed and no menu is created.
-            Utils.Culture.ResetCurrentCultureToOriginal();
+            Ac.Mui.Utils.Culture.ResetCurrentCultureToOriginal();
 
             //Check Package and Software License
             if (!CheckCurrentPackageAndSoftware.Check()) { return Result.Failed; }

@@ -52,7 +52,7 @@ namespace GarveDex.Revit.SortAndCope.Commands
 
             // Reset the culture before choosing the language, so lookups below use the chosen
             // language.
-            Utils.Culture.ResetCurrentCultureToOriginal();
+            Ac.Mui.Utils.Culture.ResetCurrentCultureToOriginal();
 
             //Set Local Path
             Mui.Localization.Language = ConfigAppDomain.GetDesiredLanguage("en");

@@ -2,15 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Reflection;
-using Ac.Extensions;
 using Ac.Mui;
-using Ac.Utils;
 using GarveDex.Revit.Extentions;
 using GarveDex.Revit.Extentions.AppVerCheckUtils;
 using GarveDex.Revit.Extentions.Licensing;
 using GarveDex.Revit.FloorPlus.Properties;
 using GarveDex.Revit.MenuBuilder;
-using GarveDex.Revit.SmartTags;
 using Autodesk.Revit.ApplicationServices;
 using Autodesk.Revit.UI;
 
@@ -61,7 +58,7 @@ namespace GarveDex.Revit.FloorPlus.Menu
             }
             else
             {
-                resourceImage = Resources.ResourceManager.GetObject(name);
+                resourceImage = Properties.Resources.ResourceManager.GetObject(name);
             }
 
             if (resourceImage != null)
