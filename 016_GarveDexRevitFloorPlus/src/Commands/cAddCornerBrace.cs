@@ -1,5 +1,4 @@
 using Ac.Mui;
-using Ac.Mui.WPF;
 
 using Autodesk.Revit.Attributes;
 using Autodesk.Revit.DB;
@@ -7,14 +6,8 @@ using Autodesk.Revit.UI;
 
 using GarveDex.CncUtils;
 using GarveDex.ElementUtils;
-using GarveDex.FramingDimensioning.Enums;
 using GarveDex.LoggingUtility;
-using GarveDex.Revit.Common.revitUtils;
-using GarveDex.Revit.Common.Settings;
 using GarveDex.Revit.Extentions;
-using GarveDex.Revit.FloorPlus.AdditionalElements;
-using GarveDex.Revit.FloorPlus.ExploreMenuRibbon;
-using GarveDex.Revit.FloorPlus.Settings;
 using GarveDex.Revit.MenuBuilder.Sections;
 using Autodesk.Revit.DB.Structure;
 using System;

@@ -1,5 +1,4 @@
 using Ac.Mui;
-using GarveDex.Revit.FramingDimensioning.Plugin.Forms.About;
 using GarveDex.Revit.FramingExtensions4D.Forms.About;
 using Autodesk.Revit.Attributes;
 using Autodesk.Revit.DB;

@@ -1,5 +1,4 @@
 using Ac.Mui;
-using Ac.Mui.WPF;
 
 using Autodesk.Revit.Attributes;
 using Autodesk.Revit.DB;
@@ -8,16 +7,8 @@ using Autodesk.Revit.UI;
 
 using GarveDex.CncUtils;
 using GarveDex.ElementUtils;
-using GarveDex.FramingDimensioning;
-using GarveDex.FramingDimensioning.Enums;
-using GarveDex.FramingDimensioning.Interfaces;
 using GarveDex.LoggingUtility;
-using GarveDex.Revit.Common.revitUtils;
-using GarveDex.Revit.Common.Settings;
 using GarveDex.Revit.Extentions;
-using GarveDex.Revit.FloorPlus.Enums;
-using GarveDex.Revit.FloorPlus.FramingAssemblies;
-using GarveDex.Revit.FloorPlus.Settings;
 using GarveDex.Revit.MenuBuilder.Sections;
 using Ac.Mui.Resources;
 

@@ -1,5 +1,4 @@
 using Ac.Mui;
-using Ac.Mui.WPF;
 
 using Autodesk.Revit.Attributes;
 using Autodesk.Revit.DB;
@@ -7,13 +6,8 @@ using Autodesk.Revit.UI;
 
 using GarveDex.Common.Helpers;
 using GarveDex.ElementUtils;
-using GarveDex.FramingDimensioning.Assemblies;
 using GarveDex.LoggingUtility;
-using GarveDex.Revit.Common.revitUtils;
-using GarveDex.Revit.Common.Settings;
 using GarveDex.Revit.Extentions;
-using GarveDex.Revit.FloorPlus.FramingAssemblies;
-using GarveDex.Revit.FloorPlus.Settings;
 using System;
 
 using Autodesk.Revit.DB.Analysis;

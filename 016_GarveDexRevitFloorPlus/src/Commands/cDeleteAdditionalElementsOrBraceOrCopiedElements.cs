@@ -2,7 +2,6 @@ using Ac.Mui;
 using Autodesk.Revit.Attributes;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
-using GarveDex.Revit.Common.revitUtils;
 using System;
 using Ac.Mui.Resources;
 

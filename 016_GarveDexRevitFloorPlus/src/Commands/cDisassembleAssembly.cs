@@ -1,15 +1,10 @@
 using Ac.Mui;
-using Ac.Mui.WPF;
 using Autodesk.Revit.Attributes;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using GarveDex.ElementUtils;
-using GarveDex.ElementUtils.Structure;
 using GarveDex.LoggingUtility;
-using GarveDex.Revit.Common.revitUtils;
-using GarveDex.Revit.Common.Settings;
 using GarveDex.Revit.Extentions;
-using GarveDex.Revit.FloorPlus.Settings;
 using GarveDex.Revit.MenuBuilder.Sections;
 using System;
 using Ac.Mui.Resources;

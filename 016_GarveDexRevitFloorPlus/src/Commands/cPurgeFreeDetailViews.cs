@@ -1,12 +1,8 @@
 using Ac.Mui;
-using Ac.Mui.WPF;
 using Ac.Mui.Resources;
 using Autodesk.Revit.Attributes;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
-using GarveDex.Revit.Common.revitUtils;
-using GarveDex.Revit.Common.Settings;
-using GarveDex.Revit.FloorPlus.Settings;
 using GarveDex.Revit.MenuBuilder.Sections;
 
 namespace GarveDex.Revit.FloorPlus.Commands

@@ -7,11 +7,7 @@ using Autodesk.Revit.UI.Selection;
 
 using GarveDex.Common.Helpers;
 using GarveDex.LoggingUtility;
-using GarveDex.Revit.Common.revitUtils;
-using GarveDex.Revit.Common.Settings;
-using GarveDex.Revit.FloorPlus.AdditionalElements;
 using GarveDex.Revit.MenuBuilder.Sections;
-using GarveDex.Revit.SmartTags.FloorPlus.FloatingMenu;
 using System;
 using Ac.Mui.Resources;
 

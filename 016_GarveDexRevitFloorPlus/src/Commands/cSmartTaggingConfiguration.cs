@@ -1,4 +1,3 @@
-using GarveDex.Revit.SmartTags.ConfigWindows;
 using Autodesk.Revit.Attributes;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;

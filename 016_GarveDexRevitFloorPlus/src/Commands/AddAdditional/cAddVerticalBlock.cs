@@ -1,14 +1,7 @@
 using System;
-using Ac.Cm;
-using Ac.Extensions;
 using Ac.Mui;
-using GarveDex.Revit.ElementUtils;
 using GarveDex.Revit.Extentions;
-using GarveDex.Revit.Extentions.CextSettings;
-using GarveDex.Revit.Extentions.Categories;
-using GarveDex.Revit.Extentions.Utils;
 using GarveDex.Revit.Licensing;
-using GarveDex.Revit.SmartTags;
 using Autodesk.Revit.ApplicationServices;
 using Autodesk.Revit.Attributes;
 using Autodesk.Revit.DB;

@@ -1,7 +1,5 @@
 using System;
-using Ac.Extensions;
 using Ac.Mui;
-using GarveDex.Common.LoggingUtility;
 using GarveDex.Revit.Extentions;
 using Autodesk.Revit.ApplicationServices;
 using Autodesk.Revit.Attributes;

@@ -1,12 +1,7 @@
 using System;
-using Ac.Extensions;
-using Ac.Plugin.Base.Functionality;
-using GarveDex.Revit.ElementUtils;
+using Ac.Mui;
 using GarveDex.Revit.Extentions;
-using GarveDex.Revit.Extentions.Categories;
-using GarveDex.Revit.Extentions.PartAssembly;
 using GarveDex.Revit.Licensing;
-using GarveDex.Revit.SmartTags;
 using Autodesk.Revit.ApplicationServices;
 using Autodesk.Revit.Attributes;
 using Autodesk.Revit.DB;

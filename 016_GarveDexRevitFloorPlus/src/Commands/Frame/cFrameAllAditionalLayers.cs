@@ -1,5 +1,4 @@
 using System;
-using Ac.Extensions;
 using Ac.Mui;
 using GarveDex.Revit.Extentions;
 using Autodesk.Revit.ApplicationServices;
