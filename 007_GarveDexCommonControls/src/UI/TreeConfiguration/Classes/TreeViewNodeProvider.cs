@@ -1,0 +1,33 @@
+using GarveDex.CommonControls.UI.TreeConfiguration.Classes.Interfaces;
+using GarveDex.Wpf.Extensions.Base;
+using GarveDex.Wpf.Extensions.ObservableCollections;
+
+namespace GarveDex.CommonControls.UI.TreeConfiguration.Classes
+{
+    /// <summary>
+    /// A node of the list of a tree configuration window: selecting it shows its tabs.
+    /// </summary>
+    public class TreeViewNodeProvider : BindableBase
+    {
+        public TreeViewNodeProvider(string displayName, ObservableCollectionEx<ITreeViewTabProvider> tabsProvider, string tag)
+        {
+            DisplayName = displayName;
+            TabsProvider = tabsProvider;
+            TAG = tag;
+        }
+
+        public string DisplayName { get; set; }
+
+        public string TAG { get; set; }
+
+        public ObservableCollectionEx<ITreeViewTabProvider> TabsProvider { get; set; }
+
+        public object Data { get; set; }
+
+        public object VisibilitySettings { get; set; }
+
+        public bool IsVisible { get; set; } = true;
+
+        public string ImageResourceName { get; set; }
+    }
+}

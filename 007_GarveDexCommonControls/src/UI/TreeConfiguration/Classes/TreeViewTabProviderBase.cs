@@ -1,0 +1,19 @@
+using GarveDex.CommonControls.UI.TreeConfiguration.Classes.Interfaces;
+using GarveDex.Wpf.Extensions.Base;
+
+namespace GarveDex.CommonControls.UI.TreeConfiguration.Classes
+{
+    /// <summary>
+    /// A tab of a tree configuration window showing Data with the template named by TAG.
+    /// </summary>
+    public class TreeViewTabProviderBase : BindableBase, ITreeViewTabProvider
+    {
+        public object Data { get; set; }
+
+        public string DisplayName { get; set; }
+
+        public string TAG { get; set; }
+
+        public bool IsVisible { get; set; } = true;
+    }
+}
