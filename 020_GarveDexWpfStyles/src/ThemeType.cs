@@ -1,0 +1,8 @@
+namespace GarveDex.Wpf.Styles
+{
+    public enum ThemeType
+    {
+        Light,
+        Dark,
+    }
+}

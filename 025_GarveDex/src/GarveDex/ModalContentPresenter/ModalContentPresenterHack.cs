@@ -1,0 +1,6 @@
+namespace GarveDex.ModalContentPresenter;
+
+public class ModalContentPresenterHack
+{
+    
+}
