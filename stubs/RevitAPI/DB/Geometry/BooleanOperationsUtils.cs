@@ -3,5 +3,7 @@ namespace Autodesk.Revit.DB
 {
     public static partial class BooleanOperationsUtils
     {
+        /// <summary>Stand-in: union, difference and intersection of solids are Revit's kernel's work; no result.</summary>
+        public static Solid ExecuteBooleanOperation(Solid solid1, Solid solid2, BooleanOperationsType booleanType) => null;
     }
 }
