@@ -16,6 +16,8 @@ namespace Autodesk.Revit.ApplicationServices
         public event EventHandler<DocumentClosedEventArgs> DocumentClosed;
         public event EventHandler<DocumentChangedEventArgs> DocumentChanged;
 
+        internal void RaiseDocumentChanged(DocumentChangedEventArgs args) => DocumentChanged?.Invoke(this, args);
+
         /// <summary>Stand-in: settable so the host can say which version runs.</summary>
         public string VersionNumber { get; set; } = "2024";
 

@@ -8,6 +8,5 @@ namespace Autodesk.Revit.DB
     {
         public AddInId(Guid value) { GUID = value; }
         public Guid GUID { get; }
-        public Guid GetGUID() => GUID;
     }
 }

@@ -17,8 +17,6 @@ namespace Autodesk.Revit.DB
             set { var old = _typeName; _typeName = value ?? ""; Changed(() => _typeName = old); }
         }
 
-        public ElementId NamingCategoryId { get; private set; } = ElementId.InvalidElementId;
-
         public ICollection<ElementId> GetMemberIds() =>
             Document.Elements.Where(e => e.AssemblyInstanceId == Id).Select(e => e.Id).ToList();
 
@@ -37,7 +35,6 @@ namespace Autodesk.Revit.DB
             var assembly = document.Add(new AssemblyInstance
             {
                 Category = document.Settings.Categories[BuiltInCategory.OST_Assemblies],
-                NamingCategoryId = namingCategoryId,
                 _typeName = (category?.Name ?? "Assembly") + " " + number
             });
             foreach (var member in members) member.SetAssemblyInstanceId(assembly.Id);

@@ -11,13 +11,16 @@ namespace Autodesk.Revit.DB
     {
         private readonly Document _document;
         private readonly Action<int> _count;
+        private readonly bool _raisesChanges;
         private int _mark;
 
         /// <param name="count">Adds to the document's count of open scopes of this kind (none for a sub-transaction).</param>
-        internal ChangeScope(Document document, Action<int> count)
+        /// <param name="raisesChanges">Whether its commit tells the application what changed (transactions).</param>
+        internal ChangeScope(Document document, Action<int> count, bool raisesChanges = false)
         {
             _document = document;
             _count = count;
+            _raisesChanges = raisesChanges;
         }
 
         internal TransactionStatus Status { get; private set; } = TransactionStatus.Uninitialized;
@@ -33,6 +36,7 @@ namespace Autodesk.Revit.DB
         internal TransactionStatus Commit()
         {
             End();
+            if (_raisesChanges) _document.RaiseChanged(_mark);
             _document.ForgetLog();
             return Status = TransactionStatus.Committed;
         }

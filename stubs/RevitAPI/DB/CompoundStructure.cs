@@ -23,8 +23,6 @@ namespace Autodesk.Revit.DB
         }
 
         public IList<CompoundStructureLayer> GetLayers() => _layers.Select(Copy).ToList();
-        public void SetLayers(IList<CompoundStructureLayer> layers) => _layers = layers.Select(Copy).ToList();
-        public int LayerCount => _layers.Count;
         public double GetWidth() => _layers.Sum(l => l.Width);
 
         /// <summary>Stand-in: whether layers vary over the height; the stand-in's structures are simple.</summary>

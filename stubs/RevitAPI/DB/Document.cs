@@ -14,7 +14,7 @@ namespace Autodesk.Revit.DB
     public partial class Document : IDisposable
     {
         private readonly Dictionary<ElementId, Element> _elements = new Dictionary<ElementId, Element>();
-        private readonly List<Action> _undoLog = new List<Action>();
+        private readonly List<(Action Undo, ChangeKind Kind, ElementId Id)> _undoLog = new List<(Action, ChangeKind, ElementId)>();
         private readonly HashSet<ElementId> _added = new HashSet<ElementId>();
         private readonly HashSet<ElementId> _modified = new HashSet<ElementId>();
         private readonly HashSet<ElementId> _deleted = new HashSet<ElementId>();
@@ -88,7 +88,7 @@ namespace Autodesk.Revit.DB
             if (IsModifiable)
             {
                 _added.Add(id);
-                Log(() => { _elements.Remove(id); _added.Remove(id); });
+                Log(ChangeKind.Added, id, () => { _elements.Remove(id); _added.Remove(id); });
             }
             return element;
         }
@@ -132,7 +132,7 @@ namespace Autodesk.Revit.DB
             {
                 bool wasAdded = _added.Remove(id), wasModified = _modified.Remove(id);
                 if (!wasAdded) _deleted.Add(id);
-                Log(() =>
+                Log(ChangeKind.Deleted, id, () =>
                 {
                     _elements[id] = element;
                     if (wasAdded) _added.Add(id); else _deleted.Remove(id);
@@ -151,22 +151,32 @@ namespace Autodesk.Revit.DB
             if (!IsModifiable || !Contains(element)) return;
             var id = element.Id;
             bool isNew = !_added.Contains(id) && _modified.Add(id);
-            Log(() => { undo(); if (isNew) _modified.Remove(id); });
+            Log(ChangeKind.Modified, id, () => { undo(); if (isNew) _modified.Remove(id); });
         }
 
         // Transactions: the undo log, and how many transactions are open.
         internal int OpenTransactions { get; set; }
         internal int LogMark => _undoLog.Count;
 
-        private void Log(Action undo)
+        internal enum ChangeKind { Added, Modified, Deleted }
+
+        private void Log(ChangeKind kind, ElementId id, Action undo)
         {
-            if (IsModifiable) _undoLog.Add(undo);
+            if (IsModifiable) _undoLog.Add((undo, kind, id));
+        }
+
+        /// <summary>Tells the application's DocumentChanged handlers what was changed since the mark (a transaction's commit).</summary>
+        internal void RaiseChanged(int mark)
+        {
+            var changes = _undoLog.Skip(mark).ToList();
+            ICollection<ElementId> Of(ChangeKind kind) => changes.Where(c => c.Kind == kind).Select(c => c.Id).Distinct().ToList();
+            if (changes.Count > 0) Application?.RaiseDocumentChanged(new Events.DocumentChangedEventArgs(this, Of(ChangeKind.Added), Of(ChangeKind.Modified), Of(ChangeKind.Deleted)));
         }
 
         /// <summary>Undoes every change logged after the mark, newest first.</summary>
         internal void UndoTo(int mark)
         {
-            for (int i = _undoLog.Count - 1; i >= mark; i--) _undoLog[i]();
+            for (int i = _undoLog.Count - 1; i >= mark; i--) _undoLog[i].Undo();
             _undoLog.RemoveRange(mark, _undoLog.Count - mark);
         }
 

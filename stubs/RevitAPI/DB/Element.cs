@@ -82,7 +82,14 @@ namespace Autodesk.Revit.DB
         }
 
         public Parameter get_Parameter(BuiltInParameter parameterId) =>
-            _parameters.FirstOrDefault(p => (p.Definition as InternalDefinition)?.BuiltInParameter == parameterId && parameterId != BuiltInParameter.INVALID);
+            _parameters.FirstOrDefault(p => (p.Definition as InternalDefinition)?.BuiltInParameter == parameterId && parameterId != BuiltInParameter.INVALID)
+            ?? DerivedParameter(parameterId);
+
+        /// <summary>A read-only built-in parameter whose value Revit derives from the element (its host, its family), or null.</summary>
+        internal virtual Parameter DerivedParameter(BuiltInParameter parameterId) => null;
+
+        internal Parameter ReadOnlyParameter(BuiltInParameter parameterId, StorageType storageType, object value) =>
+            new Parameter(parameterId, storageType, value) { Element = this, IsReadOnly = true };
 
         public Parameter get_Parameter(Guid guid) => _parameters.FirstOrDefault(p => p.IsShared && p.GUID == guid);
 

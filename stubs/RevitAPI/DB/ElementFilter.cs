@@ -6,7 +6,7 @@ namespace Autodesk.Revit.DB
     {
         protected ElementFilter(bool inverted = false) { Inverted = inverted; }
 
-        public bool Inverted { get; }
+        private bool Inverted { get; }
 
         public bool PassesFilter(Element element) => element != null && Test(element) != Inverted;
 

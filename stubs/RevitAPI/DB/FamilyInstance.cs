@@ -88,6 +88,16 @@ namespace Autodesk.Revit.DB
         /// <summary>The ids of the instances that cope this one (those still in the document).</summary>
         public ICollection<ElementId> GetCopingIds() => _copings.Where(id => Document?.GetElement(id) != null).ToList();
 
+        internal override Parameter DerivedParameter(BuiltInParameter parameterId)
+        {
+            switch (parameterId)
+            {
+                case BuiltInParameter.HOST_ID_PARAM: return ReadOnlyParameter(parameterId, StorageType.ElementId, Host?.Id ?? ElementId.InvalidElementId);
+                case BuiltInParameter.SYMBOL_FAMILY_NAME_PARAM: return ReadOnlyParameter(parameterId, StorageType.String, Symbol?.FamilyName);
+                default: return null;
+            }
+        }
+
         internal override bool DependsOn(ElementId id) => base.DependsOn(id) || Host?.Id == id || SuperComponent?.Id == id;
     }
 }

@@ -51,7 +51,7 @@ namespace Autodesk.Revit.DB
         }
 
         public bool Set(double value) => StorageType == StorageType.Double && Assign(value);
-        public bool Set(int value) => (StorageType == StorageType.Integer || StorageType == StorageType.Double) && Assign(StorageType == StorageType.Double ? (object)(double)value : value);
+        public bool Set(int value) => StorageType == StorageType.Integer && Assign(value);
         public bool Set(string value) => StorageType == StorageType.String && Assign(value);
         public bool Set(ElementId value) => StorageType == StorageType.ElementId && Assign(value);
 

@@ -13,7 +13,7 @@ namespace Autodesk.Revit.DB
 
         public Transaction(Document document, string name)
         {
-            _scope = new ChangeScope(document, n => document.OpenTransactions += n);
+            _scope = new ChangeScope(document, n => document.OpenTransactions += n, raisesChanges: true);
         }
 
         public TransactionStatus Start() => _scope.Start();

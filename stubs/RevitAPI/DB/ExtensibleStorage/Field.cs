@@ -16,6 +16,5 @@ namespace Autodesk.Revit.DB.ExtensibleStorage
         public string FieldName { get; }
         public Type ValueType { get; }
         public Type KeyType { get; }
-        public Schema Schema { get; internal set; }
     }
 }

@@ -5,12 +5,7 @@ namespace Autodesk.Revit.DB.ExtensibleStorage
     {
         internal FieldBuilder(Field field) { Field = field; }
         internal Field Field { get; }
-        public string Documentation { get; private set; }
-
-        public FieldBuilder SetDocumentation(string documentation)
-        {
-            Documentation = documentation;
-            return this;
-        }
+        /// <summary>The stand-in keeps no documentation.</summary>
+        public FieldBuilder SetDocumentation(string documentation) => this;
     }
 }

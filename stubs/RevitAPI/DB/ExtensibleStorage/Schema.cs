@@ -11,16 +11,13 @@ namespace Autodesk.Revit.DB.ExtensibleStorage
         private static readonly Dictionary<Guid, Schema> Registered = new Dictionary<Guid, Schema>();
         private readonly List<Field> _fields;
 
-        internal Schema(Guid guid, string name, IEnumerable<Field> fields)
+        internal Schema(Guid guid, IEnumerable<Field> fields)
         {
             GUID = guid;
-            SchemaName = name;
             _fields = fields.ToList();
-            foreach (var f in _fields) f.Schema = this;
         }
 
         public Guid GUID { get; }
-        public string SchemaName { get; }
 
         public static Schema Lookup(Guid guid) => Registered.TryGetValue(guid, out var s) ? s : null;
 

@@ -5,25 +5,20 @@ using System.Linq;
 
 namespace Autodesk.Revit.DB.ExtensibleStorage
 {
-    /// <summary>Collects a schema's name, access and fields; Finish registers the schema.</summary>
+    /// <summary>Collects a schema's fields; Finish registers the schema.</summary>
     public partial class SchemaBuilder
     {
         private readonly Guid _guid;
         private readonly List<FieldBuilder> _fields = new List<FieldBuilder>();
-        private string _name;
 
         public SchemaBuilder(Guid guid) { _guid = guid; }
 
-        public AccessLevel ReadAccessLevel { get; private set; }
-        public AccessLevel WriteAccessLevel { get; private set; }
-        public string VendorId { get; private set; }
-        public string Documentation { get; private set; }
-
-        public SchemaBuilder SetReadAccessLevel(AccessLevel level) { ReadAccessLevel = level; return this; }
-        public SchemaBuilder SetWriteAccessLevel(AccessLevel level) { WriteAccessLevel = level; return this; }
-        public SchemaBuilder SetVendorId(string vendorId) { VendorId = vendorId; return this; }
-        public SchemaBuilder SetSchemaName(string name) { _name = name; return this; }
-        public SchemaBuilder SetDocumentation(string documentation) { Documentation = documentation; return this; }
+        // Access levels, vendor, name and documentation guard and describe data in Revit; the stand-in's schemas are open to all.
+        public SchemaBuilder SetReadAccessLevel(AccessLevel level) => this;
+        public SchemaBuilder SetWriteAccessLevel(AccessLevel level) => this;
+        public SchemaBuilder SetVendorId(string vendorId) => this;
+        public SchemaBuilder SetDocumentation(string documentation) => this;
+        public SchemaBuilder SetSchemaName(string name) => this;
 
         public FieldBuilder AddMapField(string fieldName, Type keyType, Type valueType)
         {
@@ -32,6 +27,6 @@ namespace Autodesk.Revit.DB.ExtensibleStorage
             return builder;
         }
 
-        public Schema Finish() => Schema.Register(new Schema(_guid, _name, _fields.Select(f => f.Field)));
+        public Schema Finish() => Schema.Register(new Schema(_guid, _fields.Select(f => f.Field)));
     }
 }
