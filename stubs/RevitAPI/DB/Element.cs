@@ -107,19 +107,35 @@ namespace Autodesk.Revit.DB
         /// <summary>The element's geometry, or null when it has none.</summary>
         public GeometryElement get_Geometry(Options options)
         {
-            if (Geometry.Count == 0) return null;
+            var objects = GeometryObjects();
+            if (objects.Count == 0) return null;
             var geometry = new GeometryElement();
-            geometry.Objects.AddRange(Geometry);
+            geometry.Objects.AddRange(objects);
             return geometry;
         }
 
-        /// <summary>The box around the element's location (its point, or its curve's ends and middle), or null without one.</summary>
+        internal virtual IList<GeometryObject> GeometryObjects() => Geometry;
+
+        /// <summary>The element's solids, each with the transform that places it in the model (that of a placed type's instance).</summary>
+        internal IEnumerable<(Solid Solid, Transform Transform)> GetSolids() =>
+            GeometryObjects().SelectMany(g => g is GeometryInstance gi
+                    ? gi.GetSymbolGeometry().OfType<Solid>().Select(s => (s, gi.Transform))
+                    : g is Solid s ? new[] { (s, Transform.Identity) } : Enumerable.Empty<(Solid, Transform)>())
+                .Where(p => p.Item1.Faces.Size > 0);
+
+        /// <summary>The box around the element's solids and its location (its point, or its curve's ends and middle), or null without either.</summary>
         public BoundingBoxXYZ get_BoundingBox(View view)
         {
             var points = new List<XYZ>();
             if (Location is LocationPoint lp && lp.Point != null) points.Add(lp.Point);
             if (Location is LocationCurve lc && lc.Curve != null)
                 points.AddRange(new[] { lc.Curve.GetEndPoint(0), lc.Curve.Evaluate(0.5, true), lc.Curve.GetEndPoint(1) });
+            foreach (var (solid, transform) in GetSolids())
+            {
+                var box = solid.GetBoundingBox();
+                for (int corner = 0; corner < 8; corner++)
+                    points.Add(transform.OfPoint(new XYZ((corner & 1) == 0 ? box.Min.X : box.Max.X, (corner & 2) == 0 ? box.Min.Y : box.Max.Y, (corner & 4) == 0 ? box.Min.Z : box.Max.Z)));
+            }
             if (points.Count == 0) return null;
             return new BoundingBoxXYZ
             {

@@ -88,6 +88,14 @@ namespace Autodesk.Revit.DB
         /// <summary>The ids of the instances that cope this one (those still in the document).</summary>
         public ICollection<ElementId> GetCopingIds() => _copings.Where(id => Document?.GetElement(id) != null).ToList();
 
+        /// <summary>Its own geometry, else its type's geometry placed by its transform.</summary>
+        internal override IList<GeometryObject> GeometryObjects()
+        {
+            var symbolGeometry = Symbol?.get_Geometry(null);
+            if (Geometry.Count > 0 || symbolGeometry == null) return Geometry;
+            return new List<GeometryObject> { new GeometryInstance(Document, Symbol.Id, symbolGeometry, GetTransform()) };
+        }
+
         internal override Parameter DerivedParameter(BuiltInParameter parameterId)
         {
             switch (parameterId)
