@@ -1,6 +1,7 @@
 using Ac.Mui;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
+using GarveDex.Revit.FramingDimensioning.Plugin.Starts;
 using GarveDex.Revit.Licensing;
 
 namespace GarveDex.Revit.FloorPlus
@@ -10,6 +11,22 @@ namespace GarveDex.Revit.FloorPlus
     /// </summary>
     public partial class Core
     {
+        private readonly ICommandStart _commandStart;
+
+        public Core()
+        {
+        }
+
+        /// <summary>
+        /// A Core that runs <paramref name="commandStart"/> as its action.
+        /// </summary>
+        public Core(UIApplication uiApp, ICommandStart commandStart, string transactionName)
+        {
+            UiApp = uiApp;
+            _commandStart = commandStart;
+            TransactionName = transactionName;
+        }
+
         public UIApplication UiApp { get; set; }
 
         public string Action { get; set; }
@@ -55,7 +72,14 @@ namespace GarveDex.Revit.FloorPlus
             group?.Start();
             try
             {
-                RunAction(ref result);
+                if (_commandStart != null)
+                {
+                    result = _commandStart.Start(UiApp);
+                }
+                else
+                {
+                    RunAction(ref result);
+                }
             }
             finally
             {

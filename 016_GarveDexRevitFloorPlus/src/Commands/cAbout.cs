@@ -27,8 +27,8 @@ public class cAbout : IExternalCommand
         Ac.Mui.Localization.Language = ConfigAppDomain.GetDesiredLanguage("en");
 
         ConfigAppDomain.InitAppDomain(Ac.Mui.Localization.Language,
-            Resources.ApplicationData_ProductH40,
-            Resources.ApplicationData_SubProductH40,
+            ResourcesMetal.ApplicationData_ProductH40,
+            ResourcesMetal.ApplicationData_SubProductH40,
             cEHelp.GetHelpUrl());
 
         //For update prog we have to use the orginal language
