@@ -1,0 +1,132 @@
+// Stand-in for the Revit API (RevitAPI.dll), written from this project's calls; not Autodesk's code.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace Autodesk.Revit.DB
+{
+    /// <summary>
+    /// An element of a Document. The stand-in's elements are made by the host or by tests (public constructor,
+    /// setters for Category, Location and type, AddParameter: stand-in members that Revit doesn't have) and handed
+    /// to the document with Document.Add, which gives them their id.
+    /// </summary>
+    public partial class Element : IDisposable
+    {
+        private readonly List<Parameter> _parameters = new List<Parameter>();
+        private string _name = "";
+        private Location _location;
+        private ElementId _typeId = ElementId.InvalidElementId;
+
+        public Document Document { get; internal set; }
+        public ElementId Id { get; internal set; } = ElementId.InvalidElementId;
+        public string UniqueId { get; set; }
+
+        public virtual string Name
+        {
+            get => _name;
+            set { var old = _name; _name = value ?? ""; Changed(() => _name = old); }
+        }
+
+        /// <summary>Stand-in: settable so the host can give the element its category.</summary>
+        public Category Category { get; set; }
+
+        /// <summary>Stand-in: settable so the host can give the element its location.</summary>
+        public Location Location
+        {
+            get => _location;
+            set { _location = value; if (value != null) value.Owner = this; }
+        }
+
+        /// <summary>Stand-in: the view that owns this element (view-specific elements), else invalid.</summary>
+        public ElementId OwnerViewId { get; set; } = ElementId.InvalidElementId;
+        public ElementId LevelId { get; set; } = ElementId.InvalidElementId;
+        private ElementId _assemblyInstanceId = ElementId.InvalidElementId;
+
+        /// <summary>The assembly the element is a member of (while that assembly is in the document).</summary>
+        public ElementId AssemblyInstanceId => Document?.GetElement(_assemblyInstanceId) is AssemblyInstance ? _assemblyInstanceId : ElementId.InvalidElementId;
+
+        internal void SetAssemblyInstanceId(ElementId assemblyId)
+        {
+            var old = _assemblyInstanceId;
+            _assemblyInstanceId = assemblyId;
+            Changed(() => _assemblyInstanceId = old);
+        }
+
+        public ElementId GetTypeId() => _typeId;
+
+        /// <summary>Stand-in: gives the element its type without recording a change (the host's model file).</summary>
+        public void SetTypeId(ElementId typeId) => _typeId = typeId ?? ElementId.InvalidElementId;
+
+        public ElementId ChangeTypeId(ElementId typeId)
+        {
+            var old = _typeId;
+            _typeId = typeId;
+            Changed(() => _typeId = old);
+            return typeId;
+        }
+
+
+        public ParameterSet Parameters
+        {
+            get { var set = new ParameterSet(); foreach (var p in _parameters) set.Insert(p); return set; }
+        }
+
+        public IList<Parameter> GetOrderedParameters() => _parameters.ToList();
+
+        /// <summary>Stand-in: gives the element a parameter (the host's model file, tests).</summary>
+        public Parameter AddParameter(Parameter parameter)
+        {
+            parameter.Element = this;
+            _parameters.Add(parameter);
+            return parameter;
+        }
+
+        public Parameter get_Parameter(BuiltInParameter parameterId) =>
+            _parameters.FirstOrDefault(p => (p.Definition as InternalDefinition)?.BuiltInParameter == parameterId && parameterId != BuiltInParameter.INVALID);
+
+        public Parameter get_Parameter(Guid guid) => _parameters.FirstOrDefault(p => p.IsShared && p.GUID == guid);
+
+        public Parameter get_Parameter(Definition definition) =>
+            _parameters.FirstOrDefault(p => ReferenceEquals(p.Definition, definition))
+            ?? _parameters.FirstOrDefault(p => definition is ExternalDefinition ed ? p.IsShared && p.GUID == ed.GUID : p.Definition?.Name == definition?.Name);
+
+        public Parameter LookupParameter(string name) => _parameters.FirstOrDefault(p => p.Definition?.Name == name);
+
+        public IList<Parameter> GetParameters(string name) => _parameters.Where(p => p.Definition?.Name == name).ToList();
+
+        /// <summary>Stand-in: the geometry the host or a test gave the element (Revit's engine would compute it).</summary>
+        public IList<GeometryObject> Geometry { get; } = new List<GeometryObject>();
+
+        /// <summary>The element's geometry, or null when it has none.</summary>
+        public GeometryElement get_Geometry(Options options)
+        {
+            if (Geometry.Count == 0) return null;
+            var geometry = new GeometryElement();
+            geometry.Objects.AddRange(Geometry);
+            return geometry;
+        }
+
+        /// <summary>The box around the element's location (its point, or its curve's ends and middle), or null without one.</summary>
+        public BoundingBoxXYZ get_BoundingBox(View view)
+        {
+            var points = new List<XYZ>();
+            if (Location is LocationPoint lp && lp.Point != null) points.Add(lp.Point);
+            if (Location is LocationCurve lc && lc.Curve != null)
+                points.AddRange(new[] { lc.Curve.GetEndPoint(0), lc.Curve.Evaluate(0.5, true), lc.Curve.GetEndPoint(1) });
+            if (points.Count == 0) return null;
+            return new BoundingBoxXYZ
+            {
+                Min = new XYZ(points.Min(p => p.X), points.Min(p => p.Y), points.Min(p => p.Z)),
+                Max = new XYZ(points.Max(p => p.X), points.Max(p => p.Y), points.Max(p => p.Z))
+            };
+        }
+
+        public virtual void Dispose() { }
+
+        /// <summary>Whether deleting the element with this id deletes this one too (its type, its host, ...).</summary>
+        internal virtual bool DependsOn(ElementId id) => _typeId == id;
+
+        /// <summary>Marks the element modified in its document and records how to undo the change.</summary>
+        internal void Changed(Action undo) => Document?.RecordModified(this, undo);
+    }
+}
