@@ -5,6 +5,7 @@ using System.Text;
 using System.Windows;
 using System.Xml.Linq;
 using Ac.Mui;
+using Localization = Ac.Mui.Localization;
 using GarveDex.Utilities.AppDomainUtils;
 using GarveDex.Utilities.WebUtils;
 using GarveDex.Wpf.Extensions.Base;

@@ -7,6 +7,7 @@ using System.Windows;
 using System.Windows.Controls;
 using GarveDex.Utilities.AppDomainUtils;
 using Ac.Mui;
+using Localization = Ac.Mui.Localization;
 using Brite.Controls;
 using GarveDex.ProgressBar;
 

@@ -1,4 +1,5 @@
 using Ac.Mui;
+using Localization = Ac.Mui.Localization;
 using System;
 using System.Windows;
 using System.Windows.Controls;

@@ -27,6 +27,7 @@ using GarveDex.Wpf.Styles.CustomTemplates.Menus;
 using GarveDex.Wpf.Styles.CustomTemplates.TabControls;
 using GarveDex.Wpf.Styles.PWGridControls;
 using Ac.Mui;
+using Localization = Ac.Mui.Localization;
 using Ac.Products;
 using Button = System.Windows.Controls.Button;
 using ComboBox = System.Windows.Controls.ComboBox;

@@ -1,0 +1,32 @@
+using Autodesk.Revit.DB;
+using Autodesk.Revit.UI;
+
+namespace GarveDex.ElementExtentions
+{
+    /// <summary>
+    /// The Revit session a window works on: the application, its active document and view.
+    /// </summary>
+    public class DocumentContainer
+    {
+        /// <summary>
+        /// The two flags choose the linked documents taken besides the project document; the members here read the
+        /// active document alone.
+        /// </summary>
+        public DocumentContainer(UIApplication uiApp, bool withLinkedDocuments = false, bool withVisibleLinksOnly = false)
+        {
+            UiApp = uiApp;
+        }
+
+        public UIApplication UiApp { get; }
+
+        public UIDocument ActiveUiDocument => UiApp?.ActiveUIDocument;
+
+        public UIDocument UiDoc => ActiveUiDocument;
+
+        public Document Doc => ActiveUiDocument?.Document;
+
+        public Document CurrentProjectDocument => Doc;
+
+        public View ActiveView => ActiveUiDocument?.ActiveView;
+    }
+}
