@@ -1,0 +1,19 @@
+// Stand-in for the Revit API (RevitAPI.dll), written from this project's calls; not Autodesk's code.
+namespace Autodesk.Revit.DB
+{
+    public abstract partial class Definition : APIObject
+    {
+        private readonly ForgeTypeId _dataType;
+
+        protected Definition(string name, ForgeTypeId dataType = null)
+        {
+            Name = name;
+            _dataType = dataType ?? new ForgeTypeId();
+        }
+
+        public string Name { get; }
+
+        /// <summary>The spec of the parameter's values (empty when not known).</summary>
+        public ForgeTypeId GetDataType() => _dataType;
+    }
+}
