@@ -14,7 +14,7 @@ namespace Autodesk.Revit.DB
         internal AddInId AddInId { get; }
         internal Guid Guid { get; }
 
-        public override bool Equals(object obj) => obj is UpdaterId other && other.Guid == Guid && other.AddInId.GetGUID() == AddInId.GetGUID();
+        public override bool Equals(object obj) => obj is UpdaterId other && other.Guid == Guid && other.AddInId.GUID == AddInId.GUID;
         public override int GetHashCode() => Guid.GetHashCode();
     }
 }
