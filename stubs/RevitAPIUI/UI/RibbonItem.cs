@@ -11,6 +11,8 @@ namespace Autodesk.Revit.UI
     public abstract class RibbonItem
     {
         ContextualHelp _contextualHelp;
+        // Images are held as objects, so the class loads where WPF is missing (Mono); only using an image needs it.
+        object _toolTipImage;
 
         internal RibbonItem(RibbonItemData data, RibbonItemType itemType)
         {
@@ -18,7 +20,7 @@ namespace Autodesk.Revit.UI
             ItemText = data.Text;
             ToolTip = data.ToolTip;
             LongDescription = data.LongDescription;
-            ToolTipImage = data.ToolTipImage;
+            _toolTipImage = data.toolTipImage;
             _contextualHelp = data.ContextualHelp;
             ItemType = itemType;
         }
@@ -28,7 +30,7 @@ namespace Autodesk.Revit.UI
         public string ItemText { get; set; }
         public string ToolTip { get; set; }
         public string LongDescription { get; set; }
-        public ImageSource ToolTipImage { get; set; }
+        public ImageSource ToolTipImage { get => (ImageSource)_toolTipImage; set => _toolTipImage = value; }
         public bool Enabled { get; set; } = true;
         public bool Visible { get; set; } = true;
 
@@ -40,12 +42,13 @@ namespace Autodesk.Revit.UI
     {
         internal RibbonButton(ButtonData data, RibbonItemType itemType) : base(data, itemType)
         {
-            Image = data.Image;
-            LargeImage = data.LargeImage;
+            _image = data.image;
+            _largeImage = data.largeImage;
         }
 
-        public ImageSource Image { get; set; }
-        public ImageSource LargeImage { get; set; }
+        object _image, _largeImage;
+        public ImageSource Image { get => (ImageSource)_image; set => _image = value; }
+        public ImageSource LargeImage { get => (ImageSource)_largeImage; set => _largeImage = value; }
     }
 
     public class PushButton : RibbonButton

@@ -12,7 +12,9 @@ namespace Autodesk.Revit.UI
         public string Text { get; set; }
         public string ToolTip { get; set; }
         public string LongDescription { get; set; }
-        public ImageSource ToolTipImage { get; set; }
+        // Images are held as objects, so the class loads where WPF is missing (Mono); only using an image needs it.
+        internal object toolTipImage, image, largeImage;
+        public ImageSource ToolTipImage { get => (ImageSource)toolTipImage; set => toolTipImage = value; }
         internal ContextualHelp ContextualHelp { get; private set; }
 
         public void SetContextualHelp(ContextualHelp contextualHelp) { ContextualHelp = contextualHelp; }
@@ -22,8 +24,8 @@ namespace Autodesk.Revit.UI
     {
         protected ButtonData(string name, string text) : base(name) { Text = text; }
 
-        public ImageSource Image { get; set; }
-        public ImageSource LargeImage { get; set; }
+        public ImageSource Image { get => (ImageSource)image; set => image = value; }
+        public ImageSource LargeImage { get => (ImageSource)largeImage; set => largeImage = value; }
     }
 
     public class PushButtonData : ButtonData
