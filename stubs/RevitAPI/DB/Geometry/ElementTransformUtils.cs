@@ -1,7 +1,28 @@
 // Stand-in for the Revit API (RevitAPI.dll), written from this project's calls; not Autodesk's code.
+using System;
+using System.Collections.Generic;
+
 namespace Autodesk.Revit.DB
 {
+    /// <summary>Moves and rotates elements: the stand-in moves the element's location (its point or its curve).</summary>
     public static partial class ElementTransformUtils
     {
+        public static void MoveElement(Document document, ElementId elementId, XYZ translation) =>
+            Place(document.GetElement(elementId), Transform.CreateTranslation(translation));
+
+        public static void RotateElement(Document document, ElementId elementId, Line axis, double angle) =>
+            Place(document.GetElement(elementId), Transform.CreateRotationAtPoint(axis.Direction, angle, axis.Origin));
+
+        /// <summary>Stand-in: copying an element is the document's work, which the stand-in doesn't do.</summary>
+        public static ICollection<ElementId> CopyElements(Document document, ICollection<ElementId> elementsToCopy, XYZ translation) =>
+            throw new NotSupportedException("The Revit stand-in does not copy elements.");
+
+        private static void Place(Element element, Transform transform)
+        {
+            if (element?.Location is LocationPoint point)
+                point.Point = transform.OfPoint(point.Point);
+            else if (element?.Location is LocationCurve curve)
+                curve.Curve = curve.Curve.CreateTransformed(transform);
+        }
     }
 }
