@@ -43,7 +43,7 @@ namespace Autodesk.Revit.DB
 
         public double ApproximateLength => Length;
 
-        public double GetEndParameter(int index)
+        internal double GetEndParameter(int index)
         {
             if (!IsBound)
                 throw new InvalidOperationException("The curve is unbound.");
@@ -52,23 +52,10 @@ namespace Autodesk.Revit.DB
 
         public XYZ GetEndPoint(int index) => PointAt(GetEndParameter(index));
 
-        public double ComputeRawParameter(double normalizedParameter) =>
+        internal double ComputeRawParameter(double normalizedParameter) =>
             IsBound ? _startParameter + normalizedParameter * (_endParameter - _startParameter) : normalizedParameter;
 
-        public double ComputeNormalizedParameter(double rawParameter) =>
-            IsBound ? (rawParameter - _startParameter) / (_endParameter - _startParameter) : rawParameter;
-
         public XYZ Evaluate(double parameter, bool normalized) => PointAt(normalized ? ComputeRawParameter(parameter) : parameter);
-
-        /// <summary>Origin is the point, BasisX the first derivative at the parameter.</summary>
-        public Transform ComputeDerivatives(double parameter, bool normalized)
-        {
-            double raw = normalized ? ComputeRawParameter(parameter) : parameter;
-            var derivatives = Transform.Identity;
-            derivatives.Origin = PointAt(raw);
-            derivatives.BasisX = TangentAt(raw);
-            return derivatives;
-        }
 
         /// <summary>The nearest point of the curve (its ends included when bound).</summary>
         public IntersectionResult Project(XYZ point)
@@ -88,8 +75,6 @@ namespace Autodesk.Revit.DB
             return parameter >= Math.Min(_startParameter, _endParameter) - tolerance
                 && parameter <= Math.Max(_startParameter, _endParameter) + tolerance;
         }
-
-        public void MakeBound(double startParameter, double endParameter) => Bind(startParameter, endParameter);
 
         public void MakeUnbound() => IsBound = false;
 
@@ -112,7 +97,7 @@ namespace Autodesk.Revit.DB
         }
 
         /// <summary>Points along the curve, ends included.</summary>
-        internal IList<XYZ> Tessellate()
+        public IList<XYZ> Tessellate()
         {
             int segments = this is Line ? 1 : Math.Max(2, (int)Math.Ceiling(Math.Abs(_endParameter - _startParameter) / (Math.PI / 180)));
             var points = new List<XYZ>();

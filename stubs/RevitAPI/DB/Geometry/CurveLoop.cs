@@ -21,8 +21,6 @@ namespace Autodesk.Revit.DB
 
         public void Append(Curve curve) => _curves.Add(curve.Clone());
 
-        public int NumberOfCurves() => _curves.Count;
-
         public bool IsOpen() =>
             _curves.Count == 0 || !_curves[_curves.Count - 1].GetEndPoint(1).IsAlmostEqualTo(_curves[0].GetEndPoint(0), Line.ShortCurveTolerance);
 

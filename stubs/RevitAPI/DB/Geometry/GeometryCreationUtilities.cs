@@ -18,11 +18,8 @@ namespace Autodesk.Revit.DB
                 throw new ArgumentException("The extrusion direction lies in the plane of the profile.");
             if (direction.DotProduct(plane.Normal) < 0)
                 plane = Plane.CreateByOriginAndBasis(plane.Origin, plane.YVec, plane.XVec);
-            List<List<UV>> profile = profileLoops.Select(loop => loop.SelectMany(c => c.Tessellate().Skip(1)).Select(p =>
-            {
-                plane.Project(p, out UV uv, out _);
-                return uv;
-            }).ToList()).ToList();
+            List<List<UV>> profile = profileLoops.Select(loop => loop.SelectMany(c => c.Tessellate().Skip(1))
+                .Select(p => new UV(p.Subtract(plane.Origin).DotProduct(plane.XVec), p.Subtract(plane.Origin).DotProduct(plane.YVec))).ToList()).ToList();
 
             var solid = new Solid(plane, profile, direction, extrusionDist);
             XYZ shift = direction.Multiply(extrusionDist);

@@ -5,7 +5,6 @@ namespace Autodesk.Revit.DB
     public partial class Options
     {
         public bool ComputeReferences { get; set; }
-        public bool IncludeNonVisibleObjects { get; set; }
         public ViewDetailLevel DetailLevel { get; set; }
         public View View { get; set; }
     }

@@ -30,27 +30,11 @@ namespace Autodesk.Revit.DB
             return new Plane(origin, x, n.CrossProduct(x), n);
         }
 
-        public static Plane CreateByOriginAndBasis(XYZ origin, XYZ basisX, XYZ basisY)
+        internal static Plane CreateByOriginAndBasis(XYZ origin, XYZ basisX, XYZ basisY)
         {
             XYZ x = basisX.Normalize(), y = basisY.Normalize();
             return new Plane(origin, x, y, x.CrossProduct(y).Normalize());
         }
 
-        public static Plane CreateByThreePoints(XYZ point1, XYZ point2, XYZ point3)
-        {
-            XYZ x = point2.Subtract(point1).Normalize();
-            XYZ normal = x.CrossProduct(point3.Subtract(point1)).Normalize();
-            if (normal.IsZeroLength())
-                throw new ArgumentException("The three points lie on one line.");
-            return new Plane(point1, x, normal.CrossProduct(x), normal);
-        }
-
-        /// <summary>The plane coordinates of point and its signed distance from the plane.</summary>
-        public void Project(XYZ point, out UV uv, out double distance)
-        {
-            XYZ v = point.Subtract(Origin);
-            uv = new UV(v.DotProduct(XVec), v.DotProduct(YVec));
-            distance = v.DotProduct(Normal);
-        }
     }
 }

@@ -6,7 +6,7 @@ namespace Autodesk.Revit.DB
     {
         private Point(XYZ coord) => Coord = coord;
 
-        public XYZ Coord { get; }
+        internal XYZ Coord { get; }
 
         public static Point Create(XYZ coord) => new Point(coord);
     }

@@ -95,22 +95,18 @@ namespace Autodesk.Revit.DB
                 cuts = cuts.Where(line.IsWithin).Concat(new[] { line.GetEndParameter(0), line.GetEndParameter(1) }).ToList();
             cuts = cuts.OrderBy(t => t).ToList();
             bool inside = options?.ResultType != SolidCurveIntersectionMode.CurveSegmentsOutside;
-            double? start = null;
+            var pieces = new List<(double Start, double End)>();
             for (int i = 0; i + 1 < cuts.Count; i++)
             {
-                if (cuts[i + 1] - cuts[i] < Line.ShortCurveTolerance)
+                if (cuts[i + 1] - cuts[i] < XYZ.Tolerance || Contains(line.Evaluate((cuts[i] + cuts[i + 1]) / 2, false)) != inside)
                     continue;
-                bool wanted = Contains(line.Evaluate((cuts[i] + cuts[i + 1]) / 2, false)) == inside;
-                if (wanted && start == null)
-                    start = cuts[i];
-                if (!wanted && start != null)
-                {
-                    result.Segments.Add(Line.CreateBound(line.Evaluate(start.Value, false), line.Evaluate(cuts[i], false)));
-                    start = null;
-                }
+                if (pieces.Count > 0 && Math.Abs(pieces[pieces.Count - 1].End - cuts[i]) < XYZ.Tolerance)
+                    pieces[pieces.Count - 1] = (pieces[pieces.Count - 1].Start, cuts[i + 1]);
+                else
+                    pieces.Add((cuts[i], cuts[i + 1]));
             }
-            if (start != null)
-                result.Segments.Add(Line.CreateBound(line.Evaluate(start.Value, false), line.Evaluate(cuts[cuts.Count - 1], false)));
+            foreach (var (start, end) in pieces.Where(p => p.End - p.Start >= Line.ShortCurveTolerance))
+                result.Segments.Add(Line.CreateBound(line.Evaluate(start, false), line.Evaluate(end, false)));
             return result;
         }
     }

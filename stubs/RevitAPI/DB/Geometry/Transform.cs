@@ -33,10 +33,10 @@ namespace Autodesk.Revit.DB
 
         public bool IsIdentity => IsTranslation && Origin.IsZeroLength();
 
-        public bool IsTranslation =>
+        internal bool IsTranslation =>
             BasisX.IsAlmostEqualTo(XYZ.BasisX) && BasisY.IsAlmostEqualTo(XYZ.BasisY) && BasisZ.IsAlmostEqualTo(XYZ.BasisZ);
 
-        public double Determinant => BasisX.TripleProduct(BasisY, BasisZ);
+        internal double Determinant => BasisX.TripleProduct(BasisY, BasisZ);
 
         public static Transform CreateTranslation(XYZ vector) => new Transform(vector, XYZ.BasisX, XYZ.BasisY, XYZ.BasisZ);
 

@@ -31,7 +31,7 @@ namespace Autodesk.Revit.DB
         public XYZ Add(XYZ source) => new XYZ(X + source.X, Y + source.Y, Z + source.Z);
         public XYZ Subtract(XYZ source) => new XYZ(X - source.X, Y - source.Y, Z - source.Z);
         public XYZ Multiply(double value) => new XYZ(X * value, Y * value, Z * value);
-        public XYZ Divide(double value) => new XYZ(X / value, Y / value, Z / value);
+        internal XYZ Divide(double value) => new XYZ(X / value, Y / value, Z / value);
         public XYZ Negate() => new XYZ(-X, -Y, -Z);
 
         public double DotProduct(XYZ source) => X * source.X + Y * source.Y + Z * source.Z;
@@ -39,7 +39,7 @@ namespace Autodesk.Revit.DB
         public XYZ CrossProduct(XYZ source) =>
             new XYZ(Y * source.Z - Z * source.Y, Z * source.X - X * source.Z, X * source.Y - Y * source.X);
 
-        public double TripleProduct(XYZ middle, XYZ right) => DotProduct(middle.CrossProduct(right));
+        internal double TripleProduct(XYZ middle, XYZ right) => DotProduct(middle.CrossProduct(right));
 
         public double GetLength() => Math.Sqrt(X * X + Y * Y + Z * Z);
 
@@ -52,8 +52,6 @@ namespace Autodesk.Revit.DB
         public double DistanceTo(XYZ source) => Subtract(source).GetLength();
 
         public bool IsZeroLength() => GetLength() < Tolerance;
-
-        public bool IsUnitLength() => Math.Abs(GetLength() - 1) < Tolerance;
 
         public bool IsAlmostEqualTo(XYZ source) => IsAlmostEqualTo(source, Tolerance);
 
