@@ -18,6 +18,9 @@ namespace Autodesk.Revit.ApplicationServices
 
         internal void RaiseDocumentChanged(DocumentChangedEventArgs args) => DocumentChanged?.Invoke(this, args);
 
+        /// <summary>Creates geometry and other objects that are not elements.</summary>
+        public Autodesk.Revit.Creation.Application Create { get; } = new Autodesk.Revit.Creation.Application();
+
         /// <summary>Stand-in: settable so the host can say which version runs.</summary>
         public string VersionNumber { get; set; } = "2024";
 

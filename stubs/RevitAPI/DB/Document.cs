@@ -43,6 +43,10 @@ namespace Autodesk.Revit.DB
         public ProjectInfo ProjectInformation =>
             Elements.OfType<ProjectInfo>().FirstOrDefault() ?? Insert(new ProjectInfo { Category = Settings.Categories[BuiltInCategory.OST_ProjectInformation] });
 
+        /// <summary>Creates elements in this document.</summary>
+        public Autodesk.Revit.Creation.Document Create => _create ?? (_create = new Autodesk.Revit.Creation.Document(this));
+        private Autodesk.Revit.Creation.Document _create;
+
         /// <summary>Stand-in: settable so the host (UIDocument.ActiveView) can give the document its active view.</summary>
         public View ActiveView { get; set; }
 

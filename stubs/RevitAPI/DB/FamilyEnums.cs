@@ -2,5 +2,6 @@
 namespace Autodesk.Revit.DB
 {
     public enum FamilyHostingBehavior { None, Wall, Floor, Ceiling, Roof, Face }
+    public enum FamilyInstanceReferenceType { Left, CenterLeftRight, Right, Front, CenterFrontBack, Back, Bottom, CenterElevation, Top, NotAReference, StrongReference, WeakReference }
     public enum FamilyPlacementType { Invalid, OneLevelBased, OneLevelBasedHosted, TwoLevelsBased, ViewBased, WorkPlaneBased, CurveBased, CurveBasedDetail, CurveDrivenStructural, Adaptive }
 }

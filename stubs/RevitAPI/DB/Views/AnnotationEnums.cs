@@ -12,6 +12,4 @@ namespace Autodesk.Revit.DB
     public enum TextAlignFlags { TEF_ALIGN_LEFT, TEF_ALIGN_RIGHT, TEF_ALIGN_CENTER }
 
     public enum ImageTypeSource { Import }
-
-    public enum FamilyInstanceReferenceType { Front }
 }
