@@ -30,7 +30,6 @@ namespace Autodesk.Revit.DB
         public string Title { get; set; }
         public string PathName { get; set; }
         public bool IsFamilyDocument { get; set; }
-        public bool IsReadOnly { get; set; }
         public Settings Settings { get; } = new Settings();
 
         /// <summary>Stand-in: settable so the host can give the document its application.</summary>
@@ -112,7 +111,7 @@ namespace Autodesk.Revit.DB
 
         public Element GetElement(string uniqueId) => _elements.Values.FirstOrDefault(e => e.UniqueId == uniqueId);
 
-        /// <summary>Deletes the element and the elements that depend on it (hosted instances, parts of an assembly); returns all deleted ids.</summary>
+        /// <summary>Deletes the element and the elements that depend on it (instances of a deleted type, hosted and nested instances); returns all deleted ids.</summary>
         public ICollection<ElementId> Delete(ElementId elementId)
         {
             var deleted = new List<ElementId>();

@@ -15,11 +15,7 @@ namespace Autodesk.Revit.DB
         private readonly bool[] _extended = new bool[2];
         private bool _workPlaneFlipped;
 
-        public FamilySymbol Symbol
-        {
-            get => Document?.GetElement(GetTypeId()) as FamilySymbol;
-            set => ChangeTypeId(value.Id);
-        }
+        public FamilySymbol Symbol => Document?.GetElement(GetTypeId()) as FamilySymbol;
 
         /// <summary>Stand-in: settable so the host can give the instance its host element.</summary>
         public Element Host { get; set; }
@@ -36,9 +32,11 @@ namespace Autodesk.Revit.DB
         /// <summary>Stand-in: settable so the host can give a face-hosted instance its face.</summary>
         public Reference HostFace { get; set; }
 
-        /// <summary>Stand-in: settable so the host can give the instance its orientation.</summary>
-        public XYZ FacingOrientation { get; set; }
-        public XYZ HandOrientation { get; set; }
+        private XYZ _hand, _facing;
+
+        /// <summary>The instance's X and Y axes: those the host gave (stand-in setters), else its location's rotation.</summary>
+        public XYZ HandOrientation { get => _hand ?? base.GetTransform().BasisX; set => _hand = value; }
+        public XYZ FacingOrientation { get => _facing ?? base.GetTransform().BasisY; set => _facing = value; }
 
         public bool CanFlipWorkPlane => Symbol?.Family?.FamilyPlacementType == FamilyPlacementType.WorkPlaneBased;
 
@@ -58,11 +56,10 @@ namespace Autodesk.Revit.DB
             Changed(() => _extended[end] = old);
         }
 
-        /// <summary>Uses the hand and facing orientations as X and Y axes when the host gave them.</summary>
+        /// <summary>Its location with the hand and facing orientations as X and Y axes.</summary>
         public override Transform GetTransform()
         {
             var transform = base.GetTransform();
-            if (HandOrientation == null || FacingOrientation == null) return transform;
             transform.BasisX = HandOrientation;
             transform.BasisY = FacingOrientation;
             transform.BasisZ = HandOrientation.CrossProduct(FacingOrientation);
