@@ -15,7 +15,7 @@ namespace Autodesk.Revit.DB
         private int _mark;
 
         /// <param name="count">Adds to the document's count of open scopes of this kind (none for a sub-transaction).</param>
-        /// <param name="raisesChanges">Whether its commit tells the application what changed (transactions).</param>
+        /// <param name="raisesChanges">Whether its commit runs the updaters and tells the application what changed (transactions).</param>
         internal ChangeScope(Document document, Action<int> count, bool raisesChanges = false)
         {
             _document = document;
@@ -35,8 +35,9 @@ namespace Autodesk.Revit.DB
 
         internal TransactionStatus Commit()
         {
+            if (_raisesChanges && Status == TransactionStatus.Started) _document.Committing(_mark);
             End();
-            if (_raisesChanges) _document.RaiseChanged(_mark);
+            if (_raisesChanges) _document.Committed(_mark);
             _document.ForgetLog();
             return Status = TransactionStatus.Committed;
         }

@@ -168,12 +168,31 @@ namespace Autodesk.Revit.DB
             if (IsModifiable) _undoLog.Add((undo, kind, id));
         }
 
-        /// <summary>Tells the application's DocumentChanged handlers what was changed since the mark (a transaction's commit).</summary>
-        internal void RaiseChanged(int mark)
+        /// <summary>The ids of the elements added, modified and deleted since the mark.</summary>
+        internal (ICollection<ElementId> Added, ICollection<ElementId> Modified, ICollection<ElementId> Deleted) ChangesSince(int mark)
         {
             var changes = _undoLog.Skip(mark).ToList();
-            ICollection<ElementId> Of(ChangeKind kind) => changes.Where(c => c.Kind == kind).Select(c => c.Id).Distinct().ToList();
-            if (changes.Count > 0) Application?.RaiseDocumentChanged(new Events.DocumentChangedEventArgs(this, Of(ChangeKind.Added), Of(ChangeKind.Modified), Of(ChangeKind.Deleted)));
+            HashSet<ElementId> Of(ChangeKind kind) => new HashSet<ElementId>(changes.Where(c => c.Kind == kind).Select(c => c.Id));
+            HashSet<ElementId> added = Of(ChangeKind.Added), modified = Of(ChangeKind.Modified), deleted = Of(ChangeKind.Deleted);
+            // an element added (or deleted) in the same span is reported as that alone; one both added and deleted not at all
+            return (added.Except(deleted).ToList(), modified.Except(added).Except(deleted).ToList(), deleted.Except(added).ToList());
+        }
+
+        /// <summary>
+        /// What the host does when a transaction commits: the updaters whose triggers match the changes run
+        /// (inside the transaction), then the application's DocumentChanged handlers are told what changed.
+        /// </summary>
+        internal void Committing(int mark)
+        {
+            var (added, _, _) = ChangesSince(mark);
+            UpdaterRegistry.Run(this, added);
+        }
+
+        internal void Committed(int mark)
+        {
+            var (added, modified, deleted) = ChangesSince(mark);
+            if (added.Count + modified.Count + deleted.Count > 0)
+                Application?.RaiseDocumentChanged(new Events.DocumentChangedEventArgs(this, added, modified, deleted));
         }
 
         /// <summary>Undoes every change logged after the mark, newest first.</summary>
