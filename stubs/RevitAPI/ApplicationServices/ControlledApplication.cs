@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace Autodesk.Revit.ApplicationServices
 {
-    public enum ProductType { Unknown, Revit, MEP, Architecture, Structure, LT }
+    public enum ProductType { Revit, LT }
 
     /// <summary>The application as add-ins see it at startup; its journal is that of the Application it wraps.</summary>
     public partial class ControlledApplication

@@ -3,9 +3,9 @@ using System;
 
 namespace Autodesk.Revit.Attributes
 {
-    public enum TransactionMode { Manual, ReadOnly }
+    public enum TransactionMode { Manual }
     public enum RegenerationOption { Manual }
-    public enum JournalingMode { UsingCommandData, NoCommandData }
+    public enum JournalingMode { UsingCommandData }
 
     /// <summary>How the host opens transactions for a command: the command class carries it.</summary>
     [AttributeUsage(AttributeTargets.Class)]

@@ -1,7 +1,7 @@
 // Stand-in for the Revit API (RevitAPI.dll), written from this project's calls; not Autodesk's code.
 namespace Autodesk.Revit.DB
 {
-    public enum FamilyHostingBehavior { None, Wall, Floor, Ceiling, Roof, Face }
-    public enum FamilyInstanceReferenceType { Left, CenterLeftRight, Right, Front, CenterFrontBack, Back, Bottom, CenterElevation, Top, NotAReference, StrongReference, WeakReference }
-    public enum FamilyPlacementType { Invalid, OneLevelBased, OneLevelBasedHosted, TwoLevelsBased, ViewBased, WorkPlaneBased, CurveBased, CurveBasedDetail, CurveDrivenStructural, Adaptive }
+    public enum FamilyHostingBehavior { None, Face }
+    public enum FamilyInstanceReferenceType { Front }
+    public enum FamilyPlacementType { Invalid, WorkPlaneBased, CurveDrivenStructural }
 }

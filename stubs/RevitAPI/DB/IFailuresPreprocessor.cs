@@ -7,7 +7,7 @@ namespace Autodesk.Revit.DB
         FailureProcessingResult PreprocessFailures(FailuresAccessor failuresAccessor);
     }
 
-    public enum FailureProcessingResult { Continue, ProceedWithRollBack, ProceedWithCommit, WaitForUserInput }
+    public enum FailureProcessingResult { Continue }
 
     /// <summary>The failures of a transaction as a preprocessor sees them.</summary>
     public partial class FailuresAccessor
