@@ -30,7 +30,6 @@ namespace Autodesk.Revit.DB
         public string Title { get; set; }
         public string PathName { get; set; }
         public bool IsFamilyDocument { get; set; }
-        public bool IsReadOnly { get; set; }
         public Settings Settings { get; } = new Settings();
 
         /// <summary>Stand-in: settable so the host can give the document its application.</summary>
@@ -42,6 +41,10 @@ namespace Autodesk.Revit.DB
         /// <summary>The project information element, made on first use.</summary>
         public ProjectInfo ProjectInformation =>
             Elements.OfType<ProjectInfo>().FirstOrDefault() ?? Insert(new ProjectInfo { Category = Settings.Categories[BuiltInCategory.OST_ProjectInformation] });
+
+        /// <summary>Creates elements in this document.</summary>
+        public Autodesk.Revit.Creation.Document Create => _create ?? (_create = new Autodesk.Revit.Creation.Document(this));
+        private Autodesk.Revit.Creation.Document _create;
 
         /// <summary>Stand-in: settable so the host (UIDocument.ActiveView) can give the document its active view.</summary>
         public View ActiveView { get; set; }
@@ -108,7 +111,7 @@ namespace Autodesk.Revit.DB
 
         public Element GetElement(string uniqueId) => _elements.Values.FirstOrDefault(e => e.UniqueId == uniqueId);
 
-        /// <summary>Deletes the element and the elements that depend on it (hosted instances, parts of an assembly); returns all deleted ids.</summary>
+        /// <summary>Deletes the element and the elements that depend on it (instances of a deleted type, hosted and nested instances); returns all deleted ids.</summary>
         public ICollection<ElementId> Delete(ElementId elementId)
         {
             var deleted = new List<ElementId>();
@@ -165,12 +168,31 @@ namespace Autodesk.Revit.DB
             if (IsModifiable) _undoLog.Add((undo, kind, id));
         }
 
-        /// <summary>Tells the application's DocumentChanged handlers what was changed since the mark (a transaction's commit).</summary>
-        internal void RaiseChanged(int mark)
+        /// <summary>The ids of the elements added, modified and deleted since the mark.</summary>
+        internal (ICollection<ElementId> Added, ICollection<ElementId> Modified, ICollection<ElementId> Deleted) ChangesSince(int mark)
         {
             var changes = _undoLog.Skip(mark).ToList();
-            ICollection<ElementId> Of(ChangeKind kind) => changes.Where(c => c.Kind == kind).Select(c => c.Id).Distinct().ToList();
-            if (changes.Count > 0) Application?.RaiseDocumentChanged(new Events.DocumentChangedEventArgs(this, Of(ChangeKind.Added), Of(ChangeKind.Modified), Of(ChangeKind.Deleted)));
+            HashSet<ElementId> Of(ChangeKind kind) => new HashSet<ElementId>(changes.Where(c => c.Kind == kind).Select(c => c.Id));
+            HashSet<ElementId> added = Of(ChangeKind.Added), modified = Of(ChangeKind.Modified), deleted = Of(ChangeKind.Deleted);
+            // an element added (or deleted) in the same span is reported as that alone; one both added and deleted not at all
+            return (added.Except(deleted).ToList(), modified.Except(added).Except(deleted).ToList(), deleted.Except(added).ToList());
+        }
+
+        /// <summary>
+        /// What the host does when a transaction commits: the updaters whose triggers match the changes run
+        /// (inside the transaction), then the application's DocumentChanged handlers are told what changed.
+        /// </summary>
+        internal void Committing(int mark)
+        {
+            var (added, _, _) = ChangesSince(mark);
+            UpdaterRegistry.Run(this, added);
+        }
+
+        internal void Committed(int mark)
+        {
+            var (added, modified, deleted) = ChangesSince(mark);
+            if (added.Count + modified.Count + deleted.Count > 0)
+                Application?.RaiseDocumentChanged(new Events.DocumentChangedEventArgs(this, added, modified, deleted));
         }
 
         /// <summary>Undoes every change logged after the mark, newest first.</summary>
