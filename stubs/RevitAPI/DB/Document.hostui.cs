@@ -1,8 +1,9 @@
 // Stand-in for the Revit API (RevitAPI.dll), written from this project's calls; not Autodesk's code.
-// Declared here by hostui for the RevitAPIUI stand-in; the owner of the type writes its members.
+// hostui's part: the element a pick's reference names.
 namespace Autodesk.Revit.DB
 {
     public partial class Document
     {
+        public Element GetElement(Reference reference) => reference == null ? null : GetElement(reference.ElementId);
     }
 }

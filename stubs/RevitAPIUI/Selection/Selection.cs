@@ -21,11 +21,16 @@ namespace Autodesk.Revit.UI.Selection
     /// </summary>
     public class Selection
     {
-        internal class UIState
+        class Pick
+        {
+            internal ElementId[] Ids;
+            internal XYZ Point;
+        }
+
+        class UIState
         {
             internal List<ElementId> Ids = new List<ElementId>();
-            internal readonly Queue<object> Picks = new Queue<object>();
-            internal View ActiveView;
+            internal readonly Queue<Pick> Picks = new Queue<Pick>();
         }
 
         // The state lives with the document, so every UIDocument made for it shares it.
@@ -34,25 +39,69 @@ namespace Autodesk.Revit.UI.Selection
 
         internal Selection(Document document) { _document = document; }
 
-        internal UIState State => States.GetValue(_document, d => new UIState());
+        UIState State => States.GetValue(_document, d => new UIState());
 
         public ICollection<ElementId> GetElementIds() => new List<ElementId>(State.Ids);
 
         public void SetElementIds(ICollection<ElementId> elementIds) { State.Ids = elementIds.ToList(); }
 
         /// <summary>Stand-in: one pick the run makes, of these elements (a PickObject takes the first the filter allows).</summary>
-        public void AddPick(params ElementId[] elementIds) => State.Picks.Enqueue(elementIds);
+        public void AddPick(params ElementId[] elementIds) => AddPick(null, elementIds);
 
-        /// <summary>Stand-in: one pick of a point.</summary>
-        public void AddPick(XYZ point) => State.Picks.Enqueue(point);
+        /// <summary>Stand-in: one pick at this point, of these elements; with none, a pick of the point alone.</summary>
+        public void AddPick(XYZ point, params ElementId[] elementIds) => State.Picks.Enqueue(new Pick { Ids = elementIds, Point = point });
+
+        public Reference PickObject(ObjectType objectType) => PickObject(objectType, null, null);
+        public Reference PickObject(ObjectType objectType, string statusPrompt) => PickObject(objectType, null, statusPrompt);
+        public Reference PickObject(ObjectType objectType, ISelectionFilter selectionFilter) => PickObject(objectType, selectionFilter, null);
+
+        public Reference PickObject(ObjectType objectType, ISelectionFilter selectionFilter, string statusPrompt)
+        {
+            // A click on an element the filter refuses does not count: the user clicks again.
+            while (true)
+            {
+                var picked = NextReferences(objectType, selectionFilter);
+                if (picked.Count > 0)
+                    return picked[0];
+            }
+        }
+
+        public IList<Reference> PickObjects(ObjectType objectType) => PickObjects(objectType, null, null);
+        public IList<Reference> PickObjects(ObjectType objectType, string statusPrompt) => PickObjects(objectType, null, statusPrompt);
+        public IList<Reference> PickObjects(ObjectType objectType, ISelectionFilter selectionFilter) => PickObjects(objectType, selectionFilter, null);
+
+        public IList<Reference> PickObjects(ObjectType objectType, ISelectionFilter selectionFilter, string statusPrompt) =>
+            NextReferences(objectType, selectionFilter);
+
+        public IList<Element> PickElementsByRectangle() => PickElementsByRectangle(null, null);
+        public IList<Element> PickElementsByRectangle(string statusPrompt) => PickElementsByRectangle(null, statusPrompt);
+        public IList<Element> PickElementsByRectangle(ISelectionFilter selectionFilter) => PickElementsByRectangle(selectionFilter, null);
+
+        public IList<Element> PickElementsByRectangle(ISelectionFilter selectionFilter, string statusPrompt) =>
+            NextReferences(ObjectType.Element, selectionFilter).Select(r => _document.GetElement(r)).ToList();
 
         public XYZ PickPoint() => PickPoint(null);
 
         public XYZ PickPoint(string statusPrompt)
         {
-            if (State.Picks.Count == 0 || !(State.Picks.Peek() is XYZ))
+            var pick = State.Picks.Count > 0 ? State.Picks.Peek() : null;
+            if (pick == null || pick.Point == null || pick.Ids.Length > 0)
                 throw new OperationCanceledException("The user cancelled the pick.");
-            return (XYZ)State.Picks.Dequeue();
+            return State.Picks.Dequeue().Point;
+        }
+
+        // The next pick's elements that the filter allows; a missing pick, or a point where elements are asked, cancels.
+        List<Reference> NextReferences(ObjectType objectType, ISelectionFilter filter)
+        {
+            var pick = State.Picks.Count > 0 ? State.Picks.Peek() : null;
+            if (pick == null || pick.Ids.Length == 0)
+                throw new OperationCanceledException("The user cancelled the pick.");
+            State.Picks.Dequeue();
+            return pick.Ids.Select(id => _document.GetElement(id)).Where(e => e != null)
+                .Select(e => new Reference(e) { GlobalPoint = pick.Point })
+                .Where(r => filter == null || (filter.AllowElement(_document.GetElement(r))
+                    && (objectType == ObjectType.Element || filter.AllowReference(r, r.GlobalPoint))))
+                .ToList();
         }
     }
 }

@@ -22,9 +22,12 @@ namespace Autodesk.Revit.UI
         void SetupDockablePane(DockablePaneProviderData data);
     }
 
+    /// <remarks>The element is kept in a field of type object, so the type loads where WPF is missing (Mono).</remarks>
     public class DockablePaneProviderData
     {
-        public FrameworkElement FrameworkElement { get; set; }
+        object _frameworkElement;
+
+        public FrameworkElement FrameworkElement { get => (FrameworkElement)_frameworkElement; set => _frameworkElement = value; }
     }
 
     /// <summary>A pane an add-in registered at its start; one set for the session, as Revit has.</summary>

@@ -8,9 +8,11 @@ namespace Autodesk.Revit.UI
     public enum RibbonItemType { PushButton, PulldownButton, SplitButton, ToggleButton, ComboBox, ComboBoxMember, TextBox }
 
     /// <summary>An item an add-in created on a panel; it keeps what it was given, so the host can list it.</summary>
+    /// <remarks>Images are kept in fields of type object, so the types load where WPF is missing (Mono).</remarks>
     public abstract class RibbonItem
     {
         ContextualHelp _contextualHelp;
+        object _toolTipImage;
 
         internal RibbonItem(RibbonItemData data, RibbonItemType itemType)
         {
@@ -18,7 +20,7 @@ namespace Autodesk.Revit.UI
             ItemText = data.Text;
             ToolTip = data.ToolTip;
             LongDescription = data.LongDescription;
-            ToolTipImage = data.ToolTipImage;
+            _toolTipImage = data.ToolTipImageValue;
             _contextualHelp = data.ContextualHelp;
             ItemType = itemType;
         }
@@ -28,7 +30,7 @@ namespace Autodesk.Revit.UI
         public string ItemText { get; set; }
         public string ToolTip { get; set; }
         public string LongDescription { get; set; }
-        public ImageSource ToolTipImage { get; set; }
+        public ImageSource ToolTipImage { get => (ImageSource)_toolTipImage; set => _toolTipImage = value; }
         public bool Enabled { get; set; } = true;
         public bool Visible { get; set; } = true;
 
@@ -38,14 +40,16 @@ namespace Autodesk.Revit.UI
 
     public abstract class RibbonButton : RibbonItem
     {
+        object _image, _largeImage;
+
         internal RibbonButton(ButtonData data, RibbonItemType itemType) : base(data, itemType)
         {
-            Image = data.Image;
-            LargeImage = data.LargeImage;
+            _image = data.ImageValue;
+            _largeImage = data.LargeImageValue;
         }
 
-        public ImageSource Image { get; set; }
-        public ImageSource LargeImage { get; set; }
+        public ImageSource Image { get => (ImageSource)_image; set => _image = value; }
+        public ImageSource LargeImage { get => (ImageSource)_largeImage; set => _largeImage = value; }
     }
 
     public class PushButton : RibbonButton

@@ -4,15 +4,18 @@ using System.Windows.Media;
 namespace Autodesk.Revit.UI
 {
     /// <summary>What an add-in hands a panel to create an item.</summary>
+    /// <remarks>Images are kept in fields of type object, so the types load where WPF is missing (Mono).</remarks>
     public abstract class RibbonItemData
     {
+        internal object ToolTipImageValue, ImageValue, LargeImageValue;
+
         protected RibbonItemData(string name) { Name = name; }
 
         public string Name { get; }
         public string Text { get; set; }
         public string ToolTip { get; set; }
         public string LongDescription { get; set; }
-        public ImageSource ToolTipImage { get; set; }
+        public ImageSource ToolTipImage { get => (ImageSource)ToolTipImageValue; set => ToolTipImageValue = value; }
         internal ContextualHelp ContextualHelp { get; private set; }
 
         public void SetContextualHelp(ContextualHelp contextualHelp) { ContextualHelp = contextualHelp; }
@@ -22,8 +25,8 @@ namespace Autodesk.Revit.UI
     {
         protected ButtonData(string name, string text) : base(name) { Text = text; }
 
-        public ImageSource Image { get; set; }
-        public ImageSource LargeImage { get; set; }
+        public ImageSource Image { get => (ImageSource)ImageValue; set => ImageValue = value; }
+        public ImageSource LargeImage { get => (ImageSource)LargeImageValue; set => LargeImageValue = value; }
     }
 
     public class PushButtonData : ButtonData

@@ -18,9 +18,12 @@ namespace Autodesk.Revit.UI
 
         public View ActiveView
         {
-            get => Selection.State.ActiveView;
-            set => Selection.State.ActiveView = value;
+            get => Document.ActiveView;
+            set => Document.ActiveView = value;
         }
+
+        /// <summary>The application the document is open in.</summary>
+        public UIApplication Application => new UIApplication(Document.Application) { ActiveUIDocument = this };
 
         /// <summary>No window to redraw.</summary>
         public void RefreshActiveView() { }
@@ -32,6 +35,14 @@ namespace Autodesk.Revit.UI
 
         /// <summary>Revit opens the view once the command ends; the stand-in makes it active.</summary>
         public void RequestViewChange(View view) { ActiveView = view; }
+
+        public IList<UIView> GetOpenUIViews()
+        {
+            var views = new List<UIView>();
+            if (ActiveView != null)
+                views.Add(new UIView(ActiveView.Id));
+            return views;
+        }
     }
 
     /// <summary>A view open in a window.</summary>

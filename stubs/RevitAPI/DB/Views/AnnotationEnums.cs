@@ -13,5 +13,4 @@ namespace Autodesk.Revit.DB
 
     public enum ImageTypeSource { Import }
 
-    public enum FamilyInstanceReferenceType { Front }
 }
