@@ -109,6 +109,8 @@ namespace GarveDex.Host
                 Console.WriteLine("  Execute threw " + Describe(e));
             }
             Console.WriteLine("  message: " + message);
+            if (uiApplication.PostedCommand != null)
+                Console.WriteLine("  posted: " + uiApplication.PostedCommand.Name);
             PrintChanges("added", document.AddedElementIds, document);
             PrintChanges("modified", document.ModifiedElementIds, document);
             Console.WriteLine("  deleted: " + string.Join(", ", document.DeletedElementIds.Select(id => id.ToString())));

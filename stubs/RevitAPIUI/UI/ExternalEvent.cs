@@ -22,11 +22,9 @@ namespace Autodesk.Revit.UI
 
         public static ExternalEvent Create(IExternalEventHandler handler) => new ExternalEvent(handler);
 
-        public bool IsPending => Raised.Contains(this);
-
         public ExternalEventRequest Raise()
         {
-            if (IsPending)
+            if (Raised.Contains(this))
                 return ExternalEventRequest.Pending;
             Raised.Add(this);
             return ExternalEventRequest.Accepted;

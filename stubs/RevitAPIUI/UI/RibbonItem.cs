@@ -58,12 +58,10 @@ namespace Autodesk.Revit.UI
         {
             AssemblyName = data.AssemblyName;
             ClassName = data.ClassName;
-            AvailabilityClassName = data.AvailabilityClassName;
         }
 
         public string AssemblyName { get; set; }
         public string ClassName { get; set; }
-        public string AvailabilityClassName { get; set; }
     }
 
     public class ToggleButton : PushButton
@@ -98,20 +96,12 @@ namespace Autodesk.Revit.UI
         public IList<PushButton> GetItems() => _items.Where(i => i != null).ToList();
     }
 
-    /// <summary>A pulldown whose face runs its current button; by default the first one added.</summary>
+    /// <summary>A pulldown whose face runs the button last chosen.</summary>
     public class SplitButton : PulldownButton
     {
-        PushButton _current;
-
         internal SplitButton(SplitButtonData data) : base(data, RibbonItemType.SplitButton) { }
 
         public bool IsSynchronizedWithCurrentItem { get; set; } = true;
-
-        public PushButton CurrentButton
-        {
-            get => _current ?? GetItems().FirstOrDefault();
-            set => _current = value;
-        }
     }
 
     public class ComboBoxMember : RibbonButton
@@ -122,15 +112,8 @@ namespace Autodesk.Revit.UI
     public class ComboBox : RibbonItem
     {
         readonly List<ComboBoxMember> _items = new List<ComboBoxMember>();
-        ComboBoxMember _current;
 
         internal ComboBox(ComboBoxData data) : base(data, RibbonItemType.ComboBox) { }
-
-        public ComboBoxMember Current
-        {
-            get => _current ?? _items.FirstOrDefault();
-            set => _current = value;
-        }
 
         public ComboBoxMember AddItem(ComboBoxMemberData memberData)
         {
@@ -145,9 +128,5 @@ namespace Autodesk.Revit.UI
     public class TextBox : RibbonItem
     {
         internal TextBox(TextBoxData data) : base(data, RibbonItemType.TextBox) { }
-
-        public object Value { get; set; }
-        public string PromptText { get; set; }
-        public double Width { get; set; }
     }
 }

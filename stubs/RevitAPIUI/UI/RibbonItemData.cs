@@ -39,7 +39,6 @@ namespace Autodesk.Revit.UI
 
         public string AssemblyName { get; set; }
         public string ClassName { get; set; }
-        public string AvailabilityClassName { get; set; }
     }
 
     public class ToggleButtonData : PushButtonData
@@ -82,7 +81,7 @@ namespace Autodesk.Revit.UI
             HelpPath = helpPath;
         }
 
-        public ContextualHelpType HelpType { get; set; }
-        public string HelpPath { get; set; }
+        public ContextualHelpType HelpType { get; }
+        public string HelpPath { get; }
     }
 }

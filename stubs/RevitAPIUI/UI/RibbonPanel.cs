@@ -39,9 +39,6 @@ namespace Autodesk.Revit.UI
 
         public void AddSeparator() { _items.Add(null); }
 
-        /// <summary>The items added after it go to the slide-out, below a line; kept as a separator.</summary>
-        public void AddSlideOut() { _items.Add(null); }
-
         public IList<RibbonItem> GetItems() => _items.Where(i => i != null).ToList();
 
         static RibbonItem Create(RibbonItemData data)
