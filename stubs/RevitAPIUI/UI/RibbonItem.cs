@@ -12,7 +12,6 @@ namespace Autodesk.Revit.UI
     public abstract class RibbonItem
     {
         ContextualHelp _contextualHelp;
-        // Images are held as objects, so the class loads where WPF is missing (Mono); only using an image needs it.
         object _toolTipImage;
 
         internal RibbonItem(RibbonItemData data, RibbonItemType itemType)
@@ -22,7 +21,6 @@ namespace Autodesk.Revit.UI
             ToolTip = data.ToolTip;
             LongDescription = data.LongDescription;
             _toolTipImage = data.ToolTipImageValue;
-            _toolTipImage = data.toolTipImage;
             _contextualHelp = data.ContextualHelp;
             ItemType = itemType;
         }
@@ -50,11 +48,6 @@ namespace Autodesk.Revit.UI
             _largeImage = data.LargeImageValue;
         }
 
-            _image = data.image;
-            _largeImage = data.largeImage;
-        }
-
-        object _image, _largeImage;
         public ImageSource Image { get => (ImageSource)_image; set => _image = value; }
         public ImageSource LargeImage { get => (ImageSource)_largeImage; set => _largeImage = value; }
     }

@@ -16,9 +16,6 @@ namespace Autodesk.Revit.UI
         public string ToolTip { get; set; }
         public string LongDescription { get; set; }
         public ImageSource ToolTipImage { get => (ImageSource)ToolTipImageValue; set => ToolTipImageValue = value; }
-        // Images are held as objects, so the class loads where WPF is missing (Mono); only using an image needs it.
-        internal object toolTipImage, image, largeImage;
-        public ImageSource ToolTipImage { get => (ImageSource)toolTipImage; set => toolTipImage = value; }
         internal ContextualHelp ContextualHelp { get; private set; }
 
         public void SetContextualHelp(ContextualHelp contextualHelp) { ContextualHelp = contextualHelp; }
@@ -30,8 +27,6 @@ namespace Autodesk.Revit.UI
 
         public ImageSource Image { get => (ImageSource)ImageValue; set => ImageValue = value; }
         public ImageSource LargeImage { get => (ImageSource)LargeImageValue; set => LargeImageValue = value; }
-        public ImageSource Image { get => (ImageSource)image; set => image = value; }
-        public ImageSource LargeImage { get => (ImageSource)largeImage; set => largeImage = value; }
     }
 
     public class PushButtonData : ButtonData
