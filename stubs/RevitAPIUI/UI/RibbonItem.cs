@@ -1,6 +1,5 @@
 // Stand-in for the Revit API (RevitAPIUI.dll), written from this project's calls; not Autodesk's code.
 using System.Collections.Generic;
-using System.Linq;
 using System.Windows.Media;
 
 namespace Autodesk.Revit.UI
@@ -91,9 +90,10 @@ namespace Autodesk.Revit.UI
             return buttons;
         }
 
-        public void AddSeparator() { _items.Add(null); }
+        /// <summary>A line between buttons: nothing to list.</summary>
+        public void AddSeparator() { }
 
-        public IList<PushButton> GetItems() => _items.Where(i => i != null).ToList();
+        public IList<PushButton> GetItems() => new List<PushButton>(_items);
     }
 
     /// <summary>A pulldown whose face runs the button last chosen.</summary>

@@ -14,15 +14,11 @@ namespace Autodesk.Revit.UI
         {
             TabName = tabName;
             Name = name;
-            Title = name;
         }
 
         /// <summary>Stand-in: the tab the panel was created on, for the host's listing.</summary>
         public string TabName { get; }
-        public string Name { get; set; }
-        public string Title { get; set; }
-        public bool Enabled { get; set; } = true;
-        public bool Visible { get; set; } = true;
+        public string Name { get; }
 
         public RibbonItem AddItem(RibbonItemData itemData)
         {
@@ -37,9 +33,10 @@ namespace Autodesk.Revit.UI
 
         IList<RibbonItem> AddStacked(params RibbonItemData[] data) => data.Select(AddItem).ToList();
 
-        public void AddSeparator() { _items.Add(null); }
+        /// <summary>A line between items: nothing to list.</summary>
+        public void AddSeparator() { }
 
-        public IList<RibbonItem> GetItems() => _items.Where(i => i != null).ToList();
+        public IList<RibbonItem> GetItems() => _items.ToList();
 
         static RibbonItem Create(RibbonItemData data)
         {
