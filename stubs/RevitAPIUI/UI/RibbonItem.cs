@@ -1,6 +1,5 @@
 // Stand-in for the Revit API (RevitAPIUI.dll), written from this project's calls; not Autodesk's code.
 using System.Collections.Generic;
-using System.Linq;
 using System.Windows.Media;
 
 namespace Autodesk.Revit.UI
@@ -8,10 +7,10 @@ namespace Autodesk.Revit.UI
     public enum RibbonItemType { PushButton, PulldownButton, SplitButton, ToggleButton, ComboBox, ComboBoxMember, TextBox }
 
     /// <summary>An item an add-in created on a panel; it keeps what it was given, so the host can list it.</summary>
+    /// <remarks>Images are kept in fields of type object, so the types load where WPF is missing (Mono).</remarks>
     public abstract class RibbonItem
     {
         ContextualHelp _contextualHelp;
-        // Images are held as objects, so the class loads where WPF is missing (Mono); only using an image needs it.
         object _toolTipImage;
 
         internal RibbonItem(RibbonItemData data, RibbonItemType itemType)
@@ -20,7 +19,7 @@ namespace Autodesk.Revit.UI
             ItemText = data.Text;
             ToolTip = data.ToolTip;
             LongDescription = data.LongDescription;
-            _toolTipImage = data.toolTipImage;
+            _toolTipImage = data.ToolTipImageValue;
             _contextualHelp = data.ContextualHelp;
             ItemType = itemType;
         }
@@ -40,13 +39,14 @@ namespace Autodesk.Revit.UI
 
     public abstract class RibbonButton : RibbonItem
     {
+        object _image, _largeImage;
+
         internal RibbonButton(ButtonData data, RibbonItemType itemType) : base(data, itemType)
         {
-            _image = data.image;
-            _largeImage = data.largeImage;
+            _image = data.ImageValue;
+            _largeImage = data.LargeImageValue;
         }
 
-        object _image, _largeImage;
         public ImageSource Image { get => (ImageSource)_image; set => _image = value; }
         public ImageSource LargeImage { get => (ImageSource)_largeImage; set => _largeImage = value; }
     }
@@ -57,12 +57,10 @@ namespace Autodesk.Revit.UI
         {
             AssemblyName = data.AssemblyName;
             ClassName = data.ClassName;
-            AvailabilityClassName = data.AvailabilityClassName;
         }
 
         public string AssemblyName { get; set; }
         public string ClassName { get; set; }
-        public string AvailabilityClassName { get; set; }
     }
 
     public class ToggleButton : PushButton
@@ -92,25 +90,18 @@ namespace Autodesk.Revit.UI
             return buttons;
         }
 
-        public void AddSeparator() { _items.Add(null); }
+        /// <summary>A line between buttons: nothing to list.</summary>
+        public void AddSeparator() { }
 
-        public IList<PushButton> GetItems() => _items.Where(i => i != null).ToList();
+        public IList<PushButton> GetItems() => new List<PushButton>(_items);
     }
 
-    /// <summary>A pulldown whose face runs its current button; by default the first one added.</summary>
+    /// <summary>A pulldown whose face runs the button last chosen.</summary>
     public class SplitButton : PulldownButton
     {
-        PushButton _current;
-
         internal SplitButton(SplitButtonData data) : base(data, RibbonItemType.SplitButton) { }
 
         public bool IsSynchronizedWithCurrentItem { get; set; } = true;
-
-        public PushButton CurrentButton
-        {
-            get => _current ?? GetItems().FirstOrDefault();
-            set => _current = value;
-        }
     }
 
     public class ComboBoxMember : RibbonButton
@@ -121,15 +112,8 @@ namespace Autodesk.Revit.UI
     public class ComboBox : RibbonItem
     {
         readonly List<ComboBoxMember> _items = new List<ComboBoxMember>();
-        ComboBoxMember _current;
 
         internal ComboBox(ComboBoxData data) : base(data, RibbonItemType.ComboBox) { }
-
-        public ComboBoxMember Current
-        {
-            get => _current ?? _items.FirstOrDefault();
-            set => _current = value;
-        }
 
         public ComboBoxMember AddItem(ComboBoxMemberData memberData)
         {
@@ -144,9 +128,5 @@ namespace Autodesk.Revit.UI
     public class TextBox : RibbonItem
     {
         internal TextBox(TextBoxData data) : base(data, RibbonItemType.TextBox) { }
-
-        public object Value { get; set; }
-        public string PromptText { get; set; }
-        public double Width { get; set; }
     }
 }
