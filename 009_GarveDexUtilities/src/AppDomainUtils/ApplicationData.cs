@@ -11,6 +11,8 @@ using Autodesk.Revit.UI;
 
 namespace GarveDex.Utilities.AppDomainUtils
 {
+    using Resources = GarveDex.Utilities.Properties.Resources;
+
     public class ApplicationData
     {
         public enum FileExistsAction
@@ -100,7 +102,7 @@ namespace GarveDex.Utilities.AppDomainUtils
             return folfer;
         }
 
-        public static string GetFileName(string FileName, FileExistsAction fileExistsAction)
+        public static string GetFileName(string FileName, FileExistsAction fileExistsAction = FileExistsAction.None)
         {
             FileName = StringUtils.PrepareFileName(FileName);
 

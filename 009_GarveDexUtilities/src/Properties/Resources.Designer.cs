@@ -60,18 +60,18 @@ namespace GarveDex.Utilities.Properties {
         /// <summary>
         ///   Looks up the localized product folder name.
         /// </summary>
-        internal static string ApplicationData_ProductFENRITRO {
+        internal static string ApplicationData_ProductH40 {
             get {
-                return ResourceManager.GetString("ApplicationData_ProductFENRITRO", resourceCulture);
+                return ResourceManager.GetString("ApplicationData_ProductH40", resourceCulture);
             }
         }
         
         /// <summary>
         ///   Looks up the localized sub product folder name.
         /// </summary>
-        internal static string ApplicationData_SubProductFENRITRO {
+        internal static string ApplicationData_SubProductH40 {
             get {
-                return ResourceManager.GetString("ApplicationData_SubProductFENRITRO", resourceCulture);
+                return ResourceManager.GetString("ApplicationData_SubProductH40", resourceCulture);
             }
         }
     }

@@ -102,7 +102,7 @@ public class QrBarcodeManager
             return false;
         }
 
-        if (!InputOutputUtilities.CheckWritePermissionsInApplicationDataFolder(topPath))
+        if (!AppDomainUtils.ApplicationData.CheckWritePermissionsInApplicationDataFolder(topPath))
         {
             MessageBoxUtilities.ShowMessage1(string.Format(Mui.Localization.GetString("messageNoPermissionsToCreate", "You have no permission to create folder in '{0}'."), topPath), System.Windows.Forms.MessageBoxIcon.Warning, useAnimation: true, isNotWindow: false);
             return false;
