@@ -3,7 +3,10 @@
 namespace GarveDex.Common.Collections { internal static class NamespaceMarker { } }
 namespace GarveDex.Common.Filtering.Revit { internal static class NamespaceMarker { } }
 namespace GarveDex.Common.HelperFunctions { internal static class NamespaceMarker { } }
+namespace GarveDex.Common.Helpers { internal static class NamespaceMarker { } }
+namespace GarveDex.Common.Providers { internal static class NamespaceMarker { } }
 namespace GarveDex.Common.ValueProviders { internal static class NamespaceMarker { } }
+namespace GarveDex.Common.Wpf.Utilities { internal static class NamespaceMarker { } }
 namespace GarveDex.Wpf.Common.Color { internal static class NamespaceMarker { } }
 namespace GarveDex.Wpf.Common.Converters { internal static class NamespaceMarker { } }
 namespace GarveDex.Wpf.Common.HelperFunctions { internal static class NamespaceMarker { } }

@@ -28,5 +28,16 @@ namespace GarveDex.ElementExtentions
         public Document CurrentProjectDocument => Doc;
 
         public View ActiveView => ActiveUiDocument?.ActiveView;
+
+        public void RegenerateDocument()
+        {
+            Doc?.Regenerate();
+        }
+
+        public void RegenerateWithRefreshActiveView()
+        {
+            RegenerateDocument();
+            ActiveUiDocument?.RefreshActiveView();
+        }
     }
 }

@@ -9,7 +9,7 @@ namespace GarveDex.CommonControls.UI.TreeConfiguration.Classes
     /// </summary>
     public class TreeViewNodeProvider : BindableBase
     {
-        public TreeViewNodeProvider(string displayName, ObservableCollectionEx<ITreeViewTabProvider> tabsProvider, string tag)
+        public TreeViewNodeProvider(string displayName, ObservableCollectionEx<ITreeViewTabProvider> tabsProvider, string tag = null)
         {
             DisplayName = displayName;
             TabsProvider = tabsProvider;
@@ -29,5 +29,10 @@ namespace GarveDex.CommonControls.UI.TreeConfiguration.Classes
         public bool IsVisible { get; set; } = true;
 
         public string ImageResourceName { get; set; }
+
+        /// <summary>
+        /// The short name of the node in the usage events.
+        /// </summary>
+        public string TelemetryName { get; set; }
     }
 }

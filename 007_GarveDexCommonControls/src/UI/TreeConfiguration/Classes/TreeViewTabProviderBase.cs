@@ -15,5 +15,13 @@ namespace GarveDex.CommonControls.UI.TreeConfiguration.Classes
         public string TAG { get; set; }
 
         public bool IsVisible { get; set; } = true;
+
+        public string GroupBoxDisplayName { get; set; }
+
+        public string TabInnerImage { get; set; }
+
+        public string TabOutterImage { get; set; }
+
+        public bool TabOutterImageVisible { get; set; }
     }
 }

@@ -5,6 +5,8 @@ namespace GarveDex.CommonControls.UI.TreeConfiguration.Classes.Interfaces
     /// </summary>
     public interface ITreeViewTabProvider
     {
+        object Data { get; }
+
         string TAG { get; }
 
         bool IsVisible { get; }
