@@ -7,7 +7,7 @@ namespace Autodesk.Revit.DB
 {
     public partial class Element
     {
-        private readonly Dictionary<Guid, Entity> _entities = new Dictionary<Guid, Entity>();
+        private Dictionary<Guid, Entity> _entities = new Dictionary<Guid, Entity>();
 
         /// <summary>A copy of the entity of the schema stored on the element, or an invalid entity.</summary>
         public Entity GetEntity(Schema schema) => _entities.TryGetValue(schema.GUID, out var e) ? new Entity(e) : new Entity();

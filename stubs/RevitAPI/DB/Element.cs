@@ -12,7 +12,7 @@ namespace Autodesk.Revit.DB
     /// </summary>
     public partial class Element : IDisposable
     {
-        private readonly List<Parameter> _parameters = new List<Parameter>();
+        private List<Parameter> _parameters = new List<Parameter>();
         private string _name = "";
         private Location _location;
         private ElementId _typeId = ElementId.InvalidElementId;
@@ -102,7 +102,7 @@ namespace Autodesk.Revit.DB
         public IList<Parameter> GetParameters(string name) => _parameters.Where(p => p.Definition?.Name == name).ToList();
 
         /// <summary>Stand-in: the geometry the host or a test gave the element (Revit's engine would compute it).</summary>
-        public IList<GeometryObject> Geometry { get; } = new List<GeometryObject>();
+        public IList<GeometryObject> Geometry { get; private set; } = new List<GeometryObject>();
 
         /// <summary>The element's geometry, or null when it has none.</summary>
         public GeometryElement get_Geometry(Options options)
@@ -145,6 +145,27 @@ namespace Autodesk.Revit.DB
         }
 
         public virtual void Dispose() { }
+
+        /// <summary>
+        /// A copy of the element for a document to take (ElementTransformUtils.CopyElements): same class, name, type,
+        /// category, parameters (their own copies), stored entities and geometry, its location moved by the transform.
+        /// </summary>
+        internal virtual Element CopyWith(Transform transform)
+        {
+            var copy = (Element)MemberwiseClone();
+            copy.Id = ElementId.InvalidElementId;
+            copy.Document = null;
+            copy.UniqueId = null;
+            copy._assemblyInstanceId = ElementId.InvalidElementId;
+            copy._parameters = new List<Parameter>();
+            foreach (var p in _parameters) copy.AddParameter(p.Copy());
+            copy._entities = new Dictionary<Guid, ExtensibleStorage.Entity>(_entities);
+            copy.Geometry = new List<GeometryObject>(Geometry);
+            copy.Location = _location is LocationPoint lp ? new LocationPoint(transform.OfPoint(lp.Point), lp.Rotation)
+                : _location is LocationCurve lc ? new LocationCurve(lc.Curve.CreateTransformed(transform))
+                : (Location)null;
+            return copy;
+        }
 
         /// <summary>Whether deleting the element with this id deletes this one too (its type, its host, ...).</summary>
         internal virtual bool DependsOn(ElementId id) => _typeId == id;

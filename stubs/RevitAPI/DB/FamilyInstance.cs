@@ -11,8 +11,8 @@ namespace Autodesk.Revit.DB
     /// </summary>
     public partial class FamilyInstance : Instance, IExtension
     {
-        private readonly List<ElementId> _copings = new List<ElementId>();
-        private readonly bool[] _extended = new bool[2];
+        private List<ElementId> _copings = new List<ElementId>();
+        private bool[] _extended = new bool[2];
         private bool _workPlaneFlipped;
 
         public FamilySymbol Symbol => Document?.GetElement(GetTypeId()) as FamilySymbol;
@@ -91,6 +91,15 @@ namespace Autodesk.Revit.DB
             var symbolGeometry = Symbol?.get_Geometry(null);
             if (Geometry.Count > 0 || symbolGeometry == null) return Geometry;
             return new List<GeometryObject> { new GeometryInstance(Document, Symbol.Id, symbolGeometry, GetTransform()) };
+        }
+
+        /// <summary>A copy keeps the host and type; it is coped by nothing and its ends are not extended.</summary>
+        internal override Element CopyWith(Transform transform)
+        {
+            var copy = (FamilyInstance)base.CopyWith(transform);
+            copy._copings = new List<ElementId>();
+            copy._extended = new bool[2];
+            return copy;
         }
 
         internal override Parameter DerivedParameter(BuiltInParameter parameterId)

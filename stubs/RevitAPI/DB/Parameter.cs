@@ -55,6 +55,9 @@ namespace Autodesk.Revit.DB
         public bool Set(string value) => StorageType == StorageType.String && Assign(value);
         public bool Set(ElementId value) => StorageType == StorageType.ElementId && Assign(value);
 
+        /// <summary>A parameter of the same definition and value, for a copy of its element.</summary>
+        internal Parameter Copy() => new Parameter(Definition, StorageType, _value) { IsReadOnly = IsReadOnly };
+
         private bool Assign(object value)
         {
             if (IsReadOnly) return false;

@@ -13,9 +13,9 @@ namespace Autodesk.Revit.DB
         public static void RotateElement(Document document, ElementId elementId, Line axis, double angle) =>
             Place(document.GetElement(elementId), Transform.CreateRotationAtPoint(axis.Direction, angle, axis.Origin));
 
-        /// <summary>Stand-in: copying an element is the document's work, which the stand-in doesn't do.</summary>
+        /// <summary>Copies of the elements, moved by the translation (the document makes them).</summary>
         public static ICollection<ElementId> CopyElements(Document document, ICollection<ElementId> elementsToCopy, XYZ translation) =>
-            throw new NotSupportedException("The Revit stand-in does not copy elements.");
+            document.Copy(elementsToCopy, translation);
 
         private static void Place(Element element, Transform transform)
         {
