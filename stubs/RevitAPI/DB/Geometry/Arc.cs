@@ -16,8 +16,8 @@ namespace Autodesk.Revit.DB
 
         public XYZ Center { get; }
         public double Radius { get; }
-        public XYZ XDirection { get; }
-        public XYZ YDirection { get; }
+        internal XYZ XDirection { get; }
+        internal XYZ YDirection { get; }
         public XYZ Normal => XDirection.CrossProduct(YDirection);
 
         /// <summary>The arc from end0 to end1 that passes through pointOnArc.</summary>

@@ -6,8 +6,8 @@ namespace Autodesk.Revit.DB
     /// <summary>A straight line; the raw parameter is the distance from Origin along Direction.</summary>
     public partial class Line : Curve
     {
-        /// <summary>Shortest line Revit accepts (feet).</summary>
-        internal const double ShortCurveTolerance = 0.00256026455729167;
+        /// <summary>Shortest line the stand-in accepts (feet), as Application.ShortCurveTolerance.</summary>
+        internal const double ShortCurveTolerance = 1.0 / 256;
 
         private Line(XYZ origin, XYZ direction)
         {
