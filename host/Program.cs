@@ -25,6 +25,12 @@ namespace GarveDex.Host
                 return 2;
             }
             var manifest = Path.GetFullPath(args[0]);
+            // As Revit does, an add-in's own references are found beside it.
+            AppDomain.CurrentDomain.AssemblyResolve += (sender, e) =>
+            {
+                var path = Path.Combine(Path.GetDirectoryName(manifest), new AssemblyName(e.Name).Name + ".dll");
+                return File.Exists(path) ? Assembly.LoadFrom(path) : null;
+            };
             var controlledApplication = new ControlledApplication();
             var started = new List<(IExternalApplication Application, UIControlledApplication UIApplication)>();
             var assemblies = new List<Assembly>();
