@@ -88,10 +88,9 @@ namespace GarveDex.Host
 
         static void RunCommand(string commandName, string modelFile, List<Assembly> assemblies)
         {
-            var commandType = assemblies.SelectMany(a => a.GetTypes())
-                .Where(t => typeof(IExternalCommand).IsAssignableFrom(t) && !t.IsAbstract)
-                .OrderBy(t => t.FullName == commandName ? 0 : 1)
-                .FirstOrDefault(t => t.FullName == commandName || t.Name == commandName);
+            // Revit names a command by its full class name; the example takes the short name too.
+            var commandType = assemblies.Select(a => a.GetType(commandName)).FirstOrDefault(t => t != null)
+                ?? assemblies.SelectMany(LoadableTypes).FirstOrDefault(t => t.Name == commandName && typeof(IExternalCommand).IsAssignableFrom(t));
             if (commandType == null)
             {
                 Console.WriteLine($"No command class {commandName} in the add-ins' assemblies.");
@@ -121,6 +120,19 @@ namespace GarveDex.Host
             PrintChanges("modified", document.ModifiedElementIds, document);
             Console.WriteLine("  deleted: " + string.Join(", ", document.DeletedElementIds.Select(id => id.ToString())));
             Console.WriteLine("  selection: " + string.Join(", ", uiDocument.Selection.GetElementIds().Select(id => id.ToString())));
+        }
+
+        // Without WPF (Mono) the screens' types don't load; the commands do.
+        static IEnumerable<Type> LoadableTypes(Assembly assembly)
+        {
+            try
+            {
+                return assembly.GetTypes();
+            }
+            catch (ReflectionTypeLoadException e)
+            {
+                return e.Types.Where(t => t != null);
+            }
         }
 
         static void PrintChanges(string what, ICollection<ElementId> ids, Document document)
