@@ -44,12 +44,15 @@ namespace GarveDex.Host
                     var assembly = Assembly.LoadFrom(Path.Combine(Path.GetDirectoryName(manifest), (string)addIn.Element("Assembly")));
                     assemblies.Add(assembly);
                     var application = (IExternalApplication)Activator.CreateInstance(assembly.GetType(className, true));
-                    started.Add((application, uiControlled));
-                    Console.WriteLine("  OnStartup: " + application.OnStartup(uiControlled));
+                    var result = application.OnStartup(uiControlled);
+                    Console.WriteLine("  OnStartup: " + result);
+                    // An application whose start failed is not loaded, so it is not shut down either.
+                    if (result != Result.Failed)
+                        started.Add((application, uiControlled));
                 }
                 catch (Exception e)
                 {
-                    Console.WriteLine("  not started: " + Describe(e));
+                    Console.WriteLine("  failed: " + Describe(e));
                 }
                 PrintRibbon(uiControlled, assemblies);
             }
