@@ -25,6 +25,12 @@ namespace GarveDex.Host
                 return 2;
             }
             var manifest = Path.GetFullPath(args[0]);
+            // As Revit does, an add-in's own references are found beside it.
+            AppDomain.CurrentDomain.AssemblyResolve += (sender, e) =>
+            {
+                var path = Path.Combine(Path.GetDirectoryName(manifest), new AssemblyName(e.Name).Name + ".dll");
+                return File.Exists(path) ? Assembly.LoadFrom(path) : null;
+            };
             var controlledApplication = new ControlledApplication();
             var started = new List<(IExternalApplication Application, UIControlledApplication UIApplication)>();
             var assemblies = new List<Assembly>();
@@ -38,12 +44,15 @@ namespace GarveDex.Host
                     var assembly = Assembly.LoadFrom(Path.Combine(Path.GetDirectoryName(manifest), (string)addIn.Element("Assembly")));
                     assemblies.Add(assembly);
                     var application = (IExternalApplication)Activator.CreateInstance(assembly.GetType(className, true));
-                    started.Add((application, uiControlled));
-                    Console.WriteLine("  OnStartup: " + application.OnStartup(uiControlled));
+                    var result = application.OnStartup(uiControlled);
+                    Console.WriteLine("  OnStartup: " + result);
+                    // An application whose start failed is not loaded, so it is not shut down either.
+                    if (result != Result.Failed)
+                        started.Add((application, uiControlled));
                 }
                 catch (Exception e)
                 {
-                    Console.WriteLine("  not started: " + Describe(e));
+                    Console.WriteLine("  failed: " + Describe(e));
                 }
                 PrintRibbon(uiControlled, assemblies);
             }
@@ -82,10 +91,9 @@ namespace GarveDex.Host
 
         static void RunCommand(string commandName, string modelFile, List<Assembly> assemblies)
         {
-            var commandType = assemblies.SelectMany(a => a.GetTypes())
-                .Where(t => typeof(IExternalCommand).IsAssignableFrom(t) && !t.IsAbstract)
-                .OrderBy(t => t.FullName == commandName ? 0 : 1)
-                .FirstOrDefault(t => t.FullName == commandName || t.Name == commandName);
+            // Revit names a command by its full class name; the example takes the short name too.
+            var commandType = assemblies.Select(a => a.GetType(commandName)).FirstOrDefault(t => t != null)
+                ?? assemblies.SelectMany(LoadableTypes).FirstOrDefault(t => t.Name == commandName && typeof(IExternalCommand).IsAssignableFrom(t));
             if (commandType == null)
             {
                 Console.WriteLine($"No command class {commandName} in the add-ins' assemblies.");
@@ -115,6 +123,19 @@ namespace GarveDex.Host
             PrintChanges("modified", document.ModifiedElementIds, document);
             Console.WriteLine("  deleted: " + string.Join(", ", document.DeletedElementIds.Select(id => id.ToString())));
             Console.WriteLine("  selection: " + string.Join(", ", uiDocument.Selection.GetElementIds().Select(id => id.ToString())));
+        }
+
+        // Without WPF (Mono) the screens' types don't load; the commands do.
+        static IEnumerable<Type> LoadableTypes(Assembly assembly)
+        {
+            try
+            {
+                return assembly.GetTypes();
+            }
+            catch (ReflectionTypeLoadException e)
+            {
+                return e.Types.Where(t => t != null);
+            }
         }
 
         static void PrintChanges(string what, ICollection<ElementId> ids, Document document)
