@@ -6,7 +6,6 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 
 using Ac.Mui;
-using GarveDex.Revit.SortAndCope.Login;
 using GarveDex.Revit.SortAndCope.Menu;
 using GarveDex.Revit.SortAndCope.Properties;
 using GarveDex.Revit.SortAndCope.UpdaterControl;
