@@ -39,12 +39,36 @@ public class StartTests
     [Fact]
     public void WithoutProductDataTheStartFailsAndBuildsNoRibbon()
     {
-        var domain = AppDomain.CreateDomain("NoProductData", null, AppDomain.CurrentDomain.SetupInformation);
+        Assert.Equal("Failed:", StartInOwnDomain(Path.Combine(Path.GetTempPath(), "no-such-products.ini")));
+    }
+
+    [Fact]
+    public void ConcreteFramingBuildsTheConcreteRibbon()
+    {
+        var path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".ini");
+        File.WriteAllLines(path, new[] { "[Package]", "RibbonTabName = Tab", "[Component 2297E6A7-F169-4F68-BCE2-FDA4CC33B25D]", "DisplayName = Panel", "FramingType = Concrete" });
         try
         {
-            domain.SetData(Ac.Products.Package.DataFileKey, Path.Combine(Path.GetTempPath(), "no-such-products.ini"));
-            domain.DoCallBack(StartWithoutProductData);
-            Assert.Equal("Failed, 0 tabs", domain.GetData("outcome"));
+            Assert.Equal("Succeeded: Tab/Panel FrameWallEnds(cFrameSidingLayers,cFramingConfiguration,uniqueNameFlooring,cFrameAllLayers,cShowAssemblies,cShowMirrorGroupMenu) " +
+                "cShowAdditionalElementsFloatingMenuRibbon cModifyFrame cEditElements cUpdateFrame cDeleteFrame cModify cShowSelectElementsFloatingMenu cWallLink cFramingConfiguration1 cSettings",
+                StartInOwnDomain(path));
+        }
+        finally
+        {
+            File.Delete(path);
+        }
+    }
+
+    // The FloorPlus start in an application domain of its own (its package and menu state are static), reading
+    // the product data file at dataFile; the outcome is the Result and the ribbon built.
+    static string StartInOwnDomain(string dataFile)
+    {
+        var domain = AppDomain.CreateDomain("Start", null, AppDomain.CurrentDomain.SetupInformation);
+        try
+        {
+            domain.SetData(Ac.Products.Package.DataFileKey, dataFile);
+            domain.DoCallBack(Start);
+            return (string)domain.GetData("outcome");
         }
         finally
         {
@@ -52,7 +76,7 @@ public class StartTests
         }
     }
 
-    static void StartWithoutProductData()
+    static void Start()
     {
         var application = NewApplication();
         var closer = new Forms.Timer { Interval = 200 };
@@ -60,7 +84,9 @@ public class StartTests
         closer.Start();
         var result = new GarveDex.Revit.FloorPlus.Applications.StartUp().OnStartup(application);
         closer.Stop();
-        AppDomain.CurrentDomain.SetData("outcome", result + ", " + application.GetRibbonTabs().Count + " tabs");
+        var ribbon = application.GetRibbonTabs().SelectMany(tab => application.GetRibbonPanels(tab).Select(panel => $" {tab}/{panel.Name} " + string.Join(" ",
+            panel.GetItems().Select(i => i.Name + (i is SplitButton split ? "(" + string.Join(",", split.GetItems().Select(b => b.Name)) + ")" : "")))));
+        AppDomain.CurrentDomain.SetData("outcome", result + ":" + string.Concat(ribbon));
     }
 
     [Fact]
