@@ -1,0 +1,110 @@
+using System;
+using System.IO;
+using System.Linq;
+using Forms = System.Windows.Forms;
+using Autodesk.Revit.ApplicationServices;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.UI;
+using Xunit;
+
+namespace GarveDex.Tests.Start;
+
+[Collection("Start")]
+public class StartTests
+{
+    static UIControlledApplication NewApplication() => new UIControlledApplication(new ControlledApplication(), new AddInId(Guid.NewGuid()));
+
+    static void AssertJoinedToCommands(RibbonItem item)
+    {
+        var buttons = item is PulldownButton pulldown ? pulldown.GetItems().ToList() : new[] { (PushButton)item }.ToList();
+        foreach (var button in buttons)
+            Assert.True(typeof(IExternalCommand).IsAssignableFrom(typeof(GarveDex.Revit.FloorPlus.Core).Assembly.GetType(button.ClassName)), button.ClassName);
+    }
+
+    [Fact]
+    public void FloorPlusStartBuildsItsPanelOnThePackageTab()
+    {
+        var application = NewApplication();
+        Assert.Equal(Result.Succeeded, new GarveDex.Revit.FloorPlus.Applications.StartUp().OnStartup(application));
+
+        var panel = Assert.Single(application.GetRibbonPanels("GarveDex"));
+        Assert.Equal("FloorPlus", panel.Name);
+        Assert.Equal(new[] { "FrameWallEnds", "cShowAdditionalElementsFloatingMenuRibbon", "cModifyFrame", "cEditElements", "cUpdateFrame", "cDeleteFrame", "cModify",
+            "cShowSelectElementsFloatingMenu", "SplitParts", "NumberElements", "CreateAssembly", "cWallLink", "cConfigs", "cSettings" }, panel.GetItems().Select(i => i.Name));
+        foreach (var item in panel.GetItems())
+            AssertJoinedToCommands(item);
+        Assert.Equal(Result.Succeeded, new GarveDex.Revit.FloorPlus.Applications.StartUp().OnShutdown(application));
+    }
+
+    [Fact]
+    public void WithoutProductDataTheStartFailsAndBuildsNoRibbon()
+    {
+        Assert.Equal("Failed:", StartInOwnDomain(Path.Combine(Path.GetTempPath(), "no-such-products.ini")));
+    }
+
+    [Fact]
+    public void ConcreteFramingBuildsTheConcreteRibbon()
+    {
+        var path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".ini");
+        File.WriteAllLines(path, new[] { "[Package]", "RibbonTabName = Tab", "[Component 2297E6A7-F169-4F68-BCE2-FDA4CC33B25D]", "DisplayName = Panel", "FramingType = Concrete" });
+        try
+        {
+            Assert.Equal("Succeeded: Tab/Panel FrameWallEnds(cFrameSidingLayers,cFramingConfiguration,uniqueNameFlooring,cFrameAllLayers,cShowAssemblies,cShowMirrorGroupMenu) " +
+                "cShowAdditionalElementsFloatingMenuRibbon cModifyFrame cEditElements cUpdateFrame cDeleteFrame cModify cShowSelectElementsFloatingMenu cWallLink cFramingConfiguration1 cSettings",
+                StartInOwnDomain(path));
+        }
+        finally
+        {
+            File.Delete(path);
+        }
+    }
+
+    // The FloorPlus start in an application domain of its own (its package and menu state are static), reading
+    // the product data file at dataFile; the outcome is the Result and the ribbon built.
+    static string StartInOwnDomain(string dataFile)
+    {
+        var domain = AppDomain.CreateDomain("Start", null, AppDomain.CurrentDomain.SetupInformation);
+        try
+        {
+            domain.SetData(Ac.Products.Package.DataFileKey, dataFile);
+            domain.DoCallBack(Start);
+            return (string)domain.GetData("outcome");
+        }
+        finally
+        {
+            AppDomain.Unload(domain);
+        }
+    }
+
+    static void Start()
+    {
+        var application = NewApplication();
+        var closer = new Forms.Timer { Interval = 200 };
+        closer.Tick += (s, e) => Forms.Application.OpenForms.Cast<Forms.Form>().ToList().ForEach(f => f.Close());
+        closer.Start();
+        var result = new GarveDex.Revit.FloorPlus.Applications.StartUp().OnStartup(application);
+        closer.Stop();
+        var ribbon = application.GetRibbonTabs().SelectMany(tab => application.GetRibbonPanels(tab).Select(panel => $" {tab}/{panel.Name} " + string.Join(" ",
+            panel.GetItems().Select(i => i.Name + (i is SplitButton split ? "(" + string.Join(",", split.GetItems().Select(b => b.Name)) + ")" : "")))));
+        AppDomain.CurrentDomain.SetData("outcome", result + ":" + string.Concat(ribbon));
+    }
+
+    [Fact]
+    public void FloorPlusCommandEndsInTheLicenceRefusal()
+    {
+        var output = new StringWriter();
+        var console = Console.Out;
+        Console.SetOut(output);
+        try
+        {
+            var message = "";
+            var result = new GarveDex.Revit.FloorPlus.Commands.cFrameWallEnds().Execute(new ExternalCommandData(new UIApplication(new Autodesk.Revit.ApplicationServices.Application())), ref message, new ElementSet());
+            Assert.Equal(Result.Failed, result);
+        }
+        finally
+        {
+            Console.SetOut(console);
+        }
+        Assert.Contains("$messageLicenceRefused", output.ToString());
+    }
+}
