@@ -1,4 +1,6 @@
 using System.Collections.Generic;
+using System.Linq;
+using Autodesk.Revit.DB;
 
 namespace GarveDex.Utilities
 {
@@ -12,6 +14,19 @@ namespace GarveDex.Utilities
         public static bool IsNullOrEmpty<T>(ICollection<T> collection)
         {
             return collection == null || collection.Count == 0;
+        }
+
+        /// <summary>
+        /// The point of the smallest X, Y and Z of all points (the minimum corner of their box).
+        /// </summary>
+        public static XYZ GetXYZMinFromMany(this List<XYZ> points)
+        {
+            return new XYZ(points.Min(p => p.X), points.Min(p => p.Y), points.Min(p => p.Z));
+        }
+
+        public static XYZ GetXYZMaxFromMany(this List<XYZ> points)
+        {
+            return new XYZ(points.Max(p => p.X), points.Max(p => p.Y), points.Max(p => p.Z));
         }
     }
 }

@@ -15,7 +15,7 @@ namespace GarveDex.Utilities
             return Math.Abs(a - b) < Tolerance;
         }
 
-        public static bool AreNotEqual(double a, double b)
+        public static bool AreNotEqual(this double a, double b)
         {
             return !IsDoublesEqual(a, b);
         }

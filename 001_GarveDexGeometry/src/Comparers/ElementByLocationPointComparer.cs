@@ -1,3 +1,4 @@
+using Autodesk.Revit.DB;
 namespace GarveDex.Geometry.Comparers
 {
 

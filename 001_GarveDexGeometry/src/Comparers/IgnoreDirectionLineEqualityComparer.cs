@@ -1,3 +1,4 @@
+using Autodesk.Revit.DB;
 using System;
 using System.Collections.Generic;
 

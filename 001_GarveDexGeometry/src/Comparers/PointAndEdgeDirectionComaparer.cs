@@ -1,3 +1,4 @@
+using Autodesk.Revit.DB;
 using GarveDex.Geometry.DataClasses;
 
 namespace GarveDex.Geometry.Comparers

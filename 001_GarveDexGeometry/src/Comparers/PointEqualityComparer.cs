@@ -1,3 +1,4 @@
+using Autodesk.Revit.DB;
 using GarveDex.Utilities.Comparers;
 using System;
 using System.Collections.Generic;

@@ -1,3 +1,4 @@
+using Autodesk.Revit.DB;
 using System.Collections;
 
 namespace GarveDex.Geometry.Comparers

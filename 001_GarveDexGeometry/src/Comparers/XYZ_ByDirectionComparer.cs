@@ -1,3 +1,4 @@
+using Autodesk.Revit.DB;
 using GarveDex.Geometry.Extensions;
 using GarveDex.Utilities;
 

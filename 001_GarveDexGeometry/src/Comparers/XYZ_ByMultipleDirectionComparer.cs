@@ -1,3 +1,4 @@
+using Autodesk.Revit.DB;
 using GarveDex.Utilities;
 
 namespace GarveDex.Geometry.Comparers

@@ -3,7 +3,6 @@ using System.Linq;
 using Autodesk.Revit.DB;
 using GarveDex.Collection.Extensions.Linq;
 using GarveDex.Utilities;
-using ShapeLibrary;
 
 namespace GarveDex.Geometry.DataClasses;
 

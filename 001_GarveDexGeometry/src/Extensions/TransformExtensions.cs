@@ -3,7 +3,6 @@ using Autodesk.Revit.DB;
 using GarveDex.Collection.Extensions.Linq;
 using GarveDex.Utilities;
 using GarveDex.Utilities.Extensions;
-using ShapeLibrary;
 
 namespace GarveDex.Geometry.Extensions;
 
