@@ -1,0 +1,42 @@
+using Autodesk.Revit.DB;
+
+namespace GarveDex.Geometry
+{
+    public static partial class LocationUtils
+    {
+        /// <summary>
+        /// The curve of the element's location; null for an element placed by a point or not at all.
+        /// </summary>
+        public static Curve GetLocationCurveCurve(Element element)
+        {
+            return (element?.Location as LocationCurve)?.Curve;
+        }
+
+        public static Line GetLocationCurveLine(Element element)
+        {
+            return GetLocationCurveCurve(element) as Line;
+        }
+
+        public static LocationPoint GetLocationPoint(Element element)
+        {
+            return element?.Location as LocationPoint;
+        }
+
+        public static XYZ GetLocationPointPoint(Element element)
+        {
+            return GetLocationPoint(element)?.Point;
+        }
+
+        public static XYZ GetVectorOfElementLocationCurve(Element element)
+        {
+            var curve = GetLocationCurveCurve(element);
+            return curve == null ? null : VectorUtils.GetVectorOfCurve(curve);
+        }
+
+        public static XYZ GetVectorOfElementLocationLine(Element element)
+        {
+            var line = GetLocationCurveLine(element);
+            return line == null ? null : VectorUtils.GetVectorOfCurve(line);
+        }
+    }
+}
