@@ -4,17 +4,18 @@ using System.Windows.Media;
 namespace Autodesk.Revit.UI
 {
     /// <summary>What an add-in hands a panel to create an item.</summary>
+    /// <remarks>Images are kept in fields of type object, so the types load where WPF is missing (Mono).</remarks>
     public abstract class RibbonItemData
     {
+        internal object ToolTipImageValue, ImageValue, LargeImageValue;
+
         protected RibbonItemData(string name) { Name = name; }
 
         public string Name { get; }
         public string Text { get; set; }
         public string ToolTip { get; set; }
         public string LongDescription { get; set; }
-        // Images are held as objects, so the class loads where WPF is missing (Mono); only using an image needs it.
-        internal object toolTipImage, image, largeImage;
-        public ImageSource ToolTipImage { get => (ImageSource)toolTipImage; set => toolTipImage = value; }
+        public ImageSource ToolTipImage { get => (ImageSource)ToolTipImageValue; set => ToolTipImageValue = value; }
         internal ContextualHelp ContextualHelp { get; private set; }
 
         public void SetContextualHelp(ContextualHelp contextualHelp) { ContextualHelp = contextualHelp; }
@@ -24,8 +25,8 @@ namespace Autodesk.Revit.UI
     {
         protected ButtonData(string name, string text) : base(name) { Text = text; }
 
-        public ImageSource Image { get => (ImageSource)image; set => image = value; }
-        public ImageSource LargeImage { get => (ImageSource)largeImage; set => largeImage = value; }
+        public ImageSource Image { get => (ImageSource)ImageValue; set => ImageValue = value; }
+        public ImageSource LargeImage { get => (ImageSource)LargeImageValue; set => LargeImageValue = value; }
     }
 
     public class PushButtonData : ButtonData
@@ -38,7 +39,6 @@ namespace Autodesk.Revit.UI
 
         public string AssemblyName { get; set; }
         public string ClassName { get; set; }
-        public string AvailabilityClassName { get; set; }
     }
 
     public class ToggleButtonData : PushButtonData
@@ -81,7 +81,7 @@ namespace Autodesk.Revit.UI
             HelpPath = helpPath;
         }
 
-        public ContextualHelpType HelpType { get; set; }
-        public string HelpPath { get; set; }
+        public ContextualHelpType HelpType { get; }
+        public string HelpPath { get; }
     }
 }
