@@ -73,7 +73,7 @@ namespace GarveDex.Utilities.AppDomainUtils
             {
             }
         }
-        public static String GetValue(String code, String defaulValue)
+        public static String GetValue(String code, String defaulValue = null)
         {
             try
             {

@@ -7,6 +7,9 @@ namespace GarveDex.Common.Helpers { internal static class NamespaceMarker { } }
 namespace GarveDex.Common.Providers { internal static class NamespaceMarker { } }
 namespace GarveDex.Common.ValueProviders { internal static class NamespaceMarker { } }
 namespace GarveDex.Common.Wpf.Utilities { internal static class NamespaceMarker { } }
+namespace GarveDex.GlobalConstants.ApplicationConstants { internal static class NamespaceMarker { } }
+namespace GarveDex.Utilities.ApplicationUtils { internal static class NamespaceMarker { } }
+namespace GarveDex.Utilities.GraphicsUtils { internal static class NamespaceMarker { } }
 namespace GarveDex.Wpf.Common.Color { internal static class NamespaceMarker { } }
 namespace GarveDex.Wpf.Common.Converters { internal static class NamespaceMarker { } }
 namespace GarveDex.Wpf.Common.HelperFunctions { internal static class NamespaceMarker { } }

@@ -13,6 +13,8 @@ using GarveDex.ProgressBar;
 
 namespace GarveDex.CommonControls.UI.MessageBoxEx
 {
+    using Progress = GarveDex.ProgressBar.Progress;
+
     public static class MessageBoxZaltezaUtils
     {
         public static bool ShowYesNoMessage(string message)

@@ -1,0 +1,36 @@
+using System.Windows.Forms;
+using Ac.Mui;
+using Ac.Products;
+using GarveDex.CommonControls.About;
+using Xunit;
+
+namespace GarveDex.Tests.UiLibraries;
+
+public class AboutFormTests
+{
+    [Fact]
+    public void AboutShowsTheComponentAndPackageAndKeepsTheDefaultsOfUnsetContacts()
+    {
+        var package = new Package { DisplayName = "Framing & Sort", VersionMinor = 2, VersionBuild = 7 };
+        package.Definition.VersionMajor = 5;
+        package.Definition.Solution = "Timber";
+        package.Parameters.Add(new Parameter("ContactEmail", "office@example.com"));
+        var component = new Component { DisplayName = "R&D Tools", DisplayVersion = "5.2" };
+        component.Definition.Id = "CG";
+        component.Parameters.Add(new Parameter("AboutText", ""));
+        package.Components.Add(component);
+
+        using var form = new FormAbout(new InstalledPackageBase { ProgramLocation = "." }, package, "CG", "Default about text");
+        form.Show();
+        Control Find(string name) => form.Controls.Find(name, true)[0];
+
+        Assert.Equal(Localization.GetString("globalCaptionAbout") + " R&D Tools", form.Text);
+        Assert.Equal("R&&D Tools", Find("LabelComponentName").Text);
+        Assert.Equal("Framing && Sort", Find("LabelPackageName").Text);
+        Assert.Equal("5.2.7", Find("LabelPackageVersion").Text);
+        Assert.Equal("", Find("LabelDescription").Text);
+        Assert.Equal("office@example.com", Find("LabelEmailUrl").Text);
+        Assert.Equal("www.vendor.example/resellers", Find("LabelResellersUrl").Text);
+        Assert.Equal(FormAbout.FormResultOperation.None, form.ResultOperation);
+    }
+}
