@@ -7,7 +7,6 @@ using Ac.AppApi.v3_0_2.Controllers.Interfaces;
 
 using GarveDex.Revit.Extentions.Utilities;
 using GarveDex.Revit.SortAndCope.Core;
-using GarveDex.Revit.SortAndCope.Definitions;
 using GarveDex.Revit.SortAndCope.Forms;
 using GarveDex.Revit.SortAndCope.Properties;
 using GarveDex.Revit.SortAndCope.Utilities;

@@ -6,7 +6,7 @@ using GarveDex.Revit.SortAndCope.Properties;
 using GarveDex.Revit.SortAndCope.Utilities;
 using GarveDex.Revit.UnitUtilities;
 using GarveDex.Utilities;
-using GarveDex.Utilities.Extensions.ElementIdExtensions;
+using static GarveDex.Utilities.Extensions.ElementIdExtensions;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Structure;
 using Autodesk.Revit.UI;
@@ -163,7 +163,7 @@ namespace GarveDex.Revit.SortAndCope.ExternalCommands
         }
         private static void ChangeDistance(Element element, bool bAll, Dictionary<string, object> paramsDictionary)
         {
-            var distance = GetParameter(element, BuiltInParameter.STRUCTURAL_COPING_DISTANCE);
+            var distance = element.GetParameter(BuiltInParameter.STRUCTURAL_COPING_DISTANCE);
 
             if (distance != null)
             {

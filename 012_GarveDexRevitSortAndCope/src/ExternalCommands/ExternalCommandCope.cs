@@ -117,7 +117,7 @@ namespace GarveDex.Revit.SortAndCope.ExternalCommands
 
                     transaction.Start("changing distance");
 
-                    var distance = GetParameter(CopedBeams[i], "Coping Distance");
+                    var distance = CopedBeams[i].GetParameter("Coping Distance");
 
                     if (distance != null)
                     {
@@ -158,7 +158,7 @@ namespace GarveDex.Revit.SortAndCope.ExternalCommands
                     var sameBeamWith = GetIntersections(lineBeamWith, lineBeamTo, out var _);
                     if (sameBeamWith == SetComparisonResult.Overlap)
                     {
-                        var widthBeamWith = GetValue(beamWith.Symbol, "b","bf");
+                        var widthBeamWith = beamWith.Symbol.GetValue("b","bf");
                         if (widthBeamWith != null)
                         {
                             var halfWidthBeamWith = (double)widthBeamWith / 2;
@@ -173,7 +173,7 @@ namespace GarveDex.Revit.SortAndCope.ExternalCommands
                                 if (beamsAngle > Math.PI / 2)
                                     beamsAngle = Math.PI - beamsAngle;
 
-                                correctDistance = halfWidthBeamWith / Math.Sin(beamsAngle) + (double)GetValue(beamTo.Symbol, "b", "bf") / 2 / Core.Core.Tangent(beamsAngle);
+                                correctDistance = halfWidthBeamWith / Math.Sin(beamsAngle) + (double)beamTo.Symbol.GetValue("b", "bf") / 2 / Core.Core.Tangent(beamsAngle);
                             }
                             else
                                 correctDistance = halfWidthBeamWith;
@@ -205,7 +205,7 @@ namespace GarveDex.Revit.SortAndCope.ExternalCommands
 
                 beamTo.AddCoping(beamWith);
 
-                var copingDistance1 = GetParameter(beamTo, BuiltInParameter.STRUCTURAL_COPING_DISTANCE);
+                var copingDistance1 = beamTo.GetParameter(BuiltInParameter.STRUCTURAL_COPING_DISTANCE);
 
                 if (copingDistance1 != null)
                 {

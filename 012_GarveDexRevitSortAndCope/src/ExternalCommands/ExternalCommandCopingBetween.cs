@@ -14,7 +14,6 @@ using System.Linq;
 using GarveDex.Licensing;
 using Autodesk.Revit.UI.Events;
 using GarveDex.Utilities;
-using GarveDex.Revit.Extentions.Spatial;
 using GarveDex.Geometry;
 using GarveDex.ElementUtils;
 using GarveDex.Revit.UnitUtilities;
@@ -223,7 +222,7 @@ namespace GarveDex.Revit.SortAndCope.ExternalCommands
                                     AngleMainAndFamily2 = Math.PI - AngleMainAndFamily2;
                                 }
                                 double BeamCuttingHalfWidth2 = oBeam.GetBeamBTransformed();
-                                beamMainDistanceProjected2 = (beamMainHalfWidth1 / Math.Sin(AngleMainAndFamily2)) + ((BeamCuttingHalfWidth2 / 2) / Core.Core.Tangent(AngleMainAndFamily2));
+                                beamMainDistanceProjected2 = (oMainBeam2.GetBeamBTransformed() / 2 / Math.Sin(AngleMainAndFamily2)) + ((BeamCuttingHalfWidth2 / 2) / Core.Core.Tangent(AngleMainAndFamily2));
 
                                 double distanceProjectionFamilyStart = 0d;
                                 double distanceProjectionFamilyEnd = 0d;
@@ -388,7 +387,7 @@ namespace GarveDex.Revit.SortAndCope.ExternalCommands
                                     AngleMainAndFamily2 = Math.PI - AngleMainAndFamily2;
                                 }
                                 double BeamCuttingHalfWidth2 = oBeam.GetBeamBTransformed();
-                                beamMainDistanceProjected2 = (beamMainHalfWidth1 / Math.Sin(AngleMainAndFamily2)) + ((BeamCuttingHalfWidth2 / 2) / Core.Core.Tangent(AngleMainAndFamily2));
+                                beamMainDistanceProjected2 = (oMainBeam2.GetBeamBTransformed() / 2 / Math.Sin(AngleMainAndFamily2)) + ((BeamCuttingHalfWidth2 / 2) / Core.Core.Tangent(AngleMainAndFamily2));
 
                                 double distanceProjectionFamilyStart = 0d;
                                 double distanceProjectionFamilyEnd = 0d;

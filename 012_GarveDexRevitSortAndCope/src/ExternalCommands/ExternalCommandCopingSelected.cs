@@ -13,7 +13,6 @@ using Button = System.Windows.Forms.Button;
 using TextBox = System.Windows.Forms.TextBox;
 using GarveDex.Geometry;
 using GarveDex.ElementUtils;
-using GarveDex.Utilities.Extentions.SpecTypeIdExtensions;
 using GarveDex.Utilities.Extensions;
 using Autodesk.Revit.ApplicationServices;
 using GarveDex.ElementUtils.CutUtils;
@@ -147,7 +146,7 @@ namespace GarveDex.Revit.SortAndCope.ExternalCommands
                         var line2 = lc1.Curve as Line;
 
                         List<XYZ> result;
-                        var intersectResult = line2.GetIntersections(line1, out result);
+                        var intersectResult = IntersectionUtils.GetIntersections(line2, line1, out result);
 
                         if (intersectResult == SetComparisonResult.Overlap)
                         {
@@ -245,7 +244,7 @@ namespace GarveDex.Revit.SortAndCope.ExternalCommands
                         var line2 = lc1.Curve as Line;
 
                         List<XYZ> result;
-                        var intersectResult = line2.GetIntersections(line1, out result);
+                        var intersectResult = IntersectionUtils.GetIntersections(line2, line1, out result);
 
                         if (intersectResult == SetComparisonResult.Overlap)
                         {
@@ -335,7 +334,7 @@ namespace GarveDex.Revit.SortAndCope.ExternalCommands
                         var line2 = lc1.Curve as Line;
 
                         List<XYZ> result;
-                        var intersectResult = line2.GetIntersections(line1, out result);
+                        var intersectResult = IntersectionUtils.GetIntersections(line2, line1, out result);
                         if (intersectResult == SetComparisonResult.Overlap)
                         {
                             if (useCut == false)
@@ -389,7 +388,7 @@ namespace GarveDex.Revit.SortAndCope.ExternalCommands
                             {
                                 CutFailureReason cutFailureReason = default(CutFailureReason);
 
-                                var canCut = SolidSolidCutUtils.CanElementCutElement(oBeam, element, ref cutFailureReason);
+                                var canCut = SolidSolidCutUtils.CanElementCutElement(oBeam, element, out cutFailureReason);
 
                                 if (canCut)
                                 {
@@ -474,7 +473,7 @@ namespace GarveDex.Revit.SortAndCope.ExternalCommands
                         var line2 = lc1.Curve as Line;
 
                         List<XYZ> result;
-                        var intersectResult = line2.GetIntersections(line1, out result);
+                        var intersectResult = IntersectionUtils.GetIntersections(line2, line1, out result);
                         if(intersectResult == SetComparisonResult.Overlap)
                         {
                             if (useCut == false)
@@ -518,7 +517,7 @@ namespace GarveDex.Revit.SortAndCope.ExternalCommands
                             {
                                 CutFailureReason cutFailureReason = default(CutFailureReason);
 
-                                var canCut = SolidSolidCutUtils.CanElementCutElement(oBeam, element, ref cutFailureReason);
+                                var canCut = SolidSolidCutUtils.CanElementCutElement(oBeam, element, out cutFailureReason);
 
                                 if (canCut)
                                 {

@@ -116,7 +116,7 @@ namespace GarveDex.Revit.SortAndCope.ExternalCommands
                 t.SetFailureHandlingOptions(failOpt);
                 t.Start();
 
-                var trussLocationLinePlane = selectedTruss.GetTrussLocationLinePlane();
+                var trussLocationLinePlane = TrussUtils.GetTrussLocationLinePlane(selectedTruss);
 
                 MakeCopingCords(allBeamsWithActhung, allBeams, copingDistance);
                 MakeCopingMambers(allBeams, copingDistance, trussLocationLinePlane);
@@ -145,7 +145,7 @@ namespace GarveDex.Revit.SortAndCope.ExternalCommands
 				{
 					var beamHeight = element.GetBeamH();
 
-					var bHigherThenItsLength = (element.GetLocationCurveCurve().ApproximateLength <=
+					var bHigherThenItsLength = (LocationUtils.GetLocationCurveCurve(element).ApproximateLength <=
 												1.2 * beamHeight);
 
 					if (!p.HasValue && bHigherThenItsLength)

@@ -217,6 +217,9 @@ namespace Autodesk.Revit.DB
 
         internal int OpenGroups { get; set; }
 
+        /// <summary>The units the document shows values in, after its DisplayUnitSystem.</summary>
+        public Units GetUnits() => new Units(DisplayUnitSystem);
+
         public void Dispose() { }
     }
 }

@@ -12,5 +12,7 @@ namespace Autodesk.Revit.DB
     /// <summary>The failures of a transaction as a preprocessor sees them.</summary>
     public partial class FailuresAccessor
     {
+        /// <summary>The stand-in's model raises no failures, so there is no warning to delete.</summary>
+        public void DeleteAllWarnings() { }
     }
 }

@@ -1,0 +1,112 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows.Forms;
+
+using Autodesk.Revit.DB;
+using Autodesk.Revit.UI;
+
+using Ac.Mui;
+using GarveDex.ElementUtils;
+using GarveDex.Geometry;
+using GarveDex.Revit.Extentions.Utilities;
+using GarveDex.Revit.SortAndCope.Forms;
+using GarveDex.Revit.SortAndCope.Properties;
+using GarveDex.Revit.SortAndCope.Utilities;
+using GarveDex.Revit.UnitUtilities;
+using GarveDex.Utilities.Extensions;
+
+namespace GarveDex.Revit.SortAndCope.ExternalCommands
+{
+    /// <tag>
+    /// CopeColumns, Coping_2_Columns, ColumnsShape
+    /// </tag>
+    /// 
+    /// <class>Command</class>
+    /// 
+    /// <remarks>Copings between structural columns and the beams that meet them</remarks>
+    /// 
+    /// <automation>No</automation>
+    public class ExternalCommandCopingColumns
+    {
+        /// <summary>
+        /// Fit other columns to structure: every column of the project is coped by the beams that meet it.
+        /// </summary>
+        public static Result CopingColumns(UIApplication uiApp)
+        {
+            var doc = uiApp.ActiveUIDocument.Document;
+            return Cope(doc, GetAll(doc, BuiltInCategory.OST_StructuralColumns), GetAll(doc, BuiltInCategory.OST_StructuralFraming));
+        }
+
+        /// <summary>
+        /// Add copings to columns: the selected beams are coped by the columns they meet.
+        /// </summary>
+        public static Result Coping2Columns(UIApplication uiApp)
+        {
+            var doc = uiApp.ActiveUIDocument.Document;
+            return Cope(doc, GetSelected(uiApp.ActiveUIDocument, BuiltInCategory.OST_StructuralFraming), GetAll(doc, BuiltInCategory.OST_StructuralColumns));
+        }
+
+        /// <summary>
+        /// Fit selected columns to beams: the selected columns are coped by the beams they meet.
+        /// </summary>
+        public static Result CopingColumns2Beams(UIApplication uiApp)
+        {
+            var doc = uiApp.ActiveUIDocument.Document;
+            return Cope(doc, GetSelected(uiApp.ActiveUIDocument, BuiltInCategory.OST_StructuralColumns), GetAll(doc, BuiltInCategory.OST_StructuralFraming));
+        }
+
+        private static List<FamilyInstance> GetAll(Document doc, BuiltInCategory category)
+        {
+            return new FilteredElementCollector(doc).OfClass(typeof(FamilyInstance)).OfCategory(category).Cast<FamilyInstance>().ToList();
+        }
+
+        private static List<FamilyInstance> GetSelected(UIDocument uiDoc, BuiltInCategory category)
+        {
+            return SelectionUtils.GetSelectionElements(uiDoc).OfType<FamilyInstance>()
+                .Where(x => x.Category.Id.IntOrLong() == (long)category).ToList();
+        }
+
+        /// <summary>
+        /// Each element of coped gets a coping by every element of coping whose location line meets its own.
+        /// </summary>
+        private static Result Cope(Document doc, List<FamilyInstance> coped, List<FamilyInstance> coping)
+        {
+            if (coped.Count == 0)
+            {
+                UtilitiesSortCope.ShowMessage("message007", Core.Core.FormProgressTitle);
+                return Result.Succeeded;
+            }
+
+            var parameters = new Dictionary<string, object>();
+            parameters["CopingDistanceTo"] = Convert.ToDouble(RegistryConfig.LoadLastValue(Resources.SoftwareName, "SetDefaultCopingDistanceTo", "0")).Document_Length_DUT_FromApi(doc);
+            var form = new GetCopingDistanceForm(doc, ref parameters);
+            form.ShowDialog();
+            parameters = form.m_params;
+            if (form.DialogResult != DialogResult.OK)
+                return Result.Cancelled;
+
+            var copingDistance = Convert.ToDouble(parameters["CopingDistanceTo"]).Document_Length_DUT_ToApi(doc);
+            RegistryConfig.SaveLastValue(Resources.SoftwareName, "SetDefaultCopingDistanceTo", Convert.ToString(copingDistance));
+
+            var transaction = new Transaction(doc, Localization.GetString("commandCope2Columns"));
+            transaction.Start();
+            foreach (var element in coped)
+            {
+                var line = (element.Location as LocationCurve)?.Curve as Line;
+                foreach (var other in coping)
+                {
+                    var otherLine = (other.Location as LocationCurve)?.Curve as Line;
+                    if (line == null || otherLine == null || IntersectionUtils.GetIntersections(line, otherLine, out _) != SetComparisonResult.Overlap)
+                        continue;
+
+                    element.AddCoping(other);
+                    ParameterUtilsAc.GetParameter(element, BuiltInParameter.STRUCTURAL_COPING_DISTANCE)?.Set(copingDistance);
+                }
+            }
+            transaction.Commit();
+
+            return Result.Succeeded;
+        }
+    }
+}

@@ -1,0 +1,20 @@
+// Stand-in for the Revit API (RevitAPI.dll), written from this project's calls; not Autodesk's code.
+using System;
+
+namespace Autodesk.Revit.DB
+{
+    /// <summary>Stand-in: how a document shows lengths, millimetres in a metric document, inches in an imperial one.</summary>
+    public partial class Units
+    {
+        private readonly DisplayUnit _system;
+
+        internal Units(DisplayUnit system) { _system = system; }
+
+        public FormatOptions GetFormatOptions(ForgeTypeId specTypeId)
+        {
+            if (specTypeId != SpecTypeId.Length)
+                throw new ArgumentException("The stand-in's units hold lengths only.");
+            return new FormatOptions(_system == DisplayUnit.METRIC ? UnitTypeId.Millimeters : UnitTypeId.Inches);
+        }
+    }
+}
