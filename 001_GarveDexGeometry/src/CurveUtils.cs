@@ -50,6 +50,11 @@ namespace GarveDex.Geometry
             return curve.Distance(point) <= tolerance;
         }
 
+        public static bool IsOnCurveByDistance(this Curve curve, XYZ point, double tolerance = PointUtils.DefaultTolerance)
+        {
+            return IsOnCurve(curve, point, tolerance);
+        }
+
         public static Arc NewArc(XYZ start, XYZ end, XYZ pointOnArc)
         {
             return Arc.Create(start, end, pointOnArc);

@@ -225,5 +225,49 @@ namespace GarveDex.Geometry
 
             return start + direction * t;
         }
+
+        /// <summary>
+        /// The points where the curve (in model coordinates) crosses the faces of the solid that <paramref name="transform"/>
+        /// places in the model; only the first found when <paramref name="firstOnly"/>.
+        /// </summary>
+        public static List<FaceAndPoint> FindIntersectionsWithFaces(Solid solid, Curve curve, Transform transform = null,
+            bool firstOnly = false)
+        {
+            var result = new List<FaceAndPoint>();
+            var curveInSolid = transform == null ? curve : curve.CreateTransformed(transform.Inverse);
+            foreach (Face face in solid.Faces)
+            {
+                if (face.Intersect(curveInSolid, out var intersections) != SetComparisonResult.Overlap || intersections == null)
+                {
+                    continue;
+                }
+
+                foreach (IntersectionResult intersection in intersections)
+                {
+                    var point = transform == null ? intersection.XYZPoint : transform.OfPoint(intersection.XYZPoint);
+                    result.Add(new FaceAndPoint(new FaceAndTransfom(face, transform), point));
+                    if (firstOnly)
+                    {
+                        return result;
+                    }
+                }
+            }
+
+            return result;
+        }
+
+        /// <summary>
+        /// The points where the line crosses the faces of the element's solids.
+        /// </summary>
+        public static List<FaceAndPoint> FindIntersectionsWithFaces(Line line, Element element)
+        {
+            var result = new List<FaceAndPoint>();
+            foreach (var solidAndTransform in SolidUtilities.GetSolidsAndTransforms(element))
+            {
+                result.AddRange(FindIntersectionsWithFaces(solidAndTransform.Solid, line, solidAndTransform.T));
+            }
+
+            return result;
+        }
     }
 }

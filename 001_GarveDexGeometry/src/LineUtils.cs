@@ -86,5 +86,41 @@ namespace GarveDex.Geometry
 
             return NewLineBound(origin + direction * start, origin + direction * end);
         }
+
+        /// <summary>
+        /// The lines of the element's geometry, those of the instances in it too, each with the transform that places it
+        /// in the model (null for the element's own); <paramref name="instanceTransform"/> is that of the last instance.
+        /// </summary>
+        public static List<Tuple<Line, Transform>> GetLinesAntTransformsAll(Element element, out Transform instanceTransform,
+            bool computeReferences, View view = null)
+        {
+            var options = new Options { ComputeReferences = computeReferences, View = view };
+            var result = new List<Tuple<Line, Transform>>();
+            instanceTransform = null;
+            AddLinesAndTransforms(element.get_Geometry(options), null, result, ref instanceTransform);
+            return result;
+        }
+
+        private static void AddLinesAndTransforms(GeometryElement geometry, Transform transform,
+            List<Tuple<Line, Transform>> result, ref Transform instanceTransform)
+        {
+            if (geometry == null)
+            {
+                return;
+            }
+
+            foreach (var geometryObject in geometry)
+            {
+                if (geometryObject is Line line)
+                {
+                    result.Add(Tuple.Create(line, transform));
+                }
+                else if (geometryObject is GeometryInstance instance)
+                {
+                    instanceTransform = transform == null ? instance.Transform : transform.Multiply(instance.Transform);
+                    AddLinesAndTransforms(instance.GetSymbolGeometry(), instanceTransform, result, ref instanceTransform);
+                }
+            }
+        }
     }
 }

@@ -7,12 +7,12 @@ namespace GarveDex.Geometry
         /// <summary>
         /// The curve of the element's location; null for an element placed by a point or not at all.
         /// </summary>
-        public static Curve GetLocationCurveCurve(Element element)
+        public static Curve GetLocationCurveCurve(this Element element)
         {
             return (element?.Location as LocationCurve)?.Curve;
         }
 
-        public static Line GetLocationCurveLine(Element element)
+        public static Line GetLocationCurveLine(this Element element)
         {
             return GetLocationCurveCurve(element) as Line;
         }

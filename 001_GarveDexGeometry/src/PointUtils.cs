@@ -22,7 +22,7 @@ namespace GarveDex.Geometry
             return Math.Abs(a.X - b.X) < tolerance && Math.Abs(a.Y - b.Y) < tolerance && Math.Abs(a.Z - b.Z) < tolerance;
         }
 
-        public static XYZ GetXYZWithZ(XYZ point, double z)
+        public static XYZ GetXYZWithZ(this XYZ point, double z)
         {
             return new XYZ(point.X, point.Y, z);
         }
@@ -41,7 +41,7 @@ namespace GarveDex.Geometry
         /// The distance between the points measured along <paramref name="direction"/>; <paramref name="defaultValue"/>
         /// where a point is missing.
         /// </summary>
-        public static double GetDistance(XYZ a, XYZ b, XYZ direction, double defaultValue = 0)
+        public static double GetDistance(this XYZ a, XYZ b, XYZ direction, double defaultValue = 0)
         {
             if (a == null || b == null)
             {
@@ -93,7 +93,7 @@ namespace GarveDex.Geometry
             return points.OrderBy(p => p.DotProduct(direction)).ToList();
         }
 
-        public static List<XYZ> GetDistinctPoints(List<XYZ> points)
+        public static List<XYZ> GetDistinctPoints(this List<XYZ> points)
         {
             var distinct = new List<XYZ>();
             foreach (var point in points)

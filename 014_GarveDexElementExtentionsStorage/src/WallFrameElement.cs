@@ -6,10 +6,8 @@ using GarveDex.Utilities;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection.Metadata;
 using GarveDex.ElementUtils.StorageClasses;
 using GarveDex.ElementExtentions.StorageClasses.CNC.DataClasses;
-using GarveDex.ElementExtentions.FormCategories;
 
 namespace GarveDex.ElementExtentions.StorageClasses.CNC;
 /// <summary>

@@ -29,6 +29,13 @@ namespace Autodesk.Revit.DB
         /// <summary>Stand-in: settable so the host can nest the instance in another one.</summary>
         public FamilyInstance SuperComponent { get; set; }
 
+        /// <summary>The MEP side of the instance: its connectors (the host gives them).</summary>
+        public MEPModel MEPModel { get; } = new MEPModel();
+
+        /// <summary>The instances nested in this one: those whose SuperComponent it is.</summary>
+        public ICollection<ElementId> GetSubComponentIds() =>
+            Document?.Elements.OfType<FamilyInstance>().Where(i => i.SuperComponent == this).Select(i => i.Id).ToList() ?? new List<ElementId>();
+
         /// <summary>Stand-in: settable so the host can give a face-hosted instance its face.</summary>
         public Reference HostFace { get; set; }
 

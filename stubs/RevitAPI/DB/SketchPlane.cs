@@ -3,5 +3,9 @@ namespace Autodesk.Revit.DB
 {
     public partial class SketchPlane : Element
     {
+        /// <summary>The plane model curves are drawn on.</summary>
+        internal Plane Plane { get; private set; }
+
+        public static SketchPlane Create(Document document, Plane plane) => document.Add(new SketchPlane { Plane = plane });
     }
 }

@@ -1,0 +1,59 @@
+using Autodesk.Revit.DB;
+using GarveDex.ElementExtentions.StorageClasses.CNC.DataClasses;
+using GarveDex.ElementUtils.StorageClasses;
+using GarveDex.Geometry;
+
+namespace GarveDex.ElementExtentions.StorageClasses.CNC;
+
+/// <summary>
+/// A frame member (a family instance and its location curve) with the data that CNC export takes from it.
+/// </summary>
+public partial class CNCElement : FamilyInstanceCurve
+{
+    public CNCElement() { }
+
+    public CNCElement(Element parentElement, FamilyInstance instanceElement, CNCElementType memberType, Curve curveOfInstance,
+        XYZ pointOfInstance, CncCommand command, string commandCode, object tag)
+        : base(instanceElement, curveOfInstance, null)
+    {
+        ParentElement = parentElement;
+        MemberType = memberType;
+        PointOfInstance = pointOfInstance;
+        Command = command;
+        CommandCode = commandCode;
+        Tag = tag;
+    }
+
+    /// <summary>
+    /// The member of the instance, with its host as parent; null where the instance has no location curve.
+    /// </summary>
+    public static CNCElement Create(FamilyInstance instance)
+    {
+        var curve = LocationUtils.GetLocationCurveCurve(instance);
+        if (curve == null)
+            return null;
+        return new CNCElement(instance.Host, instance, default, curve, null, CncCommand.NONE, "", null)
+        {
+            CrownName = instance.Name,
+            CuttingLenght = curve.Length
+        };
+    }
+
+    public Element ParentElement { get; set; }
+
+    public Element Parent => ParentElement;
+
+    public CNCElementType MemberType { get; set; }
+
+    public XYZ PointOfInstance { get; set; }
+
+    public CncCommand Command { get; set; }
+
+    public string CommandCode { get; set; } = "";
+
+    public object Tag { get; set; }
+
+    public string CrownName { get; set; }
+
+    public double CuttingLenght { get; set; }
+}
