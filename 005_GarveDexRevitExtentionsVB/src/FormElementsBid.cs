@@ -2,7 +2,6 @@ using System.Windows.Forms;
 using GarveDex.ElementExtentions;
 using GarveDex.GlobalConstants;
 using GarveDex.Revit.UnitUtilities;
-using GarveDex.Utilities.Common;
 using Ac.Mui;
 
 namespace GarveDex.Revit.Extentions.VB

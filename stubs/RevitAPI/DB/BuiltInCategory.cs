@@ -8,6 +8,11 @@ namespace Autodesk.Revit.DB
     public enum BuiltInCategory
     {
         INVALID = -1,
+        OST_AnalyticalLinks = -3000027,
+        OST_AnalyticalMember = -3000028,
+        OST_AnalyticalNodes = -3000029,
+        OST_AnalyticalOpening = -3000030,
+        OST_AnalyticalPanel = -3000031,
         OST_AreaRein = -3000001,
         OST_Assemblies = -3000002,
         OST_BracePlacement = -3000003,
