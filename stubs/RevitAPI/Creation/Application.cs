@@ -1,7 +1,11 @@
 // Stand-in for the Revit API (RevitAPI.dll), written from this project's calls; not Autodesk's code.
+using Autodesk.Revit.DB;
+
 namespace Autodesk.Revit.Creation
 {
+    /// <summary>Creates objects that belong to no document (ApplicationServices.Application.Create).</summary>
     public partial class Application
     {
+        public Options NewGeometryOptions() => new Options();
     }
 }

@@ -3,5 +3,7 @@ namespace Autodesk.Revit.DB
 {
     public partial class Element
     {
+        /// <summary>Whether the view hides the element or its category.</summary>
+        public bool IsHidden(View view) => view.Hides(this);
     }
 }

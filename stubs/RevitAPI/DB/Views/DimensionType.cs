@@ -3,5 +3,7 @@ namespace Autodesk.Revit.DB
 {
     public partial class DimensionType : ElementType
     {
+        /// <summary>Stand-in: settable so the host can give the document its dimension types.</summary>
+        public DimensionStyleType StyleType { get; set; }
     }
 }

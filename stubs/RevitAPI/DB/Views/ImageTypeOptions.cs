@@ -3,5 +3,11 @@ namespace Autodesk.Revit.DB
 {
     public partial class ImageTypeOptions
     {
+        public ImageTypeOptions(string path, bool useRelativePath, ImageTypeSource sourceType)
+        {
+            Path = path;
+        }
+
+        internal string Path { get; }
     }
 }

@@ -1,7 +1,26 @@
 // Stand-in for the Revit API (RevitAPI.dll), written from this project's calls; not Autodesk's code.
+using System.Linq;
+
 namespace Autodesk.Revit.DB
 {
+    /// <summary>A text note in a view: its text, its position (its location point) and its type.</summary>
     public partial class TextNote : Element
     {
+        public static TextNote Create(Document document, ElementId viewId, XYZ position, string text, ElementId typeId)
+        {
+            var note = new TextNote { Text = text ?? "", OwnerViewId = viewId, Location = new LocationPoint(position) };
+            note.SetTypeId(typeId);
+            return document.Add(note);
+        }
+
+        public string Text { get; private set; }
+
+        public TextNoteType TextNoteType => Document?.GetElement(GetTypeId()) as TextNoteType;
+
+        /// <summary>The height of its lines on paper: the type's text size (TEXT_SIZE) times the number of lines.</summary>
+        public double Height =>
+            (TextNoteType?.get_Parameter(BuiltInParameter.TEXT_SIZE)?.AsDouble() ?? 0) * Text.Split('\r', '\n').Count(line => line.Length > 0);
+
+        internal override bool DependsOn(ElementId id) => base.DependsOn(id) || OwnerViewId == id;
     }
 }

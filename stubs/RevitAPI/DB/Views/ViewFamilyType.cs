@@ -3,5 +3,7 @@ namespace Autodesk.Revit.DB
 {
     public partial class ViewFamilyType : ElementType
     {
+        /// <summary>Stand-in: settable so the host can give the document its view types.</summary>
+        public ViewFamily ViewFamily { get; set; }
     }
 }

@@ -3,5 +3,8 @@ namespace Autodesk.Revit.DB
 {
     public partial class ViewSchedule : View
     {
+        public ViewSchedule() { ViewType = ViewType.Schedule; }
+
+        public ScheduleDefinition Definition { get; } = new ScheduleDefinition();
     }
 }
