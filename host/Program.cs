@@ -146,16 +146,15 @@ namespace GarveDex.Host
         }
 
         /// <summary>
-        /// Opens a model file (JSON) as the stand-in document: its elements (each with an id used only within the
-        /// file, a class, category, type, name, location, parameters and settable properties of the stand-in
-        /// class), the active view, the selection, the picks the run makes and the answers it gives to dialogs.
+        /// Opens a model file (JSON) as the stand-in document: its elements (each with its id, a class, category,
+        /// type, name, location, parameters and settable properties of the stand-in class), the active view, the
+        /// selection, the picks the run makes and the answers it gives to dialogs.
         /// </summary>
         static UIDocument Open(string modelFile, Application application)
         {
             var model = JObject.Parse(File.ReadAllText(modelFile));
             var document = new Document((string)model["title"] ?? Path.GetFileNameWithoutExtension(modelFile), Path.GetFullPath(modelFile)) { Application = application };
-            var ids = new Dictionary<long, ElementId>();
-            ElementId Id(JToken fileId) => ids[(long)fileId];
+            ElementId Id(JToken id) => new ElementId((long)id);
             var types = new Dictionary<Element, JToken>();
             foreach (var item in model["elements"] ?? new JArray())
             {
@@ -173,7 +172,7 @@ namespace GarveDex.Host
                     element.AddParameter(Parameter(parameter));
                 foreach (var property in (item["properties"] as JObject)?.Properties() ?? Enumerable.Empty<JProperty>())
                     type.GetProperty(property.Name).SetValue(element, property.Value.ToObject(type.GetProperty(property.Name).PropertyType));
-                ids[(long)item["id"]] = document.Add(element).Id;
+                document.Add(element, Id(item["id"]));
                 types[element] = item["type"];
             }
             foreach (var pair in types.Where(p => p.Value != null))
