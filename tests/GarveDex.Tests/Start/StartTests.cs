@@ -33,7 +33,10 @@ public class StartTests
             "cShowSelectElementsFloatingMenu", "SplitParts", "NumberElements", "CreateAssembly", "cWallLink", "cConfigs", "cSettings" }, panel.GetItems().Select(i => i.Name));
         foreach (var item in panel.GetItems())
             AssertJoinedToCommands(item);
+        var frameCopy = new GarveDex.Revit.FramingExtensions4D.Classes.Analysis.Frame.FrameCopyTriggerUpdater(application.ActiveAddInId).GetUpdaterId();
+        Assert.True(UpdaterRegistry.IsUpdaterRegistered(frameCopy));
         Assert.Equal(Result.Succeeded, new GarveDex.Revit.FloorPlus.Applications.StartUp().OnShutdown(application));
+        Assert.False(UpdaterRegistry.IsUpdaterRegistered(frameCopy));
     }
 
     [Fact]
