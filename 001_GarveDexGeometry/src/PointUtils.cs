@@ -41,7 +41,7 @@ namespace GarveDex.Geometry
         /// The distance between the points measured along <paramref name="direction"/>; <paramref name="defaultValue"/>
         /// where a point is missing.
         /// </summary>
-        public static double GetDistance(XYZ a, XYZ b, XYZ direction, double defaultValue = 0)
+        public static double GetDistance(this XYZ a, XYZ b, XYZ direction, double defaultValue = 0)
         {
             if (a == null || b == null)
             {
@@ -112,7 +112,7 @@ namespace GarveDex.Geometry
             return points.OrderBy(p => p.DistanceTo(point)).FirstOrDefault();
         }
 
-        public static XYZ GetClossetPointTo(XYZ point, IEnumerable<XYZ> points)
+        public static XYZ GetClossetPointTo(this XYZ point, IEnumerable<XYZ> points)
         {
             return GetNearestPoint(point, points);
         }

@@ -176,7 +176,7 @@ namespace GarveDex.ElementUtils
         }
         const int DEFAULT_VIEW_SCALE = 20;
 
-        public static List<Element> GetElements(Dimension dimension)
+        public static List<Element> GetElements(this Dimension dimension)
         {
             try
             {

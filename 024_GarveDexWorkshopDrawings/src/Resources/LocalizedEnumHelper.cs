@@ -5,10 +5,10 @@ using System.Runtime.CompilerServices;
 
 namespace GarveDex.WorkshopDrawings.Resources
 {
-    public class LocalizedEnumHelper
+    public static class LocalizedEnumHelper
     {
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static string GetMultilanguageString(object enumValue)
+        public static string GetMultilanguageString(this object enumValue)
         {
             if (enumValue != null)
             {

@@ -1,7 +1,5 @@
 using Autodesk.Revit.DB;
 
-using TextNoteFormula.Enums;
-
 namespace GarveDex.WorkshopDrawings.TextNote
 {
     /// <summary>

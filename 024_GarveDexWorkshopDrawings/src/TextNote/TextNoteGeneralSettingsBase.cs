@@ -1,7 +1,5 @@
 using System.Xml.Serialization;
 
-using TextNoteFormula.Enums;
-
 using GarveDex.Wpf.Extensions.Base;
 
 namespace GarveDex.WorkshopDrawings.TextNote

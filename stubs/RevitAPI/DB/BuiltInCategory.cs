@@ -22,6 +22,7 @@ namespace Autodesk.Revit.DB
         OST_Cornices = -2000181,
         OST_CurtainWallPanels = -3000008,
         OST_Dimensions = -3000009,
+        OST_Lines = -2000051,
         OST_Doors = -2000023,
         OST_DuctAccessory = -3000010,
         OST_DuctCurves = -2008000,

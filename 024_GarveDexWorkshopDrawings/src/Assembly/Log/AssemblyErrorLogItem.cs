@@ -1,5 +1,3 @@
-using GarveDex.Revit.Extentions.Revit.Elements.Base;
-using GarveDex.Revit.Extentions.Revit.Elements.Wrappers;
 using Autodesk.Revit.DB;
 
 namespace GarveDex.WorkshopDrawings.Assembly.Log {

@@ -1,7 +1,5 @@
 using System.Xml.Serialization;
 
-using TextNoteFormula.Enums;
-
 namespace GarveDex.WorkshopDrawings.Features.TextNoteFormula
 {
     /// <summary>

@@ -1,5 +1,3 @@
-using TextNoteFormula.Enums;
-
 namespace GarveDex.WorkshopDrawings.Features.TextNoteFormula
 {
     public static class DimensionMarkMajorItemTypeUtils

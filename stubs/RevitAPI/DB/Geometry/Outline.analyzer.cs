@@ -1,0 +1,10 @@
+// Stand-in for the Revit API (RevitAPI.dll), written from this project's calls; not Autodesk's code.
+namespace Autodesk.Revit.DB
+{
+    public partial class Outline
+    {
+        public Outline(Outline outline) : this(outline.MinimumPoint, outline.MaximumPoint)
+        {
+        }
+    }
+}
