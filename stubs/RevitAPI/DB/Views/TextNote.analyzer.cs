@@ -14,18 +14,13 @@ namespace Autodesk.Revit.DB
         }
 
         public XYZ Coord { get; set; }
-        public string Text { get; set; }
         public HorizontalTextAlignment HorizontalAlignment { get; set; }
         public double Width { get; set; }
 
         /// <summary>Stand-in: the angle the note was made with.</summary>
         public double Rotation { get; private set; }
 
-        public TextNoteType TextNoteType => Document?.GetElement(GetTypeId()) as TextNoteType;
 
-        /// <summary>The height of the text on paper: its lines at the type's text size.</summary>
-        public double Height =>
-            (TextNoteType?.get_Parameter(BuiltInParameter.TEXT_SIZE)?.AsDouble() ?? 0.0) * ((Text ?? "").Split('\r', '\n').Length);
     }
 
     public partial class TextNoteOptions
