@@ -112,7 +112,7 @@ namespace GarveDex.Geometry
             return points.OrderBy(p => p.DistanceTo(point)).FirstOrDefault();
         }
 
-        public static XYZ GetClossetPointTo(XYZ point, IEnumerable<XYZ> points)
+        public static XYZ GetClossetPointTo(this XYZ point, IEnumerable<XYZ> points)
         {
             return GetNearestPoint(point, points);
         }

@@ -1,0 +1,12 @@
+// Stand-in for the Revit API (RevitAPI.dll), written from this project's calls; not Autodesk's code.
+using System.Collections.Generic;
+using System.Linq;
+
+namespace Autodesk.Revit.DB
+{
+    public partial class GraphicsStyle
+    {
+        /// <summary>Stand-in: settable; the (sub)category whose style this is.</summary>
+        public Category GraphicsStyleCategory { get; set; }
+    }
+}
