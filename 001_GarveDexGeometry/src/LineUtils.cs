@@ -39,6 +39,14 @@ namespace GarveDex.Geometry
             return CurveUtils.GetMiddlePointOfCurve(line);
         }
 
+        /// <summary>
+        /// The same line running the other way.
+        /// </summary>
+        public static Line ReverseLine(this Line line)
+        {
+            return NewLineBound(line.GetEndPoint(1), line.GetEndPoint(0));
+        }
+
         public static Line MoveLine(Line line, XYZ vector)
         {
             return (Line)line.CreateTransformed(Transform.CreateTranslation(vector));

@@ -9,6 +9,11 @@ namespace GarveDex.Geometry
             return point - plane.Normal * plane.Normal.DotProduct(point - plane.Origin);
         }
 
+        public static XYZ PointProjectionOnPlane(XYZ normal, XYZ origin, XYZ point)
+        {
+            return PointProjectionOnPlane(Plane.CreateByNormalAndOrigin(normal, origin), point);
+        }
+
         public static Line LineProjectationOnPlane(Plane plane, Line line)
         {
             return LineUtils.NewLineBound(PointProjectionOnPlane(plane, line.GetEndPoint(0)), PointProjectionOnPlane(plane, line.GetEndPoint(1)));

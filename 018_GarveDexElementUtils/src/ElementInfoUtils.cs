@@ -8,6 +8,14 @@ namespace GarveDex.ElementUtils
     public static partial class ElementInfoUtils
     {
         /// <summary>
+        /// The element's type, looked up in <paramref name="doc"/> where given, else in the element's document.
+        /// </summary>
+        public static Element GetObjectTypeAsElement(Element element, Document doc)
+        {
+            return (doc ?? element.Document).GetElement(element.GetTypeId());
+        }
+
+        /// <summary>
         /// The volume of the element's solids.
         /// </summary>
         public static double GetElementVolume(this Element element)

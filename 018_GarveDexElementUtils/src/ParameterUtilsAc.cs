@@ -39,5 +39,21 @@ namespace GarveDex.ElementUtils
         {
             return element.LookupParameter(name)?.AsInteger() == 1;
         }
+
+        /// <summary>
+        /// The integer value of the parameter; <paramref name="defaultValue"/> when the element does not have it.
+        /// </summary>
+        public static int GetParameterValueAsInteger(this Element element, BuiltInParameter parameter, int defaultValue)
+        {
+            return element.get_Parameter(parameter)?.AsInteger() ?? defaultValue;
+        }
+
+        /// <summary>
+        /// All the element's parameters.
+        /// </summary>
+        public static ParameterSet ParametersSet(this Element element)
+        {
+            return element.Parameters;
+        }
     }
 }

@@ -19,5 +19,15 @@ namespace GarveDex.Utilities.Extensions
         {
             return DoubleUtilities.IsLessOrEqual(a, b);
         }
+
+        public static bool IsNegative(this double a)
+        {
+            return DoubleUtilities.IsLessAndNotEqual(a, 0);
+        }
+
+        public static bool IsZeroOrMore(this double a)
+        {
+            return DoubleUtilities.IsMoreOrEqual(a, 0);
+        }
     }
 }

@@ -1,0 +1,19 @@
+using System.Collections.Generic;
+using System.Linq;
+using Autodesk.Revit.DB;
+
+namespace GarveDex.ElementUtils
+{
+    public static partial class DocumentUtils
+    {
+        public static void DeleteElement(this Element element)
+        {
+            element.Document.Delete(element.Id);
+        }
+
+        public static void DeleteElements<T>(IEnumerable<T> elements, Document doc) where T : Element
+        {
+            doc.Delete(elements.Select(e => e.Id).ToList());
+        }
+    }
+}

@@ -1,0 +1,16 @@
+using Autodesk.Revit.DB;
+
+namespace GarveDex.ElementUtils
+{
+    public static partial class ViewUtils
+    {
+        /// <summary>
+        /// Shows again what the view hides or isolates for the while.
+        /// </summary>
+        public static void DisableTemporaryHideIsolate(View view)
+        {
+            if (view.IsInTemporaryViewMode(TemporaryViewMode.TemporaryHideIsolate))
+                view.DisableTemporaryViewMode(TemporaryViewMode.TemporaryHideIsolate);
+        }
+    }
+}
