@@ -52,7 +52,7 @@ namespace GarveDex.Geometry
             return CurveUtils.IsCurvesEqual(x, y, PointUtils.DefaultTolerance) || CurveUtils.IsCurvesEqual(x, y.CreateReversed(), PointUtils.DefaultTolerance);
         }
 
-        public static List<XYZ> GetPointsOfCurves(IEnumerable<Curve> curves)
+        public static List<XYZ> GetPointsOfCurves(this IEnumerable<Curve> curves)
         {
             return curves.SelectMany(c => new[] { c.GetEndPoint(0), c.GetEndPoint(1) }).ToList();
         }

@@ -93,7 +93,7 @@ namespace GarveDex.Geometry
             return points.OrderBy(p => p.DotProduct(direction)).ToList();
         }
 
-        public static List<XYZ> GetDistinctPoints(List<XYZ> points)
+        public static List<XYZ> GetDistinctPoints(this List<XYZ> points)
         {
             var distinct = new List<XYZ>();
             foreach (var point in points)

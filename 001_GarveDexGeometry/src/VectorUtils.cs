@@ -69,7 +69,7 @@ namespace GarveDex.Geometry
         /// <summary>
         /// Parallel vectors, pointing the same way or opposite.
         /// </summary>
-        public static bool IsVectorsEqualAnySide(XYZ v1, XYZ v2)
+        public static bool IsVectorsEqualAnySide(this XYZ v1, XYZ v2)
         {
             return v1 != null && v2 != null && (IsVectorsEqual(v1, v2) || IsVectorsEqual(v1, v2.Negate()));
         }

@@ -1,6 +1,7 @@
 using GarveDex.ElementUtils;
 using GarveDex.Geometry;
 using GarveDex.GlobalConstants;
+using GarveDex.Revit.FramingDimensioning.BusinessLogic.Measure.MeasureStrategies.Rebar.Helpper;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Structure;
 

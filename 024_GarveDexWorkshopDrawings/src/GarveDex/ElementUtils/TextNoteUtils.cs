@@ -11,18 +11,19 @@ namespace GarveDex.ElementUtils
         private const double PixelsToFeet = 1.0 / 864.0;
 
         /// <summary>
-        /// A text note of the type (or the document's default one) at the position, aligned and rotated as given.
+        /// A text note of the type (or the document's default one) at the position, turned by the rotation about
+        /// the view's direction; the alignment is set by the caller through the note's parameter.
         /// </summary>
         public static TextNote NewTextNote(Document doc, View view, XYZ position, TextAlignFlags alignment, string text, TextNoteType textNoteType, double rotation)
         {
             var typeId = textNoteType?.Id ?? doc.GetDefaultElementTypeId(ElementTypeGroup.TextNoteType);
-            var options = new TextNoteOptions(typeId)
+            var note = TextNote.Create(doc, view.Id, position, text, typeId);
+            if (rotation != 0)
             {
-                HorizontalAlignment = alignment == TextAlignFlags.TEF_ALIGN_RIGHT ? HorizontalTextAlignment.Right
-                    : alignment == TextAlignFlags.TEF_ALIGN_CENTER ? HorizontalTextAlignment.Center : HorizontalTextAlignment.Left,
-                Rotation = rotation
-            };
-            return TextNote.Create(doc, view.Id, position, text, options);
+                ElementTransformUtils.RotateElement(doc, note.Id, Line.CreateUnbound(position, view.ViewDirection), rotation);
+            }
+
+            return note;
         }
 
         public static List<TextNoteType> GetAllTextNoteTypes(this Document doc)

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 namespace Autodesk.Revit.DB.Structure
 {
     /// <summary>Stand-in helper: how a rebar set shows in each view (presentation mode, unobscured).</summary>
-    internal sealed class RebarViewSettings
+    internal sealed partial class RebarViewSettings
     {
         internal readonly Dictionary<View, RebarPresentationMode> PresentationModes = new Dictionary<View, RebarPresentationMode>();
         internal readonly HashSet<View> UnobscuredIn = new HashSet<View>();

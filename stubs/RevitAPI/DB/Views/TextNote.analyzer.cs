@@ -1,41 +1,9 @@
 // Stand-in for the Revit API (RevitAPI.dll), written from this project's calls; not Autodesk's code.
-using System;
-
 namespace Autodesk.Revit.DB
 {
     public partial class TextNote
     {
-        /// <summary>A text note of the options' type, drawn in the view at the position.</summary>
-        public static TextNote Create(Document document, ElementId viewId, XYZ position, string text, TextNoteOptions options)
-        {
-            var note = new TextNote { Coord = position, Text = text, HorizontalAlignment = options.HorizontalAlignment, Rotation = options.Rotation, OwnerViewId = viewId };
-            note.SetTypeId(options.TypeId);
-            return document.Add(note);
-        }
-
-        public XYZ Coord { get; set; }
-        public string Text { get; set; }
-        public HorizontalTextAlignment HorizontalAlignment { get; set; }
+        /// <summary>Stand-in: settable; the width of the note on paper.</summary>
         public double Width { get; set; }
-
-        /// <summary>Stand-in: the angle the note was made with.</summary>
-        public double Rotation { get; private set; }
-
-        public TextNoteType TextNoteType => Document?.GetElement(GetTypeId()) as TextNoteType;
-
-        /// <summary>The height of the text on paper: its lines at the type's text size.</summary>
-        public double Height =>
-            (TextNoteType?.get_Parameter(BuiltInParameter.TEXT_SIZE)?.AsDouble() ?? 0.0) * ((Text ?? "").Split('\r', '\n').Length);
     }
-
-    public partial class TextNoteOptions
-    {
-        public TextNoteOptions(ElementId typeId) { TypeId = typeId; }
-
-        public ElementId TypeId { get; set; }
-        public HorizontalTextAlignment HorizontalAlignment { get; set; }
-        public double Rotation { get; set; }
-    }
-
-    public enum HorizontalTextAlignment { Left, Center, Right }
 }

@@ -4,7 +4,6 @@ using GarveDex.GeometryAnalyzer.GeometryParsers.BeamParsers.Interfaces;
 using GarveDex.GeometryAnalyzer.GeometryParsers.CutParsing.CutTypes;
 using GarveDex.GeometryAnalyzer.GeometryParsers.Cuts;
 using GarveDex.GeometryAnalyzer.Models;
-using GarveDex.ElementExtention.RevitExtensions;
 using GarveDex.Geometry;
 using System;
 using System.Collections.Generic;

@@ -2,19 +2,14 @@ using Autodesk.Revit.DB;
 
 using GarveDex.Geometry;
 using GarveDex.Geometry.Extensions;
-using GarveDex.GeometryAnalyzer.ExtensionMethods.Extensions;
 using GarveDex.GeometryAnalyzer.GeometryParsers.BeamParsers.Interfaces;
-using GarveDex.GeometryAnalyzer.GeometryParsers.CutParsing.CutDecorators;
 using GarveDex.GeometryAnalyzer.GeometryParsers.CutParsing.CutTypes;
-using GarveDex.GeometryAnalyzer.GeometryParsers.CutParsing.Cuts1.Interfaces;
 using GarveDex.GeometryAnalyzer.GeometryParsers.Cuts;
 using GarveDex.GeometryAnalyzer.Models;
-using GarveDex.GeometryAnalyzer.Storage;
 using GarveDex.Utilities.GenericUtils;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using GarveDex.ElementExtention.RevitExtensions;
 using GarveDex.GeometryAnalyzer.Enums;
 using GarveDex.GeometryAnalyzer.GeometryParsers.CutParsing.Common;
 
@@ -38,7 +33,7 @@ public class LongitudinalSawingCutParserWUP : ICutParser
                 Plane complimentaryPlaneL = null;
                 Plane complimentaryPlaneR = null;
 
-                beamM.BP.FindLeftRightSidePlanesForCutPosition(cut.Position, ref complimentaryPlaneL, ref complimentaryPlaneR);
+                beamM.BP.FindLeftRightSidePlanesForCutPosition(cut.Position, out complimentaryPlaneL, out complimentaryPlaneR);
 
                 if (complimentaryPlaneL == null || complimentaryPlaneR == null)
                 {

@@ -1,6 +1,7 @@
 using GarveDex.Geometry;
 using GarveDex.GeometryAnalyzer.Enums;
-using GarveDex.GeometryAnalyzer.Extensions;
+using GarveDex.Geometry.Extensions;
+using GarveDex.CollectionExtensions;
 using GarveDex.GeometryAnalyzer.GeometryParsers.BeamParsers.Interfaces;
 using GarveDex.GeometryAnalyzer.GeometryParsers.CutParsing.Common;
 using GarveDex.GeometryAnalyzer.GeometryParsers.CutParsing.CutTypes;

@@ -1,5 +1,4 @@
 using GarveDex.CollectionExtensions;
-using GarveDex.ElementExtentions.Extensions;
 using GarveDex.ElementUtils;
 using GarveDex.Geometry;
 using GarveDex.Geometry.Extensions;

@@ -1,4 +1,3 @@
-using GarveDex.ElementExtentions.Extensions;
 using GarveDex.ElementUtils;
 using GarveDex.Geometry;
 using GarveDex.Geometry.Extensions;

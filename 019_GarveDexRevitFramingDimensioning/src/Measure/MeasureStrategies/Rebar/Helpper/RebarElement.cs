@@ -70,6 +70,8 @@ namespace GarveDex.Revit.FramingDimensioning.BusinessLogic.Measure.MeasureStrate
         /// <param name="isSolid">If this value is <see langword="true"/> the representation will be a solid line. Otherwise it will be macki.</param>
         public void SetSolidInView(Autodesk.Revit.DB.View3D view3d, bool isSolid)
         {
+            R?.SetSolidInView(view3d, isSolid);
+            RIS?.SetSolidInView(view3d, isSolid);
         }
         /// <summary>
         /// Determines if the representation of the Rebar is solid in the 3DView
@@ -78,7 +80,7 @@ namespace GarveDex.Revit.FramingDimensioning.BusinessLogic.Measure.MeasureStrate
         /// <returns><see langword="true"/> if the representation of the rebar is solid, otherwise <see langword="false"/>.</returns>
         public bool IsSolidInView(Autodesk.Revit.DB.View3D view3d)
         {
-            return false;
+            return R?.IsSolidInView(view3d) ?? RIS?.IsSolidInView(view3d) ?? false;
         }
         /// <summary>
         /// Creates a new instance of the <see cref="RebarElement"/> class.

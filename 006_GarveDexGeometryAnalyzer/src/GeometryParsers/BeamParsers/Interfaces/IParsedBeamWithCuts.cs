@@ -1,0 +1,6 @@
+namespace GarveDex.GeometryAnalyzer.GeometryParsers.BeamParsers.Interfaces;
+
+public interface IParsedBeamWithCuts
+{
+    IParsedBeam ParsedBeam { get; }
+}
