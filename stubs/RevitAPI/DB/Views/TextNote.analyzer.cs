@@ -1,6 +1,4 @@
 // Stand-in for the Revit API (RevitAPI.dll), written from this project's calls; not Autodesk's code.
-using System;
-
 namespace Autodesk.Revit.DB
 {
     public partial class TextNote
@@ -15,22 +13,11 @@ namespace Autodesk.Revit.DB
 
         public XYZ Coord { get; set; }
         public HorizontalTextAlignment HorizontalAlignment { get; set; }
-        public double Width { get; set; }
 
         /// <summary>Stand-in: the angle the note was made with.</summary>
         public double Rotation { get; private set; }
 
-
+        /// <summary>Stand-in: settable; the width of the note on paper.</summary>
+        public double Width { get; set; }
     }
-
-    public partial class TextNoteOptions
-    {
-        public TextNoteOptions(ElementId typeId) { TypeId = typeId; }
-
-        public ElementId TypeId { get; set; }
-        public HorizontalTextAlignment HorizontalAlignment { get; set; }
-        public double Rotation { get; set; }
-    }
-
-    public enum HorizontalTextAlignment { Left, Center, Right }
 }

@@ -1,7 +1,4 @@
 // Stand-in for the Revit API (RevitAPI.dll), written from this project's calls; not Autodesk's code.
-using System.Collections.Generic;
-using System.Linq;
-
 namespace Autodesk.Revit.DB
 {
     public partial class GraphicsStyle
