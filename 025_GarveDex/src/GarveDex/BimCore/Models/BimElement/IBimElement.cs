@@ -1,0 +1,15 @@
+using Autodesk.Revit.DB;
+
+namespace GarveDex.BimCore.Models.BimElement
+{
+    /// <summary>
+    /// An element of the model as the BIM views list it.
+    /// </summary>
+    public interface IBimElement
+    {
+        Element E { get; }
+
+        /// <summary>The element's unique id.</summary>
+        string UID { get; }
+    }
+}
