@@ -3,20 +3,6 @@ namespace Autodesk.Revit.DB
 {
     public partial class TextNote
     {
-        /// <summary>A text note of the options' type, drawn in the view at the position.</summary>
-        public static TextNote Create(Document document, ElementId viewId, XYZ position, string text, TextNoteOptions options)
-        {
-            var note = new TextNote { Coord = position, Text = text, HorizontalAlignment = options.HorizontalAlignment, Rotation = options.Rotation, OwnerViewId = viewId };
-            note.SetTypeId(options.TypeId);
-            return document.Add(note);
-        }
-
-        public XYZ Coord { get; set; }
-        public HorizontalTextAlignment HorizontalAlignment { get; set; }
-
-        /// <summary>Stand-in: the angle the note was made with.</summary>
-        public double Rotation { get; private set; }
-
         /// <summary>Stand-in: settable; the width of the note on paper.</summary>
         public double Width { get; set; }
     }
