@@ -8,7 +8,7 @@ namespace Autodesk.Revit.DB
     {
         public static void AddInstanceVoidCut(Document document, Element element, Element cuttingInstance)
         {
-            if (element.Id == cuttingInstance.Id || !(cuttingInstance is FamilyInstance))
+            if (element.Id == cuttingInstance.Id || !CanBeCutWithVoid(element) || !(cuttingInstance is FamilyInstance))
                 throw new ArgumentException("The element cannot be cut by the instance.");
             var cut = (element, cuttingInstance);
             if (document.VoidCuts.Contains(cut))
