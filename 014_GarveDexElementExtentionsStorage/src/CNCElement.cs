@@ -1,3 +1,5 @@
+using System;
+using System.Collections.Generic;
 using Autodesk.Revit.DB;
 using GarveDex.ElementExtentions.StorageClasses.CNC.DataClasses;
 using GarveDex.ElementUtils.StorageClasses;
@@ -56,4 +58,25 @@ public partial class CNCElement : FamilyInstanceCurve
     public string CrownName { get; set; }
 
     public double CuttingLenght { get; set; }
+
+    /// <summary>
+    /// The member's mark, written as its component number; a member without one is not exported.
+    /// </summary>
+    public string FM_SortMark { get; set; }
+
+    public string FM_Description { get; set; }
+
+    /// <summary>
+    /// The machine commands along the member: distance from its start (internal units) and command code.
+    /// </summary>
+    public List<Tuple<double, string>> RawCommandsAndDistances { get; set; }
+
+    public double memberLenght { get; set; }
+
+    /// <summary>
+    /// The member's line lengthened to its cut ends.
+    /// </summary>
+    public Line LenghtenedLine { get; set; }
+
+    public Document Doc => InstanceElement?.Document;
 }

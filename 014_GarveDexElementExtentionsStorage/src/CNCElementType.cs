@@ -5,5 +5,13 @@ namespace GarveDex.ElementExtentions.StorageClasses.CNC;
 /// </summary>
 public enum CNCElementType
 {
-    Stud
+    Stud,
+    Plate
+}
+
+public static class CNCElementTypeExtensions
+{
+    public static bool IsStud(this CNCElementType type) => type == CNCElementType.Stud;
+
+    public static bool IsPlate(this CNCElementType type) => type == CNCElementType.Plate;
 }

@@ -12,7 +12,6 @@ using GarveDex.ElementExtentions.StorageClasses.CNC.DataClasses;
 using GarveDex.ElementUtils;
 using GarveDex.ElementUtils.MaterialUtils;
 using GarveDex.ElementUtils.StorageClasses;
-using GarveDex.Geometry.General;
 using GarveDex.Revit.Extentions;
 using GarveDex.Revit.FramingExtensions4D.Forms.CncExporter.DataClasses;
 using GarveDex.Revit.FramingExtensions4D.Utils;

@@ -1,4 +1,3 @@
-using GarveDex.ElementUtils.Crv;
 using GarveDex.CncUtils.OrcaCnc.Model;
 using Autodesk.Revit.DB;
 

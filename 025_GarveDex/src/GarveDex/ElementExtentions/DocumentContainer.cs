@@ -29,6 +29,11 @@ namespace GarveDex.ElementExtentions
 
         public View ActiveView => ActiveUiDocument?.ActiveView;
 
+        public string GetProjectNumber()
+        {
+            return CurrentProjectDocument?.ProjectInformation?.Number;
+        }
+
         public void RegenerateDocument()
         {
             Doc?.Regenerate();

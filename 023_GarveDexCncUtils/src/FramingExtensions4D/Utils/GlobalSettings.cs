@@ -1,0 +1,19 @@
+namespace GarveDex.Revit.FramingExtensions4D.Utils
+{
+    /// <summary>
+    /// Names of the parameters that frame members carry. The first commit does not hold their text: each is its own name.
+    /// </summary>
+    public static class GlobalSettings
+    {
+        public const string CUT_ANGLE_START = nameof(CUT_ANGLE_START);
+        public const string CUT_ANGLE_END = nameof(CUT_ANGLE_END);
+    }
+
+    /// <summary>
+    /// Descriptions of frame members. The first commit does not hold their text: each is its own name.
+    /// </summary>
+    public static class GlobalParameters
+    {
+        public const string CONST_BEARING_STUD = nameof(CONST_BEARING_STUD);
+    }
+}
