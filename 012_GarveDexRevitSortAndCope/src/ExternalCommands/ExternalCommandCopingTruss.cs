@@ -145,7 +145,7 @@ namespace GarveDex.Revit.SortAndCope.ExternalCommands
 				{
 					var beamHeight = element.GetBeamH();
 
-					var bHigherThenItsLength = (LocationUtils.GetLocationCurveCurve(element).ApproximateLength <=
+					var bHigherThenItsLength = (element.GetLocationCurveCurve().ApproximateLength <=
 												1.2 * beamHeight);
 
 					if (!p.HasValue && bHigherThenItsLength)

@@ -47,7 +47,7 @@ namespace GarveDex.Revit.Extentions.Common.Forms
 
         public static void ShowLoggerWithElementSelection(string title, EventHandler selectionChanged)
         {
-            var grid = new DataGridView { Dock = DockStyle.Fill, DataSource = _table, ReadOnly = true, SelectionMode = DataGridViewSelectionMode.FullRowSelect };
+            var grid = new DataGridView { Dock = DockStyle.Fill, DataSource = _table, ReadOnly = true, AllowUserToAddRows = false, SelectionMode = DataGridViewSelectionMode.FullRowSelect };
             grid.SelectionChanged += selectionChanged;
             var form = new Form { Text = title, Width = 500, Height = 300 };
             form.Controls.Add(grid);
