@@ -57,7 +57,7 @@ namespace GarveDex.Geometry
             return points.Count > 0 ? SetComparisonResult.Overlap : SetComparisonResult.Disjoint;
         }
 
-        public static XYZ GetCurvesIntersectionPoint(Curve first, Curve second)
+        public static XYZ GetCurvesIntersectionPoint(this Curve first, Curve second)
         {
             return GetIntersections(first, second, out var points) == SetComparisonResult.Overlap ? points[0] : null;
         }

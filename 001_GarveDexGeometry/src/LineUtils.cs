@@ -24,7 +24,7 @@ namespace GarveDex.Geometry
             return bound ? NewLineBound(start, end) : NewLineUnbound(start, end);
         }
 
-        public static Line MakeLineUnbound(Line line)
+        public static Line MakeLineUnbound(this Line line)
         {
             return NewLineUnbound(line.Origin, line.Direction);
         }
@@ -34,7 +34,7 @@ namespace GarveDex.Geometry
             return CurveUtils.GetEndPoint(line, index);
         }
 
-        public static XYZ GetCenter(Line line)
+        public static XYZ GetCenter(this Line line)
         {
             return CurveUtils.GetMiddlePointOfCurve(line);
         }

@@ -22,7 +22,7 @@ namespace GarveDex.Geometry
             return element?.Location as LocationPoint;
         }
 
-        public static XYZ GetLocationPointPoint(Element element)
+        public static XYZ GetLocationPointPoint(this Element element)
         {
             return GetLocationPoint(element)?.Point;
         }

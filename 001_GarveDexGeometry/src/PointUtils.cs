@@ -17,7 +17,7 @@ namespace GarveDex.Geometry
         /// <summary>
         /// Points whose X, Y and Z each differ by less than the tolerance.
         /// </summary>
-        public static bool IsTwoPointsEqualByDoubleComparison(XYZ a, XYZ b, double tolerance)
+        public static bool IsTwoPointsEqualByDoubleComparison(this XYZ a, XYZ b, double tolerance)
         {
             return Math.Abs(a.X - b.X) < tolerance && Math.Abs(a.Y - b.Y) < tolerance && Math.Abs(a.Z - b.Z) < tolerance;
         }

@@ -24,6 +24,14 @@ namespace GarveDex.ElementUtils
         }
 
         /// <summary>
+        /// Sets the double value of the parameter; false where it is read-only or holds no double.
+        /// </summary>
+        public static bool SetParameterValue(Parameter parameter, double value)
+        {
+            return parameter != null && !parameter.IsReadOnly && parameter.Set(value);
+        }
+
+        /// <summary>
         /// Whether the yes/no parameter of the instance, else of its type, is set; false when neither has it.
         /// </summary>
         public static bool GetParameterValueAsBooleanNotNullableInstanceOrType(this Element element, string name)

@@ -8,8 +8,6 @@ using GarveDex.Revit.InsertExtensions.Intersections;
 using GarveDex.Revit.InsertExtensions.Intersections.Validators;
 using GarveDex.Revit.FramingExtensions4D.Forms.SmartDetails.VM.Rules;
 using GarveDex.Revit.FramingExtensions4D.Forms.SmartDetails.WorkShop;
-using GarveDex.Revit.FramingExtensions4D.Forms.SmartDetails.VM.Tabs;
-using GarveDex.Revit.FramingExtensions4D.Forms.SmartDetails.VM.Rules.XAxisSetters;
 using GarveDex.Revit.FramingExtensions4D.Forms.SmartDetails.Model;
 using GarveDex.Revit.InsertExtensions.Controllers;
 using GarveDex.CollectionExtensions;

@@ -57,6 +57,7 @@ namespace Autodesk.Revit.DB
         OST_StructuralColumns = -2001330,
         OST_StructuralFoundation = -2001300,
         OST_StructuralFraming = -2001320,
+        OST_FabricationHangers = -3001001,
         OST_Walls = -2000011,
         OST_Windows = -2000014,
     }

@@ -1,17 +1,13 @@
 using Autodesk.Revit.DB;
 using GarveDex.CollectionExtensions;
-using GarveDex.CommonControls.Forms;
 using GarveDex.ElementUtils;
 using GarveDex.ElementUtils.CreateElementUtils;
-using GarveDex.ElementUtils.GetElementUtils;
 using GarveDex.Geometry;
-using GarveDex.Geometry.TransformUtils;
-using GarveDex.Interfaces;
+using static GarveDex.Geometry.TransformUtils;
 using GarveDex.MepUtils;
 using GarveDex.Revit.FramingExtensions4D.Forms.SmartDetails.Model;
 using GarveDex.Revit.FramingExtensions4D.Forms.SmartDetails.Model.Configurations;
 using GarveDex.Revit.FramingExtensions4D.Forms.SmartDetails.VM.Rules;
-using GarveDex.Revit.FramingExtensions4D.Forms.SmartDetails.VM.Tabs;
 using GarveDex.Revit.FramingExtensions4D.Forms.SmartDetails.WorkShop;
 using GarveDex.Revit.InsertExtensions.Insertion.SmartRotateFlip;
 using GarveDex.Revit.InsertExtensions.Model.Base;
@@ -19,8 +15,7 @@ using GarveDex.Revit.InsertExtensions.Model.DTOs;
 using GarveDex.Revit.InsertExtensions.Model.Hosts;
 using GarveDex.Revit.InsertExtensions.Model.Interfaces;
 using GarveDex.Revit.InsertExtensions.Spliting;
-using GarveDex.Revit.ModelExtentions;
-using GarveDex.Revit.InsertExtensions.Common.EqualityComparers;
+using GarveDex.Geometry.Comparers;
 using GarveDex.Revit.Extentions;
 using GarveDex.Utilities;
 using System;
@@ -28,8 +23,8 @@ using System.Collections.Generic;
 using System.Linq;
 using GarveDex.Revit.InsertExtensions.IOC;
 using FamilyParameter = Autodesk.Revit.DB.FamilyParameter;
+using Location = GarveDex.Revit.FramingExtensions4D.Forms.SmartDetails.WorkShop.Location;
 using GarveDex.Revit.InsertExtensions.Insertion.Validators;
-using static GarveDex.Geometry.LinesExtentions.DoubleLocationsExtentions;
 
 namespace GarveDex.Revit.InsertExtensions.Insertion.Inserters
 {

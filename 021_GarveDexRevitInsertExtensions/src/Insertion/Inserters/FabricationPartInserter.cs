@@ -11,6 +11,7 @@ using GarveDex.Utilities;
 using Autodesk.Revit.DB;
 using FabricationPart = Autodesk.Revit.DB.FabricationPart;
 using Line = Autodesk.Revit.DB.Line;
+using Location = GarveDex.Revit.FramingExtensions4D.Forms.SmartDetails.WorkShop.Location;
 
 namespace GarveDex.Revit.InsertExtensions.Insertion.Inserters;
 

@@ -6,6 +6,7 @@ using GarveDex.Revit.InsertExtensions.Model.DTOs;
 using GarveDex.Revit.InsertExtensions.Model.Hosts;
 using GarveDex.Revit.InsertExtensions.Model.Interfaces;
 using System.Collections.Generic;
+using Location = GarveDex.Revit.FramingExtensions4D.Forms.SmartDetails.WorkShop.Location;
 
 namespace GarveDex.Revit.InsertExtensions.Insertion.Inserters;
 

@@ -1,11 +1,8 @@
 using Autodesk.Revit.DB;
 using GarveDex.Geometry;
-using GarveDex.Geometry.BoundingBoxExtensions;
 using GarveDex.Revit.InsertExtensions.Model.Hosts;
 using GarveDex.Revit.UnitUtilities;
 using GarveDex.Utilities.Extensions;
-using GarveDex.Utilities.XmlUtilities;
-using GarveDex.Utilities.XmlUtilities.XmlWriter;
 using System;
 using System.Collections.Generic;
 using System.Linq;

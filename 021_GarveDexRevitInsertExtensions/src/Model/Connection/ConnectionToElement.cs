@@ -4,8 +4,6 @@ using GarveDex.CollectionExtensions;
 using GarveDex.Common;
 using GarveDex.ElementUtils;
 using GarveDex.Geometry;
-using GarveDex.Revit.Extentions.MEP.Common;
-using GarveDex.Revit.Extentions.UI.Forms.Messages;
 using GarveDex.Revit.FramingExtensions4D.Forms.SmartDetails.Model;
 using GarveDex.Revit.FramingExtensions4D.Forms.SmartDetails.VM.Rules;
 using GarveDex.Revit.FramingExtensions4D.Forms.SmartDetails.WorkShop;

@@ -1,0 +1,11 @@
+using Autodesk.Revit.DB;
+
+namespace GarveDex.Revit.InsertExtensions.IOC;
+
+/// <summary>
+/// The project document that details in links are placed in.
+/// </summary>
+public static class DebugingHelper
+{
+    public static Document CurrentDocument { get; set; }
+}
