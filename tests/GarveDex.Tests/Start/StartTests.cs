@@ -22,17 +22,21 @@ public class StartTests
     }
 
     [Fact]
-    public void FloorPlusStartBuildsItsPanelOnThePackageTab()
+    public void BothStartsBuildTheirPanelsOnThePackageTab()
     {
         var application = NewApplication();
         Assert.Equal(Result.Succeeded, new GarveDex.Revit.FloorPlus.Applications.StartUp().OnStartup(application));
+        Assert.Equal(Result.Succeeded, new GarveDex.Revit.SortAndCope.Applications.StartUp().OnStartup(application));
 
-        var panel = Assert.Single(application.GetRibbonPanels("GarveDex"));
-        Assert.Equal("FloorPlus", panel.Name);
+        var panels = application.GetRibbonPanels("GarveDex");
+        Assert.Equal(new[] { "FloorPlus", "SortAndCope" }, panels.Select(p => p.Name));
         Assert.Equal(new[] { "FrameWallEnds", "cShowAdditionalElementsFloatingMenuRibbon", "cModifyFrame", "cEditElements", "cUpdateFrame", "cDeleteFrame", "cModify",
-            "cShowSelectElementsFloatingMenu", "SplitParts", "NumberElements", "CreateAssembly", "cWallLink", "cConfigs", "cSettings" }, panel.GetItems().Select(i => i.Name));
-        foreach (var item in panel.GetItems())
+            "cShowSelectElementsFloatingMenu", "SplitParts", "NumberElements", "CreateAssembly", "cWallLink", "cConfigs", "cSettings" }, panels[0].GetItems().Select(i => i.Name));
+        var sortAndCope = (PulldownButton)Assert.Single(panels[1].GetItems());
+        Assert.Equal(16, sortAndCope.GetItems().Count);
+        foreach (var item in panels.SelectMany(p => p.GetItems()))
             AssertJoinedToCommands(item);
+
         var frameCopy = new GarveDex.Revit.FramingExtensions4D.Classes.Analysis.Frame.FrameCopyTriggerUpdater(application.ActiveAddInId).GetUpdaterId();
         Assert.True(UpdaterRegistry.IsUpdaterRegistered(frameCopy));
         Assert.Equal(Result.Succeeded, new GarveDex.Revit.FloorPlus.Applications.StartUp().OnShutdown(application));
@@ -42,7 +46,7 @@ public class StartTests
     [Fact]
     public void WithoutProductDataTheStartFailsAndBuildsNoRibbon()
     {
-        Assert.Equal("Failed:", StartInOwnDomain(Path.Combine(Path.GetTempPath(), "no-such-products.ini")));
+        Assert.Equal("Failed, Failed:", StartInOwnDomain(Path.Combine(Path.GetTempPath(), "no-such-products.ini")));
     }
 
     [Fact]
@@ -52,7 +56,7 @@ public class StartTests
         File.WriteAllLines(path, new[] { "[Package]", "RibbonTabName = Tab", "[Component 2297E6A7-F169-4F68-BCE2-FDA4CC33B25D]", "DisplayName = Panel", "FramingType = Concrete" });
         try
         {
-            Assert.Equal("Succeeded: Tab/Panel FrameWallEnds(cFrameSidingLayers,cFramingConfiguration,uniqueNameFlooring,cFrameAllLayers,cShowAssemblies,cShowMirrorGroupMenu) " +
+            Assert.Equal("Succeeded, Failed: Tab/Panel FrameWallEnds(cFrameSidingLayers,cFramingConfiguration,uniqueNameFlooring,cFrameAllLayers,cShowAssemblies,cShowMirrorGroupMenu) " +
                 "cShowAdditionalElementsFloatingMenuRibbon cModifyFrame cEditElements cUpdateFrame cDeleteFrame cModify cShowSelectElementsFloatingMenu cWallLink cFramingConfiguration1 cSettings",
                 StartInOwnDomain(path));
         }
@@ -62,8 +66,8 @@ public class StartTests
         }
     }
 
-    // The FloorPlus start in an application domain of its own (its package and menu state are static), reading
-    // the product data file at dataFile; the outcome is the Result and the ribbon built.
+    // Both starts in an application domain of their own (their package and menu state are static), reading the
+    // product data file at dataFile; the outcome is their Results and the ribbon built.
     static string StartInOwnDomain(string dataFile)
     {
         var domain = AppDomain.CreateDomain("Start", null, AppDomain.CurrentDomain.SetupInformation);
@@ -85,7 +89,8 @@ public class StartTests
         var closer = new Forms.Timer { Interval = 200 };
         closer.Tick += (s, e) => Forms.Application.OpenForms.Cast<Forms.Form>().ToList().ForEach(f => f.Close());
         closer.Start();
-        var result = new GarveDex.Revit.FloorPlus.Applications.StartUp().OnStartup(application);
+        var result = new GarveDex.Revit.FloorPlus.Applications.StartUp().OnStartup(application) + ", " +
+            new GarveDex.Revit.SortAndCope.Applications.StartUp().OnStartup(application);
         closer.Stop();
         var ribbon = application.GetRibbonTabs().SelectMany(tab => application.GetRibbonPanels(tab).Select(panel => $" {tab}/{panel.Name} " + string.Join(" ",
             panel.GetItems().Select(i => i.Name + (i is SplitButton split ? "(" + string.Join(",", split.GetItems().Select(b => b.Name)) + ")" : "")))));
