@@ -109,6 +109,12 @@ namespace Autodesk.Revit.DB
         {
             var objects = GeometryObjects();
             if (objects.Count == 0) return null;
+            if (options?.ComputeReferences == true)
+                foreach (var solid in objects.OfType<Solid>())
+                {
+                    foreach (Face face in solid.Faces) face.Reference = face.Reference ?? new Reference(this, face);
+                    foreach (Edge edge in solid.Edges) edge.Reference = edge.Reference ?? new Reference(this, edge);
+                }
             var geometry = new GeometryElement();
             geometry.Objects.AddRange(objects);
             return geometry;

@@ -13,4 +13,5 @@ namespace Autodesk.Revit.DB
 
     public enum ImageTypeSource { Import }
 
+    public enum HorizontalTextAlignment { Left, Center, Right }
 }

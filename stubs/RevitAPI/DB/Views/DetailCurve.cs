@@ -15,8 +15,9 @@ namespace Autodesk.Revit.DB
             set { var old = _lineStyle; _lineStyle = value; Changed(() => _lineStyle = old); }
         }
 
-        /// <summary>The line styles the curve can take: the document's graphics styles.</summary>
-        public ICollection<ElementId> GetLineStyleIds() => Document.Elements.OfType<GraphicsStyle>().Select(s => s.Id).ToList();
+        /// <summary>The line styles the curve can take: the styles of the Lines category's subcategories.</summary>
+        public ICollection<ElementId> GetLineStyleIds() =>
+            Document.Elements.OfType<GraphicsStyle>().Where(s => s.GraphicsStyleCategory?.Parent?.BuiltInCategory == BuiltInCategory.OST_Lines).Select(s => s.Id).ToList();
 
         internal override bool DependsOn(ElementId id) => base.DependsOn(id) || OwnerViewId == id;
     }

@@ -16,7 +16,7 @@ namespace Autodesk.Revit.DB
             foreach (Reference reference in references) References.Append(reference);
             OwnerViewId = view.Id;
             var direction = line.Direction.Normalize();
-            var first = references.Size > 0 ? references[0].GetPoint() : null;
+            var first = references.Size > 0 ? references[0]?.GetPoint() : null;
             var origin = first == null ? line.Origin : line.Origin.Add(direction.Multiply(first.Subtract(line.Origin).DotProduct(direction)));
             Location = new LocationCurve(Line.CreateUnbound(origin, direction));
         }
@@ -52,7 +52,7 @@ namespace Autodesk.Revit.DB
         /// <summary>Where the reference lies along the line (from its origin), or null when it carries no geometry.</summary>
         private double? Position(int index)
         {
-            var point = index >= 0 && index < References.Size ? References[index].GetPoint() : null;
+            var point = index >= 0 && index < References.Size ? References[index]?.GetPoint() : null;
             var line = (Line)Curve;
             return point == null ? (double?)null : point.Subtract(line.Origin).DotProduct(line.Direction);
         }

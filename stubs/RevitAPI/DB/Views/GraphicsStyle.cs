@@ -3,5 +3,7 @@ namespace Autodesk.Revit.DB
 {
     public partial class GraphicsStyle : Element
     {
+        /// <summary>Stand-in: settable; the (sub)category whose style this is.</summary>
+        public Category GraphicsStyleCategory { get; set; }
     }
 }

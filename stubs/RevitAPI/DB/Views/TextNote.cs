@@ -3,17 +3,20 @@ using System.Linq;
 
 namespace Autodesk.Revit.DB
 {
-    /// <summary>A text note in a view: its text, its position (its location point) and its type.</summary>
+    /// <summary>A text note in a view: its text, its position (its location point), its type and width.</summary>
     public partial class TextNote : Element
     {
-        public static TextNote Create(Document document, ElementId viewId, XYZ position, string text, ElementId typeId)
+        /// <summary>A text note of the options' type, drawn in the view at the position (alignment and rotation are Revit's drawing).</summary>
+        public static TextNote Create(Document document, ElementId viewId, XYZ position, string text, TextNoteOptions options)
         {
             var note = new TextNote { Text = text ?? "", OwnerViewId = viewId, Location = new LocationPoint(position) };
-            note.SetTypeId(typeId);
+            note.SetTypeId(options.TypeId);
             return document.Add(note);
         }
 
         public string Text { get; private set; }
+
+        public double Width { get; set; }
 
         public TextNoteType TextNoteType => Document?.GetElement(GetTypeId()) as TextNoteType;
 
