@@ -39,6 +39,14 @@ namespace GarveDex.Geometry
             return CurveUtils.GetMiddlePointOfCurve(line);
         }
 
+        /// <summary>
+        /// The same line running the other way.
+        /// </summary>
+        public static Line ReverseLine(this Line line)
+        {
+            return NewLineBound(line.GetEndPoint(1), line.GetEndPoint(0));
+        }
+
         public static Line MoveLine(Line line, XYZ vector)
         {
             return (Line)line.CreateTransformed(Transform.CreateTranslation(vector));
@@ -52,7 +60,7 @@ namespace GarveDex.Geometry
             return CurveUtils.IsCurvesEqual(x, y, PointUtils.DefaultTolerance) || CurveUtils.IsCurvesEqual(x, y.CreateReversed(), PointUtils.DefaultTolerance);
         }
 
-        public static List<XYZ> GetPointsOfCurves(IEnumerable<Curve> curves)
+        public static List<XYZ> GetPointsOfCurves(this IEnumerable<Curve> curves)
         {
             return curves.SelectMany(c => new[] { c.GetEndPoint(0), c.GetEndPoint(1) }).ToList();
         }
@@ -85,6 +93,42 @@ namespace GarveDex.Geometry
             }
 
             return NewLineBound(origin + direction * start, origin + direction * end);
+        }
+
+        /// <summary>
+        /// The lines of the element's geometry, those of the instances in it too, each with the transform that places it
+        /// in the model (null for the element's own); <paramref name="instanceTransform"/> is that of the last instance.
+        /// </summary>
+        public static List<Tuple<Line, Transform>> GetLinesAntTransformsAll(Element element, out Transform instanceTransform,
+            bool computeReferences, View view = null)
+        {
+            var options = new Options { ComputeReferences = computeReferences, View = view };
+            var result = new List<Tuple<Line, Transform>>();
+            instanceTransform = null;
+            AddLinesAndTransforms(element.get_Geometry(options), null, result, ref instanceTransform);
+            return result;
+        }
+
+        private static void AddLinesAndTransforms(GeometryElement geometry, Transform transform,
+            List<Tuple<Line, Transform>> result, ref Transform instanceTransform)
+        {
+            if (geometry == null)
+            {
+                return;
+            }
+
+            foreach (var geometryObject in geometry)
+            {
+                if (geometryObject is Line line)
+                {
+                    result.Add(Tuple.Create(line, transform));
+                }
+                else if (geometryObject is GeometryInstance instance)
+                {
+                    instanceTransform = transform == null ? instance.Transform : transform.Multiply(instance.Transform);
+                    AddLinesAndTransforms(instance.GetSymbolGeometry(), instanceTransform, result, ref instanceTransform);
+                }
+            }
         }
     }
 }

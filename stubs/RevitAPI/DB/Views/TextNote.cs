@@ -6,17 +6,14 @@ namespace Autodesk.Revit.DB
     /// <summary>A text note in a view: its text, its position (its location point), its type and width.</summary>
     public partial class TextNote : Element
     {
-        /// <summary>A text note of the options' type, drawn in the view at the position (alignment and rotation are Revit's drawing).</summary>
-        public static TextNote Create(Document document, ElementId viewId, XYZ position, string text, TextNoteOptions options)
+        public static TextNote Create(Document document, ElementId viewId, XYZ position, string text, ElementId typeId)
         {
             var note = new TextNote { Text = text ?? "", OwnerViewId = viewId, Location = new LocationPoint(position) };
-            note.SetTypeId(options.TypeId);
+            note.SetTypeId(typeId);
             return document.Add(note);
         }
 
         public string Text { get; private set; }
-
-        public double Width { get; set; }
 
         public TextNoteType TextNoteType => Document?.GetElement(GetTypeId()) as TextNoteType;
 
