@@ -6,6 +6,8 @@ namespace GarveDex.Geometry
         Point,
         Edge,
         Face,
-        ReferencePlane
+        ReferencePlane,
+        OnCutPlane,
+        InSolid
     }
 }

@@ -101,7 +101,7 @@ namespace GarveDex.Geometry
             return IsVectorsPerpendicular(vector, XYZ.BasisZ);
         }
 
-        public static bool IsVertical(XYZ vector)
+        public static bool IsVertical(this XYZ vector)
         {
             return IsVectorsEqualAnySide(vector, XYZ.BasisZ);
         }

@@ -9,7 +9,8 @@ namespace GarveDex.GeometryAnalyzer.Models;
 
 /// <summary>
 /// A face of an element with what parsing reads from it: its normal (N) and centre (C) as the face lies in the
-/// model, its plane (P, through the face's origin) and the plane through its centre.
+/// model (a curved face's at the middle of its edges), its plane (P, through the face's origin) and the plane
+/// through its centre.
 /// </summary>
 public class FaceInfo
 {
@@ -19,8 +20,11 @@ public class FaceInfo
     {
         F = face;
         EdgesAll = FaceUtils.GetEdges(face);
-        C = FaceUtils.GetFaceCenter(face);
-        N = FaceUtils.GetNormal(face, C)?.Normalize();
+        C = face is PlanarFace
+            ? FaceUtils.GetFaceCenter(face)
+            : PointUtils.GetMiddlePoint(EdgesAll.SelectMany(e => e.AsCurve().Tessellate()).ToList());
+        var normal = FaceUtils.GetNormal(face, C);
+        N = normal == null || normal.IsZeroLength() ? null : normal.Normalize();
         var origin = FaceUtils.GetNotTransformedOrigin(face) ?? C;
         if (N != null)
         {

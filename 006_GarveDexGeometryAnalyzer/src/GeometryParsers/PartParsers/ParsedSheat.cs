@@ -1,4 +1,3 @@
-using GarveDex.Collections.Structures;
 using GarveDex.Geometry;
 using GarveDex.Geometry.Extensions;
 using GarveDex.GeometryAnalyzer.GeometryParsers.BeamParsers.Interfaces;
