@@ -20,5 +20,14 @@ namespace GarveDex.Geometry
                     return new List<XYZ>();
             }
         }
+
+        /// <summary>
+        /// The point an element is placed at, or the middle of its location curve; null for others.
+        /// </summary>
+        public static XYZ GelLocationMiddlePoint(this Element element)
+        {
+            var points = GetLocationPoints(element);
+            return points.Count == 0 ? null : PointUtils.GetMiddlePoint(points);
+        }
     }
 }

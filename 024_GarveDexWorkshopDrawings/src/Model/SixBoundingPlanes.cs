@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 using GarveDex.Geometry.Extensions;
 using GarveDex.Geometry;
-using GarveDex.Geometry.ModelCurveExtensions;
 
 namespace GarveDex.WorkshopDrawings.Model
 {

@@ -1,4 +1,5 @@
 using GarveDex.Geometry;
+using GarveDex.Geometry.Extensions;
 using Autodesk.Revit.DB;
 
 namespace GarveDex.WorkshopDrawings.Dimensioning.Rebar {

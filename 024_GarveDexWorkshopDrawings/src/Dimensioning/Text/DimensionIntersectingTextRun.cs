@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using GarveDex.Geometry;
+using GarveDex.Geometry.Extensions;
 using Autodesk.Revit.DB;
 
 namespace GarveDex.WorkshopDrawings.Dimensioning.Text {
