@@ -17,6 +17,8 @@ namespace Autodesk.Revit.DB
 
         /// <summary>Stand-in: the angle the note was made with.</summary>
         public double Rotation { get; private set; }
+        /// <summary>Stand-in: settable; the width of the note on paper.</summary>
+        public double Width { get; set; }
     }
 
     public partial class TextNoteOptions
