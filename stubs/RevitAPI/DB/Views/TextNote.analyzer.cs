@@ -13,12 +13,11 @@ namespace Autodesk.Revit.DB
         }
 
         public HorizontalTextAlignment HorizontalAlignment { get; set; }
+        /// <summary>Stand-in: settable; the width of the note on paper.</summary>
         public double Width { get; set; }
 
         /// <summary>Stand-in: the angle the note was made with.</summary>
         public double Rotation { get; private set; }
-        /// <summary>Stand-in: settable; the width of the note on paper.</summary>
-        public double Width { get; set; }
     }
 
     public partial class TextNoteOptions
