@@ -72,6 +72,14 @@ namespace GarveDex.WorkshopDrawings.Model
         }
 
         /// <summary>
+        /// The line across the bounds through the point, from the first plane to the second.
+        /// </summary>
+        public Line GetLineBetweenBounds(XYZ point)
+        {
+            return LineUtils.NewLineBound(ProjectionUtils.PointProjectionOnPlane(Plane1, point), ProjectionUtils.PointProjectionOnPlane(Plane2, point));
+        }
+
+        /// <summary>
         /// The points where the line, or its unbound extension when onlyWithinLine is false, crosses the planes.
         /// </summary>
         public List<XYZ> GetIntersections(Line line, bool onlyWithinLine)

@@ -22,6 +22,16 @@ namespace GarveDex.WorkshopDrawings.Assembly.Log {
         TextNoteTypeNotFoundInCurrentProject,
         TagElementsFailed,
         AssemblyCreated,
-        MainElementCantFromAssemblyName
+        MainElementCantFromAssemblyName,
+        Error,
+        ErrorModel,
+        Warning,
+        SheetIssue,
+        WeightCalculationWarning,
+        MainElementIsWallAndHasNoMaterial,
+        MainElementHasMaterialWhichDoesntMatchAnyFaceMaterial,
+        NoWallTypeFoundesignOptionMaterialsSplitter,
+        CanNotSetRotationTransformOfAssemblyWhenElementIsNull,
+        AssemblyIsLockedAndCanNotBeCreatedAndViewUpdatedAndDependentViewsCreatedOrUpdated
     }
 }
