@@ -6,9 +6,12 @@ namespace GarveDex.ElementUtils
 {
     public static partial class DocumentUtils
     {
+        /// <summary>
+        /// Deletes the element from its document; nothing where there is no element.
+        /// </summary>
         public static void DeleteElement(this Element element)
         {
-            element.Document.Delete(element.Id);
+            element?.Document.Delete(element.Id);
         }
 
         public static void DeleteElements<T>(IEnumerable<T> elements, Document doc) where T : Element
