@@ -9,9 +9,9 @@ namespace GarveDex.Geometry
         /// <summary>
         /// The faces of the element's solids (in the element's geometry coordinates).
         /// </summary>
-        public static List<Face> GetFacesAll(this Element element, Options opt = null, bool complexFaces = false)
+        public static List<Face> GetFacesAll(this Element element)
         {
-            return SolidUtilities.GetSolidsAndTransforms(element, opt).SelectMany(x => x.Solid.Faces.Cast<Face>()).ToList();
+            return SolidUtilities.GetSolidsAndTransforms(element).SelectMany(x => x.Solid.Faces.Cast<Face>()).ToList();
         }
 
         /// <summary>
