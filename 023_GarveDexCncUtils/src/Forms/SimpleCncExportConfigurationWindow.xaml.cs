@@ -8,12 +8,12 @@ using GarveDex.CncUtils.Model;
 using GarveDex.DataAnalytics.GoogleAnalytics;
 using GarveDex.ElementExtentions.StorageClasses.CNC.DataClasses;
 using GarveDex.ElementUtils;
-using GarveDex.ElementUtils.Enums;
 using GarveDex.Revit.Extentions;
 using GarveDex.Utilities;
 using GarveDex.Utilities.AppDomainUtils;
 using Autodesk.Revit.DB;
 using Ac.Mui;
+using Localization = Ac.Mui.Localization;
 
 namespace GarveDex.CncUtils.Forms
 {
