@@ -20,4 +20,9 @@ public static class ConnectorUtils
         };
         return connectorManager?.Connectors.Cast<Connector>().ToList() ?? new List<Connector>();
     }
+
+    public static List<Connector> GetConnectors(this ConnectorSet connectors)
+    {
+        return connectors.Cast<Connector>().ToList();
+    }
 }

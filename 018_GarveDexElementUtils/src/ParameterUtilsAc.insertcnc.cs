@@ -32,6 +32,15 @@ namespace GarveDex.ElementUtils
         }
 
         /// <summary>
+        /// Gives the element's named parameter the double value of the source's built-in parameter, where both have them.
+        /// </summary>
+        public static bool CopyParameter(Element element, string name, Element source, BuiltInParameter sourceParameter)
+        {
+            var value = source?.get_Parameter(sourceParameter);
+            return value != null && SetParameterValue(element?.LookupParameter(name), value.AsDouble());
+        }
+
+        /// <summary>
         /// Whether the yes/no parameter of the instance, else of its type, is set; false when neither has it.
         /// </summary>
         public static bool GetParameterValueAsBooleanNotNullableInstanceOrType(this Element element, string name)
