@@ -41,6 +41,16 @@ namespace GarveDex.BimCore.Services.Parameters.ValueChecking
             _spec = spec;
         }
 
-        public bool IsValid(object value) => ValueParsing.TryDouble(value, out _);
+        public bool IsValid(object value)
+        {
+            try
+            {
+                return new ValueConverter.ToApiValueConverter(_doc, _spec).Convert(value) is double;
+            }
+            catch (System.ArgumentException)
+            {
+                return false;
+            }
+        }
     }
 }

@@ -12,7 +12,7 @@ namespace GarveDex.BimCore.Services.Parameters.ValueConverter
     }
 
     /// <summary>
-    /// From what a user typed to the number the model stores for a parameter of the spec.
+    /// From a number a user typed, in the unit the document shows the spec in, to the number the model stores.
     /// </summary>
     public class ToApiValueConverter : IValueConverter<object, object>
     {
@@ -25,11 +25,17 @@ namespace GarveDex.BimCore.Services.Parameters.ValueConverter
             _spec = spec;
         }
 
-        public object Convert(object value) => ValueParsing.TryDouble(value, out double number) ? number : value;
+        public object Convert(object value) =>
+            ValueParsing.TryDouble(value, out double number) ? UnitUtils.ConvertToInternalUnits(number, DisplayUnit(_doc, _spec)) : value;
+
+        /// <summary>
+        /// The unit in which the document shows values of the spec.
+        /// </summary>
+        internal static ForgeTypeId DisplayUnit(Document doc, ForgeTypeId spec) => doc.GetUnits().GetFormatOptions(spec).GetUnitTypeId();
     }
 
     /// <summary>
-    /// From the number the model stores for a parameter of the spec to what a user sees.
+    /// From the number the model stores for a value of the spec to the number in the unit the document shows.
     /// </summary>
     public class FromApiValueConverter : IValueConverter<object, object>
     {
@@ -42,6 +48,7 @@ namespace GarveDex.BimCore.Services.Parameters.ValueConverter
             _spec = spec;
         }
 
-        public object Convert(object value) => value;
+        public object Convert(object value) =>
+            value is double number ? UnitUtils.ConvertFromInternalUnits(number, ToApiValueConverter.DisplayUnit(_doc, _spec)) : value;
     }
 }
