@@ -174,7 +174,7 @@ namespace GarveDex.CommonControls.UI.RepositoriesUI.RepositoryManager.ViewModels
                 SaveAs(config);
                 return;
             }
-            Persist(config, config.ConfigurationName);
+            Persist(config, config.ConfigurationName, true);
         }
 
         /// <summary>
@@ -189,7 +189,7 @@ namespace GarveDex.CommonControls.UI.RepositoriesUI.RepositoryManager.ViewModels
                 unique = $"{name} ({i})";
             }
             config.GUID = Guid.NewGuid().ToString();
-            Persist(config, unique);
+            Persist(config, unique, false);
         }
 
         /// <summary>
@@ -201,12 +201,15 @@ namespace GarveDex.CommonControls.UI.RepositoriesUI.RepositoryManager.ViewModels
             {
                 return;
             }
-            Persist(config, NewName.Trim());
+            Persist(config, NewName.Trim(), true);
         }
 
-        private void Persist(T config, string name)
+        /// <summary>
+        /// Writes the configuration under the name; replace: first removes the files of its Guid.
+        /// </summary>
+        private void Persist(T config, string name, bool replace)
         {
-            foreach (DeserializedObjectFromFile<T> old in AvailableConfigurations.Where(x => x.FileRep != null && x.Item.GUID == config.GUID))
+            foreach (DeserializedObjectFromFile<T> old in AvailableConfigurations.Where(x => replace && x.FileRep != null && x.Item.GUID == config.GUID))
             {
                 _directory.Delete(System.IO.Path.GetFileNameWithoutExtension(old.FileRep.Name));
             }
