@@ -11,5 +11,8 @@ namespace GarveDex.BimCore.Models.BimElement
 
         /// <summary>The element's unique id.</summary>
         string UID { get; }
+
+        /// <summary>The element is in a linked model, not in the one open.</summary>
+        bool IsLinkedElement { get; }
     }
 }

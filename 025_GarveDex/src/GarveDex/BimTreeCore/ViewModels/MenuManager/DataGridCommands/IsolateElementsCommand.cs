@@ -7,6 +7,7 @@ using GarveDex.CommonControls.UI.Commands;
 using GarveDex.CommonControls.UI.DialogService;
 using GarveDex.Wpf.Extensions.Base;
 using Ac.Mui;
+using Localization = Ac.Mui.Localization;
 using GarveDex.Common.Excecutors.Interfaces;
 using GarveDex.CollectionExtensions;
 using GarveDex.ElementExtentions;
