@@ -5,6 +5,7 @@ namespace GarveDex.Common.Filtering.Revit { internal static class NamespaceMarke
 namespace GarveDex.Common.HelperFunctions { internal static class NamespaceMarker { } }
 namespace GarveDex.Common.Helpers { internal static class NamespaceMarker { } }
 namespace GarveDex.Common.Providers { internal static class NamespaceMarker { } }
+namespace GarveDex.Common.UI.MVVM { internal static class NamespaceMarker { } }
 namespace GarveDex.Common.ValueProviders { internal static class NamespaceMarker { } }
 namespace GarveDex.Common.Wpf.Utilities { internal static class NamespaceMarker { } }
 namespace GarveDex.GlobalConstants.ApplicationConstants { internal static class NamespaceMarker { } }
