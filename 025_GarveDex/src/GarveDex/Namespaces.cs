@@ -9,6 +9,7 @@ namespace GarveDex.Common.UI.MVVM { internal static class NamespaceMarker { } }
 namespace GarveDex.Common.ValueProviders { internal static class NamespaceMarker { } }
 namespace GarveDex.Common.Wpf.Utilities { internal static class NamespaceMarker { } }
 namespace GarveDex.GlobalConstants.ApplicationConstants { internal static class NamespaceMarker { } }
+namespace GarveDex.Repository.Data.Xml.Interfaces { internal static class NamespaceMarker { } }
 namespace GarveDex.Utilities.ApplicationUtils { internal static class NamespaceMarker { } }
 namespace GarveDex.Utilities.GraphicsUtils { internal static class NamespaceMarker { } }
 namespace GarveDex.Wpf.Common.Color { internal static class NamespaceMarker { } }
