@@ -5,6 +5,7 @@ using System.Runtime.CompilerServices;
 using System.Windows.Forms;
 using System.Xml.Serialization;
 using GarveDex.Wpf.Extensions.Base;
+using GarveDex.CommonControls.LoadFamilies;
 using Application = Autodesk.Revit.ApplicationServices.Application;
 using IOPath = System.IO.Path;
 

@@ -4,11 +4,12 @@ using System.Linq;
 using System.Windows;
 using System.Xml.Serialization;
 using Ac.Mui;
+using Localization = Ac.Mui.Localization;
+using AppDomainUtils = GarveDex.Utilities.AppDomainUtils;
 using GarveDex.Repository.Configuration;
 using GarveDex.Repository.Configuration.Interfaces;
 using GarveDex.Revit.FramingExtensions4D.Classes.Library;
 using GarveDex.Utilities;
-using GarveDex.Utilities.Serialization;
 
 namespace GarveDex.CncUtils.ExportDestination.Model;
 
