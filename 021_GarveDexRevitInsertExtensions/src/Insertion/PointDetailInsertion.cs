@@ -85,8 +85,11 @@ public class PointDetailInsertion : DetailInsertion
         return Line.CreateBound(LayoutLocation, LayoutLocation + searching.Item1.Normalize() * searching.Item2);
     }
 
+    /// <summary>
+    /// Keeps the placed detail; a reference direction or link transform that a caller gives besides is not kept.
+    /// </summary>
     public void SetInsertedDetail(Element detail, ElementHost host, SDRule rule, XYZ insertLocation, Face face, Line faceSearchingLine,
-        Location? locationDeterminedFromFaceSearchDirection = null)
+        XYZ referenceDirection = null, Location? locationDeterminedFromFaceSearchDirection = null, Transform linkTransform = null)
     {
         SetInsertedDetail(detail, host, rule, face, faceSearchingLine);
         InsertLocation = insertLocation;

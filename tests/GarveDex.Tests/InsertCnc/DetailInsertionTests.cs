@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Revit.DB;
+using GarveDex.Revit.FramingExtensions4D.Forms.SmartDetails.Model.Configurations;
 using GarveDex.Revit.FramingExtensions4D.Forms.SmartDetails.VM.Rules;
 using GarveDex.Revit.FramingExtensions4D.Forms.SmartDetails.WorkShop;
 using GarveDex.Revit.InsertExtensions.Insertion.Inserters;
@@ -76,9 +77,11 @@ public class DetailInsertionTests
         rule.DetailSettings.FamilySymbolId = detailType.Id;
         var host = ElementHost.GetObjectHost(beam, true);
 
-        var inserted = new DetailInserter(host, new DetailsLayouter(host, rule, doc, null, null)).InsertDetails(rule).ToList();
+        var inserter = DetailInserterFactory.Create(host, new DetailsLayouter(host, rule, doc, null, null), rule);
+        var inserted = inserter.InsertDetails(rule).ToList();
 
         Assert.IsType<StructuralFramingHost>(host);
+        Assert.IsType<DetailInserter>(inserter);
         var details = new FilteredElementCollector(doc).OfClass(typeof(FamilyInstance)).Cast<FamilyInstance>()
             .Where(x => x.GetTypeId() == detailType.Id).ToList();
         Assert.Equal(3, inserted.Count);
@@ -135,5 +138,38 @@ public class DetailInsertionTests
         Assert.False(new ConnectionToElement(null, ElementConnectionType.ByHost).IsOnConnectionElement(new XYZ(5, 0, 1), host, settings, XYZ.BasisX));
         settings.DoNotCheckIntersectionToConnectionElementFromFoundPointInSearchDirection = true;
         Assert.True(new ConnectionToElement(null, ElementConnectionType.ByHost).IsOnConnectionElement(new XYZ(20, 0, 1), host, settings, XYZ.BasisX));
+    }
+
+    [Fact]
+    public void HangersOfTheRunsServiceHangFromItsStartConnectorAtTheLayoutDistances()
+    {
+        var doc = new Document();
+        var run = doc.Add(new FabricationPart { ServiceId = 7, Location = new LocationCurve(Line.CreateBound(XYZ.Zero, new XYZ(10, 0, 0))) });
+        run.Geometry.Add(Box(new XYZ(0, -0.25, -0.25), 10, 0.5, 0.5));
+        var start = Transform.CreateTranslation(XYZ.Zero);
+        start.BasisZ = -XYZ.BasisX;
+        run.ConnectorManager.Connectors.Insert(new Connector(1, start, ConnectorProfileType.Round));
+        var end = Transform.CreateTranslation(new XYZ(10, 0, 0));
+        run.ConnectorManager.Connectors.Insert(new Connector(2, end, ConnectorProfileType.Round));
+        var hangerType = doc.Add(new FabricationPartType());
+        var otherService = new FabricationServiceButton { ServiceId = 3, IsAHanger = true };
+        otherService.PartTypeIds.Add(hangerType.Id);
+        var button = new FabricationServiceButton { ServiceId = 7, IsAHanger = true };
+        button.PartTypeIds.Add(hangerType.Id);
+        var service = new FabricationService();
+        service.Buttons.Add(otherService);
+        service.Buttons.Add(button);
+        FabricationConfiguration.GetFabricationConfiguration(doc).Services.Add(service);
+        var rule = SidePointRule(LayoutDirection.StartAtStartPoint, LayoutRule.ByTotalNumber_and_maxDist, 1, 4);
+        rule.DetailSettings.FamilySymbolId = hangerType.Id;
+        rule.DetailSettings.SelectCategory = SelectCategory.FabricationPart;
+        var host = ElementHost.GetObjectHost(run, true);
+
+        var inserted = DetailInserterFactory.Create(host, new DetailsLayouter(host, rule, doc, null, null), rule).InsertDetails(rule).ToList();
+
+        var hangers = new FilteredElementCollector(doc).OfClass(typeof(FabricationPart)).Cast<FabricationPart>().Where(x => x.Id != run.Id).ToList();
+        Assert.Equal(3, inserted.Count);
+        Assert.All(hangers, x => Assert.Equal(7, x.ServiceId));
+        Assert.Equal(new[] { 1.0, 5.0, 9.0 }, hangers.Select(x => Math.Round(((LocationPoint)x.Location).Point.X, 6)).OrderBy(x => x));
     }
 }
