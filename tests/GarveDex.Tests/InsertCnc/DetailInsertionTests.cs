@@ -5,6 +5,7 @@ using Autodesk.Revit.DB;
 using GarveDex.Revit.FramingExtensions4D.Forms.SmartDetails.Model.Configurations;
 using GarveDex.Revit.FramingExtensions4D.Forms.SmartDetails.VM.Rules;
 using GarveDex.Revit.FramingExtensions4D.Forms.SmartDetails.WorkShop;
+using GarveDex.Revit.InsertExtensions.Insertion;
 using GarveDex.Revit.InsertExtensions.Insertion.Inserters;
 using GarveDex.Revit.InsertExtensions.Model;
 using GarveDex.Revit.InsertExtensions.Model.Base;
@@ -20,14 +21,14 @@ public class DetailInsertionTests
     /// <summary>
     /// A beam 10 ft long along X, 0.5 wide, from z 0 to 1, its location line at mid height.
     /// </summary>
-    private static FamilyInstance Beam(Document doc)
+    private static FamilyInstance Beam(Document doc, double start = 0)
     {
         var beam = doc.Add(new FamilyInstance
         {
             Category = doc.Settings.Categories[BuiltInCategory.OST_StructuralFraming],
-            Location = new LocationCurve(Line.CreateBound(new XYZ(0, 0, 0.5), new XYZ(10, 0, 0.5)))
+            Location = new LocationCurve(Line.CreateBound(new XYZ(start, 0, 0.5), new XYZ(start + 10, 0, 0.5)))
         });
-        beam.Geometry.Add(Box(new XYZ(0, -0.25, 0), 10, 0.5, 1));
+        beam.Geometry.Add(Box(new XYZ(start, -0.25, 0), 10, 0.5, 1));
         return beam;
     }
 
@@ -171,5 +172,26 @@ public class DetailInsertionTests
         Assert.Equal(3, inserted.Count);
         Assert.All(hangers, x => Assert.Equal(7, x.ServiceId));
         Assert.Equal(new[] { 1.0, 5.0, 9.0 }, hangers.Select(x => Math.Round(((LocationPoint)x.Location).Point.X, 6)).OrderBy(x => x));
+    }
+
+    [Fact]
+    public void DetailsAlongAHostSystemGoOnTheMemberUnderEachPoint()
+    {
+        var doc = new Document();
+        var first = Beam(doc);
+        var second = Beam(doc, 10);
+        var detailType = doc.Add(new FamilySymbol { Name = "Clip" });
+        var rule = SidePointRule(LayoutDirection.StartAtStartPoint, LayoutRule.ByTotalNumber_and_maxDist, 1, 6);
+        rule.DetailSettings.FamilySymbolId = detailType.Id;
+        var system = new ElementHostSystem(new[] { ElementHost.GetObjectHost(first, true), ElementHost.GetObjectHost(second, true) }, doc);
+
+        var inserted = SystemDetailInserterFactory.GetSystemInserter(system, rule, new DetailsLayouter(system, rule, doc, null, null))
+            .InsertDetails(rule).Cast<PointDetailInsertion>().OrderBy(x => x.InsertLocation.X).ToList();
+
+        Assert.Equal(20, system.LengthCurve.Length, 6);
+        Assert.True(system.HeightCurve.Direction.IsAlmostEqualTo(XYZ.BasisZ));
+        Assert.Equal(new[] { 1.0, 7.0, 13.0, 19.0 }, inserted.Select(x => Math.Round(x.InsertLocation.X, 6)));
+        Assert.All(inserted, x => Assert.Equal(1, x.InsertLocation.Z, 6));
+        Assert.Equal(new[] { first.Id, first.Id, second.Id, second.Id }, inserted.Select(x => x.Host.Element.Instance.Id));
     }
 }

@@ -314,8 +314,26 @@ namespace GarveDex.Revit.InsertExtensions.Insertion.Inserters
         /// <param name="familySymbol">The family symbol to be inserted.</param>
         /// <param name="faceSearchingDirections">The face searching direction to define how to search for the face extending the <paramref name="line"/>.</param>
         /// <returns></returns>
-        public abstract IEnumerable<LineDetailInsertion> InsertDetail(Line line, FamilySymbol familySymbol,
-            IEnumerable<XYZ> faceSearchingDirections);
+        public virtual IEnumerable<LineDetailInsertion> InsertDetail(Line line, FamilySymbol familySymbol,
+            IEnumerable<XYZ> faceSearchingDirections)
+        {
+            var insertions = new List<LineDetailInsertion>();
+            var center = LineUtils.GetCenter(line);
+            foreach (var direction in faceSearchingDirections)
+            {
+                var faceSearchingLine = _elementHostBase.GetFaceSearchingLine(center, direction);
+                if (faceSearchingLine == null)
+                    continue;
+                var face = _elementHostBase.GetFarestFace(faceSearchingLine, out var pointOnFace);
+                if (face == null)
+                    continue;
+                var insertion = InsertLineDetail(familySymbol, face, LineUtils.MoveLine(line, pointOnFace - center), faceSearchingLine);
+                if (insertion != null)
+                    insertions.Add(insertion);
+            }
+
+            return insertions;
+        }
 
         protected abstract ElementHost GetElementHost(XYZ insertionPoint);
 

@@ -50,7 +50,7 @@ public class HostElement
 
 /// <summary>
 /// A host made of one element: its dimension lines are the extent of the element's geometry along its
-/// location line (length), across it towards its facing side (width) and up (height).
+/// location line (length), across it to its right (width) and up (height).
 /// </summary>
 public class ElementHost : ElementHostBase
 {
@@ -109,7 +109,7 @@ public class ElementHost : ElementHostBase
 
         var hand = GetLocationLineDirection();
         var facing = GetFacingOrientation();
-        var up = hand.CrossProduct(facing).Normalize();
+        var up = facing.CrossProduct(hand).Normalize();
         var origin = XYZ.Zero;
         var vertices = GetVertexes().ToList();
         var facingPlane = PlaneUtils.NewPlane(facing, origin);
@@ -175,16 +175,16 @@ public class ElementHost : ElementHostBase
     }
 
     /// <summary>
-    /// Across the host, level: an instance's facing side, else to the left of its length direction.
+    /// Across the host to its right, level: opposite an instance's facing side, else right of its length direction.
     /// </summary>
     public virtual XYZ GetFacingOrientation()
     {
         var hand = GetLocationLineDirection();
         var facing = (Element.Instance as FamilyInstance)?.FacingOrientation;
         if (facing != null && !facing.IsZeroLength() && facing.CrossProduct(hand).GetLength() > 1e-6)
-            return (facing - hand * facing.DotProduct(hand)).Normalize();
-        var left = XYZ.BasisZ.CrossProduct(hand);
-        return left.IsZeroLength() ? XYZ.BasisY : left.Normalize();
+            return -(facing - hand * facing.DotProduct(hand)).Normalize();
+        var right = hand.CrossProduct(XYZ.BasisZ);
+        return right.IsZeroLength() ? -XYZ.BasisY : right.Normalize();
     }
 
     public override List<Element> GetElementsInBoundingBox()

@@ -10,7 +10,7 @@ namespace GarveDex.Revit.InsertExtensions.Model.Base;
 
 /// <summary>
 /// What details are placed on: the three dimension lines of a host through its center (length along the host,
-/// width across it towards its facing side, height up it) and the faces they are searched on.
+/// width across it to its right, height up it) and the faces they are searched on.
 /// </summary>
 public abstract class ElementHostBase
 {
@@ -175,7 +175,7 @@ public abstract class ElementHostBase
 
     /// <summary>
     /// The host's direction (one of its axes, either way) that the project sees as the location: top is the axis
-    /// nearest to the vertical, front the one nearest to the host's facing side, back its opposite.
+    /// nearest to the vertical, front its width direction, back its opposite.
     /// </summary>
     public XYZ GetDirectionByProject(Location location)
     {
