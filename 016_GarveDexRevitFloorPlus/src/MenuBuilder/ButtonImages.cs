@@ -13,8 +13,15 @@ namespace GarveDex.Revit.MenuBuilder
     /// </summary>
     internal static class ButtonImages
     {
+        // Where WPF imaging can't be loaded (the host example under Mono) buttons get no image, asked once.
+        private static readonly bool WpfImaging = Type.GetType("System.Windows.Media.Imaging.BitmapImage, PresentationCore, Version=4.0.0.0, Culture=neutral, PublicKeyToken=31bf3856ad364e35") != null;
+
         internal static void Set(ButtonData data, Image large, Image small)
         {
+            if (!WpfImaging)
+            {
+                return;
+            }
             try
             {
                 SetImages(data, large, small);
