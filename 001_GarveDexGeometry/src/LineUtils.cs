@@ -11,7 +11,7 @@ namespace GarveDex.Geometry
             return Line.CreateBound(start, end);
         }
 
-        public static Line NewLineUnbound(XYZ origin, XYZ direction)
+        public static Line NewLineUnbound(this XYZ origin, XYZ direction)
         {
             return Line.CreateUnbound(origin, direction);
         }

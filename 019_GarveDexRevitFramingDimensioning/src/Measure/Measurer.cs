@@ -3,7 +3,6 @@ using GarveDex.Geometry.Comparers;
 using GarveDex.Geometry.Extensions;
 using GarveDex.Revit.FramingDimensioning.BusinessLogic.Factories.Helpers;
 using GarveDex.Revit.FramingDimensioning.BusinessLogic.Factories.NearestElement;
-using GarveDex.Revit.FramingDimensioning.BusinessLogic.Manager;
 using GarveDex.Revit.FramingDimensioning.BusinessLogic.Measure.Combination;
 using GarveDex.Revit.FramingDimensioning.BusinessLogic.Measure.MeasureStrategies;
 using GarveDex.Revit.FramingDimensioning.BusinessLogic.Model.Base;

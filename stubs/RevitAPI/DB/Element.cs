@@ -109,6 +109,7 @@ namespace Autodesk.Revit.DB
         {
             var objects = GeometryObjects();
             if (objects.Count == 0) return null;
+            if (options?.ComputeReferences == true) GiveReferences(objects);
             var geometry = new GeometryElement();
             geometry.Objects.AddRange(objects);
             return geometry;

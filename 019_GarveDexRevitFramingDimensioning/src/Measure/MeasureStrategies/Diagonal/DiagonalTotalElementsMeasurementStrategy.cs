@@ -1,5 +1,5 @@
 using GarveDex.CollectionExtensions;
-using GarveDex.ElementUtils.Geometry;
+using GarveDex.Geometry.Extensions;
 using GarveDex.Geometry;
 using GarveDex.Revit.FramingDimensioning.BusinessLogic.Model.Base;
 using GarveDex.Revit.FramingDimensioning.BusinessLogic.Model.Rule;

@@ -4,7 +4,7 @@ using System.Linq;
 
 namespace GarveDex.Utilities.EnumUtils
 {
-    public static class EnumFlagsExtensions
+    public static partial class EnumFlagsExtensions
     {
         /// <summary>
         /// True when the value holds every bit of the flag.
