@@ -1,0 +1,160 @@
+using System.Collections.Generic;
+using System.Linq;
+using Autodesk.Revit.DB;
+using View = Autodesk.Revit.DB.View;
+using GarveDex.Geometry;
+using GarveDex.Revit.FramingDimensioning.BusinessLogic.Dimensioning;
+using GarveDex.Revit.FramingDimensioning.BusinessLogic.Factories.Helpers;
+using GarveDex.Revit.FramingDimensioning.BusinessLogic.Measure;
+using GarveDex.Revit.FramingDimensioning.BusinessLogic.Measure.MeasureStrategies.Diagonal;
+using GarveDex.Revit.FramingDimensioning.BusinessLogic.Measure.MeasurementSort;
+using GarveDex.Revit.FramingDimensioning.BusinessLogic.Measure.MeasurementSort.SideProviders;
+using GarveDex.Revit.FramingDimensioning.BusinessLogic.Measure.MeasurementSort.SortRules;
+using GarveDex.Revit.FramingDimensioning.BusinessLogic.Model.Base;
+using GarveDex.Revit.FramingDimensioning.BusinessLogic.Model.DTOs;
+using GarveDex.Revit.FramingDimensioning.BusinessLogic.Model.Enumerations;
+using GarveDex.Revit.FramingDimensioning.BusinessLogic.Model.Measure;
+using GarveDex.Revit.FramingDimensioning.BusinessLogic.Model.Rule;
+using GarveDex.Tests.Geometry;
+using Xunit;
+
+namespace GarveDex.Tests.Dimensioning;
+
+/// <summary>
+/// Measuring elements at their faces in an elevation (right = X, up = Z, looking along +Y) and placing the
+/// dimension lines beside them.
+/// </summary>
+public class MeasurementTests
+{
+    private readonly Document _document = new Document();
+    private readonly View _view;
+
+    public MeasurementTests()
+    {
+        var frame = Transform.Identity;
+        frame.BasisX = XYZ.BasisX;
+        frame.BasisY = XYZ.BasisZ;
+        frame.BasisZ = -XYZ.BasisY;
+        _view = ViewSection.CreateDetail(_document, ElementId.InvalidElementId,
+            new BoundingBoxXYZ { Transform = frame, Min = new XYZ(-10, -10, -10), Max = new XYZ(10, 10, 10) });
+    }
+
+    private (Element Element, List<FaceAndTransfom> Faces) Box(XYZ min, XYZ max)
+    {
+        var element = new FamilyInstance();
+        element.Geometry.Add(SolidUtilitiesTests.Box(min, max));
+        _document.Add(element);
+        var solid = element.get_Geometry(new Options { ComputeReferences = true }).OfType<Solid>().Single();
+        return (element, solid.Faces.Cast<Face>().Select(f => new FaceAndTransfom(f, null) { Element = element }).ToList());
+    }
+
+    [Fact]
+    public void ABoxIsMeasuredAtItsEdgesAndItsTotalsBecomeDimensionsOfItsSizes()
+    {
+        var (element, faces) = Box(XYZ.Zero, new XYZ(3, 1, 2));
+
+        FacesMeasurement measured = new Measurer(_view).MeasureFacesJoined(faces, element, new ElementMeasureRule());
+
+        var dimensioner = new Dimensioner();
+        Dimension width = dimensioner.CreateDimension(_view, measured.TotalHorizontal).Single();
+        Dimension height = dimensioner.CreateDimension(_view, measured.TotalVertical, 0.5).Single();
+        Assert.Equal(3, width.Value.Value, 6);
+        Assert.Equal(2, height.Value.Value, 6);
+        Assert.All(width.References.Cast<Reference>().Concat(height.References.Cast<Reference>()), r => Assert.Equal(element.Id, r.ElementId));
+        Assert.Equal(2, ((Line)width.Curve).Origin.Z, 6); // the width lies at the top, where the height ends
+        Assert.Equal(-0.5, ((Line)height.Curve).Origin.X, 6); // the height lies at the left, moved out by the offset
+
+        // each side that shows as a line is measured along its length; the faces along the view direction are not
+        var lengths = measured.Measurements.Select(m => System.Math.Round(m.LastMeasure.DistanceTo(m.FirstMeasure), 6)).OrderBy(l => l);
+        Assert.Equal(new[] { 2.0, 2.0, 3.0, 3.0 }, lengths);
+        Assert.Empty(dimensioner.CreateDimension(_view, new Measurement(XYZ.BasisX, XYZ.BasisZ)));
+    }
+
+    [Fact]
+    public void FacesOfOneNormalAreJoinedIntoOneMeasurementAndReferencesAtOnePlaceAreNotMeasuredTwice()
+    {
+        var (element, low) = Box(XYZ.Zero, new XYZ(1, 1, 1));
+        var (_, high) = Box(new XYZ(2, 0, 0), new XYZ(3, 1, 1));
+        var tops = low.Concat(high).Where(f => f.GetNormal().IsAlmostEqualTo(XYZ.BasisZ)).ToList();
+
+        Measurement joined = new Measurer(_view).MeasureFacesJoined(tops, element, new ElementMeasureRule()).Measurements.Single();
+        Assert.Equal(new[] { 0.0, 1.0, 2.0, 3.0 }, joined.MeasureSegments.Select(s => s.Key.X));
+
+        joined.Add(new XYZ(1, 5, 7), new Reference(element));
+        Assert.Equal(4, joined.MeasureSegments.Count);
+        Assert.Single(joined.DuplicateReferences);
+        joined.RemoveSegmentsOnlyMeasureTwoReferencesClosestToStartEnd();
+        Assert.Equal(new[] { 0.0, 3.0 }, joined.MeasureSegments.Select(s => s.Key.X));
+    }
+
+    private static Measurement Horizontal(double x0, double x1, double z, Element element)
+    {
+        var measurement = new Measurement(XYZ.BasisX, XYZ.BasisZ);
+        measurement.Add(new XYZ(x0, 0, z), new Reference(element));
+        measurement.Add(new XYZ(x1, 0, z), new Reference(element));
+        return measurement;
+    }
+
+    [Fact]
+    public void MeasurementsMovedToOneSideAreStackedOutwardAndOneOffsetOnItsOwnTakesItsManagersOffset()
+    {
+        var element = _document.Add(new FamilyInstance());
+        var first = Horizontal(0, 1, 0, element);
+        var second = Horizontal(0, 2, 0, element);
+        var own = Horizontal(0, 3, 0, element);
+        own.MoveToSideManager = new MoveToSideManager();
+        own.MoveToSideManager.GetOffset(own); // one measurement of that manager lies there already
+
+        var sorter = new MeasurementSorter(1, 2, 10); // base offset 1, then 2 more each, at scale 10
+        var side = new XYZ(0, 0, 5);
+        sorter.MoveToSide(new[] { first, second }, 0.1, new StandardSideProvider(side), (s, m) => new Offset(XYZ.BasisZ));
+        sorter.MoveToSide(new[] { own }, 0.1, new StandardSideProvider(side), (s, m) => new Offset(XYZ.BasisZ, true));
+
+        Assert.Equal(5 + 0.1 * 1 * 10, first.FirstMeasure.Z, 6);
+        Assert.Equal(5 + 0.1 * 3 * 10, second.FirstMeasure.Z, 6);
+        Assert.Equal(5 + 0.1 * 3 * 10, own.FirstMeasure.Z, 6);
+        Assert.Equal(2, second.LastMeasure.X, 6);
+    }
+
+    [Fact]
+    public void SortRulesPlaceAMeasurementAtTheTotalsEndChosenOrNearestToIt()
+    {
+        var element = _document.Add(new FamilyInstance());
+        var verticalTotal = new Measurement(XYZ.BasisZ, XYZ.BasisX);
+        verticalTotal.Add(new XYZ(0, 0, 0), new Reference(element));
+        verticalTotal.Add(new XYZ(0, 0, 4), new Reference(element));
+        var rule = new StandardMeasurementSortRule();
+
+        var top = Horizontal(1, 2, 1, element);
+        rule.HorizontalSort(top, VerticalDirection.Top, verticalTotal);
+        Assert.Equal(4, top.FirstMeasure.Z, 6);
+        Assert.True(top.Direction.IsAlmostEqualTo(XYZ.BasisZ));
+
+        var nearBottom = Horizontal(1, 2, 1, element);
+        rule.HorizontalSort(nearBottom, VerticalDirection.ByElement, verticalTotal);
+        Assert.Equal(0, nearBottom.FirstMeasure.Z, 6);
+        Assert.True(nearBottom.Direction.IsAlmostEqualTo(-XYZ.BasisZ));
+
+        var byCenter = new SideProviderByCenter(new XYZ(0, 0, -1), new XYZ(0, 0, 9));
+        Assert.Equal(-1, byCenter.Provide(nearBottom).Z, 6);
+        Assert.Equal(9, byCenter.Provide(Horizontal(1, 2, 6, element)).Z, 6);
+    }
+
+    [Fact]
+    public void DiagonalTotalsRunCornerToCornerInTheModesChosen()
+    {
+        var (element, faces) = Box(XYZ.Zero, new XYZ(3, 1, 3));
+        var measurable = new ElementWithFaceMeasure(new ElementOrLinkedElement(element, _document), faces, _view);
+
+        IList<Measurement> Measure(TotalDiagonalDimensionMode mode) =>
+            new DiagonalTotalElementsMeasurementStrategy(new MeasurementDetailsBase { TotalDiagonalDimensionMode = mode }, _view.RightDirection, _view.UpDirection)
+                .Measure(new ElementMeasureBase[] { measurable });
+
+        Assert.Equal(2, Measure(TotalDiagonalDimensionMode.Both).Count);
+        Measurement bottomToTop = Measure(TotalDiagonalDimensionMode.BottomToTop).Single();
+        Assert.Equal("DiagonalTotalInTab", bottomToTop.Tag);
+        Assert.Equal(2, bottomToTop.MeasureSegments.Count);
+        Assert.True(bottomToTop.OrderDirection.IsAlmostEqualTo(new XYZ(1, 0, 1).Normalize()));
+        Assert.Single(Measure(TotalDiagonalDimensionMode.TopToBottom));
+    }
+}
