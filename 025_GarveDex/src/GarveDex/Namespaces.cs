@@ -5,9 +5,11 @@ namespace GarveDex.Common.Filtering.Revit { internal static class NamespaceMarke
 namespace GarveDex.Common.HelperFunctions { internal static class NamespaceMarker { } }
 namespace GarveDex.Common.Helpers { internal static class NamespaceMarker { } }
 namespace GarveDex.Common.Providers { internal static class NamespaceMarker { } }
+namespace GarveDex.Common.UI.MVVM { internal static class NamespaceMarker { } }
 namespace GarveDex.Common.ValueProviders { internal static class NamespaceMarker { } }
 namespace GarveDex.Common.Wpf.Utilities { internal static class NamespaceMarker { } }
 namespace GarveDex.GlobalConstants.ApplicationConstants { internal static class NamespaceMarker { } }
+namespace GarveDex.Repository.Data.Xml.Interfaces { internal static class NamespaceMarker { } }
 namespace GarveDex.Utilities.ApplicationUtils { internal static class NamespaceMarker { } }
 namespace GarveDex.Utilities.GraphicsUtils { internal static class NamespaceMarker { } }
 namespace GarveDex.Wpf.Common.Color { internal static class NamespaceMarker { } }

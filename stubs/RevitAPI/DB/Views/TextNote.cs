@@ -3,7 +3,7 @@ using System.Linq;
 
 namespace Autodesk.Revit.DB
 {
-    /// <summary>A text note in a view: its text, its position (its location point) and its type.</summary>
+    /// <summary>A text note in a view: its text, its position (its location point), its type and width.</summary>
     public partial class TextNote : Element
     {
         public static TextNote Create(Document document, ElementId viewId, XYZ position, string text, ElementId typeId)
