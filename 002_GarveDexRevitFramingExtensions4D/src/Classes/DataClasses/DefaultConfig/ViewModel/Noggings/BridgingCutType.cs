@@ -141,3 +141,21 @@ public class BridgingCutTypeLocalizedEnum : MarkupExtension, IMultiValueConverte
         return this;
     }
 }
+
+public enum BridgingCutType
+{
+    None,
+    BridgingElementCutsOtherElements,
+    OtherElementsCutsBridgingElement,
+}
+
+public enum BridgingCutTypeSubTypes
+{
+    OpeningElements,
+    PlateWithStuds,
+    VerticalNogging,
+    VerticalFreeNogging,
+    VerticalSupportStud,
+    BracingNogging,
+    BracingVertical,
+}

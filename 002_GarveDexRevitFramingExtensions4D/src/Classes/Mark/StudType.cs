@@ -1,0 +1,34 @@
+namespace GarveDex.Revit.FramingExtensions4D.Classes.Mark
+{
+    public enum StudType
+    {
+        INVALID,
+        StudOrJoist,
+        VerticalStud,
+        KingStud,
+        TrimmerStud,
+        TopTrimmerStud,
+        BottomTrimmerStud,
+        HeaderStud,
+        TopSupportHeaderStud,
+        SillStud,
+        TopCrippleStud,
+        BottomCripleStud,
+        TopStud,
+        BottomStud,
+        TopCover,
+        BottomPad,
+        NoggingStud,
+        VerticalNoggingStud,
+        VerticalFreeNoggingStud,
+        HorAdditionalElementStud,
+        AddedExternalFreeFrameElement,
+        TJoinStud,
+        VJoinStud,
+        WallEndLEnd,
+        WallEndFEnd,
+        MainFramePart,
+        SheetingWallOrPart,
+        Sheeting2,
+    }
+}

@@ -1,0 +1,36 @@
+namespace GarveDex.Revit.FramingExtensions4D.Classes.Parts.PartAnalysis.CncNailing
+{
+    public enum NailingLineOffsetType
+    {
+        FromSideEdge_Nr1,
+        FromSideEdge_Nr1_Left,
+        FromSideEdge_Nr1_Right,
+        FromSideEdge_Nr1_Top,
+        FromSideEdge_Nr1_Bottom,
+        FromSideEdge_Nr1_Vertical,
+        FromParallelSplitEdge_Nr2,
+        FromSelf_Nr3,
+        FromSelfEnd_Nr4,
+        FromSelfEnd_Nr4Studs,
+        FromSplitingEdge_Nr5,
+        FromSplitingEdgeVertical_Nr5,
+        MinimalFromSideEdge_Nr6,
+        NLEndHorizontalAtSplit_Nr9,
+        NLEndVerticalAtSplit_Nr10,
+        StaggerOffsetAtSplit,
+        OpeningLeftEdge,
+        OpeningRightEdge,
+        OpeningTopEdge,
+        OpeningBottomEdge,
+        NailingSpacing,
+        NailingSpacingExterior,
+        NailingSpacingInterior,
+        NailToStuds,
+        NailersFilteringRules,
+        NailingDeviceIndex,
+        HorizontalCenterNailingbyLength,
+        VerticalCenterNailingbyWidth,
+        TopHeaderNailedWithStuds,
+        RotatedTopPlateNailedWithStuds,
+    }
+}

@@ -1,0 +1,10 @@
+namespace GarveDex.Revit.FramingExtensions4D.Frame
+{
+    public enum FrameSide
+    {
+        Left,
+        Right,
+        SideLeft,
+        SideRight,
+    }
+}
