@@ -1,33 +1,5 @@
 namespace GarveDex.Revit.FramingExtensions4D.Forms.SmartDetails.WorkShop
 {
-    /// <summary>
-    /// On which side of its host a connected element is looked for.
-    /// </summary>
-    public enum ConnectionDirection
-    {
-        Above,
-        CenterAboveBelow,
-        CenterBelow,
-        CenterPerpendicular,
-        CenterBelowAboveSides,
-        CenterAllSides,
-        Top,
-        Bottom,
-        TopAndBottom,
-        Left,
-        Right,
-        LeftAndRight,
-        BothSides,
-        Perimeter,
-        End,
-        EndConnection,
-        CenterOfAnyEndConnection,
-        FreeEndPoint,
-        LConnection,
-        TConnection,
-        TButtConnection
-    }
-
     public static class ConnectionDirectionExtensions
     {
         /// <summary>
