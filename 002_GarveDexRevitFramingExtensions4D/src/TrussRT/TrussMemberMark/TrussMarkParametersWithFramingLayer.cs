@@ -1,3 +1,4 @@
+using Autodesk.Revit.DB.Structure;
 using System.Xml.Serialization;
 
 namespace GarveDex.Revit.FramingExtensions4D.TrussRT.TrussMemberMark {

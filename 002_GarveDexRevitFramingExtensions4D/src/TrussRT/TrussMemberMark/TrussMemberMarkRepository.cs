@@ -1,3 +1,4 @@
+using Autodesk.Revit.DB.Structure;
 using System;
 using System.Collections.Generic;
 using System.IO;

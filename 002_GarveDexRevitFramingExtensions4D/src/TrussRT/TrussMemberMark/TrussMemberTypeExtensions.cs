@@ -1,3 +1,4 @@
+using Autodesk.Revit.DB.Structure;
 using GarveDex.Revit.FramingExtensions4D.Forms.MarkupExtensions;
 
 namespace GarveDex.Revit.FramingExtensions4D.TrussRT.TrussMemberMark {

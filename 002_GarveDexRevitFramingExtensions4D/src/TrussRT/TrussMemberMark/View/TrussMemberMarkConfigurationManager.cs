@@ -1,6 +1,5 @@
 using GarveDex.CommonControls.UI.TreeConfiguration;
 using GarveDex.CommonControls.UI.TreeConfiguration.Configuration;
-using GarveDex.CommonControls.UI.TreeConfiguration.IconCreators;
 
 namespace GarveDex.Revit.FramingExtensions4D.TrussRT.TrussMemberMark.View {
     public class TrussMemberMarkConfigurationManager : GenericConfigManager<TrussMemberMarkConfiguration, TrussMemberMarkTreeWindowVm> {

@@ -2,7 +2,7 @@ using GarveDex.Common.ValueProviders.Interfaces;
 using GarveDex.ElementExtentions;
 using GarveDex.Revit.Extentions.Common.Controls.SortMarkClasses.Config;
 using GarveDex.Revit.Extentions.Common.Controls.SortMarkClasses.MultiConfig;
-using GarveDex.Revit.FramingExtensions4D.SortMark.Dto.QrBarcodeConfiguration;
+using static GarveDex.Revit.FramingExtensions4D.SortMark.Dto.QrBarcodeConfiguration;
 using GarveDex.Utilities.Extensions;
 using Autodesk.Revit.DB;
 using System.Collections.Generic;

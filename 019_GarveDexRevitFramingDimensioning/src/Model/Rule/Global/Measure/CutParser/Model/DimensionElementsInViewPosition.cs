@@ -4,6 +4,9 @@ namespace GarveDex.Revit.FramingDimensioning.BusinessLogic.Model.Rule.Global.Mea
     {
         Front,
         Back,
-        Sides
+        Sides,
+        Side,
+        Outside,
+        Inside
     }
 }
