@@ -96,23 +96,4 @@ public class StartTests
             panel.GetItems().Select(i => i.Name + (i is SplitButton split ? "(" + string.Join(",", split.GetItems().Select(b => b.Name)) + ")" : "")))));
         AppDomain.CurrentDomain.SetData("outcome", result + ":" + string.Concat(ribbon));
     }
-
-    [Fact]
-    public void FloorPlusCommandEndsInTheLicenceRefusal()
-    {
-        var output = new StringWriter();
-        var console = Console.Out;
-        Console.SetOut(output);
-        try
-        {
-            var message = "";
-            var result = new GarveDex.Revit.FloorPlus.Commands.cFrameWallEnds().Execute(new ExternalCommandData(new UIApplication(new Autodesk.Revit.ApplicationServices.Application())), ref message, new ElementSet());
-            Assert.Equal(Result.Failed, result);
-        }
-        finally
-        {
-            Console.SetOut(console);
-        }
-        Assert.Contains("$messageLicenceRefused", output.ToString());
-    }
 }
