@@ -7,7 +7,6 @@ using GarveDex.Geometry.Extensions;
 using GarveDex.Utilities.Extensions;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Structure;
-using static GarveDex.Geometry.Extensions.FaceExtensions;
 
 namespace GarveDex.ElementUtils;
 
@@ -80,7 +79,7 @@ public static class HostUtils
         {
             var hostObj = hostElement as HostObject;
             var insertIds = new List<ElementId>();
-            insertIds = hostObj.FindInserts( true, true, true, true );
+            insertIds = hostObj.FindInserts( true, true, true, true ).ToList();
             foreach ( var eId in insertIds )
             {
                 var el = CollectorUtils.GetElement( hostObj.Document, eId );

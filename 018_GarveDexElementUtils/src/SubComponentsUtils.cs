@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Revit.DB;
@@ -26,6 +27,30 @@ namespace GarveDex.ElementUtils
             {
                 if (GetSubComponents(subComponent as FamilyInstance).Count > 0)
                     GetAllLowestLevelSubcomonents((FamilyInstance)subComponent, ref subComponents);
+                else if (!subComponents.Any(x => x.Id == subComponent.Id))
+                    subComponents.Add(subComponent);
+            }
+        }
+
+        /// <summary>
+        /// Adds the lowest-level components of the element, each once: the element itself where nothing is nested in
+        /// it, else its nested instances, taken down to the innermost ones where <paramref name="recursive"/> is set and
+        /// <paramref name="recursivePredicate"/> (if any) passes them.
+        /// </summary>
+        public static void GetAllLowestLevelSubcomonents(Element element, ref List<Element> subComponents, bool recursive, Predicate<Element> recursivePredicate)
+        {
+            subComponents ??= new List<Element>();
+            var nested = GetSubComponents(element as FamilyInstance);
+            if (nested.Count == 0)
+            {
+                if (!subComponents.Any(x => x.Id == element.Id))
+                    subComponents.Add(element);
+                return;
+            }
+            foreach (var subComponent in nested)
+            {
+                if (recursive && (recursivePredicate == null || recursivePredicate(subComponent)))
+                    GetAllLowestLevelSubcomonents(subComponent, ref subComponents, true, recursivePredicate);
                 else if (!subComponents.Any(x => x.Id == subComponent.Id))
                     subComponents.Add(subComponent);
             }

@@ -12,5 +12,13 @@ namespace GarveDex.ElementUtils
             if (view.IsInTemporaryViewMode(TemporaryViewMode.TemporaryHideIsolate))
                 view.DisableTemporaryViewMode(TemporaryViewMode.TemporaryHideIsolate);
         }
+
+        /// <summary>
+        /// The view projects in parallel: any but a perspective 3D view.
+        /// </summary>
+        public static bool IsOrthographic(View view)
+        {
+            return view != null && !(view is View3D view3D && view3D.IsPerspective);
+        }
     }
 }

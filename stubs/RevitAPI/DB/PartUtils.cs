@@ -12,12 +12,13 @@ namespace Autodesk.Revit.DB
         public static bool ArePartsValidForMerge(Document document, ICollection<ElementId> partIds) =>
             partIds.Count > 1 && partIds.All(id => document.GetElement(id) is Part);
 
-        /// <summary>Replaces the parts by one part of the first one's category and type; returns the maker of the merge.</summary>
+        /// <summary>Replaces the parts by one part of the first one's category and type, made from what they were made from; returns the maker of the merge.</summary>
         public static PartMaker CreateMergedPart(Document document, ICollection<ElementId> partIds)
         {
             var first = (Part)document.GetElement(partIds.First());
             var merged = new Part { Category = first.Category };
             merged.SetTypeId(first.GetTypeId());
+            merged.SetSourceElementIds(partIds.SelectMany(id => ((Part)document.GetElement(id)).GetSourceElementIds()).Select(x => x.HostElementId).Distinct());
             document.Delete(partIds);
             document.Add(merged);
             return document.Add(new PartMaker());

@@ -10,6 +10,9 @@ namespace Autodesk.Revit.DB
 
         public View3D() { ViewType = ViewType.ThreeD; }
 
+        /// <summary>Stand-in: set for a perspective (camera) view; the host's views are isometric.</summary>
+        public bool IsPerspective { get; set; }
+
         /// <summary>An isometric view of the model, looking down along (-1, 1, -1).</summary>
         public static View3D CreateIsometric(Document document, ElementId viewFamilyTypeId)
         {

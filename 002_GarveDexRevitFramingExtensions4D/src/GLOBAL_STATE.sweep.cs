@@ -1,0 +1,29 @@
+namespace GarveDex.Revit.FramingExtensions4D
+{
+    /// <summary>
+    /// Which product runs the framing tool.
+    /// </summary>
+    public enum WallPlusType
+    {
+        Framing,
+        Concrete
+    }
+
+    public static partial class GLOBAL_STATE
+    {
+        /// <summary>
+        /// The tool runs as the Rockwool tool, which has no details on vertical faces.
+        /// </summary>
+        public static bool IsRockwoolTool { get; set; }
+
+        /// <summary>
+        /// The product that runs the tool; its start sets it.
+        /// </summary>
+        public static WallPlusType WPT { get; set; }
+
+        /// <summary>
+        /// The minor version of the installed package (which popups it has shown).
+        /// </summary>
+        public static int VersionMinor { get; set; }
+    }
+}
