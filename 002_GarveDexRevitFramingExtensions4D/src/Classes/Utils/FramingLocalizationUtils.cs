@@ -1,4 +1,3 @@
-using System.Reflection;
 using System.Runtime.CompilerServices;
 
 namespace GarveDex.Revit.FramingExtensions4D.Classes.Utils
@@ -11,7 +10,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Utils
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static string GetString(string mlCode, string defaultValue = null)
         {
-            return Ac.Mui.Localization.GetString(Assembly.GetExecutingAssembly(), mlCode, defaultValue, null, false, false);
+            return Ac.Mui.Localization.GetString(System.Reflection.Assembly.GetExecutingAssembly(), mlCode, defaultValue, null, false, false);
         }
     }
 }

@@ -1,0 +1,8 @@
+namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel.Noggings
+{
+    public enum MeasureTo
+    {
+        Bottom,
+        Center,
+    }
+}

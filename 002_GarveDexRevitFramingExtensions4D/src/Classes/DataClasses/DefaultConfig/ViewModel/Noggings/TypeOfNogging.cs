@@ -1,0 +1,10 @@
+namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel.Noggings
+{
+    public enum TypeOfNogging
+    {
+        LongNogging,
+        CutOpeningsNogging,
+        VerticalNogging,
+        VerticalFreeNogging,
+    }
+}

@@ -1,0 +1,7 @@
+namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Opening.OpeningModel
+{
+    public enum OpeningOpeningJoinType
+    {
+        Invalid,
+    }
+}
