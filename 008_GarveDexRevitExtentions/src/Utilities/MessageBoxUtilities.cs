@@ -8,7 +8,7 @@ namespace GarveDex.Revit.Extentions.Utilities
         /// Shows the message with the icon and an OK button, above other windows when asked.
         /// </summary>
         public static DialogResult ShowMessage1(string message, MessageBoxIcon icon = MessageBoxIcon.Information, bool onTop = false,
-            bool useAnimation = false, bool isNotWindow = true)
+            bool useAnimation = false, bool isNotWindow = true, bool modal = false)
         {
             if (onTop)
             {
@@ -19,6 +19,11 @@ namespace GarveDex.Revit.Extentions.Utilities
             }
 
             return MessageBox.Show(message, string.Empty, MessageBoxButtons.OK, icon);
+        }
+
+        public static DialogResult ShowMessageYesNo(string message)
+        {
+            return MessageBox.Show(message, string.Empty, MessageBoxButtons.YesNo, MessageBoxIcon.Question);
         }
     }
 }

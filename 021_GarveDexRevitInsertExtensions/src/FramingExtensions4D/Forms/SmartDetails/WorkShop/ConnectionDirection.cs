@@ -25,7 +25,19 @@ namespace GarveDex.Revit.FramingExtensions4D.Forms.SmartDetails.WorkShop
         FreeEndPoint,
         LConnection,
         TConnection,
-        TButtConnection
+        TButtConnection,
+        LeftByIntersectionPointBased,
+        RightByIntersectionPointBased,
+        LeftAndRightByIntersectionPointBased,
+        TopByIntersectionPointBased,
+        BottomByIntersectionPointBased,
+        TopAndBottomByIntersectionPointBased,
+        LeftByIntersectionPointBasedOwnHosted,
+        RightByIntersectionPointBasedOwnHosted,
+        LeftAndRightByIntersectionPointBasedOwnHosted,
+        TopByIntersectionPointBasedOwnHosted,
+        BottomByIntersectionPointBasedOwnHosted,
+        TopAndBottomByIntersectionPointBasedOwnHosted
     }
 
     public static class ConnectionDirectionExtensions

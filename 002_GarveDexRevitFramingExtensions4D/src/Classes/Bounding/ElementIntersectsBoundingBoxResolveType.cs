@@ -1,0 +1,6 @@
+namespace GarveDex.Revit.FramingExtensions4D.Classes.Bounding
+{
+    public enum ElementIntersectsBoundingBoxResolveType
+    {
+    }
+}
