@@ -1,4 +1,6 @@
+using System.Collections.Generic;
 using Autodesk.Revit.DB;
+using GarveDex.Revit.FramingExtensions4D.Frame.Layers;
 
 namespace GarveDex.Revit.FramingExtensions4D
 {
@@ -77,5 +79,16 @@ namespace GarveDex.Revit.FramingExtensions4D
         /// The configuration window filters the offered types by the types filter.
         /// </summary>
         public static bool ActivateTypesFilter { get; set; }
+
+        /// <summary>
+        /// The layer types that the running tool does not frame: the Ralvolix tool has no sheathing.
+        /// </summary>
+        public static List<FrameLayerType> GetDisabledLayerTypes()
+        {
+            var disabled = new List<FrameLayerType>();
+            if (GLOBAL_STATE.IsRalvolixTool)
+                disabled.Add(FrameLayerType.Sheeting);
+            return disabled;
+        }
     }
 }

@@ -33,7 +33,7 @@ using GarveDex.Revit.FramingDimensioning.BusinessLogic.Model.Rule;
 using GarveDex.Revit.FramingDimensioning.BusinessLogic;
 
 using GarveDex.Revit.FramingExtensions4D.Classes.Dimensions.SmartDimensionsIntegration;
-using GarveDex.Revit.FramingExtensions4D.Classes.Cache;
+using GlobalCache = GarveDex.Revit.FramingExtensions4D.Classes.Cache.GlobalCache;
 using GarveDex.Utilities;
 using GarveDex.GeometryAnalyzer.Intersections;
 using System.Runtime.Caching;

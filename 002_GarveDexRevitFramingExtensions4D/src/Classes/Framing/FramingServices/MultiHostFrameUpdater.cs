@@ -7,7 +7,7 @@ using Mui = Ac.Mui;
 using GarveDex.ElementUtils;
 using GarveDex.ProgressBar;
 using GarveDex.Revit.FramingExtensions4D.Classes.Actions;
-using GarveDex.Revit.FramingExtensions4D.Classes.Cache;
+using GlobalCache = GarveDex.Revit.FramingExtensions4D.Classes.Cache.GlobalCache;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses;
 using GarveDex.Revit.FramingExtensions4D.Classes.Framing.Update;
 using GarveDex.Revit.FramingExtensions4D.Classes.Selection;

@@ -20,7 +20,7 @@ using Autodesk.Revit.DB;
 using GarveDex.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.Model;
 using GarveDex.Revit.FramingExtensions4D.Classes.Framing.Update.TopBottomPlates.CreateUpdate.Common;
 using GarveDex.ElementUtils;
-using GarveDex.Revit.FramingExtensions4D.Classes.Cache;
+using GlobalCache = GarveDex.Revit.FramingExtensions4D.Classes.Cache.GlobalCache;
 
 namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing.FrameEnds.T
 {

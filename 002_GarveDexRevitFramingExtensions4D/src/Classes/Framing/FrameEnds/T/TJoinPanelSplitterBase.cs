@@ -5,7 +5,7 @@ using Autodesk.Revit.DB;
 using GarveDex.CompoundStructureExtensions.Classes;
 using GarveDex.Geometry;
 using GarveDex.Revit.Extentions.BID.WallJoins.Enums;
-using GarveDex.Revit.FramingExtensions4D.Classes.Cache.GlobalCache;
+using GlobalCache = GarveDex.Revit.FramingExtensions4D.Classes.Cache.GlobalCache;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Opening;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Profile;
