@@ -22,7 +22,7 @@ namespace GarveDex.Geometry
         /// <summary>
         /// The nearest point of the curve; a bound curve gives at most its end point.
         /// </summary>
-        public static XYZ GetPointProjected(Curve curve, XYZ point)
+        public static XYZ GetPointProjected(this Curve curve, XYZ point)
         {
             return curve.Project(point)?.XYZPoint;
         }

@@ -1,4 +1,5 @@
 using GarveDex.Geometry;
+using GarveDex.Geometry.Extensions;
 using System.Linq;
 
 namespace GarveDex.Revit.FramingDimensioning.BusinessLogic.Measure.MeasureStrategies.Rebar.Helpper
