@@ -59,7 +59,7 @@ namespace GarveDex.Geometry
             return (transform ?? Transform.Identity).OfPoint(center);
         }
 
-        public static List<Edge> GetEdges(Face face)
+        public static List<Edge> GetEdges(this Face face)
         {
             return face.EdgeLoops.SelectMany(loop => loop).ToList();
         }

@@ -4,7 +4,7 @@ namespace GarveDex.Geometry
 {
     public static partial class ProjectionUtils
     {
-        public static XYZ PointProjectionOnPlane(Plane plane, XYZ point)
+        public static XYZ PointProjectionOnPlane(this Plane plane, XYZ point)
         {
             return point - plane.Normal * plane.Normal.DotProduct(point - plane.Origin);
         }

@@ -18,7 +18,7 @@ namespace GarveDex.Geometry
         /// <summary>
         /// The unit vector from the first end of the curve to the second.
         /// </summary>
-        public static XYZ GetVectorOfCurve(Curve curve)
+        public static XYZ GetVectorOfCurve(this Curve curve)
         {
             return GetVector(curve.GetEndPoint(0), curve.GetEndPoint(1));
         }
@@ -83,7 +83,7 @@ namespace GarveDex.Geometry
                 || PointUtils.IsTwoPointsEqualByDoubleComparison(v1, v2.Negate(), tolerance));
         }
 
-        public static bool IsVectorsPerpendicular(XYZ v1, XYZ v2)
+        public static bool IsVectorsPerpendicular(this XYZ v1, XYZ v2)
         {
             return System.Math.Abs(v1.Normalize().DotProduct(v2.Normalize())) < DefaultTolerance;
         }

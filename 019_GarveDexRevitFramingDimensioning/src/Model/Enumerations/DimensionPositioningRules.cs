@@ -7,6 +7,7 @@ namespace GarveDex.Revit.FramingDimensioning.BusinessLogic.Model.Enumerations
         [LocalizationKey("globalTopLeftRule", "Top-Left and Bottom-Right")]
         TopLeftRule,
         [LocalizationKey("globalCaptionNoRule", "Nearest Side")]
-        NoRule
+        NoRule,
+        EachElementAtItsOwn
     }
 }

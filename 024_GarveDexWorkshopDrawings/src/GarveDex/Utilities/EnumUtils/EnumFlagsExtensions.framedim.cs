@@ -10,11 +10,8 @@ namespace GarveDex.Utilities.EnumUtils
         /// <summary>True when the two values hold a bit in common.</summary>
         public static bool HasCommonFlags<T>(this T value, T other) where T : Enum => (Convert.ToInt64(value) & Convert.ToInt64(other)) != 0;
 
-        /// <summary>True when the value holds more than one bit.</summary>
-        public static bool HasMoreThanOne<T>(this T value) where T : Enum
-        {
-            long bits = Convert.ToInt64(value);
-            return bits != 0 && (bits & (bits - 1)) != 0;
-        }
+        /// <summary>True when the value holds the flag and more bits besides.</summary>
+        public static bool HasMoreThanOne<T>(this T value, T flag) where T : Enum =>
+            value.Has(flag) && (Convert.ToInt64(value) & ~Convert.ToInt64(flag)) != 0;
     }
 }

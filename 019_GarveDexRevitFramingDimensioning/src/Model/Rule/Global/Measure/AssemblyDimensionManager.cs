@@ -8,7 +8,7 @@ using GarveDex.ProgressBar;
 using GarveDex.Utilities;
 
 using GarveDex.ElementUtils;
-using GarveDex.ElementUtils.Comparers;
+using GarveDex.Geometry.Comparers;
 using GarveDex.ElementUtils.GeometryUtils;
 using GarveDex.Revit.FramingDimensioning.BusinessLogic.Factories.Helpers;
 using GarveDex.Revit.FramingDimensioning.BusinessLogic.Model.Rule.Global.Measure.CutParser;

@@ -79,6 +79,10 @@ namespace GarveDex.Revit.FramingDimensioning.BusinessLogic.Model.Rule.Global.Mea
             catch { }
             return dimLine;
         }
+        public Line PickTopOrBottomLine(Line topLine, Line bottomLine, ref PositionType pickedPosition) => PickTopOrBottomLine(topLine, bottomLine, pickedPosition);
+
+        public Line PickLeftOrRightLine(Line leftLine, Line rightLine, ref PositionType pickedPosition) => PickLeftOrRightLine(leftLine, rightLine, pickedPosition);
+
         public Line PickLeftOrRightLine(Line leftLine, Line rightLine, PositionType pickedPosition)
         {
             Line dimLine = leftLine;

@@ -6,7 +6,6 @@ using GarveDex.Geometry;
 using GarveDex.Geometry.Comparers;
 using GarveDex.Geometry.DataClasses;
 using GarveDex.GeometryAnalyzer;
-using GarveDex.Revit.FramingDimensioning.BusinessLogic.Data;
 using GarveDex.Revit.FramingDimensioning.BusinessLogic.Measure;
 using GarveDex.Revit.FramingDimensioning.BusinessLogic.Model.Rule.Global.Measure.CutParser;
 using GarveDex.Revit.FramingDimensioning.BusinessLogic.Model.Rule.Global.Measure.CutParser.Model;
@@ -14,7 +13,6 @@ using GarveDex.Revit.FramingDimensioning.BusinessLogic.Model.Rule.Global.Measure
 using GarveDex.Utilities;
 using GarveDex.WorkshopDrawings.TextNote;
 using Autodesk.Revit.DB;
-using static GarveDex.Common.Enums;
 
 namespace GarveDex.Revit.FramingDimensioning.BusinessLogic.Model.Rule.Global.Measure;
 

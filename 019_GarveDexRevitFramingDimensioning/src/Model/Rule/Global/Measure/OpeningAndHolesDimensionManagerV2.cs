@@ -6,7 +6,7 @@ using Autodesk.Revit.DB;
 
 using GarveDex.Geometry;
 using GarveDex.Geometry.DataClasses;
-using GarveDex.Collections.Extensions;
+using GarveDex.Geometry.Extensions;
 using GarveDex.ElementUtils.GeometryUtils;
 using GarveDex.Utilities;
 using GarveDex.Utilities.EnumUtils;

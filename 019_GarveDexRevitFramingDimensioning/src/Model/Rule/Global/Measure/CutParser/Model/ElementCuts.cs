@@ -6,6 +6,7 @@ using GarveDex.Geometry;
 using GarveDex.Geometry.DataClasses;
 using GarveDex.Utilities;
 using GarveDex.WorkshopDrawings;
+using TextNote = GarveDex.WorkshopDrawings.TextNote;
 
 namespace GarveDex.Revit.FramingDimensioning.BusinessLogic.Model.Rule.Global.Measure.CutParser.Model
 {

@@ -1,0 +1,17 @@
+using System.Collections.Generic;
+using System.Linq;
+using Autodesk.Revit.DB;
+using GarveDex.Geometry;
+
+namespace GarveDex.ElementUtils
+{
+    public static partial class ElementInfoUtils
+    {
+        /// <summary>The volume of the element's solids.</summary>
+        public static double GetVolume(this Element element) => SolidUtilities.GetSolids(element, false).Sum(s => s.Volume);
+
+        /// <summary>The document's elements (not types) of the categories.</summary>
+        public static List<Element> GetElementsOfCategory(this Document document, ICollection<BuiltInCategory> categories) =>
+            new FilteredElementCollector(document).WherePasses(new ElementMulticategoryFilter(categories)).WhereElementIsNotElementType().ToElements().ToList();
+    }
+}
