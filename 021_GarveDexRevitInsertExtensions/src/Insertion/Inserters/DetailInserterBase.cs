@@ -1,17 +1,13 @@
 using Autodesk.Revit.DB;
 using GarveDex.CollectionExtensions;
-using GarveDex.CommonControls.Forms;
 using GarveDex.ElementUtils;
 using GarveDex.ElementUtils.CreateElementUtils;
-using GarveDex.ElementUtils.GetElementUtils;
 using GarveDex.Geometry;
-using GarveDex.Geometry.TransformUtils;
-using GarveDex.Interfaces;
+using static GarveDex.Geometry.TransformUtils;
 using GarveDex.MepUtils;
 using GarveDex.Revit.FramingExtensions4D.Forms.SmartDetails.Model;
 using GarveDex.Revit.FramingExtensions4D.Forms.SmartDetails.Model.Configurations;
 using GarveDex.Revit.FramingExtensions4D.Forms.SmartDetails.VM.Rules;
-using GarveDex.Revit.FramingExtensions4D.Forms.SmartDetails.VM.Tabs;
 using GarveDex.Revit.FramingExtensions4D.Forms.SmartDetails.WorkShop;
 using GarveDex.Revit.InsertExtensions.Insertion.SmartRotateFlip;
 using GarveDex.Revit.InsertExtensions.Model.Base;
@@ -19,8 +15,7 @@ using GarveDex.Revit.InsertExtensions.Model.DTOs;
 using GarveDex.Revit.InsertExtensions.Model.Hosts;
 using GarveDex.Revit.InsertExtensions.Model.Interfaces;
 using GarveDex.Revit.InsertExtensions.Spliting;
-using GarveDex.Revit.ModelExtentions;
-using GarveDex.Revit.InsertExtensions.Common.EqualityComparers;
+using GarveDex.Geometry.Comparers;
 using GarveDex.Revit.Extentions;
 using GarveDex.Utilities;
 using System;
@@ -28,8 +23,8 @@ using System.Collections.Generic;
 using System.Linq;
 using GarveDex.Revit.InsertExtensions.IOC;
 using FamilyParameter = Autodesk.Revit.DB.FamilyParameter;
+using Location = GarveDex.Revit.FramingExtensions4D.Forms.SmartDetails.WorkShop.Location;
 using GarveDex.Revit.InsertExtensions.Insertion.Validators;
-using static GarveDex.Geometry.LinesExtentions.DoubleLocationsExtentions;
 
 namespace GarveDex.Revit.InsertExtensions.Insertion.Inserters
 {
@@ -319,8 +314,26 @@ namespace GarveDex.Revit.InsertExtensions.Insertion.Inserters
         /// <param name="familySymbol">The family symbol to be inserted.</param>
         /// <param name="faceSearchingDirections">The face searching direction to define how to search for the face extending the <paramref name="line"/>.</param>
         /// <returns></returns>
-        public abstract IEnumerable<LineDetailInsertion> InsertDetail(Line line, FamilySymbol familySymbol,
-            IEnumerable<XYZ> faceSearchingDirections);
+        public virtual IEnumerable<LineDetailInsertion> InsertDetail(Line line, FamilySymbol familySymbol,
+            IEnumerable<XYZ> faceSearchingDirections)
+        {
+            var insertions = new List<LineDetailInsertion>();
+            var center = LineUtils.GetCenter(line);
+            foreach (var direction in faceSearchingDirections)
+            {
+                var faceSearchingLine = _elementHostBase.GetFaceSearchingLine(center, direction);
+                if (faceSearchingLine == null)
+                    continue;
+                var face = _elementHostBase.GetFarestFace(faceSearchingLine, out var pointOnFace);
+                if (face == null)
+                    continue;
+                var insertion = InsertLineDetail(familySymbol, face, LineUtils.MoveLine(line, pointOnFace - center), faceSearchingLine);
+                if (insertion != null)
+                    insertions.Add(insertion);
+            }
+
+            return insertions;
+        }
 
         protected abstract ElementHost GetElementHost(XYZ insertionPoint);
 
