@@ -1,5 +1,6 @@
 using System.Linq;
 using Autodesk.Revit.DB;
+using GarveDex.Revit.FramingDimensioning.BusinessLogic.Model.DTOs;
 
 namespace GarveDex.Revit.FramingDimensioning.BusinessLogic.Factories.Helpers
 {
@@ -29,5 +30,9 @@ namespace GarveDex.Revit.FramingDimensioning.BusinessLogic.Factories.Helpers
 
         /// <summary>Where the link places the element in the document; the identity for an element of the document.</summary>
         public Transform GetLinkedTransform() => _link?.GetTransform() ?? Transform.Identity;
+
+        /// <summary>The element's id and the path of the document that holds it.</summary>
+        public ElementInDocument GetElementAndDocument() =>
+            new ElementInDocument { ElementId = Instance.Id.Value, DocumentPathName = Instance.Document?.PathName };
     }
 }
