@@ -19,5 +19,14 @@ namespace Autodesk.Revit.DB
             _entities[guid] = new Entity(entity);
             Changed(() => { if (old == null) _entities.Remove(guid); else _entities[guid] = old; });
         }
+
+        /// <summary>Removes the entity of the schema from the element; false where it had none.</summary>
+        public bool DeleteEntity(Schema schema)
+        {
+            if (!_entities.TryGetValue(schema.GUID, out var old)) return false;
+            _entities.Remove(schema.GUID);
+            Changed(() => _entities[schema.GUID] = old);
+            return true;
+        }
     }
 }

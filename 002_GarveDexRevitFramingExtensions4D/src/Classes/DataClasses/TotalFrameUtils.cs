@@ -1,0 +1,82 @@
+using System.Collections.Generic;
+using System.Linq;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.DB.ExtensibleStorage;
+using GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
+using GarveDex.Revit.FramingExtensions4D.Classes.Peristance;
+using GarveDex.Revit.FramingExtensions4D.Frame.Layers;
+using GarveDex.Utilities.SerializationUtils;
+
+namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses
+{
+    /// <summary>
+    /// Reads the frames that are stored on a host (one a framed layer) and removes them.
+    /// </summary>
+    public static partial class TotalFrameUtils
+    {
+        public const string LayerFramesKey = "WallLayerFrames";
+
+        /// <summary>
+        /// The framed layers listed in a host's map of frames; none where the map has no list.
+        /// </summary>
+        public static LayerFrames GetLayerFramesInfo(IDictionary<string, string> map)
+        {
+            if (map != null && map.TryGetValue(LayerFramesKey, out var xml) && !string.IsNullOrEmpty(xml))
+            {
+                if (Serializer.DeserializeXml(xml, typeof(LayerFrames)) is LayerFrames layerFrames)
+                    return layerFrames;
+            }
+
+            return new LayerFrames();
+        }
+
+        public static IDictionary<string, string> GetFramesMap(Element host)
+        {
+            var schema = WallFrameDataPerisistance.GetSchema();
+            var entity = schema != null ? host?.GetEntity(schema) : null;
+            if (entity == null || !entity.IsValid())
+                return new Dictionary<string, string>();
+            return entity.Get<IDictionary<string, string>>(schema.GetField(WallFrameDataPerisistance.FieldName));
+        }
+
+        /// <summary>
+        /// The frames stored on the host, one a framed layer, each joined to the host.
+        /// </summary>
+        public static List<TotalFrame> GetTotalFramesFromElement(FramingHost frameHost)
+        {
+            return GetLayerFramesInfo(GetFramesMap(frameHost?.DirectFrameHost)).Layers
+                .Select(layer => new TotalFrame { FramingHost = frameHost, LayerInfo = new TotalFrameLayerInfo(layer) })
+                .ToList();
+        }
+
+        public static List<TotalFrame> GetTotalFramesFromElement(this HostObject host)
+        {
+            return GetTotalFramesFromElement(new FramingHost(host));
+        }
+
+        public static List<TotalFrame> GetAllTotalFramesFromElement(this HostObject host)
+        {
+            return GetTotalFramesFromElement(host);
+        }
+
+        /// <summary>
+        /// The frame of the host's main frame layer, else its first frame.
+        /// </summary>
+        public static TotalFrame GetMainFrame(FramingHost frameHost)
+        {
+            var frames = GetTotalFramesFromElement(frameHost);
+            return frames.FirstOrDefault(x => x.LayerInfo?.MainLayer?.FramingLayerType == FrameLayerType.Frame) ??
+                   frames.FirstOrDefault();
+        }
+
+        /// <summary>
+        /// Removes every frame stored on the host.
+        /// </summary>
+        public static void DeleteEntity(FramingHost frameHost)
+        {
+            var schema = WallFrameDataPerisistance.GetSchema();
+            if (schema != null)
+                frameHost?.DirectFrameHost?.DeleteEntity(schema);
+        }
+    }
+}

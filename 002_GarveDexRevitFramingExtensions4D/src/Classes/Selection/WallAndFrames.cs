@@ -1,0 +1,54 @@
+using System.Collections.Generic;
+using System.Linq;
+using Autodesk.Revit.DB;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses;
+using GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
+
+namespace GarveDex.Revit.FramingExtensions4D.Classes.Selection
+{
+    /// <summary>
+    /// A framed host and its frames (one a framed layer).
+    /// </summary>
+    public class WallAndFrames
+    {
+        public WallAndFrames(FramingHost frameHost)
+        {
+            FrameHost = frameHost;
+        }
+
+        public WallAndFrames(Element host) : this(new FramingHost(host))
+        {
+        }
+
+        public FramingHost FrameHost { get; set; }
+
+        public List<TotalFrame> Frames { get; set; } = new List<TotalFrame>();
+
+        /// <summary>
+        /// The host with the frames stored on it.
+        /// </summary>
+        public static WallAndFrames Get(FramingHost frameHost)
+        {
+            return new WallAndFrames(frameHost) { Frames = TotalFrameUtils.GetTotalFramesFromElement(frameHost) };
+        }
+
+        public static WallAndFrames Get(Element host)
+        {
+            return Get(new FramingHost(host));
+        }
+
+        public void AddFrame(TotalFrame frame)
+        {
+            frame.FramingHost = FrameHost;
+            Frames.Add(frame);
+        }
+
+        /// <summary>
+        /// Orders the frames as their layers lie in the host.
+        /// </summary>
+        public void SortFrames()
+        {
+            Frames = Frames.OrderBy(x => x.LayerInfo?.MainLayer?.LayerIndex ?? int.MaxValue).ToList();
+        }
+    }
+}
