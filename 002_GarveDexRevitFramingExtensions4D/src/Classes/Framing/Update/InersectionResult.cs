@@ -1,7 +1,6 @@
 using GarveDex.Revit.UnitUtilities;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Structure;
-using MessageBox = MessageBoxEx.MessageBox;
 
 namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing.Update
 {

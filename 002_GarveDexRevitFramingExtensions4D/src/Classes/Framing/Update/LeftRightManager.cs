@@ -2,7 +2,6 @@ using GarveDex.Revit.UnitUtilities;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Structure;
 using Autodesk.Revit.UI;
-using MessageBox = MessageBoxEx.MessageBox;
 
 
 namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing.Update
