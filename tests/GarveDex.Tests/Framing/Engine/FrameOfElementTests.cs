@@ -15,7 +15,7 @@ public class FrameOfElementTests
 
     private Wall FramedWall(params HostObjectLayerForConfig[] layers)
     {
-        var wall = _doc.Add(new Wall());
+        var wall = _doc.Add(new Wall { Location = new LocationCurve(Line.CreateBound(XYZ.Zero, new XYZ(10, 0, 0))) });
         var layerFrames = new LayerFrames();
         foreach (var layer in layers) layerFrames.AddUpdate(layer);
         var schema = WallFrameDataPerisistance.GetOrCreateSchema();
