@@ -3,7 +3,7 @@ using System;
 
 namespace Autodesk.Revit.DB
 {
-    /// <summary>Conversions between Revit's internal length unit (the foot) and the units the project names.</summary>
+    /// <summary>Conversions between Revit's internal units (the foot, the radian) and the units the project names.</summary>
     public static partial class UnitUtils
     {
         public static double ConvertFromInternalUnits(double value, ForgeTypeId unitTypeId) => value * UnitsPerFoot(unitTypeId);
@@ -13,6 +13,7 @@ namespace Autodesk.Revit.DB
         private static double UnitsPerFoot(ForgeTypeId unitTypeId) =>
             unitTypeId == UnitTypeId.Millimeters ? 304.8
             : unitTypeId == UnitTypeId.Inches ? 12.0
-            : throw new ArgumentException("The stand-in converts millimetres and inches only.");
+            : unitTypeId == UnitTypeId.Degrees ? 180.0 / Math.PI
+            : throw new ArgumentException("The stand-in converts millimetres, inches and degrees only.");
     }
 }

@@ -196,7 +196,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Forms.Converters
 
                 // Otherwise the text is parsed as a length in the project's display units, using
                 // the stored Document.
-                res = MyUnit.ConvertLengthToApiFromVisibleStringValue(val, Document, ref dimensionValid);
+                res = MyUnit.ConvertLengthToApiFromVisibleStringValue(val, Document, out dimensionValid);
                 return new object[] { res };
             }
             catch
@@ -322,7 +322,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Forms.Converters
 
                 var dimensionValid = false;
 
-                double red = MyUnit.ConvertAngleToApiFromVisibleStringValue(val, Document, ref dimensionValid);
+                double red = MyUnit.ConvertAngleToApiFromVisibleStringValue(val, Document, out dimensionValid);
                 return new object[] { red };
             }
             catch
