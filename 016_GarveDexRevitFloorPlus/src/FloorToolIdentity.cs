@@ -16,7 +16,7 @@ namespace GarveDex.Revit.FloorPlus
         /// <param name="doc">The document.</param>
         public static void SetStaticFields(Document doc)
         {
-            GLOBAL_STATE.FRAME_HOST_TYPE = FrameHostType.Floor;
+            GLOBAL_STATE.FRAME_HOST_TYPE = FrameHostType.FloorFrame;
             GLOBAL_SETTINGS.ROTATE180_BY_WALL_DRAW_DIRECTION = false;
             try
             {

@@ -8,7 +8,6 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses
         None,
         Wall,
         WallFrame,
-        Floor,
         FloorFrame,
         RoofFrame,
         BottomPlate,

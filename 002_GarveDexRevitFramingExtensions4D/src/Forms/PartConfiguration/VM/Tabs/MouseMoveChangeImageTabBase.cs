@@ -4,6 +4,7 @@ using GarveDex.CommonControls.UI.TreeConfiguration.Classes;
 using GarveDex.Wpf.Extensions.Base;
 using GarveDex.Wpf.Extensions.EventsHandlers.WeakAction;
 using System.Windows.Input;
+using FrameHostEnum = GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.FrameHostType;
 
 namespace GarveDex.Revit.FramingExtensions4D.Forms.PartConfiguration.VM.Tabs
 {
