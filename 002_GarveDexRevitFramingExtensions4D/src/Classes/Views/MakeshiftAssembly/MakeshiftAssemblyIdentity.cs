@@ -60,11 +60,11 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Views.MakeshiftAssembly
                     // Add alone would throw on the second call.
                     if (map.ContainsKey(MakeshiftAssemblyIdentityPersistance.FieldName))
                     {
-                        map[MakeshiftAssemblyIdentityPersistance.FieldName] = GarveDex.Revit.Extentions.Utilities.Serializer.SerializeXml(this);
+                        map[MakeshiftAssemblyIdentityPersistance.FieldName] = GarveDex.Utilities.SerializationUtils.Serializer.SerializeXml(this);
                     }
                     else
                     {
-                        map.Add(MakeshiftAssemblyIdentityPersistance.FieldName, GarveDex.Revit.Extentions.Utilities.Serializer.SerializeXml(this));
+                        map.Add(MakeshiftAssemblyIdentityPersistance.FieldName, GarveDex.Utilities.SerializationUtils.Serializer.SerializeXml(this));
                     }
 
 

@@ -15,7 +15,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.FramingDimensionCo
         {
             var current = (value as AssemblyViewConfigItem);
             if (current != null)
-                return (current.ScheduleViewTemplateType == MaterialTakeOff.ScheduleViewTemplateType.AssemblyInstanceScheduleView) &&current.IsViewTemplateEnabled;
+                return (current.ScheduleViewTemplateType == Assembly.CreateUpdate.Schedule.ScheduleViewTemplateType.ScheduleInstance) &&current.IsViewTemplateEnabled;
 
             return true;
         }

@@ -790,7 +790,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.Managers.xx
         {
             // Deep copy by an XML round trip. T must be serializable by that serializer. The
             // result shares no references with obj.
-            return (T)SerializationUtils.Serializer.DeserializeXml(Extentions.Utilities.Serializer.SerializeXml(obj), typeof(T), true);
+            return (T)Serializer.DeserializeXml(Serializer.SerializeXml(obj), typeof(T), true);
         }
 
         private void MoveItemDown()
