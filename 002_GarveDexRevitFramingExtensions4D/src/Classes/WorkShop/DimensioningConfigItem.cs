@@ -27,7 +27,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.WorkShop
         /// </summary>
         public static List<GuidAndName> GetAllDimensioningConfigs(Document doc)
         {
-            return SmartAssembliesCache.GetAllDimensioningConfigsFull(doc).Select(x => new GuidAndName(x.GUID, x.Name)).ToList();
+            return SmartAssembliesCache.GetAllDimensioningConfigsFull(doc).Select(x => new GuidAndName(x.GUID, x.ConfigurationName)).ToList();
         }
     }
 }
