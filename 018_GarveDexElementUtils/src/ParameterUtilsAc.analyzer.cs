@@ -11,7 +11,11 @@ namespace GarveDex.ElementUtils
         /// </summary>
         public static bool SetParameterValue(this Element element, BuiltInParameter parameter, object value)
         {
-            var p = element?.get_Parameter(parameter);
+            return SetStoredValue(element?.get_Parameter(parameter), value);
+        }
+
+        private static bool SetStoredValue(Parameter p, object value)
+        {
             if (p == null || p.IsReadOnly)
             {
                 return false;
