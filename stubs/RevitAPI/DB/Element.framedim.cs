@@ -6,6 +6,12 @@ namespace Autodesk.Revit.DB
 {
     public partial class Element
     {
+        /// <summary>The materials of the element's faces; painted ones (which the stand-in has none of) when asked for those.</summary>
+        public ICollection<ElementId> GetMaterialIds(bool returnPaintMaterials) => returnPaintMaterials
+            ? new List<ElementId>()
+            : GetSolids().SelectMany(s => s.Solid.Faces.Cast<Face>()).Select(f => f.MaterialElementId)
+                .Where(id => id != ElementId.InvalidElementId).Distinct().ToList();
+
         /// <summary>Stand-in: asked to compute references, the geometry's faces and edges get references to this element.</summary>
         private void GiveReferences(IEnumerable<GeometryObject> objects)
         {

@@ -1,7 +1,6 @@
 using GarveDex.Geometry;
 using GarveDex.Geometry.DataClasses;
 using GarveDex.Revit.FramingDimensioning.BusinessLogic.Model.Rule.Global.Measure.CutParser.Model;
-using GarveDex.Revit.FramingDimensioning.BusinessLogic.Model.Rule.Global.Measure.Model;
 using GarveDex.Utilities.Extensions;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Architecture;
