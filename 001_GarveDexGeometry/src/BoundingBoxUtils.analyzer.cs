@@ -8,7 +8,7 @@ namespace GarveDex.Geometry
         /// <summary>
         /// The element's box as the view shows it (the model's where no view is given).
         /// </summary>
-        public static BoundingBoxXYZ GetBoundingBox(Element element, View view)
+        public static BoundingBoxXYZ GetBoundingBox(Element element, View view = null)
         {
             return element?.get_BoundingBox(view);
         }

@@ -19,5 +19,8 @@ namespace GarveDex.Geometry
                 .OrderBy(f => placement.OfPoint(f.Origin).DotProduct(direction))
                 .ToList();
         }
+
+        /// <summary>The curves of the loop's edges.</summary>
+        public static List<Curve> GetEdgesAsCurves(this EdgeArray loop) => loop.Cast<Edge>().Select(e => e.AsCurve()).ToList();
     }
 }

@@ -2,11 +2,7 @@
 
 using GarveDex.Geometry;
 using GarveDex.Geometry.DataClasses;
-using GarveDex.Repository.Entities;
 using GarveDex.Revit.FramingDimensioning.BusinessLogic.Model.Rule.Global.Measure.CutParser.Model;
-using GarveDex.Revit.FramingDimensioning.Repository.Controllers;
-using GarveDex.WorkshopDrawings.Geometry;
-using GarveDex.WorkshopDrawings.Report;
 using Autodesk.Revit.DB;
 using System.Collections.Generic;
 #endregion  // Autodesk.Revit.DB namespace

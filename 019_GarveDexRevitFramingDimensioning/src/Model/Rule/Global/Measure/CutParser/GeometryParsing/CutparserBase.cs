@@ -2,12 +2,6 @@
 
 using GarveDex.Geometry;
 using GarveDex.Geometry.DataClasses;
-using GarveDex.Revit.FramingDimensioning.BusinessLogic.Export.BomExport.Geometry;
-using GarveDex.Revit.FramingDimensioning.BusinessLogic.Export.Export;
-using GarveDex.Revit.FramingDimensioning.BusinessLogic.Repository;
-using GarveDex.Revit.FramingDimensioning.BusinessLogic.Repository.Controllers;
-using GarveDex.Revit.FramingDimensioning.Common.DependencyInjection.Services;
-using GarveDex.WorkshopDrawings.Report;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 

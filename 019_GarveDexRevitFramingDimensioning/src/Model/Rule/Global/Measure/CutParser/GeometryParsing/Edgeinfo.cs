@@ -2,8 +2,6 @@
 
 using GarveDex.Geometry;
 using GarveDex.Geometry.DataClasses;
-using GarveDex.Ui.Wpf.Markup.Dependency;
-using GarveDex.Revit.FramingDimensioning.Common.DependencyInjection.Services;
 using GarveDex.Wpf.Extensions;
 using GarveDex.WorkshopDrawings;
 using Autodesk.Revit.DB;

@@ -1,12 +1,7 @@
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Structure;
-using GarveDex.CollectionExtensions.Lists;
-using GarveDex.ElementUtils.Elements;
 using GarveDex.Geometry;
 using GarveDex.Geometry.DataClasses;
-using GarveDex.Repo.RevitTools;
-using GarveDex.Revit.Extentions.Elements;
-using GarveDex.Revit.Extentions.Geometry;
 using GarveDex.Revit.FramingDimensioning.BusinessLogic.Model.Rule.Global.Measure.CutParser.GeometryParsing;
 using static GarveDex.Revit.FramingDimensioning.BusinessLogic.Model.Rule.Global.Measure.CutParser.GLOBAL_DIMENSION_SETTINGS;
 using System;
