@@ -1,22 +1,16 @@
 using GarveDex.Utilities.EnumUtils;
 using Autodesk.Revit.DB;
-using GarveDex.BimCore.Elements;
 using GarveDex.Geometry;
 using GarveDex.Geometry.DataClasses;
-using GarveDex.Geometry.Tesselation;
 using GarveDex.Utilities;
 using GarveDex.WorkshopDrawings;
-using GarveDex.BimCore.GLOBALS;
-using GarveDex.Utilities.StabilityExtentions;
 
-using GarveDex.BimCore.Views;
 using GarveDex.Revit.FramingDimensioning.BusinessLogic.Model.Rule.Global.Measure.CutParser.Model;
 using Autodesk.Revit.DB.Structure;
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
-using ViewType = GarveDex.BimCore.Views.ViewType;
 using TextNote = GarveDex.WorkshopDrawings.TextNote;
 using GarveDex.Revit.FramingDimensioning.BusinessLogic.Model.Rule.Global.Measure.CutParser.GeometryParsing;
 using GarveDex.Revit.FramingDimensioning.BusinessLogic.Model.Rule.Global.Measure.CutParser.Utils;
@@ -923,7 +917,7 @@ namespace GarveDex.Revit.FramingDimensioning.BusinessLogic.Model.Rule.Global.Mea
 
                             var subTypeOfCutForInfo = FaceParser.GetCutType(Elem, tmpFacesInCutForMidlePointCalculation, planePerpendicularToFacesToSearchFor,
                                 Transformation, GeometryOptions, out cutPosition, out cutVectors,
-                                planeCrossingCutFacesInCenter, null, true, checkForNonSlantwiseToo: eaCenter, onlyLoopRayCast: false);
+                                planeCrossingCutFacesInCenter, null, true, eaCenter: eaCenter, useplane: false);
 
                             if (subType == CutSubType.Standart && subTypeOfCutForInfo != TypeOfCut.Opening)
                             {
@@ -1043,7 +1037,7 @@ namespace GarveDex.Revit.FramingDimensioning.BusinessLogic.Model.Rule.Global.Mea
 
             FaceParser.GetCutType(Elem, tmpFacesInCutForMidlePointCalculation, planePerpendicularToFacesToSearchFor,
                 Transformation, GeometryOptions, out tmpCutPosition, out tmpCutVectors,
-                planeCrossingCutFacesInCenter, Pv.Left, true, checkForNonSlantwiseToo: eaCenter, onlyLoopRayCast: false);
+                planeCrossingCutFacesInCenter, Pv.Left, true, eaCenter: eaCenter, useplane: false);
 
 
 
@@ -1051,8 +1045,8 @@ namespace GarveDex.Revit.FramingDimensioning.BusinessLogic.Model.Rule.Global.Mea
             {
                 FaceParser.GetCutType(Elem, tmpFacesInCutForMidlePointCalculation, planePerpendicularToFacesToSearchFor,
                     Transformation, GeometryOptions, out tmpCutPosition, out tmpCutVectors,
-                    planeCrossingCutFacesInCenter, Pv.Left, true, checkForNonSlantwiseToo: eaCenter,
-                    onlyLoopRayCast: true);
+                    planeCrossingCutFacesInCenter, Pv.Left, true, eaCenter: eaCenter,
+                    useplane: true);
             }
 
             if (tmpCutPosition != TextNote.PositionType.Undefined)
@@ -1067,7 +1061,7 @@ namespace GarveDex.Revit.FramingDimensioning.BusinessLogic.Model.Rule.Global.Mea
 
             FaceParser.GetCutType(Elem, tmpFacesInCutForMidlePointCalculation, planePerpendicularToFacesToSearchFor,
                 Transformation, GeometryOptions, out tmpCutPosition, out tmpCutVectors,
-                planeCrossingCutFacesInCenter, Pv.Top, true, checkForNonSlantwiseToo: eaCenter, onlyLoopRayCast: false);
+                planeCrossingCutFacesInCenter, Pv.Top, true, eaCenter: eaCenter, useplane: false);
 
 
 
@@ -1075,8 +1069,8 @@ namespace GarveDex.Revit.FramingDimensioning.BusinessLogic.Model.Rule.Global.Mea
             {
                 FaceParser.GetCutType(Elem, tmpFacesInCutForMidlePointCalculation, planePerpendicularToFacesToSearchFor,
                     Transformation, GeometryOptions, out tmpCutPosition, out tmpCutVectors,
-                    planeCrossingCutFacesInCenter, Pv.Top, true, checkForNonSlantwiseToo: eaCenter,
-                    onlyLoopRayCast: true);
+                    planeCrossingCutFacesInCenter, Pv.Top, true, eaCenter: eaCenter,
+                    useplane: true);
             }
 
             if (tmpCutPosition != TextNote.PositionType.Undefined)
@@ -1091,7 +1085,7 @@ namespace GarveDex.Revit.FramingDimensioning.BusinessLogic.Model.Rule.Global.Mea
 
             FaceParser.GetCutType(Elem, tmpFacesInCutForMidlePointCalculation, planePerpendicularToFacesToSearchFor,
                 Transformation, GeometryOptions, out tmpCutPosition, out tmpCutVectors,
-                planeCrossingCutFacesInCenter, Pv.Front, true, checkForNonSlantwiseToo: eaCenter, onlyLoopRayCast: false);
+                planeCrossingCutFacesInCenter, Pv.Front, true, eaCenter: eaCenter, useplane: false);
 
 
 
@@ -1099,8 +1093,8 @@ namespace GarveDex.Revit.FramingDimensioning.BusinessLogic.Model.Rule.Global.Mea
             {
                 FaceParser.GetCutType(Elem, tmpFacesInCutForMidlePointCalculation, planePerpendicularToFacesToSearchFor,
                     Transformation, GeometryOptions, out tmpCutPosition, out tmpCutVectors,
-                    planeCrossingCutFacesInCenter, Pv.Front, true, checkForNonSlantwiseToo: eaCenter,
-                    onlyLoopRayCast: true);
+                    planeCrossingCutFacesInCenter, Pv.Front, true, eaCenter: eaCenter,
+                    useplane: true);
             }
 
             if (tmpCutPosition != TextNote.PositionType.Undefined)

@@ -18,13 +18,13 @@ namespace GarveDex.Revit.FramingDimensioning.BusinessLogic.Model.Rule.Global.Mea
 
         public CutInfo() { }
 
-        public CutInfo(TypeOfCut cutsType, PositionType position, CutSubType subType = CutSubType.Standart, TypeOfCut subTypeOfCut = TypeOfCut.INVALID, PositionType openingAlternativePos = default)
+        public CutInfo(TypeOfCut cutsType, PositionType position, CutSubType subType = CutSubType.Standart, TypeOfCut subTypeOfCut = TypeOfCut.INVALID, PositionType positionIfOpening = default)
         {
             TypeOfCut = cutsType;
             Position = position;
             CutSubType = subType;
             SubTypeOfCut = subTypeOfCut;
-            OpeningAlternativePosition = openingAlternativePos;
+            OpeningAlternativePosition = positionIfOpening;
         }
 
         public PositionType Position

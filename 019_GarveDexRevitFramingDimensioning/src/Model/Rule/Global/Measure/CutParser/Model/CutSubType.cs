@@ -10,6 +10,8 @@ namespace GarveDex.Revit.FramingDimensioning.BusinessLogic.Model.Rule.Global.Mea
         /// </summary>
         INVALID = default(int),
 
+        Undefined = INVALID,
+
         Standart = 1,
 
         NonStantart = 2,

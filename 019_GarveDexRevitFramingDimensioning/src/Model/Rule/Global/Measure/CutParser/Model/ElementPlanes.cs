@@ -19,13 +19,13 @@ namespace GarveDex.Revit.FramingDimensioning.BusinessLogic.Model.Rule.Global.Mea
         public ElementSidePlane Front { get; set; }
         public ElementSidePlane Back { get; set; }
 
-        public ElementPlanes(ElementSidePlane l, ElementSidePlane r, ElementSidePlane t, ElementSidePlane b, ElementSidePlane f, ElementSidePlane back)
+        public ElementPlanes(ElementSidePlane left, ElementSidePlane right, ElementSidePlane top, ElementSidePlane bottom, ElementSidePlane front, ElementSidePlane back)
         {
-            this.Left = l;
-            this.Right = r;
-            this.Top = t;
-            this.Bottom = b;
-            this.Front = f;
+            this.Left = left;
+            this.Right = right;
+            this.Top = top;
+            this.Bottom = bottom;
+            this.Front = front;
             this.Back = back;
         }
 
