@@ -21,7 +21,7 @@ namespace GarveDex.Revit.FramingExtensions4D
 
         public static bool IsFloor()
         {
-            return FRAME_HOST_TYPE == FrameHostType.FloorFrame;
+            return FRAME_HOST_TYPE is FrameHostType.Floor or FrameHostType.FloorFrame;
         }
 
         public static bool IsRoof()

@@ -8,6 +8,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses
         None,
         Wall,
         WallFrame,
+        Floor,
         FloorFrame,
         RoofFrame,
         BottomPlate,

@@ -18,6 +18,8 @@ using System.Xml.Serialization;
 
 namespace GarveDex.Revit.FramingExtensions4D.Forms.PartConfiguration.VM
 {
+    using Utils = GarveDex.Revit.FramingExtensions4D.Classes.Utils;
+
     public class FreeEndConnectionSet
     {
         public FreeEndConnectionSet()

@@ -54,7 +54,7 @@ namespace Ac.Revit.Framing4D.UI.ViewModels
 
         public bool CurtainWallCenterlineIsInCoreLayer { get; set; }
 
-        public HostObjAttributesInfoExtended(HostObjAttributes frameHostType,bool curtainWallCenterlineIsInCoreLayer) : base(frameHostType)
+        public HostObjAttributesInfoExtended(HostObjAttributes frameHostType,bool curtainWallCenterlineIsInCoreLayer = false) : base(frameHostType)
         {
             this.CurtainWallCenterlineIsInCoreLayer = curtainWallCenterlineIsInCoreLayer;
             this.FrameHostType = frameHostType;
