@@ -10,7 +10,7 @@ namespace GarveDex.ElementUtils
         /// <summary>
         /// The element types of the class in the document.
         /// </summary>
-        public static List<Element> GetElementTypesOfClass(Document doc, Type type)
+        public static List<Element> GetElementTypesOfClass(this Document doc, Type type)
         {
             return new FilteredElementCollector(doc).OfClass(type).Where(e => e is ElementType).ToList();
         }

@@ -19,6 +19,7 @@ using GarveDex.Revit.FramingExtensions4D.Forms.MarkupExtensions;
 using System.Collections.ObjectModel;
 using System.Collections.Generic;
 using System.Linq;
+using Localization = Ac.Mui.Localization;
 
 namespace GarveDex.Revit.FramingExtensions4D.Forms.PartConfiguration.Model
 {
@@ -101,6 +102,10 @@ namespace GarveDex.Revit.FramingExtensions4D.Forms.PartConfiguration.Model
         public UiGroupCaption AttachFreelyUiGroup { get; set; } = new UiGroupCaption();
 
         public UiGroupCaption VerticalUiGroup { get; set; }
+
+        /// <summary>The caption of the layer's division profiles.</summary>
+        [XmlIgnore]
+        public string ProfileDisplayName { get; set; }
 
 
         public bool SplitOnOpeningSide { get; set; }

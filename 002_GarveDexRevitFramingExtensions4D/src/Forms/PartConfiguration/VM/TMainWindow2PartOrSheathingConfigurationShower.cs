@@ -32,6 +32,7 @@ using System.Windows.Data;
 
 using Window = System.Windows.Window;
 using Binding = System.Windows.Data.Binding;
+using Localization = Ac.Mui.Localization;
 
 namespace GarveDex.Revit.FramingExtensions4D.Forms.PartConfiguration.VM
 {

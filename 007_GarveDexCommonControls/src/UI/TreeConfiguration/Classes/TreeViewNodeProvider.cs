@@ -1,3 +1,4 @@
+using System.Linq;
 using GarveDex.CommonControls.UI.TreeConfiguration.Classes.Interfaces;
 using GarveDex.Wpf.Extensions.Base;
 using GarveDex.Wpf.Extensions.ObservableCollections;
@@ -34,5 +35,16 @@ namespace GarveDex.CommonControls.UI.TreeConfiguration.Classes
         /// The short name of the node in the usage events.
         /// </summary>
         public string TelemetryName { get; set; }
+
+        /// <summary>
+        /// The tabs the node's vertical list shows: its visible tabs, as SetVerticalListViewItems left them.
+        /// </summary>
+        public ObservableCollectionEx<ITreeViewTabProvider> VerticalListViewItems { get; } = new ObservableCollectionEx<ITreeViewTabProvider>();
+
+        public void SetVerticalListViewItems()
+        {
+            VerticalListViewItems.Clear();
+            VerticalListViewItems.AddRange(TabsProvider.Where(x => x != null && x.IsVisible));
+        }
     }
 }

@@ -23,5 +23,10 @@ namespace GarveDex.CommonControls.UI.TreeConfiguration.Classes
         public string TabOutterImage { get; set; }
 
         public bool TabOutterImageVisible { get; set; }
+
+        /// <summary>
+        /// The short name of the tab in the usage events.
+        /// </summary>
+        public string TelemetryName { get; set; }
     }
 }

@@ -12,8 +12,8 @@ namespace GarveDex.CommonControls.UI.TreeConfiguration.Classes
         private readonly WeakAction<TreeViewTabProviderWithAddRemove> _addTabAction;
         private readonly WeakAction<TreeViewTabProviderWithAddRemove> _removeTabAction;
 
-        protected RelayCommand _addTabCommand;
-        protected RelayCommand _removeTabCommand;
+        protected ICommand _addTabCommand;
+        protected ICommand _removeTabCommand;
 
         public TreeViewTabProviderWithAddRemove(
             WeakAction<TreeViewTabProviderWithAddRemove> addTabAction,
@@ -25,9 +25,17 @@ namespace GarveDex.CommonControls.UI.TreeConfiguration.Classes
             _removeTabCommand = new RelayCommand(RemoveTab);
         }
 
-        public ICommand AddTabCommand => _addTabCommand;
+        public ICommand AddTabCommand
+        {
+            get => _addTabCommand;
+            set => _addTabCommand = value;
+        }
 
-        public ICommand RemoveTabCommand => _removeTabCommand;
+        public ICommand RemoveTabCommand
+        {
+            get => _removeTabCommand;
+            set => _removeTabCommand = value;
+        }
 
         protected void AddTab(object parameter)
         {
