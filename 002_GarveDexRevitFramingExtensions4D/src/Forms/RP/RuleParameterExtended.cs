@@ -263,11 +263,10 @@ public class RuleParameterExtended : RuleParameter, INotifyPropertyChanged, IDat
     {
         double val;
         bool valid = false;
-        // On an unparsable string, the fallback is defaultValue converted by
-        // Document_Angle_DUT_ToApi, not defaultValue as given.
+        // On an unparsable string, the fallback is defaultValue as given.
         val = MyUnit.ConvertAngleToApiFromVisibleStringValue(ValueString, document, out valid);
         if (!valid)
-            return UnitsToApiConversionExtensionMethods.Document_Angle_DUT_ToApi(defaultValue, document);
+            return defaultValue;
         return val;
     }
 
@@ -369,7 +368,7 @@ public class RuleParameterExtended : RuleParameter, INotifyPropertyChanged, IDat
         bool valid = false;
         double val = MyUnit.ConvertLengthToApiFromVisibleStringValue(ValueString, doc, out valid);
         if (!valid)
-            val = UnitsToApiConversionExtensionMethods.Document_Length_DUT_ToApi(defaultValue, doc);
+            val = defaultValue;
         return val;
     }
 
@@ -378,7 +377,7 @@ public class RuleParameterExtended : RuleParameter, INotifyPropertyChanged, IDat
         bool valid = false;
         double val = MyUnit.ConvertAngleToApiFromVisibleStringValue(ValueString, doc, out valid);
         if (!valid)
-            val = UnitsToApiConversionExtensionMethods.Document_Angle_DUT_ToApi(defaultValue, doc);
+            val = defaultValue;
         return val;
     }
 
@@ -390,7 +389,7 @@ public class RuleParameterExtended : RuleParameter, INotifyPropertyChanged, IDat
         bool valid = false;
         double val = MyUnit.ConvertLengthToApiFromVisibleStringValue(ValueString, doc, out valid);
         if (!valid)
-            val = UnitsToApiConversionExtensionMethods.Document_Length_DUT_ToApi(defaultValue, doc);
+            val = defaultValue;
         return val;
     }
 
