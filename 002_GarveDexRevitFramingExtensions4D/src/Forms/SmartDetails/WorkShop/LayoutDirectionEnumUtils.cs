@@ -21,7 +21,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Forms.SmartDetails.WorkShop
             if (rule.IsPointBased() &&  SmartDetailsGlobalSettings.SmartDetailsToolType.IsSmartDetails()) 
                 retVal = retVal || layoutdirectionEnum == LayoutDirection.ByGravityPoint;
 
-            if ((rule.IsHeightPointRuleUI() || rule.IsSidePointRuleUI()) && rule.ConnTypeSettings.ConnectionType == ConnectionType.FloorPerimeter)
+            if ((rule.IsHeightPointRule() || rule.IsSidePointRule()) && rule.ConnTypeSettings.ConnectionType == ConnectionType.FloorPerimeter)
                 retVal = retVal || layoutdirectionEnum == LayoutDirection.ConnectionCenter;
                 
 

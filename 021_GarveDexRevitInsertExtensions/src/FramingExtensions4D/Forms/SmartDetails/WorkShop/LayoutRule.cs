@@ -9,6 +9,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Forms.SmartDetails.WorkShop
         ByTotalNumber_and_fixedMaxDist,
         ByTotalNumber_and_Side,
         ByDistance_and_Number,
-        ByRelativeToLength
+        ByRelativeToLength,
+        fixedmaxdistance
     }
 }

@@ -11,7 +11,9 @@ namespace GarveDex.Revit.FramingExtensions4D.Forms.SmartDetails.Model.Configurat
         Default,
         StructuralFraming,
         MechanicalEquipment,
-        FabricationPart
+        FabricationPart,
+        allcategories,
+        structuralconnections
     }
 
     public static class SelectCategoryExtensions

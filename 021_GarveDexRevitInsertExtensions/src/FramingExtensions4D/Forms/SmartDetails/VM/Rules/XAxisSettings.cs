@@ -19,6 +19,11 @@ namespace GarveDex.Revit.FramingExtensions4D.Forms.SmartDetails.VM.Rules
 
         public int FixedNumberInteger { get; set; } = 1;
 
+        /// <summary>
+        /// The rule lays out a given total number of details, so the number can be edited.
+        /// </summary>
+        public bool IsEnabledFixedNumber => LayoutRule is LayoutRule.ByTotalNumber_and_maxDist or LayoutRule.ByTotalNumber_and_fixedMaxDist or LayoutRule.ByTotalNumber_and_Side;
+
         public double FixedMaximalDistance { get; set; }
 
         public double RelativeToLength { get; set; }
