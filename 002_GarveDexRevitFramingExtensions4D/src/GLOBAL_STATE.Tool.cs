@@ -11,6 +11,9 @@ namespace GarveDex.Revit.FramingExtensions4D
         /// <summary>The kind of host the running tool frames; its start sets it.</summary>
         public static FrameHostType FRAME_HOST_TYPE { get; set; }
 
+        /// <summary>The tool runs as the smart walls tool, whose host links are checked against the layers' thickness.</summary>
+        public static bool SMART_WALLS { get; set; }
+
         /// <summary>The framing type of the running tool's product (wood, steel, concrete), as FramingToolIdentity set it.</summary>
         internal static string FramingType { get; set; }
 

@@ -2,7 +2,6 @@ using Ac.Mui;
 
 using GarveDex.Common.UI;
 using GarveDex.CommonControls.UI.TreeConfiguration.Classes;
-using GarveDex.CommonControls.UI.TreeConfiguration.Controls;
 using GarveDex.GlobalConstants;
 using GarveDex.Wpf.Extensions.Converters;
 
@@ -11,7 +10,6 @@ using System.Windows;
 using System.Windows.Controls;
 
 using CommonColors = System.Windows.Media.Brushes;
-using ColorConverter = GarveDex.Wpf.Extensions.Converters.ColorConverter;
 
 namespace GarveDex.Revit.FramingExtensions4D.Forms.PartConfiguration.VM.Tabs
 {
