@@ -151,7 +151,7 @@ namespace GarveDex.Geometry
         /// <summary>
         /// True when the curves cross, touch or overlap; <paramref name="unbound"/> extends them first.
         /// </summary>
-        public static bool IsCurvesIntersectingInAnyWay(this Curve first, Curve second, bool unbound)
+        public static bool IsCurvesIntersectingInAnyWay(this Curve first, Curve second, bool unbound = false)
         {
             if (unbound)
             {

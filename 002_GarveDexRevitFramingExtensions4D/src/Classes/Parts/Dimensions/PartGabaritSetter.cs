@@ -2,8 +2,6 @@ using GarveDex.CollectionExtensions;
 using GarveDex.ElementUtils;
 using GarveDex.ElementUtils.GeometryUtils;
 using GarveDex.Geometry;
-using GarveDex.Geometry.ElementAnalysers;
-using GarveDex.GeometryAnalyzer.Framing.Data;
 using Autodesk.Revit.DB;
 using System.Collections.Generic;
 using GarveDex.GeometryAnalyzer.ValueObjects;

@@ -1,5 +1,3 @@
-using GarveDex.GlobalConstants.UserWindowsSettings;
-
 namespace GarveDex.Revit.FramingExtensions4D.Classes.Parts.Merge
 {
     public static class PartMergeTypeExtensions

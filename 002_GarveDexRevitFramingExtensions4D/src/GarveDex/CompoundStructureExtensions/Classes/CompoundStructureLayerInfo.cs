@@ -1,0 +1,9 @@
+namespace GarveDex.CompoundStructureExtensions.Classes
+{
+    /// <summary>
+    /// A layer of a host's compound structure, as the framing and part tools read it.
+    /// </summary>
+    public class CompoundStructureLayerInfo
+    {
+    }
+}
