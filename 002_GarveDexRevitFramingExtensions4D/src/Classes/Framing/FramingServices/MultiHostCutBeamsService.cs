@@ -25,7 +25,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices
             var selected = SelectionUtils.GetElementsFromSelection(uiDoc, null, filter).Cast<FamilyInstance>().ToList();
             if (selected.Any())
             {
-                uiDoc.Selection.SetElementIds(new List<ElementId>());
+                SelectionUtils.ClearSelection(uiDoc);
                 return selected;
             }
 

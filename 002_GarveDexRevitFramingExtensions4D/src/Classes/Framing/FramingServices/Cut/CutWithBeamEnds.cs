@@ -7,7 +7,6 @@ using GarveDex.Common.ValueProviders.Interfaces;
 using GarveDex.ElementUtils;
 using GarveDex.ProgressBar;
 using GarveDex.Revit.Extentions.InsertElements;
-using GarveDex.Revit.FramingDimensioning.Common.Providers;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using Ac.Mui;

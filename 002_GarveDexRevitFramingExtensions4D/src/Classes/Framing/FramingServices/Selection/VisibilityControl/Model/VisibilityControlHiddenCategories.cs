@@ -155,7 +155,7 @@ public class VisibilityControlHiddenCategoriesViewModel :
     }
     #endregion
 
-    public void ToggleCategoryVisibility(View view)
+    public void ToggleCategoryVisibility(Autodesk.Revit.DB.View view)
     {
         try
         {
