@@ -2,6 +2,7 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using GarveDex.Revit.FloorPlus;
 using GarveDex.Revit.FloorPlus.Commands;
+using GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices.Cut;
 using GarveDex.Tests.SortAndCope;
 using Xunit;
 
@@ -26,5 +27,20 @@ public class CutWithBeamEndsTests
         Assert.Empty(SolidSolidCutUtils.GetCuttingSolids(acrossMiddle));
         Assert.Empty(SolidSolidCutUtils.GetCuttingSolids(beam));
         Assert.Empty(model.UiApp.ActiveUIDocument.Selection.GetElementIds());
+    }
+
+    [Fact]
+    public void APickedBeamTakesOverTheCutsWithTheFramingAtItsEnds()
+    {
+        var model = new CopingModel();
+        var beam = model.Beam(0, 0, 10, 0);
+        var atEnd = model.Beam(10, -5, 10, 5);
+        SolidSolidCutUtils.AddCutBetweenSolids(model.Document, beam, atEnd);
+        model.UiApp.ActiveUIDocument.Selection.AddPick(beam.Id);
+
+        Assert.Equal(Result.Succeeded, new CutWithBeamEnds(model.UiApp.ActiveUIDocument).CutBeamEnds());
+
+        Assert.Empty(SolidSolidCutUtils.GetCuttingSolids(beam));
+        Assert.Equal(new[] { beam.Id }, SolidSolidCutUtils.GetCuttingSolids(atEnd));
     }
 }
