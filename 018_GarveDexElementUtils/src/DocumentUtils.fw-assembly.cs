@@ -16,5 +16,24 @@ namespace GarveDex.ElementUtils
                 .OrderBy(v => v.Title)
                 .ToList();
         }
+
+        /// <summary>
+        /// Whether the two are one document: the same object, or the same saved file.
+        /// </summary>
+        public static bool IsDocumentsEqual(this Document doc, Document other)
+        {
+            return ReferenceEquals(doc, other) || (doc != null && other != null && !string.IsNullOrEmpty(doc.PathName) && doc.PathName == other.PathName);
+        }
+
+        /// <summary>
+        /// The viewport types of the document (the types of the "Viewport" system family).
+        /// </summary>
+        public static List<Element> GetViewPortTypes(this Document doc)
+        {
+            return new FilteredElementCollector(doc).OfClass(typeof(ElementType)).Cast<ElementType>()
+                .Where(t => t.FamilyName == "Viewport")
+                .Cast<Element>()
+                .ToList();
+        }
     }
 }

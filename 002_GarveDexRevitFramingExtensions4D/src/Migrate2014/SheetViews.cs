@@ -1,7 +1,5 @@
-using GarveDex.Revit.FramingExtensions4D.drawingsHelpers;
 using Autodesk.Revit.DB;
 using System;
-using GarveDex.Revit.FramingExtensions4D._3DFramingVisulalisation.WallPanelsGeneratorHelpers;
 
 namespace GarveDex.Revit.FramingExtensions4D.Migrate2014
 {

@@ -51,5 +51,8 @@ namespace Autodesk.Revit.UI
         internal UIView(ElementId viewId) { ViewId = viewId; }
 
         public ElementId ViewId { get; }
+
+        /// <summary>Revit fits the view's content to the window; there is no window.</summary>
+        public void ZoomToFit() { }
     }
 }

@@ -1,0 +1,19 @@
+using System.Collections.Generic;
+using System.Linq;
+using Autodesk.Revit.DB;
+
+namespace GarveDex.ElementUtils
+{
+    public static partial class CollectorUtils
+    {
+        /// <summary>
+        /// The views of the assembly (its sheets, sections, 3D views and schedules).
+        /// </summary>
+        public static List<View> GetAllAssemblyViews(AssemblyInstance assembly)
+        {
+            return new FilteredElementCollector(assembly.Document).OfClass(typeof(View)).Cast<View>()
+                .Where(v => v.AssociatedAssemblyInstanceId == assembly.Id)
+                .ToList();
+        }
+    }
+}
