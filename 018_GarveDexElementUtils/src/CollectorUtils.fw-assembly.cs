@@ -15,5 +15,15 @@ namespace GarveDex.ElementUtils
                 .Where(v => v.AssociatedAssemblyInstanceId == assembly.Id)
                 .ToList();
         }
+
+        /// <summary>
+        /// The viewers (section and elevation marks) of other views that the view shows.
+        /// </summary>
+        public static List<Element> GetViewsBelongingToView(View view)
+        {
+            return new FilteredElementCollector(view.Document, view.Id).OfCategory(BuiltInCategory.OST_Viewers)
+                .Where(e => e.Name != view.Name)
+                .ToList();
+        }
     }
 }

@@ -35,5 +35,15 @@ namespace GarveDex.ElementUtils
                 .Cast<Element>()
                 .ToList();
         }
+
+        /// <summary>
+        /// The title block types of the document.
+        /// </summary>
+        public static List<FamilySymbol> GetTitleBlocksFamilySymbols(this Document doc)
+        {
+            return new FilteredElementCollector(doc).OfClass(typeof(FamilySymbol)).OfCategory(BuiltInCategory.OST_TitleBlocks)
+                .Cast<FamilySymbol>()
+                .ToList();
+        }
     }
 }

@@ -11,25 +11,7 @@ namespace GarveDex.ElementUtils
         /// </summary>
         public static bool SetParameterValue(this Element element, BuiltInParameter parameter, object value)
         {
-            var p = element?.get_Parameter(parameter);
-            if (p == null || p.IsReadOnly)
-            {
-                return false;
-            }
-
-            switch (p.StorageType)
-            {
-                case StorageType.Integer:
-                    return p.Set(value is bool flag ? (flag ? 1 : 0) : Convert.ToInt32(value));
-                case StorageType.Double:
-                    return p.Set(Convert.ToDouble(value));
-                case StorageType.String:
-                    return p.Set(value?.ToString());
-                case StorageType.ElementId:
-                    return p.Set(value as ElementId);
-                default:
-                    return false;
-            }
+            return element?.get_Parameter(parameter).SetParameterValue(value) ?? false;
         }
     }
 }

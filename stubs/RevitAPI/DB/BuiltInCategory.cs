@@ -60,5 +60,7 @@ namespace Autodesk.Revit.DB
         OST_FabricationHangers = -3001001,
         OST_Walls = -2000011,
         OST_Windows = -2000014,
+        OST_TitleBlocks = -3000400,
+        OST_Viewers = -3000401,
     }
 }

@@ -9,7 +9,6 @@ using GarveDex.Utilities.Extensions;
 using GarveDex.Wpf.Extensions.Xml;
 using GarveDex.WorkshopDrawings.Assembly.Log;
 using Autodesk.Revit.DB;
-using GLOBAL_CONSTANTS;
 using System.Collections.Generic;
 using System.Text;
 using System.Xml.Serialization;

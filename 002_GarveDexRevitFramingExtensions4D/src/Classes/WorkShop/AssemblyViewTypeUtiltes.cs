@@ -1,7 +1,7 @@
 using GarveDex.Revit.FramingDimensioning.BusinessLogic.Model.Rule.Global.Measure.CutParser.Model;
 using GarveDex.Geometry;
 using Autodesk.Revit.DB;
-using GLOBAL_CONSTANTS;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses;
 using GarveDex.Revit.FramingExtensions4D.Frame.Layers;
 
 namespace GarveDex.Revit.FramingExtensions4D.Classes.WorkShop;

@@ -23,6 +23,8 @@ namespace Autodesk.Revit.DB
                 point.Point = transform.OfPoint(point.Point);
             else if (element?.Location is LocationCurve curve)
                 curve.Curve = curve.Curve.CreateTransformed(transform);
+            else if (element is View view)
+                view.Move(transform);
         }
     }
 }

@@ -1,0 +1,53 @@
+using Autodesk.Revit.DB;
+
+namespace GarveDex.Geometry
+{
+    /// <summary>
+    /// The frames of an assembly's views, from the assembly's own frame (its gizmo): each has the view's right,
+    /// up and towards-the-viewer directions as its X, Y and Z bases, at the assembly's origin.
+    /// </summary>
+    public static partial class TransformUtils
+    {
+        public static Transform FromGizmoToTopView(this Transform gizmo) => Frame(gizmo, gizmo.BasisX, gizmo.BasisY);
+
+        public static Transform FromGizmoToBottomView(this Transform gizmo) => Frame(gizmo, gizmo.BasisX.Negate(), gizmo.BasisY);
+
+        public static Transform FromGizmoToFrontView(this Transform gizmo) => Frame(gizmo, gizmo.BasisX, gizmo.BasisZ);
+
+        public static Transform FromGizmoToBackView(this Transform gizmo) => Frame(gizmo, gizmo.BasisX.Negate(), gizmo.BasisZ);
+
+        public static Transform FromGizmoToRightView(this Transform gizmo) => Frame(gizmo, gizmo.BasisY, gizmo.BasisZ);
+
+        public static Transform FromGizmoToLeftView(this Transform gizmo) => Frame(gizmo, gizmo.BasisY.Negate(), gizmo.BasisZ);
+
+        /// <summary>The right view turned half round in its plane.</summary>
+        public static Transform FromGizmoToRightFlippedView(this Transform gizmo) => Frame(gizmo, gizmo.BasisY.Negate(), gizmo.BasisZ.Negate());
+
+        /// <summary>
+        /// The transform moved by another: its bases (and origin) carried by <paramref name="by"/>.
+        /// </summary>
+        public static Transform TransformTransform(this Transform transform, Transform by)
+        {
+            return by.Multiply(transform);
+        }
+
+        /// <summary>
+        /// Whether the two have the same bases, and the same origin where <paramref name="compareOrigin"/> is set.
+        /// </summary>
+        public static bool IsTwoTransformsEqual(this Transform first, Transform second, bool compareOrigin)
+        {
+            if (first == null || second == null)
+            {
+                return first == second;
+            }
+
+            return first.BasisX.IsAlmostEqualTo(second.BasisX) && first.BasisY.IsAlmostEqualTo(second.BasisY) &&
+                   first.BasisZ.IsAlmostEqualTo(second.BasisZ) && (!compareOrigin || first.Origin.IsAlmostEqualTo(second.Origin));
+        }
+
+        private static Transform Frame(Transform gizmo, XYZ right, XYZ up)
+        {
+            return new Transform(gizmo) { BasisX = right, BasisY = up, BasisZ = right.CrossProduct(up) };
+        }
+    }
+}

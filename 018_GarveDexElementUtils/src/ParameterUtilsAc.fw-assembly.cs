@@ -1,0 +1,54 @@
+using System;
+using Autodesk.Revit.DB;
+
+namespace GarveDex.ElementUtils
+{
+    public static partial class ParameterUtilsAc
+    {
+        /// <summary>
+        /// Sets the parameter by its storage type (a flag as 1 or 0); false where it is missing or read-only.
+        /// </summary>
+        public static bool SetParameterValue(this Parameter p, object value)
+        {
+            if (p == null || p.IsReadOnly)
+            {
+                return false;
+            }
+
+            switch (p.StorageType)
+            {
+                case StorageType.Integer:
+                    return p.Set(value is bool flag ? (flag ? 1 : 0) : Convert.ToInt32(value));
+                case StorageType.Double:
+                    return p.Set(Convert.ToDouble(value));
+                case StorageType.String:
+                    return p.Set(value?.ToString());
+                case StorageType.ElementId:
+                    return p.Set(value as ElementId);
+                default:
+                    return false;
+            }
+        }
+
+        /// <summary>
+        /// The built-in parameter's text (its value as shown, for a number); null where the element does not have it.
+        /// </summary>
+        public static string GetParameterValueString(this Element element, BuiltInParameter parameter)
+        {
+            var p = element?.get_Parameter(parameter);
+            if (p == null)
+                return null;
+            return p.StorageType == StorageType.String ? p.AsString() : p.AsValueString();
+        }
+
+        public static int GetParameterValueAsInteger(this Element element, BuiltInParameter parameter)
+        {
+            return element.GetParameterValueAsInteger(parameter, 0);
+        }
+
+        public static double GetParameterValueAsDouble(this Element element, BuiltInParameter parameter)
+        {
+            return element?.get_Parameter(parameter)?.AsDouble() ?? 0;
+        }
+    }
+}
