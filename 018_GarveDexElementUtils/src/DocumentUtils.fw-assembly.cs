@@ -45,5 +45,16 @@ namespace GarveDex.ElementUtils
                 .Cast<FamilySymbol>()
                 .ToList();
         }
+
+        /// <summary>
+        /// Deletes the element of the unique id, where the document holds it.
+        /// </summary>
+        public static void DeleteElement(this Document doc, string uniqueId)
+        {
+            if (!string.IsNullOrEmpty(uniqueId))
+            {
+                doc.DeleteElements(new[] { uniqueId });
+            }
+        }
     }
 }

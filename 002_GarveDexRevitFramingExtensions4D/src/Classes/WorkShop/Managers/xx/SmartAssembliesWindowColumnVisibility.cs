@@ -1,4 +1,5 @@
 using Ac.Mui;
+using Localization = Ac.Mui.Localization;
 using GarveDex.Revit.FramingExtensions4D.Forms;
 using GarveDex.Wpf.Extensions.Base;
 using System.Windows;
