@@ -1,6 +1,4 @@
-using GarveDex.Revit.FramingExtensions4D.Classes.ModifyParameters;
 using System.Windows;
-using BorderedWindow = GarveDex.Wpf.Styles.Views.BorderWindow;
 
 namespace GarveDex.Revit.FramingExtensions4D.Classes.Library.View
 {

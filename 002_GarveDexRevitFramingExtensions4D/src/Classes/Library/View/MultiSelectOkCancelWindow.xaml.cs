@@ -1,4 +1,3 @@
-using GarveDex.Revit.FramingExtensions4D.Enums;
 using GarveDex.Wpf.Preload;
 using System.Windows;
 using System.Windows.Controls;
