@@ -21,6 +21,7 @@ using GarveDex.Revit.Extentions.Utilities;
 using GarveDex.Revit.FramingExtensions4D.SortMark.BuisnessLogic.QrBarcode;
 using GarveDex.Revit.FramingExtensions4D.SortMark.Dto;
 using GarveDex.Utilities;
+using AppDomainUtils = GarveDex.Utilities.AppDomainUtils;
 using GarveDex.Utilities.Extensions;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;

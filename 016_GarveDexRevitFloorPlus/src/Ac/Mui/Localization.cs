@@ -42,6 +42,15 @@ namespace Ac.Mui
         }
 
         /// <summary>
+        /// The text of <paramref name="key"/> with '{0}', '{1}'... replaced by <paramref name="arguments"/>.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static string GetString(string key, params object[] arguments)
+        {
+            return GetString(Assembly.GetCallingAssembly(), key, arguments, null, null, false, false);
+        }
+
+        /// <summary>
         /// The text of <paramref name="mlCode"/> in the Mui resources of <paramref name="assembly"/>, in
         /// <paramref name="language"/> (null: the current Language).
         /// </summary>

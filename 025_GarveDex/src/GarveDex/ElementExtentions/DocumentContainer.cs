@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 
@@ -26,6 +27,11 @@ namespace GarveDex.ElementExtentions
         public Document Doc => ActiveUiDocument?.Document;
 
         public Document CurrentProjectDocument => Doc;
+
+        /// <summary>
+        /// The documents whose elements a window lists: the project document.
+        /// </summary>
+        public List<Document> CurrentProjectDocumentInfos => new List<Document> { CurrentProjectDocument };
 
         public View ActiveView => ActiveUiDocument?.ActiveView;
 

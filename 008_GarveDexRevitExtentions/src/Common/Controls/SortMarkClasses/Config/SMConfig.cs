@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Serialization;
 using Autodesk.Revit.DB;
+using GarveDex.CommonControls.Filtering.Implementations.Persistance;
 using GarveDex.ElementExtentions;
 using GarveDex.Repository.Configuration.Interfaces;
 using GarveDex.Utilities.Extensions;
@@ -16,6 +17,9 @@ namespace GarveDex.Revit.Extentions.Common.Controls.SortMarkClasses.Config
     {
         SortMarkConfiguration,
         Mat,
+        QrBarCode,
+        QrCode,
+        Barcode,
     }
 
     /// <summary>
@@ -82,6 +86,11 @@ namespace GarveDex.Revit.Extentions.Common.Controls.SortMarkClasses.Config
                 ConfigurationParameter = SMParameter.FromName(parameterName);
                 PredefinedParameters.ParameterSortMark = ConfigurationParameter;
             }
+            else
+            {
+                // No parameter named: each configuration writes to its own one, which stands for it until chosen.
+                PredefinedParameters.ParameterSortMark = new SMParameter { Type = SMParameter.ParameterType.calculated, Exists = true };
+            }
             Mark.Add(new SMMarkPart { Parameter = PredefinedParameters.ParameterSortMarkNumber });
         }
 
@@ -115,6 +124,16 @@ namespace GarveDex.Revit.Extentions.Common.Controls.SortMarkClasses.Config
         /// </summary>
         public bool SortByLines { get; set; }
 
+        /// <summary>
+        /// The rules an element must pass to be numbered by the configuration.
+        /// </summary>
+        public FilteringRules ElementsFilter { get; set; } = new FilteringRules();
+
+        /// <summary>
+        /// Leaves out the instances whose voids cut other elements.
+        /// </summary>
+        public bool ExcludeVoidElements { get; set; }
+
         [XmlIgnore]
         public DocumentContainer DocH { get; private set; }
 
@@ -139,7 +158,7 @@ namespace GarveDex.Revit.Extentions.Common.Controls.SortMarkClasses.Config
             foreach (var parameter in new[] { ConfigurationParameter, PredefinedParameters.ParameterSortMark }.Where(p => p != null))
             {
                 var found = available.FindSame(parameter);
-                parameter.Exists = found != null;
+                parameter.Exists = parameter.IsCalculated || found != null;
                 if (found != null)
                 {
                     parameter.Source = found.Source;

@@ -64,6 +64,24 @@ namespace GarveDex.Revit.Extentions.Common.Controls.SortMarkClasses.Controllers
             return value == null || value is DBNull ? null : Convert.ToString(value, CultureInfo.InvariantCulture);
         }
 
+        /// <summary>
+        /// The number as letters, startNr giving "A": with startNr 1, 1 is "A", 26 "Z" and 27 "AA"; below startNr
+        /// nothing.
+        /// </summary>
+        public static string NumberToLetter(int number, int startNr)
+        {
+            if (startNr > number)
+            {
+                return "";
+            }
+            string letters = "";
+            for (int n = number - startNr + 1; n > 0; n = (n - 1) / 26)
+            {
+                letters = (char)('A' + (n - 1) % 26) + letters;
+            }
+            return letters;
+        }
+
         public static string BuildMark(IEnumerable<SMMarkPart> parts, DataRow row)
         {
             return string.Concat(parts.Select(part => part.Prefix

@@ -10,6 +10,8 @@ namespace GarveDex.Revit.Extentions.Common.Controls.SortMarkClasses.Controllers
         Set,
         ParameterNotFound,
         SetFailed,
+        FormatIncorrect,
+        NotSuccessSet,
     }
 
     /// <summary>

@@ -8,8 +8,9 @@ using GarveDex.Utilities.Extensions;
 namespace GarveDex.Revit.Extentions.Common.Controls.SortMarkClasses.MultiConfig
 {
     /// <summary>
-    /// The sort and mark configurations of a category that the XML files of a folder hold: those that write to the
-    /// parameter named, unless any parameter is asked for or the configuration's own parameter is used.
+    /// The sort and mark configurations of a category that the XML files of a folder (and of its subfolders, one a
+    /// category) hold: those that write to the parameter named, unless any parameter is asked for or the
+    /// configuration's own parameter is used.
     /// </summary>
     public class SMConfigRepository
     {
@@ -22,7 +23,7 @@ namespace GarveDex.Revit.Extentions.Common.Controls.SortMarkClasses.MultiConfig
             ConfigType = configType;
             long categoryId = category?.Id.IntOrLong() ?? -1;
             bool byParameter = !fromConfigParam && !anyParameter && !string.IsNullOrEmpty(parameterName);
-            Configurations = new SerializedTypeProvider(path).GetObjectsAndFileInfoFromPath<SMConfig>(false)
+            Configurations = new SerializedTypeProvider(path).GetObjectsAndFileInfoFromPath<SMConfig>(true)
                 .Where(x => x.Item.CategoryId == categoryId)
                 .Where(x => !byParameter || x.Item.ConfigurationParameter?.InternalDisplayName == parameterName)
                 .ToList();

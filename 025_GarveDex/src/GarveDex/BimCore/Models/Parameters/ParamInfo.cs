@@ -9,7 +9,7 @@ using GarveDex.Common.ValueConverter;
 namespace GarveDex.BimCore.Models.Parameters
 {
     /// <inheritdoc cref="IParamInfo"/>
-    public class ParamInfo : IParamInfo
+    public class ParamInfo : IParamInfoFilter
     {
         public ParamInfo()
         {
@@ -23,6 +23,9 @@ namespace GarveDex.BimCore.Models.Parameters
         }
 
         public string Uid { get; set; }
+
+        /// <summary>As a filter, the parameter is known by its Uid.</summary>
+        public string Guid => Uid;
 
         public string Name { get; set; }
 

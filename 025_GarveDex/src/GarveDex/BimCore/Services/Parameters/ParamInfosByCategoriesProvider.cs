@@ -58,7 +58,7 @@ namespace GarveDex.BimCore.Services.Parameters
         /// The parameter as a ParamInfo that finds it on other elements: a built-in one by its BuiltInParameter,
         /// others by name, shared or not. Its Uid is "name-source-guid-builtin", e.g. "DOOR_NUMBER-Instance--1--1001203".
         /// </summary>
-        private static ParamInfo ToParamInfo(Parameter parameter, bool ofType)
+        internal static ParamInfo ToParamInfo(Parameter parameter, bool ofType)
         {
             BuiltInParameter bip = (parameter.Definition as InternalDefinition)?.BuiltInParameter ?? BuiltInParameter.INVALID;
             ParameterSource source = ofType

@@ -1,0 +1,58 @@
+using GarveDex.ProgressBar;
+
+namespace GarveDex.Revit.Extentions.Utilities
+{
+    /// <summary>
+    /// The progress window of a long operation (Progress), with a counter of the items done.
+    /// </summary>
+    public static partial class ProgressUtilities
+    {
+        private static int _count;
+        private static int _counter;
+
+        public static void Show(string title)
+        {
+            Progress.Show(title);
+        }
+
+        public static void ShowProgress(string title, bool showCancelButton, bool useAnimation)
+        {
+            Progress.Show(title);
+            if (showCancelButton)
+            {
+                Progress.ShowCancelButton();
+            }
+        }
+
+        /// <summary>
+        /// Shows the window, counting count items from none.
+        /// </summary>
+        public static void ShowProgressWithInit(string title, int count, bool useAnimation, bool isNotWindow)
+        {
+            _count = count;
+            _counter = 0;
+            Progress.Show(title);
+        }
+
+        public static void IncrementProgressCounter(bool isNotWindow)
+        {
+            _counter++;
+            Progress.SetStatus($"{_counter}/{_count}");
+        }
+
+        public static void SetComment(string comment, bool isNotWindow)
+        {
+            Progress.SetComment(comment);
+        }
+
+        public static bool WasTerminatedByUser()
+        {
+            return Progress.WasTerminatedByUser;
+        }
+
+        public static void Hide(bool resetWindowState = true)
+        {
+            Progress.Hide(resetWindowState);
+        }
+    }
+}

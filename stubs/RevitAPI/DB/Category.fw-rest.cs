@@ -1,0 +1,11 @@
+// Stand-in for the Revit API (RevitAPI.dll), written from this project's calls; not Autodesk's code.
+namespace Autodesk.Revit.DB
+{
+    public enum CategoryType { Invalid, Model, Annotation, Internal, AnalyticalModel }
+
+    public partial class Category
+    {
+        /// <summary>Stand-in: settable; a category is a model one unless set otherwise.</summary>
+        public CategoryType CategoryType { get; set; } = CategoryType.Model;
+    }
+}

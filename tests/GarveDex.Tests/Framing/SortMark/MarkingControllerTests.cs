@@ -1,0 +1,107 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using System.Xml.Serialization;
+using Autodesk.Revit.DB;
+using GarveDex.CommonControls.Filtering.Implementations.Persistance;
+using GarveDex.ElementExtentions;
+using GarveDex.Global;
+using GarveDex.Revit.Extentions.Common.Controls.SortMarkClasses.Config;
+using GarveDex.Revit.Extentions.Common.Controls.SortMarkClasses.Forms;
+using GarveDex.Revit.Extentions.Common.Controls.SortMarkClasses.HellperClasses;
+using GarveDex.Revit.FramingExtensions4D.SortMark.BuisnessLogic;
+using GarveDex.Revit.FramingExtensions4D.SortMark.Dto;
+using GarveDex.Tests.SortAndCope;
+using Xunit;
+
+namespace GarveDex.Tests.Framing.SortMark;
+
+/// <summary>
+/// Sorting and marking as the numbering setup runs it: the data of the selected elements, then the form.
+/// </summary>
+public class MarkingControllerTests : IDisposable
+{
+    private readonly CopingModel _model = new CopingModel();
+    private readonly string _folder = Path.Combine(Path.GetTempPath(), "sortmark-" + Guid.NewGuid());
+
+    public MarkingControllerTests()
+    {
+        Directory.CreateDirectory(_folder);
+        QrBarcodeConfiguration.AcRevitSortMarkCoreCoreGetActiveConfigurationsLocation = () => _folder;
+    }
+
+    public void Dispose() => Directory.Delete(_folder, true);
+
+    private Element Stud(string size, double x, BuiltInCategory category = BuiltInCategory.OST_StructuralFraming)
+    {
+        var element = _model.Document.Add(new Element { Category = Category.GetCategory(_model.Document, category), Location = new LocationPoint(new XYZ(x, 0, 0)) });
+        element.AddParameter(new Parameter(new InternalDefinition("Size", dataType: SpecTypeId.String.Text), StorageType.String, size));
+        element.AddParameter(new Parameter(new InternalDefinition("Mark", dataType: SpecTypeId.String.Text), StorageType.String, ""));
+        return element;
+    }
+
+    private void SaveBySizeConfiguration(Action<SMConfig> change = null)
+    {
+        var config = new SMConfig(Category.GetCategory(_model.Document, BuiltInCategory.OST_StructuralFraming), "Mark") { ConfigurationName = "By size" };
+        config.ParamsSortBy.Add(SMParameter.FromName("Size"));
+        change?.Invoke(config);
+        var categoryFolder = Directory.CreateDirectory(Path.Combine(_folder, BuiltInCategory.OST_StructuralFraming.ToString())).FullName;
+        using (var stream = File.Create(Path.Combine(categoryFolder, "bysize.xml"))) new XmlSerializer(typeof(SMConfig)).Serialize(stream, config);
+    }
+
+    private CategoryElementsAndParameters DataOfSelection(params Element[] selected)
+    {
+        _model.Select(selected);
+        return MarkingController.Init(new DocumentContainer(_model.UiApp)).SetAnalysisCategory(selected[0].Category).InitializeDataForMarking(true);
+    }
+
+    private FormExitCodes Sort(CategoryElementsAndParameters data, DialogResult answer)
+    {
+        string parameterName = "";
+        using (CopingModel.Answer(form => form is FormSortMark, form => { form.DialogResult = answer; }))
+            return MarkingController.SortNew(_model.UiApp, data, ref parameterName, out _, _folder, _folder);
+    }
+
+    private static string Mark(Element e) => e.LookupParameter("Mark").AsString();
+
+    [Fact]
+    public void SortMarkNumbersTheSelectionByTheFoldersConfiguration()
+    {
+        SaveBySizeConfiguration();
+        var studs = new[] { Stud("2x6", 0), Stud("2x4", 1), Stud("2x4", 2) };
+
+        var data = DataOfSelection(studs);
+
+        Assert.True(data.OnlySelection);
+        Assert.True(AdditionalCalculatedParamInfoUtils.IsByConfigParam(data.MarkParameter.Uid));
+        Assert.Equal(FormExitCodes.Sorted, Sort(data, DialogResult.OK));
+        Assert.Equal(new[] { "2", "1", "1" }, studs.Select(Mark));
+    }
+
+    [Fact]
+    public void SelectChoosesTheElementsThatPassTheConfigurationsRules()
+    {
+        var studs = new[] { Stud("2x6", 0), Stud("2x4", 1), Stud("2x4", 2) };
+        var data = DataOfSelection(studs);
+        string sizeUid = data.Parameters.Single(p => p.Name == "Size").Uid;
+        SaveBySizeConfiguration(config => config.ElementsFilter.Filters.Add(new PersistedFilterWithBooleanOperation { FilterByGuid = sizeUid, Criteria = "2x4" }));
+
+        Assert.Equal(FormExitCodes.QrBarcodeView, Sort(data, DialogResult.Yes));
+        Assert.Equal(new[] { studs[1].Id, studs[2].Id }, _model.UiApp.ActiveUIDocument.Selection.GetElementIds());
+        Assert.Equal(new[] { "", "", "" }, studs.Select(Mark));
+    }
+
+    [Fact]
+    public void WallsWithoutPhasesAreNotNumbered()
+    {
+        var walls = new[] { Stud("200", 0, BuiltInCategory.OST_Walls), Stud("200", 1, BuiltInCategory.OST_Walls) };
+        var data = DataOfSelection(walls);
+
+        var (result, shown) = CopingModel.Shown(() => Sort(data, DialogResult.OK));
+
+        Assert.Equal(FormExitCodes.NoElements, result);
+        Assert.Contains("Elements not found.", shown);
+    }
+}
