@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Revit.DB;
 using GarveDex.Geometry.DataClasses;
+using GarveDex.Revit.FramingDimensioning.BusinessLogic.Factories.Helpers;
 using GarveDex.Revit.FramingDimensioning.BusinessLogic.Model.Rule.Global.Measure;
 using GarveDex.Revit.FramingDimensioning.BusinessLogic.Model.Rule.Global.Measure.CutParser;
 using GarveDex.Revit.FramingDimensioning.BusinessLogic.Model.Rule.Global.Measure.CutParser.Model;
@@ -62,5 +63,25 @@ public class CutDimensioningTests
 
         Assert.Equal(4, first.AsCurve().Evaluate(0.5, true).X, 6);
         Assert.Equal(1, last.AsCurve().Evaluate(0.5, true).X, 6);
+    }
+
+    [Fact]
+    public void TheMainElementToDimensionIsTheLargestOfAnAssemblysCategoriesOtherThanRebar()
+    {
+        var document = new Document();
+        var view = document.Add(new ViewSection());
+        ElementOrLinkedElement Element(BuiltInCategory category, double size)
+        {
+            var element = new FamilyInstance { Category = Category.GetCategory(document, category) };
+            element.Geometry.Add(SolidUtilitiesTests.Box(XYZ.Zero, new XYZ(size, 1, 1)));
+            return new ElementOrLinkedElement(document.Add(element), document);
+        }
+
+        var beam = Element(BuiltInCategory.OST_StructuralFraming, 3);
+        var wall = Element(BuiltInCategory.OST_Walls, 5);
+        var rebar = Element(BuiltInCategory.OST_Rebar, 9);
+
+        Assert.Same(wall.Instance, new AssemblyDimensionManager().GetMainElement(new[] { beam, wall, rebar }, view));
+        Assert.Same(beam.Instance, new AssemblyDimensionManager().GetMainElement(new[] { beam, rebar }, view));
     }
 }
