@@ -1,0 +1,43 @@
+using GarveDex.CompoundStructureExtensions.Classes;
+
+namespace GarveDex.Revit.FramingExtensions4D.Frame.Layers
+{
+    /// <summary>
+    /// One layer of a host type as the host link settings show it: the layer's number, function, material and
+    /// thickness, the kind of frame it is linked to and the framing and sheathing configurations it uses.
+    /// </summary>
+    public class HostObjectLayerConfigVM
+    {
+        public int Number { get; set; }
+
+        public string Function { get; set; }
+
+        public string Material { get; set; }
+
+        public string Thickness { get; set; }
+
+        /// <summary>
+        /// The layer's thickness in API units (Thickness is the text shown).
+        /// </summary>
+        public double ThickensApi { get; set; }
+
+        public bool IsInCoreBoundary { get; set; }
+
+        public bool IsRowVisible { get; set; } = true;
+
+        public FrameLayerType FramingLayerType { get; set; }
+
+        public string ConfigurationName { get; set; }
+
+        public string ConfigurationGUID { get; set; }
+
+        public string SheathingConfigurationName { get; set; }
+
+        public string SheathingConfigurationGUID { get; set; }
+
+        /// <summary>
+        /// The layer of the host type's compound structure this row was read from.
+        /// </summary>
+        public CompoundStructureLayerInfo TmpLayerInfo { get; set; }
+    }
+}
