@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Xml.Serialization;
 using GarveDex.Revit.FramingDimensioning.BusinessLogic.Model.Rule.Enumerations;
 
 namespace GarveDex.Revit.FramingDimensioning.BusinessLogic.Model.Rule
@@ -7,6 +8,7 @@ namespace GarveDex.Revit.FramingDimensioning.BusinessLogic.Model.Rule
     /// <summary>
     /// How the elements of one category are measured, in the views it is available for.
     /// </summary>
+    [XmlInclude(typeof(RebarMeasureRule))]
     public class MeasureRule
     {
         public MeasureRule()
