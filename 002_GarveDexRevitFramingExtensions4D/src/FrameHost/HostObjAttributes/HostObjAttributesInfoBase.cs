@@ -26,5 +26,9 @@ namespace GarveDex.Revit.FramingExtensions4D.FrameHost.HostObjAttributes
         public string TypeName { get; set; }
 
         public string FamilyAndTypeName => $"{FamilyName}: {TypeName}";
+
+        /// <summary>The same type: by its unique id, or, from another project, by its family and type names.</summary>
+        public bool IsEqual(string guid, string familyName, string typeName)
+            => Guid == guid || (FamilyName == familyName && TypeName == typeName);
     }
 }

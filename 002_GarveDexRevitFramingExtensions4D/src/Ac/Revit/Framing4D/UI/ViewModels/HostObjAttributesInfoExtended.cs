@@ -17,7 +17,7 @@ namespace Ac.Revit.Framing4D.UI.ViewModels
         [XmlIgnore]
         public HostObjAttributes  FrameHostType { get; set; }
 
-        private BitmapSource _previewImage;
+        private object _previewImage;
         [XmlIgnore]
         public BitmapSource PreviewImage
 
@@ -30,7 +30,7 @@ namespace Ac.Revit.Framing4D.UI.ViewModels
                         (256, 256),
                         new System.Drawing.Size(32, 32))) as BitmapSource;
                     
-                return _previewImage;
+                return _previewImage as BitmapSource;
 
             }
             set

@@ -1,8 +1,5 @@
 using Ac.Revit.Framing4D.UI.ViewModels;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Connections.Common;
-using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel.NoggingInfoVMs;
-using GarveDex.Revit.FramingExtensions4D.Classes.EventArgs;
-using GarveDex.Wpf.Extensions.Model;
 using Autodesk.Revit.DB;
 using System.Collections.Generic;
 using System.Linq;
