@@ -3,11 +3,9 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using GarveDex.BimCore.Models.Parameters;
-using GarveDex.Common.DataTransferObjects;
 using GarveDex.Common.DTO;
 using GarveDex.CollectionExtensions;
 using GarveDex.Revit.Extentions.Utilities;
-using GarveDex.Repository.DataAccessLayer.Entities.Settings;
 using GarveDex.Utilities.CsvRead;
 using GarveDex.Wpf.Extensions.Base;
 using GarveDex.Revit.UnitUtilities;
@@ -428,7 +426,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.CNC.ExportConfig
         /// <param name="obj">Command parameter</param>
         private void ExecuteBrowseForSheathingStockCsvCommand(object obj)
         {
-            Microsoft.Win32.OpenFileDialog dialog = new Microsoft.Win32.OpenFileDialog
+            global::Microsoft.Win32.OpenFileDialog dialog = new global::Microsoft.Win32.OpenFileDialog
             {
                 Filter = "CSV files (*.csv)|*.csv"
             };
