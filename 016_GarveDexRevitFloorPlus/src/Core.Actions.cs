@@ -1,8 +1,17 @@
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
+using GarveDex.ElementExtentions;
+using GarveDex.Global;
 using GarveDex.Revit.Extentions.InsertElements;
+using GarveDex.Revit.Extentions.Utilities;
 using GarveDex.Revit.FloorPlus.Commands;
+using GarveDex.Revit.FloorPlus.Commands.Workshop;
+using GarveDex.Revit.FramingExtensions4D;
 using GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices.Cut;
+using GarveDex.Revit.FramingExtensions4D.Classes.Mark.Numbering;
+using GarveDex.Revit.FramingExtensions4D.Classes.Utils;
+using GarveDex.Revit.FramingExtensions4D.SortMark.BuisnessLogic;
+using GarveDex.Revit.FramingExtensions4D.SortMark.Dto;
 
 namespace GarveDex.Revit.FloorPlus
 {
@@ -26,6 +35,8 @@ namespace GarveDex.Revit.FloorPlus
                 switch (Action)
                 {
                     case nameof(cCutWithBeamEnds): result = new CutWithBeamEnds(uiDoc).CutBeamEnds(); break;
+                    case nameof(cFrameHostNumbering): result = SortMarkCategory(GLOBAL_STATE.GetBuiltinCategoryOfTool()); break;
+                    case nameof(cPartNumbering): result = SortMarkCategory(BuiltInCategory.OST_Parts); break;
                 }
             }
             finally
@@ -33,6 +44,29 @@ namespace GarveDex.Revit.FloorPlus
                 GlobalTransaction.CommitOnlyTransaction();
                 FloorToolIdentity.UnSetStaticFields();
             }
+        }
+
+        /// <summary>
+        /// Numbers the elements of the category (the selected ones, where more than one is) by the sort and mark
+        /// configuration of the user's folder that the sort and mark form chooses, in the action's transaction.
+        /// </summary>
+        private Result SortMarkCategory(BuiltInCategory bic)
+        {
+            var path = SortMarkLink.GetUserSortMarkPath();
+            QrBarcodeConfiguration.AcRevitSortMarkCoreCoreGetActiveConfigurationsLocation = () => path;
+            var doc = UiApp.ActiveUIDocument.Document;
+            var data = MarkingController.Init(new DocumentContainer(UiApp, false, true))
+                .SetAnalysisCategory(Category.GetCategory(doc, bic))
+                .InitializeDataForMarking(true);
+            if (data == null)
+            {
+                MessageBoxUtilities.ShowMessage1(string.Format(FramingLocalizationUtils.GetString("messageNoElementsOfCategory", ""), LabelUtils.GetLabelFor(bic)));
+                return Result.Cancelled;
+            }
+            var parameterName = string.Empty;
+            return MarkingController.SortNew(UiApp, data, ref parameterName, out _, path, path) == FormExitCodes.Sorted
+                ? Result.Succeeded
+                : Result.Cancelled;
         }
     }
 }

@@ -8,6 +8,9 @@ using Autodesk.Revit.DB;
 using GarveDex.CommonControls.Filtering.Implementations.Persistance;
 using GarveDex.ElementExtentions;
 using GarveDex.Global;
+using GarveDex.Revit.FloorPlus;
+using GarveDex.Revit.FloorPlus.Commands.Workshop;
+using GarveDex.Revit.FramingExtensions4D.Classes.Mark.Numbering;
 using GarveDex.Revit.Extentions.Common.Controls.SortMarkClasses.Config;
 using GarveDex.Revit.Extentions.Common.Controls.SortMarkClasses.Forms;
 using GarveDex.Revit.Extentions.Common.Controls.SortMarkClasses.HellperClasses;
@@ -15,6 +18,7 @@ using GarveDex.Revit.FramingExtensions4D.SortMark.BuisnessLogic;
 using GarveDex.Revit.FramingExtensions4D.SortMark.Dto;
 using GarveDex.Tests.SortAndCope;
 using Xunit;
+using Result = Autodesk.Revit.UI.Result;
 
 namespace GarveDex.Tests.Framing.SortMark;
 
@@ -42,12 +46,12 @@ public class MarkingControllerTests : IDisposable
         return element;
     }
 
-    private void SaveBySizeConfiguration(Action<SMConfig> change = null)
+    private void SaveBySizeConfiguration(Action<SMConfig> change = null, BuiltInCategory category = BuiltInCategory.OST_StructuralFraming, string folder = null)
     {
-        var config = new SMConfig(Category.GetCategory(_model.Document, BuiltInCategory.OST_StructuralFraming), "Mark") { ConfigurationName = "By size" };
+        var config = new SMConfig(Category.GetCategory(_model.Document, category), "Mark") { ConfigurationName = "By size" };
         config.ParamsSortBy.Add(SMParameter.FromName("Size"));
         change?.Invoke(config);
-        var categoryFolder = Directory.CreateDirectory(Path.Combine(_folder, BuiltInCategory.OST_StructuralFraming.ToString())).FullName;
+        var categoryFolder = Directory.CreateDirectory(Path.Combine(folder ?? _folder, category.ToString())).FullName;
         using (var stream = File.Create(Path.Combine(categoryFolder, "bysize.xml"))) new XmlSerializer(typeof(SMConfig)).Serialize(stream, config);
     }
 
@@ -78,6 +82,27 @@ public class MarkingControllerTests : IDisposable
         Assert.True(AdditionalCalculatedParamInfoUtils.IsByConfigParam(data.MarkParameter.Uid));
         Assert.Equal(FormExitCodes.Sorted, Sort(data, DialogResult.OK));
         Assert.Equal(new[] { "2", "1", "1" }, studs.Select(Mark));
+    }
+
+    [Fact]
+    public void PartNumberingNumbersThePartsByTheUsersConfiguration()
+    {
+        var partsFolder = Path.Combine(SortMarkLink.GetUserSortMarkPath(), BuiltInCategory.OST_Parts.ToString());
+        SaveBySizeConfiguration(category: BuiltInCategory.OST_Parts, folder: SortMarkLink.GetUserSortMarkPath());
+        var parts = new[] { Stud("2x6", 0, BuiltInCategory.OST_Parts), Stud("2x4", 1, BuiltInCategory.OST_Parts) };
+        var core = new Core { UiApp = _model.UiApp, Action = nameof(cPartNumbering), TransactionName = "Part numbering" };
+        try
+        {
+            using (CopingModel.Answer(form => form is FormSortMark, form => ((Button)form.AcceptButton).PerformClick()))
+                core.StartProtected();
+        }
+        finally
+        {
+            Directory.Delete(partsFolder, true);
+        }
+
+        Assert.Equal(Result.Succeeded, core.Result);
+        Assert.Equal(new[] { "2", "1" }, parts.Select(Mark));
     }
 
     [Fact]

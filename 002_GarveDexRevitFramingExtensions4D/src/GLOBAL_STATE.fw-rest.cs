@@ -1,0 +1,15 @@
+using Autodesk.Revit.DB;
+
+namespace GarveDex.Revit.FramingExtensions4D
+{
+    public static partial class GLOBAL_STATE
+    {
+        /// <summary>
+        /// The category of the hosts the running tool frames.
+        /// </summary>
+        public static BuiltInCategory GetBuiltinCategoryOfTool()
+        {
+            return IsFloor() ? BuiltInCategory.OST_Floors : IsRoof() ? BuiltInCategory.OST_Roofs : BuiltInCategory.OST_Walls;
+        }
+    }
+}
