@@ -15,7 +15,7 @@ namespace GarveDex.Revit.Extentions.Utilities
             Progress.Show(title);
         }
 
-        public static void ShowProgress(string title, bool showCancelButton, bool useAnimation)
+        public static void ShowProgress(string title, bool showCancelButton = false, bool useAnimation = false)
         {
             Progress.Show(title);
             if (showCancelButton)
@@ -34,13 +34,22 @@ namespace GarveDex.Revit.Extentions.Utilities
             Progress.Show(title);
         }
 
-        public static void IncrementProgressCounter(bool isNotWindow)
+        /// <summary>
+        /// Counts count items from none in the window shown.
+        /// </summary>
+        public static void InitCounter(int count)
+        {
+            _count = count;
+            _counter = 0;
+        }
+
+        public static void IncrementProgressCounter(bool isNotWindow = false)
         {
             _counter++;
             Progress.SetStatus($"{_counter}/{_count}");
         }
 
-        public static void SetComment(string comment, bool isNotWindow)
+        public static void SetComment(string comment, bool isNotWindow = false)
         {
             Progress.SetComment(comment);
         }

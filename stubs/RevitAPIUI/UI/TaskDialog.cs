@@ -9,6 +9,8 @@ namespace Autodesk.Revit.UI
     [Flags]
     public enum TaskDialogCommonButtons { None = 0, Ok = 1, Yes = 2, No = 4, Cancel = 8, Retry = 16, Close = 32 }
 
+    public enum TaskDialogCommandLinkId { CommandLink1 = 1001, CommandLink2 = 1002, CommandLink3 = 1003, CommandLink4 = 1004 }
+
     public enum TaskDialogIcon { TaskDialogIconNone, TaskDialogIconWarning, TaskDialogIconError, TaskDialogIconInformation, TaskDialogIconShield }
 
     /// <summary>
@@ -33,6 +35,9 @@ namespace Autodesk.Revit.UI
 
         /// <summary>A box the user ticks so this dialog is not shown again; it stays unticked here.</summary>
         public void EnableDoNotShowAgain(string id, bool enable, string text) { }
+
+        /// <summary>A choice that closes the dialog with the result of its id.</summary>
+        public void AddCommandLink(TaskDialogCommandLinkId id, string mainInstruction) => MainContent = string.Join(" ", MainContent, "[" + mainInstruction + "]").Trim();
 
         public TaskDialogResult Show()
         {

@@ -13,8 +13,11 @@ namespace GarveDex.CommonControls.UI.DialogService
     public enum MessageDialogResult
     {
         Yes,
-        ApplyToAll,
+        YesToAll,
         No,
         Abort,
+        Cancel,
+        Next,
+        Back,
     }
 }

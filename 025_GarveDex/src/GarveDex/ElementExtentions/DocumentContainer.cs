@@ -35,6 +35,38 @@ namespace GarveDex.ElementExtentions
 
         public View ActiveView => ActiveUiDocument?.ActiveView;
 
+        /// <summary>
+        /// The linked documents whose elements a window reads besides the project document: none, as above.
+        /// </summary>
+        public List<Document> LinkedDocuments { get; } = new List<Document>();
+
+        private Transaction _transaction;
+
+        /// <summary>
+        /// Starts a transaction of the name in the active document.
+        /// </summary>
+        public void StartTransaction(string name)
+        {
+            _transaction = new Transaction(Doc, name);
+            _transaction.Start();
+        }
+
+        /// <summary>
+        /// Commits the transaction started, or rolls it back.
+        /// </summary>
+        public void CommitTransaction(bool rollBack = false)
+        {
+            if (rollBack)
+            {
+                _transaction?.RollBack();
+            }
+            else
+            {
+                _transaction?.Commit();
+            }
+            _transaction = null;
+        }
+
         public string GetProjectNumber()
         {
             return CurrentProjectDocument?.ProjectInformation?.Number;

@@ -15,7 +15,6 @@ namespace GarveDex.Revit.FramingExtensions4D.SortMark.BuisnessLogic.OneByOneMark
     using GarveDex.ElementUtils.PersistanceUtils;
     using GarveDex.Utilities.Extensions;
     using GarveDex.Revit.Extentions.Common.Controls.SortMarkClasses.MultiConfig;
-    using static GarveDex.Revit.Extentions.Collectors.ElementCollectors;
     using static Ac.Mui.Localization;
     using static GarveDex.Revit.Extentions.Utilities.MessageBoxUtilities;
     using static GarveDex.Revit.FramingExtensions4D.SortMark.BuisnessLogic.OneByOneMarking.Persistance.Schemas.SMOneByOneLastConfigNumberSchema;

@@ -6,7 +6,6 @@ using GarveDex.Revit.Extentions.Common.Controls.SortMarkClasses.Controllers;
 using GarveDex.Revit.Extentions.Common.Controls.SortMarkClasses.MultiConfig;
 using GarveDex.Utilities.AppDomainUtils;
 using GarveDex.Utilities.SerializationUtils;
-using GarveDex.Utilities.Types;
 using Autodesk.Revit.DB;
 using Ac.Mui;
 using System;
@@ -146,7 +145,7 @@ namespace GarveDex.Revit.FramingExtensions4D.SortMark.BuisnessLogic.OneByOneMark
                         LastConfigNumberGUID = _lastConfigNumber.LastConfigNumberGUID
                     });
 
-                return MessageDialogResult.Ok;
+                return MessageDialogResult.Next;
 
 
             }

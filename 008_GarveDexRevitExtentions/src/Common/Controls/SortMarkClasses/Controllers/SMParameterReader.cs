@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using Autodesk.Revit.DB;
 using GarveDex.ElementExtentions;
 using GarveDex.Revit.Extentions.Common.Controls.SortMarkClasses.Config;
@@ -51,7 +52,11 @@ namespace GarveDex.Revit.Extentions.Common.Controls.SortMarkClasses.Controllers
             _shape = null;
         }
 
-        public object GetParameterValueAsDBValue(Element element, SMParameter parameter, SMConfig config)
+        /// <summary>
+        /// The value of the element's parameter; the linked documents given are those of its DocumentContainer, which
+        /// reads the active document alone, so the value is the element's own.
+        /// </summary>
+        public object GetParameterValueAsDBValue(Element element, SMParameter parameter, SMConfig config, List<Document> linkedDocuments = null)
         {
             if (parameter.Type == SMParameter.ParameterType.shape)
             {

@@ -1,4 +1,7 @@
 using System;
+using System.Collections.Generic;
+using System.Windows;
+using GarveDex.Wpf.Extensions.Enums;
 
 namespace GarveDex.Wpf.Extensions.Base
 {
@@ -26,7 +29,30 @@ namespace GarveDex.Wpf.Extensions.Base
         }
     }
 
+    /// <summary>
+    /// A view model whose view reports its input errors (_uiErrors) and shows whether it is busy (UiStatus).
+    /// </summary>
     public class ViewModelBaseWithUIValidation : ViewModelBase
     {
+        protected readonly List<string> _uiErrors = new List<string>();
+
+        private UiState _uiStatus;
+
+        private object _parentUIWindow;
+
+        public UiState UiStatus
+        {
+            get => _uiStatus;
+            set => SetProperty(ref _uiStatus, value);
+        }
+
+        /// <summary>
+        /// The window that shows the view model, hidden while the user picks in the model.
+        /// </summary>
+        public Window ParentUIWindow
+        {
+            get => (Window)_parentUIWindow;
+            set => _parentUIWindow = value;
+        }
     }
 }

@@ -44,7 +44,7 @@ namespace GarveDex.Revit.FramingExtensions4D.SortMark.BuisnessLogic.OneByOneMark
             Element result = null;
             try
             {
-                result = ElementUtils.SelectionUtils.PromptUserToSelectInModel(_docH.UiApp, Autodesk.Revit.UI.Selection.ObjectType.Element, _selectionFilterForMarkingOne, Ac.Mui.Localization.GetString("messagePleaseSelectElementForMarking"), true);
+                result = ElementUtils.SelectionUtils.PromptUserToSelectInModel(_docH.UiDoc, Autodesk.Revit.UI.Selection.ObjectType.Element, _selectionFilterForMarkingOne, Ac.Mui.Localization.GetString("messagePleaseSelectElementForMarking"), true);
 
                 if (result != null)
                 {
