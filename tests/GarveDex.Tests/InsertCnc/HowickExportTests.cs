@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using Autodesk.Revit.DB;
+using Autodesk.Revit.DB.Structure;
 using Autodesk.Revit.UI;
 using GarveDex.CncUtils.ExportDestination.Model;
 using GarveDex.CncUtils.HowickV2;
@@ -91,6 +92,42 @@ public class HowickExportTests
             "PROFILE;C89",
             "FRAMESET;W2;P-17",
             "COMPONENT;W2-1;LABEL_INV;1;1000.00;BOLT;0.00;BOLT;900.00",
+        }, File.ReadAllLines(filePath));
+    }
+
+    [Fact]
+    public void TrussOfTheCa250cIsExportedInVersionTwoWithSectionAndTrussCoordinates()
+    {
+        var (doc, wall, type) = Frame();
+        type.AddParameter(new Parameter(new InternalDefinition("h"), StorageType.Double, 89 * Mm));
+        type.AddParameter(new Parameter(new InternalDefinition("b"), StorageType.Double, 41 * Mm));
+        var truss = doc.Add(new Truss { Location = new LocationCurve(Line.CreateBound(new XYZ(1000 * Mm, 500 * Mm, 0), new XYZ(1000 * Mm, 4500 * Mm, 0))) });
+        var config = new CncConfig { CNC_Type = CncType.Howick_CA250C };
+        var collection = new CNCElementCollection(wall, new DocumentContainer(new UIApplication(null) { ActiveUIDocument = new UIDocument(doc) }),
+            "T1", config.GetCncCommandInfo);
+        var chord = Member(doc, wall, type, "T1-1", new XYZ(1000 * Mm, 500 * Mm, 0), new XYZ(1000 * Mm, 4500 * Mm, 0), CNCElementType.Plate);
+        var web = Member(doc, wall, type, "T1-2", new XYZ(1000 * Mm, 1500 * Mm, 0), new XYZ(1000 * Mm, 2500 * Mm, 800 * Mm), CNCElementType.Stud);
+        foreach (var member in new[] { chord, web })
+        {
+            member.LenghtenedLine = (Line)member.CurveOfInstance;
+            member.InstanceElement.Location = new LocationCurve(member.LenghtenedLine);
+            truss.AddMember(member.InstanceElement.Id, member == chord ? TrussMemberType.BottomChord : TrussMemberType.Web);
+        }
+        var folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString())).FullName;
+        var filePath = Path.Combine(folder, "truss.csv");
+
+        var exporter = HowickExporterFactory.Create(collection, CncType.Howick_CA250C, truss, false, false, null, true, new ProfileNameSettings());
+        exporter.ExportData(new List<CNCElement> { chord, web }, ref filePath, folder, CncType.Howick_CA250C);
+
+        Assert.IsType<HowickExporterV2>(exporter);
+        Assert.Equal(new[]
+        {
+            "UNIT,MILLIMETRE",
+            "VERSION,2.0",
+            "PROFILE,",
+            "FRAMESET,T1,P-17",
+            "COMPONENT,T1-1,LABEL_NRM,1,4000.00,C,89.00,41.00,0.75,none,0.00,0.00,4000.00,0.00",
+            "COMPONENT,T1-2,LABEL_NRM,1,1280.62,C,89.00,41.00,0.75,none,1000.00,0.00,2000.00,800.00",
         }, File.ReadAllLines(filePath));
     }
 }

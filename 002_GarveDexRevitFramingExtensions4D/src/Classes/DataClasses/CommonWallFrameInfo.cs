@@ -1,0 +1,21 @@
+using Autodesk.Revit.DB;
+using GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
+
+namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses
+{
+    /// <summary>
+    /// The framing information that a frame keeps of its own, with the host that it frames.
+    /// </summary>
+    public partial class CommonWallFrameInfo
+    {
+        /// <summary>
+        /// The unique id of the host that the frame is made for.
+        /// </summary>
+        public string FrameHostUniqueId { get; set; }
+
+        public FramingHost GetFrameHost(Document doc)
+        {
+            return new FramingHost(doc.GetElement(FrameHostUniqueId));
+        }
+    }
+}
