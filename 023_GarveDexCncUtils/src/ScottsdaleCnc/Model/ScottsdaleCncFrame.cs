@@ -24,9 +24,8 @@ namespace GarveDex.CncUtils.ScottsdaleCnc.Model
         protected ScottsdaleCncFrame(FrameVectorBase vectors, IEnumerable<BoundingBoxXYZ> boxes)
         {
             var toWorld = vectors.ToTransform();
-            var corners = boxes.Where(b => b != null).SelectMany(b => new[] { b.Min, b.Max }
-                .SelectMany(x => new[] { b.Min, b.Max }.SelectMany(y => new[] { b.Min, b.Max }.Select(z => new XYZ(x.X, y.Y, z.Z)))))
-                .ToList();
+            var corners = boxes.Where(b => b != null).SelectMany(b => Enumerable.Range(0, 8).Select(i =>
+                new XYZ((i & 1) == 0 ? b.Min.X : b.Max.X, (i & 2) == 0 ? b.Min.Y : b.Max.Y, (i & 4) == 0 ? b.Min.Z : b.Max.Z))).ToList();
             toWorld.Origin = vectors.LeftToRight * corners.Min(p => p.DotProduct(vectors.LeftToRight)) +
                              vectors.BottomToTop * corners.Min(p => p.DotProduct(vectors.BottomToTop)) +
                              vectors.Normal * corners.Min(p => p.DotProduct(vectors.Normal));
