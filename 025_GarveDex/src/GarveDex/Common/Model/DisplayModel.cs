@@ -10,6 +10,8 @@ namespace GarveDex.Common.Model
     {
         private bool _isSelected;
 
+        private string _id;
+
         public DisplayModel()
         {
         }
@@ -20,7 +22,15 @@ namespace GarveDex.Common.Model
             Name = name;
         }
 
-        public string Id { get; set; }
+        public string Id
+        {
+            get => _id;
+            set
+            {
+                _id = value;
+                OnPropertyChanged(nameof(Id));
+            }
+        }
 
         public string Name { get; set; }
 
