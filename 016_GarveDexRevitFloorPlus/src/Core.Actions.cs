@@ -11,6 +11,7 @@ using GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices.Cut;
 using GarveDex.Revit.FramingExtensions4D.Classes.Mark.Numbering;
 using GarveDex.Revit.FramingExtensions4D.Classes.Utils;
 using GarveDex.Revit.FramingExtensions4D.SortMark.BuisnessLogic;
+using GarveDex.Revit.FramingExtensions4D.SortMark.BuisnessLogic.BatchNumbering;
 using GarveDex.Revit.FramingExtensions4D.SortMark.Dto;
 
 namespace GarveDex.Revit.FloorPlus
@@ -37,6 +38,7 @@ namespace GarveDex.Revit.FloorPlus
                     case nameof(cCutWithBeamEnds): result = new CutWithBeamEnds(uiDoc).CutBeamEnds(); break;
                     case nameof(cFrameHostNumbering): result = SortMarkCategory(GLOBAL_STATE.GetBuiltinCategoryOfTool()); break;
                     case nameof(cPartNumbering): result = SortMarkCategory(BuiltInCategory.OST_Parts); break;
+                    case nameof(cElementsBatchNumbering): result = ElementBatchNumberingConfig.ShowForFramingIntegration(UiApp); break;
                 }
             }
             finally

@@ -18,6 +18,7 @@ using GarveDex.Common.UI;
 using GarveDex.CommonControls.Services;
 using GarveDex.ElementExtentions;
 using GarveDex.ElementUtils;
+using GarveDex.ElementUtils.ExtensionMethods;
 using GarveDex.Repository.Common;
 using GarveDex.Repository.Configuration;
 using GarveDex.Repository.Configuration.Interfaces;
@@ -45,6 +46,7 @@ using Autodesk.Revit.UI;
 using Prism.Events;
 using Prism;
 using ConfigAppDomain = GarveDex.Utilities.AppDomainUtils.ConfigAppDomain;
+using Localization = Ac.Mui.Localization;
 
 namespace GarveDex.Revit.FramingExtensions4D.SortMark.BuisnessLogic.BatchNumbering
 {

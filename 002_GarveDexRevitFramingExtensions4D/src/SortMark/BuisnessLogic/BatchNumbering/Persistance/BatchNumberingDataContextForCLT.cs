@@ -1,11 +1,10 @@
 using GarveDex.CommonControls.Services;
 using GarveDex.CommonControls.UI.ItemsMapping;
 using GarveDex.CommonControls.UI.RepositoriesUI.RepositoryManager.ViewModels;
-using GarveDex.Common.HelperClasses;
+using GarveDex.Revit.FramingExtensions4D.Classes.Utils;
 using GarveDex.ElementExtentions;
 using GarveDex.Repository.Common;
 using GarveDex.Repository.Configuration.Interfaces;
-using GarveDex.Revit.Extentions.Wrappers;
 using GarveDex.Utilities;
 using Autodesk.Revit.DB;
 using Prism.Events;
@@ -14,7 +13,8 @@ using System.ComponentModel;
 using System.IO;
 using System.Linq;
 using System.Xml.Serialization;
-using GarveDex.Revit.MenuBuilder.Controlers;
+using AppDomainUtils = GarveDex.Utilities.AppDomainUtils;
+using SerializationUtils = GarveDex.Utilities.SerializationUtils;
 
 namespace GarveDex.Revit.FramingExtensions4D.SortMark.BuisnessLogic.BatchNumbering.Persistance
 {
@@ -158,7 +158,7 @@ namespace GarveDex.Revit.FramingExtensions4D.SortMark.BuisnessLogic.BatchNumberi
                 NumberMembersGUID = NumberMembersGUID
             };
 
-            GarveDex.Revit.Extentions.Utilities.Serializer.SerializeXml(currentSetup, myDocPath);
+            SerializationUtils.Serializer.SerializeXml(currentSetup, myDocPath);
         }
 
         public string NumberTypesGUID
