@@ -106,6 +106,18 @@ public class MarkingControllerTests : IDisposable
     }
 
     [Fact]
+    public void PartNumberingWithoutPartsIsCancelled()
+    {
+        var stud = Stud("2x6", 0);
+        var core = new Core { UiApp = _model.UiApp, Action = nameof(cPartNumbering), TransactionName = "Part numbering" };
+
+        core.StartProtected();
+
+        Assert.Equal(Result.Cancelled, core.Result);
+        Assert.Equal("", Mark(stud));
+    }
+
+    [Fact]
     public void SelectChoosesTheElementsThatPassTheConfigurationsRules()
     {
         var studs = new[] { Stud("2x6", 0), Stud("2x4", 1), Stud("2x4", 2) };
