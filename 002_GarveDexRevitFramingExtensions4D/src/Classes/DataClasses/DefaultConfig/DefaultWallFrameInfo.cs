@@ -2,14 +2,11 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Xml.Serialization;
 using Autodesk.Revit.DB;
-using GarveDex.BimCore.Classes.FrameElement.JsonExport;
-using GarveDex.Common.Math;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Connections.L;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Connections.T;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Connections.V;
 using GarveDex.Revit.FramingExtensions4D.Classes.Profile;
 using GarveDex.Revit.FramingExtensions4D.Classes.Utils;
-using GarveDex.Revit.FramingExtensions4D.Export.Json;
 using GarveDex.Revit.FramingExtensions4D.FramingJoins;
 using GarveDex.Revit.FramingExtensions4D.FramingJoins.JoinTypes;
 
