@@ -13,5 +13,21 @@ namespace GarveDex.ElementUtils
         {
             view.HideElements(elements.Select(e => e.Id).ToList());
         }
+
+        /// <summary>
+        /// The view templates of the document.
+        /// </summary>
+        public static List<View> GetViewTemplatesInDocument(this Document doc)
+        {
+            return new FilteredElementCollector(doc).OfClass(typeof(View)).Cast<View>().Where(v => v.IsTemplate).ToList();
+        }
+
+        /// <summary>
+        /// The view templates of the document that are floor plans.
+        /// </summary>
+        public static List<View> GetViewFloorPlanTemplatesInDocument(Document doc)
+        {
+            return GetViewTemplatesInDocument(doc).Where(v => v.ViewType == ViewType.FloorPlan).ToList();
+        }
     }
 }

@@ -9,7 +9,6 @@ using GarveDex.Revit.FramingExtensions4D.Classes.Assembly.Utils;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig;
 using GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 using GarveDex.Revit.FramingExtensions4D.Classes.Mark;
-using GarveDex.Revit.FramingExtensions4D.Classes.Settings.Entities;
 using GarveDex.Revit.FramingExtensions4D.Classes.Utils;
 using GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.CustomViews;
 using GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.ExtendedData;
@@ -20,7 +19,6 @@ using GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.ViewManagement.Include
 using GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.ViewManagement.Rotate;
 using GarveDex.Utilities.AppDomainUtils;
 using Autodesk.Revit.DB;
-using MessageBoxEx;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -29,14 +27,11 @@ using Dependencies = GarveDex.Revit.FramingExtensions4D.Classes.Views.MakeshiftA
 using GarveDex.ElementUtils;
 using GarveDex.Revit.UnitUtilities;
 using GarveDex.Revit.FramingExtensions4D.Classes.Cache.GlobalCache;
-using GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.SmartAssemblies;
 
 namespace GarveDex.Revit.FramingExtensions4D.Classes.WorkShop
 {
-    using GarveDex.Revit.FramingExtensions4D.Classes.Settings.GlobalsRepository;
     using GarveDex.Revit.FramingExtensions4D.Classes.Views.MakeshiftAssembly.Model;
     using System.Xml.Serialization;
-    using static GarveDex.Revit.FramingExtensions4D.Classes.Delegates;
 
     
 

@@ -17,7 +17,6 @@ using GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.CustomViews;
 using System.ComponentModel;
 using System.Windows;
 using GarveDex.Revit.Extentions;
-using GarveDex.Revit.FramingExtensions4D.Classes.Assembly.LayerView;
 using GarveDex.Revit.FramingExtensions4D.Classes.Assembly.Utils;
 using GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.ViewManagement.Lock;
 

@@ -6,7 +6,6 @@ using GarveDex.Revit.FramingDimensioning.BusinessLogic.Model.Rule.Global.Measure
 using GarveDex.Revit.FramingExtensions4D.Frame.Layers;
 using GarveDex.ElementUtils;
 using GarveDex.Utilities.Extensions;
-using GarveDex.Wpf.Extensions.Xml;
 using GarveDex.WorkshopDrawings.Assembly.Log;
 using Autodesk.Revit.DB;
 using System.Collections.Generic;

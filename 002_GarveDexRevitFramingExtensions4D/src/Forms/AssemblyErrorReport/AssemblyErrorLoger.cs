@@ -15,6 +15,8 @@ using WorkshopLog=GarveDex.WorkshopDrawings.Assembly.Log;
 
 namespace GarveDex.Revit.FramingExtensions4D.Forms.AssemblyErrorReport
 {
+    using SmartAssemblies = GarveDex.Revit.FramingExtensions4D.Resources.ML.SmartAssemblies;
+
     public  static class AssemblyErrorLoger
     {
         public static List<WorkshopLog.AssemblyErrorLogItem> LogItems = new List<WorkshopLog.AssemblyErrorLogItem>();

@@ -9,23 +9,21 @@ using System.Xml.Serialization;
 using GarveDex.CollectionExtensions;
 using GarveDex.ElementUtils;
 using GarveDex.Revit.Extentions.Utilities;
-using GarveDex.Revit.FramingDimensioning.BusinessLogic.Exports.BillOfMaterials;
 using GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 using GarveDex.Revit.FramingExtensions4D.Classes.Mark;
 using GarveDex.Revit.FramingExtensions4D.Classes.Utils;
 using GarveDex.Revit.FramingExtensions4D.Classes.Views.MakeshiftAssembly.Model;
-using GarveDex.Revit.FramingExtensions4D.Classes.Views.MakeshiftAssembly.Options;
 using GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.ExtendedData;
 using GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.SmartTags;
 using GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.VM;
 using GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.ViewManagement.Rotate;
 using GarveDex.Utilities.AppDomainUtils;
 using GarveDex.Wpf.Extensions.ObservableCollections;
+using GarveDex.Wpf.Extensions.Collections;
 using Autodesk.Revit.DB;
 using Ac.Mui;
 using GarveDex.Revit.FramingDimensioning.BusinessLogic.Model.Rule.Global.Measure.CutParser.Model;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig;
-using FlipDirection = GarveDex.Revit.FramingDimensioning.BusinessLogic.Model.Rule.Global.Measure.CutParser.Model.FlipDirection;
 
 namespace GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.SmartViews;
 

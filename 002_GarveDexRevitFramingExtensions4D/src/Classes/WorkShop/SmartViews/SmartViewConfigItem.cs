@@ -7,7 +7,6 @@ using System.Xml.Serialization;
 using GarveDex.CollectionExtensions;
 using GarveDex.CommonControls.UI.ItemsSelection;
 using GarveDex.ElementUtils;
-using GarveDex.Repositories.Extensions;
 using GarveDex.Revit.FramingDimensioning.BusinessLogic.Model.Rule.Global.Measure.CutParser.Model;
 using GarveDex.Revit.Extentions;
 using GarveDex.Revit.FramingExtensions4D.Classes.Utils;

@@ -118,6 +118,17 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.SmartViews
             }
         }
 
+        /// <summary>
+        /// Gives the view the chosen view template when it is among the templates offered.
+        /// </summary>
+        public void ApplyTo(View view, List<ElementAndIdAndName> allViewTemplates)
+        {
+            if (allViewTemplates != null && allViewTemplates.Any(x => x.ElementID?.Value == _viewTemplateID))
+            {
+                ApplyTo(view);
+            }
+        }
+
         public event PropertyChangedEventHandler PropertyChanged;
 
         private void OnPropertyChanged(string name)

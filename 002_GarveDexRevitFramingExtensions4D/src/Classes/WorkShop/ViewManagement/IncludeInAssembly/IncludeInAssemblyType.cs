@@ -17,6 +17,8 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.ViewManagement.Inc
         HostedFamilies,
 
         [LocalizedAttribute("globalCaptionLeaveAsItIs", "LeaveAsItIs")]
-        LeaveAsItIs
+        LeaveAsItIs,
+
+        ShowOnlyBaseFamilies
     }
 }
