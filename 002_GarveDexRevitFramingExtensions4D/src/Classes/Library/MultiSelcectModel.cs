@@ -1,4 +1,5 @@
 using Ac.Mui;
+using Localization = Ac.Mui.Localization;
 using GarveDex.Wpf.Extensions.Base;
 using GarveDex.Wpf.Extensions.ObservableCollections;
 using Autodesk.Revit.DB;

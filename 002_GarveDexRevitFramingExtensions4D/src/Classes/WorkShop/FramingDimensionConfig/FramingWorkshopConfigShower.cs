@@ -8,6 +8,7 @@ using GarveDex.Revit.FramingExtensions4D.Classes.Dimensions;
 using GarveDex.Revit.FramingExtensions4D.Forms.VM;
 using System.Windows;
 using Ac.Mui;
+using Localization = Ac.Mui.Localization;
 
 namespace GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.FramingDimensionConfig
 {

@@ -2,6 +2,7 @@ using System.ComponentModel;
 using System.Windows;
 using System.Xml.Serialization;
 using Ac.Mui;
+using Localization = Ac.Mui.Localization;
 using GarveDex.Revit.Extentions.Common.Enums;
 using GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.SmartTags.Enums;
 using Autodesk.Revit.DB;

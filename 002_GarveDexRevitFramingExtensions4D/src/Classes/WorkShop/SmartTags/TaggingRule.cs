@@ -6,6 +6,7 @@ using System.Runtime.Serialization;
 using System.Windows;
 using System.Xml.Serialization;
 using Ac.Mui;
+using Localization = Ac.Mui.Localization;
 using GarveDex.CollectionExtensions;
 using GarveDex.ElementUtils;
 using GarveDex.Revit.Extentions.Common.Enums;

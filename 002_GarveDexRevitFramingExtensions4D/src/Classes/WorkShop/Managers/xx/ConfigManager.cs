@@ -5,6 +5,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Xml.Serialization;
 using Ac.Mui;
+using Localization = Ac.Mui.Localization;
 using GarveDex.CommonControls.UI.GetValueViews;
 using GarveDex.Repository.Common;
 using GarveDex.Revit.Extentions.Utilities;
