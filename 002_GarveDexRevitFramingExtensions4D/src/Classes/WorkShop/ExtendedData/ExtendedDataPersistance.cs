@@ -16,6 +16,14 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.ExtendedData
         private static readonly string _schemaName = "t4r_WorkshopExtendedData";
         private static readonly string _fieldName = "Info";
 
+        /// <summary>
+        /// Registers the schema, so that the data can be written on the elements of any document.
+        /// </summary>
+        public static void CreateSchema()
+        {
+            GetOrCreateSchema();
+        }
+
         private static Schema GetOrCreateSchema()
         {
             Schema schema = Schema.Lookup(_schemaGuid);

@@ -9,7 +9,7 @@ namespace GarveDex.Revit.Extentions.Utilities
     /// </summary>
     public static partial class MessageBoxUtilities
     {
-        public static void ShowMessage1(this string message, MessageBoxIcon icon = MessageBoxIcon.Information, bool useAnimation = false,
+        public static void ShowMessage1(string message, MessageBoxIcon icon = MessageBoxIcon.Information, bool useAnimation = false,
             bool isNotWindow = false, bool onTop = false, bool modal = false)
         {
             new TaskDialog(ConfigAppDomain.GetComponentDisplayName())
