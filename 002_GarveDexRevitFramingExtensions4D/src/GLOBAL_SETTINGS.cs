@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Autodesk.Revit.DB;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Util;
 using GarveDex.Revit.FramingExtensions4D.Frame.Layers;
 
 namespace GarveDex.Revit.FramingExtensions4D
@@ -13,6 +14,16 @@ namespace GarveDex.Revit.FramingExtensions4D
         /// The document that the running command works on.
         /// </summary>
         public static Document DocumentStatic { get; set; }
+
+        /// <summary>
+        /// The framing types of the document that the running command frames with.
+        /// </summary>
+        public static BeamTypesCahce GlobalBeamsCache { get; set; }
+
+        /// <summary>
+        /// The detail types of the document that the running command places.
+        /// </summary>
+        public static BeamTypesCahce GlobalDetailsStatic { get; set; }
 
         /// <summary>
         /// The settings trees open all their nodes, also those that the running tool does not use.
