@@ -1,4 +1,8 @@
+using System;
+using System.Collections.Generic;
 using System.ComponentModel;
+using System.Linq;
+using Autodesk.Revit.DB;
 using GarveDex.Wpf.Extensions.ObservableCollections;
 
 namespace GarveDex.Revit.FramingExtensions4D.Forms.RP;
@@ -41,5 +45,35 @@ public static class ObservableRuleParametersExtensions
             }
 
         }
+    }
+    public static RuleParameterExtended FindParameter(this ObservableCollectionEx<RuleParameterExtended> collection, string name)
+        => collection.FirstOrDefault(x => x.Name == name);
+
+    public static IEnumerable<RuleParameterExtended> FindParameterStartingWith(this ObservableCollectionEx<RuleParameterExtended> collection, string prefix)
+        => collection.Where(x => x.Name != null && x.Name.StartsWith(prefix)).ToList();
+
+    /// <summary>The parameter's value; the value given where the collection has no such parameter.</summary>
+    public static bool UpdateBoolean(this ObservableCollectionEx<RuleParameterExtended> collection, string name, bool value)
+        => collection.FindParameter(name)?.GetValueBoolean() ?? value;
+
+    public static double UpdateDoubleLength(this ObservableCollectionEx<RuleParameterExtended> collection, string name, Document doc, double value)
+        => collection.FindParameter(name)?.GetLenghtValueDoubleFromDoubleOfFractional(doc, value) ?? value;
+
+    /// <summary>The enum member the parameter names; the value given where there is none or it names no member.</summary>
+    public static T UpdateEnum<T>(this ObservableCollectionEx<RuleParameterExtended> collection, string name, T value) where T : struct
+        => Enum.TryParse(collection.FindParameter(name)?.GetValueString(), out T result) ? result : value;
+
+    public static void SetReadOnlyForParameter(this ObservableCollectionEx<RuleParameterExtended> collection, string name, bool readOnly)
+    {
+        var parameter = collection.FindParameter(name);
+        if (parameter != null)
+            parameter.ReadOnly = readOnly;
+    }
+
+    public static void SetValueStringForParameter(this ObservableCollectionEx<RuleParameterExtended> collection, string name, string value)
+    {
+        var parameter = collection.FindParameter(name);
+        if (parameter != null)
+            parameter.ValueString = value;
     }
 }

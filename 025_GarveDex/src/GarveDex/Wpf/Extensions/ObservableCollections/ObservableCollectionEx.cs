@@ -22,6 +22,15 @@ namespace GarveDex.Wpf.Extensions.ObservableCollections
         }
 
         /// <summary>
+        /// The collection's own property changes (Count, Item[]), open to anyone, as the callers add and remove handlers.
+        /// </summary>
+        public new event PropertyChangedEventHandler PropertyChanged
+        {
+            add => base.PropertyChanged += value;
+            remove => base.PropertyChanged -= value;
+        }
+
+        /// <summary>
         /// From now on, a property change of any item, present or added later, is passed to the handler.
         /// </summary>
         public void SetPropertyChanged(PropertyChangedEventHandler handler)
