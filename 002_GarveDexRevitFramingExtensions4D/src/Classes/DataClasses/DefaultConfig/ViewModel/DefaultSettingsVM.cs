@@ -1,7 +1,5 @@
-using GarveDex.Revit.FramingExtensions4D.Classes.Framing.OpeningFraming;
 using GarveDex.Revit.FramingExtensions4D.Classes.Framing.Studs.Calculator.BetweenOpenings;
 using GarveDex.Revit.FramingExtensions4D.Classes.Utils;
-using GarveDex.Revit.FramingExtensions4D.Classes.Utils.ExtensibleStorageUtils;
 using GarveDex.Revit.FramingExtensions4D.Forms;
 using GarveDex.Revit.FramingExtensions4D.Forms.RP;
 using GarveDex.Wpf.Extensions.Base;
