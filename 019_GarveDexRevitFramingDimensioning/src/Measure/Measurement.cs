@@ -1,9 +1,12 @@
 using System.Collections.Generic;
 using Autodesk.Revit.DB;
+using GarveDex.Revit.FramingDimensioning.BusinessLogic.Manager;
 using GarveDex.Revit.FramingDimensioning.BusinessLogic.Measure.Enums;
+using GarveDex.Revit.FramingDimensioning.BusinessLogic.Model.Enumerations;
 using GarveDex.Revit.FramingDimensioning.BusinessLogic.Model.DTOs;
 using GarveDex.Revit.FramingDimensioning.BusinessLogic.Model.Rule;
 using GarveDex.WorkshopDrawings.TextNote;
+using GarveDex.WorkshopDrawings.TextNote.Settings.Model;
 
 namespace GarveDex.Revit.FramingDimensioning.BusinessLogic.Measure
 {
@@ -46,6 +49,44 @@ namespace GarveDex.Revit.FramingDimensioning.BusinessLogic.Measure
         public bool AppliesToGroupedElement { get; set; }
 
         public SplitDimensionOnEqualitySettings SplitSettings { get; set; }
+
+        public DimensionType DimensionType { get; set; }
+
+        public ElementType TagType { get; set; }
+
+        public TextNoteText TextNoteText { get; set; }
+
+        public bool CreateTextNotes { get; set; }
+
+        public MainTextNoteSettings MainTextNoteSettings { get; set; }
+
+        /// <summary>The category of the rule that made it, or -1.</summary>
+        public long RuleCategory { get; set; } = -1;
+
+        /// <summary>The group (<see cref="ViewRuleGroupId"/>) of the rule that made it, or -1.</summary>
+        public int RuleGroupId { get; set; } = -1;
+
+        /// <summary>The rule that made it and the position of the measured elements in the view.</summary>
+        public string RuleUid { get; set; }
+
+        public bool FlipDimension { get; set; }
+
+        public AddTotalMeasurementMode AddTotalMeasurementsMode { get; set; }
+
+        /// <summary>The comparer the rule grouped its elements by.</summary>
+        public IEqualityComparer<Element> GroupElementEqualityComparer { get; set; }
+
+        public MeasurementSettingsFromDimensionConfig MeasurementSettingsFromDimensionConfig { get; set; }
+
+        public bool IsTotalMeasurement { get; set; }
+
+        /// <summary>The side (bottom or top) of its position on the measured objects.</summary>
+        public VerticalDirection FromSimplifiedDimensionPositionToVerticalSide() =>
+            SimplifiedDimensionPositionOnSide.HasFlag(PositionType.Bottom) ? VerticalDirection.Bottom : VerticalDirection.Top;
+
+        /// <summary>The side (left or right) of its position on the measured objects.</summary>
+        public HorizontalDirection FromSimplifiedDimensionPositionToHorizontalSide() =>
+            SimplifiedDimensionPositionOnSide.HasFlag(PositionType.Left) ? HorizontalDirection.Left : HorizontalDirection.Right;
 
         /// <summary>True for a sloped structural framing's measurement, which is not moved to the sides.</summary>
         public bool IsSlopedStrFraming() => MeasurementCategoryType == MeasurementCategory.Sloped;

@@ -62,5 +62,7 @@ namespace Autodesk.Revit.DB
         OST_Windows = -2000014,
         OST_TitleBlocks = -3000400,
         OST_Viewers = -3000401,
+        OST_Grids = -2000220,
+        OST_Levels = -2000240,
     }
 }

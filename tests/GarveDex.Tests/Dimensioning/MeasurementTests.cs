@@ -16,13 +16,20 @@ using GarveDex.Revit.FramingDimensioning.BusinessLogic.Model.Enumerations;
 using GarveDex.Revit.FramingDimensioning.BusinessLogic.Model.Measure;
 using GarveDex.Revit.FramingDimensioning.BusinessLogic.Model.Rule;
 using GarveDex.Tests.Geometry;
+using GarveDex.Common.ValueProviders.Implementations;
+using GarveDex.Revit.FramingDimensioning.BusinessLogic.Comparers.Equality;
+using GarveDex.Revit.FramingDimensioning.BusinessLogic.Factories;
+using GarveDex.Revit.FramingDimensioning.BusinessLogic.Manager;
+using GarveDex.Revit.FramingDimensioning.BusinessLogic.Measure.ElementMeasurers;
+using GarveDex.Revit.FramingDimensioning.BusinessLogic.Measure.Manager;
+using GarveDex.Revit.FramingDimensioning.DataAccess.Repositories;
 using Xunit;
 
 namespace GarveDex.Tests.Dimensioning;
 
 /// <summary>
 /// Measuring elements at their faces in an elevation (right = X, up = Z, looking along +Y) and placing the
-/// dimension lines beside them.
+/// dimension lines beside them; smart dimensions: a configuration's rules measuring the elements of the view.
 /// </summary>
 public class MeasurementTests
 {
@@ -156,5 +163,99 @@ public class MeasurementTests
         Assert.Equal(2, bottomToTop.MeasureSegments.Count);
         Assert.True(bottomToTop.OrderDirection.IsAlmostEqualTo(new XYZ(1, 0, 1).Normalize()));
         Assert.Single(Measure(TotalDiagonalDimensionMode.TopToBottom));
+    }
+
+    /// <summary>A stud: a box standing along Z, of the structural framing category.</summary>
+    private FamilyInstance Stud(double x)
+    {
+        var stud = new FamilyInstance
+        {
+            Category = new Category(BuiltInCategory.OST_StructuralFraming),
+            Location = new LocationCurve(Line.CreateBound(new XYZ(x + 0.1, 0.5, 0), new XYZ(x + 0.1, 0.5, 3))),
+        };
+        stud.Geometry.Add(SolidUtilitiesTests.Box(new XYZ(x, 0, 0), new XYZ(x + 0.2, 1, 3)));
+        _document.Add(stud);
+        return stud;
+    }
+
+    [Fact]
+    public void AConfigurationsRuleDimensionsTheStudsOfItsCategoryInOneChainWithTheTotals()
+    {
+        var studs = new[] { Stud(0), Stud(2) };
+        var configuration = new MeasureConfiguration { Name = "Studs" };
+        configuration.Rules.Add(new MeasureRule { Category = (long)BuiltInCategory.OST_StructuralFraming });
+        var viewProvider = new QuickProvider<View>(_view);
+        var measurer = new ElementMeasurerGeneric(new Measurer(_view), new Dimensioner(), viewProvider, new QuickProvider<Document>(_document));
+        var parameters = new EmptyAvailableParametersProvider();
+
+        IList<Dimension> dimensions;
+        using (var transaction = new Transaction(_document, "Dimension"))
+        {
+            transaction.Start();
+            dimensions = measurer.MeasureElements(studs.Select(s => new ElementOrLinkedElement(s, _document)),
+                new SystemMeasurementInfoFactoryByConfiguration(configuration, new QuickProvider<Document>(_document), viewProvider, parameters),
+                new MeasurementManager(_view.RightDirection, _view.UpDirection, new MeasurementSorter(1, 1, _view.Scale), _view),
+                parameters, out _, out _);
+            transaction.Commit();
+        }
+
+        var values = dimensions.Select(d => d.NumberOfSegments > 0
+            ? string.Join(" ", d.Segments.Cast<DimensionSegment>().Select(s => s.Value.Value.ToString("0.0")))
+            : d.Value.Value.ToString("0.0")).OrderBy(v => v).ToList();
+        Assert.Equal(new[] { "0.2 1.8 0.2", "2.2", "3.0" }, values);
+        // each dimension keeps the settings it was made with: the chain is no total, the others are
+        var persister = new DimensionSettingsPersister();
+        Assert.Equal(new[] { false, true, true }, dimensions.OrderBy(d => -d.NumberOfSegments).Select(d => persister.Provide(d).IsTotalDimension));
+    }
+
+    private Measurement Along(XYZ direction, XYZ side, Element element, params XYZ[] points)
+    {
+        var measurement = new Measurement(direction, side);
+        foreach (var point in points)
+        {
+            measurement.Add(point, new Reference(element));
+        }
+        return measurement;
+    }
+
+    [Fact]
+    public void TheManagerMovesMeasurementsToTheSidesChosenJoinsThemToTheTotalsAsAskedAndDropsRepeats()
+    {
+        var element = _document.Add(new FamilyInstance());
+        var manager = new MeasurementManager(_view.RightDirection, _view.UpDirection, new MeasurementSorter(1, 1, 1), _view);
+        manager.AddTotal(Along(XYZ.BasisX, XYZ.BasisZ, element, new XYZ(0, 0, 0), new XYZ(5, 0, 0)));
+        manager.AddTotal(Along(XYZ.BasisZ, XYZ.BasisX, element, new XYZ(0, 0, 0), new XYZ(0, 0, 4)));
+        var first = Along(XYZ.BasisX, XYZ.BasisZ, element, new XYZ(1, 0, 2), new XYZ(2, 0, 2));
+        first.AddTotalMeasurementsMode = AddTotalMeasurementMode.First;
+        var both = Along(XYZ.BasisX, XYZ.BasisZ, element, new XYZ(1, 0, 1), new XYZ(3, 0, 1));
+        var vertical = Along(XYZ.BasisZ, XYZ.BasisX, element, new XYZ(2, 0, 1), new XYZ(2, 0, 3));
+        manager.AddRange(new[] { first, both, vertical, Along(XYZ.BasisX, XYZ.BasisZ, element, new XYZ(1, 0, 2), new XYZ(2, 0, 2)) });
+        Assert.Equal(3, manager.UniqueMeasurements.Count()); // the last one measures what the first does
+
+        manager.JoinAllToTotals();
+        Assert.Equal(new[] { 0.0, 1.0, 2.0 }, first.MeasureSegments.Select(s => s.Key.X));
+        Assert.Equal(new[] { 0.0, 1.0, 3.0, 5.0 }, both.MeasureSegments.Select(s => s.Key.X));
+        Assert.Equal(new[] { 0.0, 1.0, 3.0, 4.0 }, vertical.MeasureSegments.Select(s => s.Key.Z));
+
+        manager.MoveToSides(new[] { first, vertical }, null, HorizontalDirection.Left, VerticalDirection.Bottom);
+        Assert.Equal(0, first.FirstMeasure.Z, 6);
+        Assert.Equal(0, vertical.FirstMeasure.X, 6);
+        manager.MoveToSides(new[] { both }, null, HorizontalDirection.Right, VerticalDirection.Top);
+        Assert.Equal(4, both.FirstMeasure.Z, 6);
+        Assert.Equal(5, manager.GetHorizontalTotal().LastMeasure.X, 6);
+    }
+
+    [Fact]
+    public void ElementsFallInTheGroupsOfTheirKind()
+    {
+        var host = _document.Add(new Wall());
+        int Group(Element element) => ElementGroupingByMeasureConfig.GetGroupId(element);
+
+        Assert.Equal((int)ViewRuleGroupId.Columns, Group(new FamilyInstance { Category = new Category(BuiltInCategory.OST_StructuralColumns) }));
+        Assert.Equal((int)ViewRuleGroupId.LineBased, Group(new FamilyInstance { Location = new LocationCurve(Line.CreateBound(XYZ.Zero, XYZ.BasisX)) }));
+        Assert.Equal((int)ViewRuleGroupId.PointFaceBased, Group(new FamilyInstance { HostFace = new Reference(host) }));
+        Assert.Equal((int)ViewRuleGroupId.HostedPointBaseDetails, Group(new FamilyInstance { Host = host }));
+        Assert.Equal((int)ViewRuleGroupId.PointBasedElement, Group(new FamilyInstance()));
+        Assert.Equal(-1, Group(host));
     }
 }

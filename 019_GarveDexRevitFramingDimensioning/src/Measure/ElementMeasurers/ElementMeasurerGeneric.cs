@@ -16,7 +16,6 @@ using GarveDex.Revit.FramingDimensioning.BusinessLogic.Model.DTOs;
 using GarveDex.Revit.FramingDimensioning.BusinessLogic.Model.Enumerations;
 using GarveDex.Revit.FramingDimensioning.BusinessLogic.Model.Measure;
 using GarveDex.Revit.FramingDimensioning.BusinessLogic.Model.Rule;
-using GarveDex.Revit.FramingDimensioning.Common.Searching.Filters;
 using GarveDex.Revit.FramingDimensioning.BusinessLogic.Searchers.ElementFilters;
 using GarveDex.Revit.FramingDimensioning.BusinessLogic.Model.Rule.Enumerations;
 using GarveDex.Revit.FramingDimensioning.BusinessLogic.Measure.Manager;
@@ -45,7 +44,6 @@ using GarveDex.WorkshopDrawings.TextNote.Settings;
 using GarveDex.WorkshopDrawings.TextNote.Settings.Model;
 using GarveDex.WorkshopDrawings.TextNote.Underline;
 using GarveDex.WorkshopDrawings.Tag.TagAsTextNote;
-using GarveDex.Revit.FramingDimensioning.BusinessLogic.Factories.TextNoteFormula;
 using GarveDex.WorkshopDrawings.TextNote.TextNotePossition;
 using GarveDex.WorkshopDrawings.Model;
 using GarveDex.Utilities.Extensions;
@@ -388,7 +386,7 @@ namespace GarveDex.Revit.FramingDimensioning.BusinessLogic.Measure.ElementMeasur
         {
             View view = myView != null ? myView : _viewProvider.Provide();
             IList<FaceAndTransfom> groupFacesAndInnerTransforms = null;
-            IList<FaceAndTransfom> outsideFaces = InnerFacesParser.OutsideFaces(element, ref groupFacesAndInnerTransforms , view);
+            IList<FaceAndTransfom> outsideFaces = InnerFacesParser.OutsideFaces(element, out groupFacesAndInnerTransforms , view);
             
             if (outsideFaces.Count == 0)
             {

@@ -19,5 +19,7 @@ namespace GarveDex.Revit.FramingDimensioning.BusinessLogic.Model.Rule
 
         /// <summary>The side (left or right) the vertical total lies on.</summary>
         public HorizontalDirection VerticalTotalDimensionSide { get; set; } = HorizontalDirection.Right;
+
+        public OpeningMeasureSettings OpeningSettings { get; set; } = new OpeningMeasureSettings();
     }
 }

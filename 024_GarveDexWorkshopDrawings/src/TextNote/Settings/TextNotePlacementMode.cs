@@ -19,6 +19,7 @@ namespace GarveDex.WorkshopDrawings.TextNote.Settings {
         [LocalizationKey("globalCaptionTextNotesClockwise", "Clockwise")]
         Clockwise,
         [LocalizationKey("globalCaptionTextNotesByShortDimensions", "Notes by Short Dimensions")]
-        DefaultSmartAssembliesWithShortDimensions
+        DefaultSmartAssembliesWithShortDimensions,
+        DimensionWithTextNoteSmartAssemblies
     }
 }

@@ -10,6 +10,8 @@ namespace GarveDex.WorkshopDrawings.TextNote.Settings {
         [LocalizationKey("labelUnderlines", "Underlines")]
         Underlines,
         [LocalizationKey("labelConnectedUnderlines", "Connected Underlines")]
-        ConnectedUnderlines
+        ConnectedUnderlines,
+        JoinByCorners,
+        Connected = ConnectedUnderlines
     }
 }
