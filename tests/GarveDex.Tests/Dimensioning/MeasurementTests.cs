@@ -23,6 +23,10 @@ using GarveDex.Revit.FramingDimensioning.BusinessLogic.Manager;
 using GarveDex.Revit.FramingDimensioning.BusinessLogic.Measure.ElementMeasurers;
 using GarveDex.Revit.FramingDimensioning.BusinessLogic.Measure.Manager;
 using GarveDex.Revit.FramingDimensioning.DataAccess.Repositories;
+using GarveDex.Revit.FramingDimensioning.Common.Factories;
+using GarveDex.Revit.FramingDimensioning.DataAccess.DimensionRepositories;
+using GarveDex.Revit.FramingDimensioning.DataAccess.EntityRepository;
+using System;
 using Xunit;
 
 namespace GarveDex.Tests.Dimensioning;
@@ -198,6 +202,15 @@ public class MeasurementTests
                 parameters, out _, out _);
             transaction.Commit();
         }
+        // the run is kept as a group on the view, and each dimension knows its group
+        var groups = new DimensionGroupEntityRepository(new QuickProvider<Element>(_view), new DimensionSchemaProvider(new SchemaFactory("DimensionRepository")), g => g.ID);
+        Guid groupId = new DimensionPersister(configuration, groups).SaveDimensions(dimensions, studs.Select(s => new ElementOrLinkedElement(s, _document).GetElementAndDocument()), true);
+        DimensionGroup group = groups.Get(groupId.ToString()).Value;
+        Assert.Equal(dimensions.Select(d => d.Id.Value), group.Dimensions);
+        Assert.Equal(studs.Select(s => s.Id.Value), group.ElementsInDocument.Select(e => e.ElementId));
+        Assert.Equal(groupId.ToString(), new EntityRepository<string>(new QuickProvider<Element>(dimensions[0]), Guid.Parse).Get().Single());
+        groups.Delete(groupId);
+        Assert.Empty(groups.Get());
 
         var values = dimensions.Select(d => d.NumberOfSegments > 0
             ? string.Join(" ", d.Segments.Cast<DimensionSegment>().Select(s => s.Value.Value.ToString("0.0")))

@@ -21,6 +21,14 @@ namespace GarveDex.Revit.FramingDimensioning.BusinessLogic.Model.Rule
         public List<MeasureRule> Rules { get; set; } = new List<MeasureRule>();
 
         public GlobalGeometryRule GlobalGeometry { get; set; } = new GlobalGeometryRule();
+
+        /// <summary>
+        /// Brings the text note and tag settings of a configuration saved in an older form to the present one. The
+        /// configurations read here are kept in the present form only, so there is nothing to move.
+        /// </summary>
+        public void MigrateCreateTextNotesTagsFromOldToNew()
+        {
+        }
     }
 
     /// <summary>

@@ -2,7 +2,7 @@ using GarveDex.Wpf.Extensions.Attributes;
 
 namespace GarveDex.WorkshopDrawings.TextNote.Settings {
     /// <summary>
-    /// Values 0 to 2 in declaration order; append new modes to keep stored values.
+    /// Values 0 to 3 in declaration order (Connected names ConnectedUnderlines); append new modes to keep stored values.
     /// </summary>
     public enum TextNoteUnderlinesMode {
         [LocalizationKey("labelNoUnderlines", "No Underlines")]
