@@ -3,9 +3,9 @@ using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Revit.DB;
 using GarveDex.Common.ValueProviders.Implementations;
+using GarveDex.Revit.FramingDimensioning.BusinessLogic.DataRepositories;
 using GarveDex.Revit.FramingDimensioning.BusinessLogic.Model.DTOs;
 using GarveDex.Revit.FramingDimensioning.BusinessLogic.Model.Rule;
-using GarveDex.Revit.FramingDimensioning.DataAccess.DimensionRepositories;
 using GarveDex.Revit.FramingDimensioning.DataAccess.EntityRepository;
 
 namespace GarveDex.Revit.FramingDimensioning.BusinessLogic.Manager
@@ -17,9 +17,9 @@ namespace GarveDex.Revit.FramingDimensioning.BusinessLogic.Manager
     public class DimensionPersister
     {
         private readonly MeasureConfiguration _configuration;
-        private readonly DimensionGroupEntityRepository _repository;
+        private readonly IRepository<DimensionGroup> _repository;
 
-        public DimensionPersister(MeasureConfiguration configuration, DimensionGroupEntityRepository repository)
+        public DimensionPersister(MeasureConfiguration configuration, IRepository<DimensionGroup> repository)
         {
             _configuration = configuration;
             _repository = repository;

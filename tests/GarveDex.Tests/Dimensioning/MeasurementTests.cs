@@ -182,43 +182,64 @@ public class MeasurementTests
         return stud;
     }
 
+    private static MeasureConfiguration Configuration(params BuiltInCategory[] categories)
+    {
+        var configuration = new MeasureConfiguration { Name = "Studs" };
+        configuration.Rules.AddRange(categories.Select(c => new MeasureRule { Category = (long)c }));
+        return configuration;
+    }
+
+    private static string Values(IEnumerable<Dimension> dimensions) => string.Join(", ", dimensions.Select(d => d.NumberOfSegments > 0
+        ? string.Join(" ", d.Segments.Cast<DimensionSegment>().Select(s => s.Value.Value.ToString("0.0")))
+        : d.Value.Value.ToString("0.0")).OrderBy(v => v));
+
+    private ElementMeasurerGeneric SmartMeasurer() =>
+        new ElementMeasurerGeneric(new Measurer(_view), new Dimensioner(), new QuickProvider<View>(_view), new QuickProvider<Document>(_document));
+
     [Fact]
-    public void AConfigurationsRuleDimensionsTheStudsOfItsCategoryInOneChainWithTheTotals()
+    public void AConfigurationsRuleDimensionsTheStudsOfItsCategoryInOneChainWithTheTotalsKeptAsAGroup()
     {
         var studs = new[] { Stud(0), Stud(2) };
-        var configuration = new MeasureConfiguration { Name = "Studs" };
-        configuration.Rules.Add(new MeasureRule { Category = (long)BuiltInCategory.OST_StructuralFraming });
-        var viewProvider = new QuickProvider<View>(_view);
-        var measurer = new ElementMeasurerGeneric(new Measurer(_view), new Dimensioner(), viewProvider, new QuickProvider<Document>(_document));
+        var configuration = Configuration(BuiltInCategory.OST_StructuralFraming);
         var parameters = new EmptyAvailableParametersProvider();
+        var groups = new DimensionGroupEntityRepository(new QuickProvider<Element>(_view), new DimensionSchemaProvider(new SchemaFactory("DimensionRepository")), g => g.ID);
 
         IList<Dimension> dimensions;
+        Guid groupId;
         using (var transaction = new Transaction(_document, "Dimension"))
         {
             transaction.Start();
-            dimensions = measurer.MeasureElements(studs.Select(s => new ElementOrLinkedElement(s, _document)),
-                new SystemMeasurementInfoFactoryByConfiguration(configuration, new QuickProvider<Document>(_document), viewProvider, parameters),
-                new MeasurementManager(_view.RightDirection, _view.UpDirection, new MeasurementSorter(1, 1, _view.Scale), _view),
-                parameters, out _, out _);
+            dimensions = SmartMeasurer().MeasureElements(studs.Select(s => new ElementOrLinkedElement(s, _document)),
+                new SystemMeasurementInfoFactoryByConfiguration(configuration, new QuickProvider<Document>(_document), new QuickProvider<View>(_view), parameters),
+                new MeasurementManagerFactoryByConfig(new QuickProvider<View>(_view)).Create(configuration.Settings), parameters, out _, out _);
+            groupId = new DimensionPersister(configuration, groups).SaveDimensions(dimensions, studs.Select(s => new ElementOrLinkedElement(s, _document).GetElementAndDocument()), true);
             transaction.Commit();
         }
+
+        Assert.Equal("0.2 1.8 0.2, 2.2, 3.0", Values(dimensions));
+        // each dimension keeps the settings it was made with: the chain is no total, the others are
+        var settings = new DimensionSettingsPersister();
+        Assert.Equal(new[] { false, true, true }, dimensions.OrderBy(d => -d.NumberOfSegments).Select(d => settings.Provide(d).IsTotalDimension));
         // the run is kept as a group on the view, and each dimension knows its group
-        var groups = new DimensionGroupEntityRepository(new QuickProvider<Element>(_view), new DimensionSchemaProvider(new SchemaFactory("DimensionRepository")), g => g.ID);
-        Guid groupId = new DimensionPersister(configuration, groups).SaveDimensions(dimensions, studs.Select(s => new ElementOrLinkedElement(s, _document).GetElementAndDocument()), true);
         DimensionGroup group = groups.Get(groupId.ToString()).Value;
         Assert.Equal(dimensions.Select(d => d.Id.Value), group.Dimensions);
         Assert.Equal(studs.Select(s => s.Id.Value), group.ElementsInDocument.Select(e => e.ElementId));
         Assert.Equal(groupId.ToString(), new EntityRepository<string>(new QuickProvider<Element>(dimensions[0]), Guid.Parse).Get().Single());
-        groups.Delete(groupId);
-        Assert.Empty(groups.Get());
 
-        var values = dimensions.Select(d => d.NumberOfSegments > 0
-            ? string.Join(" ", d.Segments.Cast<DimensionSegment>().Select(s => s.Value.Value.ToString("0.0")))
-            : d.Value.Value.ToString("0.0")).OrderBy(v => v).ToList();
-        Assert.Equal(new[] { "0.2 1.8 0.2", "2.2", "3.0" }, values);
-        // each dimension keeps the settings it was made with: the chain is no total, the others are
-        var persister = new DimensionSettingsPersister();
-        Assert.Equal(new[] { false, true, true }, dimensions.OrderBy(d => -d.NumberOfSegments).Select(d => persister.Provide(d).IsTotalDimension));
+        // modifying the group with another configuration measures its elements again, as a new group
+        var totalsOnly = Configuration();
+        var picked = dimensions[0];
+        using (var transaction = new Transaction(_document, "Modify"))
+        {
+            transaction.Start();
+            new DimensionManager(new EntityRepository<string>(new QuickProvider<Element>(picked), Guid.Parse), groups, null, null, null)
+                .Update(totalsOnly, SmartMeasurer(), new ElementMeasureBuilderByConfigurationFactory(null, parameters, new QuickProvider<Document>(_document), new QuickProvider<View>(_view)), parameters);
+            transaction.Commit();
+        }
+        Assert.All(dimensions, d => Assert.Null(_document.GetElement(d.Id)));
+        DimensionGroup modified = groups.Get().Single();
+        Assert.Equal(totalsOnly.ID, modified.ConfigID);
+        Assert.Equal("2.2, 3.0", Values(modified.Dimensions.Select(id => (Dimension)_document.GetElement(new ElementId(id)))));
     }
 
     private Measurement Along(XYZ direction, XYZ side, Element element, params XYZ[] points)

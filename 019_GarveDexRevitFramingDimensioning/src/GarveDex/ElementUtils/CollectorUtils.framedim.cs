@@ -9,5 +9,8 @@ namespace GarveDex.ElementUtils
         /// <summary>The materials of the element's geometry.</summary>
         public static List<Material> GetMaterials(Element element) =>
             element.GetMaterialIds(false).Select(element.Document.GetElement).OfType<Material>().ToList();
+
+        /// <summary>The document's element of that id, or null.</summary>
+        public static Element GetElement(Document doc, long id) => doc.GetElement(new ElementId(id));
     }
 }

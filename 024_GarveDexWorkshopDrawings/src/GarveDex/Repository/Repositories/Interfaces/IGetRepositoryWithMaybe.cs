@@ -6,10 +6,8 @@ namespace GarveDex.Repository.Repositories.Interfaces
     /// <summary>
     /// Reads all items, or one by its id as a value that may be missing.
     /// </summary>
-    public interface IGetRepositoryWithMaybe<T>
+    public interface IGetRepositoryWithMaybe<T> : IGetRepositoryWithId<T>
     {
-        List<T> Get();
-
         Maybe<T> Get(string id);
     }
 }
