@@ -1,4 +1,5 @@
 using Ac.Mui;
+using Localization = Ac.Mui.Localization;
 using GarveDex.Common.Excecutors.Implementations;
 using GarveDex.Common.ExtensionMethods;
 using GarveDex.Common.UI;

@@ -14,6 +14,7 @@ using GarveDex.Revit.FramingDimensioning.BusinessLogic.Factories;
 using GarveDex.Revit.FramingDimensioning.BusinessLogic.Factories.Helpers;
 using GarveDex.Revit.FramingDimensioning.BusinessLogic.Manager;
 using GarveDex.Revit.FramingDimensioning.BusinessLogic.Model.DTOs;
+using GarveDex.Revit.FramingDimensioning.BusinessLogic.Model.Rule;
 using GarveDex.Revit.FramingDimensioning.BusinessLogic.Service;
 using GarveDex.Revit.FramingDimensioning.Common.Messaging;
 using GarveDex.Revit.FramingDimensioning.Common.Pickers.Filters;

@@ -19,5 +19,7 @@ namespace GarveDex.CommonControls.UI.DialogService
         Cancel,
         Next,
         Back,
+        /// <summary>OK.</summary>
+        O,
     }
 }

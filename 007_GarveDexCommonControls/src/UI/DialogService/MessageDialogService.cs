@@ -19,6 +19,13 @@ namespace GarveDex.CommonControls.UI.DialogService
             return dialog.Show() == TaskDialogResult.Yes ? MessageDialogResult.Yes : MessageDialogResult.No;
         }
 
+        /// <summary>A message with an OK button; the task dialog has no place for the image.</summary>
+        public MessageDialogResult ShowOkDialogWithImage(string title, string message, MessageDialogResult defaultResult, object image)
+        {
+            new TaskDialog(title) { MainInstruction = message, CommonButtons = TaskDialogCommonButtons.Ok }.Show();
+            return MessageDialogResult.O;
+        }
+
         public MessageDialogResult ShowYesAppyToAllNoDialog(string title, string message)
         {
             var dialog = new TaskDialog(title) { MainInstruction = message, CommonButtons = TaskDialogCommonButtons.None };

@@ -14,6 +14,8 @@ namespace GarveDex.CollectionExtensions
 
         public T Value { get; }
 
+        public bool HasValue => Value != null;
+
         public static Maybe<T> Some(T value) => new Maybe<T>(value);
 
         public static Maybe<T> None() => new Maybe<T>(default);
