@@ -14,7 +14,6 @@ namespace GarveDex.Revit.FramingDimensioning.BusinessLogic.Factories
     /// </summary>
     public class ElementMeasureBuilderByConfigurationFactory : IFactory<IFactory<SystemMeasurementInfo, IEnumerable<ElementOrLinkedElement>>, MeasureConfiguration>
     {
-        private readonly MeasureGroupRepository _measureGroups;
         private readonly ISmartDimensionsAvailableParameterFilters _parameters;
         private readonly IProvider<Document> _docProvider;
         private readonly IProvider<View> _viewProvider;
@@ -22,7 +21,6 @@ namespace GarveDex.Revit.FramingDimensioning.BusinessLogic.Factories
         public ElementMeasureBuilderByConfigurationFactory(MeasureGroupRepository measureGroups, ISmartDimensionsAvailableParameterFilters parameters,
             IProvider<Document> docProvider, IProvider<View> viewProvider)
         {
-            _measureGroups = measureGroups;
             _parameters = parameters;
             _docProvider = docProvider;
             _viewProvider = viewProvider;

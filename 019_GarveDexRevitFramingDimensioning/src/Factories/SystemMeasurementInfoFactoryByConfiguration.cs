@@ -30,7 +30,6 @@ namespace GarveDex.Revit.FramingDimensioning.BusinessLogic.Factories
         private readonly MeasureConfiguration _configuration;
         private readonly IProvider<Document> _docProvider;
         private readonly IProvider<View> _viewProvider;
-        private readonly ISmartDimensionsAvailableParameterFilters _parametersProvider;
 
         public SystemMeasurementInfoFactoryByConfiguration(MeasureConfiguration configuration, IProvider<Document> docProvider,
             IProvider<View> viewProvider, ISmartDimensionsAvailableParameterFilters parametersProvider)
@@ -38,7 +37,6 @@ namespace GarveDex.Revit.FramingDimensioning.BusinessLogic.Factories
             _configuration = configuration;
             _docProvider = docProvider;
             _viewProvider = viewProvider;
-            _parametersProvider = parametersProvider;
         }
 
         public DimensionTypeProvider GetDimensionTypeProvider() => new DimensionTypeProvider(_docProvider);

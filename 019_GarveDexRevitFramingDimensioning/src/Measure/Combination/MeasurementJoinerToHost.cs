@@ -10,11 +10,9 @@ namespace GarveDex.Revit.FramingDimensioning.BusinessLogic.Measure.Combination
     /// </summary>
     public class MeasurementJoinerToHost
     {
-        private readonly View _view;
-
+        /// <param name="view">The view the measurements are made in.</param>
         public MeasurementJoinerToHost(View view)
         {
-            _view = view;
         }
 
         public void JoinToHost(MeasurementInfo info)

@@ -14,12 +14,10 @@ namespace GarveDex.Revit.FramingDimensioning.BusinessLogic.Measure.Combination.J
     public class JoinSameRuleDifferentTabsOnRespectiveSides
     {
         private readonly ElementMeasurerGeneric _measurer;
-        private readonly MeasurementManager _manager;
 
         public JoinSameRuleDifferentTabsOnRespectiveSides(ElementMeasurerGeneric measurer, MeasurementManager manager)
         {
             _measurer = measurer;
-            _manager = manager;
         }
 
         public void Join(SystemMeasurementInfo systemMeasure)
