@@ -27,6 +27,8 @@ using GarveDex.Revit.FramingDimensioning.Common.Factories;
 using GarveDex.Revit.FramingDimensioning.DataAccess.DimensionRepositories;
 using GarveDex.Revit.FramingDimensioning.DataAccess.EntityRepository;
 using System;
+using GarveDex.Revit.FramingDimensioning.BusinessLogic.Measure.Combination.JoinBetweenTabs;
+using GarveDex.Revit.FramingDimensioning.BusinessLogic.Model.Rule.Enumerations;
 using Xunit;
 
 namespace GarveDex.Tests.Dimensioning;
@@ -291,5 +293,27 @@ public class MeasurementTests
         Assert.Equal((int)ViewRuleGroupId.HostedPointBaseDetails, Group(new FamilyInstance { Host = host }));
         Assert.Equal((int)ViewRuleGroupId.PointBasedElement, Group(new FamilyInstance()));
         Assert.Equal(-1, Group(host));
+    }
+
+    [Fact]
+    public void ARulesMeasurementsFromItsDifferentTabsAreJoinedWhereTheyLieOnOneSideOnly()
+    {
+        var element = _document.Add(new FamilyInstance());
+        MeasurementInfo Info(ElementViewType position, VerticalDirection side, double x)
+        {
+            var info = new MeasurementInfo { RuleCategory = 7, ElementPositionInView = position, VerticalSide = side };
+            info.Measurements.Add(Along(XYZ.BasisX, XYZ.BasisZ, element, new XYZ(x, 0, 0), new XYZ(x + 1, 0, 0)));
+            return info;
+        }
+        var vertical = Info(ElementViewType.Vertical, VerticalDirection.Top, 0);
+        var horizontal = Info(ElementViewType.Horizontal, VerticalDirection.Top, 5);
+        var bottom = Info(ElementViewType.Section, VerticalDirection.Bottom, 9);
+        var system = new SystemMeasurementInfo { MeasureInfos = { vertical, horizontal, bottom } };
+
+        new JoinSameRuleDifferentTabsOnRespectiveSides(SmartMeasurer(), null).Join(system);
+
+        Assert.Equal(new[] { 0.0, 1.0, 5.0, 6.0 }, vertical.Measurements.Single().MeasureSegments.Select(m => m.Key.X));
+        Assert.Empty(horizontal.Measurements);
+        Assert.Single(bottom.Measurements);
     }
 }
