@@ -2,6 +2,7 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using GarveDex.Revit.Extentions.InsertElements;
 using GarveDex.Revit.FloorPlus.Commands;
+using GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 using GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices.Cut;
 
 namespace GarveDex.Revit.FloorPlus
@@ -26,6 +27,8 @@ namespace GarveDex.Revit.FloorPlus
                 switch (Action)
                 {
                     case nameof(cCutWithBeamEnds): result = new CutWithBeamEnds(uiDoc).CutBeamEnds(); break;
+                    case nameof(cSelectSameFramesInLevel): result = MultiHostSelectionService.SelectSameFramesByLevel(uiDoc); break;
+                    case nameof(cSelectFrameHostsInLevel): result = MultiHostSelectionService.SelectFramedHostInFramesByLevel(uiDoc); break;
                 }
             }
             finally

@@ -1,5 +1,9 @@
+using System.Collections.Generic;
+using System.Linq;
 using System.Xml.Serialization;
+using Autodesk.Revit.DB;
 using GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
+using GarveDex.Revit.FramingExtensions4D.Classes.Selection;
 
 namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses
 {
@@ -13,5 +17,22 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses
         public FramingHost FramingHost { get; set; }
 
         public TotalFrameLayerInfo LayerInfo { get; set; }
+
+        /// <summary>
+        /// The element is a frame element of this frame: of its host, and of its layer.
+        /// </summary>
+        public bool IsFrameOf(Element element)
+        {
+            var frame = ExtractFrameRelatedDataFromElement.GetFrameFromStud(element);
+            return frame != null && frame.FramingHost.UniqueId == FramingHost?.UniqueId && frame.LayerInfo?.Number == LayerInfo?.Number;
+        }
+
+        /// <summary>
+        /// The frame elements of this frame in the document.
+        /// </summary>
+        public List<FamilyInstance> GetAllFrameBeams(Document doc)
+        {
+            return AllProjectFrames.GetAllFrameElements(doc).OfType<FamilyInstance>().Where(IsFrameOf).ToList();
+        }
     }
 }

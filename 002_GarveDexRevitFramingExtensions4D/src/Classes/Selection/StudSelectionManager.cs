@@ -12,8 +12,7 @@ using System;
 using System.Collections.Generic;
 using GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 using GarveDex.ElementUtils.SelectionFilter;
-using GarveDex.Revit.FramingExtensions4D.Classes.Assembly.CreateUpdate.MultiHostAssembly;
-using GarveDex.Revit.FramingExtensions4D.Classes.Assembly.CreateUpdate.MultiHostAssembly.Persistance;
+using AdditionalElement = GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.AdditionalElement;
 
 namespace GarveDex.Revit.FramingExtensions4D.Classes.Selection;
 

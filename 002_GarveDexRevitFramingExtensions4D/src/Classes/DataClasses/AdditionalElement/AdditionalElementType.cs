@@ -1,0 +1,11 @@
+namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.AdditionalElement
+{
+    /// <summary>
+    /// The kind of an additional element that is added to a frame.
+    /// </summary>
+    public enum AdditionalElementType
+    {
+        Horizontal,
+        SupportStudVertical
+    }
+}
