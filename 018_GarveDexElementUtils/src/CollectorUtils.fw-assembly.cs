@@ -25,5 +25,13 @@ namespace GarveDex.ElementUtils
                 .Where(e => e.Name != view.Name)
                 .ToList();
         }
+
+        /// <summary>
+        /// The element of the id's value, null where the document has none.
+        /// </summary>
+        public static Element GetElement(Document doc, long id)
+        {
+            return GetElement(doc, new ElementId(id));
+        }
     }
 }

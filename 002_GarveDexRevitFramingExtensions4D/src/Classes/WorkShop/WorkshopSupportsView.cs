@@ -3,41 +3,31 @@ using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Structure;
-using BimCore;
 
 using System.IO;
 using GarveDex.Revit.FramingExtensions4D.Classes.XmlConfigurations;
-using GarveDex.Revit.FramingExtensions4D.Views.Supports.SupportsView;
 using GarveDex.Common.Persistance;
-using BimCore.FloorFraming;
 using System.Windows.Interop;
 using GarveDex.Revit.FramingExtensions4D.Forms.SmartAssemblies.DimensioningConfig;
 
 using GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.Managers.xx;
 using System.Windows;
 using System.Security.Cryptography;
-using GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.SmartAssemblyDimensionTypes;
 
 using GarveDex.CollectionExtensions;
-using GarveDex.Revit.Extentions.Selection;
 
 using GarveDex.ElementExtentions;
 using Autodesk.Revit.Exceptions;
 using GarveDex.Utilities.Extensions;
-using GarveDex.Utilities.Measurement;
-using GarveDex.BimTreeExtentions;
-using BimCore.Studs.BasicDimensioning;
 using GarveDex.ElementUtils;
-using GarveDex.Revit.FramingDimensioning.Dimensioning;
 using GarveDex.Revit.FramingDimensioning.BusinessLogic.Model.Rule;
 using GarveDex.Revit.FramingDimensioning.BusinessLogic;
 
 using GarveDex.Revit.FramingExtensions4D.Classes.Dimensions.SmartDimensionsIntegration;
 using GlobalCache = GarveDex.Revit.FramingExtensions4D.Classes.Cache.GlobalCache;
 using GarveDex.Utilities;
-using GarveDex.GeometryAnalyzer.Intersections;
+using AppDomainUtils = GarveDex.Utilities.AppDomainUtils;
 using System.Runtime.Caching;
-using GarveDex.Wpf.Extensions.Controls;
 using GarveDex.Revit.UnitUtilities;
 
 namespace GarveDex.Revit.FramingExtensions4D.Classes.WorkShop

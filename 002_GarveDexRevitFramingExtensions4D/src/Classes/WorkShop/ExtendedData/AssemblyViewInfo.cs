@@ -1,5 +1,8 @@
+using System.Collections.Generic;
+using System.Linq;
 using Autodesk.Revit.DB;
 using GarveDex.Revit.FramingDimensioning.BusinessLogic.Model.Rule.Global.Measure.CutParser.Model;
+using GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.VM;
 using GarveDex.Revit.FramingExtensions4D.Frame.Layers;
 
 namespace GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.ExtendedData
@@ -32,6 +35,16 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.ExtendedData
         public long ViewTemplateId { get; set; } = -1L;
 
         public bool IsMakeshiftAssembly { get; set; }
+
+        /// <summary>
+        /// The name of the view template the view was made with, as the document's template list shows it
+        /// (sheets as "number - name"), else the element's name; "" where the document has none.
+        /// </summary>
+        public string GetViewTemplateName(Document doc, List<ElementAndIdAndName> allViewTemplates)
+        {
+            var listed = allViewTemplates?.FirstOrDefault(t => t.ElementID != null && t.ElementID.Value == ViewTemplateId);
+            return listed?.Name ?? doc?.GetElement(new ElementId(ViewTemplateId))?.Name ?? "";
+        }
 
         public void PersistOn(View view)
         {
