@@ -2,7 +2,7 @@ using GarveDex.CommonControls.UI.TreeConfiguration.Classes;
 using GarveDex.Revit.FramingDimensioning.BusinessLogic.Model.Rule.Enumerations;
 using GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.VM;
 using Autodesk.Revit.DB;
-using GLOBAL_SETTINGS;
+using static GarveDex.Revit.FramingExtensions4D.GLOBAL_SETTINGS;
 using Prism.Events;
 using System;
 using System.ComponentModel;
@@ -10,6 +10,8 @@ using System.Linq;
 using System.Text;
 using System.Xml.Serialization;
 using Ac.Mui;
+using Localization = Ac.Mui.Localization;
+using TagOrientation = GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.SmartTags.Enums.TagOrientation;
 using GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.SmartTags.Enums;
 
 namespace GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.SmartTags
@@ -340,14 +342,14 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.SmartTags
         }
 
         /// <summary>
-        /// When only the boolean AvoidTagOverlap is set and the direction is still NoAvoid, it is
+        /// When only the boolean AvoidTagOverlap is set and the direction is still None, it is
         /// turned into a direction matching the orientation. A direction that is already chosen is
         /// never overwritten. This depends on PreferredPosition already holding its values when the
         /// orientation is assigned.
         /// </summary>
         private void SetupAvoidTagOverlapForOldConfigs(TagOrientation value)
         {
-            if (PreferredPosition.TagginRuleAvoidTagOverlap == TagginRuleAvoidTagOverlap.NoAvoid && PreferredPosition.AvoidTagOverlap)
+            if (PreferredPosition.TagginRuleAvoidTagOverlap == TagginRuleAvoidTagOverlap.None && PreferredPosition.AvoidTagOverlap)
             {
                 if (value == TagOrientation.Vertical)
                 {
