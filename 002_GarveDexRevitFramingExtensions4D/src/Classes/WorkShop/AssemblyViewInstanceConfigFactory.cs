@@ -3,10 +3,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.WorkShop;
 
 using GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.ExtendedData;
 using Autodesk.Revit.DB;
-using Ac.Products.Mech.Revit.UI.Modeless.SheetMgr.AssemblyView;
 using GarveDex.Revit.FramingDimensioning.BusinessLogic.Model.Rule;
-using FramingDimensioning.BusinessLogic.Model.Rule;
-using interoperability;
 using System.Collections.Generic;
 
     public class AssemblyViewInstanceConfigFactory
