@@ -5,7 +5,6 @@ using GarveDex.ElementUtils;
 using GarveDex.Revit.FramingDimensioning.BusinessLogic.Model.Rule.Global.Measure.CutParser.Model;
 using GarveDex.Revit.FramingExtensions4D.Classes.Assembly.Utils;
 using GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.ExtendedData;
-using GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.SmartAssemblies;
 using GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.SmartViews;
 using GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.VM;
 using Autodesk.Revit.DB;

@@ -1,7 +1,7 @@
 using Autodesk.Revit.DB;
 using GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.SmartViews;
 
-namespace GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.SmartAssemblies
+namespace GarveDex.Revit.FramingExtensions4D.Classes.Assembly.Utils
 {
     public static class SheetTemplateDecorator
     {

@@ -1,9 +1,10 @@
 using System.Collections.Generic;
 using Autodesk.Revit.DB;
+using GarveDex.Revit.FramingExtensions4D.Classes.WorkShop;
 using GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.ExtendedData;
 using GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.SmartViews;
 
-namespace GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.SmartAssemblies
+namespace GarveDex.Revit.FramingExtensions4D.Classes.Assembly.Utils
 {
     /// <summary>
     /// Views of framing assemblies, matched by what they keep of their making: view type, layer, template and
