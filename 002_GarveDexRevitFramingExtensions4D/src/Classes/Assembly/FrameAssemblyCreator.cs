@@ -88,6 +88,7 @@ using GarveDex.Revit.FramingExtensions4D.Classes.Framing.ConfigurationSystem.Com
 using GarveDex.Revit.FramingExtensions4D.Classes.Framing.ConfigurationSystem.Backups;
 using GarveDex.GlobalConstants.UI.PT.Nomenclature;
 using Ac.Mui;
+using Localization = Ac.Mui.Localization;
 using Brite.Controls;
 using PartType = GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.PartType;
 
