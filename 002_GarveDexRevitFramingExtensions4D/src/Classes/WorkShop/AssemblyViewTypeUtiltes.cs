@@ -105,7 +105,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.WorkShop;
 		/// </summary>
 		/// <param name="viewType"></param>
 		/// <returns></returns>
-		public static bool IsSchedule(RevitAssemblyViewType viewType)
+		public static bool IsSchedule(this RevitAssemblyViewType viewType)
 		{
 			if (viewType == RevitAssemblyViewType.ScheduleAssemblyViews ||
 				viewType == RevitAssemblyViewType.ScheduleNewMaterialTakeOff ||

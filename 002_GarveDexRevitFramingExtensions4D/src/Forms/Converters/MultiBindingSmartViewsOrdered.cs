@@ -7,7 +7,7 @@ using System.Windows.Data;
 using System.Windows.Markup;
 using Wpf.Extensions.Enums;
 using Classes.WorkShop;
-using BusinessLogic.Model.Rule.Global.Measure.CutParser.Model;
+using GarveDex.Revit.FramingDimensioning.BusinessLogic.Model.Rule.Global.Measure.CutParser.Model;
 
 /// <summary>
 ///     MultiBinding converter for RevitAssemblyViewType enum.
