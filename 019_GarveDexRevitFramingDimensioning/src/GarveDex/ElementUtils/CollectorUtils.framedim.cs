@@ -10,7 +10,5 @@ namespace GarveDex.ElementUtils
         public static List<Material> GetMaterials(Element element) =>
             element.GetMaterialIds(false).Select(element.Document.GetElement).OfType<Material>().ToList();
 
-        /// <summary>The document's element of that id, or null.</summary>
-        public static Element GetElement(Document doc, long id) => doc.GetElement(new ElementId(id));
     }
 }
