@@ -4,7 +4,6 @@ using System.Linq;
 using System.Xml.Serialization;
 using Ac.Revit.Framing4D.UI.ViewModels;
 using GarveDex.Wpf.Extensions.ObservableCollections;
-using GarveDex.Revit.FramingExtensions4D.Classes.Parts.Sheathing;
 using GarveDex.Revit.FramingExtensions4D.Forms.PartConfiguration.VM;
 
 namespace GarveDex.Revit.FramingExtensions4D.Forms.PartConfiguration.Model

@@ -1,6 +1,5 @@
 using Ac.Mui;
 using Ac.Revit.Framing4D.UI.ViewModels;
-using GarveDex.Revit.FramingExtensions4D.Classes.Parts.Sheathing;
 using GarveDex.Revit.FramingExtensions4D.Forms.PartConfiguration.Model;
 using System;
 using System.Collections.Generic;

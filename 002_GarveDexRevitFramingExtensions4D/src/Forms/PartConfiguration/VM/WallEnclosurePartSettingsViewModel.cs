@@ -1,7 +1,6 @@
 using Ac.Mui;
 using Ac.Revit.Framing4D.UI.ViewModels;
 using GarveDex.Revit.FramingExtensions4D.Classes;
-using GarveDex.Revit.FramingExtensions4D.Classes.Parts.Sheathing;
 using GarveDex.Revit.FramingExtensions4D.Forms.PartConfiguration.Model;
 using GarveDex.Revit.FramingExtensions4D.Forms.PartConfiguration.View;
 using GarveDex.Utilities;
