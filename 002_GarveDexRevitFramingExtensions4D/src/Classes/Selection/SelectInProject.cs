@@ -54,12 +54,12 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Selection
 
         /// <summary>
         /// The elements of the frames like the stud's frame (of the same layer of a host of the same type) whose
-        /// hosts stand on the level of the stud's host. The point is where the stud was picked.
+        /// hosts stand on the level of the stud's host.
         /// </summary>
-        public static void SelectSameFramesByLevel(UIDocument uiDoc, FamilyInstance stud, XYZ pickedPoint)
+        public static void SelectSameFramesByLevel(UIDocument uiDoc, FamilyInstance stud, WallAndFrames wallAndFrames)
         {
-            var host = ExtractFrameRelatedDataFromElement.GetFramedHostObjectFromStud(stud)?.DirectFrameHost;
-            var frame = ExtractFrameRelatedDataFromElement.GetFrameFromStud(stud);
+            var host = wallAndFrames?.FrameHost?.DirectFrameHost;
+            var frame = wallAndFrames?.Frames.FirstOrDefault();
             if (host == null || frame == null)
                 return;
             var elements = AllProjectFrames.GetAllFrameElements(uiDoc.Document).Where(e =>

@@ -94,7 +94,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices
         {
             try
             {
-                var selectedStud = StudSelectionManager.GetSingleStud(uiDoc, out var wallAndFrames);
+                var selectedStud = StudSelectionManager.GetSingleStud(uiDoc, out WallAndFrames wallAndFrames);
 
                 if (selectedStud != null)
                 {
