@@ -9,5 +9,6 @@ namespace GarveDex.ElementUtils
         /// <summary>The materials of the element's geometry.</summary>
         public static List<Material> GetMaterials(Element element) =>
             element.GetMaterialIds(false).Select(element.Document.GetElement).OfType<Material>().ToList();
+
     }
 }
