@@ -49,9 +49,9 @@ public class SelectFramesByLevelTests
         return stud;
     }
 
-    private ICollection<ElementId> Run(string action, Element picked)
+    private ICollection<ElementId> Run(string action, params Element[] picks)
     {
-        _model.UiApp.ActiveUIDocument.Selection.AddPick(picked.Id);
+        foreach (var picked in picks) _model.UiApp.ActiveUIDocument.Selection.AddPick(picked.Id);
         var core = new Core { UiApp = _model.UiApp, Action = action, TransactionName = action };
         core.StartProtected();
         Assert.Equal(Result.Succeeded, core.Result);
@@ -87,5 +87,19 @@ public class SelectFramesByLevelTests
         var selected = Run(nameof(cSelectFrameHostsInLevel), picked);
 
         Assert.Equal(new[] { wall.Id, otherFramed.Id }, selected.OrderBy(id => id.Value));
+    }
+
+    [Fact]
+    public void AFrameElementWhoseHostIsGoneCannotBePicked()
+    {
+        var level = new ElementId(900);
+        var gone = FramedWall(new ElementId(901));
+        var orphan = Stud(gone, "1");
+        _model.Document.Delete(gone.Id);
+        var wall = FramedWall(level);
+
+        var selected = Run(nameof(cSelectFrameHostsInLevel), orphan, Stud(wall, "1"));
+
+        Assert.Equal(new[] { wall.Id }, selected);
     }
 }
