@@ -1,10 +1,27 @@
+using System.Xml.Serialization;
+using GarveDex.Revit.FramingExtensions4D.Classes.Framing.Update.TopBottomPlates.Model;
+
 namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig
 {
     /// <summary>
     /// The framing settings of a layer: the configuration a frame was made with, in parts.
     /// </summary>
-    public class DefaultFrameInfo
+    public partial class DefaultFrameInfo
     {
         public CommonFramingSettings DefaultCommonFramingSettings { get; set; } = new CommonFramingSettings();
+
+        public VerticalStudsInfo DefaultVerticalStudsInfo { get; set; } = new VerticalStudsInfo();
+
+        public WallOffsetsInfo DefaultWallOffsetsInfo { get; set; } = new WallOffsetsInfo();
+
+        public WallCommonInfo DefaultWallCommonInfo { get; set; } = new WallCommonInfo();
+
+        public PlateSettings TopPlateSettings { get; set; } = new PlateSettings();
+
+        public PlateSettings BottomPlateSettings { get; set; } = new PlateSettings();
+
+        public PlateSettings TopCoverSettings { get; set; } = new PlateSettings();
+
+        public PlateSettings BottomPadSettings { get; set; } = new PlateSettings();
     }
 }

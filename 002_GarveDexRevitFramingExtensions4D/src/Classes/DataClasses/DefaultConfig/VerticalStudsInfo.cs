@@ -1,0 +1,53 @@
+using System.Linq;
+using System.Xml.Serialization;
+using Autodesk.Revit.DB;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Config;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Util;
+
+namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig
+{
+    /// <summary>
+    /// The vertical studs of a framing configuration: their type, and how they are spaced along the frame.
+    /// </summary>
+    public class VerticalStudsInfo : RuleParameterTypeInfoBase
+    {
+        public VerticalStudsInfo()
+        {
+            GroupName = "GroupVerticalStuds";
+        }
+
+        public SpacingType StudSpacingType { get; set; }
+
+        public SpacingType FirstStudSpacingType { get; set; }
+
+        /// <summary>The spacing between studs.</summary>
+        public double Spacing { get; set; }
+
+        /// <summary>The distance of the first stud from the start.</summary>
+        public double SPLM { get; set; }
+
+        /// <summary>The offset of the first stud at the left end.</summary>
+        public double DGL1 { get; set; }
+
+        /// <summary>The offset of the first stud at the right end.</summary>
+        public double DGR1 { get; set; }
+
+        public bool SameStartEndOffset { get; set; }
+
+        /// <summary>The framing types that the configuration's material offers, for the noggings' type lists.</summary>
+        [XmlIgnore]
+        public BeamTypesCahce MaterialClassTypes { get; set; }
+
+        /// <summary>
+        /// The stud type of the configuration in the document: found by its unique id, else by family and type name.
+        /// </summary>
+        public FamilySymbol GetDefaultSymbol(Document doc, double layerWidth)
+        {
+            if (!string.IsNullOrEmpty(TypeUID) && doc.GetElement(TypeUID) is FamilySymbol symbol)
+                return symbol;
+
+            return new FilteredElementCollector(doc).OfClass(typeof(FamilySymbol)).Cast<FamilySymbol>()
+                .FirstOrDefault(x => x.Name == TypeName && x.FamilyName == TypeFamilyName);
+        }
+    }
+}

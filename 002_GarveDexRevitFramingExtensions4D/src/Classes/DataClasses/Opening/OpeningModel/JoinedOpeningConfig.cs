@@ -1,0 +1,41 @@
+using System;
+using System.IO;
+using Autodesk.Revit.DB.Structure;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.LayeredConfigs;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.OpeningModel.Configurations;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Util;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel;
+
+namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Opening.OpeningModel
+{
+    /// <summary>
+    /// A named configuration of how two openings that stand side by side are framed where they join. Kept as an
+    /// XML file in the joined openings folder of its framing configuration.
+    /// </summary>
+    public class JoinedOpeningConfig : IXmlConfigurationBase
+    {
+        public string GUID { get; set; } = Guid.NewGuid().ToString();
+
+        public string ConfigurationName { get; set; }
+
+        public bool IsValid { get; set; } = true;
+
+        public OpeningOpeningJoinType JoinType { get; set; } = OpeningOpeningJoinType.Invalid;
+
+        /// <summary>The folder of the joined opening configurations of a framing configuration, made if asked.</summary>
+        public static string GetPath(FrameConfigurationData confData, bool createIfNotExist)
+        {
+            var path = Path.Combine(FrameInfoOpeningConfig.GetPath(confData), "Joined Openings");
+            if (createIfNotExist)
+                Directory.CreateDirectory(path);
+            return path;
+        }
+
+        /// <summary>
+        /// Whether every type that the configuration names is in the project; the configuration names none of its own
+        /// yet, so it is valid for any material.
+        /// </summary>
+        public bool IsAllOpeningTypesValid(StructuralMaterialType materialType, BeamTypesCahce beamCache, TypesFilter typesFilter) => true;
+    }
+}

@@ -1,0 +1,13 @@
+using GarveDex.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.Model;
+
+namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing.Update.TopBottomPlates.Model
+{
+    /// <summary>
+    /// The plates of one row of a frame (top plates, bottom plates, top cover or bottom pad): the block of framing
+    /// elements that makes them.
+    /// </summary>
+    public class PlateSettings
+    {
+        public CustomConnectionBase Block { get; set; } = new CustomConnectionBase();
+    }
+}
