@@ -1,3 +1,6 @@
+using System.Linq;
+using Autodesk.Revit.DB;
+
 namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig
 {
     /// <summary>
@@ -17,5 +20,18 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig
         public double Width { get; set; }
 
         public double Depth { get; set; }
+
+        /// <summary>
+        /// The type in the document: found by its unique id, else by family and type name; null when the document
+        /// doesn't hold it.
+        /// </summary>
+        public FamilySymbol GetDefaultSymbol(Document doc, double layerWidth)
+        {
+            if (!string.IsNullOrEmpty(TypeUID) && doc.GetElement(TypeUID) is FamilySymbol symbol)
+                return symbol;
+
+            return new FilteredElementCollector(doc).OfClass(typeof(FamilySymbol)).Cast<FamilySymbol>()
+                .FirstOrDefault(x => x.Name == TypeName && x.FamilyName == TypeFamilyName);
+        }
     }
 }

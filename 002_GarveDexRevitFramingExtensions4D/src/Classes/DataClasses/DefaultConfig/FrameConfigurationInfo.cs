@@ -1,5 +1,8 @@
 using System;
 using System.IO;
+using System.Linq;
+using Autodesk.Revit.DB;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Util;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.LayeredConfigs;
 using GarveDex.Revit.FramingExtensions4D.Classes.Utils;
 using GarveDex.Utilities.AppDomainUtils;
@@ -40,6 +43,18 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig
             {
                 return false;
             }
+        }
+
+        /// <summary>
+        /// Whether the document holds every type that the configuration's sections name; the configuration is valid
+        /// only then.
+        /// </summary>
+        public bool IsAllTypesValid(Document doc, BeamTypesCahce beamCache, BeamTypesCahce globalDetails)
+        {
+            var types = new CommonTypeInfoBase[]
+                { DefaultCommonFramingSettings, DefaultCommonFramingSettings.HorizontalPlatesTypeInfo, DefaultVerticalStudsInfo };
+            IsValid = types.All(x => string.IsNullOrEmpty(x?.TypeName) || x.GetDefaultSymbol(doc, x.Width) != null);
+            return IsValid;
         }
 
         public void DeleteFile()

@@ -1,6 +1,4 @@
-using System.Linq;
 using System.Xml.Serialization;
-using Autodesk.Revit.DB;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Config;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Util;
 
@@ -37,17 +35,5 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig
         /// <summary>The framing types that the configuration's material offers, for the noggings' type lists.</summary>
         [XmlIgnore]
         public BeamTypesCahce MaterialClassTypes { get; set; }
-
-        /// <summary>
-        /// The stud type of the configuration in the document: found by its unique id, else by family and type name.
-        /// </summary>
-        public FamilySymbol GetDefaultSymbol(Document doc, double layerWidth)
-        {
-            if (!string.IsNullOrEmpty(TypeUID) && doc.GetElement(TypeUID) is FamilySymbol symbol)
-                return symbol;
-
-            return new FilteredElementCollector(doc).OfClass(typeof(FamilySymbol)).Cast<FamilySymbol>()
-                .FirstOrDefault(x => x.Name == TypeName && x.FamilyName == TypeFamilyName);
-        }
     }
 }

@@ -4,7 +4,7 @@ using Xunit;
 
 namespace GarveDex.Tests.Framing.Data;
 
-public class StudTypeOfConfigurationTests
+public class ConfigurationTypesInDocumentTests
 {
     [Fact]
     public void TheStudTypeIsFoundByItsUniqueIdElseByFamilyAndTypeName()
@@ -18,5 +18,20 @@ public class StudTypeOfConfigurationTests
 
         studs.TypeUID = other.UniqueId;
         Assert.Same(other, studs.GetDefaultSymbol(doc, 0.15));
+    }
+
+    [Fact]
+    public void AConfigurationIsValidOnlyWhileTheDocumentHoldsEveryTypeItNames()
+    {
+        var doc = new Document();
+        var config = new FrameConfigurationInfo();
+        config.DefaultVerticalStudsInfo.TypeFamilyName = "Stud";
+        config.DefaultVerticalStudsInfo.TypeName = "45x145";
+
+        Assert.False(config.IsAllTypesValid(doc, null, null));
+        Assert.False(config.IsValid);
+
+        doc.Add(new FamilySymbol { Name = "45x145", FamilyName = "Stud" });
+        Assert.True(config.IsAllTypesValid(doc, null, null));
     }
 }
