@@ -5,8 +5,6 @@ using GarveDex.Common.Excecutors.AppDomainBasedStatic;
 using GarveDex.ElementUtils;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig;
-using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.FrameEnds;
-using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Sorting;
 using GarveDex.Revit.FramingExtensions4D.Classes.Framing.Update;
 using GarveDex.Revit.FramingExtensions4D.Classes.Utils;
 using GarveDex.Revit.FramingExtensions4D.Forms;

@@ -6,7 +6,6 @@ using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Opening;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Opening.OpeningModel;
-using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Sorting;
 using GarveDex.Revit.FramingExtensions4D.Classes.Framing.Update;
 using GarveDex.Revit.FramingExtensions4D.Classes.Selection;
 using GarveDex.Revit.FramingExtensions4D.Classes.Utils;

@@ -12,7 +12,6 @@ using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Openi
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.OpeningModel.Configurations;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Opening;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Opening.OpeningModel;
-using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Sorting;
 using GarveDex.Revit.FramingExtensions4D.Classes.Framing.Update;
 using GarveDex.Revit.FramingExtensions4D.Classes.Selection;
 using GarveDex.Revit.FramingExtensions4D.Classes.Utils;

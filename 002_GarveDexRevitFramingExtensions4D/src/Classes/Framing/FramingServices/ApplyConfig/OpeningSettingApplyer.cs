@@ -3,7 +3,6 @@ using GarveDex.ProgressBar;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.OpeningModel.Configurations;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Opening;
-using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Sorting;
 using GarveDex.Revit.FramingExtensions4D.Classes.Framing.Update;
 using Autodesk.Revit.DB;
 using AcHWall = Autodesk.Revit.DB.Wall;
