@@ -11,7 +11,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig
     {
         public VerticalStudsInfo()
         {
-            GroupName = "GroupVerticalStuds";
+            GroupName = nameof(VerticalStudsInfo);
         }
 
         public SpacingType StudSpacingType { get; set; }

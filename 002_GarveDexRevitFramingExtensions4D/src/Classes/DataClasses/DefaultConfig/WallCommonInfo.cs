@@ -8,7 +8,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig
     {
         public WallCommonInfo()
         {
-            GroupName = "GroupWallCommon";
+            GroupName = nameof(WallCommonInfo);
         }
     }
 }

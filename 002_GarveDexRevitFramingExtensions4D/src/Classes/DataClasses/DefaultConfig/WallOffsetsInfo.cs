@@ -7,7 +7,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig
     {
         public WallOffsetsInfo()
         {
-            GroupName = "GroupWallOffsets";
+            GroupName = nameof(WallOffsetsInfo);
         }
 
         public WallOffsets Offsets { get; set; } = new WallOffsets();
