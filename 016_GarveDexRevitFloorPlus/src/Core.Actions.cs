@@ -7,6 +7,7 @@ using GarveDex.Revit.Extentions.Utilities;
 using GarveDex.Revit.FloorPlus.Commands;
 using GarveDex.Revit.FloorPlus.Commands.Workshop;
 using GarveDex.Revit.FramingExtensions4D;
+using GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 using GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices.Cut;
 using GarveDex.Revit.FramingExtensions4D.Classes.Mark.Numbering;
 using GarveDex.Revit.FramingExtensions4D.Classes.Utils;
@@ -39,6 +40,8 @@ namespace GarveDex.Revit.FloorPlus
                     case nameof(cFrameHostNumbering): result = SortMarkCategory(GLOBAL_STATE.GetBuiltinCategoryOfTool()); break;
                     case nameof(cPartNumbering): result = SortMarkCategory(BuiltInCategory.OST_Parts); break;
                     case nameof(cElementsBatchNumbering): result = ElementBatchNumberingConfig.ShowForFramingIntegration(UiApp); break;
+                    case nameof(cSelectSameFramesInLevel): result = MultiHostSelectionService.SelectSameFramesByLevel(uiDoc); break;
+                    case nameof(cSelectFrameHostsInLevel): result = MultiHostSelectionService.SelectFramedHostInFramesByLevel(uiDoc); break;
                 }
             }
             finally
