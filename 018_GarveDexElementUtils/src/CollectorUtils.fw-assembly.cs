@@ -29,7 +29,7 @@ namespace GarveDex.ElementUtils
         /// <summary>
         /// The element of the id's value, null where the document has none.
         /// </summary>
-        public static Element GetElement(Document doc, long id)
+        public static Element GetElement(this Document doc, long id)
         {
             return GetElement(doc, new ElementId(id));
         }

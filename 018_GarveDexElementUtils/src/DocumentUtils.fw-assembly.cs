@@ -56,5 +56,13 @@ namespace GarveDex.ElementUtils
                 doc.DeleteElements(new[] { uniqueId });
             }
         }
+
+        /// <summary>
+        /// Deletes the elements of the ids in one call.
+        /// </summary>
+        public static void DeleteElements(this List<ElementId> ids, Document doc)
+        {
+            doc.Delete(ids);
+        }
     }
 }

@@ -25,7 +25,7 @@ namespace GarveDex.ElementUtils
         /// The element the user picks, with the prompt shown; a cancelled pick gives null where nullOnCancel is set,
         /// and raises the cancellation otherwise.
         /// </summary>
-        public static Element PromptUserToSelectInModel(UIDocument uiDoc, ObjectType objectType, ISelectionFilter filter, string message, bool nullOnCancel)
+        public static Element PromptUserToSelectInModel(this UIDocument uiDoc, ObjectType objectType, ISelectionFilter filter, string message, bool nullOnCancel)
         {
             try
             {

@@ -14,6 +14,7 @@ using GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.VM;
 using GarveDex.Revit.FramingExtensions4D.Forms.FramingDimensioning.UI.ViewModels.TreeViewModels;
 using GarveDex.Revit.FramingExtensions4D.Forms.SmartAssemblies.DimensioningConfig;
 using GarveDex.Utilities;
+using AppDomainUtils = GarveDex.Utilities.AppDomainUtils;
 using Autodesk.Revit.DB;
 using System;
 using System.Collections.Generic;

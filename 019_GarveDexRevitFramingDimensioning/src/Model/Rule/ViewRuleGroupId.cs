@@ -21,5 +21,16 @@ namespace GarveDex.Revit.FramingDimensioning.BusinessLogic.Model.Rule
         Columns = 4,
 
         LineBased = 6,
+
+        // The names the smart tags' rules give the same groups.
+        Surface_Forms = PointFaceBased,
+
+        Point_based_Elements = PointBasedElement,
+
+        PointBasedHost = HostedPointBaseDetails,
+
+        Column_Extension = Columns,
+
+        Line_based_Elements = LineBased,
     }
 }

@@ -2,6 +2,8 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Xml.Linq;
+using Autodesk.Revit.DB;
+using GarveDex.Revit.FramingDimensioning.DataAccess.ConfigurationRepositories;
 using GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.VM;
 
 namespace GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.SmartTags
@@ -14,6 +16,14 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.SmartTags
         public static string GetPath()
         {
             return Path.Combine(GLOBAL_PARAMETERS.GetRootFolderOfWorkshopAndDimensioning(), "SmartTags", GLOBAL_PARAMETERS.CONF_PREFIX);
+        }
+
+        /// <summary>
+        /// The tagging configurations of the folder, read and saved whole.
+        /// </summary>
+        public static ConfigurationFileRepository<TaggingConfiguration> GetRepository()
+        {
+            return new ConfigurationFileRepository<TaggingConfiguration>(GetPath());
         }
 
         /// <summary>
@@ -41,6 +51,37 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.SmartTags
             }
 
             return configurations;
+        }
+
+        /// <summary>
+        /// The tag types of the open document a rule can tag the category's elements with, by unique id and
+        /// "family: type" name. Every tag category's types are offered, as a multi-category tag tags any category.
+        /// </summary>
+        public static List<GuidAndName> GetTagTypes(long category)
+        {
+            return TypesOfOpenDocument<FamilySymbol>(s => s.Category != null && s.Category.IsTagCategory);
+        }
+
+        /// <summary>
+        /// The multi-rebar annotation types of the open document.
+        /// </summary>
+        public static List<GuidAndName> GetMultiRebarAnnotationTypes()
+        {
+            return TypesOfOpenDocument<MultiReferenceAnnotationType>(t => true);
+        }
+
+        private static List<GuidAndName> TypesOfOpenDocument<T>(System.Func<T, bool> filter) where T : ElementType
+        {
+            Document doc = GLOBAL_SETTINGS.DocumentStatic;
+            if (doc == null)
+            {
+                return new List<GuidAndName>();
+            }
+
+            return new FilteredElementCollector(doc).OfClass(typeof(T)).Cast<T>().Where(filter)
+                .Select(t => new GuidAndName(t.UniqueId, t.FamilyName + ": " + t.Name))
+                .OrderBy(t => t.Name)
+                .ToList();
         }
     }
 }

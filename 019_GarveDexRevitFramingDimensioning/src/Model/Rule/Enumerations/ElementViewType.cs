@@ -15,6 +15,22 @@ namespace GarveDex.Revit.FramingDimensioning.BusinessLogic.Model.Rule.Enumeratio
         
         ParallelSection = 16,
 
-        NearestElement = 32
+        NearestElement = 32,
+
+        FrontView = 64,
+
+        TopView = 128,
+
+        FormworkView = 256,
+
+        Operator = 512,
+
+        Operator2nd = 1024,
+
+        Endpoints = 2048,
+
+        ThreeOrMoreEndpoints = 4096,
+
+        Nearest = NearestElement
     }
 }

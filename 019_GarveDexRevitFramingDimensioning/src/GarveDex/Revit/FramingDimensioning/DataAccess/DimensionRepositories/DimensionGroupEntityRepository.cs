@@ -61,4 +61,11 @@ namespace GarveDex.Revit.FramingDimensioning.DataAccess.DimensionRepositories
         {
         }
     }
+
+    public class SmartTagsSchemaProvider : DimensionSchemaProvider
+    {
+        public SmartTagsSchemaProvider(SchemaFactory factory) : base(factory)
+        {
+        }
+    }
 }
