@@ -11,5 +11,18 @@ namespace GarveDex.Revit.FramingExtensions4D
         {
             return IsFloor() ? BuiltInCategory.OST_Floors : IsRoof() ? BuiltInCategory.OST_Roofs : BuiltInCategory.OST_Walls;
         }
+
+        /// <summary>
+        /// The kind of host the running tool frames as the framing parameters and image names write it: Wall, Floor or Roof.
+        /// </summary>
+        public static string GetToolFrameHostString()
+        {
+            return IsFloor() ? "Floor" : IsRoof() ? "Roof" : "Wall";
+        }
+
+        public static string GetFrameHostString()
+        {
+            return GetToolFrameHostString();
+        }
     }
 }
