@@ -4,7 +4,6 @@ using GarveDex.Revit.FramingExtensions4D.Classes.Parts.Merge;
 using GarveDex.Revit.FramingExtensions4D.Forms.PartConfiguration.View;
 using GarveDex.Revit.FramingExtensions4D.Forms.PartConfiguration.VM.PartConfiguration.Split_Part_Tool;
 using GarveDex.Wpf.Extensions.Attributes;
-using GarveDex.Wpf.Extensions.Controls.Base;
 using Prism.Commands;
 using System.Windows.Controls;
 using System.Windows;

@@ -9,10 +9,11 @@ namespace GarveDex.Common.UI
     public static class ConfigurabelWindowSettingsAutomatic
     {
         /// <summary>
-        /// Restores the window's size and location kept in the file in the tool's settings folder, and keeps them
-        /// there again when it closes. A missing or unreadable file leaves the window as it is.
+        /// Restores the window's size and location kept in the file in the tool's settings folder (when
+        /// saveSizeAndLocation), and keeps them there again when it closes (when saveStateOnClose). A missing or
+        /// unreadable file leaves the window as it is.
         /// </summary>
-        public static void BindWindowSettingsToFile(this Window window, string fileName, bool restoreSize, bool restoreLocation)
+        public static void BindWindowSettingsToFile(this Window window, string fileName, bool saveSizeAndLocation, bool saveStateOnClose)
         {
             string path = ApplicationData.GetFileName(fileName, false);
             try
@@ -21,13 +22,10 @@ namespace GarveDex.Common.UI
                 {
                     XElement settings = XDocument.Load(path).Root;
                     double Read(string name) => double.Parse(settings.Element(name).Value, CultureInfo.InvariantCulture);
-                    if (restoreSize)
+                    if (saveSizeAndLocation)
                     {
                         window.Width = Read("Width");
                         window.Height = Read("Height");
-                    }
-                    if (restoreLocation)
-                    {
                         window.WindowStartupLocation = WindowStartupLocation.Manual;
                         window.Left = Read("Left");
                         window.Top = Read("Top");
@@ -38,6 +36,10 @@ namespace GarveDex.Common.UI
             {
             }
 
+            if (!saveStateOnClose)
+            {
+                return;
+            }
             window.Closing += (sender, e) =>
             {
                 Rect bounds = window.RestoreBounds;

@@ -17,6 +17,15 @@ namespace GarveDex.HelpWindow.ToolTipModlessWindow
 
         private Point _lastLocation = new Point(double.NaN, double.NaN);
 
+        /// <summary>
+        /// Whether the framing tool's windows can show help: the application holds the helper style
+        /// ("MainWindowHelperStyle") that the framing windows take then.
+        /// </summary>
+        public static bool IsFramingToolSupported()
+        {
+            return Application.Current?.TryFindResource("MainWindowHelperStyle") is Style;
+        }
+
         protected override void OnSourceInitialized(EventArgs e)
         {
             base.OnSourceInitialized(e);
