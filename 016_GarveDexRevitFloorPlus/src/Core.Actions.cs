@@ -7,6 +7,7 @@ using GarveDex.Revit.Extentions.Utilities;
 using GarveDex.Revit.FloorPlus.Commands;
 using GarveDex.Revit.FloorPlus.Commands.Workshop;
 using GarveDex.Revit.FramingExtensions4D;
+using GarveDex.Revit.FramingExtensions4D.Classes.Assembly;
 using GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 using GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices.Cut;
 using GarveDex.Revit.FramingExtensions4D.Classes.Mark.Numbering;
@@ -42,6 +43,7 @@ namespace GarveDex.Revit.FloorPlus
                     case nameof(cElementsBatchNumbering): result = ElementBatchNumberingConfig.ShowForFramingIntegration(UiApp); break;
                     case nameof(cSelectSameFramesInLevel): result = MultiHostSelectionService.SelectSameFramesByLevel(uiDoc); break;
                     case nameof(cSelectFrameHostsInLevel): result = MultiHostSelectionService.SelectFramedHostInFramesByLevel(uiDoc); break;
+                    case nameof(Commands.Assembly.cOpenSheet): result = OpenAssemblySheetView.PromptToOpenAssemblySheetView(uiDoc, true); break;
                 }
             }
             finally

@@ -1,4 +1,5 @@
 using GarveDex.Repository.Configuration;
+using GarveDex.Revit.FramingExtensions4D.Classes.Dimensions.SmartDimensionsIntegration;
 using GarveDex.Utilities.AppDomainUtils;
 using GarveDex.Utilities.SerializationUtils;
 using System;
@@ -14,6 +15,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Forms.SmartAssemblies.DimensioningC
     {
         public string GUID { get; set; } = Guid.NewGuid().ToString();
         public string ConfigurationName { get; set; } = "";
+        public SmartDimensionsSettings SmartDimensionSettings { get; set; } = new();
 
         public event PropertyChangedEventHandler PropertyChanged;
 

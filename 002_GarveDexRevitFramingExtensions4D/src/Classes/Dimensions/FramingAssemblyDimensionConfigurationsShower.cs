@@ -1,0 +1,36 @@
+using GarveDex.Revit.FramingExtensions4D.Forms.FramingDimensioning.UI.ViewModels;
+using GarveDex.Revit.FramingExtensions4D.Forms.FramingDimensioning.UI.Views;
+
+namespace GarveDex.Revit.FramingExtensions4D.Classes.Dimensions
+{
+    /// <summary>
+    /// Opens the smart dimensions configuration window of the framing assemblies.
+    /// </summary>
+    public class FramingAssemblyDimensionConfigurationsShower
+    {
+        /// <summary>
+        /// Shows the window on the configuration of the given name; gives back the one chosen last (the given name
+        /// when the window was cancelled) and the window's result.
+        /// </summary>
+        public bool? ShowDimensioningConfigWindow(bool isSelectionOnly, string currentConfigurationName, out string lastSelectedConfigurationName)
+        {
+            var viewModel = new DimensionConfigurationMainViewModel(currentConfigurationName);
+            bool? result = ShowView(viewModel);
+            lastSelectedConfigurationName = result == true ? viewModel.SelectedConfiguration?.Name : currentConfigurationName;
+            return result;
+        }
+
+        /// <summary>
+        /// The form the configuration windows' settings hold: a configuration name, or anything else for none.
+        /// </summary>
+        public bool? ShowDimensioningConfigWindow(bool isSelectionOnly, object configuration)
+        {
+            return ShowDimensioningConfigWindow(isSelectionOnly, configuration as string, out _);
+        }
+
+        private static bool? ShowView(DimensionConfigurationMainViewModel viewModel)
+        {
+            return new DimensionConfigurationMainView(viewModel).ShowDialog();
+        }
+    }
+}
