@@ -1,47 +1,79 @@
+using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
+using GarveDex.ElementExtentions;
+using GarveDex.Global;
+using GarveDex.Revit.Extentions.InsertElements;
+using GarveDex.Revit.Extentions.Utilities;
 using GarveDex.Revit.FloorPlus.Commands;
-using GarveDex.Revit.FloorPlus.Commands.Assembly;
-using GarveDex.Revit.FloorPlus.Commands.IdenticalHosts;
-using GarveDex.Revit.FloorPlus.Commands.Modify;
-using GarveDex.Revit.FramingExtensions4D.Classes.Analysis.Frame.IdenticalHosts;
+using GarveDex.Revit.FloorPlus.Commands.Workshop;
+using GarveDex.Revit.FramingExtensions4D;
 using GarveDex.Revit.FramingExtensions4D.Classes.Assembly;
 using GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
-using GarveDex.Revit.FramingExtensions4D.Classes.Framing.Studs.Services;
+using GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices.Cut;
+using GarveDex.Revit.FramingExtensions4D.Classes.Mark.Numbering;
+using GarveDex.Revit.FramingExtensions4D.Classes.Utils;
+using GarveDex.Revit.FramingExtensions4D.SortMark.BuisnessLogic;
+using GarveDex.Revit.FramingExtensions4D.SortMark.BuisnessLogic.BatchNumbering;
+using GarveDex.Revit.FramingExtensions4D.SortMark.Dto;
 
 namespace GarveDex.Revit.FloorPlus
 {
     public partial class Core
     {
         /// <summary>
-        /// Runs the framing engine's entry point of the action, with the floor tool's settings in force.
+        /// Runs the framing engine's entry point of the action, with the floor tool's settings in force, in the one
+        /// transaction that the engine commits between its steps (none for an action that runs outside transactions).
         /// </summary>
         partial void RunAction(ref Result result)
         {
             var uiDoc = UiApp.ActiveUIDocument;
             FloorToolIdentity.SetStaticFields(uiDoc.Document);
+            if (IsStartTransaction)
+            {
+                GlobalTransaction.Transaction = new Transaction(uiDoc.Document, TransactionName);
+                GlobalTransaction.StartTransaction();
+            }
             try
             {
                 switch (Action)
                 {
-                    case nameof(cFramingConfiguration): result = MultiHostMiscServices.OpenFramingConfigurationWindow(uiDoc.Document); break;
-                    case nameof(cModifyFrame): result = MultiHostMiscServices.ModifyFrame(uiDoc); break;
-                    case nameof(cModifyMultipleFrames): result = MultiHostMiscServices.ModifyMultipleFrames(uiDoc); break;
-                    case nameof(cModifyStructuralConnections): result = MultiHostMiscServices.ModifyMultipleConnections(uiDoc); break;
-                    case nameof(cChangeFramingParametersDEBUG): result = MultiHostMiscServices.PromptToChangeFramingParameters(uiDoc); break;
-                    case nameof(cChageWallJoinTParametersDEBUG): result = MultiHostMiscServices.PromptToChangeWallJoin(uiDoc); break;
-                    case nameof(cSaveFramingAsConfiguration): result = MultiHostMiscServices.SaveConfigFromFrame(uiDoc); break;
-                    case nameof(cSaveOpeningConfiguration): result = MultiHostMiscServices.SaveOpeningConfigFromFrame(uiDoc); break;
-                    case nameof(cSelectFrameHostsInLevel): result = MultiHostSelectionService.SelectFramedHostInFramesByLevel(uiDoc); break;
+                    case nameof(cCutWithBeamEnds): result = new CutWithBeamEnds(uiDoc).CutBeamEnds(); break;
+                    case nameof(cFrameHostNumbering): result = SortMarkCategory(GLOBAL_STATE.GetBuiltinCategoryOfTool()); break;
+                    case nameof(cPartNumbering): result = SortMarkCategory(BuiltInCategory.OST_Parts); break;
+                    case nameof(cElementsBatchNumbering): result = ElementBatchNumberingConfig.ShowForFramingIntegration(UiApp); break;
                     case nameof(cSelectSameFramesInLevel): result = MultiHostSelectionService.SelectSameFramesByLevel(uiDoc); break;
-                    case nameof(cOpenSheet): result = OpenAssemblySheetView.PromptToOpenAssemblySheetView(uiDoc, true); break;
-                    case nameof(cCopyFrame): result = CopyToFrameService.CopyAndAddToFrame(uiDoc); break;
-                    case nameof(cFrameSimilarAllLayers): result = SimilarHostFramer.PromptToFrameIdentical(uiDoc, TransactionName, true); break;
+                    case nameof(cSelectFrameHostsInLevel): result = MultiHostSelectionService.SelectFramedHostInFramesByLevel(uiDoc); break;
+                    case nameof(Commands.Assembly.cOpenSheet): result = OpenAssemblySheetView.PromptToOpenAssemblySheetView(uiDoc, true); break;
                 }
             }
             finally
             {
+                GlobalTransaction.CommitOnlyTransaction();
                 FloorToolIdentity.UnSetStaticFields();
             }
+        }
+
+        /// <summary>
+        /// Numbers the elements of the category (the selected ones, where more than one is) by the sort and mark
+        /// configuration of the user's folder that the sort and mark form chooses, in the action's transaction.
+        /// </summary>
+        private Result SortMarkCategory(BuiltInCategory bic)
+        {
+            var path = SortMarkLink.GetUserSortMarkPath();
+            QrBarcodeConfiguration.AcRevitSortMarkCoreCoreGetActiveConfigurationsLocation = () => path;
+            var doc = UiApp.ActiveUIDocument.Document;
+            var data = MarkingController.Init(new DocumentContainer(UiApp, false, true))
+                .SetAnalysisCategory(Category.GetCategory(doc, bic))
+                .InitializeDataForMarking(true);
+            if (data == null)
+            {
+                MessageBoxUtilities.ShowMessage1(string.Format(FramingLocalizationUtils.GetString("messageNoElementsOfCategory", ""), LabelUtils.GetLabelFor(bic)));
+                return Result.Cancelled;
+            }
+            var parameterName = string.Empty;
+            return MarkingController.SortNew(UiApp, data, ref parameterName, out _, path, path) == FormExitCodes.Sorted
+                ? Result.Succeeded
+                : Result.Cancelled;
         }
     }
 }

@@ -16,5 +16,53 @@ namespace GarveDex.ElementUtils
                 .OrderBy(v => v.Title)
                 .ToList();
         }
+
+        /// <summary>
+        /// Whether the two are one document: the same object, or the same saved file.
+        /// </summary>
+        public static bool IsDocumentsEqual(this Document doc, Document other)
+        {
+            return ReferenceEquals(doc, other) || (doc != null && other != null && !string.IsNullOrEmpty(doc.PathName) && doc.PathName == other.PathName);
+        }
+
+        /// <summary>
+        /// The viewport types of the document (the types of the "Viewport" system family).
+        /// </summary>
+        public static List<Element> GetViewPortTypes(this Document doc)
+        {
+            return new FilteredElementCollector(doc).OfClass(typeof(ElementType)).Cast<ElementType>()
+                .Where(t => t.FamilyName == "Viewport")
+                .Cast<Element>()
+                .ToList();
+        }
+
+        /// <summary>
+        /// The title block types of the document.
+        /// </summary>
+        public static List<FamilySymbol> GetTitleBlocksFamilySymbols(this Document doc)
+        {
+            return new FilteredElementCollector(doc).OfClass(typeof(FamilySymbol)).OfCategory(BuiltInCategory.OST_TitleBlocks)
+                .Cast<FamilySymbol>()
+                .ToList();
+        }
+
+        /// <summary>
+        /// Deletes the element of the unique id, where the document holds it.
+        /// </summary>
+        public static void DeleteElement(this Document doc, string uniqueId)
+        {
+            if (!string.IsNullOrEmpty(uniqueId))
+            {
+                doc.DeleteElements(new[] { uniqueId });
+            }
+        }
+
+        /// <summary>
+        /// Deletes the elements of the ids in one call.
+        /// </summary>
+        public static void DeleteElements(this List<ElementId> ids, Document doc)
+        {
+            doc.Delete(ids);
+        }
     }
 }

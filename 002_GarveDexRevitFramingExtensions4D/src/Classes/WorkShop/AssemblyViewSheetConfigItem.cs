@@ -6,10 +6,8 @@ using GarveDex.Revit.FramingDimensioning.BusinessLogic.Model.Rule.Global.Measure
 using GarveDex.Revit.FramingExtensions4D.Frame.Layers;
 using GarveDex.ElementUtils;
 using GarveDex.Utilities.Extensions;
-using GarveDex.Wpf.Extensions.Xml;
 using GarveDex.WorkshopDrawings.Assembly.Log;
 using Autodesk.Revit.DB;
-using GLOBAL_CONSTANTS;
 using System.Collections.Generic;
 using System.Text;
 using System.Xml.Serialization;

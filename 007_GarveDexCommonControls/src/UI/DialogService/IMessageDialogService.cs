@@ -13,8 +13,13 @@ namespace GarveDex.CommonControls.UI.DialogService
     public enum MessageDialogResult
     {
         Yes,
-        ApplyToAll,
+        YesToAll,
         No,
         Abort,
+        Cancel,
+        Next,
+        Back,
+        /// <summary>OK.</summary>
+        O,
     }
 }

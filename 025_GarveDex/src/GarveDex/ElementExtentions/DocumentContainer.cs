@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 
@@ -27,7 +28,44 @@ namespace GarveDex.ElementExtentions
 
         public Document CurrentProjectDocument => Doc;
 
+        /// <summary>
+        /// The documents whose elements a window lists: the project document.
+        /// </summary>
+        public List<Document> CurrentProjectDocumentInfos => new List<Document> { CurrentProjectDocument };
+
         public View ActiveView => ActiveUiDocument?.ActiveView;
+
+        /// <summary>
+        /// The linked documents whose elements a window reads besides the project document: none, as above.
+        /// </summary>
+        public List<Document> LinkedDocuments { get; } = new List<Document>();
+
+        private Transaction _transaction;
+
+        /// <summary>
+        /// Starts a transaction of the name in the active document.
+        /// </summary>
+        public void StartTransaction(string name)
+        {
+            _transaction = new Transaction(Doc, name);
+            _transaction.Start();
+        }
+
+        /// <summary>
+        /// Commits the transaction started, or rolls it back.
+        /// </summary>
+        public void CommitTransaction(bool rollBack = false)
+        {
+            if (rollBack)
+            {
+                _transaction?.RollBack();
+            }
+            else
+            {
+                _transaction?.Commit();
+            }
+            _transaction = null;
+        }
 
         public string GetProjectNumber()
         {

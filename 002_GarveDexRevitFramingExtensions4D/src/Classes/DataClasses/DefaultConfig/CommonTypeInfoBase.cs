@@ -1,0 +1,37 @@
+using System.Linq;
+using Autodesk.Revit.DB;
+
+namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig
+{
+    /// <summary>
+    /// The type of a group of framing elements in a configuration: its family and type names, unique id and size.
+    /// The group's name prefixes the names of its rule parameters (e.g. "CommonTypeInfoBaseruleBeamType").
+    /// </summary>
+    public class CommonTypeInfoBase
+    {
+        public string GroupName { get; set; } = nameof(CommonTypeInfoBase);
+
+        public string TypeFamilyName { get; set; }
+
+        public string TypeName { get; set; }
+
+        public string TypeUID { get; set; }
+
+        public double Width { get; set; }
+
+        public double Depth { get; set; }
+
+        /// <summary>
+        /// The type in the document: found by its unique id, else by family and type name; null when the document
+        /// doesn't hold it.
+        /// </summary>
+        public FamilySymbol GetDefaultSymbol(Document doc, double layerWidth)
+        {
+            if (!string.IsNullOrEmpty(TypeUID) && doc.GetElement(TypeUID) is FamilySymbol symbol)
+                return symbol;
+
+            return new FilteredElementCollector(doc).OfClass(typeof(FamilySymbol)).Cast<FamilySymbol>()
+                .FirstOrDefault(x => x.Name == TypeName && x.FamilyName == TypeFamilyName);
+        }
+    }
+}
