@@ -1,9 +1,11 @@
+using System;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using GarveDex.ElementExtentions;
 using GarveDex.Global;
 using GarveDex.Revit.Extentions.InsertElements;
 using GarveDex.Revit.Extentions.Utilities;
+using GarveDex.Revit.FramingDimensioning.Plugin.Providers;
 using GarveDex.Revit.FloorPlus.Commands;
 using GarveDex.Revit.FloorPlus.Commands.Workshop;
 using GarveDex.Revit.FramingExtensions4D;
@@ -44,6 +46,12 @@ namespace GarveDex.Revit.FloorPlus
                     case nameof(cSelectSameFramesInLevel): result = MultiHostSelectionService.SelectSameFramesByLevel(uiDoc); break;
                     case nameof(cSelectFrameHostsInLevel): result = MultiHostSelectionService.SelectFramedHostInFramesByLevel(uiDoc); break;
                     case nameof(Commands.Assembly.cOpenSheet): result = OpenAssemblySheetView.PromptToOpenAssemblySheetView(uiDoc, true); break;
+                    case nameof(cEditElements): result = ShowMenu(EditElementsViewModel.Disposed, () => new EditElementsViewModel()); break;
+                    case nameof(cShowAlignElementsFloatingMenu): result = ShowMenu(AlignElementsViewModel.Disposed, () => new AlignElementsViewModel()); break;
+                    case nameof(cShowSplitElementsFloatingMenu): result = ShowMenu(SplitElementsViewModel.Disposed, () => new SplitElementsViewModel()); break;
+                    case nameof(cShowBraceElementsFloatingMenu): result = ShowMenu(AddModifyBracingViewModel.Disposed, () => new AddModifyBracingViewModel()); break;
+                    case nameof(cShowDetailsFloatingMenu): result = ShowMenu(AddModifyDetailsViewModel.Disposed, () => new AddModifyDetailsViewModel()); break;
+                    case "cShowAddModifyElementsFloatingMenu": result = ShowMenu(AddModifyElementsViewModel.Disposed, () => new AddModifyElementsViewModel(UiApp)); break;
                 }
             }
             finally
@@ -51,6 +59,19 @@ namespace GarveDex.Revit.FloorPlus
                 GlobalTransaction.CommitOnlyTransaction();
                 FloorToolIdentity.UnSetStaticFields();
             }
+        }
+
+        /// <summary>
+        /// Shows the floating menu of the view model, where no menu of its kind is open (its view model's Disposed
+        /// stays false from its making until its menu closes).
+        /// </summary>
+        private Result ShowMenu(bool noneOpen, Func<IMovableMenuViewMainVM> createViewModel)
+        {
+            if (noneOpen)
+            {
+                new MovableMenuView(createViewModel(), UiApp).Show();
+            }
+            return Result.Succeeded;
         }
 
         /// <summary>
