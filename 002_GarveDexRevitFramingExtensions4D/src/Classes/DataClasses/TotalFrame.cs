@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Serialization;
 using Autodesk.Revit.DB;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.AdditionalElement.External;
 using GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 using GarveDex.Revit.FramingExtensions4D.Classes.Selection;
 
@@ -17,6 +18,8 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses
         public FramingHost FramingHost { get; set; }
 
         public TotalFrameLayerInfo LayerInfo { get; set; }
+
+        public ExternalAdditionalFrameElements ExternalAdditionalFrameElements { get; set; } = new ExternalAdditionalFrameElements();
 
         /// <summary>
         /// The element is a frame element of this frame: of its host, and of its layer.
