@@ -5,6 +5,7 @@ using Autodesk.Revit.DB;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.AdditionalElement.External;
 using GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 using GarveDex.Revit.FramingExtensions4D.Classes.Selection;
+using GarveDex.Revit.FramingExtensions4D.Classes.Split;
 
 namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses
 {
@@ -18,6 +19,8 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses
         public FramingHost FramingHost { get; set; }
 
         public TotalFrameLayerInfo LayerInfo { get; set; }
+
+        public FrameSplits SplitsOfFrame { get; set; } = new FrameSplits();
 
         public ExternalAdditionalFrameElements ExternalAdditionalFrameElements { get; set; } = new ExternalAdditionalFrameElements();
 

@@ -2,8 +2,12 @@ using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.ExtensibleStorage;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.AdditionalElement.External;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Details.AdditionalDetails;
 using GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 using GarveDex.Revit.FramingExtensions4D.Classes.Peristance;
+using GarveDex.Revit.FramingExtensions4D.Classes.Split;
 using GarveDex.Revit.FramingExtensions4D.Frame.Layers;
 using GarveDex.Utilities.SerializationUtils;
 
@@ -40,13 +44,27 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses
         }
 
         /// <summary>
-        /// The frames stored on the host, one a framed layer, each joined to the host.
+        /// The frames stored on the host, one a framed layer, each joined to the host, with the parts stored under
+        /// the layer's keys.
         /// </summary>
         public static List<TotalFrame> GetTotalFramesFromElement(FramingHost frameHost)
         {
-            return GetLayerFramesInfo(GetFramesMap(frameHost?.DirectFrameHost)).Layers
-                .Select(layer => new TotalFrame { FramingHost = frameHost, LayerInfo = new TotalFrameLayerInfo(layer) })
-                .ToList();
+            var map = GetFramesMap(frameHost?.DirectFrameHost);
+            return GetLayerFramesInfo(map).Layers.Select(layer => new TotalFrame
+            {
+                FramingHost = frameHost,
+                LayerInfo = new TotalFrameLayerInfo(layer),
+                DefaultFrameInfo = GetPart<DefaultFrameInfo>(map, layer.DicNames.DefaultFrameInfo),
+                CommonWallFrameInfo = GetPart<CommonWallFrameInfo>(map, layer.DicNames.CommonWallFrameInfo),
+                AdditionalDetailsManager = GetPart<AdditionalDetailsManager>(map, layer.DicNames.AdditionalDetailsManager),
+                SplitsOfFrame = GetPart<FrameSplits>(map, layer.DicNames.SplitsOfFrame) ?? new FrameSplits(),
+                ExternalAdditionalFrameElements = GetPart<ExternalAdditionalFrameElements>(map, layer.DicNames.ExternalAdditionalFrameElements) ?? new ExternalAdditionalFrameElements()
+            }).ToList();
+        }
+
+        private static T GetPart<T>(IDictionary<string, string> map, string key) where T : class
+        {
+            return map.TryGetValue(key, out var xml) ? Serializer.DeserializeXml(xml, typeof(T)) as T : null;
         }
 
         public static List<TotalFrame> GetTotalFramesFromElement(this HostObject host)
