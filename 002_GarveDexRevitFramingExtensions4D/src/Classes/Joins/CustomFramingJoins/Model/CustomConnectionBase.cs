@@ -1,3 +1,6 @@
+using System.Collections.Generic;
+using System.Linq;
+
 namespace GarveDex.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.Model
 {
     /// <summary>
@@ -5,5 +8,38 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.Mo
     /// </summary>
     public class CustomConnectionBase
     {
+        public CustomConnectionDefinition Definition { get; set; } = new CustomConnectionDefinition();
+
+        /// <summary>
+        /// True when the definition places at least one beam.
+        /// </summary>
+        public bool HasDefinedBeams()
+        {
+            return Definition?.Items != null
+                   && Definition.Items.Any(x => x.JoinItemDefinition != null && x.JoinItemDefinition.Count > 0);
+        }
+    }
+
+    /// <summary>
+    /// The items a custom connection places.
+    /// </summary>
+    public class CustomConnectionDefinition
+    {
+        public List<CustomJoinItem> Items { get; set; } = new List<CustomJoinItem>();
+    }
+
+    public class CustomJoinItem
+    {
+        public JoinItemDefinition JoinItemDefinition { get; set; }
+    }
+
+    /// <summary>
+    /// How many beams of one item the connection places, and the width each takes along the frame.
+    /// </summary>
+    public class JoinItemDefinition
+    {
+        public int Count { get; set; }
+
+        public double Width { get; set; }
     }
 }

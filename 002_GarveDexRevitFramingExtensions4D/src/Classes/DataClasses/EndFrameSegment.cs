@@ -1,0 +1,50 @@
+using System.Linq;
+using Autodesk.Revit.DB;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Connections.T;
+using GarveDex.Revit.FramingExtensions4D.FramingJoins.JoinTypes;
+
+namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses
+{
+    /// <summary>
+    /// The stud line at an end of a frame, built by the connection configured for the join at that end.
+    /// </summary>
+    public class EndFrameSegment
+    {
+        /// <summary>
+        /// The configuration that builds an end of the join type <paramref name="wallJoinType"/>; the one chosen for
+        /// the type of <paramref name="connectedWall"/> where the settings hold configurations by wall type.
+        /// </summary>
+        public static RotatableConnectionBase PickConnectionConfigFromDefaultConfiguration(
+            DefaultWallFrameInfo config, WallJoinType wallJoinType, Wall connectedWall)
+        {
+            if (wallJoinType.IsLJoin() || wallJoinType.IsButtLJoin())
+                return config.LConnectionConfigurations.GetLConnectionConfig(wallJoinType, connectedWall);
+            if (wallJoinType.IsTJoin())
+                return config.TConnectionConfiguration.PickTConfig(connectedWall);
+            if (wallJoinType.IsTButt())
+                return config.FTConnectionConfiguration.PickConfig(connectedWall);
+            if (wallJoinType == WallJoinType.VI)
+                return config.VConnectionConfigurations.LInner?.PickConfig(connectedWall);
+            if (wallJoinType == WallJoinType.V)
+                return config.VConnectionConfigurations.LOuter?.PickConfig(connectedWall);
+            if (wallJoinType == WallJoinType.VFI)
+                return config.VConnectionConfigurations.VConnectionConfigFreeInner;
+            if (wallJoinType == WallJoinType.VFE)
+                return config.VConnectionConfigurations.VConnectionConfigFreeOuter;
+            return config.GetFConnectionConfig(wallJoinType);
+        }
+
+        /// <summary>
+        /// The width that the beams of the configuration's custom connection take along the frame (its left to
+        /// right axis).
+        /// </summary>
+        public static void GetWallEndFramingSymbol(RotatableConnectionBase connectionConfig, Document doc,
+            TotalFrame frame, out double dimensionInLeftToRightAxis)
+        {
+            dimensionInLeftToRightAxis = connectionConfig.CustomConnection.Definition.Items
+                .Where(x => x.JoinItemDefinition != null && x.JoinItemDefinition.Count > 0)
+                .Sum(x => x.JoinItemDefinition.Count * x.JoinItemDefinition.Width);
+        }
+    }
+}
