@@ -9,7 +9,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses
     /// <summary>
     /// The stud line at an end of a frame, built by the connection configured for the join at that end.
     /// </summary>
-    public class EndFrameSegment
+    public class EndFrameSegment : VerticalFrameSegment
     {
         /// <summary>
         /// The configuration that builds an end of the join type <paramref name="wallJoinType"/>; the one chosen for

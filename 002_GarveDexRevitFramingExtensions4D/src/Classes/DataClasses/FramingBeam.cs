@@ -1,0 +1,49 @@
+using System.Collections.Generic;
+using System.Linq;
+using Autodesk.Revit.DB;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Opening;
+using GarveDex.Revit.FramingExtensions4D.Classes.Utils;
+
+namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses
+{
+    /// <summary>
+    /// A beam that a frame placed, found again by its unique id, with the settings kept for it.
+    /// </summary>
+    public class FramingBeam : AdditionalSerializableSettingsBase
+    {
+        public FramingBeam() { }
+
+        public FramingBeam(Element beam, string uid)
+        {
+            UID = string.IsNullOrEmpty(uid) ? beam?.UniqueId : uid;
+        }
+
+        public string UID { get; set; }
+
+        public Element GetBeam(Document doc) => string.IsNullOrEmpty(UID) ? null : doc.GetElement(UID);
+
+        /// <summary>
+        /// Deletes the beam from the document.
+        /// </summary>
+        public void RemoveAll(Document doc)
+        {
+            var beam = GetBeam(doc);
+            if (beam != null)
+                doc.Delete(beam.Id);
+        }
+    }
+
+    /// <summary>
+    /// The framing beams placed along one profile curve.
+    /// </summary>
+    public class FramingBeamsManager
+    {
+        public List<FramingBeam> FramingBeams { get; set; } = new List<FramingBeam>();
+
+        public FramingBeam Find(string uid) => FramingBeams?.FirstOrDefault(x => x != null && x.UID == uid);
+
+        public bool IsBeamPresent(string uid) => Find(uid) != null;
+
+        public FramingBeamsManager CloneXML() => ObjectCopier.CloneXML(this);
+    }
+}
