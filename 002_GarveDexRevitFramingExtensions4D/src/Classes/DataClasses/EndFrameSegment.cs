@@ -2,6 +2,7 @@ using System.Linq;
 using Autodesk.Revit.DB;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Connections.T;
+using GarveDex.Revit.FramingExtensions4D.FramingJoins;
 using GarveDex.Revit.FramingExtensions4D.FramingJoins.JoinTypes;
 
 namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses
@@ -11,6 +12,20 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses
     /// </summary>
     public class EndFrameSegment : VerticalFrameSegment
     {
+        /// <summary>How the frame meets what is beside it at this end.</summary>
+        public WallJoinType JoinType { get; set; }
+
+        /// <summary>How the end is built.</summary>
+        public FrameEndType EndType { get; set; }
+
+        /// <summary>The connection configuration that builds the end.</summary>
+        public RotatableConnectionBase ConnectionConfig { get; set; }
+
+        public bool Rotate180 { get; set; }
+
+        /// <summary>True at a split end whose frame was flipped to the opposite side.</summary>
+        public bool IsFSplitedEndAndFlippedToOpposite { get; set; }
+
         /// <summary>
         /// The configuration that builds an end of the join type <paramref name="wallJoinType"/>; the one chosen for
         /// the type of <paramref name="connectedWall"/> where the settings hold configurations by wall type.
