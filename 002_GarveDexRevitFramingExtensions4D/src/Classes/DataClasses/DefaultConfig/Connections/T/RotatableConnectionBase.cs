@@ -1,4 +1,5 @@
 using GarveDex.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.Model;
+using GarveDex.Revit.FramingExtensions4D.Classes.Utils;
 using GarveDex.Revit.FramingExtensions4D.FramingJoins;
 
 namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Connections.T
@@ -12,13 +13,13 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.C
         public RotatableConnectionBase() { }
 
         /// <summary>
-        /// A copy of <paramref name="other"/>, which a join type without a configuration of its own starts from.
+        /// A copy of <paramref name="other"/> with a custom connection of its own, which a join type without a configuration of its own starts from.
         /// </summary>
         public RotatableConnectionBase(RotatableConnectionBase other)
         {
             ConnectionJoinType = other.ConnectionJoinType;
             FrameHostEndOffset = other.FrameHostEndOffset;
-            CustomConnection = other.CustomConnection;
+            CustomConnection = ObjectCopier.CloneXML(other.CustomConnection);
         }
 
         public FrameEndType ConnectionJoinType { get; set; }
