@@ -11,7 +11,6 @@ using GarveDex.Revit.FramingExtensions4D.FramingJoins;
 using GarveDex.Revit.FramingExtensions4D.FramingJoins.JoinTypes;
 using GarveDex.CollectionExtensions;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Config;
-using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel.Joins;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Util;
 using GarveDex.CommonControls.UI.TreeConfiguration.Classes;
 using GarveDex.Revit.UnitUtilities;
