@@ -2,5 +2,6 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Bounding
 {
     public enum ElementIntersectsBoundingBoxResolveType
     {
+        Flip,
     }
 }

@@ -1,5 +1,6 @@
 using System.Linq;
 using Autodesk.Revit.DB;
+using GarveDex.Utilities;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Connections.T;
 using GarveDex.Revit.FramingExtensions4D.FramingJoins;
@@ -25,6 +26,17 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses
 
         /// <summary>True at a split end whose frame was flipped to the opposite side.</summary>
         public bool IsFSplitedEndAndFlippedToOpposite { get; set; }
+
+        /// <summary>Whether the end was sheathed before the frame was built anew.</summary>
+        public bool PreviousSheathingState { get; set; }
+
+        /// <summary>
+        /// True where the frame's top and bottom meet at this end, so that it has no stud line of its own length.
+        /// </summary>
+        public bool IsTriangle()
+        {
+            return ProfileCurve?.GetCurve() == null || ProfileCurve.GetLength().IsZero();
+        }
 
         /// <summary>
         /// The configuration that builds an end of the join type <paramref name="wallJoinType"/>; the one chosen for

@@ -14,7 +14,6 @@ using GarveDex.Revit.FramingExtensions4D.Classes.Framing.Update.TopBottomPlates.
 using GarveDex.Revit.FramingExtensions4D.Classes.Framing.Update.TopBottomPlates.CreateUpdate.Common;
 using GarveDex.Revit.FramingExtensions4D.Classes.Framing.Update.TopBottomPlates.Services.Miter;
 using GarveDex.Revit.FramingExtensions4D.Classes.Profile;
-using GarveDex.Revit.FramingExtensions4D.Classes.Services.Search;
 using GarveDex.Revit.FramingExtensions4D.Classes.Utils;
 using GarveDex.Revit.FramingExtensions4D.Frame;
 using Autodesk.Revit.DB;
