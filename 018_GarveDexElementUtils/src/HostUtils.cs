@@ -12,7 +12,7 @@ namespace GarveDex.ElementUtils;
 
 public static class HostUtils
 {
-    public static Element GetHost( FamilyInstance familyInstance )
+    public static Element GetHost( this FamilyInstance familyInstance )
     {
         try
         {
@@ -40,7 +40,7 @@ public static class HostUtils
         return null;
     }
 
-    public static FamilyHostingBehavior GetFamilyHostingBehavior( FamilySymbol familySymbol )
+    public static FamilyHostingBehavior GetFamilyHostingBehavior( this FamilySymbol familySymbol )
     {
         var behavior = FamilyHostingBehavior.None;
         try
@@ -56,7 +56,7 @@ public static class HostUtils
         return behavior;
     }
 
-    public static FamilyHostingBehavior GetFamilyHostingBehavior( Family family )
+    public static FamilyHostingBehavior GetFamilyHostingBehavior( this Family family )
     {
         var behavior = FamilyHostingBehavior.None;
         try
@@ -620,7 +620,7 @@ public static class HostUtils
         return rebars;
     }
 
-    public static List<Element> GetHostedElements( Element hostElement, Func<Element, Element> getHostElementCS,
+    public static List<Element> GetHostedElements( this Element hostElement, Func<Element, Element> getHostElementCS,
         bool skipParts = false )
     {
         return GetHostedElements( hostElement, getHostElementCS, skipParts, true );

@@ -9,5 +9,8 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses
         public DefaultFrameInfo DefaultFrameInfo { get; set; }
 
         public AdditionalDetailsManager AdditionalDetailsManager { get; set; }
+
+        /// <summary>The additional details placed on the frame's elements (stored under the layer's key).</summary>
+        public AdditionalDetailsManager AdditionalElementsManager { get; set; }
     }
 }

@@ -57,6 +57,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses
                 DefaultFrameInfo = GetPart<DefaultFrameInfo>(map, layer.DicNames.DefaultFrameInfo),
                 CommonWallFrameInfo = GetPart<CommonWallFrameInfo>(map, layer.DicNames.CommonWallFrameInfo),
                 AdditionalDetailsManager = GetPart<AdditionalDetailsManager>(map, layer.DicNames.AdditionalDetailsManager),
+                AdditionalElementsManager = GetPart<AdditionalDetailsManager>(map, layer.DicNames.AdditionalElementsManager),
                 SplitsOfFrame = GetPart<FrameSplits>(map, layer.DicNames.SplitsOfFrame) ?? new FrameSplits(),
                 ExternalAdditionalFrameElements = GetPart<ExternalAdditionalFrameElements>(map, layer.DicNames.ExternalAdditionalFrameElements) ?? new ExternalAdditionalFrameElements()
             }).ToList();

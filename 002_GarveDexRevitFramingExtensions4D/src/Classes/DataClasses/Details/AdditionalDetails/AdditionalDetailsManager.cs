@@ -119,5 +119,18 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Details.Additio
 
             return collector;
         }
+
+        /// <summary>
+        /// Deletes from the document those of the elements that are additional details of this frame.
+        /// </summary>
+        public void DeleteAdditionalDetails(Document doc, List<string> uniqueIds)
+        {
+            foreach (var uniqueId in AdditionalDetails.Where(uniqueIds.Contains).ToList())
+            {
+                var element = CollectorUtils.GetElement(doc, uniqueId);
+                if (element != null)
+                    doc.Delete(element.Id);
+            }
+        }
     }
 }
