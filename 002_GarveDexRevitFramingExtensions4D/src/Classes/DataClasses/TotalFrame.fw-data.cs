@@ -1,5 +1,8 @@
+using System.Collections.Generic;
+using System.Linq;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Details.AdditionalDetails;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Profile;
 
 namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses
 {
@@ -12,5 +15,31 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses
 
         /// <summary>The additional details placed on the frame's elements (stored under the layer's key).</summary>
         public AdditionalDetailsManager AdditionalElementsManager { get; set; }
+
+        /// <summary>The segments of the frame's top and bottom profiles, left and right of the frame's peak.</summary>
+        public LeftProfileSegmentGroup<TopProfileSegment> TopLeftProfileSegmentGroup { get; set; } = new LeftProfileSegmentGroup<TopProfileSegment>();
+
+        public RightProfileSegmentGroup<TopProfileSegment> TopRightProfileSegmentGroup { get; set; } = new RightProfileSegmentGroup<TopProfileSegment>();
+
+        public LeftProfileSegmentGroup<BottomProfileSegment> BottomLeftProfileSegmentGroup { get; set; } = new LeftProfileSegmentGroup<BottomProfileSegment>();
+
+        public RightProfileSegmentGroup<BottomProfileSegment> BottomRightProfileSegmentGroup { get; set; } = new RightProfileSegmentGroup<BottomProfileSegment>();
+
+        public TopProfileSegment FindTopProfileSegment(string uid) => FindSegment(uid, TopLeftProfileSegmentGroup, TopRightProfileSegmentGroup);
+
+        public BottomProfileSegment FindBottomProfileSegment(string uid) => FindSegment(uid, BottomLeftProfileSegmentGroup, BottomRightProfileSegmentGroup);
+
+        /// <summary>The segment of the top profile whose plates include the beam.</summary>
+        public TopProfileSegment FindTopProfileSegmentByBeamUid(string beamUid) =>
+            Segments(TopLeftProfileSegmentGroup, TopRightProfileSegmentGroup).FirstOrDefault(x => x.ProfileCurve?.IsBeamPresent(beamUid) == true);
+
+        public BottomProfileSegment FindBottomProfileSegmentByBeamUid(string beamUid) =>
+            Segments(BottomLeftProfileSegmentGroup, BottomRightProfileSegmentGroup).FirstOrDefault(x => x.ProfileCurve?.IsBeamPresent(beamUid) == true);
+
+        private static T FindSegment<T>(string uid, params ProfileSegmentGroup<T>[] groups) where T : ProfileSegment =>
+            Segments(groups).FirstOrDefault(x => x.UID == uid);
+
+        private static IEnumerable<T> Segments<T>(params ProfileSegmentGroup<T>[] groups) where T : ProfileSegment =>
+            groups.Where(x => x?.Segments != null).SelectMany(x => x.Segments).Where(x => x != null);
     }
 }

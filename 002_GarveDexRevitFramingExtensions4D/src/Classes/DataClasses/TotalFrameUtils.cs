@@ -5,6 +5,7 @@ using Autodesk.Revit.DB.ExtensibleStorage;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.AdditionalElement.External;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Details.AdditionalDetails;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Profile;
 using GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 using GarveDex.Revit.FramingExtensions4D.Classes.Peristance;
 using GarveDex.Revit.FramingExtensions4D.Classes.Split;
@@ -58,6 +59,10 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses
                 CommonWallFrameInfo = GetPart<CommonWallFrameInfo>(map, layer.DicNames.CommonWallFrameInfo),
                 AdditionalDetailsManager = GetPart<AdditionalDetailsManager>(map, layer.DicNames.AdditionalDetailsManager),
                 AdditionalElementsManager = GetPart<AdditionalDetailsManager>(map, layer.DicNames.AdditionalElementsManager),
+                TopLeftProfileSegmentGroup = GetPart<LeftProfileSegmentGroup<TopProfileSegment>>(map, layer.DicNames.TopLeftProfileSegmentGroup) ?? new LeftProfileSegmentGroup<TopProfileSegment>(),
+                TopRightProfileSegmentGroup = GetPart<RightProfileSegmentGroup<TopProfileSegment>>(map, layer.DicNames.TopRightProfileSegmentGroup) ?? new RightProfileSegmentGroup<TopProfileSegment>(),
+                BottomLeftProfileSegmentGroup = GetPart<LeftProfileSegmentGroup<BottomProfileSegment>>(map, layer.DicNames.BottomLeftProfileSegmentGroup) ?? new LeftProfileSegmentGroup<BottomProfileSegment>(),
+                BottomRightProfileSegmentGroup = GetPart<RightProfileSegmentGroup<BottomProfileSegment>>(map, layer.DicNames.BottomRightProfileSegmentGroup) ?? new RightProfileSegmentGroup<BottomProfileSegment>(),
                 SplitsOfFrame = GetPart<FrameSplits>(map, layer.DicNames.SplitsOfFrame) ?? new FrameSplits(),
                 ExternalAdditionalFrameElements = GetPart<ExternalAdditionalFrameElements>(map, layer.DicNames.ExternalAdditionalFrameElements) ?? new ExternalAdditionalFrameElements()
             }).ToList();

@@ -1,10 +1,14 @@
 using System.Collections.Generic;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.ExtensibleStorage;
+using Autodesk.Revit.UI;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.AdditionalElement.External;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Details.AdditionalDetails;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Profile;
 using GarveDex.Revit.FramingExtensions4D.Classes.Mark;
 using GarveDex.Revit.FramingExtensions4D.Classes.Peristance;
+using GarveDex.Revit.FramingExtensions4D.Classes.Profile;
 using GarveDex.Revit.FramingExtensions4D.Classes.Selection.Filters;
 using GarveDex.Revit.FramingExtensions4D.Frame.Layers;
 using GarveDex.Utilities.SerializationUtils;
@@ -67,5 +71,56 @@ public class FrameOfElementTests
         Assert.True(filter.AllowElement(added));
         Assert.False(filter.AllowElement(notAdded));
         Assert.Same(wall, filter.GetFrame(added).FramingHost.DirectFrameHost);
+    }
+
+    [Fact]
+    public void AFramesProfileSegmentsAreReadBackAndFoundByUidOrByTheirPlates()
+    {
+        var core = new HostObjectLayerForConfig { LayerIndex = 1, Width = 0.5, FramingLayerType = FrameLayerType.Frame };
+        var plate = new ProfileCurve();
+        plate.FramingBeamsMngr.FramingBeams.Add(new FramingBeam { UID = "plate" });
+        var topRight = new RightProfileSegmentGroup<TopProfileSegment> { Segments = [new TopProfileSegment { UID = "t2", ProfileCurve = plate }] };
+        var bottomLeft = new LeftProfileSegmentGroup<BottomProfileSegment> { Segments = [new BottomProfileSegment { UID = "b1", ProfileCurve = new ProfileCurve() }] };
+        var wall = FramedWall(new Dictionary<string, string>
+        {
+            { core.DicNames.TopRightProfileSegmentGroup, Serializer.SerializeXml(topRight) },
+            { core.DicNames.BottomLeftProfileSegmentGroup, Serializer.SerializeXml(bottomLeft) }
+        }, core);
+
+        var frame = Assert.Single(TotalFrameUtils.GetTotalFramesFromElement(wall));
+
+        Assert.Equal("t2", frame.FindTopProfileSegment("t2").UID);
+        Assert.Equal("b1", frame.FindBottomProfileSegment("b1").UID);
+        Assert.Null(frame.FindBottomProfileSegment("t2"));
+        Assert.Equal("t2", frame.FindTopProfileSegmentByBeamUid("plate").UID);
+        Assert.Null(frame.FindBottomProfileSegmentByBeamUid("plate"));
+    }
+
+    [Fact]
+    public void DeletingDetailsOnAStudRemovesTheFramesFaceHostedDetailsOnItAndNoOthers()
+    {
+        var core = new HostObjectLayerForConfig { LayerIndex = 1, Width = 0.5, FramingLayerType = FrameLayerType.Frame };
+        var manager = new AdditionalDetailsManager { AdditionalDetails = ["detail", "elsewhere"] };
+        var wall = FramedWall(new Dictionary<string, string> { { core.DicNames.AdditionalElementsManager, Serializer.SerializeXml(manager) } }, core);
+        var stud = _doc.Add(new FamilyInstance { Location = new LocationCurve(Line.CreateBound(XYZ.Zero, new XYZ(0, 0, 8))) });
+        StudInfo.PersistOn(stud, wall.UniqueId, string.Empty);
+        var family = _doc.Add(new Family());
+        family.AddParameter(new Parameter(BuiltInParameter.FAMILY_HOSTING_BEHAVIOR, StorageType.Integer, (int)FamilyHostingBehavior.Face));
+        var faceBased = _doc.Add(new FamilySymbol { Family = family });
+        FamilyInstance Detail(string uid, Element host, XYZ at)
+        {
+            var detail = _doc.Add(new FamilyInstance { UniqueId = uid, Host = host, Location = new LocationPoint(at) });
+            detail.SetTypeId(faceBased.Id);
+            return detail;
+        }
+        var onStud = Detail("detail", stud, new XYZ(0, 0, 4));
+        var notOfFrame = Detail("other", stud, new XYZ(0, 0, 5));
+        var elsewhere = Detail("elsewhere", _doc.Add(new FamilyInstance { Location = new LocationPoint(new XYZ(50, 0, 0)) }), new XYZ(50, 0, 1));
+
+        AdditionalDetailsDeleter.DeleteOnVertical(new UIDocument(_doc), stud);
+
+        Assert.Null(_doc.GetElement(onStud.Id));
+        Assert.NotNull(_doc.GetElement(notOfFrame.Id));
+        Assert.NotNull(_doc.GetElement(elsewhere.Id));
     }
 }
