@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Details.AdditionalDetails;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Opening;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Profile;
 
 namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses
@@ -15,6 +16,11 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses
 
         /// <summary>The additional details placed on the frame's elements (stored under the layer's key).</summary>
         public AdditionalDetailsManager AdditionalElementsManager { get; set; }
+
+        /// <summary>The openings that the frame is built around.</summary>
+        public List<FrameOpening> FrameOpenings { get; set; } = new List<FrameOpening>();
+
+        public bool HasFrameOpenings() => FrameOpenings != null && FrameOpenings.Count > 0;
 
         /// <summary>The segments of the frame's top and bottom profiles, left and right of the frame's peak.</summary>
         public LeftProfileSegmentGroup<TopProfileSegment> TopLeftProfileSegmentGroup { get; set; } = new LeftProfileSegmentGroup<TopProfileSegment>();
@@ -30,10 +36,10 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses
         public BottomProfileSegment FindBottomProfileSegment(string uid) => FindSegment(uid, BottomLeftProfileSegmentGroup, BottomRightProfileSegmentGroup);
 
         /// <summary>The segment of the top profile whose plates include the beam.</summary>
-        public TopProfileSegment FindTopProfileSegmentByBeamUid(string beamUid) =>
+        public ProfileSegment FindTopProfileSegmentByBeamUid(string beamUid) =>
             Segments(TopLeftProfileSegmentGroup, TopRightProfileSegmentGroup).FirstOrDefault(x => x.ProfileCurve?.IsBeamPresent(beamUid) == true);
 
-        public BottomProfileSegment FindBottomProfileSegmentByBeamUid(string beamUid) =>
+        public ProfileSegment FindBottomProfileSegmentByBeamUid(string beamUid) =>
             Segments(BottomLeftProfileSegmentGroup, BottomRightProfileSegmentGroup).FirstOrDefault(x => x.ProfileCurve?.IsBeamPresent(beamUid) == true);
 
         private static T FindSegment<T>(string uid, params ProfileSegmentGroup<T>[] groups) where T : ProfileSegment =>

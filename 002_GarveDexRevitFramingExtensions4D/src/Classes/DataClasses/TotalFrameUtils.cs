@@ -5,6 +5,7 @@ using Autodesk.Revit.DB.ExtensibleStorage;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.AdditionalElement.External;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Details.AdditionalDetails;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Opening;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Profile;
 using GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 using GarveDex.Revit.FramingExtensions4D.Classes.Peristance;
@@ -59,6 +60,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses
                 CommonWallFrameInfo = GetPart<CommonWallFrameInfo>(map, layer.DicNames.CommonWallFrameInfo),
                 AdditionalDetailsManager = GetPart<AdditionalDetailsManager>(map, layer.DicNames.AdditionalDetailsManager),
                 AdditionalElementsManager = GetPart<AdditionalDetailsManager>(map, layer.DicNames.AdditionalElementsManager),
+                FrameOpenings = GetPart<List<FrameOpening>>(map, layer.DicNames.FrameOpenings) ?? new List<FrameOpening>(),
                 TopLeftProfileSegmentGroup = GetPart<LeftProfileSegmentGroup<TopProfileSegment>>(map, layer.DicNames.TopLeftProfileSegmentGroup) ?? new LeftProfileSegmentGroup<TopProfileSegment>(),
                 TopRightProfileSegmentGroup = GetPart<RightProfileSegmentGroup<TopProfileSegment>>(map, layer.DicNames.TopRightProfileSegmentGroup) ?? new RightProfileSegmentGroup<TopProfileSegment>(),
                 BottomLeftProfileSegmentGroup = GetPart<LeftProfileSegmentGroup<BottomProfileSegment>>(map, layer.DicNames.BottomLeftProfileSegmentGroup) ?? new LeftProfileSegmentGroup<BottomProfileSegment>(),

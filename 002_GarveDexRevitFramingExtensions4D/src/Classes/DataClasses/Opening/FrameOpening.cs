@@ -1,0 +1,41 @@
+using System.Collections.Generic;
+
+namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Opening
+{
+    /// <summary>
+    /// An opening of a frame (a door, window or hole of the host) that the frame is built around; stored with the
+    /// frame under the layer's FrameOpenings key.
+    /// </summary>
+    public class FrameOpening
+    {
+        public FrameOpeningInfo OpeningInfo { get; set; }
+
+        /// <summary>The openings framed together with this one; null where the opening is framed alone.</summary>
+        public JoinedFrameOpening JoinedOpening { get; set; }
+
+        public bool IsJoinedOpening() => JoinedOpening != null;
+    }
+
+    /// <summary>
+    /// The opening element that a frame opening is made for: its UID, its width and how far its profile is moved out.
+    /// </summary>
+    public class FrameOpeningInfo
+    {
+        public string OpeningUID { get; set; }
+
+        public double Width { get; set; }
+
+        public OpeningOffsets OffsetInfo { get; set; } = new OpeningOffsets();
+    }
+
+    /// <summary>
+    /// Openings next to each other that are framed as one.
+    /// </summary>
+    public class JoinedFrameOpening
+    {
+        public List<FrameOpening> OpeningsInJoin { get; set; } = new List<FrameOpening>();
+
+        /// <summary>The joined opening is updated from the link of its host's type (its configuration by host type).</summary>
+        public bool UpdateOpeningByWallLink { get; set; }
+    }
+}
