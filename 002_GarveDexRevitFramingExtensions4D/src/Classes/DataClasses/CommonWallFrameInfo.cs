@@ -1,4 +1,5 @@
 using Autodesk.Revit.DB;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig;
 using GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 
 namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses
@@ -6,8 +7,11 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses
     /// <summary>
     /// The framing information that a frame keeps of its own, with the host that it frames.
     /// </summary>
-    public partial class CommonWallFrameInfo
+    public partial class CommonWallFrameInfo : CommonFrameInfo
     {
+        /// <summary>The name of the framing configuration that the frame was made with.</summary>
+        public string InitialConfigurationName { get; set; }
+
         /// <summary>
         /// The unique id of the host that the frame is made for.
         /// </summary>

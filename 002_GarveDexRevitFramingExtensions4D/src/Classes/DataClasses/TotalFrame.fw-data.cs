@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Connections.T;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Details.AdditionalDetails;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Opening;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Profile;
@@ -21,6 +22,9 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses
         public List<FrameOpening> FrameOpenings { get; set; } = new List<FrameOpening>();
 
         public bool HasFrameOpenings() => FrameOpenings != null && FrameOpenings.Count > 0;
+
+        /// <summary>The joins where other hosts butt into the frame.</summary>
+        public TJoinsManager TJoinsManger { get; set; } = new TJoinsManager();
 
         /// <summary>The segments of the frame's top and bottom profiles, left and right of the frame's peak.</summary>
         public LeftProfileSegmentGroup<TopProfileSegment> TopLeftProfileSegmentGroup { get; set; } = new LeftProfileSegmentGroup<TopProfileSegment>();

@@ -4,6 +4,7 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.ExtensibleStorage;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.AdditionalElement.External;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Connections.T;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Details.AdditionalDetails;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Opening;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Profile;
@@ -61,6 +62,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses
                 AdditionalDetailsManager = GetPart<AdditionalDetailsManager>(map, layer.DicNames.AdditionalDetailsManager),
                 AdditionalElementsManager = GetPart<AdditionalDetailsManager>(map, layer.DicNames.AdditionalElementsManager),
                 FrameOpenings = GetPart<List<FrameOpening>>(map, layer.DicNames.FrameOpenings) ?? new List<FrameOpening>(),
+                TJoinsManger = GetPart<TJoinsManager>(map, layer.DicNames.TJoinsManger) ?? new TJoinsManager(),
                 TopLeftProfileSegmentGroup = GetPart<LeftProfileSegmentGroup<TopProfileSegment>>(map, layer.DicNames.TopLeftProfileSegmentGroup) ?? new LeftProfileSegmentGroup<TopProfileSegment>(),
                 TopRightProfileSegmentGroup = GetPart<RightProfileSegmentGroup<TopProfileSegment>>(map, layer.DicNames.TopRightProfileSegmentGroup) ?? new RightProfileSegmentGroup<TopProfileSegment>(),
                 BottomLeftProfileSegmentGroup = GetPart<LeftProfileSegmentGroup<BottomProfileSegment>>(map, layer.DicNames.BottomLeftProfileSegmentGroup) ?? new LeftProfileSegmentGroup<BottomProfileSegment>(),

@@ -11,6 +11,14 @@ public class TConnectionConfigAndSelectedWallTypes : ConnectionConfigAndSelected
     public RotatableConnectionBase TConfiguration;
 }
 
+/// <summary>
+/// The T joins of a frame (stored with the frame under the layer's TJoinsManger key).
+/// </summary>
+public class TJoinsManager
+{
+    public List<TJoinInfo> TJoins { get; set; } = [];
+}
+
 public class WallTypeSelectedItems
 {
     public List<HostObjAttributesInfoExtended> SelectedItems = [];

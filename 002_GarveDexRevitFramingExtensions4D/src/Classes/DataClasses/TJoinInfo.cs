@@ -1,0 +1,15 @@
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Connections.T;
+using GarveDex.Revit.FramingExtensions4D.FramingJoins;
+
+namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses
+{
+    /// <summary>
+    /// A join where another host butts into the frame (a T join), and the connection configured to frame it.
+    /// </summary>
+    public class TJoinInfo
+    {
+        public TJoinType JoinType { get; set; }
+
+        public RotatableConnectionBase ConnectionConfig { get; set; }
+    }
+}
