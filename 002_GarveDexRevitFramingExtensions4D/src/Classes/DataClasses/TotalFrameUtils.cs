@@ -7,6 +7,7 @@ using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Connections.T;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Details.AdditionalDetails;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Opening;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Plate.Segments;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Profile;
 using GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 using GarveDex.Revit.FramingExtensions4D.Classes.Peristance;
