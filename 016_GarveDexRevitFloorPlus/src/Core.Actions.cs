@@ -12,6 +12,7 @@ using GarveDex.Revit.FramingExtensions4D;
 using GarveDex.Revit.FramingExtensions4D.Classes.Assembly;
 using GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 using GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices.Cut;
+using GarveDex.Revit.FramingExtensions4D.Classes.Library;
 using GarveDex.Revit.FramingExtensions4D.Classes.Mark.Numbering;
 using GarveDex.Revit.FramingExtensions4D.Classes.Utils;
 using GarveDex.Revit.FramingExtensions4D.SortMark.BuisnessLogic;
@@ -51,6 +52,7 @@ namespace GarveDex.Revit.FloorPlus
                     case nameof(cShowSplitElementsFloatingMenu): result = ShowMenu(SplitElementsViewModel.Disposed, () => new SplitElementsViewModel()); break;
                     case nameof(cShowBraceElementsFloatingMenu): result = ShowMenu(AddModifyBracingViewModel.Disposed, () => new AddModifyBracingViewModel()); break;
                     case nameof(cShowDetailsFloatingMenu): result = ShowMenu(AddModifyDetailsViewModel.Disposed, () => new AddModifyDetailsViewModel()); break;
+                    case nameof(cLoadFamiliesAndSchedules): result = LoadFamiliesAndSchedules(); break;
                     case "cShowAddModifyElementsFloatingMenu": result = ShowMenu(AddModifyElementsViewModel.Disposed, () => new AddModifyElementsViewModel(UiApp)); break;
                 }
             }
@@ -59,6 +61,15 @@ namespace GarveDex.Revit.FloorPlus
                 GlobalTransaction.CommitOnlyTransaction();
                 FloorToolIdentity.UnSetStaticFields();
             }
+        }
+
+        /// <summary>
+        /// Loads the library catalogs that the user picks, and their schedules, into the document, in the action's
+        /// transaction (its own method: the dialog's types are WPF's).
+        /// </summary>
+        private Result LoadFamiliesAndSchedules()
+        {
+            return new LoadFramingTypesFromLibraryService(UiApp, GlobalTransaction.Transaction).LoadFamiliesFromLibrary();
         }
 
         /// <summary>

@@ -67,6 +67,13 @@ namespace Autodesk.Revit.DB
             return false;
         }
 
+        /// <summary>Loading a family file is Revit's work: the stand-in loads none and returns false.</summary>
+        public bool LoadFamily(string filename, IFamilyLoadOptions familyLoadOptions, out Family family)
+        {
+            family = null;
+            return false;
+        }
+
         /// <summary>Regeneration is the host engine's work; the stand-in's elements hold no derived state.</summary>
         public void Regenerate() { }
 

@@ -38,6 +38,7 @@ namespace Autodesk.Revit.DB
         public FilteredElementCollector OfClass(Type type) => Where(type.IsInstanceOfType);
         public FilteredElementCollector OfCategory(BuiltInCategory category) => Where(e => e.Category?.BuiltInCategory == category);
         public FilteredElementCollector WhereElementIsNotElementType() => Where(e => !(e is ElementType));
+        public FilteredElementCollector WhereElementIsElementType() => Where(e => e is ElementType);
         public FilteredElementCollector WhereElementIsCurveDriven() => Where(e => e.Location is LocationCurve);
         public FilteredElementCollector WherePasses(ElementFilter filter) => Where(filter.PassesFilter);
 

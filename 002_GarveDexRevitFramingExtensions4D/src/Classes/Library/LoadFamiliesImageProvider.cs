@@ -1,5 +1,3 @@
-using GarveDex.CommonControls.AutoUpdater;
-
 namespace GarveDex.Revit.FramingExtensions4D.Classes.Library
 {
     public class LoadFamiliesImageProvider

@@ -6,7 +6,7 @@ using GarveDex.CollectionExtensions;
 using GarveDex.CommonControls.UI.HtmlRichTextBoxWindow;
 using GarveDex.Common.UI;
 using GarveDex.ElementExtentions;
-using GarveDex.Revit.Extentions.Migrate2014;
+using OpenLoadFamilyRevitWindow = GarveDex.CommonControls.LoadFamilies.OpenLoadFamilyRevitWindow;
 using GarveDex.Revit.Extentions.Utilities;
 using GarveDex.Revit.FramingExtensions4D.Classes.StartUp;
 using GarveDex.Utilities.AppDomainUtils;

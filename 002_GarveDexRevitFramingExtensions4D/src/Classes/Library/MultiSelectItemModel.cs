@@ -19,6 +19,11 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Library
             Item = item;
         }
 
+        public MultiSelectItemModel(bool isSelected, string displayName, T item, string groupName) : this(isSelected, displayName, item)
+        {
+            GroupName = groupName;
+        }
+
         public bool IsSelected
         {
             get => IsSelectedLoad;
