@@ -53,6 +53,7 @@ namespace GarveDex.Revit.FloorPlus
                     case nameof(cShowBraceElementsFloatingMenu): result = ShowMenu(AddModifyBracingViewModel.Disposed, () => new AddModifyBracingViewModel()); break;
                     case nameof(cShowDetailsFloatingMenu): result = ShowMenu(AddModifyDetailsViewModel.Disposed, () => new AddModifyDetailsViewModel()); break;
                     case nameof(cLoadFamiliesAndSchedules): result = LoadFamiliesAndSchedules(); break;
+                    case nameof(cOpenLibrary): result = OpenLibrary(); break;
                     case "cShowAddModifyElementsFloatingMenu": result = ShowMenu(AddModifyElementsViewModel.Disposed, () => new AddModifyElementsViewModel(UiApp)); break;
                 }
             }
@@ -70,6 +71,16 @@ namespace GarveDex.Revit.FloorPlus
         private Result LoadFamiliesAndSchedules()
         {
             return new LoadFramingTypesFromLibraryService(UiApp, GlobalTransaction.Transaction).LoadFamiliesFromLibrary();
+        }
+
+        /// <summary>
+        /// Opens Revit's load family dialog at the family library of the tool.
+        /// </summary>
+        private Result OpenLibrary()
+        {
+            new CustomLoadFamilyDefaultPath(UiApp.Application).SetAsFirst(LoadFramingTypesFromLibraryService.GetPathToFamilyLibraryDatabase());
+            new GarveDex.CommonControls.LoadFamilies.OpenLoadFamilyRevitWindow(UiApp).Open();
+            return Result.Succeeded;
         }
 
         /// <summary>

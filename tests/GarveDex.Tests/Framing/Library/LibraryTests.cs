@@ -2,6 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using Autodesk.Revit.DB;
+using Autodesk.Revit.UI;
+using GarveDex.Revit.FloorPlus;
+using GarveDex.Revit.FloorPlus.Commands;
 using GarveDex.Revit.FramingExtensions4D.Classes.Library;
 using GarveDex.Revit.FramingExtensions4D.Classes.StartUp;
 using GarveDex.Tests.SortAndCope;
@@ -23,6 +26,17 @@ public class LibraryTests : IDisposable
         var path = Path.Combine(_folder, name);
         Directory.CreateDirectory(path);
         return path;
+    }
+
+    [Fact]
+    public void OpenLibraryOpensTheLoadFamilyDialogAtTheToolsLibrary()
+    {
+        var core = new Core { UiApp = _model.UiApp, Action = nameof(cOpenLibrary), IsStartTransaction = false };
+        core.StartProtected();
+
+        Assert.Equal(Result.Succeeded, core.Result);
+        Assert.Equal(RevitCommandId.LookupPostableCommandId(PostableCommand.LoadFamily).Name, _model.UiApp.PostedCommand?.Name);
+        Assert.Contains(LoadFramingTypesFromLibraryService.GetPathToFamilyLibraryDatabase(), _model.Document.Application.GetLibraryPaths().Values);
     }
 
     [Fact]
