@@ -1,6 +1,8 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Revit.DB;
+using Autodesk.Revit.DB.ExtensibleStorage;
 
 namespace GarveDex.ElementUtils
 {
@@ -32,6 +34,18 @@ namespace GarveDex.ElementUtils
         public static Element GetElement(this Document doc, long id)
         {
             return GetElement(doc, new ElementId(id));
+        }
+
+        /// <summary>
+        /// The elements of the class that hold data of the extensible storage schema (none where the schema is not
+        /// registered in the session).
+        /// </summary>
+        public static List<T> GetElementsWithSchema<T>(Document doc, Guid schemaGuid) where T : Element
+        {
+            var schema = Schema.Lookup(schemaGuid);
+            return schema == null
+                ? new List<T>()
+                : new FilteredElementCollector(doc).OfClass(typeof(T)).Cast<T>().Where(e => e.GetEntity(schema).IsValid()).ToList();
         }
     }
 }
