@@ -1,5 +1,4 @@
 using System.Windows;
-using GarveDex.BimCore.ViewModels;
 using GarveDex.Wpf.Preload;
 
 

@@ -1,6 +1,5 @@
 namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices.Selection.VisibilityControl.View
 {
-    using GarveDex.BimTreeCore.ViewModels.BIM;
     using System.Windows.Controls;
 
     public partial class HidenCategories : UserControl
