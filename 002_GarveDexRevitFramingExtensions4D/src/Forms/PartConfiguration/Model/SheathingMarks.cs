@@ -1,4 +1,5 @@
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig;
+using Config = GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Config;
 
 namespace GarveDex.Revit.FramingExtensions4D.Forms.PartConfiguration.Model
 {

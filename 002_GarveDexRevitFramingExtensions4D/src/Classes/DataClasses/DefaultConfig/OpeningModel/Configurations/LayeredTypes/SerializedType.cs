@@ -4,7 +4,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.O
     /// A type that a configuration names, stored by its family and type names, unique id and size, so that it is
     /// found again in another project.
     /// </summary>
-    public class SerializedType
+    public partial class SerializedType
     {
         public SerializedType()
         {
