@@ -38,6 +38,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Frame.Layers
         /// <summary>
         /// The layer of the host type's compound structure this row was read from.
         /// </summary>
+        [System.Xml.Serialization.XmlIgnore]
         public CompoundStructureLayerInfo TmpLayerInfo { get; set; }
     }
 }

@@ -744,6 +744,8 @@ namespace GarveDex.Revit.FramingExtensions4D.Forms.PartConfiguration.Model
             return null;
         }
 
+        public SheathingLayout Clone() => (SheathingLayout) MemberwiseClone();
+
         public SheathingLayout GetModifiedSheathingLayoutForMerger()
         {
             var sheathingLayout = (SheathingLayout) MemberwiseClone();

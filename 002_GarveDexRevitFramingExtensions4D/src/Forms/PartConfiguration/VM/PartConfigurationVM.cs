@@ -9,7 +9,6 @@ using Ac.Revit.Framing4D.UI.ViewModels;
 using GarveDex.Repository.Configuration;
 using GarveDex.Revit.FramingExtensions4D.Classes.Parts.PartAnalysis.CncNailing;
 using GarveDex.Revit.FramingExtensions4D.Classes.Parts.Split.Modify;
-using GarveDex.Revit.FramingExtensions4D.Forms.MainWindow;
 using GarveDex.Revit.FramingExtensions4D.Forms.PartConfiguration.Model;
 using GarveDex.Revit.FramingExtensions4D.Forms.PartConfiguration.View;
 using GarveDex.Revit.FramingExtensions4D.Forms.PartConfiguration.VM.PartConfiguration.Split_Part_Tool;
@@ -26,7 +25,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Forms.PartConfiguration.VM
     /// View model for one named set of sheathing split settings. It is saved to and loaded from
     /// XML, so public read/write properties without XmlIgnore become elements of the saved file.
     /// </summary>
-    public class PartConfigurationVM : INotifyPropertyChanged, IXmlConfigurationWithPersistance<PartConfigurationVM>, IConfigurationName
+    public class PartConfigurationVM : INotifyPropertyChanged, IXmlConfiguration, IXmlConfigurationWithPersistance<PartConfigurationVM>, IConfigurationName
     {
         public event EventHandler<VisibilityChangedEventArgs> VisibilityChanged;
 

@@ -33,6 +33,7 @@ using System.Windows.Data;
 using Window = System.Windows.Window;
 using Binding = System.Windows.Data.Binding;
 using Localization = Ac.Mui.Localization;
+using Config = GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Config;
 
 namespace GarveDex.Revit.FramingExtensions4D.Forms.PartConfiguration.VM
 {

@@ -1,0 +1,135 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Autodesk.Revit.DB;
+using GarveDex.Revit.FramingExtensions4D.Frame.Layers;
+using GarveDex.Revit.FramingExtensions4D.ViewModels.FrameHostTypes;
+using GarveDex.Utilities.AppDomainUtils;
+
+namespace Ac.Revit.Framing4D.UI.ViewModels.FrameHostTypes
+{
+    /// <summary>
+    /// The host link settings: the host types of the tool's kinds in the document, each with the layers of its
+    /// compound structure and the framing (or part) and sheathing configurations they are linked to, and the
+    /// configurations there are to link. Persist keeps the links in the tool's folder, by host type unique id.
+    /// </summary>
+    public class FrameHostTypesMegaConfig
+    {
+        private const string LinksFileName = "HostLinks.xml";
+
+        public FrameHostTypesMegaConfig(Document doc, List<FrameConfigurationBase> allFramingConfigurations, List<FrameConfigurationBase> allSheathingConfigurations,
+            List<FrameConfigurationBase> allPartConfigurations, IEnumerable<Type> hostObjectTypes)
+        {
+            FramingConfigurations = allFramingConfigurations;
+            SheathingConfigurations = allSheathingConfigurations;
+            PartConfigurations = allPartConfigurations;
+
+            var stored = ReadLinks();
+            HostTypes = hostObjectTypes
+                .SelectMany(type => new FilteredElementCollector(doc).OfClass(type).OfType<HostObjAttributes>())
+                .Select(hostType => stored.FirstOrDefault(x => x.HostTypeUniqueId == hostType.UniqueId) ?? NewLink(hostType))
+                .ToList();
+        }
+
+        public List<FrameConfigurationBase> FramingConfigurations { get; }
+
+        public List<FrameConfigurationBase> SheathingConfigurations { get; }
+
+        public List<FrameConfigurationBase> PartConfigurations { get; }
+
+        public List<FrameHostTypeLink> HostTypes { get; }
+
+        public static FrameHostTypesMegaConfig GetAllLinkInfo(Document doc) => FrameHostTypesMegaConfigExtensions.GetAllLinkInfo(doc);
+
+        public void AddNewSheathingConfig(FrameConfigurationBase configuration) => SheathingConfigurations.Add(configuration);
+
+        public void AddNewPanelingConfig(FrameConfigurationBase configuration) => PartConfigurations.Add(configuration);
+
+        public void RenameSheathingConfig(string configurationId, string configurationName)
+        {
+            SheathingConfigurations.Where(x => x.Guid == configurationId).ToList().ForEach(x => x.Name = configurationName);
+            Layers.Where(x => x.SheathingConfigurationGUID == configurationId).ToList().ForEach(x => x.SheathingConfigurationName = configurationName);
+        }
+
+        public void RenamePanelingConfig(string configurationId, string configurationName)
+        {
+            PartConfigurations.Where(x => x.Guid == configurationId).ToList().ForEach(x => x.Name = configurationName);
+            Layers.Where(x => x.ConfigurationGUID == configurationId).ToList().ForEach(x => x.ConfigurationName = configurationName);
+        }
+
+        /// <summary>
+        /// The configuration can no longer be chosen, and the layers linked to it lose their link.
+        /// </summary>
+        public void DeleteSheathingConfig(string configurationId)
+        {
+            SheathingConfigurations.RemoveAll(x => x.Guid == configurationId);
+            Layers.Where(x => x.SheathingConfigurationGUID == configurationId).ToList().ForEach(x => x.SheathingConfigurationName = x.SheathingConfigurationGUID = null);
+        }
+
+        public void DeletePanelingConfig(string configurationId)
+        {
+            PartConfigurations.RemoveAll(x => x.Guid == configurationId);
+            Layers.Where(x => x.ConfigurationGUID == configurationId).ToList().ForEach(x => x.ConfigurationName = x.ConfigurationGUID = null);
+        }
+
+        /// <summary>
+        /// Writes the links of the document's host types, keeping those of host types of other documents.
+        /// </summary>
+        public void Persist()
+        {
+            var links = ReadLinks().Where(x => HostTypes.All(y => y.HostTypeUniqueId != x.HostTypeUniqueId)).Concat(HostTypes).ToList();
+            ApplicationData.SerializeXmlWithPath(links, GetLinksPath());
+        }
+
+        private IEnumerable<HostObjectLayerConfigVM> Layers => HostTypes.SelectMany(x => x.Layers);
+
+        private static FrameHostTypeLink NewLink(HostObjAttributes hostType)
+        {
+            var layers = hostType.GetCompoundStructure()?.GetLayers() ?? new List<CompoundStructureLayer>();
+            return new FrameHostTypeLink
+            {
+                HostTypeUniqueId = hostType.UniqueId,
+                HostTypeName = hostType.Name,
+                Layers = layers.Select((layer, i) => new HostObjectLayerConfigVM
+                {
+                    Number = i + 1,
+                    Function = layer.Function.ToString(),
+                    ThickensApi = layer.Width,
+                    Thickness = layer.Width.ToString(),
+                }).ToList(),
+            };
+        }
+
+        private static List<FrameHostTypeLink> ReadLinks()
+        {
+            try
+            {
+                var path = GetLinksPath();
+                if (File.Exists(path))
+                {
+                    return ApplicationData.DeserializeXmlFromPath(typeof(List<FrameHostTypeLink>), path, false) as List<FrameHostTypeLink> ?? new List<FrameHostTypeLink>();
+                }
+            }
+            catch
+            {
+            }
+
+            return new List<FrameHostTypeLink>();
+        }
+
+        private static string GetLinksPath() => Path.Combine(ApplicationData.GetFolderInApplicationDataAndToolFolder("HostLinks"), LinksFileName);
+    }
+
+    /// <summary>
+    /// A host type (by unique id) and its layers with their links.
+    /// </summary>
+    public class FrameHostTypeLink
+    {
+        public string HostTypeUniqueId { get; set; }
+
+        public string HostTypeName { get; set; }
+
+        public List<HostObjectLayerConfigVM> Layers { get; set; } = new List<HostObjectLayerConfigVM>();
+    }
+}
