@@ -20,8 +20,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Forms.HostLink
         {
             if (layers.SelectedItem is HostObjectLayerConfigVM layer)
             {
-                var configName = FrameLayerTypeUtils.IsSheathing(layer.FramingLayerType) ? layer.SheathingConfigurationName : layer.ConfigurationName;
-                LayerSelected?.Invoke(this, new LayerSelectedEventArgs(LayerSelectionSource.Row, layer.FramingLayerType, configName));
+                LayerSelected?.Invoke(this, new LayerSelectedEventArgs(LayerSelectionSource.Row, layer.FramingLayerType, layer.SheathingConfigurationName));
             }
         }
     }

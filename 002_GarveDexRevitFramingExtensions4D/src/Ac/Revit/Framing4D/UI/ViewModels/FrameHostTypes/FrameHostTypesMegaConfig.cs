@@ -11,7 +11,7 @@ namespace Ac.Revit.Framing4D.UI.ViewModels.FrameHostTypes
 {
     /// <summary>
     /// The host link settings: the host types of the tool's kinds in the document, each with the layers of its
-    /// compound structure and the framing (or part) and sheathing configurations they are linked to, and the
+    /// compound structure and the framing and the sheathing or part configurations they are linked to, and the
     /// configurations there are to link. Persist keeps the links in the tool's folder, by host type unique id.
     /// </summary>
     public class FrameHostTypesMegaConfig
@@ -49,13 +49,13 @@ namespace Ac.Revit.Framing4D.UI.ViewModels.FrameHostTypes
         public void RenameSheathingConfig(string configurationId, string configurationName)
         {
             SheathingConfigurations.Where(x => x.Guid == configurationId).ToList().ForEach(x => x.Name = configurationName);
-            Layers.Where(x => x.SheathingConfigurationGUID == configurationId).ToList().ForEach(x => x.SheathingConfigurationName = configurationName);
+            RenameLinks(configurationId, configurationName);
         }
 
         public void RenamePanelingConfig(string configurationId, string configurationName)
         {
             PartConfigurations.Where(x => x.Guid == configurationId).ToList().ForEach(x => x.Name = configurationName);
-            Layers.Where(x => x.ConfigurationGUID == configurationId).ToList().ForEach(x => x.ConfigurationName = configurationName);
+            RenameLinks(configurationId, configurationName);
         }
 
         /// <summary>
@@ -64,13 +64,13 @@ namespace Ac.Revit.Framing4D.UI.ViewModels.FrameHostTypes
         public void DeleteSheathingConfig(string configurationId)
         {
             SheathingConfigurations.RemoveAll(x => x.Guid == configurationId);
-            Layers.Where(x => x.SheathingConfigurationGUID == configurationId).ToList().ForEach(x => x.SheathingConfigurationName = x.SheathingConfigurationGUID = null);
+            RenameLinks(configurationId, null, unlink: true);
         }
 
         public void DeletePanelingConfig(string configurationId)
         {
             PartConfigurations.RemoveAll(x => x.Guid == configurationId);
-            Layers.Where(x => x.ConfigurationGUID == configurationId).ToList().ForEach(x => x.ConfigurationName = x.ConfigurationGUID = null);
+            RenameLinks(configurationId, null, unlink: true);
         }
 
         /// <summary>
@@ -82,7 +82,19 @@ namespace Ac.Revit.Framing4D.UI.ViewModels.FrameHostTypes
             ApplicationData.SerializeXmlWithPath(links, GetLinksPath());
         }
 
-        private IEnumerable<HostObjectLayerConfigVM> Layers => HostTypes.SelectMany(x => x.Layers);
+        /// <summary>
+        /// The layers linked to the sheathing or part configuration (both are linked by the layer's sheathing
+        /// configuration name and id) take its new name, or lose the link.
+        /// </summary>
+        private void RenameLinks(string configurationId, string configurationName, bool unlink = false)
+        {
+            foreach (var layer in HostTypes.SelectMany(x => x.Layers).Where(x => x.SheathingConfigurationGUID == configurationId).ToList())
+            {
+                layer.SheathingConfigurationName = configurationName;
+                if (unlink)
+                    layer.SheathingConfigurationGUID = null;
+            }
+        }
 
         private static FrameHostTypeLink NewLink(HostObjAttributes hostType)
         {
