@@ -8,7 +8,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Forms.PartConfiguration.Model
 {
     public class WallTypeFilterItem : BindableBase
     {
-        private BitmapSource _previewImage;
+        private object _previewImage;
 
         [XmlIgnore] 
         public bool IsSelected { get; set; }
@@ -19,7 +19,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Forms.PartConfiguration.Model
         [XmlIgnore]
         public BitmapSource PreviewImage
         {
-            get => _previewImage ??= SourceWallType?.PreviewImage;
+            get => (BitmapSource)(_previewImage ??= SourceWallType?.PreviewImage);
             set => SetProperty(ref _previewImage, value);
         }
 
