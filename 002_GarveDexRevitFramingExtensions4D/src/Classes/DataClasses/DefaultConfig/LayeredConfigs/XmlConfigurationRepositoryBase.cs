@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using GarveDex.Repository.Common;
 using GarveDex.Revit.FramingExtensions4D.Classes.XmlConfigurations;
@@ -17,5 +18,12 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.L
         public string PathToDirectory { get; }
 
         public override DeserializedObjectFromFile<T> GetDefaultConfig() => Configurations.FirstOrDefault();
+
+        /// <summary>
+        /// The configurations read from the folder. Every one of them is a file, so there are none held only in
+        /// memory to add, whatever is asked.
+        /// </summary>
+        public List<T> GetConfigBaseInfo(bool trueToGetNotSaveToSettingsConfigurationTooIfPossible)
+            => Configurations.Where(x => x?.Item != null).Select(x => x.Item).ToList();
     }
 }
