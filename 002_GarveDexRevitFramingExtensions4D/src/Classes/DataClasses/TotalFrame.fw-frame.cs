@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Plate.Segments;
-using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Profile;
 using GarveDex.Revit.FramingExtensions4D.Classes.Framing.Update.TopBottomPlates.CreateUpdate.Common;
 using GarveDex.Revit.FramingExtensions4D.Frame;
 
@@ -12,35 +10,11 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses
         /// <summary>The frame's two end segments, left (0) and right (1).</summary>
         public List<EndFrameSegment> SideSegments { get; set; } = new List<EndFrameSegment>();
 
-        public LeftProfileSegmentGroup<TopProfileSegment> TopLeftProfileSegmentGroup { get; set; } =
-            new LeftProfileSegmentGroup<TopProfileSegment>();
-
-        public RightProfileSegmentGroup<TopProfileSegment> TopRightProfileSegmentGroup { get; set; } =
-            new RightProfileSegmentGroup<TopProfileSegment>();
-
-        public LeftProfileSegmentGroup<BottomProfileSegment> BottomLeftProfileSegmentGroup { get; set; } =
-            new LeftProfileSegmentGroup<BottomProfileSegment>();
-
-        public RightProfileSegmentGroup<BottomProfileSegment> BottomRightProfileSegmentGroup { get; set; } =
-            new RightProfileSegmentGroup<BottomProfileSegment>();
-
         /// <summary>The end segment on the left (Left or SideLeft) or the right side.</summary>
         public EndFrameSegment GetSideSegment(FrameSide side)
         {
             var left = side == FrameSide.Left || side == FrameSide.SideLeft;
             return SideSegments?.FirstOrDefault(x => (x.Side == FrameSide.Left || x.Side == FrameSide.SideLeft) == left);
-        }
-
-        public TopProfileSegment FindTopProfileSegment(string uid)
-        {
-            return TopLeftProfileSegmentGroup.Segments.Concat(TopRightProfileSegmentGroup.Segments)
-                .FirstOrDefault(x => x.UID == uid);
-        }
-
-        public BottomProfileSegment FindBottomProfileSegment(string uid)
-        {
-            return BottomLeftProfileSegmentGroup.Segments.Concat(BottomRightProfileSegmentGroup.Segments)
-                .FirstOrDefault(x => x.UID == uid);
         }
 
         /// <summary>

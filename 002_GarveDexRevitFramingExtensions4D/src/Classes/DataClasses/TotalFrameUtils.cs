@@ -4,7 +4,11 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.ExtensibleStorage;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.AdditionalElement.External;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Connections.T;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Details.AdditionalDetails;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Opening;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Plate.Segments;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Profile;
 using GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 using GarveDex.Revit.FramingExtensions4D.Classes.Peristance;
 using GarveDex.Revit.FramingExtensions4D.Classes.Split;
@@ -57,6 +61,13 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses
                 DefaultFrameInfo = GetPart<DefaultFrameInfo>(map, layer.DicNames.DefaultFrameInfo),
                 CommonWallFrameInfo = GetPart<CommonWallFrameInfo>(map, layer.DicNames.CommonWallFrameInfo),
                 AdditionalDetailsManager = GetPart<AdditionalDetailsManager>(map, layer.DicNames.AdditionalDetailsManager),
+                AdditionalElementsManager = GetPart<AdditionalDetailsManager>(map, layer.DicNames.AdditionalElementsManager),
+                FrameOpenings = GetPart<List<FrameOpening>>(map, layer.DicNames.FrameOpenings) ?? new List<FrameOpening>(),
+                TJoinsManger = GetPart<TJoinsManager>(map, layer.DicNames.TJoinsManger) ?? new TJoinsManager(),
+                TopLeftProfileSegmentGroup = GetPart<LeftProfileSegmentGroup<TopProfileSegment>>(map, layer.DicNames.TopLeftProfileSegmentGroup) ?? new LeftProfileSegmentGroup<TopProfileSegment>(),
+                TopRightProfileSegmentGroup = GetPart<RightProfileSegmentGroup<TopProfileSegment>>(map, layer.DicNames.TopRightProfileSegmentGroup) ?? new RightProfileSegmentGroup<TopProfileSegment>(),
+                BottomLeftProfileSegmentGroup = GetPart<LeftProfileSegmentGroup<BottomProfileSegment>>(map, layer.DicNames.BottomLeftProfileSegmentGroup) ?? new LeftProfileSegmentGroup<BottomProfileSegment>(),
+                BottomRightProfileSegmentGroup = GetPart<RightProfileSegmentGroup<BottomProfileSegment>>(map, layer.DicNames.BottomRightProfileSegmentGroup) ?? new RightProfileSegmentGroup<BottomProfileSegment>(),
                 SplitsOfFrame = GetPart<FrameSplits>(map, layer.DicNames.SplitsOfFrame) ?? new FrameSplits(),
                 ExternalAdditionalFrameElements = GetPart<ExternalAdditionalFrameElements>(map, layer.DicNames.ExternalAdditionalFrameElements) ?? new ExternalAdditionalFrameElements()
             }).ToList();
