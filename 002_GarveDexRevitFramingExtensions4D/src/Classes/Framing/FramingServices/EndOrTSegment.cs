@@ -1,7 +1,6 @@
 namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices
 {
     using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses;
-    using GarveDex.Revit.FramingExtensions4D.Classes.Framing.FrameEnds.T;
     using GarveDex.Revit.FramingExtensions4D.FramingJoins.JoinTypes;
 
     public class EndOrTSegment
