@@ -24,6 +24,9 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses
 
         public bool HasFrameOpenings() => FrameOpenings != null && FrameOpenings.Count > 0;
 
+        /// <summary>The frame's groups of studs between its top and bottom profiles.</summary>
+        public List<VerticalFrameSegmentGroup> VerticalSegmentGroups { get; set; } = new List<VerticalFrameSegmentGroup>();
+
         /// <summary>The joins where other hosts butt into the frame.</summary>
         public TJoinsManager TJoinsManger { get; set; } = new TJoinsManager();
 

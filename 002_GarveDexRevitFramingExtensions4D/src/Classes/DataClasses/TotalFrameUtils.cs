@@ -62,6 +62,8 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses
                 CommonWallFrameInfo = GetPart<CommonWallFrameInfo>(map, layer.DicNames.CommonWallFrameInfo),
                 AdditionalDetailsManager = GetPart<AdditionalDetailsManager>(map, layer.DicNames.AdditionalDetailsManager),
                 AdditionalElementsManager = GetPart<AdditionalDetailsManager>(map, layer.DicNames.AdditionalElementsManager),
+                SideSegments = GetPart<List<EndFrameSegment>>(map, layer.DicNames.SideSegments) ?? new List<EndFrameSegment>(),
+                VerticalSegmentGroups = GetPart<List<VerticalFrameSegmentGroup>>(map, layer.DicNames.VerticalFrameSegmentGroups) ?? new List<VerticalFrameSegmentGroup>(),
                 FrameOpenings = GetPart<List<FrameOpening>>(map, layer.DicNames.FrameOpenings) ?? new List<FrameOpening>(),
                 TJoinsManger = GetPart<TJoinsManager>(map, layer.DicNames.TJoinsManger) ?? new TJoinsManager(),
                 TopLeftProfileSegmentGroup = GetPart<LeftProfileSegmentGroup<TopProfileSegment>>(map, layer.DicNames.TopLeftProfileSegmentGroup) ?? new LeftProfileSegmentGroup<TopProfileSegment>(),

@@ -11,6 +11,7 @@ using GarveDex.Revit.FramingExtensions4D.Classes.Mark;
 using GarveDex.Revit.FramingExtensions4D.Classes.Peristance;
 using GarveDex.Revit.FramingExtensions4D.Classes.Profile;
 using GarveDex.Revit.FramingExtensions4D.Classes.Selection.Filters;
+using GarveDex.Revit.FramingExtensions4D.Frame;
 using GarveDex.Revit.FramingExtensions4D.Frame.Layers;
 using GarveDex.Utilities.SerializationUtils;
 using Xunit;
@@ -75,7 +76,7 @@ public class FrameOfElementTests
     }
 
     [Fact]
-    public void AFramesProfileSegmentsAreReadBackAndFoundByUidOrByTheirPlates()
+    public void AFramesProfileAndEndSegmentsAreReadBackAndFoundByUidPlateOrSide()
     {
         var core = new HostObjectLayerForConfig { LayerIndex = 1, Width = 0.5, FramingLayerType = FrameLayerType.Frame };
         var plate = new ProfileCurve();
@@ -85,7 +86,8 @@ public class FrameOfElementTests
         var wall = FramedWall(new Dictionary<string, string>
         {
             { core.DicNames.TopRightProfileSegmentGroup, Serializer.SerializeXml(topRight) },
-            { core.DicNames.BottomLeftProfileSegmentGroup, Serializer.SerializeXml(bottomLeft) }
+            { core.DicNames.BottomLeftProfileSegmentGroup, Serializer.SerializeXml(bottomLeft) },
+            { core.DicNames.SideSegments, Serializer.SerializeXml(new List<EndFrameSegment> { new EndFrameSegment { Side = FrameSide.Right, TopUID = "t2" } }) }
         }, core);
 
         var frame = Assert.Single(TotalFrameUtils.GetTotalFramesFromElement(wall));
@@ -95,6 +97,8 @@ public class FrameOfElementTests
         Assert.Null(frame.FindBottomProfileSegment("t2"));
         Assert.Equal("t2", frame.FindTopProfileSegmentByBeamUid("plate").UID);
         Assert.Null(frame.FindBottomProfileSegmentByBeamUid("plate"));
+        Assert.Equal("t2", frame.GetSideSegment(FrameSide.Right).TopUID);
+        Assert.Null(frame.GetSideSegment(FrameSide.Left));
     }
 
     [Fact]
