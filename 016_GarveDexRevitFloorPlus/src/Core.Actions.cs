@@ -15,6 +15,7 @@ using GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices.Cut;
 using GarveDex.Revit.FramingExtensions4D.Classes.Library;
 using GarveDex.Revit.FramingExtensions4D.Classes.Mark.Numbering;
 using GarveDex.Revit.FramingExtensions4D.Classes.Utils;
+using GarveDex.Revit.FramingExtensions4D.Forms.PartConfiguration.VM;
 using GarveDex.Revit.FramingExtensions4D.SortMark.BuisnessLogic;
 using GarveDex.Revit.FramingExtensions4D.SortMark.BuisnessLogic.BatchNumbering;
 using GarveDex.Revit.FramingExtensions4D.SortMark.Dto;
@@ -54,6 +55,8 @@ namespace GarveDex.Revit.FloorPlus
                     case nameof(cShowDetailsFloatingMenu): result = ShowMenu(AddModifyDetailsViewModel.Disposed, () => new AddModifyDetailsViewModel()); break;
                     case nameof(cLoadFamiliesAndSchedules): result = LoadFamiliesAndSchedules(); break;
                     case nameof(cOpenLibrary): result = OpenLibrary(); break;
+                    case nameof(cSheathingConfigurationForm): result = SheathingConfigurationVM.ShowPartConfigurationWindow(UiApp); break;
+                    case nameof(cNonSheathingPartConfigurationForm): result = PartConfigurationVM.ShowPartConfigurationWindow(UiApp); break;
                     case "cShowAddModifyElementsFloatingMenu": result = ShowMenu(AddModifyElementsViewModel.Disposed, () => new AddModifyElementsViewModel(UiApp)); break;
                 }
             }

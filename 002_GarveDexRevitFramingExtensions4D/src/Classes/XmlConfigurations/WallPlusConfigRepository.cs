@@ -4,7 +4,6 @@ using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.LayeredConfigs;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Plate;
 using GarveDex.Revit.FramingExtensions4D.Classes.Framing.CustomJoins.Migrate.FrameJoins;
-using GarveDex.Revit.FramingExtensions4D.Classes.Framing.FrameEnds.T;
 using GarveDex.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.Controlers;
 using GarveDex.Revit.FramingExtensions4D.Classes.Utils;
 using GarveDex.Revit.FramingExtensions4D.Frame.Layers;

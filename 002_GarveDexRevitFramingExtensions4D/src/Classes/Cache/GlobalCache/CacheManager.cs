@@ -30,6 +30,19 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Cache.GlobalCache
             return Get(typeof(T).FullName, create);
         }
 
+        /// <summary>
+        /// The cached value of type <typeparamref name="T"/>; default where none is cached.
+        /// </summary>
+        public static T Get<T>()
+        {
+            return Values.TryGetValue(typeof(T).FullName, out var value) && value is T cached ? cached : default;
+        }
+
+        public static void Remove<T>()
+        {
+            Remove(typeof(T).FullName);
+        }
+
         public static void Set(string key, object value)
         {
             Values[key] = value;

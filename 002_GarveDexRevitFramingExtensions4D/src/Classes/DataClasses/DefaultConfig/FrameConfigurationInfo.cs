@@ -1,10 +1,12 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Xml.Serialization;
 using Autodesk.Revit.DB;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Util;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.LayeredConfigs;
 using GarveDex.Revit.FramingExtensions4D.Classes.Utils;
+using GarveDex.Revit.FramingExtensions4D.Classes.Framing.Update.TopBottomPlates.Model;
 using GarveDex.Utilities.AppDomainUtils;
 
 namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig
@@ -22,6 +24,14 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig
         public bool IsValid { get; set; } = true;
 
         public bool IsPedefinedConfig { get; set; }
+
+        /// <summary>The bottom plate settings (<see cref="DefaultFrameInfo.BottomPlateSettings"/>) under the name the repository reads.</summary>
+        [XmlIgnore]
+        public PlateSettings DefaultBottomPlateInfo => BottomPlateSettings;
+
+        /// <summary>The bottom pad settings (<see cref="DefaultFrameInfo.BottomPadSettings"/>) under the name the repository reads.</summary>
+        [XmlIgnore]
+        public PlateSettings DefaultBottomPlatePadInfo => BottomPadSettings;
 
         /// <summary>
         /// Writes the configuration to its file; a name given renames it first. False when it has no name or the

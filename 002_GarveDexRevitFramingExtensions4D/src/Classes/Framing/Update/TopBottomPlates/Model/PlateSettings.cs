@@ -9,5 +9,14 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing.Update.TopBottomPla
     public class PlateSettings
     {
         public CustomConnectionBase Block { get; set; } = new CustomConnectionBase();
+
+        /// <summary>
+        /// Brings the cut settings of plates saved earlier to the present shape. The plates of a row keep no cut
+        /// settings of their own (the configuration's tool settings hold CutTopBottomPlates), so there is nothing
+        /// to move.
+        /// </summary>
+        public void MigrateCutBottomPlateSettings()
+        {
+        }
     }
 }
