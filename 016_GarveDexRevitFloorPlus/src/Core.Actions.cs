@@ -15,6 +15,7 @@ using GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices.Cut;
 using GarveDex.Revit.FramingExtensions4D.Classes.Library;
 using GarveDex.Revit.FramingExtensions4D.Classes.Mark.Numbering;
 using GarveDex.Revit.FramingExtensions4D.Classes.Utils;
+using GarveDex.Revit.FramingExtensions4D.Classes.Views.MakeshiftAssembly;
 using GarveDex.Revit.FramingExtensions4D.SortMark.BuisnessLogic;
 using GarveDex.Revit.FramingExtensions4D.SortMark.BuisnessLogic.BatchNumbering;
 using GarveDex.Revit.FramingExtensions4D.SortMark.Dto;
@@ -54,6 +55,10 @@ namespace GarveDex.Revit.FloorPlus
                     case nameof(cShowDetailsFloatingMenu): result = ShowMenu(AddModifyDetailsViewModel.Disposed, () => new AddModifyDetailsViewModel()); break;
                     case nameof(cLoadFamiliesAndSchedules): result = LoadFamiliesAndSchedules(); break;
                     case nameof(cOpenLibrary): result = OpenLibrary(); break;
+                    case nameof(cPurgeFreeDetailViews):
+                        new DetailViewMakeshiftAssemblyPurger(uiDoc.Document).PurgeViewsWithNoHost(DetailViewMakeshiftAssemblyUtils.GroupMakeshiftViewsByHost(uiDoc.Document), true);
+                        result = Result.Succeeded;
+                        break;
                     case "cShowAddModifyElementsFloatingMenu": result = ShowMenu(AddModifyElementsViewModel.Disposed, () => new AddModifyElementsViewModel(UiApp)); break;
                 }
             }

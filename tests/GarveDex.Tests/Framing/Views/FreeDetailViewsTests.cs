@@ -1,6 +1,7 @@
-using System.Collections.Generic;
 using Autodesk.Revit.DB;
-using GarveDex.ElementUtils;
+using Autodesk.Revit.UI;
+using GarveDex.Revit.FloorPlus;
+using GarveDex.Revit.FloorPlus.Commands;
 using GarveDex.Revit.FramingExtensions4D.Classes.Views.MakeshiftAssembly;
 using GarveDex.Tests.SortAndCope;
 using Xunit;
@@ -19,25 +20,21 @@ public class FreeDetailViewsTests
     }
 
     [Fact]
-    public void TheViewsOfAHostThatIsGoneArePurgedAndTheOthersStay()
+    public void PurgeFreeDetailViewsDeletesTheViewsOfHostsThatAreGoneAndKeepsTheOthers()
     {
         var kept = _model.Member(XYZ.Zero, new XYZ(10, 0, 0));
         var gone = _model.Member(XYZ.Zero, new XYZ(0, 10, 0));
         var keptView = FreeDetailView(kept);
         var goneView = FreeDetailView(gone);
-        _model.Document.Add(new ViewSection());
+        var plainView = _model.Document.Add(new ViewSection());
         _model.Document.Delete(gone.Id);
-        var groups = new Dictionary<string, List<ViewSection>>
-        {
-            { kept.UniqueId, CollectorUtils.GetElementsWithSchema<ViewSection>(_model.Document, MakeshiftAssemblyIdentityPersistance.SchemaGuid).FindAll(v => v.Id == keptView.Id) },
-            { gone.UniqueId, new List<ViewSection> { goneView } }
-        };
 
-        new DetailViewMakeshiftAssemblyPurger(_model.Document).PurgeViewsWithNoHost(groups, true);
+        var core = new Core { UiApp = _model.UiApp, Action = nameof(cPurgeFreeDetailViews), TransactionName = nameof(cPurgeFreeDetailViews) };
+        core.StartProtected();
 
+        Assert.Equal(Result.Succeeded, core.Result);
         Assert.Null(_model.Document.GetElement(goneView.Id));
         Assert.NotNull(_model.Document.GetElement(keptView.Id));
-        Assert.Equal(new[] { kept.UniqueId }, groups.Keys);
-        Assert.Single(groups[kept.UniqueId]);
+        Assert.NotNull(_model.Document.GetElement(plainView.Id));
     }
 }
