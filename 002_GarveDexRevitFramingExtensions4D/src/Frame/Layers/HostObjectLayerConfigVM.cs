@@ -6,7 +6,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Frame.Layers
     /// One layer of a host type as the host link settings show it: the layer's number, function, material and
     /// thickness, the kind of frame it is linked to and the framing and sheathing configurations it uses.
     /// </summary>
-    public class HostObjectLayerConfigVM
+    public partial class HostObjectLayerConfigVM
     {
         public int Number { get; set; }
 

@@ -37,4 +37,15 @@ public class FreeDetailViewsTests
         Assert.NotNull(_model.Document.GetElement(keptView.Id));
         Assert.NotNull(_model.Document.GetElement(plainView.Id));
     }
+
+    [Fact]
+    public void TheHostsOfFreeDetailViewsArePickedHostsFramedOrNot()
+    {
+        var unframed = _model.Document.Add(new Wall { Location = new LocationCurve(Line.CreateBound(XYZ.Zero, new XYZ(10, 0, 0))) });
+        _model.UiApp.ActiveUIDocument.Selection.AddPick(unframed.Id);
+
+        var hosts = DetailViewMakeshiftAssemblyUtils.GetFrameHosts(_model.UiApp.ActiveUIDocument);
+
+        Assert.Equal(new[] { unframed.UniqueId }, hosts.ConvertAll(x => x.FrameHost.UniqueId));
+    }
 }

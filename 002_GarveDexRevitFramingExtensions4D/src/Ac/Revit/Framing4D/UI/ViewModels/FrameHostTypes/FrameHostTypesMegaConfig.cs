@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using Autodesk.Revit.DB;
 using GarveDex.Revit.FramingExtensions4D.Frame.Layers;
@@ -16,8 +15,6 @@ namespace Ac.Revit.Framing4D.UI.ViewModels.FrameHostTypes
     /// </summary>
     public class FrameHostTypesMegaConfig
     {
-        private const string LinksFileName = "HostLinks.xml";
-
         public FrameHostTypesMegaConfig(Document doc, List<FrameConfigurationBase> allFramingConfigurations, List<FrameConfigurationBase> allSheathingConfigurations,
             List<FrameConfigurationBase> allPartConfigurations, IEnumerable<Type> hostObjectTypes)
         {
@@ -25,10 +22,10 @@ namespace Ac.Revit.Framing4D.UI.ViewModels.FrameHostTypes
             SheathingConfigurations = allSheathingConfigurations;
             PartConfigurations = allPartConfigurations;
 
-            var stored = ReadLinks();
+            var stored = HostObjectAttrbutesAndLayerInfo.ReadLinks();
             HostTypes = hostObjectTypes
                 .SelectMany(type => new FilteredElementCollector(doc).OfClass(type).OfType<HostObjAttributes>())
-                .Select(hostType => stored.FirstOrDefault(x => x.HostTypeUniqueId == hostType.UniqueId) ?? NewLink(hostType))
+                .Select(hostType => HostObjectAttrbutesAndLayerInfo.GetHostObjectLinkInfoUpdatedLightweightVersion(hostType, stored) ?? new HostObjectAttrbutesAndLayerInfo(hostType))
                 .ToList();
         }
 
@@ -38,7 +35,7 @@ namespace Ac.Revit.Framing4D.UI.ViewModels.FrameHostTypes
 
         public List<FrameConfigurationBase> PartConfigurations { get; }
 
-        public List<FrameHostTypeLink> HostTypes { get; }
+        public List<HostObjectAttrbutesAndLayerInfo> HostTypes { get; }
 
         public static FrameHostTypesMegaConfig GetAllLinkInfo(Document doc) => FrameHostTypesMegaConfigExtensions.GetAllLinkInfo(doc);
 
@@ -78,8 +75,8 @@ namespace Ac.Revit.Framing4D.UI.ViewModels.FrameHostTypes
         /// </summary>
         public void Persist()
         {
-            var links = ReadLinks().Where(x => HostTypes.All(y => y.HostTypeUniqueId != x.HostTypeUniqueId)).Concat(HostTypes).ToList();
-            ApplicationData.SerializeXmlWithPath(links, GetLinksPath());
+            var links = HostObjectAttrbutesAndLayerInfo.ReadLinks().Where(x => HostTypes.All(y => y.HostTypeUniqueId != x.HostTypeUniqueId)).Concat(HostTypes).ToList();
+            ApplicationData.SerializeXmlWithPath(links, HostObjectAttrbutesAndLayerInfo.GetLinksPath());
         }
 
         /// <summary>
@@ -88,60 +85,12 @@ namespace Ac.Revit.Framing4D.UI.ViewModels.FrameHostTypes
         /// </summary>
         private void RenameLinks(string configurationId, string configurationName, bool unlink = false)
         {
-            foreach (var layer in HostTypes.SelectMany(x => x.Layers).Where(x => x.SheathingConfigurationGUID == configurationId).ToList())
+            foreach (var layer in HostTypes.SelectMany(x => x.LayerInfo).Where(x => x.SheathingConfigurationGUID == configurationId).ToList())
             {
                 layer.SheathingConfigurationName = configurationName;
                 if (unlink)
                     layer.SheathingConfigurationGUID = null;
             }
         }
-
-        private static FrameHostTypeLink NewLink(HostObjAttributes hostType)
-        {
-            var layers = hostType.GetCompoundStructure()?.GetLayers() ?? new List<CompoundStructureLayer>();
-            return new FrameHostTypeLink
-            {
-                HostTypeUniqueId = hostType.UniqueId,
-                HostTypeName = hostType.Name,
-                Layers = layers.Select((layer, i) => new HostObjectLayerConfigVM
-                {
-                    Number = i + 1,
-                    Function = layer.Function.ToString(),
-                    ThickensApi = layer.Width,
-                    Thickness = layer.Width.ToString(),
-                }).ToList(),
-            };
-        }
-
-        private static List<FrameHostTypeLink> ReadLinks()
-        {
-            try
-            {
-                var path = GetLinksPath();
-                if (File.Exists(path))
-                {
-                    return ApplicationData.DeserializeXmlFromPath(typeof(List<FrameHostTypeLink>), path, false) as List<FrameHostTypeLink> ?? new List<FrameHostTypeLink>();
-                }
-            }
-            catch
-            {
-            }
-
-            return new List<FrameHostTypeLink>();
-        }
-
-        private static string GetLinksPath() => Path.Combine(ApplicationData.GetFolderInApplicationDataAndToolFolder("HostLinks"), LinksFileName);
-    }
-
-    /// <summary>
-    /// A host type (by unique id) and its layers with their links.
-    /// </summary>
-    public class FrameHostTypeLink
-    {
-        public string HostTypeUniqueId { get; set; }
-
-        public string HostTypeName { get; set; }
-
-        public List<HostObjectLayerConfigVM> Layers { get; set; } = new List<HostObjectLayerConfigVM>();
     }
 }
