@@ -99,4 +99,22 @@ public class VerticalFrameSegmentTests
         Assert.Equal(0.25, info.DefaultWallFrame.GetSideFamilySymbolOffset(WallJoinType.F, null, null, new TotalFrame()));
         Assert.Equal(0, new DefaultWallFrameInfo().GetSideFamilySymbolOffset(WallJoinType.F, null, null, new TotalFrame()));
     }
+
+    [Fact]
+    public void CutLengthLosesHalfTheFlangeOfTheLastPlateOnlyWherePlatesArePlaced()
+    {
+        var doc = new Document();
+        var plate = doc.Add(new FamilyInstance());
+        var frame = new TotalFrame
+            { DefaultFrameInfo = new DefaultFrameInfo { TopPlateSettings = Plates(0.5, 0.25), BottomPlateSettings = Plates(0.5) } };
+        var top = Segment<TopProfileSegment>("top", new XYZ(0, 0, 12), new XYZ(10, 0, 12));
+        top.ProfileCurve.FramingBeamsMngr.FramingBeams.Add(new FramingBeam(plate, plate.UniqueId));
+        var bottom = Segment<BottomProfileSegment>("bottom", new XYZ(0, 0, 0), new XYZ(10, 0, 0));
+        bottom.ProfileCurve.FramingBeamsMngr.FramingBeams.Add(new FramingBeam { UID = "deleted" });
+        frame.TopLeftProfileSegmentGroup.Segments.Add(top);
+        frame.BottomLeftProfileSegmentGroup.Segments.Add(bottom);
+        var stud = new VerticalFrameSegment { TopUID = "top", BottomUID = "bottom" };
+
+        Assert.Equal(99.875, stud.GetCutLength(100, frame, doc), 9);
+    }
 }
