@@ -25,5 +25,10 @@ namespace GarveDex.Revit.FramingExtensions4D
         /// The minor version of the installed package (which popups it has shown).
         /// </summary>
         public static int VersionMinor { get; set; }
+
+        /// <summary>
+        /// Whether studs split by the tool keep a gap between their parts: studs are split where walls are framed.
+        /// </summary>
+        public static bool IsSplitGapsEnabled() => IsWall();
     }
 }

@@ -146,7 +146,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.V
 
         public bool ReintersectStudsWithPlatesSolids { get; set; }
 
-        public bool RotatePlateByHostFace { get; set; }
+        public TopBottomPlateOnFacePlaneRotation RotatePlateByHostFace { get; set; }
 
         public bool SelectHeaderConfigurationByCombinedJoinedOpeningWidth { get; set; }
 
