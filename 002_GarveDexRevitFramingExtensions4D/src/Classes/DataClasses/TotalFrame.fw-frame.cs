@@ -1,0 +1,46 @@
+using System.Collections.Generic;
+using System.Linq;
+using GarveDex.Revit.FramingExtensions4D.Classes.Framing.Update.TopBottomPlates.CreateUpdate.Common;
+using GarveDex.Revit.FramingExtensions4D.Frame;
+
+namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses
+{
+    public partial class TotalFrame
+    {
+        /// <summary>The frame's two end segments, left (0) and right (1).</summary>
+        public List<EndFrameSegment> SideSegments { get; set; } = new List<EndFrameSegment>();
+
+        /// <summary>The end segment on the left (Left or SideLeft) or the right side.</summary>
+        public EndFrameSegment GetSideSegment(FrameSide side)
+        {
+            var left = side == FrameSide.Left || side == FrameSide.SideLeft;
+            return SideSegments?.FirstOrDefault(x => (x.Side == FrameSide.Left || x.Side == FrameSide.SideLeft) == left);
+        }
+
+        /// <summary>
+        /// How far the frame's studs stay below its top profile: its offset from the host's top and, unless
+        /// <paramref name="withoutPlates"/>, its top plates and cover.
+        /// </summary>
+        public double GetTopOffset(bool withoutPlates)
+        {
+            var offset = DefaultFrameInfo?.DefaultWallOffsetsInfo?.Offsets?.TopOffset ?? 0;
+            return withoutPlates
+                ? offset
+                : offset + PlateFrameExtensionUtils.GetTop_Plate_h(this) +
+                  PlateFrameExtensionUtils.GetPlateHeight(DefaultFrameInfo?.TopCoverSettings);
+        }
+
+        /// <summary>
+        /// How far the frame's studs stay above its bottom profile: its offset from the host's bottom and, unless
+        /// <paramref name="withoutPlates"/>, its bottom plates and pad.
+        /// </summary>
+        public double GetBottomOffset(bool withoutPlates)
+        {
+            var offset = DefaultFrameInfo?.DefaultWallOffsetsInfo?.Offsets?.BottomOffset ?? 0;
+            return withoutPlates
+                ? offset
+                : offset + PlateFrameExtensionUtils.GetBottom_Plate_h(this) +
+                  PlateFrameExtensionUtils.GetPlateHeight(DefaultFrameInfo?.BottomPadSettings);
+        }
+    }
+}
