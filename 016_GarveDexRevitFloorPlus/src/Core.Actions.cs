@@ -16,6 +16,7 @@ using GarveDex.Revit.FramingExtensions4D.Classes.Library;
 using GarveDex.Revit.FramingExtensions4D.Classes.Mark.Numbering;
 using GarveDex.Revit.FramingExtensions4D.Classes.Utils;
 using GarveDex.Revit.FramingExtensions4D.Forms.PartConfiguration.VM;
+using GarveDex.Revit.FramingExtensions4D.Classes.Views.MakeshiftAssembly;
 using GarveDex.Revit.FramingExtensions4D.SortMark.BuisnessLogic;
 using GarveDex.Revit.FramingExtensions4D.SortMark.BuisnessLogic.BatchNumbering;
 using GarveDex.Revit.FramingExtensions4D.SortMark.Dto;
@@ -57,6 +58,10 @@ namespace GarveDex.Revit.FloorPlus
                     case nameof(cOpenLibrary): result = OpenLibrary(); break;
                     case nameof(cSheathingConfigurationForm): result = SheathingConfigurationVM.ShowPartConfigurationWindow(UiApp); break;
                     case nameof(cNonSheathingPartConfigurationForm): result = PartConfigurationVM.ShowPartConfigurationWindow(UiApp); break;
+                    case nameof(cPurgeFreeDetailViews):
+                        new DetailViewMakeshiftAssemblyPurger(uiDoc.Document).PurgeViewsWithNoHost(DetailViewMakeshiftAssemblyUtils.GroupMakeshiftViewsByHost(uiDoc.Document), true);
+                        result = Result.Succeeded;
+                        break;
                     case "cShowAddModifyElementsFloatingMenu": result = ShowMenu(AddModifyElementsViewModel.Disposed, () => new AddModifyElementsViewModel(UiApp)); break;
                 }
             }
