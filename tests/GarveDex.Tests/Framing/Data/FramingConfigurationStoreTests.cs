@@ -77,4 +77,35 @@ public class FramingConfigurationStoreTests
                 Directory.Delete(folder, true);
         }
     }
+
+    [Fact]
+    public void TheCachedRepositoryIsReadAnewAfterAConfigurationIsSavedUnderANameOrDeleted()
+    {
+        var folder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+        ConfigAppDomain.SetValue("ApplicationData_ProductH40", folder);
+        try
+        {
+            var config = new FrameConfigurationInfo();
+            config.DefaultCommonFramingSettings.ConfigType = ConfigurationType.Wood;
+
+            Assert.Empty(WallPlusConfigRepository.GetConfigurationsRepository().GetConfigBaseInfo());
+            Assert.True(WallPlusConfigRepository.GetConfigurationsRepository().TryPersist(config, "Exterior"));
+
+            Assert.Null(WallPlusConfigRepository.GetCachedConfigurationsRepository(false));
+            var repository = WallPlusConfigRepository.GetConfigurationsRepository();
+            Assert.Equal(config.GUID, repository.GetConfiguration("Exterior").GUID);
+            Assert.Equal(("Exterior", ConfigurationType.Wood), repository.GetConfigBaseInfo().Select(x => (x.Name, x.Ct)).Single());
+
+            repository.Delete(repository.GetConfiguration("Exterior"));
+            Assert.Null(WallPlusConfigRepository.GetCachedConfigurationsRepository(false));
+            Assert.Null(WallPlusConfigRepository.GetConfigurationsRepository().GetConfiguration("Exterior"));
+        }
+        finally
+        {
+            ConfigAppDomain.SetValue("ApplicationData_ProductH40", null);
+            Revit.FramingExtensions4D.Classes.Cache.GlobalCache.CacheManager.Remove<WallPlusConfigRepository>();
+            if (Directory.Exists(folder))
+                Directory.Delete(folder, true);
+        }
+    }
 }
