@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 
-using GarveDex.Repository.Helpers;
 using GarveDex.Repository.Repositories.Interfaces;
 
 using GarveDex.Revit.FramingDimensioning.BusinessLogic.Factories;

@@ -2,7 +2,6 @@ using Ac.Mui;
 using GarveDex.Common.UI;
 using GarveDex.CommonControls.UI;
 using GarveDex.CommonControls.UI.TreeConfiguration.Classes.Interfaces;
-using GarveDex.CommonControls.UI.TreeConfiguration.Classes.Providers.ClassProviders;
 using GarveDex.Revit.FramingExtensions4D.Forms.FramingDimensioning.UI.Events;
 using Prism.Events;
 using GarveDex.CollectionExtensions;

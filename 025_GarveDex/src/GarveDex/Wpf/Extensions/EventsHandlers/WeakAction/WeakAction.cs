@@ -36,7 +36,7 @@ namespace GarveDex.Wpf.Extensions.EventsHandlers.WeakAction
         {
         }
 
-        public void Execute(T parameter) => Invoke(parameter);
+        public void Execute(T arg) => Invoke(arg);
     }
 
     public class WeakFunc<TResult> : WeakDelegate
