@@ -30,7 +30,7 @@ namespace GarveDex.Revit.FramingDimensioning.Plugin.Providers
         public MainTreeViewModelProvider(ItemsProvider itemsProvider, IViewInitializer viewInitializer = null, bool load = false, bool setupForMeasureConfig = false)
         {
             _itemsProvider = itemsProvider;
-            _viewInitializer = viewInitializer ?? new EmptyViewInitializer();
+            _viewInitializer = viewInitializer;
             _load = load;
             _setupForMeasureConfig = setupForMeasureConfig;
         }
@@ -52,7 +52,7 @@ namespace GarveDex.Revit.FramingDimensioning.Plugin.Providers
             var userProficiencyRepository = new XmlFileRepository<UserProficiencySettingsModel>(
                 Path.Combine(_itemsProvider.ConfigurationsLocationProvider.Provide(), "UserProficiencySmartDimensions.xml"));
 
-            var mainTreeViewModel = new MainTreeViewModel(view, treeViewModel, configurationSelection, _viewInitializer, eventAggregator, userProficiencyRepository, _taskExecutor);
+            var mainTreeViewModel = new MainTreeViewModel(view, treeViewModel, configurationSelection, _viewInitializer ?? new EmptyViewInitializer(), eventAggregator, userProficiencyRepository, _taskExecutor);
             if (_load)
             {
                 configurationSelection.Load(_itemsProvider.LastConfigProvider.Provide());
