@@ -52,6 +52,15 @@ namespace GarveDex.Geometry
         }
 
         /// <summary>
+        /// The point of <paramref name="points"/> nearest to <paramref name="a"/> measured along
+        /// <paramref name="direction"/>, on either side; null where there is none.
+        /// </summary>
+        public static XYZ GetClosestPointAnyDirection(this XYZ a, XYZ direction, IEnumerable<XYZ> points)
+        {
+            return points.OrderBy(p => a.GetDistance(p, direction)).FirstOrDefault();
+        }
+
+        /// <summary>
         /// How far <paramref name="b"/> lies beyond <paramref name="a"/> along <paramref name="direction"/>: negative when
         /// it lies behind.
         /// </summary>

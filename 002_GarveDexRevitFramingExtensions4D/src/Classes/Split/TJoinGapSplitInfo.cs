@@ -2,13 +2,8 @@ using Autodesk.Revit.DB;
 using GarveDex.Common;
 using GarveDex.ElementUtils;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses;
-using GarveDex.Revit.FramingExtensions4D.Classes.Framing.CommitChanges;
-using GarveDex.Revit.FramingExtensions4D.Classes.Framing.CommitChanges.Common;
 using GarveDex.Revit.FramingExtensions4D.Classes.Framing.Update;
-using GarveDex.Revit.FramingExtensions4D.Classes.Framing.Update.Common.Structs;
 using GarveDex.Revit.FramingExtensions4D.Classes.Framing.Update.TopBottomPlates;
-using GarveDex.Revit.FramingExtensions4D.Classes.Framing.Update.TopBottomPlates.Common;
-using GarveDex.Revit.FramingExtensions4D.Classes.Graphics;
 using GarveDex.Revit.FramingExtensions4D.Classes.Selection;
 using GarveDex.Revit.FramingExtensions4D.Classes.Services;
 using GarveDex.Revit.FramingExtensions4D.Classes.Services.Search;
@@ -16,17 +11,10 @@ using GarveDex.Revit.FramingExtensions4D.Classes.Split;
 using GarveDex.Revit.FramingExtensions4D.Classes.Split.PlateSplit;
 using GarveDex.Revit.FramingExtensions4D.Classes.Split.PlateSplitFromFrameEnds;
 using GarveDex.Revit.FramingExtensions4D.Classes.Split.StudSplit;
-using GarveDex.Revit.FramingExtensions4D.Classes.Rules;
 using GarveDex.Revit.FramingExtensions4D.Classes.Utils;
 using Autodesk.Revit.UI;
 using GarveDex.Geometry;
-using GarveDex.Revit.FramingExtensions4D.Classes.Services.FixIntegrityProblems;
-using GarveDex.Revit.FramingExtensions4D.Classes.Utils.Messaging;
 using GarveDex.Geometry.Comparers;
-using GarveDex.Revit.FramingExtensions4D.Classes.Tools.CellAreaGrid;
-using GarveDex.Revit.FramingExtensions4D.Classes.Split.StudSplit.StudOffset;
-using GarveDex.Revit.FramingExtensions4D.Classes.Services.Search.Generic;
-using GarveDex.Wpf.Geometry;
 
 
 namespace GarveDex.Revit.FramingExtensions4D.Classes.Split
