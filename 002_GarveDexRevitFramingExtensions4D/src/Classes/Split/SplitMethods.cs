@@ -1,7 +1,6 @@
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Profile;
 using GarveDex.Revit.FramingExtensions4D.Classes.Framing.Update;
-using GarveDex.Revit.FramingExtensions4D.Classes.Services.Search;
 using GarveDex.Revit.FramingExtensions4D.Classes.Split.PlateSplit;
 using GarveDex.Revit.FramingExtensions4D.Classes.Split.StudSplit;
 using GarveDex.Revit.FramingExtensions4D.Classes.Utils;

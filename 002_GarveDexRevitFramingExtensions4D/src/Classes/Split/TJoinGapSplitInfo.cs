@@ -6,7 +6,6 @@ using GarveDex.Revit.FramingExtensions4D.Classes.Framing.Update;
 using GarveDex.Revit.FramingExtensions4D.Classes.Framing.Update.TopBottomPlates;
 using GarveDex.Revit.FramingExtensions4D.Classes.Selection;
 using GarveDex.Revit.FramingExtensions4D.Classes.Services;
-using GarveDex.Revit.FramingExtensions4D.Classes.Services.Search;
 using GarveDex.Revit.FramingExtensions4D.Classes.Split;
 using GarveDex.Revit.FramingExtensions4D.Classes.Split.PlateSplit;
 using GarveDex.Revit.FramingExtensions4D.Classes.Split.PlateSplitFromFrameEnds;

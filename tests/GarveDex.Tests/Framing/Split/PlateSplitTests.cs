@@ -1,6 +1,10 @@
+using System.Collections.Generic;
 using Autodesk.Revit.DB;
+using GarveDex.GeometryAnalyzer.ValueObjects;
 using GarveDex.Revit.FramingExtensions4D;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses;
+using GarveDex.Revit.FramingExtensions4D.Classes.Profile;
+using GarveDex.Revit.FramingExtensions4D.Classes.Split;
 using GarveDex.Revit.FramingExtensions4D.Classes.Split.PlateSplit;
 using Xunit;
 
@@ -58,5 +62,26 @@ public class PlateSplitTests
         {
             GLOBAL_STATE.FRAME_HOST_TYPE = previous;
         }
+    }
+
+    private static SegmentSplitInfo SplitAt(double x)
+    {
+        return new SegmentSplitInfo { SplitPlane = new FrameDatumPlane(null, Plane.CreateByNormalAndOrigin(XYZ.BasisX, new XYZ(x, 0, 0))) };
+    }
+
+    [Fact]
+    public void ASplitNearerThanOneAndAHalfLengtheningsToTheRowBelowIsShortenedInstead()
+    {
+        var fixer = new NearSplitBetweenRowsFixer(new FrameVectorBase { LeftToRight = XYZ.BasisX });
+        var settings = new AutoSplitSettings { SplitLengthening = 1 };
+        var near = SplitAt(11.2);
+        var far = SplitAt(20);
+
+        fixer.RearrangeSplitsToAdhereToLastSplitMinimalDistanceSetting(new List<SegmentSplitInfo> { near, far }, new List<SegmentSplitInfo> { SplitAt(10), SplitAt(30) }, settings);
+
+        var data = near.GetSplitLengtheningData();
+        Assert.Equal(LengthenEndType.End, data.LengthenEnds);
+        Assert.Equal(-1.5, data.LengthenEnd, 6);
+        Assert.Null(far.GetSplitLengtheningData());
     }
 }
