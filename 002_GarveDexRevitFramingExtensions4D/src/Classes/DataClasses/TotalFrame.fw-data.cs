@@ -1,11 +1,15 @@
 using System.Collections.Generic;
 using System.Linq;
+using Autodesk.Revit.DB;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.AdditionalElement.Horizontal;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Connections.T;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Details.AdditionalDetails;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Opening;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Plate.Segments;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Profile;
+using GarveDex.Revit.FramingExtensions4D.Classes.Mark;
+using GarveDex.Revit.FramingExtensions4D.FramingJoins.JoinTypes;
 
 namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses
 {
@@ -49,6 +53,90 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses
 
         public ProfileSegment FindBottomProfileSegmentByBeamUid(string beamUid) =>
             Segments(BottomLeftProfileSegmentGroup, BottomRightProfileSegmentGroup).FirstOrDefault(x => x.ProfileCurve?.IsBeamPresent(beamUid) == true);
+
+        /// <summary>
+        /// The frame's studs (its end segments and the studs of its groups) sorted from its start, left to right;
+        /// with the segments of its top and bottom profiles when <paramref name="includeTopBottomPlates"/>.
+        /// Kings, additional studs and additional horizontals are held by managers this frame does not store, so
+        /// those switches add nothing.
+        /// </summary>
+        public List<VerticalFrameSegment> GetVerticalSegmentsSortedFromStart(Document doc, bool logException = false,
+            bool includeTopBottomPlates = false, bool includeSegmentsWithNoBeams = true, bool includeKings = true,
+            bool includeAdditionalHorizontals = false, bool includeAdditionalStuds = false)
+        {
+            var leftToRight = CommonWallFrameInfo?.FrameV?.LeftToRight ?? XYZ.BasisX;
+            var studs = (SideSegments ?? new List<EndFrameSegment>()).Cast<VerticalFrameSegment>()
+                .Concat((VerticalSegmentGroups ?? new List<VerticalFrameSegmentGroup>()).Where(x => x?.Segments != null).SelectMany(x => x.Segments))
+                .Where(x => x != null && (includeSegmentsWithNoBeams || x.ProfileCurve?.HasFramingBeams() == true))
+                .OrderBy(x => x.ProfileCurve?.GetCurve() == null ? 0 : x.ProfileCurve.GetStartPoint().DotProduct(leftToRight))
+                .ToList();
+            if (includeTopBottomPlates)
+            {
+                studs.AddRange(ProfileSegments().Where(x => includeSegmentsWithNoBeams || x.ProfileCurve?.HasFramingBeams() == true)
+                    .Select(x => new VerticalFrameSegment(x, x.UID)));
+            }
+
+            return studs;
+        }
+
+        /// <summary>
+        /// The part of the frame that holds the beam: its stud, end or profile segment, or the entry of an element
+        /// copied or added into the frame; null when the frame has none. <paramref name="studType"/> tells which.
+        /// </summary>
+        public object FindAnySegmentByBeamUid(string beamUid, out StudType studType)
+        {
+            studType = StudType.INVALID;
+            var side = SideSegments?.FirstOrDefault(x => x != null && x.IsBeamPresent(beamUid));
+            if (side != null)
+            {
+                studType = side.JoinType.IsLJoin() ? StudType.WallEndLEnd : StudType.WallEndFEnd;
+                return side;
+            }
+
+            var stud = Services.Search.SegmentsInFameExtensions.FindVerticalSegmentByBeamUid(this, beamUid);
+            if (stud != null)
+            {
+                studType = StudType.VerticalStud;
+                return stud;
+            }
+
+            var top = FindTopProfileSegmentByBeamUid(beamUid);
+            if (top != null)
+            {
+                studType = StudType.TopStud;
+                return top;
+            }
+
+            var bottom = FindBottomProfileSegmentByBeamUid(beamUid);
+            if (bottom != null)
+            {
+                studType = StudType.BottomStud;
+                return bottom;
+            }
+
+            var external = ExternalAdditionalFrameElements?.CopiedFrameElements?.Elements.FirstOrDefault(x => x.UniqueId == beamUid)
+                           ?? ExternalAdditionalFrameElements?.AddedExternalFrameElements?.Elements.FirstOrDefault(x => x.UniqueId == beamUid);
+            if (external != null)
+            {
+                studType = external.StudType;
+            }
+
+            return external;
+        }
+
+        /// <summary>The segment of the bottom, else of the top profile with the UID.</summary>
+        public ProfileSegment SearchTopBottomSegment(string segmentUid) =>
+            (ProfileSegment)FindBottomProfileSegment(segmentUid) ?? FindTopProfileSegment(segmentUid);
+
+        /// <summary>The nogging segment with the UID: the frame stores no nogging managers, so there is none.</summary>
+        public ProfileSegment FindHorizontalNoggingSegment(string segmentUid) => null;
+
+        /// <summary>The additional horizontal whose segment has the UID: the frame stores none, so there is none.</summary>
+        public AdditionalHorizontalElement FindAdditionalHorizontalBySegmentUid(string segmentUid) => null;
+
+        private IEnumerable<ProfileSegment> ProfileSegments() =>
+            Segments(TopLeftProfileSegmentGroup, TopRightProfileSegmentGroup).Cast<ProfileSegment>()
+                .Concat(Segments(BottomLeftProfileSegmentGroup, BottomRightProfileSegmentGroup));
 
         private static T FindSegment<T>(string uid, params ProfileSegmentGroup<T>[] groups) where T : ProfileSegment =>
             Segments(groups).FirstOrDefault(x => x.UID == uid);

@@ -1,4 +1,6 @@
-namespace GarveDex.Revit.FramingExtensions4D.Classes.Profile
+using GarveDex.Revit.FramingExtensions4D.Classes.Profile;
+
+namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Profile
 {
     /// <summary>
     /// A frame segment that lies along a profile curve.
