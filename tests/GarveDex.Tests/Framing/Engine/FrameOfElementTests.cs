@@ -1,7 +1,11 @@
 using System.Collections.Generic;
+using System.IO;
+using Ac.Revit.Framing4D.UI.ViewModels.FrameHostTypes;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.ExtensibleStorage;
 using Autodesk.Revit.UI;
+using GarveDex.Revit.FramingDimensioning.BusinessLogic.Model.Rule.Global.Measure.CutParser.Model;
+using GarveDex.Revit.FramingExtensions4D.Classes.Assembly.Views.Tag;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.AdditionalElement.External;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Details.AdditionalDetails;
@@ -10,7 +14,10 @@ using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Profile;
 using GarveDex.Revit.FramingExtensions4D.Classes.Mark;
 using GarveDex.Revit.FramingExtensions4D.Classes.Peristance;
 using GarveDex.Revit.FramingExtensions4D.Classes.Profile;
+using GarveDex.Revit.FramingExtensions4D.Classes.Selection;
 using GarveDex.Revit.FramingExtensions4D.Classes.Selection.Filters;
+using GarveDex.Revit.FramingExtensions4D.Classes.Services.Search;
+using GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.ExtendedData;
 using GarveDex.Revit.FramingExtensions4D.Frame;
 using GarveDex.Revit.FramingExtensions4D.Frame.Layers;
 using GarveDex.Utilities.SerializationUtils;
@@ -127,5 +134,74 @@ public class FrameOfElementTests
         Assert.Null(_doc.GetElement(onStud.Id));
         Assert.NotNull(_doc.GetElement(notOfFrame.Id));
         Assert.NotNull(_doc.GetElement(elsewhere.Id));
+    }
+
+    private static string StudGroups(params string[] beamUids)
+    {
+        var group = new VerticalFrameSegmentGroup(FrameSide.Left, 0);
+        foreach (var uid in beamUids)
+        {
+            var curve = new ProfileCurve();
+            curve.FramingBeamsMngr.FramingBeams.Add(new FramingBeam { UID = uid });
+            group.Segments.Add(new VerticalFrameSegment { UID = "s-" + uid, ProfileCurve = curve });
+        }
+        return Serializer.SerializeXml(new List<VerticalFrameSegmentGroup> { group });
+    }
+
+    [Fact]
+    public void AStudIsFoundByItsBeamUidInTheFrameReadBackFromItsHost()
+    {
+        var core = new HostObjectLayerForConfig { LayerIndex = 1, Width = 0.5, FramingLayerType = FrameLayerType.Frame };
+        var stud = _doc.Add(new FamilyInstance());
+        var copied = _doc.Add(new FamilyInstance());
+        var external = new ExternalAdditionalFrameElements();
+        external.CopiedFrameElements.Add(copied, StudType.KingStud);
+        var wall = FramedWall(new Dictionary<string, string>
+        {
+            { core.DicNames.VerticalFrameSegmentGroups, StudGroups("other", stud.UniqueId) },
+            { core.DicNames.ExternalAdditionalFrameElements, Serializer.SerializeXml(external) }
+        }, core);
+
+        var frame = Assert.Single(TotalFrameUtils.GetTotalFramesFromElement(wall));
+
+        Assert.Equal("s-" + stud.UniqueId, SegmentsInFameExtensions.FindVerticalSegmentByBeamUid(frame, stud.UniqueId).UID);
+        Assert.Equal(StudType.VerticalStud, frame.GetStudTypeOfElement(stud));
+        Assert.Equal(StudType.KingStud, frame.GetStudTypeOfElement(copied));
+        Assert.False(frame.IsFrameContainingElement(_doc.Add(new FamilyInstance())));
+    }
+
+    [Fact]
+    public void TheLayerFilterKeepsOnlyTheElementsOfTheViewsLayer()
+    {
+        var type = _doc.Add(new WallType());
+        type.SetCompoundStructure(CompoundStructure.CreateSimpleCompoundStructure(new List<CompoundStructureLayer>
+        {
+            new CompoundStructureLayer(0.05, MaterialFunctionAssignment.None, ElementId.InvalidElementId),
+            new CompoundStructureLayer(0.5, MaterialFunctionAssignment.Structure, ElementId.InvalidElementId)
+        }));
+        var sheeting = new HostObjectLayerForConfig { LayerIndex = 0, Width = 0.05, LayerFunction = "None", FramingLayerType = FrameLayerType.Sheeting };
+        var core = new HostObjectLayerForConfig { Number = 1, LayerIndex = 1, Width = 0.5, LayerFunction = "Structure", FramingLayerType = FrameLayerType.Frame };
+        var coreStud = _doc.Add(new FamilyInstance());
+        var sheet = _doc.Add(new FamilyInstance());
+        var wall = FramedWall(new Dictionary<string, string>
+        {
+            { core.DicNames.VerticalFrameSegmentGroups, StudGroups(coreStud.UniqueId) },
+            { sheeting.DicNames.VerticalFrameSegmentGroups, StudGroups(sheet.UniqueId) }
+        }, sheeting, core);
+        wall.SetTypeId(type.Id);
+        var links = new HostObjectAttrbutesAndLayerInfo(type);
+        links.LayerInfo[0].FramingLayerType = FrameLayerType.Sheeting;
+        links.LayerInfo[1].FramingLayerType = FrameLayerType.Frame;
+        File.WriteAllText(HostObjectAttrbutesAndLayerInfo.GetLinksPath(), Serializer.SerializeXml(new List<HostObjectAttrbutesAndLayerInfo> { links }));
+        var view = _doc.Add(new ViewSection());
+        new AssemblyViewInfo { AssemblieViewType = RevitAssemblyViewType.Invalid, LayerType = FrameLayerType.Frame }.PersistOn(view);
+
+        var filter = new FilterOnlyCurrentLayerElements(WallAndFrames.Get(wall), view);
+        var reversed = new FilterOnlyCurrentLayerElements(WallAndFrames.Get(wall), view, reverse: true);
+
+        Assert.True(filter.Passes(coreStud));
+        Assert.False(filter.Passes(sheet));
+        Assert.True(reversed.Passes(sheet));
+        Assert.False(reversed.Passes(coreStud));
     }
 }
