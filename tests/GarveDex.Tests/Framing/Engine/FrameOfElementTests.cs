@@ -20,6 +20,7 @@ using GarveDex.Revit.FramingExtensions4D.Classes.Services.Search;
 using GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.ExtendedData;
 using GarveDex.Revit.FramingExtensions4D.Frame;
 using GarveDex.Revit.FramingExtensions4D.Frame.Layers;
+using GarveDex.Utilities.AppDomainUtils;
 using GarveDex.Utilities.SerializationUtils;
 using Xunit;
 
@@ -192,16 +193,24 @@ public class FrameOfElementTests
         var links = new HostObjectAttrbutesAndLayerInfo(type);
         links.LayerInfo[0].FramingLayerType = FrameLayerType.Sheeting;
         links.LayerInfo[1].FramingLayerType = FrameLayerType.Frame;
-        File.WriteAllText(HostObjectAttrbutesAndLayerInfo.GetLinksPath(), Serializer.SerializeXml(new List<HostObjectAttrbutesAndLayerInfo> { links }));
-        var view = _doc.Add(new ViewSection());
-        new AssemblyViewInfo { AssemblieViewType = RevitAssemblyViewType.Invalid, LayerType = FrameLayerType.Frame }.PersistOn(view);
+        ConfigAppDomain.SetValue("ApplicationData_ProductH40", Path.Combine(Path.GetTempPath(), Path.GetRandomFileName()));
+        try
+        {
+            File.WriteAllText(HostObjectAttrbutesAndLayerInfo.GetLinksPath(), Serializer.SerializeXml(new List<HostObjectAttrbutesAndLayerInfo> { links }));
+            var view = _doc.Add(new ViewSection());
+            new AssemblyViewInfo { AssemblieViewType = RevitAssemblyViewType.Invalid, LayerType = FrameLayerType.Frame }.PersistOn(view);
 
-        var filter = new FilterOnlyCurrentLayerElements(WallAndFrames.Get(wall), view);
-        var reversed = new FilterOnlyCurrentLayerElements(WallAndFrames.Get(wall), view, reverse: true);
+            var filter = new FilterOnlyCurrentLayerElements(WallAndFrames.Get(wall), view);
+            var reversed = new FilterOnlyCurrentLayerElements(WallAndFrames.Get(wall), view, reverse: true);
 
-        Assert.True(filter.Passes(coreStud));
-        Assert.False(filter.Passes(sheet));
-        Assert.True(reversed.Passes(sheet));
-        Assert.False(reversed.Passes(coreStud));
+            Assert.True(filter.Passes(coreStud));
+            Assert.False(filter.Passes(sheet));
+            Assert.True(reversed.Passes(sheet));
+            Assert.False(reversed.Passes(coreStud));
+        }
+        finally
+        {
+            ConfigAppDomain.SetValue("ApplicationData_ProductH40", null);
+        }
     }
 }
