@@ -1,8 +1,14 @@
 using System.Collections.Generic;
+using System.Linq;
+using GarveDex.Geometry;
 using Autodesk.Revit.DB;
 using GarveDex.GeometryAnalyzer.ValueObjects;
 using GarveDex.Revit.FramingExtensions4D;
+using GarveDex.Revit.FramingExtensions4D.Classes;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Profile;
+using GarveDex.Revit.FramingExtensions4D.Classes.Framing;
+using GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 using GarveDex.Revit.FramingExtensions4D.Classes.Profile;
 using GarveDex.Revit.FramingExtensions4D.Classes.Split;
 using GarveDex.Revit.FramingExtensions4D.Classes.Split.PlateSplit;
@@ -83,5 +89,35 @@ public class PlateSplitTests
         Assert.Equal(LengthenEndType.End, data.LengthenEnds);
         Assert.Equal(-1.5, data.LengthenEnd, 6);
         Assert.Null(far.GetSplitLengtheningData());
+    }
+    [Fact]
+    public void AnAutoSplitThatWouldLeaveTheLastPieceShorterThanTheMinimalLengthMovesBackToLeaveIt()
+    {
+        var previous = GLOBAL_STATE.FRAME_HOST_TYPE;
+        GLOBAL_STATE.FRAME_HOST_TYPE = FrameHostType.Wall;
+        try
+        {
+            var doc = new Document();
+            var wall = doc.Add(new Wall { Location = new LocationCurve(Line.CreateBound(XYZ.Zero, new XYZ(10, 0, 0))) });
+            var plate = doc.Add(new FamilyInstance { UniqueId = "plate", Location = new LocationCurve(Line.CreateBound(new XYZ(0, 0, 9), new XYZ(10, 0, 9))) });
+            var vectors = FrameVectors.Create(XYZ.BasisY.Negate(), XYZ.BasisX, XYZ.BasisZ);
+            var frame = new TotalFrame { CommonWallFrameInfo = new CommonWallFrameInfo { FrameV = vectors } };
+            frame.CommonWallFrameInfo.ToolsSettings.MaximumLegthOfTimber = 4;
+            frame.CommonWallFrameInfo.ToolsSettings.MaximumLegthOfTimberSplitLenthen = 0;
+            frame.CommonWallFrameInfo.ToolsSettings.MinimumLegthOfTimberSplit = 3;
+            var segment = new TopProfileSegment { UID = "top", ProfileCurve = new ProfileCurve(Line.CreateBound(new XYZ(0, 0, 9), new XYZ(10, 0, 9))) };
+            segment.ProfileCurve.FramingBeamsMngr.FramingBeams.Add(new FramingBeam(plate, null));
+            frame.TopLeftProfileSegmentGroup.Segments.Add(segment);
+            var manager = WallFramingManager.GetFrameManager(new FramingHost(wall) { Fv = vectors }, frame);
+
+            var splits = new MinimalLengthOfLastPlateSplitter(manager).CalculateAutoSplitsOfPlates();
+
+            Assert.Equal(new[] { 4.0, 7.0 }, splits.Select(x => System.Math.Round(x.SplitPlane.FramePlane.Origin.X, 6)));
+            Assert.All(splits, x => Assert.True(x.GetSettingBool(SettingsConstants.SplitTop)));
+        }
+        finally
+        {
+            GLOBAL_STATE.FRAME_HOST_TYPE = previous;
+        }
     }
 }
