@@ -1,5 +1,6 @@
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Connections.T;
 using GarveDex.Revit.FramingExtensions4D.FramingJoins;
+using GarveDex.Revit.FramingExtensions4D.FramingJoins.JoinTypes;
 
 namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses
 {

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Revit.DB;
+using GarveDex.Wpf.Extensions.EventsHandlers.WeakAction;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses;
 
 namespace GarveDex.Revit.FramingExtensions4D.Classes.Profile
@@ -49,6 +50,8 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Profile
         public bool HasFramingBeams() => FramingBeamsMngr?.FramingBeams != null && FramingBeamsMngr.FramingBeams.Count > 0;
 
         public bool IsBeamPresent(string uid) => FramingBeamsMngr != null && FramingBeamsMngr.IsBeamPresent(uid);
+
+        public WeakFunc<string, bool> GetBeamExistInFramePredicate() => new WeakFunc<string, bool>(IsBeamPresent, true);
 
         /// <summary>
         /// Deletes the curve's beams from the document and forgets them.

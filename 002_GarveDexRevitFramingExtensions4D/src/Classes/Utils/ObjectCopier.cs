@@ -7,7 +7,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Utils
         /// <summary>
         /// A deep copy of the settings by an XML round trip: only what the XML serializer writes is copied.
         /// </summary>
-        public static T CloneXML<T>(T source)
+        public static T CloneXML<T>(this T source)
         {
             return Serializer.CloneObjectByXml(source);
         }

@@ -6,7 +6,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Utils
 {
     public static class RulePameterextendedValidator
     {
-        public static double ValidateDouble(RuleParameterExtended rp, Document doc, out string error)
+        public static double ValidateDouble(this RuleParameterExtended rp, Document doc, out string error)
         {
             error = null;
             double result = -9912399.0;

@@ -1,8 +1,6 @@
 using System;
 using System.Linq;
-using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Connections.Common.Util;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Connections.Common.VM;
-using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Connections.F;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Connections.T;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Connections.T.VM;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Util;
@@ -23,7 +21,6 @@ using GarveDex.Revit.FramingExtensions4D.FramingJoins.JoinTypes;
 using GarveDex.Revit.FramingExtensions4D.Forms.RP;
 using Prism.Events;
 using GarveDex.Wpf.Extensions.ObservableCollections;
-using GarveDex.CommonControls.VB;
 
 namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel.Joins
 {

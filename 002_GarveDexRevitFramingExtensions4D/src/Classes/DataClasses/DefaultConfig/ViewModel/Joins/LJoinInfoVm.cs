@@ -8,7 +8,6 @@ using Autodesk.Revit.DB.Structure;
 
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Connections.L;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Connections.Common.VM;
-using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Define;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Util;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Opening;
 using GarveDex.Revit.FramingExtensions4D.Classes.Framing.CustomJoins.Migrate.FrameJoins;
@@ -24,11 +23,8 @@ using GarveDex.CommonControls.Filtering.Implementations.Persistance;
 using Prism.Events;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Connections.Common;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel.Joins;
-using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.OpeningsVMProvider;
 using GarveDex.CommonControls.UI.TreeConfiguration.Classes;
 using GarveDex.Wpf.Extensions.ObservableCollections;
-using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.OpeningsVMProvider.OpeningsVMProviders;
-using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Menu.ElementInstancesConfiguration;
 using Ac.Mui;
 
 namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel.Joins

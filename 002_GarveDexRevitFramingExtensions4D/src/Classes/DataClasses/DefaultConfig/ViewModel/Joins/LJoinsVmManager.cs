@@ -1,14 +1,9 @@
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Structure;
-using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Define;
-using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Menu.ElementInstancesConfiguration;
-using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.OpeningsVMProvider;
-using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.OpeningsVMProvider.OpeningsVMProviders;
 using GarveDex.Revit.FramingExtensions4D.Forms.RP;
 using GarveDex.Revit.FramingExtensions4D.FramingJoins;
 using GarveDex.Revit.FramingExtensions4D.FramingJoins.Configuration;
 using GarveDex.Revit.FramingExtensions4D.FramingJoins.JoinTypes;
-using GarveDex.Revit.FramingExtensions4D.GeometryUtils;
 using System.Collections.Generic;
 using System.Windows;
 

@@ -1,7 +1,5 @@
-using GarveDex.CollectionExtensions.Dictionaries;
 using GarveDex.CommonControls.Filtering.Implementations.Persistance;
 using GarveDex.Revit.FramingExtensions4D.FramingJoins.Configuration;
-using GarveDex.Revit.FramingExtensions4D.FramingJoins.Configuration.V;
 using GarveDex.Revit.FramingExtensions4D.FramingJoins.JoinTypes;
 using GarveDex.Wpf.Extensions.ObservableCollections;
 using Autodesk.Revit.DB;
@@ -23,8 +21,6 @@ using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Opening;
 using GarveDex.Revit.FramingExtensions4D.Forms;
 using GarveDex.CollectionExtensions;
 using GarveDex.CommonControls.UI.TreeConfiguration.Classes;
-using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel.Walls;
-using GarveDex.Revit.FramingExtensions4D.Query.Classes;
 using System.Windows.Markup;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Connections.T.VM;
 using GarveDex.Revit.FramingExtensions4D.Classes.Mark;

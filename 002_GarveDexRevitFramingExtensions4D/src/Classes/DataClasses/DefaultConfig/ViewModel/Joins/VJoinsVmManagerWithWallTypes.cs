@@ -11,9 +11,6 @@ using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Conne
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Connections.T;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Connections.T.VM;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Connections.V;
-using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Connections.V.VM;
-using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Connections.V.VMODeprecated;
-using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Ui.Common;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Util;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel.Openings;
 using GarveDex.Revit.FramingExtensions4D.Classes.Framing.Update.TopBottomPlates.ViewModel;

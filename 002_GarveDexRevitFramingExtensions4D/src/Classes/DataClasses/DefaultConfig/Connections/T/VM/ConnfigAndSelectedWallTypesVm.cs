@@ -7,14 +7,12 @@ using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Conne
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Util;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel.Joins;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel.Openings;
-using GarveDex.Revit.FramingExtensions4D.Classes.Framing.FrameEnds.T;
 using GarveDex.Revit.FramingExtensions4D.Classes.Library;
 using GarveDex.Revit.FramingExtensions4D.Classes.Utils;
 using GarveDex.Revit.FramingExtensions4D.FramingJoins.Configuration;
 using GarveDex.Revit.FramingExtensions4D.FramingJoins.JoinTypes;
 using GarveDex.Revit.FramingExtensions4D.Forms;
 using GarveDex.Revit.FramingExtensions4D.Forms.RP;
-using GarveDex.Revit.FramingExtensions4D.Forms.StudsDefaults;
 using GarveDex.Wpf.Extensions.Model;
 using Ac.Revit.Framing4D.UI.ViewModels;
 using Prism.Events;
