@@ -1,3 +1,5 @@
+using Autodesk.Revit.DB;
+
 namespace GarveDex.CompoundStructureExtensions.Classes
 {
     /// <summary>
@@ -5,5 +7,6 @@ namespace GarveDex.CompoundStructureExtensions.Classes
     /// </summary>
     public class CompoundStructureLayerInfo
     {
+        public CompoundStructureLayer Layer { get; set; }
     }
 }
