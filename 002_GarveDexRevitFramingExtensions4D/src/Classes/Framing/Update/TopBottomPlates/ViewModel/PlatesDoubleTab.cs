@@ -6,7 +6,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing.Update.TopBottomPla
 /// <summary>
 /// A tab that holds a row of tabs of its own (one a configuration), for the elements of one stud type.
 /// </summary>
-public class PlatesDoubleTab : RuleParameterProviderBase
+public class PlatesDoubleTab : DoubleTabOpeningRuleParameterProviderBase
 {
     public PlatesDoubleTab(StudType studType)
     {
