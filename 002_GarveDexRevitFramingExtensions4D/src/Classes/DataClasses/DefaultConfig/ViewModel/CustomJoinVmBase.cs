@@ -1,4 +1,3 @@
-using System.ComponentModel;
 using Ac.Mui;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Structure;
@@ -24,10 +23,6 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.V
 
         protected WallJoinType _connectionType;
         protected Document dvo;
-        protected readonly TypesFilter _typesFilter;
-        protected readonly bool _extendEndsEnabled;
-        protected readonly IEventAggregator _eventAggregator;
-        protected readonly FrameOpeningType _openingType;
 
         public CustomJoinVmBase(CustomConnectionBase customConnection, bool extendEndsEnabled, StudType studType,
             bool isInstanceConfiguration, TypesFilter typesFilter, Document doc, bool isReadOnly,
@@ -35,14 +30,10 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.V
             FrameOpeningType openingType, WallJoinType connectionType, bool isWindowToWindow)
         {
             CustomConnection = customConnection;
-            _extendEndsEnabled = extendEndsEnabled;
             StudsType = studType;
             IsInstanceConfiguration = isInstanceConfiguration;
-            _typesFilter = typesFilter;
             dvo = doc;
-            _eventAggregator = eventAggregator;
             ElementBelongsPredicate = elementBelongsPredicate;
-            _openingType = openingType;
             _connectionType = connectionType;
         }
 
@@ -86,10 +77,6 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.V
         {
             if (_ruleParameters.FindParameter(CustomJoinRuleParameterName)?.ValueObject is CustomConnectionBase connection)
                 CustomConnection = connection;
-        }
-
-        public virtual void PropertyChangedMy(object sender, PropertyChangedEventArgs e)
-        {
         }
     }
 }

@@ -1,6 +1,7 @@
 using System;
 using System.ComponentModel;
 using Ac.Mui;
+using GarveDex.CommonControls.UI.TreeConfiguration.Classes;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Structure;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Config;
@@ -27,12 +28,19 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.V
 
         protected ConfigurationType ct;
         protected RotatableConnectionBase dxu;
+        private CustomTabControlHeaderColor _customTabHeaderColor;
 
         public RotatableConnectionBaseVM(TypesFilter typesFilter, bool extendEndsEnabled, IEventAggregator eventAggregator,
             WeakFunc<string, bool> elementBelongsPredicate = null)
             : base(null, extendEndsEnabled, default, false, typesFilter, null, false, eventAggregator, elementBelongsPredicate,
                 FrameOpeningType.StandardOpening, WallJoinType.F, false)
         {
+        }
+
+        public CustomTabControlHeaderColor CustomTabHeaderColor
+        {
+            get => _customTabHeaderColor;
+            set => SetProperty(ref _customTabHeaderColor, value);
         }
 
         /// <summary>The configuration entry (by host types) the tab shows.</summary>
@@ -99,7 +107,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.V
             dxu.ConnectionJoinType = _ruleParameters.UpdateEnum("ruleLeftWallEndType", dxu.ConnectionJoinType);
         }
 
-        public override void PropertyChangedMy(object sender, PropertyChangedEventArgs e)
+        public virtual void PropertyChangedMy(object sender, PropertyChangedEventArgs e)
         {
             if (sender is RuleParameterExtended rp && (rp.Name == "FreeEndType" || rp.Name == "ruleVJoinType")
                 && Enum.TryParse(rp.GetValueString()?.Replace("F", "_"), out FrameEndType endType))

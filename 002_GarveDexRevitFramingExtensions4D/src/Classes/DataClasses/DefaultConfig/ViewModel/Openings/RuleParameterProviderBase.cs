@@ -1,4 +1,3 @@
-using GarveDex.CommonControls.UI.TreeConfiguration.Classes;
 using GarveDex.Revit.FramingExtensions4D.Classes.Mark;
 using GarveDex.Revit.FramingExtensions4D.Forms.RP;
 using GarveDex.Wpf.Extensions.Base;
@@ -7,13 +6,12 @@ using GarveDex.Wpf.Extensions.ObservableCollections;
 namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel.Openings
 {
     /// <summary>
-    /// A tab of the framing configuration dialog: its rows (rule parameters), its caption and the colour of its header.
+    /// A tab of the framing configuration dialog: its rows (rule parameters), and its caption.
     /// </summary>
     public class RuleParameterProviderBase : BindableBase, IRuleParameterExtendedProvider
     {
         protected ObservableCollectionEx<RuleParameterExtended> _ruleParameters = new ObservableCollectionEx<RuleParameterExtended>();
         private string _displayName;
-        private CustomTabControlHeaderColor _customTabHeaderColor;
 
         public ObservableCollectionEx<RuleParameterExtended> RuleParameters
         {
@@ -38,11 +36,5 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.V
         }
 
         public StudType StudsType { get; set; }
-
-        public CustomTabControlHeaderColor CustomTabHeaderColor
-        {
-            get => _customTabHeaderColor;
-            set => SetProperty(ref _customTabHeaderColor, value);
-        }
     }
 }
