@@ -25,6 +25,16 @@ namespace GarveDex.Revit.FramingExtensions4D.Forms
             buttonCancel.Content = Localization.GetString("buttonCancel");
         }
 
+        /// <summary>
+        /// Shows the configuration chosen in the configurations box (a shop drawing configuration) in the tabs;
+        /// false where none is chosen.
+        /// </summary>
+        public bool PreviewAssemblyConfig()
+        {
+            tc.DataContext = cbConfigsA.SelectedItem;
+            return cbConfigsA.SelectedItem != null;
+        }
+
         private void ButtonCancel_OnClick(object sender, RoutedEventArgs e)
         {
             Close();

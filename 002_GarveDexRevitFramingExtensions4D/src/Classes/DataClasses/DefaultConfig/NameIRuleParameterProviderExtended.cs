@@ -32,6 +32,12 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig
 
         public Visibility Visibility { get; set; }
 
+        public bool IsVisible
+        {
+            get => Visibility == Visibility.Visible;
+            set => Visibility = value ? Visibility.Visible : Visibility.Collapsed;
+        }
+
         public ObservableCollectionEx<IRuleParameterExtendedProvider> RuleParamProvider { get; set; }
 
         /// <summary>The tabs the node's vertical list shows: its visible providers, as SetVerticalListViewItems left them.</summary>

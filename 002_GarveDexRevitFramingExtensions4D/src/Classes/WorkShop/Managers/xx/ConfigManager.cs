@@ -16,6 +16,7 @@ using GarveDex.Utilities;
 using Autodesk.Revit.DB;
 using MessageBoxEx = GarveDex.CommonControls.UI.MessageBoxEx.MessageBoxZaltezaUtils;
 using System.IO;
+using AppDomainUtils = GarveDex.Utilities.AppDomainUtils;
 
 namespace GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.Managers.xx
 {
