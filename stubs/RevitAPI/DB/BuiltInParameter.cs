@@ -36,5 +36,7 @@ namespace Autodesk.Revit.DB
         VIEW_SCALE = -1000029,
         STRUCTURAL_MATERIAL_PARAM = -1001001,
         ALL_MODEL_MARK = -1002101,
+        DPART_HEIGHT_COMPUTED = -1019001,
+        DPART_LENGTH_COMPUTED = -1019002,
     }
 }
