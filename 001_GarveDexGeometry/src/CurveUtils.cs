@@ -19,7 +19,7 @@ namespace GarveDex.Geometry
         /// <summary>
         /// The end points of all curves; with <paramref name="distinct"/> a point shared by two curves is listed once.
         /// </summary>
-        public static List<XYZ> GetEndPoints(List<Curve> curves, bool distinct)
+        public static List<XYZ> GetEndPoints(this List<Curve> curves, bool distinct = false)
         {
             var points = curves.SelectMany(GetEndPoints).ToList();
             return distinct ? PointUtils.GetDistinctPoints(points) : points;

@@ -47,7 +47,7 @@ namespace GarveDex.Geometry
             return NewLineBound(line.GetEndPoint(1), line.GetEndPoint(0));
         }
 
-        public static Line MoveLine(Line line, XYZ vector)
+        public static Line MoveLine(this Line line, XYZ vector)
         {
             return (Line)line.CreateTransformed(Transform.CreateTranslation(vector));
         }

@@ -52,6 +52,14 @@ namespace GarveDex.ElementUtils.PartUtilities
                 .FirstOrDefault();
         }
 
+        /// <summary>
+        /// Excludes the part from the model (hide) or takes it back.
+        /// </summary>
+        public static void HidePart(Part part, bool hide)
+        {
+            part.Excluded = hide;
+        }
+
         public static double GetPartHeight(this Part part)
         {
             return part.get_Parameter(BuiltInParameter.DPART_HEIGHT_COMPUTED)?.AsDouble() ?? 0.0;

@@ -6,7 +6,7 @@ namespace GarveDex.WorkshopDrawings.Model
 {
     public static class FourBoundingPlanesExtensions
     {
-        public static HeightAndWidthBoundingPlanes GetFromPointsByDirection(List<XYZ> points, XYZ heightDirection, XYZ widthDirection)
+        public static HeightAndWidthBoundingPlanes GetFromPointsByDirection(this List<XYZ> points, XYZ heightDirection, XYZ widthDirection)
         {
             try
             {

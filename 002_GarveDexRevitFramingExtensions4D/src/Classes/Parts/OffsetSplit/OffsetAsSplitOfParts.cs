@@ -9,7 +9,6 @@ using GarveDex.GeometryAnalyzer.Analyzers;
 using GarveDex.GeometryAnalyzer.ValueObjects;
 using GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 using GarveDex.Revit.FramingExtensions4D.Classes.Parts.Split.Strategies;
-using GarveDex.Revit.FramingExtensions4D.Classes.Parts.Split.Strategies.NRound;
 using GarveDex.Revit.FramingExtensions4D.Classes.Profile;
 using GarveDex.Revit.FramingExtensions4D.Forms.PartConfiguration.Model;
 using GarveDex.Utilities;

@@ -3,13 +3,16 @@ using System.Linq;
 using Autodesk.Revit.DB;
 using GarveDex.ElementUtils.PartUtilities;
 using GarveDex.Geometry;
+using GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 using GarveDex.Revit.FramingExtensions4D.Classes.Parts.Merge;
+using GarveDex.Revit.FramingExtensions4D.Classes.Parts.OffsetSplit;
+using GarveDex.Revit.FramingExtensions4D.Forms.PartConfiguration.Model;
 using GarveDex.Revit.FramingExtensions4D.Forms.PartConfiguration.VM.SheetingDimensions;
 using Xunit;
 
 namespace GarveDex.Tests.Framing.Parts;
 
-public class PartsMergerTests
+public class SheathingPartsTests
 {
     private static readonly FrameVectors WallVectors = FrameVectors.Create(new XYZ(0, -1, 0), XYZ.BasisX, XYZ.BasisZ);
 
@@ -56,5 +59,24 @@ public class PartsMergerTests
 
         Assert.False(new PartsMerger().MergePartsLeftToRight(sheathing, new SheetDimensions { Width = 8, Length = 7 }, WallVectors));
         Assert.Equal(2, sheathing.GetAllParts().Count);
+    }
+
+    [Fact]
+    public void BottomOffsetSplitsThePanelAlongALineAcrossItAtTheOffsetAndKeepsTheMainPart()
+    {
+        var doc = new Document();
+        var wall = doc.Add(new Wall { Location = new LocationCurve(Line.CreateBound(new XYZ(4, 0, 0), XYZ.Zero)) });
+        var panel = doc.Add(new Part { Category = doc.Settings.Categories[BuiltInCategory.OST_Parts] });
+        panel.SetSourceElementIds(new[] { wall.Id });
+        panel.Geometry.Add(Box(0.0, 4.0));
+
+        var kept = new OffsetAsSplitOfParts(new FramingHost(wall)).ApplyOffsetAsCutOff(panel, new SheathingLayout { BottomSplitOffOffset = 0.5 });
+
+        Assert.Same(panel, kept);
+        var division = Assert.Single(doc.Elements.OfType<PartMaker>());
+        Assert.Equal(new[] { panel.Id }, division.DividedElementIds);
+        var line = Assert.Single(division.DivisionCurves);
+        Assert.All(new[] { line.GetEndPoint(0), line.GetEndPoint(1) }, p => Assert.Equal(0.5, p.Z, 6));
+        Assert.Equal(4.0, line.Length, 6);
     }
 }
