@@ -22,7 +22,7 @@ namespace GarveDex.Geometry
             return Math.Abs(a.X - b.X) < tolerance && Math.Abs(a.Y - b.Y) < tolerance && Math.Abs(a.Z - b.Z) < tolerance;
         }
 
-        public static XYZ GetXYZWithZ(this XYZ point, double z)
+        public static XYZ GetXYZWithZ(this XYZ point, double z = 0)
         {
             return new XYZ(point.X, point.Y, z);
         }

@@ -24,6 +24,21 @@ namespace GarveDex.Geometry
         public static Transform FromGizmoToRightFlippedView(this Transform gizmo) => Frame(gizmo, gizmo.BasisY.Negate(), gizmo.BasisZ.Negate());
 
         /// <summary>
+        /// The frames of a host's other views, from its front view's frame (right, up, towards the viewer): the back
+        /// view seen from behind, the top and bottom views from above and below, the left and right views from the
+        /// host's left and right ends.
+        /// </summary>
+        public static Transform FromFrontToBackView(this Transform front) => Frame(front, front.BasisX.Negate(), front.BasisY);
+
+        public static Transform FromFrontToTopView(this Transform front) => Frame(front, front.BasisX, front.BasisZ.Negate());
+
+        public static Transform FromFrontToBottomView(this Transform front) => Frame(front, front.BasisX, front.BasisZ);
+
+        public static Transform FromFrontToLeftView(this Transform front) => Frame(front, front.BasisZ, front.BasisY);
+
+        public static Transform FromFrontToRightView(this Transform front) => Frame(front, front.BasisZ.Negate(), front.BasisY);
+
+        /// <summary>
         /// The transform moved by another: its bases (and origin) carried by <paramref name="by"/>.
         /// </summary>
         public static Transform TransformTransform(this Transform transform, Transform by)

@@ -10,7 +10,7 @@ namespace GarveDex.ElementUtils
         /// <summary>
         /// The element that hosts the element (an opening's or a family instance's host); null where it has none.
         /// </summary>
-        public static Element GetHostElement(Element element)
+        public static Element GetHostElement(this Element element)
         {
             return HostUtils.GetHost(element);
         }

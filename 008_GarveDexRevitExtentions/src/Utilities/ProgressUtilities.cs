@@ -49,6 +49,11 @@ namespace GarveDex.Revit.Extentions.Utilities
             Progress.SetStatus($"{_counter}/{_count}");
         }
 
+        public static void SetStatus(string status)
+        {
+            Progress.SetStatus(status);
+        }
+
         public static void SetComment(string comment, bool isNotWindow = false)
         {
             Progress.SetComment(comment);

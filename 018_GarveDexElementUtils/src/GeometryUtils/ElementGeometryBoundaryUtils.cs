@@ -22,7 +22,7 @@ public static partial class ElementGeometryBoundaryUtils
     /// The points of the element's geometry lying farthest back (<paramref name="most0"/>) and farthest forward
     /// (<paramref name="most1"/>) along the direction; both null where it has no solids.
     /// </summary>
-    public static void GetMostDistantPointsOfElement(Element element, XYZ direction, out XYZ most0, out XYZ most1)
+    public static void GetMostDistantPointsOfElement(this Element element, XYZ direction, out XYZ most0, out XYZ most1)
     {
         var points = GetAllPointsInGeometry(new[] { element });
         most0 = points.OrderBy(p => p.DotProduct(direction)).FirstOrDefault();

@@ -3,7 +3,6 @@ using GarveDex.ElementExtentions;
 using GarveDex.Revit.Extentions.Utilities;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.OpeningModel.Configurations.LayeredTypes;
-using GarveDex.Revit.FramingExtensions4D.Classes.Framing.Dimensioning.Types;
 using GarveDex.Revit.FramingExtensions4D.Forms.FramingMissingTypes;
 using Autodesk.Revit.DB;
 using System.Collections.Generic;

@@ -142,7 +142,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.WorkShop;
 				return IsFrontBasedView(viewType);
 			}
 		}
-		public static bool IsTopBasedView(RevitAssemblyViewType viewType)
+		public static bool IsTopBasedView(this RevitAssemblyViewType viewType)
 		{
 			if (IsTopBasedViewFromTop(viewType) || IsTopBasedViewFromBottom(viewType))
 			{
@@ -177,7 +177,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.WorkShop;
 			}
 			return false;
 		}
-		public static bool IsLeftBasedView(RevitAssemblyViewType viewType)
+		public static bool IsLeftBasedView(this RevitAssemblyViewType viewType)
 		{
 			if (viewType == RevitAssemblyViewType.Left ||
 				viewType == RevitAssemblyViewType.Right ||

@@ -1,8 +1,14 @@
+using System.Collections.Generic;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
+using GarveDex.Revit.FramingDimensioning.BusinessLogic.Model.Rule.Global.Measure.CutParser.Model;
 using GarveDex.Revit.FloorPlus;
 using GarveDex.Revit.FloorPlus.Commands;
+using GarveDex.Revit.FramingExtensions4D;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses;
+using GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 using GarveDex.Revit.FramingExtensions4D.Classes.Views.MakeshiftAssembly;
+using GarveDex.Revit.FramingExtensions4D.Classes.WorkShop;
 using GarveDex.Tests.SortAndCope;
 using Xunit;
 
@@ -47,5 +53,39 @@ public class FreeDetailViewsTests
         var hosts = DetailViewMakeshiftAssemblyUtils.GetFrameHosts(_model.UiApp.ActiveUIDocument);
 
         Assert.Equal(new[] { unframed.UniqueId }, hosts.ConvertAll(x => x.FrameHost.UniqueId));
+    }
+
+    [Fact]
+    public void AFreeDetailViewsSectionBoxHoldsTheWallWithItsMarginAndLooksAtItsFront()
+    {
+        var type = _model.Document.Add(new WallType());
+        type.SetCompoundStructure(CompoundStructure.CreateSimpleCompoundStructure(
+            new List<CompoundStructureLayer> { new CompoundStructureLayer(0.5, MaterialFunctionAssignment.Structure, ElementId.InvalidElementId) }));
+        var wall = _model.Document.Add(new Wall { Location = new LocationCurve(Line.CreateBound(XYZ.Zero, new XYZ(10, 0, 0))) });
+        wall.SetTypeId(type.Id);
+        var foot = CurveLoop.Create(new List<Curve>
+        {
+            Line.CreateBound(new XYZ(0, -0.25, 0), new XYZ(10, -0.25, 0)), Line.CreateBound(new XYZ(10, -0.25, 0), new XYZ(10, 0.25, 0)),
+            Line.CreateBound(new XYZ(10, 0.25, 0), new XYZ(0, 0.25, 0)), Line.CreateBound(new XYZ(0, 0.25, 0), new XYZ(0, -0.25, 0))
+        });
+        wall.Geometry.Add(GeometryCreationUtilities.CreateExtrusionGeometry(new List<CurveLoop> { foot }, XYZ.BasisZ, 8));
+
+        var tool = GLOBAL_STATE.FRAME_HOST_TYPE;
+        GLOBAL_STATE.FRAME_HOST_TYPE = FrameHostType.Wall;
+        BoundingBoxXYZ box;
+        try
+        {
+            box = DetailViewSectionBoxCalculator.GetViewSectionBox(new AssemblyViewConfig(),
+                new AssemblyViewConfigItem { AssemblieViewType = RevitAssemblyViewType.FrontElevation }, new FramingHost(wall));
+        }
+        finally
+        {
+            GLOBAL_STATE.FRAME_HOST_TYPE = tool;
+        }
+
+        Assert.True(box.Min.IsAlmostEqualTo(new XYZ(-6, -5, 0)), box.Min.ToString());
+        Assert.True(box.Max.IsAlmostEqualTo(new XYZ(6, 5, 1.25)), box.Max.ToString());
+        Assert.True(box.Transform.Origin.IsAlmostEqualTo(new XYZ(5, 0, 4)), box.Transform.Origin.ToString());
+        Assert.True(box.Transform.BasisZ.IsAlmostEqualTo(wall.Orientation.Negate()));
     }
 }

@@ -21,6 +21,10 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig
 
         public double Depth { get; set; }
 
+        /// <summary>The type as first configured, when the project did not hold it.</summary>
+        [System.Xml.Serialization.XmlIgnore]
+        public OriginalTypeInfoNotFoundInCurrentProject OriginallyNotFoundInProject { get; set; }
+
         /// <summary>
         /// The type in the document: found by its unique id, else by family and type name; null when the document
         /// doesn't hold it.

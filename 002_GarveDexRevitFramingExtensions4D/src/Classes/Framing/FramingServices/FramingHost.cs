@@ -11,19 +11,19 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices
     {
         public FramingHost(Element host)
         {
-            DirectFrameHost = host as HostObject;
-            Fv = DirectFrameHost != null ? new FrameVectors(DirectFrameHost) : null;
+            DirectFrameHost = host;
+            Fv = ParentHost != null ? new FrameVectors(ParentHost) : null;
         }
 
         /// <summary>
         /// The host object whose layers are framed.
         /// </summary>
-        public HostObject DirectFrameHost { get; }
+        public Element DirectFrameHost { get; }
 
         /// <summary>
         /// The host whose type, layers and joins the frames follow.
         /// </summary>
-        public HostObject ParentHost => DirectFrameHost;
+        public HostObject ParentHost => DirectFrameHost as HostObject;
 
         public Document Document => DirectFrameHost?.Document;
 

@@ -1,18 +1,12 @@
-using GarveDex.BimCore.BusinessLogic;
 using GarveDex.ElementExtentions;
 using GarveDex.ElementUtils;
 using GarveDex.ElementUtils.GeometryUtils;
 using GarveDex.Geometry;
 using GarveDex.GeometryAnalyzer.ValueObjects;
-using GarveDex.Repository.Repository.ReferenceAngle;
-using GarveDex.Revit.Extentions.ElementInfo.HostInfo;
-using GarveDex.Revit.FramingDimensioning.BusinessLogic.Model.FrameCrossSection;
 using GarveDex.Revit.FramingDimensioning.BusinessLogic.Model.Rule.Global.Measure.CutParser.Model;
 using GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingHelper;
 using GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 using GarveDex.Revit.FramingExtensions4D.Classes.Profile;
-using GarveDex.Revit.FramingExtensions4D.Classes.WinSuite.Controls.StringGrid;
-using GarveDex.Revit.FramingExtensions4D.Classes.Wp.Extensions;
 using GarveDex.Revit.FramingExtensions4D.Classes.WorkShop;
 using GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.SmartViews;
 using GarveDex.Utilities;
@@ -22,7 +16,6 @@ using Autodesk.Revit.DB.Structure;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using static GarveDex.Revit.FramingExtensions4D.Classes.Wp.Extensions.GlobaleEnums;
 
 
 namespace GarveDex.Revit.FramingExtensions4D.Classes.Views.MakeshiftAssembly

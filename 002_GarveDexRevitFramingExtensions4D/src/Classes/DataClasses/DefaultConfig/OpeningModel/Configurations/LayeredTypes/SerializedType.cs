@@ -31,5 +31,9 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.O
         public double Depth { get; set; }
 
         public bool DepthByCore { get; set; }
+
+        /// <summary>The type as first configured, when the project did not hold it.</summary>
+        [System.Xml.Serialization.XmlIgnore]
+        public OriginalTypeInfoNotFoundInCurrentProject OriginallyNotFoundInProject { get; set; }
     }
 }
