@@ -23,6 +23,17 @@ namespace GarveDex.ElementUtils
             return p.StorageType == StorageType.String ? p.AsString() : p.AsValueString();
         }
 
+        /// <summary>
+        /// The text of the instance's parameter, else of its type's; empty when neither has it.
+        /// </summary>
+        public static string GetParameterValueInstaceOrTypeAsStringNotNullable(this Element element, string name)
+        {
+            var p = element.LookupParameter(name) ?? element.Document.GetElement(element.GetTypeId())?.LookupParameter(name);
+            if (p == null)
+                return string.Empty;
+            return (p.StorageType == StorageType.String ? p.AsString() : p.AsValueString()) ?? string.Empty;
+        }
+
         public static int GetParameterValueAsInteger(this Element element, BuiltInParameter parameter)
         {
             return element.GetParameterValueAsInteger(parameter, 0);

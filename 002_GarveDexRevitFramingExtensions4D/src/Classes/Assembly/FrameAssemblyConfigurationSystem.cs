@@ -73,7 +73,7 @@ public class FrameAssemblyConfigurationSystem
             }
         }
 
-        var config = ConfigurationsRepository.GetDefaultConfig()?.Item;
+        IWorkShopmanager config = ConfigurationsRepository.GetDefaultConfig()?.Item;
         if (askForConfigurationPick)
         {
             config = PickConfiguration(config, false);
@@ -154,7 +154,7 @@ public class FrameAssemblyConfigurationSystem
 
     public IWorkShopmanager GetAssemblyConfigFramingTools(Autodesk.Revit.DB.AssemblyInstance assemblie)
     {
-        var conf = GetAlreadyResolvedIfPossible(assemblie);
+        IWorkShopmanager conf = GetAlreadyResolvedIfPossible(assemblie);
         if (conf != null)
         {
             return conf;
