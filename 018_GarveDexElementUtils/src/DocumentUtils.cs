@@ -18,5 +18,10 @@ namespace GarveDex.ElementUtils
         {
             doc.Delete(elements.Select(e => e.Id).ToList());
         }
+
+        public static void Delete<T>(IEnumerable<T> elements, Document doc) where T : Element
+        {
+            DeleteElements(elements, doc);
+        }
     }
 }

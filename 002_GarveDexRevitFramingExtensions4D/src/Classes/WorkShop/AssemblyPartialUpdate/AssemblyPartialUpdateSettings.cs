@@ -1,0 +1,10 @@
+namespace GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.AssemblyPartialUpdate
+{
+    /// <summary>
+    /// What a partial update of assemblies renews, handed on to their views' dimensioning and tagging; none (null)
+    /// renews everything.
+    /// </summary>
+    public class AssemblyPartialUpdateSettings
+    {
+    }
+}
