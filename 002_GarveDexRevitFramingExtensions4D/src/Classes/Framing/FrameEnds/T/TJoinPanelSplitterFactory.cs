@@ -3,8 +3,6 @@ using GarveDex.CompoundStructureExtensions.Classes;
 using GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 using GarveDex.Revit.FramingExtensions4D.Classes.Profile;
 using GarveDex.Revit.FramingExtensions4D.Classes.Utils;
-using GarveDex.Revit.FramingExtensions4D.ConfigrationSettings;
-using GarveDex.Revit.FramingExtensions4D.ConfigurationSettings;
 
 namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing.FrameEnds.T
 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
-using GarveDex.Common.Sorter;
 using GarveDex.ElementUtils;
 using GarveDex.ElementUtils.SelectionFilter;
 using GarveDex.Geometry;
