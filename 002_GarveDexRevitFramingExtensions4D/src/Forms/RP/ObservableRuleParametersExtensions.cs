@@ -49,6 +49,9 @@ public static class ObservableRuleParametersExtensions
     public static RuleParameterExtended FindParameter(this ObservableCollectionEx<RuleParameterExtended> collection, string name)
         => collection.FirstOrDefault(x => x.Name == name);
 
+    public static int GetIndexOfParameter(this ObservableCollectionEx<RuleParameterExtended> collection, string name)
+        => collection.IndexOf(collection.FindParameter(name));
+
     public static IEnumerable<RuleParameterExtended> FindParameterStartingWith(this ObservableCollectionEx<RuleParameterExtended> collection, string prefix)
         => collection.Where(x => x.Name != null && x.Name.StartsWith(prefix)).ToList();
 

@@ -41,6 +41,11 @@ public class RuleParameterExtended : RuleParameter, INotifyPropertyChanged, IDat
 
     [XmlIgnore] public RuleParameterType RuleParameterType { get; set; }
 
+    /// <summary>The key of this setting's help text.</summary>
+    [XmlIgnore] public string HelpKey { get; private set; }
+
+    public void SetHelpKey(string helpKey) => HelpKey = helpKey;
+
     public bool IsVisible
     {
         get => _isVisible;
@@ -234,12 +239,14 @@ public class RuleParameterExtended : RuleParameter, INotifyPropertyChanged, IDat
         }
     }
 
-    public static RuleParameterExtended CreateLength(Document document, string name, string caption, double value, string format, bool useRevitRounding = false, bool readOnly = false, string group = "")
+    public static RuleParameterExtended CreateLength(Document document, string name, string caption, double value, string format, bool useRevitRounding = false, bool readOnly = false, string group = "", bool validate = false)
     {
         var rp = new RuleParameterExtended(document, name, caption, SpecTypeId.Length, value, format, useRevitRounding, readOnly, group)
         {
             RuleParameterType = RuleParameterType.Length
         };
+        if (validate)
+            rp.ValidationCallback = new WeakFunc<Document, RuleParameterExtended, string>(Validator.ValidateDouble, false);
         return rp;
     }
 

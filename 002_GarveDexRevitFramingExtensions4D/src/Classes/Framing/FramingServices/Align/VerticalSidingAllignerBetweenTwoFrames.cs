@@ -43,7 +43,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices.Ali
 
             double distance = p1.GetDistance(p2,_allignFrame.CommonWallFrameInfo.FrameV.LeftToRight);
             XYZ direction = XYZ.Zero;
-            if (array.ArrayDirection != ArrayDirection.None)
+            if (array.ArrayDirection != ArrayFromTopBottom.None)
             {
                 var toLeft = ArrayFromTopBottomUtils.IsFromBottom(array.ArrayDirection);
                 

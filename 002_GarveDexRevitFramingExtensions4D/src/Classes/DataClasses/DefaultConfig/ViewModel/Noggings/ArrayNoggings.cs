@@ -1,7 +1,5 @@
 using GarveDex.CollectionExtensions;
-using GarveDex.Revit.FramingExtensions4D.Classes.Conditions;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Config;
-using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Properties;
 using GarveDex.Revit.FramingExtensions4D.Classes.Framing.Bracing;
 using GarveDex.Revit.FramingExtensions4D.Classes.Framing.Bracing.Utils;
 using GarveDex.Revit.FramingExtensions4D.Classes.Mark;
@@ -10,7 +8,6 @@ using GarveDex.Revit.FramingExtensions4D.Forms.RP;
 using GarveDex.Utilities;
 using GarveDex.Wpf.Extensions.EventsHandlers.WeakAction;
 using GarveDex.Wpf.Extensions.ObservableCollections;
-using GarveDex.Wpf.Extensions.Utils;
 using Autodesk.Revit.DB;
 using System;
 using System.Linq;
@@ -18,6 +15,7 @@ using System.Reflection;
 using System.Xml.Serialization;
 using Ac.Mui;
 using BraceAddPossiton = GarveDex.Revit.FramingExtensions4D.Classes.Framing.Bracing.Brace.BraceAddPossiton;
+using FrameHostTypeEnum = GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.FrameHostType;
 
 namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel.Noggings
 {

@@ -1,0 +1,91 @@
+using System.ComponentModel;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.DB.Structure;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Config;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Util;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel.Noggings;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel.Openings;
+using GarveDex.Revit.FramingExtensions4D.Classes.Mark;
+using GarveDex.Revit.FramingExtensions4D.Classes.Utils;
+using GarveDex.Revit.FramingExtensions4D.Forms.RP;
+using GarveDex.Wpf.Extensions.ObservableCollections;
+
+namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel
+{
+    /// <summary>
+    /// The tab of one row of noggings in the configuration dialog: shows the settings of its NoggingInfo as rule
+    /// parameters and writes them back. Rows are numbered from 1.
+    /// </summary>
+    public class NoggingInfoVM : RuleParameterProviderBase
+    {
+        public NoggingInfo _base1;
+
+        public int Index { get; set; }
+
+        /// <summary>The custom join (the type of the nogging) that a nogging block shows beside these settings.</summary>
+        public RuleParameterExtended RpCustomJoin { get; set; }
+
+        public NoggingInfoVM(NoggingInfo noggingInfo, ConfigurationType ct, TypeOfNogging typeOfNogging, int index, TypesFilter typesFilter)
+        {
+            _base1 = noggingInfo;
+            Index = index;
+            GroupName = typeOfNogging.ToString();
+            StudsType = typeOfNogging == TypeOfNogging.VerticalNogging ? StudType.VerticalNoggingStud
+                : typeOfNogging == TypeOfNogging.VerticalFreeNogging ? StudType.VerticalFreeNoggingStud
+                : StudType.NoggingStud;
+        }
+
+        public virtual void CreateRuleParameters(Document doc, string lengthFormat, BeamTypesCahce beamCache, ConfigurationType ct, StructuralMaterialType mt, bool isCustomNoggingBlock = false)
+        {
+            RuleParameters = new ObservableCollectionEx<RuleParameterExtended>
+            {
+                RuleParameterExtended.CreateBooleanParameter("insertNoggings_Rule", GetInsertNoggingsCaption(), _base1.InsertNoggings),
+                RuleParameterExtended.CreateEnumParameter("BayType", FramingLocalizationUtils.GetString("globalCaptionBayType"), _base1.BayType),
+                RuleParameterExtended.CreateBooleanParameter("ruleUseShortNoggings", FramingLocalizationUtils.GetString("globalCaptionUseShortNoggings"), _base1.UseShortNoggings),
+                RuleParameterExtended.CreateBooleanParameter("rotateBySlope", FramingLocalizationUtils.GetString("globalCaptionRotateBySlope"), _base1.RotateBySlope)
+            };
+        }
+
+        public void UpdateFromRuleParameters(Document doc)
+        {
+            _base1.InsertNoggings = RuleParameters.UpdateBoolean("insertNoggings_Rule", _base1.InsertNoggings);
+            _base1.BayType = GetBayType();
+            _base1.UseShortNoggings = RuleParameters.UpdateBoolean("ruleUseShortNoggings", _base1.UseShortNoggings);
+            _base1.RotateBySlope = RuleParameters.UpdateBoolean("rotateBySlope", _base1.RotateBySlope);
+        }
+
+        public BayType GetBayType() => RuleParameters.UpdateEnum("BayType", _base1.BayType);
+
+        /// <summary>Noggings that are not inserted can't be set.</summary>
+        public void PropertyChangedMy(object sender, PropertyChangedEventArgs e)
+        {
+            if (sender is RuleParameterExtended rp && rp.Name == "insertNoggings_Rule")
+            {
+                foreach (var name in new[] { "BayType", "ruleUseShortNoggings", "rotateBySlope" })
+                    RuleParameters.SetReadOnlyForParameter(name, !rp.GetValueBoolean());
+            }
+        }
+
+        public string GetInsertNoggingsCaption()
+            => FramingLocalizationUtils.GetString("globalCaptionInsertNoggings") + GetRomanNumberFromIndexSkipFirst(Index);
+
+        /// <summary>The roman number of the index ("" for 0 and less).</summary>
+        public static string GetRomanNumberFromIndex(int index)
+        {
+            var roman = "";
+            var values = new[] { 1000, 900, 500, 400, 100, 90, 50, 40, 10, 9, 5, 4, 1 };
+            var numerals = new[] { "M", "CM", "D", "CD", "C", "XC", "L", "XL", "X", "IX", "V", "IV", "I" };
+            for (var i = 0; i < values.Length; i++)
+            {
+                for (; index >= values[i]; index -= values[i])
+                    roman += numerals[i];
+            }
+
+            return roman;
+        }
+
+        /// <summary>" " and the roman number of the index, to follow a caption; "" for the first (1).</summary>
+        public static string GetRomanNumberFromIndexSkipFirst(int index)
+            => index <= 1 ? "" : " " + GetRomanNumberFromIndex(index);
+    }
+}

@@ -1,0 +1,26 @@
+using System.Reflection;
+
+namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel.Noggings;
+
+/// <summary>
+/// The stored settings of one row of noggings in a frame configuration: whether they are inserted and in which bays.
+/// </summary>
+public partial class NoggingInfo
+{
+    public bool InsertNoggings { get; set; }
+
+    public bool UseShortNoggings { get; set; }
+
+    public BayType BayType { get; set; }
+
+    public bool RotateBySlope { get; set; }
+
+    public NoggingInfo() { }
+
+    /// <summary>Takes every setting of <paramref name="fromBase"/>.</summary>
+    protected void CopyFields(NoggingInfo fromBase)
+    {
+        foreach (var property in typeof(NoggingInfo).GetProperties(BindingFlags.Public | BindingFlags.Instance))
+            property.SetValue(this, property.GetValue(fromBase));
+    }
+}
