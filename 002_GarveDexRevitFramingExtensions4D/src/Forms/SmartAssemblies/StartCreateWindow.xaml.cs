@@ -5,6 +5,7 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Markup;
 using Ac.Mui;
+using Localization = Ac.Mui.Localization;
 using GarveDex.Revit.FramingExtensions4D.Forms.SmartAssemblies.DimensioningConfig;
 using GarveDex.Wpf.Preload;
 using GarveDex.Wpf.Extensions;

@@ -1,0 +1,28 @@
+using Autodesk.Revit.DB;
+using GarveDex.Revit.FramingExtensions4D.Classes.XmlConfigurations;
+using GarveDex.Revit.FramingExtensions4D.Forms.SmartDetails.VM.InserdDetailsDialog;
+
+namespace GarveDex.Revit.FramingExtensions4D.Forms.SmartAssemblies.DimensioningConfig
+{
+    /// <summary>
+    /// View model of the window that starts creating or updating assemblies: the selection's counts, the
+    /// assembly configuration chosen (the repository's default at first) and the main window it is centred on.
+    /// </summary>
+    public class StartDimensioningVM
+    {
+        public StartDimensioningVM(bool showSelectedCounts, Document doc, AssemblyViewConfigRepository configurationsRepository)
+        {
+            SelectedInfo.ShowSelectedCounts = showSelectedCounts;
+            SelectedConfigurationName = configurationsRepository?.DefaultConfigInfo?.ConfigurationName;
+        }
+
+        public SelectedElementsForInserting SelectedInfo { get; set; } = new SelectedElementsForInserting();
+
+        public string SelectedConfigurationName { get; set; }
+
+        public int? ParentWindowLeft { get; set; }
+        public int? ParentWindowRight { get; set; }
+        public int? ParentWindowTop { get; set; }
+        public int? ParentWindowBottom { get; set; }
+    }
+}
