@@ -8,7 +8,12 @@ using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Details.AdditionalD
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Opening;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Plate.Segments;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Profile;
+using GarveDex.Revit.FramingExtensions4D.Classes.Framing.Bracing;
+using GarveDex.Revit.FramingExtensions4D.Classes.Framing.Bracing.BraceGroups;
+using GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 using GarveDex.Revit.FramingExtensions4D.Classes.Mark;
+using GarveDex.Revit.FramingExtensions4D.Classes.Peristance.Frame;
+using GarveDex.Revit.FramingExtensions4D.Frame.Layers;
 using GarveDex.Revit.FramingExtensions4D.FramingJoins.JoinTypes;
 
 namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses
@@ -53,6 +58,62 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses
 
         public ProfileSegment FindBottomProfileSegmentByBeamUid(string beamUid) =>
             Segments(BottomLeftProfileSegmentGroup, BottomRightProfileSegmentGroup).FirstOrDefault(x => x.ProfileCurve?.IsBeamPresent(beamUid) == true);
+
+        public StudManager MiddleStudManager { get; set; }
+
+        /// <summary>The pad plates under the bottom plates and the cover plates over the top plates, by segment.</summary>
+        public ProfileSegmentGroup<BottomProfileSegment> BottomPad { get; set; } = new ProfileSegmentGroup<BottomProfileSegment>();
+
+        public ProfileSegmentGroup<TopProfileSegment> TopCover { get; set; } = new ProfileSegmentGroup<TopProfileSegment>();
+
+        public List<ProfileNode> TopProfileNodes { get; set; } = new List<ProfileNode>();
+
+        public List<ProfileNode> BottomProfileNodes { get; set; } = new List<ProfileNode>();
+
+        public NoggingManagers NoggingManagers { get; set; } = new NoggingManagers();
+
+        public NoggingManagers VerticalNoggingManagers { get; set; } = new NoggingManagers();
+
+        public NoggingManagers CutOpeningNoggingManagers { get; set; } = new NoggingManagers();
+
+        public NoggingsManager VerticalFreeNoggingManager { get; set; } = new NoggingsManager();
+
+        public string FrameDetailsId { get; set; }
+
+        /// <summary>The holes, and the details on horizontals and on studs or joists, placed on the frame's elements.</summary>
+        public AdditionalDetailsManager VerticalHoleManager { get; set; }
+
+        public AdditionalDetailsManager DetailsOnHorizontalManager { get; set; }
+
+        public AdditionalDetailsManager DetailsOnStudsJoistsManager { get; set; }
+
+        public BracingManager BracingManager { get; set; }
+
+        public BracingGroupManager BracingGroupManager { get; set; } = new BracingGroupManager();
+
+        public List<BottomProfileSegment> GetBottomPadSegments() => BottomPad?.Segments;
+
+        public List<TopProfileSegment> GetTopCoverPlateSegments() => TopCover?.Segments;
+
+        /// <summary>
+        /// Stores the frame on its host under the layer's keys (the layer is added to the host's framed layers).
+        /// </summary>
+        public void PersistOn(FramingHost frameHost, HostObjectLayerForConfig layer)
+        {
+            new FramesToLayersAndPanelsPersistance().PersistOn(this, frameHost?.DirectFrameHost, layer);
+        }
+
+        /// <summary>The nogging whose beams include the beam, with its manager; null when the frame has none.</summary>
+        public HorizontalFrameSegment FindNoggingsByBeamUid(string beamUid, out NoggingsManager noggingsManager)
+        {
+            noggingsManager = AllNoggingsManagers().FirstOrDefault(x => x.FindNoggingByBeamUid(beamUid) != null);
+            return noggingsManager?.FindNoggingByBeamUid(beamUid);
+        }
+
+        private IEnumerable<NoggingsManager> AllNoggingsManagers() =>
+            new[] { NoggingManagers, VerticalNoggingManagers, CutOpeningNoggingManagers }
+                .Where(x => x?.Managers != null).SelectMany(x => x.Managers)
+                .Concat(new[] { VerticalFreeNoggingManager }).Where(x => x != null);
 
         /// <summary>
         /// The frame's studs (its end segments and the studs of its groups) sorted from its start, left to right;
@@ -124,12 +185,9 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses
             return external;
         }
 
-        /// <summary>The segment of the bottom, else of the top profile with the UID.</summary>
-        public ProfileSegment SearchTopBottomSegment(string segmentUid) =>
-            (ProfileSegment)FindBottomProfileSegment(segmentUid) ?? FindTopProfileSegment(segmentUid);
-
-        /// <summary>The nogging segment with the UID: the frame stores no nogging managers, so there is none.</summary>
-        public ProfileSegment FindHorizontalNoggingSegment(string segmentUid) => null;
+        /// <summary>The nogging segment with the UID; null when the frame has none.</summary>
+        public ProfileSegment FindHorizontalNoggingSegment(string segmentUid) =>
+            AllNoggingsManagers().Where(x => x.Noggings != null).SelectMany(x => x.Noggings).FirstOrDefault(x => x?.UID == segmentUid);
 
         /// <summary>The additional horizontal whose segment has the UID: the frame stores none, so there is none.</summary>
         public AdditionalHorizontalElement FindAdditionalHorizontalBySegmentUid(string segmentUid) => null;

@@ -17,13 +17,11 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses
         public List<Tuple<int, IEnumerable<IEnumerable<FamilyInstance>>>> GetBottomProfileBeamsInRows(Document doc) =>
             BeamsInRows(doc, BottomLeftProfileSegmentGroup?.Segments, BottomRightProfileSegmentGroup?.Segments);
 
-        /// <summary>The top cover plates by row; the frame holds no cover plates of its own, so none.</summary>
         public List<Tuple<int, IEnumerable<IEnumerable<FamilyInstance>>>> GetTopCoverBeamsInRows(Document doc) =>
-            new List<Tuple<int, IEnumerable<IEnumerable<FamilyInstance>>>>();
+            BeamsInRows(doc, TopCover?.Segments);
 
-        /// <summary>The bottom pad plates by row; the frame holds no pad plates of its own, so none.</summary>
         public List<Tuple<int, IEnumerable<IEnumerable<FamilyInstance>>>> GetBottomPadBeamsInRows(Document doc) =>
-            new List<Tuple<int, IEnumerable<IEnumerable<FamilyInstance>>>>();
+            BeamsInRows(doc, BottomPad?.Segments);
 
         private static List<Tuple<int, IEnumerable<IEnumerable<FamilyInstance>>>> BeamsInRows<T>(Document doc, params IEnumerable<T>[] groups)
             where T : ProfileSegment

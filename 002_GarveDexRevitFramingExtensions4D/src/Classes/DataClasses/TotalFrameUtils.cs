@@ -9,6 +9,8 @@ using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Details.AdditionalD
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Opening;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Plate.Segments;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Profile;
+using GarveDex.Revit.FramingExtensions4D.Classes.Framing.Bracing;
+using GarveDex.Revit.FramingExtensions4D.Classes.Framing.Bracing.BraceGroups;
 using GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 using GarveDex.Revit.FramingExtensions4D.Classes.Peristance;
 using GarveDex.Revit.FramingExtensions4D.Classes.Split;
@@ -36,6 +38,12 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses
             }
 
             return new LayerFrames();
+        }
+
+        /// <summary>The stud of the manager whose beams include the beam; null when it has none.</summary>
+        public static VerticalFrameSegment SearchStudManagerByBeamUid(StudManager studManager, string beamUid)
+        {
+            return studManager?.Studs?.FirstOrDefault(x => x != null && x.IsBeamPresent(beamUid));
         }
 
         public static IDictionary<string, string> GetFramesMap(Element host)
@@ -71,7 +79,22 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses
                 BottomLeftProfileSegmentGroup = GetPart<LeftProfileSegmentGroup<BottomProfileSegment>>(map, layer.DicNames.BottomLeftProfileSegmentGroup) ?? new LeftProfileSegmentGroup<BottomProfileSegment>(),
                 BottomRightProfileSegmentGroup = GetPart<RightProfileSegmentGroup<BottomProfileSegment>>(map, layer.DicNames.BottomRightProfileSegmentGroup) ?? new RightProfileSegmentGroup<BottomProfileSegment>(),
                 SplitsOfFrame = GetPart<FrameSplits>(map, layer.DicNames.SplitsOfFrame) ?? new FrameSplits(),
-                ExternalAdditionalFrameElements = GetPart<ExternalAdditionalFrameElements>(map, layer.DicNames.ExternalAdditionalFrameElements) ?? new ExternalAdditionalFrameElements()
+                ExternalAdditionalFrameElements = GetPart<ExternalAdditionalFrameElements>(map, layer.DicNames.ExternalAdditionalFrameElements) ?? new ExternalAdditionalFrameElements(),
+                MiddleStudManager = GetPart<StudManager>(map, layer.DicNames.MiddleStudManager),
+                BottomPad = GetPart<ProfileSegmentGroup<BottomProfileSegment>>(map, layer.DicNames.BottomPad) ?? new ProfileSegmentGroup<BottomProfileSegment>(),
+                TopCover = GetPart<ProfileSegmentGroup<TopProfileSegment>>(map, layer.DicNames.TopCover) ?? new ProfileSegmentGroup<TopProfileSegment>(),
+                TopProfileNodes = GetPart<List<ProfileNode>>(map, layer.DicNames.TopProfileNodes) ?? new List<ProfileNode>(),
+                BottomProfileNodes = GetPart<List<ProfileNode>>(map, layer.DicNames.BottomProfileNodes) ?? new List<ProfileNode>(),
+                NoggingManagers = GetPart<NoggingManagers>(map, layer.DicNames.NoggingManagers) ?? new NoggingManagers(),
+                VerticalNoggingManagers = GetPart<NoggingManagers>(map, layer.DicNames.VerticalNoggingManagers) ?? new NoggingManagers(),
+                CutOpeningNoggingManagers = GetPart<NoggingManagers>(map, layer.DicNames.CutOpeningNoggingManagers) ?? new NoggingManagers(),
+                VerticalFreeNoggingManager = GetPart<NoggingsManager>(map, layer.DicNames.VerticalFreeNoggingManager) ?? new NoggingsManager(),
+                FrameDetailsId = GetPart<string>(map, layer.DicNames.FrameDetailsId),
+                VerticalHoleManager = GetPart<AdditionalDetailsManager>(map, layer.DicNames.VerticalHoleManager),
+                DetailsOnHorizontalManager = GetPart<AdditionalDetailsManager>(map, layer.DicNames.DetailsOnHorizontalManager),
+                DetailsOnStudsJoistsManager = GetPart<AdditionalDetailsManager>(map, layer.DicNames.DetailsOnStudsJoistsManager),
+                BracingManager = GetPart<BracingManager>(map, layer.DicNames.BracingManager),
+                BracingGroupManager = GetPart<BracingGroupManager>(map, layer.DicNames.BracingGroupManager) ?? new BracingGroupManager()
             }).ToList();
         }
 

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Opening.Header;
 
 namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Opening
 {
@@ -14,6 +15,16 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Opening
         public JoinedFrameOpening JoinedOpening { get; set; }
 
         public bool IsJoinedOpening() => JoinedOpening != null;
+
+        /// <summary>The cripples above the opening's header and below its sill.</summary>
+        public CrippleStudManager TopCrippleStudsManager { get; set; }
+
+        public CrippleStudManager BottomCrippleStudsManager { get; set; }
+
+        /// <summary>The framing above (header) and below (sill) the opening.</summary>
+        public HeaderFrame HeaderFrame { get; set; }
+
+        public HeaderFrame SillFrame { get; set; }
     }
 
     /// <summary>
@@ -37,5 +48,10 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Opening
 
         /// <summary>The joined opening is updated from the link of its host's type (its configuration by host type).</summary>
         public bool UpdateOpeningByWallLink { get; set; }
+
+        /// <summary>The cripples above and below the joined openings.</summary>
+        public List<CrippleStudManager> TopCrippleManagers { get; set; } = new List<CrippleStudManager>();
+
+        public List<CrippleStudManager> BottomCrippleManagers { get; set; } = new List<CrippleStudManager>();
     }
 }

@@ -14,5 +14,12 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Services.Search
             return frame?.VerticalSegmentGroups?.Where(x => x?.Segments != null).SelectMany(x => x.Segments)
                 .FirstOrDefault(x => x != null && x.IsBeamPresent(beamUid));
         }
+
+        /// <summary>The brace of the frame's brace groups whose beams include the beam; null when there is none.</summary>
+        public static VerticalFrameSegment FindBracingGroupSegmentByBeamUid(TotalFrame frame, string beamUid)
+        {
+            return frame?.BracingGroupManager?.Groups?.Where(x => x?.Items != null).SelectMany(x => x.Items)
+                .FirstOrDefault(x => x != null && x.IsBeamPresent(beamUid));
+        }
     }
 }

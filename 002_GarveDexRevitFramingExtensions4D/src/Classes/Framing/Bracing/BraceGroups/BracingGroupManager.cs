@@ -1,0 +1,16 @@
+using System.Collections.Generic;
+
+namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing.Bracing.BraceGroups
+{
+    /// <summary>The frame's brace groups (stored with the frame under the layer's BracingGroupManager key).</summary>
+    public class BracingGroupManager
+    {
+        public List<BraceGroup> Groups { get; set; } = new List<BraceGroup>();
+    }
+
+    /// <summary>A brace group placed between studs: the segments of its braces.</summary>
+    public class BraceGroup
+    {
+        public List<DataClasses.VerticalFrameSegment> Items { get; set; } = new List<DataClasses.VerticalFrameSegment>();
+    }
+}
