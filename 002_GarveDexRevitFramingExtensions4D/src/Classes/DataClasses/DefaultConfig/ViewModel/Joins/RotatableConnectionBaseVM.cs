@@ -29,6 +29,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.V
         protected ConfigurationType ct;
         protected RotatableConnectionBase dxu;
         private CustomTabControlHeaderColor _customTabHeaderColor;
+        private TJoinConfigurationBase _blockInfo;
 
         public RotatableConnectionBaseVM(TypesFilter typesFilter, bool extendEndsEnabled, IEventAggregator eventAggregator,
             WeakFunc<string, bool> elementBelongsPredicate = null)
@@ -55,6 +56,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.V
             dxu = connectionConfig;
             _connectionType = joinType;
             IsInstanceConfiguration = isInstanceConfiguration;
+            _blockInfo = null;
             CustomConnection = connectionConfig.CustomConnection;
             RuleParameters = new Wpf.Extensions.ObservableCollections.ObservableCollectionEx<RuleParameterExtended>();
             _ruleParameters.SetPropertyChangedEventHandler(PropertyChangedMy);
@@ -80,7 +82,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.V
         protected void CreateLinkToWallRuleParameters(DefaultFrameInfo defaultFrameInfo, bool isVJoin = false, bool isReadOnly = false, bool isInstance = false)
         {
             CreateCustomJoinRuleParameters(null, ct, default, isReadOnly);
-            SetBlockingRuleParametersVisibility(TJoinConfigurationBase.IsBlockingAndDistance(dxu.ConnectionJoinType));
+            SetBlockingRuleParametersVisibility(_blockInfo ?? TJoinConfigurationBase.IsBlockingAndDistance(dxu.ConnectionJoinType));
         }
 
         protected void UpdateLinkToWallRuleParameters()
@@ -94,8 +96,10 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.V
             SetBlockingRuleParametersVisibility(joinInfo);
         }
 
+        /// <summary>Shows the block's row where the join info asks for a block; the row made later follows it too.</summary>
         protected void SetBlockingRuleParametersVisibility(TJoinConfigurationBase joinInfo)
         {
+            _blockInfo = joinInfo;
             var block = _ruleParameters.FindParameter(CustomJoinRuleParameterName);
             if (block != null)
                 block.IsVisible = joinInfo.IsBlocking;
