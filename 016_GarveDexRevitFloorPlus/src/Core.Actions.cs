@@ -48,6 +48,7 @@ namespace GarveDex.Revit.FloorPlus
                     case nameof(cElementsBatchNumbering): result = ElementBatchNumberingConfig.ShowForFramingIntegration(UiApp); break;
                     case nameof(cSelectSameFramesInLevel): result = MultiHostSelectionService.SelectSameFramesByLevel(uiDoc); break;
                     case nameof(cSelectFrameHostsInLevel): result = MultiHostSelectionService.SelectFramedHostInFramesByLevel(uiDoc); break;
+                    case nameof(cUpdateFrame): result = new MultiHostFrameUpdater(uiDoc).UpdateFrame(); break;
                     case nameof(Commands.Assembly.cOpenSheet): result = OpenAssemblySheetView.PromptToOpenAssemblySheetView(uiDoc, true); break;
                     case nameof(cEditElements): result = ShowMenu(EditElementsViewModel.Disposed, () => new EditElementsViewModel()); break;
                     case nameof(cShowAlignElementsFloatingMenu): result = ShowMenu(AlignElementsViewModel.Disposed, () => new AlignElementsViewModel()); break;
