@@ -1,25 +1,15 @@
-using GarveDex.Common.Extentions;
 using GarveDex.Utilities;
 
 using Autodesk.Revit.DB;
 
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig;
-using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Types;
+using Config = GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Config;
 
-using GarveDex.CompoundStructureExtensions.Extentions;
-using GarveDex.DataClass.ElementExtentions.Filter;
 using GarveDex.ElementExtentions;
-using GarveDex.Geometry.PolyCurveExtensions;
-using GarveDex.Geometry.TransformExtensions;
 using GarveDex.Revit.Extentions;
-using GarveDex.Revit.Extentions.ElementId;
-using GarveDex.Revit.Extentions.FamilyInstanceExtensions;
-using GarveDex.Revit.Extentions.GeometryExtensions;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Plate;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Plate.Segments;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Profile;
-using GarveDex.Revit.FramingExtensions4D.Classes.Framing.Create;
-using GarveDex.Revit.FramingExtensions4D.Classes.Framing.Sort;
 using GarveDex.Revit.FramingExtensions4D.Classes.Mark;
 using GarveDex.Revit.FramingExtensions4D.Classes.Services.Search;
 

@@ -1,6 +1,8 @@
 using System.Collections.Generic;
 using System.Linq;
 using GarveDex.Revit.FramingExtensions4D.Classes.Framing.Update.TopBottomPlates.CreateUpdate.Common;
+using GarveDex.Revit.FramingExtensions4D.Classes.Framing.Update.TopBottomPlates.Model;
+using GarveDex.Revit.FramingExtensions4D.Classes.Mark;
 using GarveDex.Revit.FramingExtensions4D.Frame;
 
 namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses
@@ -9,6 +11,22 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses
     {
         /// <summary>The frame's two end segments, left (0) and right (1).</summary>
         public List<EndFrameSegment> SideSegments { get; set; } = new List<EndFrameSegment>();
+
+        /// <summary>
+        /// The settings of the row of plates of the stud type (top and bottom plates, top cover, bottom pad) that
+        /// the frame's configuration gives; default settings where it gives none.
+        /// </summary>
+        public PlateSettings GetTopPlateRotateBySlope(StudType studType)
+        {
+            var row = studType switch
+            {
+                StudType.BottomStud => DefaultFrameInfo?.BottomPlateSettings,
+                StudType.TopCover => DefaultFrameInfo?.TopCoverSettings,
+                StudType.BottomPad => DefaultFrameInfo?.BottomPadSettings,
+                _ => DefaultFrameInfo?.TopPlateSettings,
+            };
+            return row ?? new PlateSettings();
+        }
 
         /// <summary>The end segment on the left (Left or SideLeft) or the right side.</summary>
         public EndFrameSegment GetSideSegment(FrameSide side)

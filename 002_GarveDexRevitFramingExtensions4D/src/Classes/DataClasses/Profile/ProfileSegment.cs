@@ -1,6 +1,8 @@
 using System.Xml.Serialization;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Opening;
+using GarveDex.Revit.FramingExtensions4D.Classes.Framing.Update.TopBottomPlates.Model;
 using GarveDex.Revit.FramingExtensions4D.Classes.Framing.Update.TopBottomPlates.Services.Miter;
+using GarveDex.Revit.FramingExtensions4D.Classes.Mark;
 using GarveDex.Revit.FramingExtensions4D.Classes.Profile;
 
 namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Profile
@@ -27,6 +29,15 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Profile
         {
             value = default;
             return AdditionalSettings != null && AdditionalSettings.GetSetting(key, out value);
+        }
+
+        /// <summary>
+        /// The settings of the plates that lie on the segment: those of the frame's row of the stud type (a segment
+        /// keeps none of its own).
+        /// </summary>
+        public PlateSettings GetSegmentPlateSetting(TotalFrame frame, StudType studType)
+        {
+            return frame?.GetTopPlateRotateBySlope(studType);
         }
     }
 

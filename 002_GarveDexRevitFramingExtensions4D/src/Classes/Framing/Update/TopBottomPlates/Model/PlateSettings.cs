@@ -10,6 +10,9 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing.Update.TopBottomPla
     {
         public CustomConnectionBase Block { get; set; } = new CustomConnectionBase();
 
+        /// <summary>How the plates of the row lie on a sloped host.</summary>
+        public PlateSlopeSettings Settings { get; set; } = new PlateSlopeSettings();
+
         /// <summary>
         /// Brings the cut settings of plates saved earlier to the present shape. The plates of a row keep no cut
         /// settings of their own (the configuration's tool settings hold CutTopBottomPlates), so there is nothing
@@ -18,5 +21,13 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing.Update.TopBottomPla
         public void MigrateCutBottomPlateSettings()
         {
         }
+    }
+
+    /// <summary>
+    /// How a row of plates lies on a sloped host: turned with the slope (as a rule) or kept upright.
+    /// </summary>
+    public class PlateSlopeSettings
+    {
+        public bool DoNotRotateBySlope { get; set; }
     }
 }
