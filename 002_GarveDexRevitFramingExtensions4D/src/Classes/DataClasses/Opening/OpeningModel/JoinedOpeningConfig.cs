@@ -4,8 +4,10 @@ using Autodesk.Revit.DB.Structure;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.LayeredConfigs;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.OpeningModel.Configurations;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.OpeningModel.JoinedOpening;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Util;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel;
+using GarveDex.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.Model;
 
 namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Opening.OpeningModel
 {
@@ -22,6 +24,15 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Opening.Opening
         public bool IsValid { get; set; } = true;
 
         public OpeningOpeningJoinType JoinType { get; set; } = OpeningOpeningJoinType.Invalid;
+
+        /// <summary>The block of the trimmers that stand between the two openings.</summary>
+        public JoinedTrimmer Trimmer { get; set; } = new JoinedTrimmer();
+
+        /// <summary>The block of the trimmers under the two openings' sills.</summary>
+        public JoinedBottomTrimmer BottomTrimmer { get; set; } = new JoinedBottomTrimmer();
+
+        /// <summary>The block of the cripples above the joined openings.</summary>
+        public CustomConnectionBase CrippleSettings { get; set; } = new CustomConnectionBase();
 
         /// <summary>The folder of the joined opening configurations of a framing configuration, made if asked.</summary>
         public static string GetPath(FrameConfigurationData confData, bool createIfNotExist)

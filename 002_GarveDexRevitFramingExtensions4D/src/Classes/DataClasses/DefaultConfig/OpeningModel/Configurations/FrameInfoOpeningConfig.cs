@@ -1,12 +1,19 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Xml.Serialization;
+using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Structure;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Config;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.LayeredConfigs;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Util;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Opening.OpeningModel;
+using GarveDex.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.Model;
+using GarveDex.Revit.FramingExtensions4D.Classes.Mark;
 using GarveDex.Revit.FramingExtensions4D.Classes.Utils;
+using GarveDex.Revit.FramingExtensions4D.Forms.RP;
 using GarveDex.Utilities.AppDomainUtils;
+using GarveDex.Wpf.Extensions.ObservableCollections;
 
 namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.OpeningModel.Configurations
 {
@@ -31,6 +38,54 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.O
         public WallOpeningType OpeningType { get; set; }
 
         public StructuralMaterialType MeterialType { get; set; }
+
+        /// <summary>The blocks (custom connections) that frame the opening, one for each of its elements.</summary>
+        public CustomConnectionBase King { get; set; } = new CustomConnectionBase();
+
+        public CustomConnectionBase Trimmer { get; set; } = new CustomConnectionBase();
+
+        public CustomConnectionBase Header { get; set; } = new CustomConnectionBase();
+
+        public CustomConnectionBase Sill { get; set; } = new CustomConnectionBase();
+
+        public CustomConnectionBase TopCripple { get; set; } = new CustomConnectionBase();
+
+        public CustomConnectionBase BottomCripple { get; set; } = new CustomConnectionBase();
+
+        /// <summary>One row for each element's block, named by the element's stud type; the dialog's tabs edit them.</summary>
+        [XmlIgnore]
+        public ObservableCollectionEx<RuleParameterExtended> RuleParameters { get; private set; } = new ObservableCollectionEx<RuleParameterExtended>();
+
+        private IEnumerable<KeyValuePair<StudType, CustomConnectionBase>> GetElementBlocks() => new Dictionary<StudType, CustomConnectionBase>
+        {
+            { StudType.KingStud, King }, { StudType.TrimmerStud, Trimmer }, { StudType.HeaderStud, Header },
+            { StudType.SillStud, Sill }, { StudType.TopCrippleStud, TopCripple }, { StudType.BottomCripleStud, BottomCripple }
+        };
+
+        public void CreateRuleParameters(Document doc, string lengthFormat, string space, ConfigurationType ct, StructuralMaterialType mt)
+        {
+            RuleParameters = new ObservableCollectionEx<RuleParameterExtended>();
+            foreach (var element in GetElementBlocks())
+                RuleParameters.Add(new RuleParameterExtended
+                {
+                    Name = element.Key.ToString(),
+                    Caption = space + FramingLocalizationUtils.GetString("globalCaption" + element.Key),
+                    ValueObject = element.Value
+                });
+        }
+
+        /// <summary>Takes each element's block from its row; an element without a row keeps its block.</summary>
+        public void UpdateFromRuleParameters(Document doc)
+        {
+            CustomConnectionBase Block(StudType studType, CustomConnectionBase block)
+                => RuleParameters.FindParameter(studType.ToString())?.ValueObject as CustomConnectionBase ?? block;
+            King = Block(StudType.KingStud, King);
+            Trimmer = Block(StudType.TrimmerStud, Trimmer);
+            Header = Block(StudType.HeaderStud, Header);
+            Sill = Block(StudType.SillStud, Sill);
+            TopCripple = Block(StudType.TopCrippleStud, TopCripple);
+            BottomCripple = Block(StudType.BottomCripleStud, BottomCripple);
+        }
 
         /// <summary>The folder of the opening configurations of a framing configuration.</summary>
         public static string GetPath(FrameConfigurationData confData)
