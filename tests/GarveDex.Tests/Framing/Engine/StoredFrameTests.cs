@@ -12,6 +12,8 @@ using GarveDex.Revit.FramingExtensions4D.Classes.Framing.Bracing.BraceGroups.Mod
 using GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 using GarveDex.Revit.FramingExtensions4D.Classes.Mark;
 using GarveDex.Revit.FramingExtensions4D.Classes.Profile;
+using GarveDex.Revit.FramingExtensions4D.Classes.Selection;
+using Autodesk.Revit.UI;
 using GarveDex.Revit.FramingExtensions4D.Classes.Services.Search;
 using GarveDex.Revit.FramingExtensions4D.Frame;
 using GarveDex.Revit.FramingExtensions4D.Frame.Layers;
@@ -130,5 +132,20 @@ public class StoredFrameTests
         Assert.Equal("ridge", read.SearchBottomCrippleStuds("ridge-beam").UID);
         Assert.Equal("joined", read.SearchBottomCrippleStuds("joined-beam").UID);
         Assert.Equal(2, read.GetAllCrippleManagers().Count());
+    }
+
+    [Fact]
+    public void UpdatingTheFramesOfHostsStoresEachFramesModelOnItsHost()
+    {
+        var wall = NewWall();
+        var layer = Core();
+        PersistedAndReadBack(wall, new TotalFrame(), layer);
+        var hosts = new List<WallAndFrames> { WallAndFrames.Get(wall) };
+        hosts[0].Frames[0].TopCover.Segments.Add(new TopProfileSegment { UID = "added-cover" });
+
+        var result = new MultiHostFrameUpdater(new UIDocument(_doc)).UpdateFrame(hosts);
+
+        Assert.Equal(Result.Succeeded, result);
+        Assert.Equal("added-cover", Assert.Single(Assert.Single(TotalFrameUtils.GetTotalFramesFromElement(wall)).GetTopCoverPlateSegments()).UID);
     }
 }
