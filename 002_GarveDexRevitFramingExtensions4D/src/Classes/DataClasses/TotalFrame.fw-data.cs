@@ -141,8 +141,8 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses
         }
 
         /// <summary>
-        /// The part of the frame that holds the beam: its stud, end or profile segment, or the entry of an element
-        /// copied or added into the frame; null when the frame has none. <paramref name="studType"/> tells which.
+        /// The part of the frame that holds the beam: its stud, end or profile segment, pad or cover plate, nogging,
+        /// or the entry of an element copied or added into the frame; null when the frame has none. <paramref name="studType"/> tells which.
         /// </summary>
         public object FindAnySegmentByBeamUid(string beamUid, out StudType studType)
         {
@@ -173,6 +173,23 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses
             {
                 studType = StudType.BottomStud;
                 return bottom;
+            }
+
+            var plate = (ProfileSegment)BottomPad?.Segments?.FirstOrDefault(x => x?.ProfileCurve?.IsBeamPresent(beamUid) == true)
+                        ?? TopCover?.Segments?.FirstOrDefault(x => x?.ProfileCurve?.IsBeamPresent(beamUid) == true);
+            if (plate != null)
+            {
+                studType = plate is BottomProfileSegment ? StudType.BottomPad : StudType.TopCover;
+                return plate;
+            }
+
+            var nogging = FindNoggingsByBeamUid(beamUid, out var noggingsManager);
+            if (nogging != null)
+            {
+                studType = noggingsManager == VerticalFreeNoggingManager ? StudType.VerticalFreeNoggingStud
+                    : VerticalNoggingManagers?.Managers?.Contains(noggingsManager) == true ? StudType.VerticalNoggingStud
+                    : StudType.NoggingStud;
+                return nogging;
             }
 
             var external = ExternalAdditionalFrameElements?.CopiedFrameElements?.Elements.FirstOrDefault(x => x.UniqueId == beamUid)

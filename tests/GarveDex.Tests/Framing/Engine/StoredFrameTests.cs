@@ -65,6 +65,10 @@ public class StoredFrameTests
         Assert.Same(read.NoggingManagers.Managers[1], manager);
         Assert.Null(read.FindNoggingsByBeamUid("pad-plate", out _));
         Assert.Equal("row", read.FindHorizontalNoggingSegment("row").UID);
+        read.FindAnySegmentByBeamUid("cover-plate", out var coverType);
+        read.FindAnySegmentByBeamUid("nogging", out var noggingType);
+        Assert.Equal(StudType.TopCover, coverType);
+        Assert.Equal(StudType.NoggingStud, noggingType);
     }
 
     [Fact]
