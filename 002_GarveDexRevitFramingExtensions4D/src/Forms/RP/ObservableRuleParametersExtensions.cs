@@ -73,6 +73,13 @@ public static class ObservableRuleParametersExtensions
             parameter.ReadOnly = readOnly;
     }
 
+    public static void SetVisibilityForParameter(this ObservableCollectionEx<RuleParameterExtended> collection, string name, bool isVisible)
+    {
+        var parameter = collection.FindParameter(name);
+        if (parameter != null)
+            parameter.IsVisible = isVisible;
+    }
+
     public static void SetValueStringForParameter(this ObservableCollectionEx<RuleParameterExtended> collection, string name, string value)
     {
         var parameter = collection.FindParameter(name);

@@ -1,12 +1,22 @@
 using System;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Config;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel.Noggings;
+using GarveDex.Revit.FramingExtensions4D.Classes.Mark;
 using GarveDex.Revit.FramingExtensions4D.Classes.Utils;
 using GarveDex.Revit.FramingExtensions4D.Forms.RP;
 using BraceAddPossiton = GarveDex.Revit.FramingExtensions4D.Classes.Framing.Bracing.Brace.BraceAddPossiton;
 
 namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel
 {
-    public partial class HorAdditionalElementVM
+    /// <summary>The tab of the horizontal additional elements, which are placed in rows as noggings are.</summary>
+    public partial class HorAdditionalElementVM : NoggingInfoVM
     {
+        public HorAdditionalElementVM(NoggingInfo noggingInfo, ConfigurationType ct, TypesFilter typesFilter)
+            : base(noggingInfo, ct, TypeOfNogging.LongNogging, 1, typesFilter)
+        {
+            StudsType = StudType.HorAdditionalElementStud;
+        }
+
         /// <summary>The choice of the side of the frame layer that an element is added to ("ruleFrameSide" + index).</summary>
         public static RuleParameterExtended CreateFrameSideRule(BraceAddPossiton addToSide, string index)
         {

@@ -20,6 +20,8 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.V
     {
         public NoggingInfo _base1;
 
+        private readonly ConfigurationType _ct;
+
         public int Index { get; set; }
 
         /// <summary>The custom join (the type of the nogging) that a nogging block shows beside these settings.</summary>
@@ -28,6 +30,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.V
         public NoggingInfoVM(NoggingInfo noggingInfo, ConfigurationType ct, TypeOfNogging typeOfNogging, int index, TypesFilter typesFilter)
         {
             _base1 = noggingInfo;
+            _ct = ct;
             Index = index;
             GroupName = typeOfNogging.ToString();
             StudsType = typeOfNogging == TypeOfNogging.VerticalNogging ? StudType.VerticalNoggingStud
@@ -45,6 +48,10 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.V
                 RuleParameterExtended.CreateBooleanParameter("rotateBySlope", FramingLocalizationUtils.GetString("globalCaptionRotateBySlope"), _base1.RotateBySlope)
             };
         }
+
+        /// <summary>The rows for the configuration type the tab was made for.</summary>
+        public void CreateRuleParameters(Document doc, BeamTypesCahce beamCache, StructuralMaterialType mt)
+            => CreateRuleParameters(doc, "", beamCache, _ct, mt);
 
         public void UpdateFromRuleParameters(Document doc)
         {

@@ -15,6 +15,15 @@ public partial class NoggingInfo
 
     public bool RotateBySlope { get; set; }
 
+    public ExternalInternalType ExternalInternalType { get; set; }
+
+    public bool ThisElementsSplitsOtherNoggings { get; set; }
+
+    public bool OtherElementsSplitsThisNogging { get; set; }
+
+    /// <summary>The noggings are placed as siding is.</summary>
+    public bool ActAsSiding { get; set; }
+
     public NoggingInfo() { }
 
     /// <summary>Takes every setting of <paramref name="fromBase"/>.</summary>
