@@ -73,3 +73,33 @@ public class NoggingSettingsTests
         Assert.Equal("XIV", NoggingInfoVM.GetRomanNumberFromIndex(14));
     }
 }
+
+public class InstanceToolSettingsTests
+{
+    private static RuleParameterExtended Find(System.Collections.Generic.IEnumerable<RuleParameterExtended> rps, string name)
+    {
+        foreach (var rp in rps)
+        {
+            if (rp.Name == name)
+                return rp;
+            if (rp.ValueObject is System.Collections.Generic.IEnumerable<RuleParameterExtended> rows && Find(rows, name) is { } found)
+                return found;
+        }
+        return null;
+    }
+
+    [Fact]
+    public void TheToolSettingsTabWritesTheNoggingCutLimitsBack()
+    {
+        var doc = new Autodesk.Revit.DB.Document { DisplayUnitSystem = Autodesk.Revit.DB.DisplayUnit.METRIC };
+        var settings = new ToolSettings();
+        settings.CheckAndFixToolSettingsCompatability();
+        var vm = new InstanceToolSettingsVM(settings, ConfigurationType.Wood);
+        vm.CreateRuleParameters(doc, StructuralMaterialType.Wood);
+
+        Find(vm.RuleParameters, "ruleMinimalNoggingCutLength").ValueString = "304.8";
+        vm.UpdateFromRuleParameters(doc);
+
+        Assert.Equal(1.0, settings.MinimalNoggingCutLength!.Value, 6);
+    }
+}
