@@ -441,7 +441,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.V
                         }
                         if (setValue)
                         {
-                            this.SetTypeForCustomConnection(ruleParameters, "ruleDepthByCore", depthByCoreFirst);
+                            SetTypeForCustomConnection(ruleParameters, "ruleDepthByCore", depthByCoreFirst);
                         }
                         SetReadOnlyForCustomConnection(ruleParameters, forAllBoolValue);
                     }
@@ -663,7 +663,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.V
                             {
                                 if (onlyDepthBCore)
                                 {
-                                    this.SetTypeForCustomConnection(ruleParameters, "ruleDepthByCore", depthByCoreFirst);
+                                    SetTypeForCustomConnection(ruleParameters, "ruleDepthByCore", depthByCoreFirst);
                                 }
                             }
                         }
