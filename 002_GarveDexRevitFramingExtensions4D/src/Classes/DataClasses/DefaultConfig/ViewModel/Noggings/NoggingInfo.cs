@@ -3,15 +3,18 @@ using System.Reflection;
 namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel.Noggings;
 
 /// <summary>
-/// The stored settings of one row of noggings in a frame configuration: whether they are inserted and in which bays.
+/// The stored settings of one row of noggings in a frame configuration: their type, whether they are inserted and in
+/// which bays.
 /// </summary>
-public partial class NoggingInfo
+public partial class NoggingInfo : CommonTypeInfoBase
 {
     public bool InsertNoggings { get; set; }
 
     public bool UseShortNoggings { get; set; }
 
     public BayType BayType { get; set; }
+
+    public int NumberOfBays { get; set; }
 
     public bool RotateBySlope { get; set; }
 
