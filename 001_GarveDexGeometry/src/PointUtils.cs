@@ -9,7 +9,7 @@ namespace GarveDex.Geometry
     {
         public const double DefaultTolerance = 0.0001;
 
-        public static bool IsTwoPointsEqual(XYZ a, XYZ b)
+        public static bool IsTwoPointsEqual(this XYZ a, XYZ b)
         {
             return a.IsAlmostEqualTo(b, DefaultTolerance);
         }

@@ -60,6 +60,38 @@ namespace GarveDex.Geometry
                    first.BasisZ.IsAlmostEqualTo(second.BasisZ) && (!compareOrigin || first.Origin.IsAlmostEqualTo(second.Origin));
         }
 
+        /// <summary>
+        /// Turns the element about <paramref name="center"/> so that the bases (fromX, fromY, fromZ) go to (toX, toY, toZ):
+        /// one rotation about the axis that the turn leaves in place.
+        /// </summary>
+        public static void RotateToXYZPlane(Element element, XYZ fromX, XYZ fromY, XYZ fromZ, XYZ toX, XYZ toY, XYZ toZ, XYZ center)
+        {
+            var turn = GetTransformToXYZPlane(fromX, fromY, fromZ, toX, toY, toZ, center);
+            XYZ x = turn.BasisX, y = turn.BasisY, z = turn.BasisZ;
+            var angle = System.Math.Acos(System.Math.Max(-1, System.Math.Min(1, (x.X + y.Y + z.Z - 1) / 2)));
+            if (angle < 1e-9)
+            {
+                return;
+            }
+
+            var axis = new XYZ(y.Z - z.Y, z.X - x.Z, x.Y - y.X);
+            if (axis.GetLength() < 1e-9)
+            {
+                // A half turn: the axis is the longest column of the turn plus the identity.
+                var columns = new[] { x + XYZ.BasisX, y + XYZ.BasisY, z + XYZ.BasisZ };
+                axis = columns[0];
+                foreach (var column in columns)
+                {
+                    if (column.GetLength() > axis.GetLength())
+                    {
+                        axis = column;
+                    }
+                }
+            }
+
+            ElementTransformUtils.RotateElement(element.Document, element.Id, Line.CreateUnbound(center, axis.Normalize()), angle);
+        }
+
         private static Transform Frame(Transform gizmo, XYZ right, XYZ up)
         {
             return new Transform(gizmo) { BasisX = right, BasisY = up, BasisZ = right.CrossProduct(up) };

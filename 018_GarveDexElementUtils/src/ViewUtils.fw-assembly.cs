@@ -15,6 +15,28 @@ namespace GarveDex.ElementUtils
         }
 
         /// <summary>
+        /// The element that stands for the view in the model (its viewer, of its name), else the view itself: moving
+        /// or turning it moves the view.
+        /// </summary>
+        public static Element GetViewer(this View view)
+        {
+            return new FilteredElementCollector(view.Document).OfCategory(BuiltInCategory.OST_Viewers).FirstOrDefault(e => e.Name == view.Name) ?? view;
+        }
+
+        /// <summary>
+        /// The view's frame: its origin, and its right, up and view directions as X, Y and Z.
+        /// </summary>
+        public static Transform GetTransform(this View view)
+        {
+            var transform = Transform.Identity;
+            transform.Origin = view.Origin;
+            transform.BasisX = view.RightDirection;
+            transform.BasisY = view.UpDirection;
+            transform.BasisZ = view.ViewDirection;
+            return transform;
+        }
+
+        /// <summary>
         /// The view templates of the document.
         /// </summary>
         public static List<View> GetViewTemplatesInDocument(this Document doc)

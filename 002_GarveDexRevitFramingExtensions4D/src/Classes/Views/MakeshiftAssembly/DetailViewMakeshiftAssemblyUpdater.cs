@@ -3,7 +3,6 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Views.MakeshiftAssembly
     using System;
     using System.Collections.Generic;
     using System.Linq;
-    using GarveDex.BimCore.GlobalState;
     using GarveDex.ElementUtils;
     using GarveDex.Geometry;
     using GarveDex.Geometry.Extensions;

@@ -134,6 +134,42 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Views.MakeshiftAssembly
             return null;
         }
 
+        /// <summary>
+        /// The section box of a smart view of several hosts, as GetViewSectionBox makes one of a host: in the first
+        /// host's directions, around the gabarits of them all.
+        /// </summary>
+        public static BoundingBoxXYZ GetViewSectionBoxSmartViews(IViewConfig viewConfig, IViewConfigItem itemConfig, List<FramingHost> frameHosts,
+            out ElementInDetailViewGabarits gabarits, bool updateOperation = false)
+        {
+            var frameHost = frameHosts[0];
+            var fvTransform = viewConfig.GetReverseFrontBackViews(frameHost) ? frameHost.Fv.ToFlipedFrontViewTransform() : frameHost.Fv.ToTransform();
+            if (GLOBAL_STATE.IsFloorRoof())
+            {
+                GetFloorRoofVectorsAsWall(fvTransform);
+            }
+
+            var transform = GetViewSectionTransform(GetNeededViewDirections(fvTransform, itemConfig), itemConfig.AssemblieViewType);
+            gabarits = GetGabaritsOfElementSmartViews(frameHosts, frameHost.Document, frameHost);
+            transform.Origin = gabarits.Origin;
+
+            double thickness = gabarits.Thickness + 1, thicknessMin = -thickness;
+            ModifyThicknessIfByViewType(itemConfig.AssemblieViewType, ref thicknessMin, ref thickness);
+            double height = gabarits.Height / 2 + 1, heightMin = -height;
+            ModifyHeightByViewType(itemConfig.AssemblieViewType, ref heightMin, ref height, gabarits.RealThickness, 1);
+            double length = gabarits.Length / 2 + 1, lengthMin = -length;
+            ModifyLengthByViewType(itemConfig.AssemblieViewType, ref lengthMin, ref length, gabarits.RealThickness, 1);
+
+            var box = new BoundingBoxXYZ { Enabled = true, Transform = transform, Min = new XYZ(lengthMin, heightMin, thicknessMin), Max = new XYZ(length, height, thickness) };
+            if (updateOperation)
+            {
+                box.Max = new XYZ(length * 2, height * 2, 0);
+                box.Min = new XYZ(0, 0, thicknessMin.IsDoublesEqual(0) ? -thickness : thicknessMin * 2);
+                box.Transform.Origin += frameHost.Fv.Normal * height / 2 - frameHost.Fv.BottomToTop * gabarits.Height / 2 - frameHost.Fv.LeftToRight * length / 2;
+            }
+
+            return box;
+        }
+
         public static BoundingBoxXYZ GetViewSectionBox(AssemblyViewConfig assemblyConfig,
             AssemblyViewConfigItem itemConfig, Element mainElementOfAssembly, FrameVectorBase fv,
             bool updateOperation = false)

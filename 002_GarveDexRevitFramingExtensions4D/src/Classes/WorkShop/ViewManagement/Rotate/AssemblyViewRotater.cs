@@ -17,7 +17,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.ViewManagement.Rot
             _viewConfig = viewConfig;
         }
 
-        public Transform RotateViewSection(View view, AssemblyViewConfig config, AssemblyData assemblyData, bool isUpdate, bool isMakeshifAssembly)
+        public Transform RotateViewSection(View view, AssemblyViewConfig config, AssemblyData assemblyData, bool isUpdate, bool isMakeshifAssembly = false)
         {
             var rotateType = PickRotationType(_viewConfig, config);
 
