@@ -55,5 +55,13 @@ namespace GarveDex.ElementUtils
                     subComponents.Add(subComponent);
             }
         }
+
+        /// <summary>
+        /// The elements that are nested in no other instance.
+        /// </summary>
+        public static List<Element> GetSuperComponents<T>(List<T> elements) where T : Element
+        {
+            return elements.Where(e => (e as FamilyInstance)?.SuperComponent == null).Cast<Element>().ToList();
+        }
     }
 }

@@ -11,5 +11,13 @@ namespace GarveDex.Utilities.Extensions
         {
             return double.TryParse(value, NumberStyles.Any, CultureInfo.InvariantCulture, out double number) ? (int)number : 0;
         }
+
+        /// <summary>
+        /// The text with its placeholders filled, formatted invariantly.
+        /// </summary>
+        public static string FormatInvariant(this string format, params object[] args)
+        {
+            return string.Format(CultureInfo.InvariantCulture, format, args);
+        }
     }
 }

@@ -41,14 +41,25 @@ namespace Autodesk.Revit.DB
             return assembly;
         }
 
-        /// <summary>Placed at the middle of the bottom of its members' box, with the model's axes.</summary>
+        private Transform _transform;
+
+        /// <summary>Its frame as set (SetTransform); else at the middle of the bottom of its members' box, with the model's axes.</summary>
         public Transform GetTransform()
         {
+            if (_transform != null) return new Transform(_transform);
             var boxes = GetMemberIds().Select(Document.GetElement).Select(e => e.get_BoundingBox(null)).Where(b => b != null).ToList();
             var transform = Transform.Identity;
             if (boxes.Count > 0)
                 transform.Origin = new XYZ((boxes.Min(b => b.Min.X) + boxes.Max(b => b.Max.X)) / 2, (boxes.Min(b => b.Min.Y) + boxes.Max(b => b.Max.Y)) / 2, boxes.Min(b => b.Min.Z));
             return transform;
+        }
+
+        public void SetTransform(Transform transform) { var old = _transform; _transform = new Transform(transform); Changed(() => _transform = old); }
+
+        /// <summary>Makes the elements members of this assembly.</summary>
+        public void AddMemberIds(ICollection<ElementId> memberIds)
+        {
+            foreach (var member in memberIds.Select(Document.GetElement).Where(e => e != null)) member.SetAssemblyInstanceId(Id);
         }
 
     }

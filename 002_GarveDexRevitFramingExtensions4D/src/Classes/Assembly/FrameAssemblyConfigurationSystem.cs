@@ -1,10 +1,7 @@
-using GarveDex.CommonControls.FramingCommonUI.DimensioningConfig;
 using GarveDex.Common.UI;
-using MessageBoxEx;
 using GarveDex.ProgressBar;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
-using GarveDex.Revit.FramingDimensioning.BusinessLogic.Model.Global;
 using GarveDex.Revit.FramingExtensions4D.Classes.ShopDrawings.WorkshopAndAssembly.Managers;
 using GarveDex.Revit.FramingExtensions4D.Classes.Utils;
 using GarveDex.Revit.FramingExtensions4D.Classes.XmlConfigurations;

@@ -1,5 +1,14 @@
+using System;
 using System.Collections.Generic;
+using System.Linq;
 using Autodesk.Revit.DB;
+using GarveDex.ElementUtils;
+using GarveDex.Revit.Extentions.GravityPoint;
+using GarveDex.Revit.FramingDimensioning.BusinessLogic.Model.Rule.Global.Measure.CutParser.Model;
+using GarveDex.Revit.FramingExtensions4D.Classes.Assembly.CreateUpdate;
+using GarveDex.Revit.FramingExtensions4D.Classes.Assembly.Views;
+using GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
+using GarveDex.Revit.FramingExtensions4D.Classes.Selection;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses;
 using GarveDex.Revit.FramingExtensions4D.Classes.WorkShop;
 using GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.CustomViews;
@@ -56,6 +65,131 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Assembly
             cropBox.Min = settingsView.CropBox.Min;
             cropBox.Max = settingsView.CropBox.Max;
             view.CropBox = cropBox;
+        }
+
+        /// <summary>
+        /// Whether the element's mass counts in its assembly's: a model element.
+        /// </summary>
+        public static bool IsElementMassCalculationAllowed(Element element)
+        {
+            return element.Category?.CategoryType == CategoryType.Model && !(element is AssemblyInstance);
+        }
+
+        /// <summary>
+        /// Hides the assembly's gravity points in the views whose item does not show them.
+        /// </summary>
+        public static void SetGravityPointVisibility(this AssemblyInstance assembly, AssemblyViewConfig config, List<View> views)
+        {
+            var gravityPoints = AssemblyUtils.GetMembers(assembly).FindGravityPoints();
+            if (gravityPoints.Count == 0)
+            {
+                return;
+            }
+
+            foreach (var view in views.Where(v => config.GetViewParameters(v)?.GravityPointIsVisible == false))
+            {
+                view.HideElements(gravityPoints);
+            }
+        }
+
+        /// <summary>
+        /// Where equal assemblies are kept apart (not made the same), the element takes the value as its host sort
+        /// mark, so that assemblies of equal members still differ.
+        /// </summary>
+        public static void SetFmHostSortMarkIfCreateSameAssemblies(this Element element, string value)
+        {
+            if (!GLOBAL_SETTINGS.CREATE_SAME_ASSEMBLIES)
+            {
+                element.LookupParameter("FM HostSortMark")?.Set(value);
+            }
+        }
+
+        /// <summary>
+        /// The members of a host's assembly: the elements nested in no other, with the instances nested in them and
+        /// hosted by them where asked, each once.
+        /// </summary>
+        public static List<Element> GetSubComponents<T>(List<T> elements, FramingHost frameHost, List<Element> superComponents, bool includeNested, bool includeHosted) where T : Element
+        {
+            var result = new List<Element>(superComponents);
+            foreach (var superComponent in superComponents)
+            {
+                if (includeNested && superComponent is FamilyInstance instance)
+                {
+                    SubComponentsUtils.GetAllLowestLevelSubcomonents(instance, ref result);
+                }
+
+                if (includeHosted)
+                {
+                    result.AddRange(superComponent.GetHostedElements(x => (x as FamilyInstance)?.Host));
+                }
+            }
+
+            return result.GroupBy(x => x.Id).Select(x => x.First()).ToList();
+        }
+
+        /// <summary>
+        /// The views of the assemblies that the configuration makes (of the layers the host has frames of, where
+        /// asked), with the detail sections A, the plan details, the schedules and the material takeoffs among them.
+        /// </summary>
+        public static List<View> CreateAllAssemblyViewsGetDetailSectionA(Document doc, List<ElementId> assemblyIds, AssemblyViewConfig config, out List<ViewSection> detailSectionsA,
+            out List<ViewSection> perpPlanes, out List<ViewSchedule> schedules, out List<ViewSchedule> takeOffs, WallAndFrames layerFrames, bool onlyIfLayerFramesExist)
+        {
+            var views = new List<View>();
+            detailSectionsA = new List<ViewSection>();
+            perpPlanes = new List<ViewSection>();
+            schedules = new List<ViewSchedule>();
+            takeOffs = new List<ViewSchedule>();
+            var fltFrames = onlyIfLayerFramesExist ? UpdateAssembly.GetLayerTypeToFramesBinding(layerFrames) : null;
+            foreach (var assemblyId in assemblyIds)
+            {
+                var assemblyData = new AssemblyData(doc.GetElement(assemblyId) as AssemblyInstance);
+                foreach (var item in config.AssemblyViewConfigItems.Where(x => x.IsCreateViewOrCreateFreeView(WorkshopViewType.AssemblyView) && IsCreateView(x, fltFrames, WorkshopViewType.AssemblyView)))
+                {
+                    var view = AssemblyViewCreator.CreateAssemblyView(doc, assemblyId, item, config, assemblyData);
+                    if (view == null)
+                    {
+                        continue;
+                    }
+
+                    views.Add(view);
+                    if (view is ViewSection section && item.AssemblieViewType.IsDetailSectionA())
+                    {
+                        detailSectionsA.Add(section);
+                    }
+                    else if (view is ViewSection plan && item.AssemblieViewType.IsPlanDetail())
+                    {
+                        perpPlanes.Add(plan);
+                    }
+                    else if (view is ViewSchedule schedule)
+                    {
+                        (item.AssemblieViewType == RevitAssemblyViewType.CreateMaterialTakeoff ? takeOffs : schedules).Add(schedule);
+                    }
+                }
+            }
+
+            return views;
+        }
+
+        /// <summary>
+        /// The layers of the host whose parts go into its assembly: the framed ones (by number).
+        /// </summary>
+        public static List<int> GetLayersToAddToAssembly(FramingHost frameHost)
+        {
+            return WallAndFrames.Get(frameHost).Frames.Select(x => x.LayerInfo?.Number ?? -1).Where(x => x >= 0).Distinct().ToList();
+        }
+
+        /// <summary>
+        /// The assembly takes the host's directions: X along the host (reversed, with Y, where the front and back
+        /// views are), Z up the host, at its origin.
+        /// </summary>
+        public static void UpdateTransform(this AssemblyInstance assembly, FramingHost frameHost, XYZ normal, XYZ bottomToTop, bool reverseFrontBackViews)
+        {
+            var transform = assembly.GetTransform();
+            var leftToRight = bottomToTop.CrossProduct(normal).Normalize();
+            transform.BasisX = reverseFrontBackViews ? leftToRight.Negate() : leftToRight;
+            transform.BasisZ = bottomToTop.Normalize();
+            transform.BasisY = transform.BasisZ.CrossProduct(transform.BasisX);
+            assembly.SetTransform(transform);
         }
     }
 }

@@ -37,6 +37,14 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Selection
             return Get(new FramingHost(host));
         }
 
+        /// <summary>
+        /// The beams of all the host's frames.
+        /// </summary>
+        public List<FamilyInstance> GetAllFrameBeams(Document doc)
+        {
+            return Frames.SelectMany(x => x.GetAllFrameBeams(doc)).ToList();
+        }
+
         public void AddFrame(TotalFrame frame)
         {
             frame.FramingHost = FrameHost;

@@ -24,6 +24,17 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Services
 
         public bool IsSecondaryActionInvoked { get; set; }
 
+        private bool _isConfirmed;
+
+        /// <summary>
+        /// The confirmation box is ticked: OK is enabled only then.
+        /// </summary>
+        public bool IsConfirmed
+        {
+            get => _isConfirmed;
+            set => SetProperty(ref _isConfirmed, value);
+        }
+
         public int? ParentWindowRight { get; set; }
 
         public int? ParentWindowLeft { get; set; }

@@ -33,7 +33,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Forms.AssemblyErrorReport
             SDCNames = new List<string>();
            
         }
-        public static void InitCurrent(AssemblyInstance assembly, Element mainElement)
+        public static void InitCurrent(AssemblyInstance assembly, Element mainElement = null)
         {
             Assembly = assembly;
             MainElement = mainElement;

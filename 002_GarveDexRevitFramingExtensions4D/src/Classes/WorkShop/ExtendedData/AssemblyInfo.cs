@@ -1,4 +1,7 @@
+using System;
+using System.Collections.Generic;
 using Autodesk.Revit.DB;
+using GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.Managers.xx;
 
 namespace GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.ExtendedData
 {
@@ -35,6 +38,17 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.ExtendedData
                 InstanceConfiguration = instanceConfiguration
             };
             ExtendedDataPersistance.Persist(assembly, nameof(AssemblyInfo), info);
+        }
+
+        /// <summary>
+        /// Each assembly keeps the name of the configuration it is made by.
+        /// </summary>
+        public static void SetSharedParameterValues(List<Element> assemblies, DefaultWorkShopmanager configuration, DateTime created)
+        {
+            foreach (var assembly in assemblies)
+            {
+                ExtendedDataPersistance.Persist(assembly, nameof(AssemblyInfo), new AssemblyInfo { ConfigurationName = configuration.ConfigurationName });
+            }
         }
     }
 }

@@ -15,6 +15,7 @@ namespace GarveDex.Revit.Extentions.GravityPoint
         /// </summary>
         public enum GravityPointMissinCommponent
         {
+            Mass
         }
 
         /// <summary>
