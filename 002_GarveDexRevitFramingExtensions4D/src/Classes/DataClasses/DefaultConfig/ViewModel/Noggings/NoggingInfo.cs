@@ -3,9 +3,10 @@ using System.Reflection;
 namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel.Noggings;
 
 /// <summary>
-/// The stored settings of one row of noggings in a frame configuration: whether they are inserted and in which bays.
+/// The stored settings of one row of noggings in a frame configuration: their type, whether they are inserted and in
+/// which bays.
 /// </summary>
-public partial class NoggingInfo
+public partial class NoggingInfo : CommonTypeInfoBase
 {
     public bool InsertNoggings { get; set; }
 
@@ -13,7 +14,18 @@ public partial class NoggingInfo
 
     public BayType BayType { get; set; }
 
+    public int NumberOfBays { get; set; }
+
     public bool RotateBySlope { get; set; }
+
+    public ExternalInternalType ExternalInternalType { get; set; }
+
+    public bool ThisElementsSplitsOtherNoggings { get; set; }
+
+    public bool OtherElementsSplitsThisNogging { get; set; }
+
+    /// <summary>The noggings are placed as siding is.</summary>
+    public bool ActAsSiding { get; set; }
 
     public NoggingInfo() { }
 
