@@ -12,6 +12,7 @@ using GarveDex.Revit.FramingExtensions4D;
 using GarveDex.Revit.FramingExtensions4D.Classes.Assembly;
 using GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 using GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices.Cut;
+using GarveDex.Revit.FramingExtensions4D.Classes.Framing.Studs.Services;
 using GarveDex.Revit.FramingExtensions4D.Classes.Library;
 using GarveDex.Revit.FramingExtensions4D.Classes.Mark.Numbering;
 using GarveDex.Revit.FramingExtensions4D.Classes.Utils;
@@ -62,6 +63,8 @@ namespace GarveDex.Revit.FloorPlus
                         new DetailViewMakeshiftAssemblyPurger(uiDoc.Document).PurgeViewsWithNoHost(DetailViewMakeshiftAssemblyUtils.GroupMakeshiftViewsByHost(uiDoc.Document), true);
                         result = Result.Succeeded;
                         break;
+                    case nameof(cUpdateFrame): result = new MultiHostFrameUpdater(uiDoc).UpdateFrame(); break;
+                    case nameof(cAddExternalFreeFrameElement): result = new AddFreeExternalFrameElementService(uiDoc).PromtToAddExternalFreeFrameElement(); break;
                     case "cShowAddModifyElementsFloatingMenu": result = ShowMenu(AddModifyElementsViewModel.Disposed, () => new AddModifyElementsViewModel(UiApp)); break;
                 }
             }

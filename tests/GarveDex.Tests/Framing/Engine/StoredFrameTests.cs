@@ -12,7 +12,11 @@ using GarveDex.Revit.FramingExtensions4D.Classes.Framing.Bracing.BraceGroups.Mod
 using GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 using GarveDex.Revit.FramingExtensions4D.Classes.Mark;
 using GarveDex.Revit.FramingExtensions4D.Classes.Profile;
-using GarveDex.Revit.FramingExtensions4D.Classes.Selection;
+using Autodesk.Revit.DB.ExtensibleStorage;
+using GarveDex.Revit.FloorPlus;
+using GarveDex.Revit.FloorPlus.Commands;
+using GarveDex.Revit.FramingExtensions4D.Classes.Peristance;
+using GarveDex.Utilities.SerializationUtils;
 using Autodesk.Revit.UI;
 using GarveDex.Revit.FramingExtensions4D.Classes.Services.Search;
 using GarveDex.Revit.FramingExtensions4D.Frame;
@@ -138,18 +142,49 @@ public class StoredFrameTests
         Assert.Equal(2, read.GetAllCrippleManagers().Count());
     }
 
-    [Fact]
-    public void UpdatingTheFramesOfHostsStoresEachFramesModelOnItsHost()
+    private static (Core core, Wall wall, HostObjectLayerForConfig layer) FramedWallIn(GarveDex.Tests.SortAndCope.CopingModel model, string action)
     {
-        var wall = NewWall();
-        var layer = Core();
-        PersistedAndReadBack(wall, new TotalFrame(), layer);
-        var hosts = new List<WallAndFrames> { WallAndFrames.Get(wall) };
-        hosts[0].Frames[0].TopCover.Segments.Add(new TopProfileSegment { UID = "added-cover" });
+        var wall = model.Document.Add(new Wall { Location = new LocationCurve(Line.CreateBound(XYZ.Zero, new XYZ(10, 0, 0))) });
+        var layerFrames = new LayerFrames();
+        var layer = layerFrames.AddUpdate(Core());
+        var schema = WallFrameDataPerisistance.GetOrCreateSchema();
+        var entity = new Entity(schema);
+        entity.Set<IDictionary<string, string>>(schema.GetField(WallFrameDataPerisistance.FieldName),
+            new Dictionary<string, string> { { TotalFrameUtils.LayerFramesKey, Serializer.SerializeXml(layerFrames) } });
+        wall.SetEntity(entity);
+        return (new Core { UiApp = model.UiApp, Action = action, TransactionName = action }, wall, layer);
+    }
 
-        var result = new MultiHostFrameUpdater(new UIDocument(_doc)).UpdateFrame(hosts);
+    [Fact]
+    public void UpdatingTheFrameOfTheSelectedHostStoresItsFrameOnIt()
+    {
+        var model = new GarveDex.Tests.SortAndCope.CopingModel();
+        var (core, wall, layer) = FramedWallIn(model, nameof(cUpdateFrame));
+        model.UiApp.ActiveUIDocument.Selection.SetElementIds(new List<ElementId> { wall.Id });
 
-        Assert.Equal(Result.Succeeded, result);
-        Assert.Equal("added-cover", Assert.Single(Assert.Single(TotalFrameUtils.GetTotalFramesFromElement(wall)).GetTopCoverPlateSegments()).UID);
+        core.StartProtected();
+
+        Assert.Equal(Result.Succeeded, core.Result);
+        Assert.Contains(layer.DicNames.TopCover, TotalFrameUtils.GetFramesMap(wall).Keys);
+        Assert.Empty(model.UiApp.ActiveUIDocument.Selection.GetElementIds());
+    }
+
+    [Fact]
+    public void ASelectedColumnIsAddedToTheFrameOfThePickedStud()
+    {
+        var model = new GarveDex.Tests.SortAndCope.CopingModel();
+        var (core, wall, _) = FramedWallIn(model, nameof(cAddExternalFreeFrameElement));
+        var stud = model.Document.Add(new FamilyInstance());
+        StudInfo.PersistOn(stud, wall.UniqueId, string.Empty);
+        var column = model.Document.Add(new FamilyInstance { Category = Category.GetCategory(model.Document, BuiltInCategory.OST_Columns) });
+        model.UiApp.ActiveUIDocument.Selection.SetElementIds(new List<ElementId> { column.Id });
+        model.UiApp.ActiveUIDocument.Selection.AddPick(stud.Id);
+
+        core.StartProtected();
+
+        Assert.Equal(Result.Succeeded, core.Result);
+        var frame = Assert.Single(TotalFrameUtils.GetTotalFramesFromElement(wall));
+        Assert.True(frame.ExternalAdditionalFrameElements.AddedExternalFrameElements.Contains(column));
+        Assert.Same(wall, ExtractFrameRelatedDataFromElement.GetFrameFromStud(column).FramingHost.DirectFrameHost);
     }
 }
