@@ -49,6 +49,7 @@ namespace GarveDex.Revit.FloorPlus
                     case nameof(cElementsBatchNumbering): result = ElementBatchNumberingConfig.ShowForFramingIntegration(UiApp); break;
                     case nameof(cSelectSameFramesInLevel): result = MultiHostSelectionService.SelectSameFramesByLevel(uiDoc); break;
                     case nameof(cSelectFrameHostsInLevel): result = MultiHostSelectionService.SelectFramedHostInFramesByLevel(uiDoc); break;
+                    case nameof(cUpdateFrame): result = new MultiHostFrameUpdater(uiDoc).UpdateFrame(); break;
                     case nameof(Commands.Assembly.cOpenSheet): result = OpenAssemblySheetView.PromptToOpenAssemblySheetView(uiDoc, true); break;
                     case nameof(cEditElements): result = ShowMenu(EditElementsViewModel.Disposed, () => new EditElementsViewModel()); break;
                     case nameof(cShowAlignElementsFloatingMenu): result = ShowMenu(AlignElementsViewModel.Disposed, () => new AlignElementsViewModel()); break;
@@ -63,7 +64,6 @@ namespace GarveDex.Revit.FloorPlus
                         new DetailViewMakeshiftAssemblyPurger(uiDoc.Document).PurgeViewsWithNoHost(DetailViewMakeshiftAssemblyUtils.GroupMakeshiftViewsByHost(uiDoc.Document), true);
                         result = Result.Succeeded;
                         break;
-                    case nameof(cUpdateFrame): result = new MultiHostFrameUpdater(uiDoc).UpdateFrame(); break;
                     case nameof(cAddExternalFreeFrameElement): result = new AddFreeExternalFrameElementService(uiDoc).PromtToAddExternalFreeFrameElement(); break;
                     case "cShowAddModifyElementsFloatingMenu": result = ShowMenu(AddModifyElementsViewModel.Disposed, () => new AddModifyElementsViewModel(UiApp)); break;
                 }

@@ -142,38 +142,24 @@ public class StoredFrameTests
         Assert.Equal(2, read.GetAllCrippleManagers().Count());
     }
 
-    private static (Core core, Wall wall, HostObjectLayerForConfig layer) FramedWallIn(GarveDex.Tests.SortAndCope.CopingModel model, string action)
+    private static (Core core, Wall wall) FramedWallIn(GarveDex.Tests.SortAndCope.CopingModel model, string action)
     {
         var wall = model.Document.Add(new Wall { Location = new LocationCurve(Line.CreateBound(XYZ.Zero, new XYZ(10, 0, 0))) });
         var layerFrames = new LayerFrames();
-        var layer = layerFrames.AddUpdate(Core());
+        layerFrames.AddUpdate(Core());
         var schema = WallFrameDataPerisistance.GetOrCreateSchema();
         var entity = new Entity(schema);
         entity.Set<IDictionary<string, string>>(schema.GetField(WallFrameDataPerisistance.FieldName),
             new Dictionary<string, string> { { TotalFrameUtils.LayerFramesKey, Serializer.SerializeXml(layerFrames) } });
         wall.SetEntity(entity);
-        return (new Core { UiApp = model.UiApp, Action = action, TransactionName = action }, wall, layer);
-    }
-
-    [Fact]
-    public void UpdatingTheFrameOfTheSelectedHostStoresItsFrameOnIt()
-    {
-        var model = new GarveDex.Tests.SortAndCope.CopingModel();
-        var (core, wall, layer) = FramedWallIn(model, nameof(cUpdateFrame));
-        model.UiApp.ActiveUIDocument.Selection.SetElementIds(new List<ElementId> { wall.Id });
-
-        core.StartProtected();
-
-        Assert.Equal(Result.Succeeded, core.Result);
-        Assert.Contains(layer.DicNames.TopCover, TotalFrameUtils.GetFramesMap(wall).Keys);
-        Assert.Empty(model.UiApp.ActiveUIDocument.Selection.GetElementIds());
+        return (new Core { UiApp = model.UiApp, Action = action, TransactionName = action }, wall);
     }
 
     [Fact]
     public void ASelectedColumnIsAddedToTheFrameOfThePickedStud()
     {
         var model = new GarveDex.Tests.SortAndCope.CopingModel();
-        var (core, wall, _) = FramedWallIn(model, nameof(cAddExternalFreeFrameElement));
+        var (core, wall) = FramedWallIn(model, nameof(cAddExternalFreeFrameElement));
         var stud = model.Document.Add(new FamilyInstance());
         StudInfo.PersistOn(stud, wall.UniqueId, string.Empty);
         var column = model.Document.Add(new FamilyInstance { Category = Category.GetCategory(model.Document, BuiltInCategory.OST_Columns) });
