@@ -30,6 +30,15 @@ namespace GarveDex.Wpf.Extensions.EventsHandlers.WeakAction
         }
     }
 
+    public class WeakAction : WeakDelegate
+    {
+        public WeakAction(Action action, bool keepTargetAlive = false) : base(action, keepTargetAlive)
+        {
+        }
+
+        public void Execute() => Invoke();
+    }
+
     public class WeakAction<T> : WeakDelegate
     {
         public WeakAction(Action<T> action, bool keepTargetAlive = false) : base(action, keepTargetAlive)
