@@ -52,12 +52,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Forms.AssemblyErrorReport
                 if (!LogItems.All(x => x.TypeOfLogItem == WorkshopLog.ReportItemType.NoWallTypeFoundesignOptionMaterialsSplitter))
                 {
                     PrepareForReport();
-                    AssemblyReport report = new AssemblyReport { Title = Ac.Mui.Localization.GetString("captionAssemblyCreateUpdateReport", "Assembly Create/Update Report") };
-                    report.groupboxInfo.Visibility = Visibility.Collapsed;
-               
-                    ConfigurabelWindowSettingsAutomatic.BindWindowSettingsToFile(report, "ReportWindowSettings.xml", true, true);
-                    RevitOwnerWindowHandler.SetOwner(report);
-                    report.ShowDialog();
+                    ShowReportDialog();
                 }
             
                
@@ -65,6 +60,19 @@ namespace GarveDex.Revit.FramingExtensions4D.Forms.AssemblyErrorReport
             }
 
            
+        }
+
+        /// <summary>
+        /// The report window (its own method: its types are WPF's).
+        /// </summary>
+        private static void ShowReportDialog()
+        {
+                    AssemblyReport report = new AssemblyReport { Title = Ac.Mui.Localization.GetString("captionAssemblyCreateUpdateReport", "Assembly Create/Update Report") };
+                    report.groupboxInfo.Visibility = Visibility.Collapsed;
+               
+                    ConfigurabelWindowSettingsAutomatic.BindWindowSettingsToFile(report, "ReportWindowSettings.xml", true, true);
+                    RevitOwnerWindowHandler.SetOwner(report);
+                    report.ShowDialog();
         }
         public static void ShowReport()
         {
