@@ -1,11 +1,20 @@
 using System.Collections.Generic;
+using System.Linq;
+using Autodesk.Revit.DB.ExtensibleStorage;
+using Autodesk.Revit.DB.Structure;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using GarveDex.Revit.FramingDimensioning.BusinessLogic.Model.Rule.Global.Measure.CutParser.Model;
 using GarveDex.Revit.FloorPlus;
 using GarveDex.Revit.FloorPlus.Commands;
 using GarveDex.Revit.FramingExtensions4D;
+using GarveDex.Revit.FramingDimensioning.DataAccess.Repositories;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses;
+using GarveDex.Revit.FramingExtensions4D.Classes.Peristance;
+using GarveDex.Revit.FramingExtensions4D.Classes.Selection;
+using GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.Managers.xx;
+using GarveDex.Revit.FramingExtensions4D.Frame.Layers;
+using GarveDex.Utilities.SerializationUtils;
 using GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 using GarveDex.Revit.FramingExtensions4D.Classes.Views.MakeshiftAssembly;
 using GarveDex.Revit.FramingExtensions4D.Classes.WorkShop;
@@ -55,8 +64,7 @@ public class FreeDetailViewsTests
         Assert.Equal(new[] { unframed.UniqueId }, hosts.ConvertAll(x => x.FrameHost.UniqueId));
     }
 
-    [Fact]
-    public void AFreeDetailViewsSectionBoxHoldsTheWallWithItsMarginAndLooksAtItsFront()
+    private Wall Wall()
     {
         var type = _model.Document.Add(new WallType());
         type.SetCompoundStructure(CompoundStructure.CreateSimpleCompoundStructure(
@@ -70,6 +78,52 @@ public class FreeDetailViewsTests
         });
         wall.Geometry.Add(GeometryCreationUtilities.CreateExtrusionGeometry(new List<CurveLoop> { foot }, XYZ.BasisZ, 8));
 
+        return wall;
+    }
+
+    [Fact]
+    public void AnAssemblysFreeDetailViewsAreMadeByTheConfigurationForItsFramedLayerAndLinkedToTheAssembly()
+    {
+        var wall = Wall();
+        wall.AddParameter(new Parameter(BuiltInParameter.ALL_MODEL_MARK, StorageType.String, "W1"));
+        var layerFrames = new LayerFrames();
+        layerFrames.AddUpdate(new HostObjectLayerForConfig { LayerIndex = 0, Width = 0.5, FramingLayerType = FrameLayerType.Frame });
+        var schema = WallFrameDataPerisistance.GetOrCreateSchema();
+        var entity = new Entity(schema);
+        entity.Set<IDictionary<string, string>>(schema.GetField(WallFrameDataPerisistance.FieldName),
+            new Dictionary<string, string> { { TotalFrameUtils.LayerFramesKey, Serializer.SerializeXml(layerFrames) } });
+        wall.SetEntity(entity);
+        var studs = new[] { 1.0, 9.0 }.Select(x => _model.Member(new XYZ(x, 0, 0), new XYZ(x, 0, 8), StructuralType.Column)).ToList();
+        studs.ForEach(x => StudInfo.PersistOn(x, wall.UniqueId, "0"));
+        var assembly = AssemblyInstance.Create(_model.Document, CopingModel.Ids(studs.ToArray()), studs[0].Category.Id);
+        _model.Document.Add(new ViewFamilyType { ViewFamily = ViewFamily.Detail });
+        var configuration = new DefaultWorkShopmanager { AssemblyViewsConfig = new AssemblyViewConfig() };
+        configuration.AssemblyViewsConfig.AssemblyViewConfigItems = new List<AssemblyViewConfigItem>
+        {
+            new AssemblyViewConfigItem(RevitAssemblyViewType.Front, false, "Front", true) { LayerType = FrameLayerType.Frame },
+            new AssemblyViewConfigItem(RevitAssemblyViewType.Back, false, "Back", true) { LayerType = FrameLayerType.Sheeting }
+        };
+
+        var tool = GLOBAL_STATE.FRAME_HOST_TYPE;
+        GLOBAL_STATE.FRAME_HOST_TYPE = FrameHostType.Wall;
+        try
+        {
+            new MultiAssemblyPlusFreeDetailViewsManager(_model.UiApp, assembly, configuration, SmartDimensionsAvailableParametersProvider.Create(_model.Document), null, null)
+                .Create(new List<WallAndFrames> { WallAndFrames.Get(wall) });
+        }
+        finally
+        {
+            GLOBAL_STATE.FRAME_HOST_TYPE = tool;
+        }
+
+        var view = Assert.Single(DetailViewMakeshiftAssemblyUtils.GetHostViews(assembly));
+        Assert.Equal(ViewType.Detail, view.ViewType);
+    }
+
+    [Fact]
+    public void AFreeDetailViewsSectionBoxHoldsTheWallWithItsMarginAndLooksAtItsFront()
+    {
+        var wall = Wall();
         var tool = GLOBAL_STATE.FRAME_HOST_TYPE;
         GLOBAL_STATE.FRAME_HOST_TYPE = FrameHostType.Wall;
         BoundingBoxXYZ box;
