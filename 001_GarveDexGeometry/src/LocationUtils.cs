@@ -17,6 +17,14 @@ namespace GarveDex.Geometry
             return GetLocationCurveCurve(element) as Line;
         }
 
+        /// <summary>
+        /// A copy of the line of the element's location, which the caller may change; null where it is no line.
+        /// </summary>
+        public static Line GetLocationCurveLineAsCopy(this Element element)
+        {
+            return GetLocationCurveLine(element)?.Clone() as Line;
+        }
+
         public static LocationPoint GetLocationPoint(Element element)
         {
             return element?.Location as LocationPoint;

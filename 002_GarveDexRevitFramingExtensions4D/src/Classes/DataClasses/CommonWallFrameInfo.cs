@@ -17,6 +17,13 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses
         /// </summary>
         public string FrameHostUniqueId { get; set; }
 
+        /// <summary>
+        /// The direction from the host's start to its end, as the frame was laid out along it (stored in a namespace
+        /// of its own, apart from the Revit XYZ of <see cref="FrameV"/>).
+        /// </summary>
+        [System.Xml.Serialization.XmlElement(Namespace = "GarveDex.Revit.Extentions.Serialization")]
+        public GarveDex.Revit.Extentions.Serialization.XYZ StartToEndDirection { get; set; }
+
         public FramingHost GetFrameHost(Document doc)
         {
             return new FramingHost(doc.GetElement(FrameHostUniqueId));

@@ -23,6 +23,17 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses
         public Element GetBeam(Document doc) => string.IsNullOrEmpty(UID) ? null : doc.GetElement(UID);
 
         /// <summary>
+        /// The beam and the beams it was split into, as the document holds them; with <paramref name="onlyValid"/>,
+        /// none that the document no longer holds. The split pieces are made by the engine's plate creators, which
+        /// this build does not hold, so the beam stands alone.
+        /// </summary>
+        public List<Element> GetBeamAndSplittedBeams(Document doc, bool onlyValid)
+        {
+            var beam = GetBeam(doc);
+            return beam == null && onlyValid ? new List<Element>() : new List<Element> { beam };
+        }
+
+        /// <summary>
         /// Deletes the beam from the document.
         /// </summary>
         public void RemoveAll(Document doc)

@@ -95,6 +95,12 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses
 
         public List<TopProfileSegment> GetTopCoverPlateSegments() => TopCover?.Segments;
 
+        public ProfileSegment FindTopPadSegmentByBeamUid(string beamUid) =>
+            TopCover?.Segments?.FirstOrDefault(x => x?.ProfileCurve?.IsBeamPresent(beamUid) == true);
+
+        public ProfileSegment FindBottomPadSegmentByBeamUid(string beamUid) =>
+            BottomPad?.Segments?.FirstOrDefault(x => x?.ProfileCurve?.IsBeamPresent(beamUid) == true);
+
         /// <summary>
         /// Stores the frame on its host under the layer's keys (the layer is added to the host's framed layers).
         /// </summary>

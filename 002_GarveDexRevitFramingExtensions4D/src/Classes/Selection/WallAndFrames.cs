@@ -1,6 +1,9 @@
 using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Revit.DB;
+using GarveDex.Geometry;
+using GarveDex.Revit.Extentions.Utilities;
+using GarveDex.Revit.FramingExtensions4D.Classes.Utils;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses;
 using GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 
@@ -43,6 +46,23 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Selection
         public List<FamilyInstance> GetAllFrameBeams(Document doc)
         {
             return Frames.SelectMany(x => x.GetAllFrameBeams(doc)).ToList();
+        }
+
+        /// <summary>
+        /// True where the host lies on an arc, which frames are not split on; <paramref name="showMessage"/> tells the user so.
+        /// </summary>
+        public bool IsArc(bool showMessage = true)
+        {
+            var isArc = FrameHost?.DirectFrameHost.GetLocationCurveCurve() is Arc;
+            if (isArc && showMessage)
+                MessageBoxUtilities.ShowMessage1(FramingLocalizationUtils.GetString("messageArcHostNotSupported"), System.Windows.Forms.MessageBoxIcon.Information);
+            return isArc;
+        }
+
+        /// <summary>The frame that holds the element; null when none of the host's frames does.</summary>
+        public TotalFrame GetFrameOfElement(string elementUid)
+        {
+            return Frames.FirstOrDefault(x => x.FindAnySegmentByBeamUid(elementUid, out _) != null);
         }
 
         public void AddFrame(TotalFrame frame)

@@ -19,7 +19,6 @@ using GarveDex.Revit.FramingExtensions4D.Classes.Mark;
 using GarveDex.Revit.FramingExtensions4D.Classes.Profile;
 using GarveDex.ElementUtils;
 using GarveDex.Revit.FramingExtensions4D.Classes.Framing.Update.Common;
-using GarveDex.Revit.FramingExtensions4D.Classes.Utils.Messaging;
 using GarveDex.Revit.FramingExtensions4D.Classes.Framing.Update;
 using GarveDex.Revit.FramingExtensions4D.Classes.Framing.Update.TopBottomPlates.CreateUpdate.Common;
 using GarveDex.Geometry.Comparers;

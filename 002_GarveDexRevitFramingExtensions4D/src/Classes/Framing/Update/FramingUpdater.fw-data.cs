@@ -1,5 +1,8 @@
+using System.Collections.Generic;
+using Autodesk.Revit.DB;
 using GarveDex.ProgressBar;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses;
+using GarveDex.Revit.FramingExtensions4D.Classes.Split;
 
 namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing.Update
 {
@@ -20,5 +23,30 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing.Update
                 Progress.Hide();
             return cancelled;
         }
+
+        /// <summary>
+        /// Updates the frame as <see cref="UpdateFrame(TotalFrame, bool)"/>, after adding the split (where one is
+        /// given) to the frame's splits. The other options steer the engine's creators, which this build does not hold.
+        /// </summary>
+        public bool UpdateFrame(TotalFrame frame, bool hideProgressWhenDone, SegmentSplitInfo split,
+            bool keepJoinedFrames = false, List<ElementId> elementsToKeep = null, bool onlyOpenings = false)
+        {
+            if (split != null && !frame.SplitsOfFrame.Splits.Contains(split))
+                frame.SplitsOfFrame.Splits.Add(split);
+            return UpdateFrame(frame, hideProgressWhenDone);
+        }
+
+        /// <summary>
+        /// The short updates remake only one row of plates after its splits changed; they store the frame's model
+        /// as <see cref="UpdateFrame(TotalFrame, bool)"/> does, keeping the progress window up for the full update
+        /// that follows unless <paramref name="hideProgressWhenDone"/>.
+        /// </summary>
+        public bool ShortTopPlatesUpdate(TotalFrame frame, bool hideProgressWhenDone) => UpdateFrame(frame, hideProgressWhenDone);
+
+        public bool ShortBottomPlatesUpdate(TotalFrame frame, bool hideProgressWhenDone) => UpdateFrame(frame, hideProgressWhenDone);
+
+        public bool ShortTopCoverPlatesUpdate(TotalFrame frame, bool hideProgressWhenDone) => UpdateFrame(frame, hideProgressWhenDone);
+
+        public bool ShortBottomPadUpdate(TotalFrame frame, bool hideProgressWhenDone) => UpdateFrame(frame, hideProgressWhenDone);
     }
 }

@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+
 namespace GarveDex.Revit.FramingExtensions4D.Classes.Split.PlateSplit
 {
     /// <summary>
@@ -15,6 +17,20 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Split.PlateSplit
                 LengthenEnd = autoSplitSettings.SplitLengthening,
                 LengthenEnds = LengthenEndType.End,
             };
+        }
+
+        /// <summary>
+        /// Gives each split the lengthening of its plate past it; splits counted from the plate's end point
+        /// (<see cref="AutoSplitSettings.SplitFromEndPoint"/> 1) are mirrored, so the plate starting at the split
+        /// is lengthened instead.
+        /// </summary>
+        public static List<SegmentSplitInfo> CalculateAdditionalDataAndMirroredSplits(AutoSplitSettings autoSplitSettings, List<SegmentSplitInfo> splits)
+        {
+            var data = GetSplitLengtheningData(autoSplitSettings);
+            if (autoSplitSettings.SplitFromEndPoint != 0)
+                data = data.GetReversed();
+            splits.ForEach(x => x.SetSplitLengtheningData(data));
+            return splits;
         }
     }
 }

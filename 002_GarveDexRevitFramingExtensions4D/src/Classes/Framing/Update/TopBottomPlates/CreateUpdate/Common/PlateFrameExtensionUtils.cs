@@ -3,6 +3,7 @@ using Autodesk.Revit.DB;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Profile;
 using GarveDex.Revit.FramingExtensions4D.Classes.Framing.Update.TopBottomPlates.Model;
+using GarveDex.Revit.FramingExtensions4D.Classes.Mark;
 
 namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing.Update.TopBottomPlates.CreateUpdate.Common
 {
@@ -37,6 +38,18 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing.Update.TopBottomPla
             }
 
             return GetLastPlateWidth(frame?.DefaultFrameInfo?.TopPlateSettings);
+        }
+
+        /// <summary>
+        /// How many plates the segment holds: the beams placed on it, else as many as the row's block places.
+        /// </summary>
+        public static int GetPlateCount(TotalFrame frame, ProfileSegment segment, StudType studType)
+        {
+            var placed = segment?.ProfileCurve?.FramingBeamsMngr?.FramingBeams?.Count ?? 0;
+            if (placed > 0)
+                return placed;
+            var plate = studType == StudType.BottomStud ? frame?.DefaultFrameInfo?.BottomPlateSettings : frame?.DefaultFrameInfo?.TopPlateSettings;
+            return plate?.Block?.Definition?.Items?.Where(x => x.JoinItemDefinition != null).Sum(x => x.JoinItemDefinition.Count) ?? 0;
         }
 
         public static double GetPlateHeight(PlateSettings plate)

@@ -1,0 +1,70 @@
+using System.Linq;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.UI;
+using GarveDex.Revit.FloorPlus;
+using GarveDex.Revit.FloorPlus.Commands;
+using GarveDex.Revit.FramingExtensions4D.Classes;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Plate.Segments;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Profile;
+using GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
+using GarveDex.Revit.FramingExtensions4D.Classes.Profile;
+using GarveDex.Revit.FramingExtensions4D.Classes.Split;
+using GarveDex.Revit.FramingExtensions4D.Frame.Layers;
+using Xunit;
+
+namespace GarveDex.Tests.Framing.Split;
+
+public class TopBottomPlateSplitTests
+{
+    private readonly GarveDex.Tests.SortAndCope.CopingModel _model = new();
+
+    private FamilyInstance Beam(Wall wall, XYZ start, XYZ end)
+    {
+        var beam = _model.Document.Add(new FamilyInstance { Location = new LocationCurve(Line.CreateBound(start, end)) });
+        StudInfo.PersistOn(beam, wall.UniqueId, string.Empty);
+        return beam;
+    }
+
+    private static ProfileCurve Beams(params Element[] beams)
+    {
+        var curve = new ProfileCurve();
+        foreach (var beam in beams) curve.FramingBeamsMngr.FramingBeams.Add(new FramingBeam { UID = beam.UniqueId });
+        return curve;
+    }
+
+    [Fact]
+    public void APickedStudSplitsThePickedTopPlateAndTheSplitIsStoredOnTheFrame()
+    {
+        var wall = _model.Document.Add(new Wall { Location = new LocationCurve(Line.CreateBound(XYZ.Zero, new XYZ(10, 0, 0))) });
+        var stud = Beam(wall, new XYZ(4, 0, 0), new XYZ(4, 0, 3));
+        var lowerPlate = Beam(wall, new XYZ(0, 0, 3), new XYZ(10, 0, 3));
+        var upperPlate = Beam(wall, new XYZ(0, 0, 3.1), new XYZ(10, 0, 3.1));
+        var info = new CommonWallFrameInfo { StartToEndDirection = new GarveDex.Revit.Extentions.Serialization.XYZ(XYZ.BasisX) };
+        info.ToolsSettings.MaximumLegthOfTimber = 5;
+        info.ToolsSettings.MaximumLegthOfTimberSplitLenthen = 0.25;
+        info.ToolsSettings.MaximumLengthOfTimberForTopCoverBottomPad = 5;
+        new TotalFrame
+        {
+            CommonWallFrameInfo = info,
+            VerticalSegmentGroups = [new VerticalFrameSegmentGroup { Segments = [new VerticalFrameSegment { UID = "stud", ProfileCurve = Beams(stud) }] }],
+            TopLeftProfileSegmentGroup = { Segments = [new TopProfileSegment { UID = "top", ProfileCurve = Beams(lowerPlate, upperPlate) }] },
+        }.PersistOn(new FramingHost(wall), new HostObjectLayerForConfig { LayerIndex = 1, Width = 0.5, FramingLayerType = FrameLayerType.Frame });
+        var selection = _model.UiApp.ActiveUIDocument.Selection;
+        selection.AddPick(new XYZ(4, 0, 1), stud.Id);
+        selection.AddPick(new XYZ(6, 0, 3.1), upperPlate.Id);
+        var core = new Core { UiApp = _model.UiApp, Action = nameof(cSplitTopBottomPlate), TransactionName = nameof(cSplitTopBottomPlate) };
+
+        core.StartProtected();
+
+        Assert.Equal(Result.Succeeded, core.Result);
+        var split = Assert.Single(Assert.Single(TotalFrameUtils.GetTotalFramesFromElement(wall)).SplitsOfFrame.Splits);
+        Assert.Equal(SplitReasons.TopBottomPlateSplit, split.SplitReason);
+        Assert.Equal(SplitPlateTypes.OneWithNumber, split.SplitPlateType);
+        Assert.True(split.GetSettingBool(SettingsConstants.SplitTop));
+        Assert.Equal(1, split.GetSettingInt(SettingsConstants.PlateNumber));
+        Assert.True(split.GetSetting(SettingsConstants.SplitingStudUID, out string studUid));
+        Assert.Equal(stud.UniqueId, studUid);
+        Assert.Equal(0.25, split.GetSplitLengtheningData().LengthenEnd, 6);
+    }
+}
