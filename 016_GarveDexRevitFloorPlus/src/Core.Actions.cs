@@ -52,6 +52,7 @@ namespace GarveDex.Revit.FloorPlus
                     case nameof(cSelectFrameHostsInLevel): result = MultiHostSelectionService.SelectFramedHostInFramesByLevel(uiDoc); break;
                     case nameof(cUpdateFrame): result = new MultiHostFrameUpdater(uiDoc).UpdateFrame(); break;
                     case nameof(cSplitTopBottomPlate): result = TopBottomPlateSplitManager.PromptToSplitTopBottomPlate(uiDoc); break;
+                    case nameof(cDeleteTopBottomPlateSplits): result = TopBottomPlateSplitManager.PromptToDeleteSplits(uiDoc); break;
                     case nameof(Commands.Assembly.cOpenSheet): result = OpenAssemblySheetView.PromptToOpenAssemblySheetView(uiDoc, true); break;
                     case nameof(cEditElements): result = ShowMenu(EditElementsViewModel.Disposed, () => new EditElementsViewModel()); break;
                     case nameof(cShowAlignElementsFloatingMenu): result = ShowMenu(AlignElementsViewModel.Disposed, () => new AlignElementsViewModel()); break;

@@ -308,7 +308,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Split
                 var hasChanged = frame.SplitsOfFrame.RemovePlateSplits(true, selectedElementPlateNumber);
                 isElementsSplitDeleted |= hasChanged;
             }
-            else if (studType == StudType.StudOrJoist || studType == StudType.BottomPad)
+            else if (studType == StudType.BottomStud || studType == StudType.BottomPad)
             {
                 var hasChanged = frame.SplitsOfFrame.RemovePlateSplits(false, selectedElementPlateNumber);
                 isElementsSplitDeleted |= hasChanged;

@@ -2,6 +2,7 @@ using System.Linq;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using GarveDex.Revit.FloorPlus;
+using GarveDex.Revit.FramingExtensions4D;
 using GarveDex.Revit.FloorPlus.Commands;
 using GarveDex.Revit.FramingExtensions4D.Classes;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses;
@@ -66,5 +67,36 @@ public class TopBottomPlateSplitTests
         Assert.True(split.GetSetting(SettingsConstants.SplitingStudUID, out string studUid));
         Assert.Equal(stud.UniqueId, studUid);
         Assert.Equal(0.25, split.GetSplitLengtheningData().LengthenEnd, 6);
+    }
+
+    private static SegmentSplitInfo PlateSplit(string side, int plateNumber)
+    {
+        var split = new SegmentSplitInfo { SplitReason = SplitReasons.TopBottomPlateSplit };
+        split.Settings.Add(side, true);
+        split.Settings.Add(SettingsConstants.PlateNumber, plateNumber);
+        return split;
+    }
+
+    [Fact]
+    public void DeletingTheSplitsOfASelectedBottomPlateKeepsTheTopPlatesSplitsAndResetsItsLengthening()
+    {
+        var wall = _model.Document.Add(new Wall { Location = new LocationCurve(Line.CreateBound(XYZ.Zero, new XYZ(10, 0, 0))) });
+        var plate = Beam(wall, XYZ.Zero, new XYZ(10, 0, 0));
+        plate.AddParameter(new Parameter(new InternalDefinition(GLOBAL_PARAMETERS.SPLIT_LENGTHEN_END), StorageType.Double, 0.25));
+        new TotalFrame
+        {
+            CommonWallFrameInfo = new CommonWallFrameInfo(),
+            BottomLeftProfileSegmentGroup = { Segments = [new BottomProfileSegment { UID = "bottom", ProfileCurve = Beams(plate) }] },
+            SplitsOfFrame = { Splits = [PlateSplit(SettingsConstants.SplitBottom, 0), PlateSplit(SettingsConstants.SplitTop, 0)] },
+        }.PersistOn(new FramingHost(wall), new HostObjectLayerForConfig { LayerIndex = 1, Width = 0.5, FramingLayerType = FrameLayerType.Frame });
+        _model.UiApp.ActiveUIDocument.Selection.SetElementIds([plate.Id]);
+        var core = new Core { UiApp = _model.UiApp, Action = nameof(cDeleteTopBottomPlateSplits), TransactionName = nameof(cDeleteTopBottomPlateSplits) };
+
+        core.StartProtected();
+
+        Assert.Equal(Result.Succeeded, core.Result);
+        var kept = Assert.Single(Assert.Single(TotalFrameUtils.GetTotalFramesFromElement(wall)).SplitsOfFrame.Splits);
+        Assert.True(kept.GetSettingBool(SettingsConstants.SplitTop));
+        Assert.Equal(0, plate.LookupParameter(GLOBAL_PARAMETERS.SPLIT_LENGTHEN_END).AsDouble());
     }
 }
