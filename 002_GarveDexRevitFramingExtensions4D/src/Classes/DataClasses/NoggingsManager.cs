@@ -3,6 +3,7 @@ using System.Linq;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Profile;
 using GarveDex.Revit.FramingExtensions4D.Classes.Split;
 using GarveDex.Revit.FramingExtensions4D.Classes;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel.Noggings;
 
 namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses
 {
@@ -16,6 +17,9 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses
     public class NoggingsManager
     {
         public List<HorizontalFrameSegment> Noggings { get; set; } = new List<HorizontalFrameSegment>();
+
+        /// <summary>The nogging configuration that placed the row.</summary>
+        public NoggingSettings Settings { get; set; } = new NoggingSettings();
 
         public HorizontalFrameSegment FindNoggingByBeamUid(string beamUid) =>
             Noggings?.FirstOrDefault(x => x?.ProfileCurve?.IsBeamPresent(beamUid) == true);

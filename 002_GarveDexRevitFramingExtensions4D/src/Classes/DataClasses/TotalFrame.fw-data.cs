@@ -109,6 +109,13 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses
             new FramesToLayersAndPanelsPersistance().PersistOn(this, frameHost?.DirectFrameHost, layer);
         }
 
+        /// <summary>The nogging row (manager) that holds the beam; null when the frame has none.</summary>
+        public NoggingsManager GetNoggingManagerByBeam(Element beam)
+        {
+            FindNoggingsByBeamUid(beam?.UniqueId, out var noggingsManager);
+            return noggingsManager;
+        }
+
         /// <summary>The nogging whose beams include the beam, with its manager; null when the frame has none.</summary>
         public HorizontalFrameSegment FindNoggingsByBeamUid(string beamUid, out NoggingsManager noggingsManager)
         {
