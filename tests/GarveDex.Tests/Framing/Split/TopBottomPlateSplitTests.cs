@@ -34,6 +34,35 @@ public class TopBottomPlateSplitTests
         return curve;
     }
 
+    private static CommonWallFrameInfo Info()
+    {
+        var info = new CommonWallFrameInfo { StartToEndDirection = new GarveDex.Revit.Extentions.Serialization.XYZ(XYZ.BasisX) };
+        info.ToolsSettings.MaximumLegthOfTimber = 5;
+        info.ToolsSettings.MaximumLegthOfTimberSplitLenthen = 0.25;
+        info.ToolsSettings.MaximumLengthOfTimberForTopCoverBottomPad = 5;
+        return info;
+    }
+
+    [Fact]
+    public void ATopCoverSplitIsNumberedAfterTheTopPlatesUnderIt()
+    {
+        var wall = _model.Document.Add(new Wall { Location = new LocationCurve(Line.CreateBound(XYZ.Zero, new XYZ(10, 0, 0))) });
+        var stud = Beam(wall, new XYZ(4, 0, 0), new XYZ(4, 0, 3));
+        var cover = Beam(wall, new XYZ(0, 0, 3.2), new XYZ(10, 0, 3.2));
+        var frame = new TotalFrame
+        {
+            CommonWallFrameInfo = Info(),
+            TopLeftProfileSegmentGroup = { Segments = [new TopProfileSegment { UID = "top", ProfileCurve = Beams(Beam(wall, new XYZ(0, 0, 3), new XYZ(10, 0, 3)), Beam(wall, new XYZ(0, 0, 3.1), new XYZ(10, 0, 3.1))) }] },
+            TopCover = { Segments = [new TopProfileSegment { UID = "top", ProfileCurve = Beams(cover) }] },
+        };
+
+        new TopBottomPlateSplitManager().Split(new FramingHost(wall), frame, stud, cover);
+
+        var split = Assert.Single(frame.SplitsOfFrame.Splits);
+        Assert.True(split.GetSettingBool(SettingsConstants.SplitTop));
+        Assert.Equal(2, split.GetSettingInt(SettingsConstants.PlateNumber));
+    }
+
     [Fact]
     public void APickedStudSplitsThePickedTopPlateAndTheSplitIsStoredOnTheFrame()
     {
@@ -41,13 +70,9 @@ public class TopBottomPlateSplitTests
         var stud = Beam(wall, new XYZ(4, 0, 0), new XYZ(4, 0, 3));
         var lowerPlate = Beam(wall, new XYZ(0, 0, 3), new XYZ(10, 0, 3));
         var upperPlate = Beam(wall, new XYZ(0, 0, 3.1), new XYZ(10, 0, 3.1));
-        var info = new CommonWallFrameInfo { StartToEndDirection = new GarveDex.Revit.Extentions.Serialization.XYZ(XYZ.BasisX) };
-        info.ToolsSettings.MaximumLegthOfTimber = 5;
-        info.ToolsSettings.MaximumLegthOfTimberSplitLenthen = 0.25;
-        info.ToolsSettings.MaximumLengthOfTimberForTopCoverBottomPad = 5;
         new TotalFrame
         {
-            CommonWallFrameInfo = info,
+            CommonWallFrameInfo = Info(),
             VerticalSegmentGroups = [new VerticalFrameSegmentGroup { Segments = [new VerticalFrameSegment { UID = "stud", ProfileCurve = Beams(stud) }] }],
             TopLeftProfileSegmentGroup = { Segments = [new TopProfileSegment { UID = "top", ProfileCurve = Beams(lowerPlate, upperPlate) }] },
         }.PersistOn(new FramingHost(wall), new HostObjectLayerForConfig { LayerIndex = 1, Width = 0.5, FramingLayerType = FrameLayerType.Frame });
