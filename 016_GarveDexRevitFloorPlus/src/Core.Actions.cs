@@ -68,6 +68,7 @@ namespace GarveDex.Revit.FloorPlus
                         result = Result.Succeeded;
                         break;
                     case nameof(cAddExternalFreeFrameElement): result = new AddFreeExternalFrameElementService(uiDoc).PromtToAddExternalFreeFrameElement(); break;
+                    case nameof(cRemoveExternalFreeFrameElementOrRemoveExternalElementsAssHorAdditional): result = new AddFreeExternalFrameElementService(uiDoc).PromtToRemoveExternalFreeFrameElement(); break;
                     case "cShowAddModifyElementsFloatingMenu": result = ShowMenu(AddModifyElementsViewModel.Disposed, () => new AddModifyElementsViewModel(UiApp)); break;
                 }
             }

@@ -155,22 +155,42 @@ public class StoredFrameTests
         return (new Core { UiApp = model.UiApp, Action = action, TransactionName = action }, wall);
     }
 
-    [Fact]
-    public void ASelectedColumnIsAddedToTheFrameOfThePickedStud()
+    private static FamilyInstance ColumnAddedToFrameOfPickedStud(GarveDex.Tests.SortAndCope.CopingModel model, Wall wall, Core core)
     {
-        var model = new GarveDex.Tests.SortAndCope.CopingModel();
-        var (core, wall) = FramedWallIn(model, nameof(cAddExternalFreeFrameElement));
         var stud = model.Document.Add(new FamilyInstance());
         StudInfo.PersistOn(stud, wall.UniqueId, string.Empty);
         var column = model.Document.Add(new FamilyInstance { Category = Category.GetCategory(model.Document, BuiltInCategory.OST_Columns) });
         model.UiApp.ActiveUIDocument.Selection.SetElementIds(new List<ElementId> { column.Id });
         model.UiApp.ActiveUIDocument.Selection.AddPick(stud.Id);
-
         core.StartProtected();
+        return column;
+    }
+
+    [Fact]
+    public void ASelectedColumnIsAddedToTheFrameOfThePickedStud()
+    {
+        var model = new GarveDex.Tests.SortAndCope.CopingModel();
+        var (core, wall) = FramedWallIn(model, nameof(cAddExternalFreeFrameElement));
+        var column = ColumnAddedToFrameOfPickedStud(model, wall, core);
 
         Assert.Equal(Result.Succeeded, core.Result);
         var frame = Assert.Single(TotalFrameUtils.GetTotalFramesFromElement(wall));
         Assert.True(frame.ExternalAdditionalFrameElements.AddedExternalFrameElements.Contains(column));
         Assert.Same(wall, ExtractFrameRelatedDataFromElement.GetFrameFromStud(column).FramingHost.DirectFrameHost);
+    }
+
+    [Fact]
+    public void APickedAddedColumnIsTakenOffItsFrame()
+    {
+        var model = new GarveDex.Tests.SortAndCope.CopingModel();
+        var (core, wall) = FramedWallIn(model, nameof(cAddExternalFreeFrameElement));
+        var column = ColumnAddedToFrameOfPickedStud(model, wall, core);
+        model.UiApp.ActiveUIDocument.Selection.AddPick(column.Id);
+
+        var remove = new Core { UiApp = model.UiApp, Action = nameof(cRemoveExternalFreeFrameElementOrRemoveExternalElementsAssHorAdditional), TransactionName = "remove" };
+        remove.StartProtected();
+
+        Assert.Equal(Result.Succeeded, remove.Result);
+        Assert.False(Assert.Single(TotalFrameUtils.GetTotalFramesFromElement(wall)).ExternalAdditionalFrameElements.AddedExternalFrameElements.Contains(column));
     }
 }
