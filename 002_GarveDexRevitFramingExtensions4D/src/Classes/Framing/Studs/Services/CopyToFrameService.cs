@@ -15,6 +15,7 @@ using GarveDex.Revit.FramingExtensions4D.Classes.Selection.Filters;
 using GarveDex.Revit.FramingExtensions4D.Classes.Services.Search;
 using GarveDex.Revit.FramingExtensions4D.Classes.Utils;
 using GarveDex.Utilities;
+using AppDomainUtils = GarveDex.Utilities.AppDomainUtils;
 
 namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing.Studs.Services
 {
