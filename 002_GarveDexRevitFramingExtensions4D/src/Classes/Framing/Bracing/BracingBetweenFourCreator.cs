@@ -28,7 +28,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing.Bracing
         {
             try
             {
-                if (StudSelectionManager.GetSingleStud(_uiDoc, out var wallAndFrames) is { } stud1)
+                if (StudSelectionManager.GetSingleStud(_uiDoc, out WallAndFrames wallAndFrames) is { } stud1)
                 {
                     if (wallAndFrames.IsArc())
                         return Autodesk.Revit.UI.Result.Cancelled;
