@@ -4,6 +4,7 @@ using Autodesk.Revit.UI;
 using GarveDex.Revit.FloorPlus;
 using GarveDex.Revit.FloorPlus.Commands;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.AdditionalElement.External;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Profile;
 using GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 using GarveDex.Revit.FramingExtensions4D.Classes.Mark;
@@ -16,33 +17,67 @@ namespace GarveDex.Tests.Framing.Engine;
 
 public class CopyToFrameTests
 {
+    private readonly CopingModel _model = new CopingModel();
+    private readonly Wall _wall;
+    private readonly FamilyInstance _cover;
+
+    public CopyToFrameTests()
+    {
+        var doc = _model.Document;
+        doc.ActiveView = ViewSection.CreateDetail(doc, ElementId.InvalidElementId, new BoundingBoxXYZ());
+        _wall = doc.Add(new Wall { Location = new LocationCurve(Line.CreateBound(XYZ.Zero, new XYZ(10, 0, 0))) });
+        _cover = FrameElement(new XYZ(0, 0, 9));
+        var curve = new ProfileCurve();
+        curve.FramingBeamsMngr.FramingBeams.Add(new FramingBeam { UID = _cover.UniqueId });
+        new TotalFrame { TopCover = { Segments = [new TopProfileSegment { UID = "cover", ProfileCurve = curve }] } }
+            .PersistOn(new FramingHost(_wall), new HostObjectLayerForConfig { LayerIndex = 1, Width = 0.5, FramingLayerType = FrameLayerType.Frame });
+    }
+
+    private FamilyInstance FrameElement(XYZ start)
+    {
+        var element = _model.Member(start, start + new XYZ(10, 0, 0));
+        StudInfo.PersistOn(element, _wall.UniqueId, string.Empty);
+        return element;
+    }
+
+    private Result Run(string action)
+    {
+        var core = new Core { UiApp = _model.UiApp, Action = action, TransactionName = action };
+        core.StartProtected();
+        return core.Result;
+    }
+
+    private CopiedFrameElementsRepository.CopiedFrameElement StoredCopy() =>
+        Assert.Single(Assert.Single(TotalFrameUtils.GetTotalFramesFromElement(_wall)).ExternalAdditionalFrameElements.CopiedFrameElements.Elements);
+
     [Fact]
     public void TheCopyAndAddCommandCopiesAFramesPlateAndPutsTheCopyIntoTheFrame()
     {
-        var model = new CopingModel();
-        var doc = model.Document;
-        doc.ActiveView = ViewSection.CreateDetail(doc, ElementId.InvalidElementId, new BoundingBoxXYZ());
-        var wall = doc.Add(new Wall { Location = new LocationCurve(Line.CreateBound(XYZ.Zero, new XYZ(10, 0, 0))) });
-        var cover = model.Member(new XYZ(0, 0, 9), new XYZ(10, 0, 9));
-        StudInfo.PersistOn(cover, wall.UniqueId, string.Empty);
-        var curve = new ProfileCurve();
-        curve.FramingBeamsMngr.FramingBeams.Add(new FramingBeam { UID = cover.UniqueId });
-        new TotalFrame { TopCover = { Segments = [new TopProfileSegment { UID = "cover", ProfileCurve = curve }] } }
-            .PersistOn(new FramingHost(wall), new HostObjectLayerForConfig { LayerIndex = 1, Width = 0.5, FramingLayerType = FrameLayerType.Frame });
-        var selection = model.UiApp.ActiveUIDocument.Selection;
-        selection.SetElementIds([cover.Id]);
+        var selection = _model.UiApp.ActiveUIDocument.Selection;
+        selection.SetElementIds([_cover.Id]);
         selection.AddPick(new XYZ(0, 0, 0));
         selection.AddPick(new XYZ(0, 2, 0));
 
-        var core = new Core { UiApp = model.UiApp, Action = nameof(cCopyAndAddToFrame), TransactionName = nameof(cCopyAndAddToFrame) };
-        core.StartProtected();
+        Assert.Equal(Result.Succeeded, Run(nameof(cCopyAndAddToFrame)));
 
-        Assert.Equal(Result.Succeeded, core.Result);
-        var copy = Assert.Single(doc.Elements.OfType<FamilyInstance>(), x => x.Id != cover.Id);
+        var copy = Assert.Single(_model.Document.Elements.OfType<FamilyInstance>(), x => x.Id != _cover.Id);
         Assert.Equal(2.0, ((LocationCurve)copy.Location).Curve.GetEndPoint(0).Y, 6);
-        var copied = Assert.Single(Assert.Single(TotalFrameUtils.GetTotalFramesFromElement(wall)).ExternalAdditionalFrameElements.CopiedFrameElements.Elements);
+        var copied = StoredCopy();
         Assert.Equal(copy.UniqueId, copied.UniqueId);
         Assert.Equal(StudType.TopCover, copied.StudType);
         Assert.Equal(copy.UniqueId, StudInfo.GetStudInfoFromElement(copy).StudUid);
+    }
+
+    [Fact]
+    public void TheAddCopiedCommandAddsOnlyCopiesOfTheFramesOwnElements()
+    {
+        var notInFrame = FrameElement(new XYZ(0, 0, 5));
+        var copies = ElementTransformUtils.CopyElements(_model.Document, [_cover.Id, notInFrame.Id], new XYZ(0, 3, 0)).ToList();
+        _model.UiApp.ActiveUIDocument.Selection.SetElementIds(copies);
+
+        Assert.Equal(Result.Succeeded, Run(nameof(cAddCopiedElementToFrame)));
+
+        Assert.Equal(_model.Document.GetElement(copies[0]).UniqueId, StoredCopy().UniqueId);
+        Assert.Equal(notInFrame.UniqueId, StudInfo.GetStudInfoFromElement(_model.Document.GetElement(copies[1])).StudUid);
     }
 }
