@@ -19,7 +19,6 @@ using GarveDex.Revit.FramingExtensions4D.Classes.Mark;
 using GarveDex.Revit.FramingExtensions4D.Classes.Profile;
 using GarveDex.ElementUtils;
 using GarveDex.Revit.FramingExtensions4D.Classes.Framing.Update.Common;
-using GarveDex.Revit.FramingExtensions4D.Classes.Utils.Messaging;
 using GarveDex.Revit.FramingExtensions4D.Classes.Framing.Update;
 using GarveDex.Revit.FramingExtensions4D.Classes.Framing.Update.TopBottomPlates.CreateUpdate.Common;
 using GarveDex.Geometry.Comparers;
@@ -309,7 +308,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Split
                 var hasChanged = frame.SplitsOfFrame.RemovePlateSplits(true, selectedElementPlateNumber);
                 isElementsSplitDeleted |= hasChanged;
             }
-            else if (studType == StudType.StudOrJoist || studType == StudType.BottomPad)
+            else if (studType == StudType.BottomStud || studType == StudType.BottomPad)
             {
                 var hasChanged = frame.SplitsOfFrame.RemovePlateSplits(false, selectedElementPlateNumber);
                 isElementsSplitDeleted |= hasChanged;
