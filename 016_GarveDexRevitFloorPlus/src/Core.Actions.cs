@@ -51,6 +51,8 @@ namespace GarveDex.Revit.FloorPlus
                     case nameof(cSelectSameFramesInLevel): result = MultiHostSelectionService.SelectSameFramesByLevel(uiDoc); break;
                     case nameof(cSelectFrameHostsInLevel): result = MultiHostSelectionService.SelectFramedHostInFramesByLevel(uiDoc); break;
                     case nameof(cUpdateFrame): result = new MultiHostFrameUpdater(uiDoc).UpdateFrame(); break;
+                    case nameof(cCopyAndAddToFrame): result = CopyToFrameService.CopyAndAddToFrame(uiDoc); break;
+                    case nameof(cAddCopiedElementToFrame): result = CopyToFrameService.AddCopiedElement(uiDoc, true); break;
                     case nameof(cSplitTopBottomPlate): result = TopBottomPlateSplitManager.PromptToSplitTopBottomPlate(uiDoc); break;
                     case nameof(cDeleteTopBottomPlateSplits): result = TopBottomPlateSplitManager.PromptToDeleteSplits(uiDoc); break;
                     case nameof(Commands.Assembly.cOpenSheet): result = OpenAssemblySheetView.PromptToOpenAssemblySheetView(uiDoc, true); break;
