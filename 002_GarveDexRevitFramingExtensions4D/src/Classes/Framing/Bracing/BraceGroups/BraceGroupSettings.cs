@@ -1,0 +1,10 @@
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig;
+
+namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing.Bracing.BraceGroups
+{
+    /// <summary>The stored settings of a brace group: the type of its braces and the type of its horizontal members.</summary>
+    public class BraceGroupSettings : CommonTypeInfoBase
+    {
+        public CommonTypeInfoBase HorizontalType { get; set; } = new CommonTypeInfoBase { GroupName = "HorizontalTypeVm" };
+    }
+}
