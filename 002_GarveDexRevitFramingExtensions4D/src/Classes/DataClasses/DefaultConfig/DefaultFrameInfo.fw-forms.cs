@@ -1,5 +1,6 @@
 using GarveDex.Revit.FramingExtensions4D.Classes.Framing.Bracing;
 using GarveDex.Revit.FramingExtensions4D.Classes.Framing.Bracing.BraceGroups;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel.Noggings;
 
 namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig
 {
@@ -10,5 +11,13 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig
         public BracingInfo DefaultCornerBracingInfo { get; set; } = new BracingInfo { GroupName = "CornerBracing" };
 
         public BraceGroupSettings DefaultBracingGroupSettings { get; set; } = new BraceGroupSettings();
+
+        public NoggingsConfiguration NoggingsConfiguration { get; set; } = new NoggingsConfiguration();
+
+        public NoggingsConfiguration VerticalNoggingsConfiguration { get; set; } = new NoggingsConfiguration();
+
+        public NoggingsConfiguration VerticalFreeNoggingsConfiguration { get; set; } = new NoggingsConfiguration();
+
+        public NoggingsConfiguration CutOpeningsConfiguration { get; set; } = new NoggingsConfiguration();
     }
 }
