@@ -95,12 +95,25 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses
 
         public List<TopProfileSegment> GetTopCoverPlateSegments() => TopCover?.Segments;
 
+        public ProfileSegment FindTopPadSegmentByBeamUid(string beamUid) =>
+            TopCover?.Segments?.FirstOrDefault(x => x?.ProfileCurve?.IsBeamPresent(beamUid) == true);
+
+        public ProfileSegment FindBottomPadSegmentByBeamUid(string beamUid) =>
+            BottomPad?.Segments?.FirstOrDefault(x => x?.ProfileCurve?.IsBeamPresent(beamUid) == true);
+
         /// <summary>
         /// Stores the frame on its host under the layer's keys (the layer is added to the host's framed layers).
         /// </summary>
         public void PersistOn(FramingHost frameHost, HostObjectLayerForConfig layer)
         {
             new FramesToLayersAndPanelsPersistance().PersistOn(this, frameHost?.DirectFrameHost, layer);
+        }
+
+        /// <summary>The nogging row (manager) that holds the beam; null when the frame has none.</summary>
+        public NoggingsManager GetNoggingManagerByBeam(Element beam)
+        {
+            FindNoggingsByBeamUid(beam?.UniqueId, out var noggingsManager);
+            return noggingsManager;
         }
 
         /// <summary>The nogging whose beams include the beam, with its manager; null when the frame has none.</summary>
