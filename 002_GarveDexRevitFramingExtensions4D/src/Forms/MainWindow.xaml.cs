@@ -10,6 +10,7 @@ using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.LayeredConfigs;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.OpeningModel.Configurations;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Opening.OpeningModel;
+using GarveDex.Revit.FramingExtensions4D.Classes.Mark;
 using GarveDex.Utilities.WebUtils;
 using Localization = Ac.Mui.Localization;
 
@@ -41,6 +42,16 @@ namespace GarveDex.Revit.FramingExtensions4D.Forms
 
         /// <summary>The framing configuration chosen in the configurations box (a framing window's).</summary>
         public FrameConfigurationInfo CurrentConfiguration => cbConfigsA.SelectedItem as FrameConfigurationInfo;
+
+        /// <summary>The marks of the chosen configuration type.</summary>
+        public MarkConfig MarkConf { get; set; }
+
+        /// <summary>The window's bindings read the chosen configuration (its validity among them).</summary>
+        public void BindConfigurationToView(FrameConfigurationInfo configuration) => DataContext = configuration;
+
+        /// <summary>The configurations label turns red while the configuration names types the project lacks.</summary>
+        public void ShowWariningLabelIfConfigHasInvalidTypes(FrameConfigurationInfo configuration)
+            => labelConfiguration.Foreground = configuration?.IsValid == false ? Brushes.Red : SystemColors.ControlTextBrush;
 
         public ImageSource ImageTypePreview
         {
