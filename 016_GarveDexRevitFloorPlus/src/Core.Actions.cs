@@ -43,6 +43,7 @@ namespace GarveDex.Revit.FloorPlus
             {
                 switch (Action)
                 {
+                    case nameof(cCreateAssembly): GlobalTransaction.CommitOnlyTransaction(); result = FrameAssemblyCreator.Create(UiApp).CreateAssembly(); break;
                     case nameof(cCutWithBeamEnds): result = new CutWithBeamEnds(uiDoc).CutBeamEnds(); break;
                     case nameof(cFrameHostNumbering): result = SortMarkCategory(GLOBAL_STATE.GetBuiltinCategoryOfTool()); break;
                     case nameof(cPartNumbering): result = SortMarkCategory(BuiltInCategory.OST_Parts); break;
