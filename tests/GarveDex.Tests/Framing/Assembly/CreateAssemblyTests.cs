@@ -49,13 +49,7 @@ public class CreateAssemblyTests : IDisposable
         var wall = _model.Document.Add(new Wall { Location = new LocationCurve(Line.CreateBound(XYZ.Zero, new XYZ(10, 0, 0))) });
         wall.SetTypeId(_model.Document.Add(new WallType()).Id);
         wall.AddParameter(new Parameter(BuiltInParameter.ALL_MODEL_MARK, StorageType.String, mark));
-        var layerFrames = new LayerFrames();
-        layerFrames.AddUpdate(new HostObjectLayerForConfig { LayerIndex = 1, Width = 0.5, FramingLayerType = FrameLayerType.Frame });
-        var schema = WallFrameDataPerisistance.GetOrCreateSchema();
-        var entity = new Entity(schema);
-        entity.Set<IDictionary<string, string>>(schema.GetField(WallFrameDataPerisistance.FieldName),
-            new Dictionary<string, string> { { TotalFrameUtils.LayerFramesKey, Serializer.SerializeXml(layerFrames) } });
-        wall.SetEntity(entity);
+        StoredLayerFrames.StoreOn(wall, null, new HostObjectLayerForConfig { LayerIndex = 1, Width = 0.5, FramingLayerType = FrameLayerType.Frame });
         return wall;
     }
 

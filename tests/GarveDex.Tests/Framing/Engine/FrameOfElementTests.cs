@@ -35,13 +35,7 @@ public class FrameOfElementTests
     private Wall FramedWall(Dictionary<string, string> parts, params HostObjectLayerForConfig[] layers)
     {
         var wall = _doc.Add(new Wall { Location = new LocationCurve(Line.CreateBound(XYZ.Zero, new XYZ(10, 0, 0))) });
-        var layerFrames = new LayerFrames();
-        foreach (var layer in layers) layerFrames.AddUpdate(layer);
-        var schema = WallFrameDataPerisistance.GetOrCreateSchema();
-        var entity = new Entity(schema);
-        entity.Set<IDictionary<string, string>>(schema.GetField(WallFrameDataPerisistance.FieldName),
-            new Dictionary<string, string>(parts) { { TotalFrameUtils.LayerFramesKey, Serializer.SerializeXml(layerFrames) } });
-        wall.SetEntity(entity);
+        StoredLayerFrames.StoreOn(wall, parts, layers);
         return wall;
     }
 

@@ -30,14 +30,8 @@ public class SelectFramesByLevelTests
     {
         var wall = _model.Document.Add(new Wall { LevelId = levelId, Location = new LocationCurve(Line.CreateBound(XYZ.Zero, new XYZ(10, 0, 0))) });
         wall.SetTypeId(typeId ?? _wallType);
-        var layerFrames = new LayerFrames();
-        layerFrames.AddUpdate(new HostObjectLayerForConfig { LayerIndex = 0, Width = 0.05, FramingLayerType = FrameLayerType.Sheeting });
-        layerFrames.AddUpdate(new HostObjectLayerForConfig { LayerIndex = 1, Width = 0.5, FramingLayerType = FrameLayerType.Frame });
-        var schema = WallFrameDataPerisistance.GetOrCreateSchema();
-        var entity = new Entity(schema);
-        entity.Set<IDictionary<string, string>>(schema.GetField(WallFrameDataPerisistance.FieldName),
-            new Dictionary<string, string> { { TotalFrameUtils.LayerFramesKey, Serializer.SerializeXml(layerFrames) } });
-        wall.SetEntity(entity);
+        StoredLayerFrames.StoreOn(wall, null, new HostObjectLayerForConfig { LayerIndex = 0, Width = 0.05, FramingLayerType = FrameLayerType.Sheeting },
+            new HostObjectLayerForConfig { LayerIndex = 1, Width = 0.5, FramingLayerType = FrameLayerType.Frame });
         return wall;
     }
 

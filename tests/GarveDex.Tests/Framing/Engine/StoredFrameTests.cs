@@ -145,13 +145,7 @@ public class StoredFrameTests
     private static (Core core, Wall wall) FramedWallIn(GarveDex.Tests.SortAndCope.CopingModel model, string action)
     {
         var wall = model.Document.Add(new Wall { Location = new LocationCurve(Line.CreateBound(XYZ.Zero, new XYZ(10, 0, 0))) });
-        var layerFrames = new LayerFrames();
-        layerFrames.AddUpdate(Core());
-        var schema = WallFrameDataPerisistance.GetOrCreateSchema();
-        var entity = new Entity(schema);
-        entity.Set<IDictionary<string, string>>(schema.GetField(WallFrameDataPerisistance.FieldName),
-            new Dictionary<string, string> { { TotalFrameUtils.LayerFramesKey, Serializer.SerializeXml(layerFrames) } });
-        wall.SetEntity(entity);
+        StoredLayerFrames.StoreOn(wall, null, Core());
         return (new Core { UiApp = model.UiApp, Action = action, TransactionName = action }, wall);
     }
 

@@ -86,13 +86,7 @@ public class FreeDetailViewsTests
     {
         var wall = Wall();
         wall.AddParameter(new Parameter(BuiltInParameter.ALL_MODEL_MARK, StorageType.String, "W1"));
-        var layerFrames = new LayerFrames();
-        layerFrames.AddUpdate(new HostObjectLayerForConfig { LayerIndex = 0, Width = 0.5, FramingLayerType = FrameLayerType.Frame });
-        var schema = WallFrameDataPerisistance.GetOrCreateSchema();
-        var entity = new Entity(schema);
-        entity.Set<IDictionary<string, string>>(schema.GetField(WallFrameDataPerisistance.FieldName),
-            new Dictionary<string, string> { { TotalFrameUtils.LayerFramesKey, Serializer.SerializeXml(layerFrames) } });
-        wall.SetEntity(entity);
+        StoredLayerFrames.StoreOn(wall, null, new HostObjectLayerForConfig { LayerIndex = 0, Width = 0.5, FramingLayerType = FrameLayerType.Frame });
         var studs = new[] { 1.0, 9.0 }.Select(x => _model.Member(new XYZ(x, 0, 0), new XYZ(x, 0, 8), StructuralType.Column)).ToList();
         studs.ForEach(x => StudInfo.PersistOn(x, wall.UniqueId, "0"));
         var assembly = AssemblyInstance.Create(_model.Document, CopingModel.Ids(studs.ToArray()), studs[0].Category.Id);
