@@ -1,0 +1,75 @@
+using System.Linq;
+using Autodesk.Revit.DB;
+using GarveDex.Revit.FramingExtensions4D.Classes.Cache.GlobalCache;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Connections.L;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Connections.T;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Util;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel.Joins;
+using GarveDex.Revit.FramingExtensions4D.Forms.RP;
+using GarveDex.Revit.FramingExtensions4D.FramingJoins;
+using GarveDex.Revit.FramingExtensions4D.FramingJoins.JoinTypes;
+using Prism.Events;
+using Xunit;
+
+namespace GarveDex.Tests.Framing.Forms;
+
+public class JoinConfigurationTabsTests
+{
+    [Fact]
+    public void AnAddedLJoinTabCopiesTheSelectedOneAndAWallTypeTickedThereIsChosenForItAndOfferedNowhereElse()
+    {
+        CacheManager.Remove<WallTypesRepository>();
+        var doc = new Document();
+        var brick = doc.Add(new WallType { Name = "Brick 300", FamilyName = "Basic Wall", UniqueId = "brick" });
+        doc.Add(new WallType { Name = "Stud 150", FamilyName = "Basic Wall", UniqueId = "stud" });
+        var brickWall = doc.Add(new Wall());
+        brickWall.SetTypeId(brick.Id);
+        var dfi = new DefaultFrameInfo();
+        var model = dfi.DefaultWallFrame.LConnectionConfigurations.LOuter;
+        model.ConfigsByWallType[0].Configuration.FrameHostEndOffset = 0.5;
+        var tabs = new LJoinsVmManagerWithWallTypes(dfi, model, new TypesFilter(), false, new EventAggregator(), new BeamTypesCahce(), doc, WallJoinType.L);
+
+        tabs.AddClicked(0);
+        tabs.AddClicked(0);
+        tabs.ConfigsByWallType[1].SelectedTypes.Items.Single(x => x.Item.Guid == "brick").IsSelected = true;
+
+        var added = model.ConfigsByWallType[1];
+        Assert.Equal(3, tabs.ViewModels.Count);
+        Assert.False(added.IsDefault);
+        Assert.NotSame(model.ConfigsByWallType[0].Configuration, added.Configuration);
+        Assert.Equal(0.5, added.Configuration.FrameHostEndOffset);
+        Assert.Same(added.Configuration, model.PickConfig(brickWall));
+        Assert.False(tabs.ConfigsByWallType[2].SelectedTypes.Items.Single(x => x.Item.Guid == "brick").IsAllowedForSelection);
+        Assert.True(tabs.ConfigsByWallType[2].SelectedTypes.Items.Single(x => x.Item.Guid == "stud").IsAllowedForSelection);
+
+        tabs.RemoveClicked(0);
+        tabs.RemoveClicked(1);
+
+        Assert.Equal(2, model.ConfigsByWallType.Count);
+        Assert.True(model.ConfigsByWallType[0].IsDefault);
+        Assert.Equal(2, tabs.ViewModels.Count);
+    }
+
+    [Fact]
+    public void AnLJoinTabShowsTheBlockOnlyForACustomJoinAndWritesItsEndTypeAndOffsetBack()
+    {
+        var doc = new Document { DisplayUnitSystem = DisplayUnit.IMPERIAL };
+        var config = new RotatableConnectionBase();
+        var tab = new LJoinInfoVm(config, WallJoinType.L, new TypesFilter(), false, new EventAggregator());
+        tab.CreateRuleParameters(new DefaultFrameInfo(), doc, new BeamTypesCahce(), default);
+        var endType = tab.RuleParameters.FindParameter("ruleLeftWallEndType");
+        var block = tab.RuleParameters.FindParameter("customJoinRuleParameter");
+        Assert.True(block.IsVisible);
+
+        endType.ValueString = nameof(FrameEndType._0Y2X);
+        tab.RuleParameters.FindParameter("FrameHostEndOffset").ValueString = "6";
+        tab.UpdateFromRuleParameters();
+
+        Assert.False(block.IsVisible);
+        Assert.Equal(FrameEndType._0Y2X, config.ConnectionJoinType);
+        Assert.Equal(0.5, config.FrameHostEndOffset, 6);
+        Assert.Same(config.CustomConnection, block.ValueObject);
+    }
+}
