@@ -7,6 +7,7 @@ using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Util;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.LayeredConfigs;
 using GarveDex.Revit.FramingExtensions4D.Classes.Utils;
 using GarveDex.Revit.FramingExtensions4D.Classes.Framing.Update.TopBottomPlates.Model;
+using GarveDex.Revit.FramingExtensions4D.Forms.FramingMissingTypes;
 using GarveDex.Utilities.AppDomainUtils;
 
 namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig
@@ -57,13 +58,17 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig
 
         /// <summary>
         /// Whether the document holds every type that the configuration's sections name; the configuration is valid
-        /// only then.
+        /// only then. Each type missing is logged for the missing-types report (the configuration's earlier lines go).
         /// </summary>
         public bool IsAllTypesValid(Document doc, BeamTypesCahce beamCache, BeamTypesCahce globalDetails)
         {
             var types = new CommonTypeInfoBase[]
                 { DefaultCommonFramingSettings, DefaultCommonFramingSettings.HorizontalPlatesTypeInfo, DefaultVerticalStudsInfo };
-            IsValid = types.All(x => string.IsNullOrEmpty(x?.TypeName) || x.GetDefaultSymbol(doc, x.Width) != null);
+            var missing = types.Where(x => !string.IsNullOrEmpty(x?.TypeName) && x.GetDefaultSymbol(doc, x.Width) == null).ToList();
+            FramingMissingTypesErrorLoger.LogItems.RemoveAll(x => x.FramingUid == GUID);
+            FramingMissingTypesErrorLoger.LogItems.AddRange(missing.Select(x =>
+                new AssemblyErrorLogItemFraming { FramingUid = GUID, TypeInfo = x, Message = x.TypeFamilyName + ": " + x.TypeName }));
+            IsValid = missing.Count == 0;
             return IsValid;
         }
 
