@@ -30,5 +30,16 @@ namespace GarveDex.Revit.FramingExtensions4D
         /// Whether studs split by the tool keep a gap between their parts: studs are split where walls are framed.
         /// </summary>
         public static bool IsSplitGapsEnabled() => IsWall();
+
+        /// <summary>The types that a configuration's type lists offer: the framing types of the document.</summary>
+        public static Autodesk.Revit.DB.ElementFilter GetFamilyFilter(Autodesk.Revit.DB.Document doc, Classes.DataClasses.DefaultConfig.Config.ConfigurationType ct)
+            => new Autodesk.Revit.DB.ElementCategoryFilter(Autodesk.Revit.DB.BuiltInCategory.OST_StructuralFraming);
+
+        /// <summary>
+        /// Whether a configuration of this kind offers only the types the filter passes; one of no kind (NONE) offers
+        /// the type it names too.
+        /// </summary>
+        public static bool GetFamilyStrictByFiltervalue(Classes.DataClasses.DefaultConfig.Config.ConfigurationType ct)
+            => ct != Classes.DataClasses.DefaultConfig.Config.ConfigurationType.NONE;
     }
 }

@@ -10,6 +10,14 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.Mo
     {
         public CustomConnectionDefinition Definition { get; set; } = new CustomConnectionDefinition();
 
+        /// <summary>The type the connection's beams take in place of their own (the configuration's common type); none when null.</summary>
+        public string OverrideTypeUID { get; set; }
+
+        public bool OverrideDepthByCore { get; set; }
+
+        [System.Xml.Serialization.XmlIgnore]
+        public bool IsOverrideReadOnly { get; set; }
+
         /// <summary>
         /// True when the definition places at least one beam.
         /// </summary>
