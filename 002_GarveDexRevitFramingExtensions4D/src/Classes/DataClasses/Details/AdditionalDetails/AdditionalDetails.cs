@@ -3,7 +3,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Details.Additio
     /// <summary>
     /// The settings of the additional details of a frame (kept by <see cref="AdditionalDetailsManager"/>).
     /// </summary>
-    public class AdditionalDetails
+    public class AdditionalDetails : VerticalHolesElementInfo
     {
     }
 }

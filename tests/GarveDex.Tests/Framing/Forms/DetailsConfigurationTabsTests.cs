@@ -1,0 +1,50 @@
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Config;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel.DetailVm;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel.DetailVm.AdditionalDetailsVm;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel.DetailVm.DetailsOnPlateVM;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Details;
+using GarveDex.Revit.FramingExtensions4D.Forms.RP;
+using Xunit;
+
+namespace GarveDex.Tests.Framing.Forms;
+
+public class DetailsConfigurationTabsTests
+{
+    [Fact]
+    public void TheDetailsTabsOfAConfigurationAreNamedInTurnAndWriteBackToTheirOwnTab()
+    {
+        var configuration = new FrameDetailsConfiguration();
+        configuration.DetailsOnPlates.AdditionalTabs.Add(new VerticalHolesElementInfo { TypeName = "Screw" });
+        var manager = new DetailsOnPlateVmManager(null, "", null, ConfigurationType.Wood);
+        manager.Add(new VerticalHolesElementVM(configuration.DetailsOnPlates, ConfigurationType.Wood, true, false, "Details", null));
+        configuration.DetailsOnPlates.AdditionalTabs.ForEach(t => manager.Add(new VerticalHolesElementVM(t, ConfigurationType.Wood, true, false, "", null)));
+        manager.CreateRuleParameters();
+        manager.UpdateNames("Details");
+
+        var second = manager.ViewModels[1];
+        second.RuleParameters.FindParameter("insertDetails_Rule").ValueString = "True";
+        second.RuleParameters.FindParameter(second.GroupName + "ruleBeamType").ValueObject = "Bolt";
+        manager.UpdateFromRuleParameters(null);
+
+        Assert.Equal(new[] { "Details", "Details II" }, manager.ViewModels.ConvertAll(x => x.DisplayName));
+        Assert.True(configuration.DetailsOnPlates.AdditionalTabs[0].InsertDetails);
+        Assert.Equal("Bolt", configuration.DetailsOnPlates.AdditionalTabs[0].TypeName);
+        Assert.False(configuration.DetailsOnPlates.InsertDetails);
+    }
+
+    [Fact]
+    public void AdditionalDetailsGetTheirRowsOnlyOnceTheDocumentAndTypesAreGiven()
+    {
+        var configuration = new FrameDetailsConfiguration();
+        configuration.AdditionalDetails.AdditionalTabs.Add(new VerticalHolesElementInfo { InsertDetails = true });
+        var manager = new AdditionalDetailVmManager();
+        configuration.AdditionalDetails.AdditionalTabs.ForEach(t => manager.Add(new AdditionalDetailsVM(t, string.Empty)));
+        Assert.Empty(manager.ViewModels[0].RuleParameters);
+
+        manager.CreateRuleParameters(null, "", null, ConfigurationType.Wood);
+        manager.ViewModels[0].RuleParameters.FindParameter("insertDetails_Rule").ValueString = "False";
+        manager.UpdateFromRuleParameters(null);
+
+        Assert.False(configuration.AdditionalDetails.AdditionalTabs[0].InsertDetails);
+    }
+}
