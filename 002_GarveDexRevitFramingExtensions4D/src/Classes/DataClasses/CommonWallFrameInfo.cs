@@ -1,5 +1,6 @@
 using Autodesk.Revit.DB;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Config;
 using GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 
 namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses
@@ -23,6 +24,39 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses
         /// </summary>
         [System.Xml.Serialization.XmlElement(Namespace = "GarveDex.Revit.Extentions.Serialization")]
         public GarveDex.Revit.Extentions.Serialization.XYZ StartToEndDirection { get; set; }
+
+        /// <summary>How the frame's studs were laid out (the configuration's vertical studs, as the frame was made).</summary>
+        public SpacingType StudSpacingType { get; set; }
+
+        public SpacingType FirstStudSpacingType { get; set; }
+
+        /// <summary>The spacing between studs.</summary>
+        public double Spacing { get; set; }
+
+        /// <summary>The offset of the first stud at the left end.</summary>
+        public double DGL1 { get; set; }
+
+        /// <summary>The offset of the first stud at the right end.</summary>
+        public double DGR1 { get; set; }
+
+        public bool SameStartEndOffset { get; set; }
+
+        /// <summary>The frame's offsets from its host's bottom and top, as the configuration's <see cref="WallOffsets"/>.</summary>
+        public double BottomOffset { get; set; }
+
+        public double BottomSlopedOffset { get; set; }
+
+        public double TopOffset { get; set; }
+
+        public double TopSlopedOffset { get; set; }
+
+        public bool BottomOffsetIsNotOnFramePlane { get; set; }
+
+        public bool BottomSlopedOffsetIsNotOnFramePlane { get; set; }
+
+        public bool TopOffsetIsNotOnFramePlane { get; set; }
+
+        public bool TopSlopedOffsetIsNotOnFramePlane { get; set; }
 
         public FramingHost GetFrameHost(Document doc)
         {

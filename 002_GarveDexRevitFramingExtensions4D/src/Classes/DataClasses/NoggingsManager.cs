@@ -4,6 +4,7 @@ using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Profile;
 using GarveDex.Revit.FramingExtensions4D.Classes.Split;
 using GarveDex.Revit.FramingExtensions4D.Classes;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel.Noggings;
+using GarveDex.Wpf.Extensions.EventsHandlers.WeakAction;
 
 namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses
 {
@@ -23,6 +24,10 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses
 
         public HorizontalFrameSegment FindNoggingByBeamUid(string beamUid) =>
             Noggings?.FirstOrDefault(x => x?.ProfileCurve?.IsBeamPresent(beamUid) == true);
+
+        /// <summary>Tells whether a beam (by unique id) is a nogging of this row.</summary>
+        public WeakFunc<string, bool> GetBeamExistInFramePredicate() =>
+            new WeakFunc<string, bool>(uid => FindNoggingByBeamUid(uid) != null, true);
 
         /// <summary>
         /// Removes the splits of the nogging at <paramref name="noggingIndex"/> made on its plate

@@ -13,8 +13,10 @@ using GarveDex.Revit.FramingExtensions4D.Classes.Framing.Bracing.BraceGroups;
 using GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 using GarveDex.Revit.FramingExtensions4D.Classes.Mark;
 using GarveDex.Revit.FramingExtensions4D.Classes.Peristance.Frame;
+using GarveDex.Revit.FramingExtensions4D.Frame;
 using GarveDex.Revit.FramingExtensions4D.Frame.Layers;
 using GarveDex.Revit.FramingExtensions4D.FramingJoins.JoinTypes;
+using GarveDex.Wpf.Extensions.EventsHandlers.WeakAction;
 
 namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses
 {
@@ -222,7 +224,61 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses
         /// <summary>The additional horizontal whose segment has the UID: the frame stores none, so there is none.</summary>
         public AdditionalHorizontalElement FindAdditionalHorizontalBySegmentUid(string segmentUid) => null;
 
-        private IEnumerable<ProfileSegment> ProfileSegments() =>
+        /// <summary>The framing settings of the frame; empty settings, kept on the frame, where it has none stored.</summary>
+        public DefaultFrameInfo GetDefaultFrameInfo() => DefaultFrameInfo ??= new DefaultFrameInfo();
+
+        /// <summary>How far the frame stands off its host's end on the side (the left or the right offset of its settings).</summary>
+        public double GetSideOffset(FrameSide side)
+        {
+            var common = DefaultFrameInfo?.DefaultWallCommonInfo;
+            return common == null ? 0 : side == FrameSide.Left || side == FrameSide.SideLeft ? common.LeftOffset : common.RightOffset;
+        }
+
+        public EndFrameSegment GetLeftEndFrameSegment() => GetSideSegment(FrameSide.Left);
+
+        public EndFrameSegment GetRightEndFrameSegment() => GetSideSegment(FrameSide.Right);
+
+        /// <summary>Tells whether a beam (by unique id) is an element of this frame of the stud type.</summary>
+        public WeakFunc<string, bool> GetBeamExistInFramePredicate(StudType studType) =>
+            new WeakFunc<string, bool>(uid => FindAnySegmentByBeamUid(uid, out var type) != null && type == studType, true);
+
+        /// <summary>Gives the settings the frame's studs were laid out with (kept on the frame) to the vertical studs of <paramref name="defaultFrameInfo"/>.</summary>
+        public void CopyCommonWallFrameInfoStudInfoToDefaultVerticalStudsInfo(DefaultFrameInfo defaultFrameInfo)
+        {
+            var studs = defaultFrameInfo?.DefaultVerticalStudsInfo;
+            if (studs == null || CommonWallFrameInfo == null)
+                return;
+            studs.StudSpacingType = CommonWallFrameInfo.StudSpacingType;
+            studs.FirstStudSpacingType = CommonWallFrameInfo.FirstStudSpacingType;
+            studs.Spacing = CommonWallFrameInfo.Spacing;
+            studs.DGL1 = CommonWallFrameInfo.DGL1;
+            studs.DGR1 = CommonWallFrameInfo.DGR1;
+            studs.SameStartEndOffset = CommonWallFrameInfo.SameStartEndOffset;
+        }
+
+        public void InitAdditionalManagerIfEmpty() => AdditionalElementsManager ??= new AdditionalDetailsManager();
+
+        /// <summary>The frame gets a bracing manager with the bracing settings of <paramref name="defaultFrameInfo"/> where it has none (or always, with <paramref name="replaceExisting"/>).</summary>
+        public void InitBracingManagerIfEmpty(DefaultFrameInfo defaultFrameInfo, bool replaceExisting = false)
+        {
+            if (BracingManager != null && !replaceExisting)
+                return;
+            BracingManager = new BracingManager
+            {
+                BracingSettings = defaultFrameInfo.DefaultBracingInfo,
+                CornerBracingSettings = defaultFrameInfo.DefaultCornerBracingInfo
+            };
+        }
+
+        /// <summary>The frame's brace groups get the brace group settings of <paramref name="defaultFrameInfo"/> where they have none (or always, with <paramref name="replaceExisting"/>).</summary>
+        public void InitBracingGroupManagerIfEmpty(DefaultFrameInfo defaultFrameInfo, bool replaceExisting = false)
+        {
+            BracingGroupManager ??= new BracingGroupManager();
+            if (BracingGroupManager.Settings == null || replaceExisting)
+                BracingGroupManager.Settings = defaultFrameInfo.DefaultBracingGroupSettings;
+        }
+
+        internal IEnumerable<ProfileSegment> ProfileSegments() =>
             Segments(TopLeftProfileSegmentGroup, TopRightProfileSegmentGroup).Cast<ProfileSegment>()
                 .Concat(Segments(BottomLeftProfileSegmentGroup, BottomRightProfileSegmentGroup));
 

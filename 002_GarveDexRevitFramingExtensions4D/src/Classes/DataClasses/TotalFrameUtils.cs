@@ -124,6 +124,21 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses
         }
 
         /// <summary>
+        /// The width of the frame along its left to right direction: the span of its end studs and of the plates of
+        /// its top and bottom profiles (which run its whole width); 0 where it has none of them.
+        /// </summary>
+        public static double GetFrameWidth(Document doc, List<EndFrameSegment> sideSegments, Classes.Profile.HostObjectProfileInLayer profile, TotalFrame frame)
+        {
+            var leftToRight = frame?.CommonWallFrameInfo?.FrameV?.LeftToRight ?? XYZ.BasisX;
+            var along = (sideSegments ?? new List<EndFrameSegment>()).Select(x => x?.ProfileCurve)
+                .Concat(frame?.ProfileSegments().Select(x => x.ProfileCurve) ?? Enumerable.Empty<Classes.Profile.ProfileCurve>())
+                .Where(x => x?.GetCurve() != null)
+                .SelectMany(x => new[] { x.GetStartPoint(), x.GetEndPoint() })
+                .Select(x => x.DotProduct(leftToRight)).ToList();
+            return along.Count == 0 ? 0 : along.Max() - along.Min();
+        }
+
+        /// <summary>
         /// Removes every frame stored on the host.
         /// </summary>
         public static void DeleteEntity(FramingHost frameHost)

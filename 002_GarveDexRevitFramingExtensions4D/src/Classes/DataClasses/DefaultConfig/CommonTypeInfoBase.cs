@@ -25,6 +25,10 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig
         [System.Xml.Serialization.XmlIgnore]
         public OriginalTypeInfoNotFoundInCurrentProject OriginallyNotFoundInProject { get; set; }
 
+        /// <summary>Whether the dialog's last check found the type in the project.</summary>
+        [System.Xml.Serialization.XmlIgnore]
+        public bool IsTypeFoundInCurrentProject { get; set; }
+
         /// <summary>
         /// The type in the document: found by its unique id, else by family and type name; null when the document
         /// doesn't hold it.

@@ -23,5 +23,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig
         public PlateSettings TopCoverSettings { get; set; } = new PlateSettings();
 
         public PlateSettings BottomPadSettings { get; set; } = new PlateSettings();
+
+        public RidgeSettings RidgeSettings { get; set; } = new RidgeSettings();
     }
 }

@@ -10,5 +10,11 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig
         {
             GroupName = nameof(WallCommonInfo);
         }
+
+        /// <summary>How far the frame stands off its host's left end (the "LeftOffset" rule parameter).</summary>
+        public double LeftOffset { get; set; }
+
+        /// <summary>How far the frame stands off its host's right end (the "RightOffset" rule parameter).</summary>
+        public double RightOffset { get; set; }
     }
 }

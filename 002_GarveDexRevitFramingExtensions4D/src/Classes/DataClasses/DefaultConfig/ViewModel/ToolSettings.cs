@@ -30,6 +30,9 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.V
 
         public bool AllowFirstLastSpacingBiggerThenStudSpacing { get; set; }
 
+        /// <summary>The configuration limits the types it offers by its types filter (the dialog shows the filter's tab).</summary>
+        public bool ActivateTypesFilter { get; set; }
+
         public bool ApplyMitterOffToWallToolMitterTopBottomPlates { get; set; }
 
         public bool AutoAllignCriplesWithNearestLeftStud { get; set; }

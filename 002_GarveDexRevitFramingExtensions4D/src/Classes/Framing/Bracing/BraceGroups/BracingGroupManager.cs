@@ -6,11 +6,17 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing.Bracing.BraceGroups
     public class BracingGroupManager
     {
         public List<BraceGroup> Groups { get; set; } = new List<BraceGroup>();
+
+        /// <summary>The settings that new brace groups of the frame take.</summary>
+        public BraceGroupSettings Settings { get; set; }
     }
 
     /// <summary>A brace group placed between studs: the segments of its braces.</summary>
     public class BraceGroup
     {
         public List<DataClasses.VerticalFrameSegment> Items { get; set; } = new List<DataClasses.VerticalFrameSegment>();
+
+        /// <summary>The settings the group was placed with.</summary>
+        public BraceGroupSettings Settings { get; set; }
     }
 }
