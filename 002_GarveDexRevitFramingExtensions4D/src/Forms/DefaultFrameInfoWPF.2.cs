@@ -9,6 +9,7 @@ using System.Collections.ObjectModel;
 using GarveDex.Wpf.Extensions.EventsHandlers;
 using System.ComponentModel;
 using Ac.Mui;
+using Localization = Ac.Mui.Localization;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig;
 using GarveDex.Revit.FramingExtensions4D.FramingJoins;

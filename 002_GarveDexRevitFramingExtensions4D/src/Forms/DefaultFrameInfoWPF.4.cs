@@ -169,7 +169,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Forms {
         private void ReTriggerBeamTypesTJoin() {
             try {
                 try {
-                    this.RetriggerRuleParameter(this._tJoinInfoVM.RuleParameters.FirstOrDefault(x => x.Name == this._tJoinInfoVM.GroupName + "ruleBeamType"));
+                    RetriggerRuleParameter(this._tJoinInfoVM.RuleParameters.FirstOrDefault(x => x.Name == this._tJoinInfoVM.GroupName + "ruleBeamType"));
                 } catch { }
             } catch { }
 

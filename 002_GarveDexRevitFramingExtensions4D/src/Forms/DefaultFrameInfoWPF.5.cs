@@ -333,7 +333,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Forms  {
         private void ReInitByConfigurationType(ConfigurationType ct) {
             try {
                 var mt = GetCurrentStructuralMaterialType();
-                _formWindow.MarkConf = MarkConfig.GetConfig(ct, null, null);
+                _formWindow.MarkConf = MarkConfig.GetConfig(ct);
 
 
                 var treeInfo = new TreeNodesInfoVM(_frameType, mt);
@@ -470,7 +470,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Forms  {
             try
             {
                 var mt = GetCurrentStructuralMaterialType();
-                _formWindow.MarkConf = MarkConfig.GetConfig(ct, null, null);
+                _formWindow.MarkConf = MarkConfig.GetConfig(ct);
 
 
                 TreeNodesInfoVM treeInfo = new TreeNodesInfoVM(_frameType, mt);

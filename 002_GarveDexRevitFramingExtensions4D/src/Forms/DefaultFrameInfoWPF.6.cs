@@ -80,7 +80,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Forms
 
                     if (el1 != null)
                     {
-                        leftOffsetVm = el1.GetLenghtValueDoubleFromDoubleOfFractional(_doc);
+                        leftOffsetVm = el1.GetLenghtValueDoubleFromDoubleOfFractional(_doc, leftOffsetVm);
                     }
                 }
                 catch
@@ -95,7 +95,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Forms
 
                     if (el2 != null)
                     {
-                        rightOffsetVm = el2.GetLenghtValueDoubleFromDoubleOfFractional(_doc);
+                        rightOffsetVm = el2.GetLenghtValueDoubleFromDoubleOfFractional(_doc, rightOffsetVm);
                     }
                 }
                 catch

@@ -252,35 +252,35 @@ namespace GarveDex.Revit.FramingExtensions4D.Forms
         {
             try
             {
-                this.RetriggerRuleParameter(defaultsFrameInfo2.DefaultWallOffsetsInfo.RuleParameters.FirstOrDefault((RP.RuleParameterExtended x) => x.Name == defaultsFrameInfo2.DefaultWallOffsetsInfo.GroupName + "ruleBeamType"));
+                RetriggerRuleParameter(defaultsFrameInfo2.DefaultWallOffsetsInfo.RuleParameters.FirstOrDefault((RP.RuleParameterExtended x) => x.Name == defaultsFrameInfo2.DefaultWallOffsetsInfo.GroupName + "ruleBeamType"));
             }
             catch
             {
             }
             try
             {
-                this.RetriggerRuleParameter(defaultsFrameInfo2.DefaultWallCommonInfo.RuleParameters.FirstOrDefault((RP.RuleParameterExtended x) => x.Name == defaultsFrameInfo2.DefaultWallCommonInfo.GroupName + "ruleBeamType"));
+                RetriggerRuleParameter(defaultsFrameInfo2.DefaultWallCommonInfo.RuleParameters.FirstOrDefault((RP.RuleParameterExtended x) => x.Name == defaultsFrameInfo2.DefaultWallCommonInfo.GroupName + "ruleBeamType"));
             }
             catch
             {
             }
             try
             {
-                this.RetriggerRuleParameter(this._bracingInfoVM.RuleParameters.FirstOrDefault((RP.RuleParameterExtended x) => x.Name == this._bracingInfoVM.GroupName + "ruleBeamType"));
+                RetriggerRuleParameter(this._bracingInfoVM.RuleParameters.FirstOrDefault((RP.RuleParameterExtended x) => x.Name == this._bracingInfoVM.GroupName + "ruleBeamType"));
             }
             catch
             {
             }
             try
             {
-                this.RetriggerRuleParameter(this._bracingCornerInfoVM.RuleParameters.FirstOrDefault((RP.RuleParameterExtended x) => x.Name == this._bracingCornerInfoVM.GroupName + "ruleBeamType"));
+                RetriggerRuleParameter(this._bracingCornerInfoVM.RuleParameters.FirstOrDefault((RP.RuleParameterExtended x) => x.Name == this._bracingCornerInfoVM.GroupName + "ruleBeamType"));
             }
             catch
             {
             }
             try
             {
-                this.RetriggerRuleParameter(this._bracingGroupInfoVM.RuleParameters.FirstOrDefault((RP.RuleParameterExtended x) => x.Name == this._bracingGroupInfoVM.GroupName + "ruleBeamType"));
+                RetriggerRuleParameter(this._bracingGroupInfoVM.RuleParameters.FirstOrDefault((RP.RuleParameterExtended x) => x.Name == this._bracingGroupInfoVM.GroupName + "ruleBeamType"));
             }
             catch
             {
@@ -289,7 +289,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Forms
             {
                 // This lookup uses a fixed name instead of the group's GroupName. It searches the
                 // brace group's list a second time.
-                this.RetriggerRuleParameter(this._bracingGroupInfoVM.RuleParameters.FirstOrDefault((RP.RuleParameterExtended x) => x.Name == "HorizontalTypeVmruleBeamType"));
+                RetriggerRuleParameter(this._bracingGroupInfoVM.RuleParameters.FirstOrDefault((RP.RuleParameterExtended x) => x.Name == "HorizontalTypeVmruleBeamType"));
             }
             catch
             {

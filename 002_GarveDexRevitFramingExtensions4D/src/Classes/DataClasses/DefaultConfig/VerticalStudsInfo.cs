@@ -7,7 +7,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig
     /// <summary>
     /// The vertical studs of a framing configuration: their type, and how they are spaced along the frame.
     /// </summary>
-    public class VerticalStudsInfo : RuleParameterTypeInfoBase
+    public partial class VerticalStudsInfo : RuleParameterTypeInfoBase
     {
         public VerticalStudsInfo()
         {

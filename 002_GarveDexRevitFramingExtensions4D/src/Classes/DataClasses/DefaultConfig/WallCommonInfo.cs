@@ -4,7 +4,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig
     /// The wall framing settings common to the whole frame (its side offsets among its rule parameters), as a section
     /// of the framing configuration.
     /// </summary>
-    public class WallCommonInfo : RuleParameterTypeInfoBase
+    public partial class WallCommonInfo : RuleParameterTypeInfoBase
     {
         public WallCommonInfo()
         {

@@ -3,7 +3,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig
     /// <summary>
     /// The offsets of a frame from its host's top and bottom, as a section of the framing configuration.
     /// </summary>
-    public class WallOffsetsInfo : RuleParameterTypeInfoBase
+    public partial class WallOffsetsInfo : RuleParameterTypeInfoBase
     {
         public WallOffsetsInfo()
         {

@@ -46,6 +46,15 @@ namespace GarveDex.Wpf.Extensions.ObservableCollections
             }
         }
 
+        /// <summary>Whether the tabs of the collection show their symbolic preview.</summary>
+        public bool IsSymbolicPreviewVisible { get; set; } = true;
+
+        /// <summary>Tells the views bound to the collection to read all of it again.</summary>
+        public void TriggerCollectionChangedEvent()
+        {
+            OnCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset));
+        }
+
         public void AddRange(IEnumerable<T> items)
         {
             CheckReentrancy();
