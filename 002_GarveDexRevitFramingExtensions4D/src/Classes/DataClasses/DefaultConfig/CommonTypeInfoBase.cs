@@ -21,10 +21,6 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig
 
         public double Depth { get; set; }
 
-        /// <summary>Whether the project holds the type, as the configuration window last checked.</summary>
-        [System.Xml.Serialization.XmlIgnore]
-        public bool IsTypeFoundInCurrentProject { get; set; }
-
         /// <summary>The type as first configured, when the project did not hold it.</summary>
         [System.Xml.Serialization.XmlIgnore]
         public OriginalTypeInfoNotFoundInCurrentProject OriginallyNotFoundInProject { get; set; }

@@ -1,22 +1,29 @@
 using Autodesk.Revit.DB;
+using GarveDex.Revit.FramingExtensions4D.Classes.Utils;
 using GarveDex.Revit.FramingExtensions4D.Forms.RP;
 using GarveDex.Wpf.Extensions.ObservableCollections;
 
 namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig
 {
     /// <summary>
-    /// The common tab of the wall framing: it holds no value of its own; the dialog adds the offsets' rows to it.
+    /// The common tab of the wall framing: how far the frame stands off its host's ends ("LeftOffset",
+    /// "RightOffset"); the dialog adds the offsets' rows to it.
     /// </summary>
     public partial class WallCommonInfo
     {
         public void CreateRuleParameters(Document doc, string lengthFormat, string space)
         {
-            RuleParameters = new ObservableCollectionEx<RuleParameterExtended>();
+            RuleParameters = new ObservableCollectionEx<RuleParameterExtended>
+            {
+                RuleParameterExtended.CreateLength(doc, nameof(LeftOffset), space + FramingLocalizationUtils.GetString("globalCaptionLeftOffset"), LeftOffset, lengthFormat),
+                RuleParameterExtended.CreateLength(doc, nameof(RightOffset), space + FramingLocalizationUtils.GetString("globalCaptionRightOffset"), RightOffset, lengthFormat)
+            };
         }
 
-        /// <summary>The rows it shows belong to the offsets section, which takes them back itself.</summary>
         public void UpdateFromRuleParameters(Document doc)
         {
+            LeftOffset = RuleParameters.UpdateDoubleLength(nameof(LeftOffset), doc, LeftOffset);
+            RightOffset = RuleParameters.UpdateDoubleLength(nameof(RightOffset), doc, RightOffset);
         }
     }
 }

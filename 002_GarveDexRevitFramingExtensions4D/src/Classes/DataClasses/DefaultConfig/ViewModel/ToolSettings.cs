@@ -18,9 +18,6 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.V
         /// <summary>Six meters, the length of a standard timber.</summary>
         private const double StandardTimberLength = 6000 / 304.8;
 
-        /// <summary>Whether the configurations' type lists are narrowed by the types filter.</summary>
-        public bool ActivateTypesFilter { get; set; }
-
         public bool AlignWithMainFramePhysicalElements { get; set; }
 
         public bool AlignWithMainFramePhysicalElementsCopyParameters { get; set; }
