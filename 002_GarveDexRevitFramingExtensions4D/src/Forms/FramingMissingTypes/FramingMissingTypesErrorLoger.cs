@@ -1,6 +1,9 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Windows;
+using Autodesk.Revit.DB;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig;
 
 namespace GarveDex.Revit.FramingExtensions4D.Forms.FramingMissingTypes
 {
@@ -18,6 +21,18 @@ namespace GarveDex.Revit.FramingExtensions4D.Forms.FramingMissingTypes
         {
             public static FramingMissingTypesReport Framing;
             public static FramingMissingTypesReport OpeningConfigurations;
+        }
+
+        /// <summary>
+        /// Logs (in place of the configuration's earlier lines) each type named that the document lacks; returns them.
+        /// </summary>
+        public static List<CommonTypeInfoBase> LogMissingTypes(string configurationUid, Document doc, IEnumerable<CommonTypeInfoBase> types)
+        {
+            var missing = types.Where(x => !string.IsNullOrEmpty(x?.TypeName) && x.GetDefaultSymbol(doc, x.Width) == null).ToList();
+            LogItems.RemoveAll(x => x.FramingUid == configurationUid);
+            LogItems.AddRange(missing.Select(x =>
+                new AssemblyErrorLogItemFraming { FramingUid = configurationUid, TypeInfo = x, Message = x.TypeFamilyName + ": " + x.TypeName }));
+            return missing;
         }
 
         /// <summary>A report of the lines logged now, for the configuration named, in place of the one open.</summary>

@@ -64,11 +64,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig
         {
             var types = new CommonTypeInfoBase[]
                 { DefaultCommonFramingSettings, DefaultCommonFramingSettings.HorizontalPlatesTypeInfo, DefaultVerticalStudsInfo };
-            var missing = types.Where(x => !string.IsNullOrEmpty(x?.TypeName) && x.GetDefaultSymbol(doc, x.Width) == null).ToList();
-            FramingMissingTypesErrorLoger.LogItems.RemoveAll(x => x.FramingUid == GUID);
-            FramingMissingTypesErrorLoger.LogItems.AddRange(missing.Select(x =>
-                new AssemblyErrorLogItemFraming { FramingUid = GUID, TypeInfo = x, Message = x.TypeFamilyName + ": " + x.TypeName }));
-            IsValid = missing.Count == 0;
+            IsValid = FramingMissingTypesErrorLoger.LogMissingTypes(GUID, doc, types).Count == 0;
             return IsValid;
         }
 
