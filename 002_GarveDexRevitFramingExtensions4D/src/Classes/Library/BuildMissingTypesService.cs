@@ -42,11 +42,8 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Library
         /// <summary>The type as the configuration first named it (before the user picked another), else as it names it.</summary>
         private static OriginalTypeInfoNotFoundInCurrentProject GetMissingType(AssemblyErrorLogItemFraming item)
         {
-            if (item.TypeInfo != null)
-                return item.TypeInfo.OriginallyNotFoundInProject ?? new OriginalTypeInfoNotFoundInCurrentProject(item.TypeInfo);
-            if (item.TypeInfo2 != null)
-                return item.TypeInfo2.OriginallyNotFoundInProject ?? new OriginalTypeInfoNotFoundInCurrentProject(item.TypeInfo2);
-            return item.TypeInfo3;
+            var typeInfo = item.TypeInfo ?? item.TypeInfo2 ?? item.TypeInfo3;
+            return typeInfo == null ? null : typeInfo.OriginallyNotFoundInProject ?? new OriginalTypeInfoNotFoundInCurrentProject(typeInfo);
         }
 
         private static void SetSize(ElementType type, string parameterName, double value)

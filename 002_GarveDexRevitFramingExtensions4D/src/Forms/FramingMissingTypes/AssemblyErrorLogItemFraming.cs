@@ -17,7 +17,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Forms.FramingMissingTypes
 
         public SerializedType TypeInfo2 { get; set; }
 
-        public OriginalTypeInfoNotFoundInCurrentProject TypeInfo3 { get; set; }
+        public CommonTypeInfoBase TypeInfo3 { get; set; }
 
         public string LocationOnForm { get; set; }
     }

@@ -41,5 +41,9 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig
             return new FilteredElementCollector(doc).OfClass(typeof(FamilySymbol)).Cast<FamilySymbol>()
                 .FirstOrDefault(x => x.Name == TypeName && x.FamilyName == TypeFamilyName);
         }
+
+        /// <summary>The unique id of the type the user chose in place of a missing one (its report line is then fixed).</summary>
+        [System.Xml.Serialization.XmlIgnore]
+        public string FixedByUserSelection { get; set; }
     }
 }

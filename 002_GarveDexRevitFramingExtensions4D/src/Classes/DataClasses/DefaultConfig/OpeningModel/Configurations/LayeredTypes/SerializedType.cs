@@ -2,9 +2,9 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.O
 {
     /// <summary>
     /// A type that a configuration names, stored by its family and type names, unique id and size, so that it is
-    /// found again in another project.
+    /// found again in another project (the type info of a group, with whether its depth follows the layer's core).
     /// </summary>
-    public partial class SerializedType
+    public partial class SerializedType : CommonTypeInfoBase
     {
         public SerializedType()
         {
@@ -20,20 +20,6 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.O
             DepthByCore = depthByCore;
         }
 
-        public string TypeFamilyName { get; set; }
-
-        public string TypeName { get; set; }
-
-        public string TypeUID { get; set; }
-
-        public double Width { get; set; }
-
-        public double Depth { get; set; }
-
         public bool DepthByCore { get; set; }
-
-        /// <summary>The type as first configured, when the project did not hold it.</summary>
-        [System.Xml.Serialization.XmlIgnore]
-        public OriginalTypeInfoNotFoundInCurrentProject OriginallyNotFoundInProject { get; set; }
     }
 }
