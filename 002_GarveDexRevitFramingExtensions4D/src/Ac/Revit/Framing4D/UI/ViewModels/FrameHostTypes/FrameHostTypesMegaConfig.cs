@@ -39,6 +39,10 @@ namespace Ac.Revit.Framing4D.UI.ViewModels.FrameHostTypes
 
         public static FrameHostTypesMegaConfig GetAllLinkInfo(Document doc) => FrameHostTypesMegaConfigExtensions.GetAllLinkInfo(doc);
 
+        /// <summary>The host type's layers and their links; null for a type the document's host types don't hold.</summary>
+        public HostObjectAttrbutesAndLayerInfo FindInConfig(HostObjAttributes hostType)
+            => HostObjectAttrbutesAndLayerInfo.GetHostObjectLinkInfoUpdatedLightweightVersion(hostType, HostTypes);
+
         public void AddNewSheathingConfig(FrameConfigurationBase configuration) => SheathingConfigurations.Add(configuration);
 
         public void AddNewPanelingConfig(FrameConfigurationBase configuration) => PartConfigurations.Add(configuration);
