@@ -4,6 +4,7 @@ using GarveDex.Geometry;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Config;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel.Noggings;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Profile;
 using GarveDex.Revit.FramingExtensions4D.Classes.Framing.Bracing;
 using GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
@@ -97,19 +98,29 @@ public class FrameStudLayoutTests
     }
 
     [Fact]
-    public void BracingSettingsComeFromTheDefaultsOnlyWhereTheFrameHasNone()
+    public void NoggingRowsAndBracingTakeTheDefaultsOnlyWhereTheFrameHasNoneOrTheyAreApplied()
     {
-        var defaults = new DefaultFrameInfo();
-        var own = new BracingInfo();
-        var frame = new TotalFrame { BracingManager = new BracingManager { BracingSettings = own } };
+        var rows = new[] { new NoggingInfo(), new NoggingInfo() };
+        var defaults = new DefaultFrameInfo { NoggingsConfiguration = { Noggings = [.. rows] }, VerticalFreeNoggingsConfiguration = { Noggings = [new NoggingInfo()] } };
+        var placed = new NoggingsManager { Noggings = [new HorizontalFrameSegment()] };
+        var ownBracing = new BracingInfo();
+        var frame = new TotalFrame { NoggingManagers = { Managers = [placed] }, BracingManager = new BracingManager { BracingSettings = ownBracing } };
 
+        NoggingsManagerUtils.InitAllNoggingsManagers(null, frame, defaults, null, false);
         frame.InitBracingManagerIfEmpty(defaults);
         frame.InitBracingGroupManagerIfEmpty(defaults);
-        Assert.Same(own, frame.BracingManager.BracingSettings);
+        Assert.Same(placed, frame.NoggingManagers.Managers[0]);
+        Assert.NotSame(rows[0], placed.Settings.Settings);
+        Assert.Same(rows[1], frame.NoggingManagers.Managers[1].Settings.Settings);
+        Assert.NotSame(defaults.VerticalFreeNoggingsConfiguration.Noggings[0], frame.VerticalFreeNoggingManager.Settings.Settings);
+        Assert.Same(ownBracing, frame.BracingManager.BracingSettings);
         Assert.Same(defaults.DefaultBracingGroupSettings, frame.BracingGroupManager.Settings);
 
+        NoggingsManagerUtils.InitAllNoggingsManagers(null, frame, defaults, null, true);
         frame.InitBracingManagerIfEmpty(defaults, true);
-        Assert.Same(defaults.DefaultBracingInfo, frame.BracingManager.BracingSettings);
+        Assert.Same(rows[0], placed.Settings.Settings);
+        Assert.Equal(2, frame.NoggingManagers.Managers.Count);
+        Assert.Same(defaults.VerticalFreeNoggingsConfiguration.Noggings[0], frame.VerticalFreeNoggingManager.Settings.Settings);
         Assert.Same(defaults.DefaultCornerBracingInfo, frame.BracingManager.CornerBracingSettings);
     }
 }

@@ -17,5 +17,10 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.V
                 ? new CutOpeningsInfoVM(noggingInfo, ct, index, typesFilter)
                 : new NoggingInfoVM(noggingInfo, ct, typeOfNogging, index, typesFilter);
         }
+
+        /// <summary>The tab of a row of noggings placed on a frame: the settings of the configuration that placed it.</summary>
+        public static NoggingInfoVM CreateStandard(NoggingSettings noggingSettings, ConfigurationType ct, TypeOfNogging typeOfNogging, int index,
+            TypesFilter typesFilter, bool extendEndsEnabled, Document doc, IEventAggregator eventAggregator, WeakFunc<string, bool> elementBelongsPredicate) =>
+            CreateStandard(noggingSettings?.Settings, ct, typeOfNogging, index, typesFilter, extendEndsEnabled, doc, eventAggregator, elementBelongsPredicate);
     }
 }
