@@ -278,6 +278,16 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses
                 BracingGroupManager.Settings = defaultFrameInfo.DefaultBracingGroupSettings;
         }
 
+        /// <summary>The frame's bracing takes the bracing settings of <paramref name="defaultFrameInfo"/>.</summary>
+        public void SetDefaultSettingsToBraceInstances(DefaultFrameInfo defaultFrameInfo) => InitBracingManagerIfEmpty(defaultFrameInfo, true);
+
+        /// <summary>The frame's brace groups, those placed too, take the brace group settings of <paramref name="defaultFrameInfo"/>.</summary>
+        public void SetDefaultSettingsToBraceGroupInstances(DefaultFrameInfo defaultFrameInfo)
+        {
+            InitBracingGroupManagerIfEmpty(defaultFrameInfo, true);
+            BracingGroupManager.Groups?.ForEach(x => x.Settings = defaultFrameInfo.DefaultBracingGroupSettings);
+        }
+
         internal IEnumerable<ProfileSegment> ProfileSegments() =>
             Segments(TopLeftProfileSegmentGroup, TopRightProfileSegmentGroup).Cast<ProfileSegment>()
                 .Concat(Segments(BottomLeftProfileSegmentGroup, BottomRightProfileSegmentGroup));

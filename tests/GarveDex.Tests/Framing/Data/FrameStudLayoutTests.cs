@@ -7,6 +7,7 @@ using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Confi
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel.Noggings;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Profile;
 using GarveDex.Revit.FramingExtensions4D.Classes.Framing.Bracing;
+using GarveDex.Revit.FramingExtensions4D.Classes.Framing.Bracing.BraceGroups;
 using GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 using GarveDex.Revit.FramingExtensions4D.Classes.Mark;
 using GarveDex.Revit.FramingExtensions4D.Classes.Profile;
@@ -104,7 +105,8 @@ public class FrameStudLayoutTests
         var defaults = new DefaultFrameInfo { NoggingsConfiguration = { Noggings = [.. rows] }, VerticalFreeNoggingsConfiguration = { Noggings = [new NoggingInfo()] } };
         var placed = new NoggingsManager { Noggings = [new HorizontalFrameSegment()] };
         var ownBracing = new BracingInfo();
-        var frame = new TotalFrame { NoggingManagers = { Managers = [placed] }, BracingManager = new BracingManager { BracingSettings = ownBracing } };
+        var placedBraces = new BraceGroup { Settings = new BraceGroupSettings() };
+        var frame = new TotalFrame { NoggingManagers = { Managers = [placed] }, BracingManager = new BracingManager { BracingSettings = ownBracing }, BracingGroupManager = { Groups = [placedBraces] } };
 
         NoggingsManagerUtils.InitAllNoggingsManagers(null, frame, defaults, null, false);
         frame.InitBracingManagerIfEmpty(defaults);
@@ -117,10 +119,12 @@ public class FrameStudLayoutTests
         Assert.Same(defaults.DefaultBracingGroupSettings, frame.BracingGroupManager.Settings);
 
         NoggingsManagerUtils.InitAllNoggingsManagers(null, frame, defaults, null, true);
-        frame.InitBracingManagerIfEmpty(defaults, true);
+        frame.SetDefaultSettingsToBraceInstances(defaults);
+        frame.SetDefaultSettingsToBraceGroupInstances(defaults);
         Assert.Same(rows[0], placed.Settings.Settings);
         Assert.Equal(2, frame.NoggingManagers.Managers.Count);
         Assert.Same(defaults.VerticalFreeNoggingsConfiguration.Noggings[0], frame.VerticalFreeNoggingManager.Settings.Settings);
         Assert.Same(defaults.DefaultCornerBracingInfo, frame.BracingManager.CornerBracingSettings);
+        Assert.Same(defaults.DefaultBracingGroupSettings, placedBraces.Settings);
     }
 }
