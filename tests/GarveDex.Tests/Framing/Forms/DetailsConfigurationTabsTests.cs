@@ -1,3 +1,5 @@
+using Autodesk.Revit.DB;
+using GarveDex.Revit.FramingExtensions4D;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Config;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel.DetailVm;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel.DetailVm.AdditionalDetailsVm;
@@ -46,5 +48,24 @@ public class DetailsConfigurationTabsTests
         manager.UpdateFromRuleParameters(null);
 
         Assert.False(configuration.AdditionalDetails.AdditionalTabs[0].InsertDetails);
+    }
+
+    [Fact]
+    public void ADetailsConfigurationIsValidOnlyWhileTheProjectHoldsTheTypesOfAllItsTabs()
+    {
+        var doc = new Document();
+        doc.Add(new FamilySymbol { Name = "M12", FamilyName = "Bolt" });
+        var previous = GLOBAL_SETTINGS.DocumentStatic;
+        GLOBAL_SETTINGS.DocumentStatic = doc;
+        var configuration = new FrameDetailsConfiguration();
+        configuration.DetailsOnStud.TypeFamilyName = "Bolt";
+        configuration.DetailsOnStud.TypeName = "M12";
+        var valid = FrameDetailsConfigurationUtils.IsAllTypesValid(configuration, null);
+        configuration.HolesOnPlates.AdditionalTabs.Add(new VerticalHolesElementInfo { TypeFamilyName = "Hole", TypeName = "50" });
+        var validWithMissingType = FrameDetailsConfigurationUtils.IsAllTypesValid(configuration, null);
+        GLOBAL_SETTINGS.DocumentStatic = previous;
+
+        Assert.True(valid);
+        Assert.False(validWithMissingType);
     }
 }
