@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using GarveDex.ElementExtentions;
@@ -18,6 +19,7 @@ using GarveDex.Revit.FramingExtensions4D.Classes.Mark.Numbering;
 using GarveDex.Revit.FramingExtensions4D.Classes.Split;
 using GarveDex.Revit.FramingExtensions4D.Classes.Utils;
 using GarveDex.Revit.FramingExtensions4D.Forms.PartConfiguration.VM;
+using GarveDex.Revit.FramingExtensions4D.Frame.Layers;
 using GarveDex.Revit.FramingExtensions4D.Classes.Views.MakeshiftAssembly;
 using GarveDex.Revit.FramingExtensions4D.SortMark.BuisnessLogic;
 using GarveDex.Revit.FramingExtensions4D.SortMark.BuisnessLogic.BatchNumbering;
@@ -51,6 +53,12 @@ namespace GarveDex.Revit.FloorPlus
                     case nameof(cElementsBatchNumbering): result = ElementBatchNumberingConfig.ShowForFramingIntegration(UiApp); break;
                     case nameof(cSelectSameFramesInLevel): result = MultiHostSelectionService.SelectSameFramesByLevel(uiDoc); break;
                     case nameof(cSelectFrameHostsInLevel): result = MultiHostSelectionService.SelectFramedHostInFramesByLevel(uiDoc); break;
+                    case nameof(cFrameWall):
+                    case nameof(cFrameWallEnds): result = new MultiHostFramingService(uiDoc).FrameLayers(FrameLayerType.Frame); break;
+                    case nameof(Commands.Frame.cFrameAllLayers): result = new MultiHostFramingService(uiDoc).FrameLayers(FrameLayerTypeUtils.GetAllLayersToFrame()); break;
+                    case nameof(Commands.Frame.cFrameAllAditionalLayers): result = new MultiHostFramingService(uiDoc).FrameLayers(FrameLayerTypeUtils.GetAllLayersToFrame().Where(x => x != FrameLayerType.Frame).ToArray()); break;
+                    case nameof(cFrameNailerLayers): result = new MultiHostFramingService(uiDoc).FrameLayers(FrameLayerType.Nailer); break;
+                    case nameof(cFrameSidingLayers): result = new MultiHostFramingService(uiDoc).FrameLayers(FrameLayerType.Siding, FrameLayerType.VerticalSiding); break;
                     case nameof(cUpdateFrame): result = new MultiHostFrameUpdater(uiDoc).UpdateFrame(); break;
                     case nameof(cCopyAndAddToFrame): result = CopyToFrameService.CopyAndAddToFrame(uiDoc); break;
                     case nameof(cAddCopiedElementToFrame): result = CopyToFrameService.AddCopiedElement(uiDoc, true); break;

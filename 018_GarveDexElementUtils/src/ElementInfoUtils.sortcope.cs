@@ -16,12 +16,13 @@ namespace GarveDex.ElementUtils
         }
 
         /// <summary>
-        /// "Family: Type" of the element's type.
+        /// "Family: Type" of the element's type, followed by the element's id where <paramref name="withId"/>.
         /// </summary>
-        public static string GetFamilyAndTypeName(this Element element)
+        public static string GetFamilyAndTypeName(this Element element, bool withId = false)
         {
             var type = element.Document.GetElement(element.GetTypeId()) as ElementType;
-            return type == null ? element.Name : type.FamilyName + ": " + type.Name;
+            var name = type == null ? element.Name : type.FamilyName + ": " + type.Name;
+            return withId ? name + " (" + element.Id + ")" : name;
         }
     }
 }

@@ -7,7 +7,7 @@ namespace GarveDex.ElementUtils
         /// <summary>
         /// The type of the wall, floor, ceiling or roof.
         /// </summary>
-        public static HostObjAttributes GetHostObjectType(HostObject hostObject)
+        public static HostObjAttributes GetHostObjectType(this HostObject hostObject)
         {
             return ElementInfoUtils.GetObjectTypeAsElement(hostObject, null) as HostObjAttributes;
         }

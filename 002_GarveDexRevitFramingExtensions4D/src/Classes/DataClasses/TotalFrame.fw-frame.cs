@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 using GarveDex.Revit.FramingExtensions4D.Classes.Framing.Update.TopBottomPlates.CreateUpdate.Common;
 using GarveDex.Revit.FramingExtensions4D.Classes.Framing.Update.TopBottomPlates.Model;
 using GarveDex.Revit.FramingExtensions4D.Classes.Mark;
@@ -26,6 +27,16 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses
                 _ => DefaultFrameInfo?.TopPlateSettings,
             };
             return row ?? new PlateSettings();
+        }
+
+        /// <summary>
+        /// Deletes the frame's elements from the document; the frame's parts stay stored on the host until the
+        /// layer's new frame takes their place.
+        /// </summary>
+        public void DeleteFrameFrom(FramingHost frameHost)
+        {
+            FramingHost ??= frameHost;
+            frameHost.Document.Delete(GetAllFrameBeams(frameHost.Document).Select(x => x.Id).ToList());
         }
 
         /// <summary>The end segment on the left (Left or SideLeft) or the right side.</summary>

@@ -5,6 +5,19 @@ namespace GarveDex.Revit.FramingExtensions4D.Frame.Layers
     /// </summary>
     public static class FrameLayerTypeUtils
     {
+        /// <summary>
+        /// The layer types that the framing service frames: the frame and the additional layers (sheathing and
+        /// paneling are made into parts, not framed).
+        /// </summary>
+        public static FrameLayerType[] GetAllLayersToFrame()
+        {
+            return new[]
+            {
+                FrameLayerType.Frame, FrameLayerType.SecondaryFrame, FrameLayerType.WoodLog, FrameLayerType.Nailer,
+                FrameLayerType.Siding, FrameLayerType.VerticalSiding, FrameLayerType.Batting
+            };
+        }
+
         public static bool IsHorizontalOrVerticalNailer(this FrameLayerType flt)
         {
             return flt == FrameLayerType.Nailer;

@@ -8,5 +8,8 @@ namespace GarveDex.CompoundStructureExtensions.Classes
     public class CompoundStructureLayerInfo
     {
         public CompoundStructureLayer Layer { get; set; }
+
+        /// <summary>The layer's place in its host type's structure, from the exterior (0).</summary>
+        public int LayerIndex { get; set; }
     }
 }

@@ -1,0 +1,16 @@
+using Autodesk.Revit.UI;
+using GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
+
+namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Opening
+{
+    /// <summary>
+    /// Joins the openings of a host that stand so close that they are framed as one. The frame generator of this
+    /// build frames no openings (a frame of plates and studs only), so there are no framed openings to join.
+    /// </summary>
+    public static class JoinedOpeningManager
+    {
+        public static void AutoJoinFrameHostOpenings(FramingHost frameHost, UIDocument uiDoc)
+        {
+        }
+    }
+}

@@ -1,0 +1,55 @@
+using System.Collections.Generic;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.UI;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig;
+using GarveDex.Revit.FramingExtensions4D.Classes.Utils;
+using GarveDex.Utilities.AppDomainUtils;
+
+namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing.Symbols
+{
+    /// <summary>
+    /// The framing types (family symbols) that a frame is made of, found once per frame. Where the document lacks a
+    /// configured type the user is told once (ErrorMessageShownDisabledTypeCreation) and chooses whether framing
+    /// goes on without it (ErrorMessageShownDisabledTypeCreationAndContinue).
+    /// </summary>
+    public static class FramingSymbolUtils
+    {
+        private static readonly Dictionary<string, FamilySymbol> Cache = new Dictionary<string, FamilySymbol>();
+
+        public static bool ErrorMessageShownDisabledTypeCreation { get; set; }
+
+        public static bool ErrorMessageShownDisabledTypeCreationAndContinue { get; set; }
+
+        public static void ClearCache()
+        {
+            Cache.Clear();
+        }
+
+        /// <summary>The configured type in the document; null where it lacks it (the user is told).</summary>
+        public static FamilySymbol GetSymbol(Document doc, CommonTypeInfoBase typeInfo, double layerWidth)
+        {
+            var key = typeInfo.TypeUID + "|" + typeInfo.TypeFamilyName + "|" + typeInfo.TypeName;
+            if (!Cache.TryGetValue(key, out var symbol))
+            {
+                symbol = typeInfo.GetDefaultSymbol(doc, layerWidth);
+                if (symbol != null && !symbol.IsActive)
+                {
+                    symbol.Activate();
+                }
+                Cache[key] = symbol;
+            }
+
+            if (symbol == null && !ErrorMessageShownDisabledTypeCreation)
+            {
+                ErrorMessageShownDisabledTypeCreation = true;
+                ErrorMessageShownDisabledTypeCreationAndContinue = new TaskDialog(ConfigAppDomain.GetComponentDisplayName())
+                {
+                    MainInstruction = string.Format(FramingLocalizationUtils.GetString("messageTypeNotFoundInProject", "{0}: {1}"), typeInfo.TypeFamilyName, typeInfo.TypeName),
+                    CommonButtons = TaskDialogCommonButtons.Yes | TaskDialogCommonButtons.No
+                }.Show() == TaskDialogResult.Yes;
+            }
+
+            return symbol;
+        }
+    }
+}

@@ -1,0 +1,153 @@
+using System.Collections.Generic;
+using System.Linq;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.DB.Structure;
+using GarveDex.CompoundStructureExtensions.Classes;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Profile;
+using GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
+using GarveDex.Revit.FramingExtensions4D.Classes.Framing.Symbols;
+using GarveDex.Revit.FramingExtensions4D.Classes.Framing.Update.TopBottomPlates.CreateUpdate.Common;
+using GarveDex.Revit.FramingExtensions4D.Classes.Framing.Update.TopBottomPlates.Model;
+using GarveDex.Revit.FramingExtensions4D.Classes.Mark;
+using GarveDex.Revit.FramingExtensions4D.Classes.Profile;
+using GarveDex.Revit.FramingExtensions4D.Frame;
+using GarveDex.Revit.FramingExtensions4D.Frame.Layers;
+
+namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing
+{
+    public partial class WallFramingManager
+    {
+        /// <summary>
+        /// The manager that frames the layer of the host anew with the framing configuration.
+        /// </summary>
+        public WallFramingManager(FramingHost frameHost, CompoundStructureLayerInfo layer, DefaultFrameInfo framingConfiguration)
+            : this(frameHost, new TotalFrame
+            {
+                FramingHost = frameHost,
+                DefaultFrameInfo = framingConfiguration,
+                CommonWallFrameInfo = new CommonWallFrameInfo
+                {
+                    FrameHostUniqueId = frameHost.UniqueId,
+                    InitialConfigurationName = (framingConfiguration as FrameConfigurationInfo)?.ConfigurationName,
+                    FrameV = frameHost.Fv
+                }
+            })
+        {
+            FrameHostProfile = HostObjectProfileInLayer.Create(frameHost, layer,
+                ConfigurationTypeToFrameLayerTypeMapper.MapTo(framingConfiguration.DefaultCommonFramingSettings.ConfigType));
+            Frame.LayerInfo = new TotalFrameLayerInfo(FrameHostProfile.NeededLayer);
+        }
+
+        /// <summary>The profile of the host in the layer that is framed.</summary>
+        public HostObjectProfileInLayer FrameHostProfile { get; }
+
+        /// <summary>
+        /// Frames the layer: a bottom and a top row of plates along the layer, a stud at each end, and studs between
+        /// them from the start at the configuration's spacing (the first at its left offset, DGL1, where it has one),
+        /// all family instances of the configured types; the frame is stored on the host under the layer's keys.
+        /// </summary>
+        public void FrameWall()
+        {
+            var doc = FrameHost.Document;
+            var config = Frame.DefaultFrameInfo;
+            var studs = config.DefaultVerticalStudsInfo;
+            var layerWidth = FrameHostProfile.NeededLayer.Width;
+            var studType = string.IsNullOrEmpty(studs.TypeName) ? config.DefaultCommonFramingSettings : (CommonTypeInfoBase)studs;
+            var plateType = string.IsNullOrEmpty(config.DefaultCommonFramingSettings.HorizontalPlatesTypeInfo.TypeName)
+                ? config.DefaultCommonFramingSettings
+                : config.DefaultCommonFramingSettings.HorizontalPlatesTypeInfo;
+            var studSymbol = FramingSymbolUtils.GetSymbol(doc, studType, layerWidth);
+            var plateSymbol = FramingSymbolUtils.GetSymbol(doc, plateType, layerWidth);
+            if (studSymbol == null || plateSymbol == null)
+            {
+                return;
+            }
+
+            var layer = TotalFrameUtils.GetLayerFramesInfo(TotalFrameUtils.GetFramesMap(FrameHost.DirectFrameHost)).AddUpdate(FrameHostProfile.NeededLayer);
+            Frame.LayerInfo = new TotalFrameLayerInfo(layer);
+            var level = doc.GetElement(FrameHost.DirectFrameHost.LevelId) as Level;
+            var line = FrameHostProfile.BottomLine;
+            var up = FrameHostProfile.Up;
+            var bottom = line.GetEndPoint(0) + up.Multiply(Frame.GetBottomOffset(true));
+            var top = line.GetEndPoint(0) + up.Multiply(FrameHostProfile.Height - Frame.GetTopOffset(true));
+            var bottomRow = CreatePlates(config.BottomPlateSettings, plateType, plateSymbol, level, bottom, up);
+            var topRow = CreatePlates(config.TopPlateSettings, plateType, plateSymbol, level, top, up.Negate());
+            Frame.BottomLeftProfileSegmentGroup.Segments = new List<BottomProfileSegment> { Segment<BottomProfileSegment>(bottomRow.Line, bottomRow.Plates) };
+            Frame.TopLeftProfileSegmentGroup.Segments = new List<TopProfileSegment> { Segment<TopProfileSegment>(topRow.Line, topRow.Plates) };
+
+            var studBottom = bottom + up.Multiply(bottomRow.Height);
+            var studHeight = (top - up.Multiply(topRow.Height) - studBottom).DotProduct(up);
+            var length = line.Length;
+            var half = studType.Width / 2;
+            Frame.SideSegments = new List<EndFrameSegment>
+            {
+                Stud(new EndFrameSegment(), studSymbol, level, studBottom, half, studHeight, 0, FrameSide.Left),
+                Stud(new EndFrameSegment(), studSymbol, level, studBottom, length - half, studHeight, 1, FrameSide.Right)
+            };
+            var group = new VerticalFrameSegmentGroup(FrameSide.Left, 0) { DG = studs.Spacing };
+            var at = studs.DGL1 > 0 ? studs.DGL1 : studs.Spacing;
+            for (var number = 1; studs.Spacing > 0 && at < length - 2 * half; at += studs.Spacing, number++)
+            {
+                group.Segments.Add(Stud(new VerticalFrameSegment(), studSymbol, level, studBottom, at, studHeight, number, FrameSide.Left));
+            }
+            Frame.VerticalSegmentGroups = new List<VerticalFrameSegmentGroup> { group };
+
+            Frame.PersistOn(FrameHost, layer);
+        }
+
+        /// <summary>
+        /// The row of plates that the settings' block places (one plate where it places none), stacked from the line
+        /// through <paramref name="start"/> along the layer towards <paramref name="inward"/>.
+        /// </summary>
+        private (Line Line, List<FamilyInstance> Plates, double Height) CreatePlates(PlateSettings settings, CommonTypeInfoBase plateType,
+            FamilySymbol symbol, Level level, XYZ start, XYZ inward)
+        {
+            var count = settings?.Block?.Definition?.Items?.Where(x => x.JoinItemDefinition != null).Sum(x => x.JoinItemDefinition.Count) ?? 0;
+            var height = PlateFrameExtensionUtils.GetPlateHeight(settings);
+            if (count == 0 || height <= 0)
+            {
+                count = 1;
+                height = plateType.Width;
+            }
+
+            var along = FrameHostProfile.BottomLine.Direction.Multiply(FrameHostProfile.BottomLine.Length);
+            var plates = new List<FamilyInstance>();
+            for (var i = 0; i < count; i++)
+            {
+                var p = start + inward.Multiply((i + 0.5) * height / count);
+                plates.Add(Place(Line.CreateBound(p, p + along), symbol, level));
+            }
+
+            return (Line.CreateBound(start, start + along), plates, height);
+        }
+
+        private T Stud<T>(T stud, FamilySymbol symbol, Level level, XYZ bottom, double at, double height, int number, FrameSide side) where T : VerticalFrameSegment
+        {
+            var p = bottom + FrameHostProfile.BottomLine.Direction.Multiply(at);
+            var curve = Line.CreateBound(p, p + FrameHostProfile.Up.Multiply(height));
+            stud.ProfileCurve = new ProfileCurve(curve);
+            stud.ProfileCurve.FramingBeamsMngr.FramingBeams.Add(new FramingBeam(Place(curve, symbol, level), null));
+            stud.Number = number;
+            stud.Side = side;
+            stud.UID = System.Guid.NewGuid().ToString();
+            return stud;
+        }
+
+        private T Segment<T>(Line line, List<FamilyInstance> plates) where T : ProfileSegment, new()
+        {
+            var segment = new T { UID = System.Guid.NewGuid().ToString(), ProfileCurve = new ProfileCurve(line) };
+            segment.ProfileCurve.FramingBeamsMngr.FramingBeams.AddRange(plates.Select(x => new FramingBeam(x, null)));
+            return segment;
+        }
+
+        /// <summary>A framing element of the frame: an instance of the type along the line, marked as the frame's.</summary>
+        private FamilyInstance Place(Line line, FamilySymbol symbol, Level level)
+        {
+            var instance = FrameHost.Document.Create.NewFamilyInstance(line, symbol, level, StructuralType.Beam);
+            StudInfo.PersistOn(instance, FrameHost.UniqueId, Frame.LayerInfo.Number.ToString());
+            return instance;
+        }
+    }
+}

@@ -1,0 +1,99 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Ac.Revit.Framing4D.UI.ViewModels.FrameHostTypes;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.UI;
+using GarveDex.Revit.FloorPlus;
+using GarveDex.Revit.FloorPlus.Commands;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Config;
+using GarveDex.Revit.FramingExtensions4D.Classes.XmlConfigurations;
+using GarveDex.Revit.FramingExtensions4D.Frame.Layers;
+using GarveDex.Tests.SortAndCope;
+using GarveDex.Utilities.AppDomainUtils;
+using GarveDex.Utilities.SerializationUtils;
+using Xunit;
+using CacheManager = GarveDex.Revit.FramingExtensions4D.Classes.Cache.GlobalCache.CacheManager;
+
+namespace GarveDex.Tests.Framing.Engine;
+
+/// <summary>A floor 10 x 6 with a finish layer over a framed core layer, linked to the framing configuration "Floor" (joists 0.15 wide, 2 apart).</summary>
+public class FrameLayersTests : IDisposable
+{
+    private readonly CopingModel _model = new();
+    private readonly string _folder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+    private readonly FamilySymbol _joist;
+    private readonly Floor _floor;
+
+    public FrameLayersTests()
+    {
+        var doc = _model.Document;
+        ConfigAppDomain.SetValue("ApplicationData_ProductH40", _folder);
+        CacheManager.Remove<WallPlusConfigRepository>();
+        _joist = doc.Add(new FamilySymbol { Category = Category.GetCategory(doc, BuiltInCategory.OST_StructuralFraming) });
+        var type = doc.Add(new FloorType());
+        type.SetCompoundStructure(CompoundStructure.CreateSimpleCompoundStructure(new List<CompoundStructureLayer>
+        {
+            new(0.1, MaterialFunctionAssignment.None, ElementId.InvalidElementId),
+            new(0.8, MaterialFunctionAssignment.Structure, ElementId.InvalidElementId)
+        }));
+        _floor = new Floor { Category = Category.GetCategory(doc, BuiltInCategory.OST_Floors) };
+        _floor.SetTypeId(type.Id);
+        var corners = new[] { new XYZ(0, 0, 0), new XYZ(10, 0, 0), new XYZ(10, 6, 0), new XYZ(0, 6, 0) };
+        _floor.Geometry.Add(GeometryCreationUtilities.CreateExtrusionGeometry(
+            new[] { CurveLoop.Create(corners.Select((p, i) => (Curve)Line.CreateBound(p, corners[(i + 1) % 4])).ToList()) }, XYZ.BasisZ, 0.9));
+        doc.Add(_floor);
+
+        var config = new FrameConfigurationInfo();
+        config.DefaultCommonFramingSettings.ConfigType = ConfigurationType.Wood;
+        config.DefaultCommonFramingSettings.TypeUID = _joist.UniqueId;
+        config.DefaultCommonFramingSettings.Width = 0.15;
+        config.DefaultVerticalStudsInfo.Spacing = 2;
+        config.Persist("Floor");
+        var links = new HostObjectAttrbutesAndLayerInfo(type);
+        links.LayerInfo[1].FramingLayerType = FrameLayerType.Frame;
+        links.LayerInfo[1].ConfigurationName = "Floor";
+        File.WriteAllText(HostObjectAttrbutesAndLayerInfo.GetLinksPath(), Serializer.SerializeXml(new List<HostObjectAttrbutesAndLayerInfo> { links }));
+    }
+
+    public void Dispose()
+    {
+        ConfigAppDomain.SetValue("ApplicationData_ProductH40", null);
+        CacheManager.Remove<WallPlusConfigRepository>();
+        if (Directory.Exists(_folder))
+            Directory.Delete(_folder, true);
+    }
+
+    private Result Run(string action)
+    {
+        _model.Select(_floor);
+        var core = new Core { UiApp = _model.UiApp, Action = action, TransactionName = action };
+        core.StartProtected();
+        return core.Result;
+    }
+
+    private XYZ Start(FramingBeam beam) => ((LocationCurve)beam.GetBeam(_model.Document).Location).Curve.GetEndPoint(0);
+
+    private double[] Xs(IEnumerable<VerticalFrameSegment> studs) =>
+        studs.Select(x => Math.Round(Start(x.ProfileCurve.FramingBeamsMngr.FramingBeams.Single()).X, 3)).ToArray();
+
+    [Fact]
+    public void FramingAFloorGivesItsLayerPlatesAndJoistsAtTheSpacingStoredOnTheFloor()
+    {
+        Assert.Equal(Result.Succeeded, Run(nameof(cFrameWall)));
+
+        var frame = Assert.Single(TotalFrameUtils.GetTotalFramesFromElement(_floor));
+        Assert.Equal((1, FrameLayerType.Frame), (frame.LayerInfo.MainLayer.LayerIndex, frame.LayerInfo.MainLayer.FramingLayerType));
+        Assert.Equal(new[] { 0.075, 9.925 }, Xs(frame.SideSegments));
+        Assert.Equal(new[] { 2.0, 4, 6, 8 }, Xs(frame.VerticalSegmentGroups.Single().Segments));
+        var bottomPlate = Assert.Single(frame.BottomLeftProfileSegmentGroup.Segments.Single().ProfileCurve.FramingBeamsMngr.FramingBeams);
+        Assert.Single(frame.TopLeftProfileSegmentGroup.Segments.Single().ProfileCurve.FramingBeamsMngr.FramingBeams);
+        var elements = frame.GetAllFrameBeams(_model.Document);
+        Assert.Equal(8, elements.Count);
+        Assert.All(elements, x => Assert.Equal(_joist.Id, x.GetTypeId()));
+        Assert.True(new XYZ(0, 0.075, 0.4).IsAlmostEqualTo(Start(bottomPlate)));
+    }
+}
