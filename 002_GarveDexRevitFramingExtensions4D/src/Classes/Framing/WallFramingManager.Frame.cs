@@ -47,10 +47,12 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing
         /// Frames the layer: a bottom and a top row of plates along the layer, a stud at each end, and studs between
         /// them from the start at the configuration's spacing (the first at its left offset, DGL1, where it has one),
         /// all family instances of the configured types; the frame is stored on the host under the layer's keys.
+        /// Where the document lacks a configured type the user is told (once a frame) and nothing is made.
         /// </summary>
         public void FrameWall()
         {
             var doc = FrameHost.Document;
+            FramingSymbolUtils.ErrorMessageShownDisabledTypeCreation = false;
             var config = Frame.DefaultFrameInfo;
             var studs = config.DefaultVerticalStudsInfo;
             var layerWidth = FrameHostProfile.NeededLayer.Width;

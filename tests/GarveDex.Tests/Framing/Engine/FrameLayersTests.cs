@@ -7,6 +7,7 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using GarveDex.Revit.FloorPlus;
 using GarveDex.Revit.FloorPlus.Commands;
+using GarveDex.Revit.FloorPlus.Commands.Frame;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Config;
@@ -20,7 +21,10 @@ using CacheManager = GarveDex.Revit.FramingExtensions4D.Classes.Cache.GlobalCach
 
 namespace GarveDex.Tests.Framing.Engine;
 
-/// <summary>A floor 10 x 6 with a finish layer over a framed core layer, linked to the framing configuration "Floor" (joists 0.15 wide, 2 apart).</summary>
+/// <summary>
+/// A floor 10 x 6 with a nailer layer (linked to the configuration "Nailer") over its core layer (linked to "Floor":
+/// joists 0.15 wide, 2 apart).
+/// </summary>
 public class FrameLayersTests : IDisposable
 {
     private readonly CopingModel _model = new();
@@ -47,28 +51,36 @@ public class FrameLayersTests : IDisposable
             new[] { CurveLoop.Create(corners.Select((p, i) => (Curve)Line.CreateBound(p, corners[(i + 1) % 4])).ToList()) }, XYZ.BasisZ, 0.9));
         doc.Add(_floor);
 
+        Configuration("Floor", ConfigurationType.Wood, _joist.UniqueId);
+        Configuration("Nailer", ConfigurationType.WoodNailer, _joist.UniqueId);
+        var links = new HostObjectAttrbutesAndLayerInfo(type);
+        (links.LayerInfo[0].FramingLayerType, links.LayerInfo[0].ConfigurationName) = (FrameLayerType.Nailer, "Nailer");
+        (links.LayerInfo[1].FramingLayerType, links.LayerInfo[1].ConfigurationName) = (FrameLayerType.Frame, "Floor");
+        File.WriteAllText(HostObjectAttrbutesAndLayerInfo.GetLinksPath(), Serializer.SerializeXml(new List<HostObjectAttrbutesAndLayerInfo> { links }));
+    }
+
+    private static void Configuration(string name, ConfigurationType kind, string typeUid)
+    {
         var config = new FrameConfigurationInfo();
-        config.DefaultCommonFramingSettings.ConfigType = ConfigurationType.Wood;
-        config.DefaultCommonFramingSettings.TypeUID = _joist.UniqueId;
+        config.DefaultCommonFramingSettings.ConfigType = kind;
+        config.DefaultCommonFramingSettings.TypeUID = typeUid;
         config.DefaultCommonFramingSettings.Width = 0.15;
         config.DefaultVerticalStudsInfo.Spacing = 2;
-        config.Persist("Floor");
-        var links = new HostObjectAttrbutesAndLayerInfo(type);
-        links.LayerInfo[1].FramingLayerType = FrameLayerType.Frame;
-        links.LayerInfo[1].ConfigurationName = "Floor";
-        File.WriteAllText(HostObjectAttrbutesAndLayerInfo.GetLinksPath(), Serializer.SerializeXml(new List<HostObjectAttrbutesAndLayerInfo> { links }));
+        config.Persist(name);
     }
 
     public void Dispose()
     {
+        TaskDialog.Answers.Clear();
         ConfigAppDomain.SetValue("ApplicationData_ProductH40", null);
         CacheManager.Remove<WallPlusConfigRepository>();
         if (Directory.Exists(_folder))
             Directory.Delete(_folder, true);
     }
 
-    private Result Run(string action)
+    private Result Run(string action, params TaskDialogResult[] answers)
     {
+        foreach (var answer in answers) TaskDialog.Answers.Enqueue(answer);
         _model.Select(_floor);
         var core = new Core { UiApp = _model.UiApp, Action = action, TransactionName = action };
         core.StartProtected();
@@ -86,6 +98,7 @@ public class FrameLayersTests : IDisposable
         Assert.Equal(Result.Succeeded, Run(nameof(cFrameWall)));
 
         var frame = Assert.Single(TotalFrameUtils.GetTotalFramesFromElement(_floor));
+        Assert.Equal(frame.LayerInfo.Number.ToString(), StudInfo.GetStudInfoFromElement(frame.GetAllFrameBeams(_model.Document)[0]).FrameUid);
         Assert.Equal((1, FrameLayerType.Frame), (frame.LayerInfo.MainLayer.LayerIndex, frame.LayerInfo.MainLayer.FramingLayerType));
         Assert.Equal(new[] { 0.075, 9.925 }, Xs(frame.SideSegments));
         Assert.Equal(new[] { 2.0, 4, 6, 8 }, Xs(frame.VerticalSegmentGroups.Single().Segments));
@@ -95,5 +108,44 @@ public class FrameLayersTests : IDisposable
         Assert.Equal(8, elements.Count);
         Assert.All(elements, x => Assert.Equal(_joist.Id, x.GetTypeId()));
         Assert.True(new XYZ(0, 0.075, 0.4).IsAlmostEqualTo(Start(bottomPlate)));
+    }
+
+    [Theory]
+    [InlineData(nameof(cFrameWallEnds), new[] { 1 })]
+    [InlineData(nameof(cFrameNailerLayers), new[] { 0 })]
+    [InlineData(nameof(cFrameSidingLayers), new int[0])]
+    [InlineData(nameof(Revit.FloorPlus.Commands.Frame.cFrameAllLayers), new[] { 0, 1 })]
+    [InlineData(nameof(Revit.FloorPlus.Commands.Frame.cFrameAllAditionalLayers), new[] { 0 })]
+    public void EachFramingCommandFramesTheLayersOfItsKinds(string action, int[] framedLayers)
+    {
+        Run(action);
+
+        Assert.Equal(framedLayers, TotalFrameUtils.GetTotalFramesFromElement(_floor).Select(x => x.LayerInfo.MainLayer.LayerIndex).OrderBy(x => x));
+    }
+
+    [Fact]
+    public void AFramedLayerIsFramedAnewOnlyWhereTheUserChoosesTo()
+    {
+        Run(nameof(cFrameWall));
+        var first = Assert.Single(TotalFrameUtils.GetTotalFramesFromElement(_floor)).GetAllFrameBeams(_model.Document).Select(x => x.Id).ToList();
+
+        Run(nameof(cFrameWall), TaskDialogResult.Cancel);
+        Assert.Equal(first, Assert.Single(TotalFrameUtils.GetTotalFramesFromElement(_floor)).GetAllFrameBeams(_model.Document).Select(x => x.Id));
+
+        Assert.Equal(Result.Succeeded, Run(nameof(cFrameWall), TaskDialogResult.CommandLink2));
+        var anew = Assert.Single(TotalFrameUtils.GetTotalFramesFromElement(_floor)).GetAllFrameBeams(_model.Document);
+        Assert.Equal(8, anew.Count);
+        Assert.All(first, x => Assert.Null(_model.Document.GetElement(x)));
+    }
+
+    [Fact]
+    public void ALayerWhoseTypeTheDocumentLacksIsNotFramedAndTheUserMayStop()
+    {
+        Configuration("Floor", ConfigurationType.Wood, "missing");
+
+        Assert.Equal(Result.Cancelled, Run(nameof(cFrameWall), TaskDialogResult.No));
+
+        Assert.Empty(TotalFrameUtils.GetTotalFramesFromElement(_floor));
+        Assert.Empty(_model.Document.Elements.OfType<FamilyInstance>());
     }
 }

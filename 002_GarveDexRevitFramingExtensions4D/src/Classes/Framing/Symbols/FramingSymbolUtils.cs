@@ -9,7 +9,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing.Symbols
 {
     /// <summary>
     /// The framing types (family symbols) that a frame is made of, found once per frame. Where the document lacks a
-    /// configured type the user is told once (ErrorMessageShownDisabledTypeCreation) and chooses whether framing
+    /// configured type the user is told once a frame (ErrorMessageShownDisabledTypeCreation) and chooses whether framing
     /// goes on without it (ErrorMessageShownDisabledTypeCreationAndContinue).
     /// </summary>
     public static class FramingSymbolUtils
