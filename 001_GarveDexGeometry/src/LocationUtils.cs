@@ -35,7 +35,7 @@ namespace GarveDex.Geometry
             return GetLocationPoint(element)?.Point;
         }
 
-        public static XYZ GetVectorOfElementLocationCurve(Element element)
+        public static XYZ GetVectorOfElementLocationCurve(this Element element)
         {
             var curve = GetLocationCurveCurve(element);
             return curve == null ? null : VectorUtils.GetVectorOfCurve(curve);

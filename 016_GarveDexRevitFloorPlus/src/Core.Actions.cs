@@ -10,6 +10,7 @@ using GarveDex.Revit.FloorPlus.Commands;
 using GarveDex.Revit.FloorPlus.Commands.Workshop;
 using GarveDex.Revit.FramingExtensions4D;
 using GarveDex.Revit.FramingExtensions4D.Classes.Assembly;
+using GarveDex.Revit.FramingExtensions4D.Classes.Framing.Bracing;
 using GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 using GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices.Cut;
 using GarveDex.Revit.FramingExtensions4D.Classes.Framing.Studs.Services;
@@ -70,6 +71,7 @@ namespace GarveDex.Revit.FloorPlus
                         new DetailViewMakeshiftAssemblyPurger(uiDoc.Document).PurgeViewsWithNoHost(DetailViewMakeshiftAssemblyUtils.GroupMakeshiftViewsByHost(uiDoc.Document), true);
                         result = Result.Succeeded;
                         break;
+                    case nameof(cAutoAddBracesBetweenTwo): result = new BracingBetweenTwoCreator(uiDoc).PromptToCreateBracingBetweenTwo(); break;
                     case nameof(cAddExternalFreeFrameElement): result = new AddFreeExternalFrameElementService(uiDoc).PromtToAddExternalFreeFrameElement(); break;
                     case nameof(cRemoveExternalFreeFrameElementOrRemoveExternalElementsAssHorAdditional): result = new AddFreeExternalFrameElementService(uiDoc).PromtToRemoveExternalFreeFrameElement(); break;
                     case "cShowAddModifyElementsFloatingMenu": result = ShowMenu(AddModifyElementsViewModel.Disposed, () => new AddModifyElementsViewModel(UiApp)); break;

@@ -2,7 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Revit.DB;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Profile;
+using GarveDex.Revit.FramingExtensions4D.Classes.Framing.Bracing.BraceGroups;
+using GarveDex.Revit.FramingExtensions4D.Classes.Utils;
 
 namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses
 {
@@ -33,6 +36,24 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses
                     .Select(x => x[row]?.GetBeam(doc) as FamilyInstance).Where(x => x != null)
                     .Select(x => (IEnumerable<FamilyInstance>)new[] { x }).ToList().AsEnumerable()))
                 .ToList();
+        }
+
+        /// <summary>The framing settings that the frame was made with.</summary>
+        public DefaultFrameInfo GetDefaultFrameInfo() => DefaultFrameInfo;
+
+        /// <summary>
+        /// Gives the frame a brace group manager where it has none, and its settings where they are empty: a copy of
+        /// the configuration's brace group settings; without <paramref name="copySettings"/>, the configuration's
+        /// settings themselves, so that what the configuration dialog edits is the configuration's.
+        /// </summary>
+        public void InitBracingGroupManagerIfEmpty(DefaultFrameInfo defaults, bool copySettings = true)
+        {
+            BracingGroupManager ??= new BracingGroupManager();
+            if (BracingGroupManager.Settings == null)
+            {
+                var settings = defaults?.DefaultBracingGroupSettings ?? new BraceGroupSettings();
+                BracingGroupManager.Settings = copySettings ? settings.CloneXML() : settings;
+            }
         }
     }
 }

@@ -30,5 +30,6 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Mark
         MainFramePart,
         SheetingWallOrPart,
         Sheeting2,
+        BracingStud,
     }
 }

@@ -37,5 +37,8 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig
             return new FilteredElementCollector(doc).OfClass(typeof(FamilySymbol)).Cast<FamilySymbol>()
                 .FirstOrDefault(x => x.Name == TypeName && x.FamilyName == TypeFamilyName);
         }
+
+        /// <summary>The framing type of the group in the document (as <see cref="GetDefaultSymbol"/> finds it).</summary>
+        public FamilySymbol GetFramingSymbol(Document doc, double layerWidth) => GetDefaultSymbol(doc, layerWidth);
     }
 }

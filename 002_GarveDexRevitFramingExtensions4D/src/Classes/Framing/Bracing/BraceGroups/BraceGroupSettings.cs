@@ -6,5 +6,8 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing.Bracing.BraceGroups
     public class BraceGroupSettings : CommonTypeInfoBase
     {
         public CommonTypeInfoBase HorizontalType { get; set; } = new CommonTypeInfoBase { GroupName = "HorizontalTypeVm" };
+
+        /// <summary>A bridging nogging of the horizontal type is added in each bay of the group, cut by its brace.</summary>
+        public bool AddBridgingNogging { get; set; }
     }
 }
