@@ -55,5 +55,17 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses
                 BracingGroupManager.Settings = copySettings ? settings.CloneXML() : settings;
             }
         }
+
+        /// <summary>
+        /// The configuration's brace group settings replace the frame's: its manager's and each group's own copy (the
+        /// groups keep their braces).
+        /// </summary>
+        public void SetDefaultSettingsToBraceGroupInstances(DefaultFrameInfo defaults)
+        {
+            BracingGroupManager ??= new BracingGroupManager();
+            BracingGroupManager.Settings = null;
+            InitBracingGroupManagerIfEmpty(defaults);
+            BracingGroupManager.Groups.ForEach(x => x.Settings = BracingGroupManager.Settings.CloneXML());
+        }
     }
 }
