@@ -2,7 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Revit.DB;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Profile;
+using GarveDex.Revit.FramingExtensions4D.Classes.Utils;
 
 namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses
 {
@@ -33,6 +35,16 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses
                     .Select(x => x[row]?.GetBeam(doc) as FamilyInstance).Where(x => x != null)
                     .Select(x => (IEnumerable<FamilyInstance>)new[] { x }).ToList().AsEnumerable()))
                 .ToList();
+        }
+
+        /// <summary>
+        /// The configuration's brace group settings replace the frame's: its manager's and each group's own copy (the
+        /// groups keep their braces).
+        /// </summary>
+        public void SetDefaultSettingsToBraceGroupInstances(DefaultFrameInfo defaults)
+        {
+            InitBracingGroupManagerIfEmpty(defaults, true);
+            BracingGroupManager.Groups.ForEach(x => x.Settings = BracingGroupManager.Settings.CloneXML());
         }
     }
 }
