@@ -5,8 +5,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
-using GarveDex.Common.Common;
-using GarveDex.Common.Unit;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Config;
@@ -15,7 +13,6 @@ using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewM
 using GarveDex.Revit.FramingExtensions4D.Forms.RP;
 using GarveDex.Wpf.Extensions.ObservableCollections;
 using Autodesk.Revit.DB;
-using static GarveDex.Common._32Bit.ExternalMethodUtils;
 
 namespace GarveDex.Revit.FramingExtensions4D.Forms;
 
