@@ -5,6 +5,7 @@ using GarveDex.ElementExtentions;
 using GarveDex.Global;
 using GarveDex.Revit.Extentions.InsertElements;
 using GarveDex.Revit.Extentions.Utilities;
+using GarveDex.Revit.FramingDimensioning.DataAccess.Repositories;
 using GarveDex.Revit.FramingDimensioning.Plugin.Providers;
 using GarveDex.Revit.FloorPlus.Commands;
 using GarveDex.Revit.FloorPlus.Commands.Workshop;
@@ -17,6 +18,7 @@ using GarveDex.Revit.FramingExtensions4D.Classes.Library;
 using GarveDex.Revit.FramingExtensions4D.Classes.Mark.Numbering;
 using GarveDex.Revit.FramingExtensions4D.Classes.Split;
 using GarveDex.Revit.FramingExtensions4D.Classes.Utils;
+using GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.Managers.xx;
 using GarveDex.Revit.FramingExtensions4D.Forms.PartConfiguration.VM;
 using GarveDex.Revit.FramingExtensions4D.Classes.Views.MakeshiftAssembly;
 using GarveDex.Revit.FramingExtensions4D.SortMark.BuisnessLogic;
@@ -66,6 +68,7 @@ namespace GarveDex.Revit.FloorPlus
                     case nameof(cOpenLibrary): result = OpenLibrary(); break;
                     case nameof(cSheathingConfigurationForm): result = SheathingConfigurationVM.ShowPartConfigurationWindow(UiApp); break;
                     case nameof(cNonSheathingPartConfigurationForm): result = PartConfigurationVM.ShowPartConfigurationWindow(UiApp); break;
+                    case nameof(cCreateDetailViews): result = CreateDetailViews(uiDoc); break;
                     case nameof(cPurgeFreeDetailViews):
                         new DetailViewMakeshiftAssemblyPurger(uiDoc.Document).PurgeViewsWithNoHost(DetailViewMakeshiftAssemblyUtils.GroupMakeshiftViewsByHost(uiDoc.Document), true);
                         result = Result.Succeeded;
@@ -80,6 +83,22 @@ namespace GarveDex.Revit.FloorPlus
                 GlobalTransaction.CommitOnlyTransaction();
                 FloorToolIdentity.UnSetStaticFields();
             }
+        }
+
+        /// <summary>
+        /// Makes and updates the free detail views of the hosts that the user picks (framed or not), by the workshop
+        /// configuration of the assemblies, each view linked to its host.
+        /// </summary>
+        private Result CreateDetailViews(UIDocument uiDoc)
+        {
+            var hosts = DetailViewMakeshiftAssemblyUtils.GetFrameHosts(uiDoc);
+            if (hosts.Count == 0)
+                return Result.Cancelled;
+            var configuration = new FrameAssemblyConfigurationSystem(UiApp).GetAssemblyConfigFramingTools(hosts) as DefaultWorkShopmanager;
+            return configuration == null
+                ? Result.Cancelled
+                : new DetailViewMakeshiftAssemblyUpdater(UiApp, configuration, null, GlobalTransaction.Transaction,
+                    SmartDimensionsAvailableParametersProvider.Create(uiDoc.Document)).UpdateVirtualAssemblies(hosts);
         }
 
         /// <summary>

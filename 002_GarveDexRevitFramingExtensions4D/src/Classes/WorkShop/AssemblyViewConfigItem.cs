@@ -333,8 +333,9 @@ private TaggingConfigItem _taggingTemplate;
 	        set
 	        {
 				// A free view exists only for section view types. For any other type the flag is
-				// forced false whatever value is given.
-				if (AssemblyViewTypeUtiltes.IsSectionView(AssemblieViewType))
+				// forced false whatever value is given; a value read from a file (before its view
+				// type, which follows it there) is kept.
+				if (IsDeserializing || AssemblyViewTypeUtiltes.IsSectionView(AssemblieViewType))
 				{
 					if (value)
 					{

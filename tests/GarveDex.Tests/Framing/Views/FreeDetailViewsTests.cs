@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using Autodesk.Revit.DB.ExtensibleStorage;
 using Autodesk.Revit.DB.Structure;
@@ -19,6 +20,7 @@ using GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 using GarveDex.Revit.FramingExtensions4D.Classes.Views.MakeshiftAssembly;
 using GarveDex.Revit.FramingExtensions4D.Classes.WorkShop;
 using GarveDex.Tests.SortAndCope;
+using GarveDex.Utilities.AppDomainUtils;
 using Xunit;
 
 namespace GarveDex.Tests.Framing.Views;
@@ -135,5 +137,38 @@ public class FreeDetailViewsTests
         Assert.True(box.Max.IsAlmostEqualTo(new XYZ(6, 5, 1.25)), box.Max.ToString());
         Assert.True(box.Transform.Origin.IsAlmostEqualTo(new XYZ(5, 0, 4)), box.Transform.Origin.ToString());
         Assert.True(box.Transform.BasisZ.IsAlmostEqualTo(wall.Orientation.Negate()));
+    }
+
+    [Fact]
+    public void CreateDetailViewsMakesThePickedHostsFreeDetailViewsByTheWorkshopConfigurationLinkedToTheHost()
+    {
+        var folder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+        ConfigAppDomain.SetValue("ApplicationData_ProductH40", folder);
+        try
+        {
+            Directory.CreateDirectory(GLOBAL_PARAMETERS.GetWorkshopDrawingConfigurationPath());
+            var configuration = new DefaultWorkShopmanager { ConfigurationName = "Frames", AssemblyViewsConfig = new AssemblyViewConfig() };
+            configuration.AssemblyViewsConfig.AssemblyViewConfigItems = new List<AssemblyViewConfigItem>
+            {
+                new AssemblyViewConfigItem(RevitAssemblyViewType.Front, false, "Front", true) { LayerType = FrameLayerType.Frame }
+            };
+            ApplicationData.SerializeXmlWithPath(configuration, Path.Combine(GLOBAL_PARAMETERS.GetWorkshopDrawingConfigurationPath(), "Frames.xml"));
+            var wall = Wall();
+            StoredLayerFrames.StoreOn(wall, null, new HostObjectLayerForConfig { LayerIndex = 0, Width = 0.5, FramingLayerType = FrameLayerType.Frame });
+            _model.Document.Add(new ViewFamilyType { ViewFamily = ViewFamily.Detail });
+            _model.UiApp.ActiveUIDocument.Selection.AddPick(wall.Id);
+
+            var core = new Core { UiApp = _model.UiApp, Action = nameof(cCreateDetailViews), TransactionName = nameof(cCreateDetailViews) };
+            core.StartProtected();
+
+            Assert.Equal(Result.Succeeded, core.Result);
+            Assert.Equal(ViewType.Detail, Assert.Single(DetailViewMakeshiftAssemblyUtils.GetHostViews(wall)).ViewType);
+        }
+        finally
+        {
+            ConfigAppDomain.SetValue("ApplicationData_ProductH40", null);
+            if (Directory.Exists(folder))
+                Directory.Delete(folder, true);
+        }
     }
 }
