@@ -31,7 +31,13 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing
                 {
                     FrameHostUniqueId = frameHost.UniqueId,
                     InitialConfigurationName = (framingConfiguration as FrameConfigurationInfo)?.ConfigurationName,
-                    FrameV = frameHost.Fv
+                    FrameV = frameHost.Fv,
+                    StudSpacingType = framingConfiguration.DefaultVerticalStudsInfo.StudSpacingType,
+                    FirstStudSpacingType = framingConfiguration.DefaultVerticalStudsInfo.FirstStudSpacingType,
+                    Spacing = framingConfiguration.DefaultVerticalStudsInfo.Spacing,
+                    DGL1 = framingConfiguration.DefaultVerticalStudsInfo.DGL1,
+                    DGR1 = framingConfiguration.DefaultVerticalStudsInfo.DGR1,
+                    SameStartEndOffset = framingConfiguration.DefaultVerticalStudsInfo.SameStartEndOffset
                 }
             })
         {
