@@ -32,6 +32,8 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing
                     FrameHostUniqueId = frameHost.UniqueId,
                     InitialConfigurationName = (framingConfiguration as FrameConfigurationInfo)?.ConfigurationName,
                     FrameV = frameHost.Fv,
+                    ToolsSettings = framingConfiguration.DefaultWallFrame.ToolsSettings,
+                    Filter = framingConfiguration.DefaultWallFrame.Filter,
                     StudSpacingType = framingConfiguration.DefaultVerticalStudsInfo.StudSpacingType,
                     FirstStudSpacingType = framingConfiguration.DefaultVerticalStudsInfo.FirstStudSpacingType,
                     Spacing = framingConfiguration.DefaultVerticalStudsInfo.Spacing,

@@ -66,6 +66,7 @@ public class FrameLayersTests : IDisposable
         config.DefaultCommonFramingSettings.TypeUID = typeUid;
         config.DefaultCommonFramingSettings.Width = 0.15;
         config.DefaultVerticalStudsInfo.Spacing = 2;
+        config.DefaultWallFrame.ToolsSettings.AllowFirstLastSpacingBiggerThenStudSpacing = true;
         config.Persist(name);
     }
 
@@ -103,6 +104,7 @@ public class FrameLayersTests : IDisposable
         Assert.Equal(new[] { 0.075, 9.925 }, Xs(frame.SideSegments));
         Assert.Equal(new[] { 2.0, 4, 6, 8 }, Xs(frame.VerticalSegmentGroups.Single().Segments));
         Assert.Equal(2.0, frame.CommonWallFrameInfo.Spacing);
+        Assert.True(frame.CommonWallFrameInfo.ToolsSettings.AllowFirstLastSpacingBiggerThenStudSpacing);
         var bottomPlate = Assert.Single(frame.BottomLeftProfileSegmentGroup.Segments.Single().ProfileCurve.FramingBeamsMngr.FramingBeams);
         Assert.Single(frame.TopLeftProfileSegmentGroup.Segments.Single().ProfileCurve.FramingBeamsMngr.FramingBeams);
         var elements = frame.GetAllFrameBeams(_model.Document);
