@@ -10,6 +10,7 @@ using GarveDex.Revit.FramingDimensioning.Plugin.Providers;
 using GarveDex.Revit.FloorPlus.Commands;
 using GarveDex.Revit.FloorPlus.Commands.Workshop;
 using GarveDex.Revit.FramingExtensions4D;
+using GarveDex.Revit.FramingExtensions4D.Classes.Analysis.Frame.IdenticalHosts;
 using GarveDex.Revit.FramingExtensions4D.Classes.Assembly;
 using GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 using GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices.Cut;
@@ -59,6 +60,7 @@ namespace GarveDex.Revit.FloorPlus
                     case nameof(Commands.Frame.cFrameAllAditionalLayers): result = new MultiHostFramingService(uiDoc).FrameLayers(FrameLayerTypeUtils.GetAllLayersToFrame().Where(x => x != FrameLayerType.Frame).ToArray()); break;
                     case nameof(cFrameNailerLayers): result = new MultiHostFramingService(uiDoc).FrameLayers(FrameLayerType.Nailer); break;
                     case nameof(cFrameSidingLayers): result = new MultiHostFramingService(uiDoc).FrameLayers(FrameLayerType.Siding, FrameLayerType.VerticalSiding); break;
+                    case nameof(Commands.IdenticalHosts.cFrameSimilarAllLayers): result = SimilarHostFramer.PromptToFrameIdentical(uiDoc, TransactionName, true); break;
                     case nameof(cUpdateFrame): result = new MultiHostFrameUpdater(uiDoc).UpdateFrame(); break;
                     case nameof(cCopyAndAddToFrame): result = CopyToFrameService.CopyAndAddToFrame(uiDoc); break;
                     case nameof(cAddCopiedElementToFrame): result = CopyToFrameService.AddCopiedElement(uiDoc, true); break;

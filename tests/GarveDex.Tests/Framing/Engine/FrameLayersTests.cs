@@ -8,6 +8,7 @@ using Autodesk.Revit.UI;
 using GarveDex.Revit.FloorPlus;
 using GarveDex.Revit.FloorPlus.Commands;
 using GarveDex.Revit.FloorPlus.Commands.Frame;
+using GarveDex.Revit.FloorPlus.Commands.IdenticalHosts;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Config;
@@ -44,12 +45,7 @@ public class FrameLayersTests : IDisposable
             new(0.1, MaterialFunctionAssignment.None, ElementId.InvalidElementId),
             new(0.8, MaterialFunctionAssignment.Structure, ElementId.InvalidElementId)
         }));
-        _floor = new Floor { Category = Category.GetCategory(doc, BuiltInCategory.OST_Floors) };
-        _floor.SetTypeId(type.Id);
-        var corners = new[] { new XYZ(0, 0, 0), new XYZ(10, 0, 0), new XYZ(10, 6, 0), new XYZ(0, 6, 0) };
-        _floor.Geometry.Add(GeometryCreationUtilities.CreateExtrusionGeometry(
-            new[] { CurveLoop.Create(corners.Select((p, i) => (Curve)Line.CreateBound(p, corners[(i + 1) % 4])).ToList()) }, XYZ.BasisZ, 0.9));
-        doc.Add(_floor);
+        _floor = NewFloor(type, 0);
 
         Configuration("Floor", ConfigurationType.Wood, _joist.UniqueId);
         Configuration("Nailer", ConfigurationType.WoodNailer, _joist.UniqueId);
@@ -57,6 +53,16 @@ public class FrameLayersTests : IDisposable
         (links.LayerInfo[0].FramingLayerType, links.LayerInfo[0].ConfigurationName) = (FrameLayerType.Nailer, "Nailer");
         (links.LayerInfo[1].FramingLayerType, links.LayerInfo[1].ConfigurationName) = (FrameLayerType.Frame, "Floor");
         File.WriteAllText(HostObjectAttrbutesAndLayerInfo.GetLinksPath(), Serializer.SerializeXml(new List<HostObjectAttrbutesAndLayerInfo> { links }));
+    }
+
+    private Floor NewFloor(FloorType type, double x, double length = 10)
+    {
+        var floor = new Floor { Category = Category.GetCategory(_model.Document, BuiltInCategory.OST_Floors) };
+        floor.SetTypeId(type.Id);
+        var corners = new[] { new XYZ(x, 0, 0), new XYZ(x + length, 0, 0), new XYZ(x + length, 6, 0), new XYZ(x, 6, 0) };
+        floor.Geometry.Add(GeometryCreationUtilities.CreateExtrusionGeometry(
+            new[] { CurveLoop.Create(corners.Select((p, i) => (Curve)Line.CreateBound(p, corners[(i + 1) % 4])).ToList()) }, XYZ.BasisZ, 0.9));
+        return _model.Document.Add(floor);
     }
 
     private static void Configuration(string name, ConfigurationType kind, string typeUid)
@@ -147,5 +153,23 @@ public class FrameLayersTests : IDisposable
 
         Assert.Empty(TotalFrameUtils.GetTotalFramesFromElement(_floor));
         Assert.Empty(_model.Document.Elements.OfType<FamilyInstance>());
+    }
+
+    [Fact]
+    public void FramingSimilarFloorsCopiesTheFramesToTheFloorOfTheSameTypeAndSize()
+    {
+        var type = (FloorType)_model.Document.GetElement(_floor.GetTypeId());
+        var similar = NewFloor(type, 20);
+        NewFloor(type, 40, 8);
+
+        Assert.Equal(Result.Succeeded, Run(nameof(cFrameSimilarAllLayers)));
+
+        var source = TotalFrameUtils.GetTotalFramesFromElement(_floor);
+        var copies = TotalFrameUtils.GetTotalFramesFromElement(similar);
+        Assert.Equal(new[] { 0, 1 }, copies.Select(x => x.LayerInfo.MainLayer.LayerIndex).OrderBy(x => x));
+        var joists = Xs(copies.Single(x => x.LayerInfo.MainLayer.LayerIndex == 1).VerticalSegmentGroups.Single().Segments);
+        Assert.Equal(new[] { 22.0, 24, 26, 28 }, joists);
+        Assert.Equal(source.Sum(x => x.GetAllFrameBeams(_model.Document).Count), copies.Sum(x => x.GetAllFrameBeams(_model.Document).Count));
+        Assert.Equal(32, _model.Document.Elements.OfType<FamilyInstance>().Count());
     }
 }

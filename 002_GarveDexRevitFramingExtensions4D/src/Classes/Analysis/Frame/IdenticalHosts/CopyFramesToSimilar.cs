@@ -1,0 +1,76 @@
+using System.Collections.Generic;
+using System.Linq;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.UI;
+using GarveDex.CompoundStructureExtensions.Classes;
+using GarveDex.ProgressBar;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses;
+using GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
+using GarveDex.Revit.FramingExtensions4D.Classes.Profile;
+using GarveDex.Revit.FramingExtensions4D.Classes.Selection;
+using GarveDex.Revit.FramingExtensions4D.Frame.Layers;
+using GarveDex.Utilities.SerializationUtils;
+
+namespace GarveDex.Revit.FramingExtensions4D.Classes.Analysis.Frame.IdenticalHosts
+{
+    /// <summary>
+    /// Copies the frames of a host to the hosts like it: of its kind and type, with a profile as long and as high.
+    /// Each frame's elements are copied to the same place on the other host (moved and turned with it), and the
+    /// frame is stored on that host with its copied elements, in place of its frame of the same layer.
+    /// </summary>
+    public static class CopyFramesToSimilar
+    {
+        public static Result CopyToSimilar(WallAndFrames framesFrom, UIDocument uiDoc, string progressCaption, CopyFrameOptions options)
+        {
+            var source = framesFrom?.FrameHost;
+            var from = source == null ? null : Profile(source);
+            if (from == null)
+            {
+                return Result.Cancelled;
+            }
+
+            var frames = options.AllLayers ? WallAndFrames.Get(source).Frames : framesFrom.Frames;
+            Progress.SetStatus(progressCaption);
+            foreach (var host in new FilteredElementCollector(uiDoc.Document).OfClass(source.DirectFrameHost.GetType()).OfType<HostObject>()
+                         .Where(x => x.Id != source.DirectFrameHost.Id && x.GetTypeId() == source.DirectFrameHost.GetTypeId()))
+            {
+                var target = new FramingHost(host);
+                var to = Profile(target);
+                if (to != null && System.Math.Abs(to.BottomLine.Length - from.BottomLine.Length) < 1e-6 && System.Math.Abs(to.Height - from.Height) < 1e-6)
+                {
+                    frames.ForEach(frame => CopyFrame(frame, target, from, to));
+                }
+            }
+
+            return Result.Succeeded;
+        }
+
+        private static HostObjectProfileInLayer Profile(FramingHost host)
+        {
+            var profile = HostObjectProfileInLayer.Create(host, new CompoundStructureLayerInfo(), FrameLayerType.Frame);
+            return profile.ValidateSingleSides() ? profile : null;
+        }
+
+        private static void CopyFrame(TotalFrame frame, FramingHost target, HostObjectProfileInLayer from, HostObjectProfileInLayer to)
+        {
+            var doc = target.Document;
+            WallAndFrames.Get(target).Frames.Where(x => x.LayerInfo?.MainLayer?.EqualsTo(frame.LayerInfo?.MainLayer) == true).ToList()
+                .ForEach(x => x.DeleteFrameFrom(target));
+            var layer = TotalFrameUtils.GetLayerFramesInfo(TotalFrameUtils.GetFramesMap(target.DirectFrameHost)).AddUpdate(frame.LayerInfo.MainLayer.CloneObjectByXmlSerialization());
+            var xml = Serializer.SerializeXml(frame);
+            var angle = from.BottomLine.Direction.AngleOnPlaneTo(to.BottomLine.Direction, XYZ.BasisZ);
+            foreach (var beam in frame.GetAllFrameBeams(doc))
+            {
+                var copy = doc.GetElement(ElementTransformUtils.CopyElements(doc, new List<ElementId> { beam.Id }, to.BottomLine.GetEndPoint(0) - from.BottomLine.GetEndPoint(0)).Single());
+                if (System.Math.Abs(angle) > 1e-9)
+                {
+                    ElementTransformUtils.RotateElement(doc, copy.Id, Line.CreateBound(to.BottomLine.GetEndPoint(0), to.BottomLine.GetEndPoint(0) + XYZ.BasisZ), angle);
+                }
+                StudInfo.PersistOn(copy, target.UniqueId, layer.Number.ToString());
+                xml = xml.Replace(beam.UniqueId, copy.UniqueId);
+            }
+
+            ((TotalFrame)Serializer.DeserializeXml(xml, typeof(TotalFrame))).PersistOn(target, layer);
+        }
+    }
+}
