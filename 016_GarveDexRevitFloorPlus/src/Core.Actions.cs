@@ -58,6 +58,7 @@ namespace GarveDex.Revit.FloorPlus
                     case nameof(cFrameWallEnds): result = new MultiHostFramingService(uiDoc).FrameLayers(FrameLayerType.Frame); break;
                     case nameof(Commands.Frame.cFrameAllLayers): result = new MultiHostFramingService(uiDoc).FrameLayers(FrameLayerTypeUtils.GetAllLayersToFrame()); break;
                     case nameof(Commands.Frame.cFrameAllAditionalLayers): result = new MultiHostFramingService(uiDoc).FrameLayers(FrameLayerTypeUtils.GetAllLayersToFrame().Where(x => x != FrameLayerType.Frame).ToArray()); break;
+                    case nameof(cAddSecondaryFrame): result = new MultiHostFramingService(uiDoc).FrameLayers(FrameLayerType.SecondaryFrame); break;
                     case nameof(cFrameNailerLayers): result = new MultiHostFramingService(uiDoc).FrameLayers(FrameLayerType.Nailer); break;
                     case nameof(cFrameSidingLayers): result = new MultiHostFramingService(uiDoc).FrameLayers(FrameLayerType.Siding, FrameLayerType.VerticalSiding); break;
                     case nameof(Commands.IdenticalHosts.cFrameSimilarAllLayers): result = SimilarHostFramer.PromptToFrameIdentical(uiDoc, TransactionName, true); break;

@@ -120,6 +120,7 @@ public class FrameLayersTests : IDisposable
     [InlineData(nameof(cFrameWallEnds), new[] { 1 })]
     [InlineData(nameof(cFrameNailerLayers), new[] { 0 })]
     [InlineData(nameof(cFrameSidingLayers), new int[0])]
+    [InlineData(nameof(cAddSecondaryFrame), new int[0])]
     [InlineData(nameof(Revit.FloorPlus.Commands.Frame.cFrameAllLayers), new[] { 0, 1 })]
     [InlineData(nameof(Revit.FloorPlus.Commands.Frame.cFrameAllAditionalLayers), new[] { 0 })]
     public void EachFramingCommandFramesTheLayersOfItsKinds(string action, int[] framedLayers)
