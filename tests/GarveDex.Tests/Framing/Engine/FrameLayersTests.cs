@@ -12,6 +12,9 @@ using GarveDex.Revit.FloorPlus.Commands.IdenticalHosts;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Config;
+using GarveDex.Revit.FramingExtensions4D;
+using GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
+using GarveDex.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.Model;
 using GarveDex.Revit.FramingExtensions4D.Classes.XmlConfigurations;
 using GarveDex.Revit.FramingExtensions4D.Frame.Layers;
 using GarveDex.Tests.SortAndCope;
@@ -49,10 +52,7 @@ public class FrameLayersTests : IDisposable
 
         Configuration("Floor", ConfigurationType.Wood, _joist.UniqueId);
         Configuration("Nailer", ConfigurationType.WoodNailer, _joist.UniqueId);
-        var links = new HostObjectAttrbutesAndLayerInfo(type);
-        (links.LayerInfo[0].FramingLayerType, links.LayerInfo[0].ConfigurationName) = (FrameLayerType.Nailer, "Nailer");
-        (links.LayerInfo[1].FramingLayerType, links.LayerInfo[1].ConfigurationName) = (FrameLayerType.Frame, "Floor");
-        File.WriteAllText(HostObjectAttrbutesAndLayerInfo.GetLinksPath(), Serializer.SerializeXml(new List<HostObjectAttrbutesAndLayerInfo> { links }));
+        Link(type, (FrameLayerType.Nailer, "Nailer"), (FrameLayerType.Frame, "Floor"));
     }
 
     private Floor NewFloor(FloorType type, double x, double length = 10)
@@ -65,13 +65,25 @@ public class FrameLayersTests : IDisposable
         return _model.Document.Add(floor);
     }
 
-    private static void Configuration(string name, ConfigurationType kind, string typeUid)
+    private readonly List<HostObjectAttrbutesAndLayerInfo> _links = new();
+
+    private void Link(HostObjAttributes type, params (FrameLayerType Kind, string Configuration)[] layers)
+    {
+        var links = new HostObjectAttrbutesAndLayerInfo(type);
+        for (var i = 0; i < layers.Length; i++)
+            (links.LayerInfo[i].FramingLayerType, links.LayerInfo[i].ConfigurationName) = layers[i];
+        _links.Add(links);
+        File.WriteAllText(HostObjectAttrbutesAndLayerInfo.GetLinksPath(), Serializer.SerializeXml(_links));
+    }
+
+    private static void Configuration(string name, ConfigurationType kind, string typeUid, Action<FrameConfigurationInfo> more = null)
     {
         var config = new FrameConfigurationInfo();
         config.DefaultCommonFramingSettings.ConfigType = kind;
         config.DefaultCommonFramingSettings.TypeUID = typeUid;
         config.DefaultCommonFramingSettings.Width = 0.15;
         config.DefaultVerticalStudsInfo.Spacing = 2;
+        more?.Invoke(config);
         config.Persist(name);
     }
 
@@ -172,5 +184,43 @@ public class FrameLayersTests : IDisposable
         Assert.Equal(new[] { 22.0, 24, 26, 28 }, joists);
         Assert.Equal(source.Sum(x => x.GetAllFrameBeams(_model.Document).Count), copies.Sum(x => x.GetAllFrameBeams(_model.Document).Count));
         Assert.Equal(32, _model.Document.Elements.OfType<FamilyInstance>().Count());
+    }
+
+    [Fact]
+    public void AWallsLayerIsFramedAlongItsLineInTheLayerFromTheFirstStudsOffsetWithTheBlocksPlates()
+    {
+        var doc = _model.Document;
+        var type = doc.Add(new WallType());
+        type.SetCompoundStructure(CompoundStructure.CreateSimpleCompoundStructure(new List<CompoundStructureLayer>
+        {
+            new(0.1, MaterialFunctionAssignment.None, ElementId.InvalidElementId),
+            new(0.5, MaterialFunctionAssignment.Structure, ElementId.InvalidElementId)
+        }));
+        Configuration("Wall", ConfigurationType.Wood, _joist.UniqueId, config =>
+        {
+            config.DefaultVerticalStudsInfo.DGL1 = 1.2;
+            config.TopPlateSettings.Block.Definition.Items.Add(new CustomJoinItem { JoinItemDefinition = new JoinItemDefinition { Count = 2, Width = 0.2 } });
+        });
+        Link(type, (FrameLayerType.Sheeting, null), (FrameLayerType.Frame, "Wall"));
+        var wall = new Wall { Location = new LocationCurve(Line.CreateBound(XYZ.Zero, new XYZ(0, 10, 0))) };
+        wall.SetTypeId(type.Id);
+        wall.AddParameter(new Parameter(BuiltInParameter.WALL_USER_HEIGHT_PARAM, StorageType.Double, 8.0));
+        doc.Add(wall);
+        var tool = GLOBAL_STATE.FRAME_HOST_TYPE;
+        GLOBAL_STATE.FRAME_HOST_TYPE = FrameHostType.WallFrame;
+        try
+        {
+            new MultiHostFramingService(_model.UiApp.ActiveUIDocument).FrameHostObjects(new List<FramingHost> { new(wall) }, FrameLayerType.Frame);
+        }
+        finally
+        {
+            GLOBAL_STATE.FRAME_HOST_TYPE = tool;
+        }
+
+        var frame = Assert.Single(TotalFrameUtils.GetTotalFramesFromElement(wall));
+        var studs = frame.VerticalSegmentGroups.Single().Segments.Select(x => Start(x.ProfileCurve.FramingBeamsMngr.FramingBeams.Single())).ToList();
+        Assert.Equal(new[] { 1.2, 3.2, 5.2, 7.2, 9.2 }, studs.Select(p => Math.Round(p.Y, 3)));
+        Assert.All(studs, p => Assert.True(new XYZ(0.05, p.Y, 0.15).IsAlmostEqualTo(p)));
+        Assert.Equal(new[] { 7.9, 7.7 }, frame.TopLeftProfileSegmentGroup.Segments.Single().ProfileCurve.FramingBeamsMngr.FramingBeams.Select(x => Math.Round(Start(x).Z, 3)));
     }
 }
