@@ -25,6 +25,10 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig
         [System.Xml.Serialization.XmlIgnore]
         public OriginalTypeInfoNotFoundInCurrentProject OriginallyNotFoundInProject { get; set; }
 
+        /// <summary>Whether the dialog's last check found the type in the project.</summary>
+        [System.Xml.Serialization.XmlIgnore]
+        public bool IsTypeFoundInCurrentProject { get; set; }
+
         /// <summary>
         /// The type in the document: found by its unique id, else by family and type name; null when the document
         /// doesn't hold it.
@@ -37,5 +41,8 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig
             return new FilteredElementCollector(doc).OfClass(typeof(FamilySymbol)).Cast<FamilySymbol>()
                 .FirstOrDefault(x => x.Name == TypeName && x.FamilyName == TypeFamilyName);
         }
+
+        /// <summary>The framing type of the group in the document (as <see cref="GetDefaultSymbol"/> finds it).</summary>
+        public FamilySymbol GetFramingSymbol(Document doc, double layerWidth) => GetDefaultSymbol(doc, layerWidth);
     }
 }
