@@ -20,7 +20,8 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing
     public partial class WallFramingManager
     {
         /// <summary>
-        /// The manager that frames the layer of the host anew with the framing configuration.
+        /// The manager that frames the layer of the host anew with the framing configuration; the frame keeps the
+        /// configuration's stud layout as its own.
         /// </summary>
         public WallFramingManager(FramingHost frameHost, CompoundStructureLayerInfo layer, DefaultFrameInfo framingConfiguration)
             : this(frameHost, new TotalFrame
@@ -31,7 +32,13 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing
                 {
                     FrameHostUniqueId = frameHost.UniqueId,
                     InitialConfigurationName = (framingConfiguration as FrameConfigurationInfo)?.ConfigurationName,
-                    FrameV = frameHost.Fv
+                    FrameV = frameHost.Fv,
+                    StudSpacingType = framingConfiguration.DefaultVerticalStudsInfo.StudSpacingType,
+                    FirstStudSpacingType = framingConfiguration.DefaultVerticalStudsInfo.FirstStudSpacingType,
+                    Spacing = framingConfiguration.DefaultVerticalStudsInfo.Spacing,
+                    DGL1 = framingConfiguration.DefaultVerticalStudsInfo.DGL1,
+                    DGR1 = framingConfiguration.DefaultVerticalStudsInfo.DGR1,
+                    SameStartEndOffset = framingConfiguration.DefaultVerticalStudsInfo.SameStartEndOffset
                 }
             })
         {
@@ -45,7 +52,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing
 
         /// <summary>
         /// Frames the layer: a bottom and a top row of plates along the layer, a stud at each end, and studs between
-        /// them from the start at the configuration's spacing (the first at its left offset, DGL1, where it has one),
+        /// them from the start at the frame's spacing (the first at its left offset, DGL1, where it has one),
         /// all family instances of the configured types; the frame is stored on the host under the layer's keys.
         /// Where the document lacks a configured type the user is told (once a frame) and nothing is made.
         /// </summary>
@@ -88,9 +95,10 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing
                 Stud(new EndFrameSegment(), studSymbol, level, studBottom, half, studHeight, 0, FrameSide.Left),
                 Stud(new EndFrameSegment(), studSymbol, level, studBottom, length - half, studHeight, 1, FrameSide.Right)
             };
-            var group = new VerticalFrameSegmentGroup(FrameSide.Left, 0) { DG = studs.Spacing };
-            var at = studs.DGL1 > 0 ? studs.DGL1 : studs.Spacing;
-            for (var number = 1; studs.Spacing > 0 && at < length - 2 * half; at += studs.Spacing, number++)
+            var layout = Frame.CommonWallFrameInfo;
+            var group = new VerticalFrameSegmentGroup(FrameSide.Left, 0) { DG = layout.Spacing };
+            var at = layout.DGL1 > 0 ? layout.DGL1 : layout.Spacing;
+            for (var number = 1; layout.Spacing > 0 && at < length - 2 * half; at += layout.Spacing, number++)
             {
                 group.Segments.Add(Stud(new VerticalFrameSegment(), studSymbol, level, studBottom, at, studHeight, number, FrameSide.Left));
             }

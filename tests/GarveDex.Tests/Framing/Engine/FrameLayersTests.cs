@@ -120,6 +120,7 @@ public class FrameLayersTests : IDisposable
         Assert.Equal((1, FrameLayerType.Frame), (frame.LayerInfo.MainLayer.LayerIndex, frame.LayerInfo.MainLayer.FramingLayerType));
         Assert.Equal(new[] { 0.075, 9.925 }, Xs(frame.SideSegments));
         Assert.Equal(new[] { 2.0, 4, 6, 8 }, Xs(frame.VerticalSegmentGroups.Single().Segments));
+        Assert.Equal(2, frame.CommonWallFrameInfo.Spacing);
         var bottomPlate = Assert.Single(frame.BottomLeftProfileSegmentGroup.Segments.Single().ProfileCurve.FramingBeamsMngr.FramingBeams);
         Assert.Single(frame.TopLeftProfileSegmentGroup.Segments.Single().ProfileCurve.FramingBeamsMngr.FramingBeams);
         var elements = frame.GetAllFrameBeams(_model.Document);
