@@ -8,9 +8,13 @@ using Autodesk.Revit.UI;
 using GarveDex.Revit.FloorPlus;
 using GarveDex.Revit.FloorPlus.Commands;
 using GarveDex.Revit.FloorPlus.Commands.Frame;
+using GarveDex.Revit.FloorPlus.Commands.IdenticalHosts;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Config;
+using GarveDex.Revit.FramingExtensions4D;
+using GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
+using GarveDex.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.Model;
 using GarveDex.Revit.FramingExtensions4D.Classes.XmlConfigurations;
 using GarveDex.Revit.FramingExtensions4D.Frame.Layers;
 using GarveDex.Tests.SortAndCope;
@@ -44,28 +48,42 @@ public class FrameLayersTests : IDisposable
             new(0.1, MaterialFunctionAssignment.None, ElementId.InvalidElementId),
             new(0.8, MaterialFunctionAssignment.Structure, ElementId.InvalidElementId)
         }));
-        _floor = new Floor { Category = Category.GetCategory(doc, BuiltInCategory.OST_Floors) };
-        _floor.SetTypeId(type.Id);
-        var corners = new[] { new XYZ(0, 0, 0), new XYZ(10, 0, 0), new XYZ(10, 6, 0), new XYZ(0, 6, 0) };
-        _floor.Geometry.Add(GeometryCreationUtilities.CreateExtrusionGeometry(
-            new[] { CurveLoop.Create(corners.Select((p, i) => (Curve)Line.CreateBound(p, corners[(i + 1) % 4])).ToList()) }, XYZ.BasisZ, 0.9));
-        doc.Add(_floor);
+        _floor = NewFloor(type, 0);
 
         Configuration("Floor", ConfigurationType.Wood, _joist.UniqueId);
         Configuration("Nailer", ConfigurationType.WoodNailer, _joist.UniqueId);
-        var links = new HostObjectAttrbutesAndLayerInfo(type);
-        (links.LayerInfo[0].FramingLayerType, links.LayerInfo[0].ConfigurationName) = (FrameLayerType.Nailer, "Nailer");
-        (links.LayerInfo[1].FramingLayerType, links.LayerInfo[1].ConfigurationName) = (FrameLayerType.Frame, "Floor");
-        File.WriteAllText(HostObjectAttrbutesAndLayerInfo.GetLinksPath(), Serializer.SerializeXml(new List<HostObjectAttrbutesAndLayerInfo> { links }));
+        Link(type, (FrameLayerType.Nailer, "Nailer"), (FrameLayerType.Frame, "Floor"));
     }
 
-    private static void Configuration(string name, ConfigurationType kind, string typeUid)
+    private Floor NewFloor(FloorType type, double x, double length = 10)
+    {
+        var floor = new Floor { Category = Category.GetCategory(_model.Document, BuiltInCategory.OST_Floors) };
+        floor.SetTypeId(type.Id);
+        var corners = new[] { new XYZ(x, 0, 0), new XYZ(x + length, 0, 0), new XYZ(x + length, 6, 0), new XYZ(x, 6, 0) };
+        floor.Geometry.Add(GeometryCreationUtilities.CreateExtrusionGeometry(
+            new[] { CurveLoop.Create(corners.Select((p, i) => (Curve)Line.CreateBound(p, corners[(i + 1) % 4])).ToList()) }, XYZ.BasisZ, 0.9));
+        return _model.Document.Add(floor);
+    }
+
+    private readonly List<HostObjectAttrbutesAndLayerInfo> _links = new();
+
+    private void Link(HostObjAttributes type, params (FrameLayerType Kind, string Configuration)[] layers)
+    {
+        var links = new HostObjectAttrbutesAndLayerInfo(type);
+        for (var i = 0; i < layers.Length; i++)
+            (links.LayerInfo[i].FramingLayerType, links.LayerInfo[i].ConfigurationName) = layers[i];
+        _links.Add(links);
+        File.WriteAllText(HostObjectAttrbutesAndLayerInfo.GetLinksPath(), Serializer.SerializeXml(_links));
+    }
+
+    private static void Configuration(string name, ConfigurationType kind, string typeUid, Action<FrameConfigurationInfo> more = null)
     {
         var config = new FrameConfigurationInfo();
         config.DefaultCommonFramingSettings.ConfigType = kind;
         config.DefaultCommonFramingSettings.TypeUID = typeUid;
         config.DefaultCommonFramingSettings.Width = 0.15;
         config.DefaultVerticalStudsInfo.Spacing = 2;
+        more?.Invoke(config);
         config.Persist(name);
     }
 
@@ -102,7 +120,7 @@ public class FrameLayersTests : IDisposable
         Assert.Equal((1, FrameLayerType.Frame), (frame.LayerInfo.MainLayer.LayerIndex, frame.LayerInfo.MainLayer.FramingLayerType));
         Assert.Equal(new[] { 0.075, 9.925 }, Xs(frame.SideSegments));
         Assert.Equal(new[] { 2.0, 4, 6, 8 }, Xs(frame.VerticalSegmentGroups.Single().Segments));
-        Assert.Equal(2.0, frame.CommonWallFrameInfo.Spacing);
+        Assert.Equal(2, frame.CommonWallFrameInfo.Spacing);
         var bottomPlate = Assert.Single(frame.BottomLeftProfileSegmentGroup.Segments.Single().ProfileCurve.FramingBeamsMngr.FramingBeams);
         Assert.Single(frame.TopLeftProfileSegmentGroup.Segments.Single().ProfileCurve.FramingBeamsMngr.FramingBeams);
         var elements = frame.GetAllFrameBeams(_model.Document);
@@ -115,6 +133,7 @@ public class FrameLayersTests : IDisposable
     [InlineData(nameof(cFrameWallEnds), new[] { 1 })]
     [InlineData(nameof(cFrameNailerLayers), new[] { 0 })]
     [InlineData(nameof(cFrameSidingLayers), new int[0])]
+    [InlineData(nameof(cAddSecondaryFrame), new int[0])]
     [InlineData(nameof(Revit.FloorPlus.Commands.Frame.cFrameAllLayers), new[] { 0, 1 })]
     [InlineData(nameof(Revit.FloorPlus.Commands.Frame.cFrameAllAditionalLayers), new[] { 0 })]
     public void EachFramingCommandFramesTheLayersOfItsKinds(string action, int[] framedLayers)
@@ -148,5 +167,61 @@ public class FrameLayersTests : IDisposable
 
         Assert.Empty(TotalFrameUtils.GetTotalFramesFromElement(_floor));
         Assert.Empty(_model.Document.Elements.OfType<FamilyInstance>());
+    }
+
+    [Fact]
+    public void FramingSimilarFloorsCopiesTheFramesToTheFloorOfTheSameTypeAndSize()
+    {
+        var type = (FloorType)_model.Document.GetElement(_floor.GetTypeId());
+        var similar = NewFloor(type, 20);
+        NewFloor(type, 40, 8);
+
+        Assert.Equal(Result.Succeeded, Run(nameof(cFrameSimilarAllLayers)));
+
+        var source = TotalFrameUtils.GetTotalFramesFromElement(_floor);
+        var copies = TotalFrameUtils.GetTotalFramesFromElement(similar);
+        Assert.Equal(new[] { 0, 1 }, copies.Select(x => x.LayerInfo.MainLayer.LayerIndex).OrderBy(x => x));
+        var joists = Xs(copies.Single(x => x.LayerInfo.MainLayer.LayerIndex == 1).VerticalSegmentGroups.Single().Segments);
+        Assert.Equal(new[] { 22.0, 24, 26, 28 }, joists);
+        Assert.Equal(source.Sum(x => x.GetAllFrameBeams(_model.Document).Count), copies.Sum(x => x.GetAllFrameBeams(_model.Document).Count));
+        Assert.Equal(32, _model.Document.Elements.OfType<FamilyInstance>().Count());
+    }
+
+    [Fact]
+    public void AWallsLayerIsFramedAlongItsLineInTheLayerFromTheFirstStudsOffsetWithTheBlocksPlates()
+    {
+        var doc = _model.Document;
+        var type = doc.Add(new WallType());
+        type.SetCompoundStructure(CompoundStructure.CreateSimpleCompoundStructure(new List<CompoundStructureLayer>
+        {
+            new(0.1, MaterialFunctionAssignment.None, ElementId.InvalidElementId),
+            new(0.5, MaterialFunctionAssignment.Structure, ElementId.InvalidElementId)
+        }));
+        Configuration("Wall", ConfigurationType.Wood, _joist.UniqueId, config =>
+        {
+            config.DefaultVerticalStudsInfo.DGL1 = 1.2;
+            config.TopPlateSettings.Block.Definition.Items.Add(new CustomJoinItem { JoinItemDefinition = new JoinItemDefinition { Count = 2, Width = 0.2 } });
+        });
+        Link(type, (FrameLayerType.Sheeting, null), (FrameLayerType.Frame, "Wall"));
+        var wall = new Wall { Location = new LocationCurve(Line.CreateBound(XYZ.Zero, new XYZ(0, 10, 0))) };
+        wall.SetTypeId(type.Id);
+        wall.AddParameter(new Parameter(BuiltInParameter.WALL_USER_HEIGHT_PARAM, StorageType.Double, 8.0));
+        doc.Add(wall);
+        var tool = GLOBAL_STATE.FRAME_HOST_TYPE;
+        GLOBAL_STATE.FRAME_HOST_TYPE = FrameHostType.WallFrame;
+        try
+        {
+            new MultiHostFramingService(_model.UiApp.ActiveUIDocument).FrameHostObjects(new List<FramingHost> { new(wall) }, FrameLayerType.Frame);
+        }
+        finally
+        {
+            GLOBAL_STATE.FRAME_HOST_TYPE = tool;
+        }
+
+        var frame = Assert.Single(TotalFrameUtils.GetTotalFramesFromElement(wall));
+        var studs = frame.VerticalSegmentGroups.Single().Segments.Select(x => Start(x.ProfileCurve.FramingBeamsMngr.FramingBeams.Single())).ToList();
+        Assert.Equal(new[] { 1.2, 3.2, 5.2, 7.2, 9.2 }, studs.Select(p => Math.Round(p.Y, 3)));
+        Assert.All(studs, p => Assert.True(new XYZ(0.05, p.Y, 0.15).IsAlmostEqualTo(p)));
+        Assert.Equal(new[] { 7.9, 7.7 }, frame.TopLeftProfileSegmentGroup.Segments.Single().ProfileCurve.FramingBeamsMngr.FramingBeams.Select(x => Math.Round(Start(x).Z, 3)));
     }
 }
