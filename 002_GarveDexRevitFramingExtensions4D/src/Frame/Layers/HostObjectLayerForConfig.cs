@@ -26,6 +26,13 @@ namespace GarveDex.Revit.FramingExtensions4D.Frame.Layers
                    Math.Abs(Width - other.Width) < 1e-9;
         }
 
+        /// <summary>The layer of the host type's compound structure is this one (its index, function and width).</summary>
+        public bool EqualsTo(GarveDex.CompoundStructureExtensions.Classes.CompoundStructureLayerInfo other)
+        {
+            return other?.Layer != null && LayerIndex == other.LayerIndex && LayerFunction == other.Layer.Function.ToString() &&
+                   Math.Abs(Width - other.Layer.Width) < 1e-9;
+        }
+
         /// <summary>
         /// The keys of a frame's parts in the host's map of frames, one set a framed layer.
         /// </summary>

@@ -23,26 +23,22 @@ using Ac.Revit.Framing4D.UI.ViewModels.FrameHostTypes;
 using GarveDex.CollectionExtensions;
 using GarveDex.CommonControls.UI.MessageBoxEx;
 using GarveDex.ElementUtils;
-using GarveDex.FilterExtentions;
 using GarveDex.ProgressBar;
 using GarveDex.Revit.FramingExtensions4D.Classes.Actions;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Config;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Util;
-using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Mapping;
 using GarveDex.Revit.FramingExtensions4D.Classes.Parts;
 using GarveDex.Revit.FramingExtensions4D.Classes.Selection;
 using GarveDex.Revit.FramingExtensions4D.Classes.Utils;
 using GarveDex.Revit.FramingExtensions4D.Classes.XmlConfigurations;
-using GarveDex.Revit.FramingExtensions4D.Factories.ModalForms;
 using GarveDex.Revit.FramingExtensions4D.Forms.Converters;
 using GarveDex.Revit.FramingExtensions4D.Forms.MarkupExtensions;
 using GarveDex.Revit.FramingExtensions4D.Frame.Layers;
 using GarveDex.Wpf.Extensions.Enums;
 using static GarveDex.ElementUtils.HostObjectUtilities;
 using static GarveDex.Revit.FramingExtensions4D.Classes.Selection.FramedHostObjectSelectionManager;
-using UI = GarveDex.Revit.FramingExtensions4D.Forms.UI;
 
 #endregion
 

@@ -2,9 +2,8 @@ using GarveDex.CompoundStructureExtensions.Classes;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig;
 using GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
-using GarveDex.Revit.FramingExtensions4D.Frame.Layers;
 
-namespace GarveDex.Revit.FramingExtensions4D.Classes.Validation.PreFrameValidate
+namespace GarveDex.Revit.FramingExtensions4D.Frame.Layers
 {
     /// <summary>
     /// A layer of a host to frame: the host, the layer, its link (the row of the host type's links), the framing
@@ -30,6 +29,12 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Validation.PreFrameValidate
     {
         Valid,
         NoConfiguration
+    }
+
+    /// <summary>A layer's validation as a configuration applied to its host reads it (NoError: <see cref="PreFrameValidationError.Valid"/>).</summary>
+    public enum FrameLayerValidationResult
+    {
+        NoError
     }
 
     /// <summary>How many hosts were looked at, and how many of them can be framed whole or only in part.</summary>
