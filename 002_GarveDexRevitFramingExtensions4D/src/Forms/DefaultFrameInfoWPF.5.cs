@@ -27,51 +27,24 @@ using MessageBox = System.Windows.MessageBox;
 using Binding = System.Windows.Data.Binding;
 using Form = System.Windows.Forms.Form;
 using TextBox = System.Windows.Controls.TextBox;
-using GarveDex.GeometryUtilities.Rhino;
 using Window = System.Windows.Window;
-using GarveDex.Revit.Extentions.Helpers;
-using GarveDex.Wpf.Extensions.HelpTextBox;
-using GarveDex.Wpf.Extensions.Helpers;
 using static GarveDex.Revit.FramingExtensions4D.GLOBAL_STATE;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Details;
-using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.FaceBasedObjects;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Config;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Util;
-using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.BaseTypes.MaterialTypes;
-using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.BaseTypes.StructuralFramings;
 using GarveDex.Revit.FramingExtensions4D.Classes.Mark;
-using GarveDex.Revit.FramingExtensions4D.Forms.CommandPopUp;
-using GarveDex.Revit.FramingExtensions4D.Forms.FormControls.DB;
-using GarveDex.Revit.FramingExtensions4D.Forms.FormControls.Definition;
-using GarveDex.Revit.FramingExtensions4D.Forms.FormControls.DGTB;
-using GarveDex.Revit.FramingExtensions4D.Forms.FormControls.RP;
-using GarveDex.Revit.FramingExtensions4D.Forms.FormControls.TN;
 using GarveDex.Revit.FramingExtensions4D.Forms.RP;
-using GarveDex.Revit.FramingExtensions4D.Forms.TN;
-using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Interfaces;
-using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.SpecialElements;
-using GarveDex.Revit.FramingExtensions4D.Forms.CommonControls;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel.DetailVm;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel.DetailVm.AdditionalDetailsVm;
 using Level = Autodesk.Revit.DB.Level;
-using ResourcesCommands = GarveDex.Revit.FramingExtensions4D.Commands.ResourcesCommands;
 using Line = Autodesk.Revit.DB.Line;
-using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel.TypesConfigs;
-using GarveDex.Revit.FramingDimensioning.Commands.LaCamera;
 using Autodesk.Revit.UI;
-using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel.OpeningVM;
-using GarveDex.Revit.FramingExtensions4D.Classes.BuildingSlits.Config;
-using GarveDex.Revit.Extentions.Wpf.Behaviors.MouseWheelBehavior;
-using GarveDex.Revit.Extentions.Wpf.UserControls.ComboboxTextboxCombox;
-using GarveDex.Revit.FramingExtensions4D.Forms.FrameInfo;
-using GarveDex.Revit.FramingExtensions4D.Forms.TextBoxEx;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel.DetailVm.DetailsOnPlateVM;
 using GarveDex.CommonControls.Filtering.Implementations.Persistance;
 using GarveDex.Wpf.Extensions.ObservableCollections;
-using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel.DetailVm.DetailsOnStudVm;
 using GarveDex.CollectionExtensions;
 
 namespace GarveDex.Revit.FramingExtensions4D.Forms  {
@@ -333,7 +306,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Forms  {
         private void ReInitByConfigurationType(ConfigurationType ct) {
             try {
                 var mt = GetCurrentStructuralMaterialType();
-                _formWindow.MarkConf = MarkConfig.GetConfig(ct, null, null);
+                _formWindow.MarkConf = MarkConfig.GetConfig(ct);
 
 
                 var treeInfo = new TreeNodesInfoVM(_frameType, mt);
@@ -470,7 +443,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Forms  {
             try
             {
                 var mt = GetCurrentStructuralMaterialType();
-                _formWindow.MarkConf = MarkConfig.GetConfig(ct, null, null);
+                _formWindow.MarkConf = MarkConfig.GetConfig(ct);
 
 
                 TreeNodesInfoVM treeInfo = new TreeNodesInfoVM(_frameType, mt);

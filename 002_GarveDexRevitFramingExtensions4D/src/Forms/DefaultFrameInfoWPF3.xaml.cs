@@ -5,27 +5,19 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using GarveDex.CollectionExtensions;
-using GarveDex.ElementExtentions.CommandSetting;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Config;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Connections.T.VM;
-using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Joins;
-using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.SetRules;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Util;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel.FilterTypes;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel.Joins;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel.Noggings;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel.Ridge;
-using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.NoggingControlInfo;
-using GarveDex.Revit.FramingExtensions4D.Classes.Decorations.BlockingSettings.Config;
 using GarveDex.Revit.FramingExtensions4D.Classes.Framing.Bracing.BraceGroups.VM;
 using GarveDex.Revit.FramingExtensions4D.Classes.Framing.FrameEnds.T;
-using GarveDex.Revit.FramingExtensions4D.Classes.Framing.Update.Noggings;
 using GarveDex.Revit.FramingExtensions4D.Classes.Framing.Update.TopBottomPlates.ViewModel;
-using GarveDex.Revit.FramingExtensions4D.Classes.Framing.Update.TopBottomPlates.ViewModel.Connections;
-using GarveDex.Revit.FramingExtensions4D.Classes.Framing.Update.TopBottomPlates.ViewModel.RidgeConfig;
 using GarveDex.Revit.FramingExtensions4D.Classes.Mark;
 using GarveDex.Revit.FramingExtensions4D.Classes.Services.GetFrameElement;
 using GarveDex.Wpf.Extensions.ObservableCollections;
@@ -252,35 +244,35 @@ namespace GarveDex.Revit.FramingExtensions4D.Forms
         {
             try
             {
-                this.RetriggerRuleParameter(defaultsFrameInfo2.DefaultWallOffsetsInfo.RuleParameters.FirstOrDefault((RP.RuleParameterExtended x) => x.Name == defaultsFrameInfo2.DefaultWallOffsetsInfo.GroupName + "ruleBeamType"));
+                RetriggerRuleParameter(defaultsFrameInfo2.DefaultWallOffsetsInfo.RuleParameters.FirstOrDefault((RP.RuleParameterExtended x) => x.Name == defaultsFrameInfo2.DefaultWallOffsetsInfo.GroupName + "ruleBeamType"));
             }
             catch
             {
             }
             try
             {
-                this.RetriggerRuleParameter(defaultsFrameInfo2.DefaultWallCommonInfo.RuleParameters.FirstOrDefault((RP.RuleParameterExtended x) => x.Name == defaultsFrameInfo2.DefaultWallCommonInfo.GroupName + "ruleBeamType"));
+                RetriggerRuleParameter(defaultsFrameInfo2.DefaultWallCommonInfo.RuleParameters.FirstOrDefault((RP.RuleParameterExtended x) => x.Name == defaultsFrameInfo2.DefaultWallCommonInfo.GroupName + "ruleBeamType"));
             }
             catch
             {
             }
             try
             {
-                this.RetriggerRuleParameter(this._bracingInfoVM.RuleParameters.FirstOrDefault((RP.RuleParameterExtended x) => x.Name == this._bracingInfoVM.GroupName + "ruleBeamType"));
+                RetriggerRuleParameter(this._bracingInfoVM.RuleParameters.FirstOrDefault((RP.RuleParameterExtended x) => x.Name == this._bracingInfoVM.GroupName + "ruleBeamType"));
             }
             catch
             {
             }
             try
             {
-                this.RetriggerRuleParameter(this._bracingCornerInfoVM.RuleParameters.FirstOrDefault((RP.RuleParameterExtended x) => x.Name == this._bracingCornerInfoVM.GroupName + "ruleBeamType"));
+                RetriggerRuleParameter(this._bracingCornerInfoVM.RuleParameters.FirstOrDefault((RP.RuleParameterExtended x) => x.Name == this._bracingCornerInfoVM.GroupName + "ruleBeamType"));
             }
             catch
             {
             }
             try
             {
-                this.RetriggerRuleParameter(this._bracingGroupInfoVM.RuleParameters.FirstOrDefault((RP.RuleParameterExtended x) => x.Name == this._bracingGroupInfoVM.GroupName + "ruleBeamType"));
+                RetriggerRuleParameter(this._bracingGroupInfoVM.RuleParameters.FirstOrDefault((RP.RuleParameterExtended x) => x.Name == this._bracingGroupInfoVM.GroupName + "ruleBeamType"));
             }
             catch
             {
@@ -289,7 +281,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Forms
             {
                 // This lookup uses a fixed name instead of the group's GroupName. It searches the
                 // brace group's list a second time.
-                this.RetriggerRuleParameter(this._bracingGroupInfoVM.RuleParameters.FirstOrDefault((RP.RuleParameterExtended x) => x.Name == "HorizontalTypeVmruleBeamType"));
+                RetriggerRuleParameter(this._bracingGroupInfoVM.RuleParameters.FirstOrDefault((RP.RuleParameterExtended x) => x.Name == "HorizontalTypeVmruleBeamType"));
             }
             catch
             {
