@@ -50,7 +50,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Forms
             if (configuration == null)
                 return;
             ShowDialogTabs(new DefaultFrameInfoWPF(configuration, ProjectDocument, _beamCache, _globalDetails, this, _frameHostType,
-                configuration.DefaultCommonFramingSettings.ConfigType, _ConfigController.RefreshControls) { FormMultiConfigController = _ConfigController });
+                configuration.DefaultCommonFramingSettings.ConfigType, null) { FormMultiConfigController = _ConfigController });
             _ConfigController.SetConfigurationControls();
             BindConfigurationToView(configuration);
             ShowWariningLabelIfConfigHasInvalidTypes(configuration);
