@@ -12,7 +12,6 @@ using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Conne
 using GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Config;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel;
-using GarveDex.Revit.FramingExtensions4D.Classes.Framing.FrameEnds.T;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel.Joins;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Details;
@@ -188,6 +187,33 @@ namespace GarveDex.Revit.FramingExtensions4D.Forms
 
 
 
+        public static void ReTriggerFrameJoinBeamTypes(ObservableCollectionEx<RuleParameterExtended> ruleParameters, string groupName)
+        {
+
+            try
+            {
+                // Each lookup has its own try, so a failure on one name still lets the other two
+                // run. A name that is not present gives null from FirstOrDefault, and
+                // RetriggerRuleParameter ignores null. For example, groupName "Top" looks up
+                // "ToprulerBeamType" in the form "{groupName}ruleBeamType", that is
+                // "ToprruleBeamType" with the group name prefixed.
+                try { RetriggerRuleParameter(ruleParameters.FirstOrDefault(x => x.Name == $"{groupName}ruleBeamType")); } catch { }
+                try { RetriggerRuleParameter(ruleParameters.FirstOrDefault(x => x.Name == "CommonTypeInfoBaseruleBeamType")); } catch { }
+                try { RetriggerRuleParameter(ruleParameters.FirstOrDefault(x => x.Name == "LNonRotatableTyperuleBeamType")); } catch { }
+            }
+            catch { }
+        }
+
+
+        public static void RetriggerRuleParameter(RuleParameterExtended rp)
+        {
+            try
+            {
+                if (rp != null)
+                    rp.ValueString = rp.ValueString;
+            }
+            catch { }
+        }
 
 
 

@@ -16,7 +16,6 @@ using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewM
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel.Noggings;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel.Ridge;
 using GarveDex.Revit.FramingExtensions4D.Classes.Framing.Bracing.BraceGroups.VM;
-using GarveDex.Revit.FramingExtensions4D.Classes.Framing.FrameEnds.T;
 using GarveDex.Revit.FramingExtensions4D.Classes.Framing.Update.TopBottomPlates.ViewModel;
 using GarveDex.Revit.FramingExtensions4D.Classes.Mark;
 using GarveDex.Revit.FramingExtensions4D.Classes.Services.GetFrameElement;
