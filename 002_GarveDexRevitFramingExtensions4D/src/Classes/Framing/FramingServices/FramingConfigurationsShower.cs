@@ -32,6 +32,7 @@ using GarveDex.Revit.FramingExtensions4D.Classes.Validation.FrameHost.View;
 using GarveDex.Revit.FramingExtensions4D.Classes.Validation.PreFrameValidate;
 using GarveDex.Revit.FramingExtensions4D.Classes.XmlConfigurations;
 using GarveDex.Revit.FramingExtensions4D.Forms;
+using WptType = GarveDex.Revit.FramingExtensions4D.WallPlusType;
 
 namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices
 {
