@@ -1,4 +1,6 @@
 using System.Collections.Generic;
+using System.Linq;
+using Autodesk.Revit.DB;
 
 namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing.Bracing.BraceGroups
 {
@@ -11,12 +13,18 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing.Bracing.BraceGroups
         public BraceGroupSettings Settings { get; set; }
     }
 
-    /// <summary>A brace group placed between studs: the segments of its braces.</summary>
+    /// <summary>A brace group placed between studs: the segments of its braces, one a bay between two studs.</summary>
     public class BraceGroup
     {
         public List<DataClasses.VerticalFrameSegment> Items { get; set; } = new List<DataClasses.VerticalFrameSegment>();
 
         /// <summary>The settings the group was placed with.</summary>
         public BraceGroupSettings Settings { get; set; }
+
+        /// <summary>The beams of the group's braces (and bridging noggings) that the document holds.</summary>
+        public List<FamilyInstance> GetAllBeams(Document doc)
+        {
+            return Items.Where(x => x != null).SelectMany(x => x.GetAllBeams(doc)).ToList();
+        }
     }
 }
