@@ -1,6 +1,3 @@
-using System;
-using System.Linq;
-
 namespace GarveDex.Revit.FramingExtensions4D.Frame.Layers
 {
     /// <summary>
@@ -44,15 +41,6 @@ namespace GarveDex.Revit.FramingExtensions4D.Frame.Layers
         public static bool IsSiding(this FrameLayerType flt)
         {
             return flt == FrameLayerType.Siding || flt == FrameLayerType.VerticalSiding;
-        }
-
-        /// <summary>
-        /// Every layer type that a frame is made for (all but the invalid and empty ones).
-        /// </summary>
-        public static FrameLayerType[] GetAllLayersToFrame()
-        {
-            return Enum.GetValues(typeof(FrameLayerType)).Cast<FrameLayerType>()
-                .Where(x => x != FrameLayerType.INVALID && x != FrameLayerType.None && x != FrameLayerType.NONE).ToArray();
         }
     }
 }
