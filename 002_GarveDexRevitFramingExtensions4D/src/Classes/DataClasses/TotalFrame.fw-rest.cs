@@ -36,15 +36,5 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses
                     .Select(x => (IEnumerable<FamilyInstance>)new[] { x }).ToList().AsEnumerable()))
                 .ToList();
         }
-
-        /// <summary>
-        /// The configuration's brace group settings replace the frame's: its manager's and each group's own copy (the
-        /// groups keep their braces).
-        /// </summary>
-        public void SetDefaultSettingsToBraceGroupInstances(DefaultFrameInfo defaults)
-        {
-            InitBracingGroupManagerIfEmpty(defaults, true);
-            BracingGroupManager.Groups.ForEach(x => x.Settings = BracingGroupManager.Settings.CloneXML());
-        }
     }
 }
