@@ -1,16 +1,12 @@
 using System.Linq;
 using GarveDex.Common;
-using GarveDex.Utilities.ExceptionHandlingSK;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using GarveDex.ElementUtils;
 using GarveDex.Revit;
 using GarveDex.Revit.Extentions;
-using GarveDex.Revit.Extentions.FilterExtentions;
-using GarveDex.Revit.Extentions.Selection.Filtering;
 using GarveDex.Revit.FramingExtensions4D.Classes.Actions;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Util;
-using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Generator;
 using GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 using GarveDex.Revit.FramingExtensions4D.Classes.Selection;
 using GarveDex.Utilities.AppDomainUtils;
