@@ -40,6 +40,7 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using Autodesk.Revit.UI.Selection;
 using System.Windows;
+using Localization = Ac.Mui.Localization;
 
 namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 
