@@ -20,7 +20,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Actions
         public static FrameAction PreProcessFrameHost(FramingHost frameHost, CompoundStructureLayerInfo layer, out WallAndFrames wallAndFrames, ref FrameAction frameActionForAllConflicts)
         {
             wallAndFrames = WallAndFrames.Get(frameHost);
-            var framed = wallAndFrames.Frames.FirstOrDefault(x => x.LayerInfo?.MainLayer?.EqualsTo(layer) == true);
+            var framed = wallAndFrames.Frames.FirstOrDefault(x => x.LayerInfo?.MainLayer?.LayerIndex == layer.LayerIndex);
             if (framed == null)
             {
                 return FrameAction.Frame;

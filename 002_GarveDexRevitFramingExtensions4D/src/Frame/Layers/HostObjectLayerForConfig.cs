@@ -1,5 +1,4 @@
 using System;
-using GarveDex.CompoundStructureExtensions.Classes;
 
 namespace GarveDex.Revit.FramingExtensions4D.Frame.Layers
 {
@@ -25,13 +24,6 @@ namespace GarveDex.Revit.FramingExtensions4D.Frame.Layers
         {
             return other != null && LayerIndex == other.LayerIndex && LayerFunction == other.LayerFunction &&
                    Math.Abs(Width - other.Width) < 1e-9;
-        }
-
-        /// <summary>The stored layer is that layer of its host type's structure.</summary>
-        public bool EqualsTo(CompoundStructureLayerInfo layer)
-        {
-            return layer != null && LayerIndex == layer.LayerIndex && LayerFunction == layer.Layer?.Function.ToString() &&
-                   Math.Abs(Width - (layer.Layer?.Width ?? 0)) < 1e-9;
         }
 
         /// <summary>

@@ -4,7 +4,6 @@ using Ac.Revit.Framing4D.UI.ViewModels.FrameHostTypes;
 using Autodesk.Revit.DB;
 using GarveDex.CompoundStructureExtensions.Classes;
 using GarveDex.ElementUtils;
-using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Util;
 using GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 using GarveDex.Revit.FramingExtensions4D.Classes.XmlConfigurations;

@@ -1,10 +1,10 @@
 using GarveDex.CompoundStructureExtensions.Classes;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig;
 using GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
-using GarveDex.Revit.FramingExtensions4D.Classes.Validation.PreFrameValidate;
 using GarveDex.Revit.FramingExtensions4D.Frame.Layers;
 
-namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses
+namespace GarveDex.Revit.FramingExtensions4D.Classes.Validation.PreFrameValidate
 {
     /// <summary>
     /// A layer of a host to frame: the host, the layer, its link (the row of the host type's links), the framing
@@ -23,5 +23,22 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses
         public PreFrameValidationError ValidationResult { get; set; }
 
         public TotalFrame Frame { get; set; }
+    }
+
+    /// <summary>Why a layer can't be framed.</summary>
+    public enum PreFrameValidationError
+    {
+        Valid,
+        NoConfiguration
+    }
+
+    /// <summary>How many hosts were looked at, and how many of them can be framed whole or only in part.</summary>
+    public class ValidationSummaryInfo
+    {
+        public int TotalCount { get; set; }
+
+        public int OkCount { get; set; }
+
+        public int WarningCount { get; set; }
     }
 }
