@@ -224,4 +224,29 @@ public class FrameLayersTests : IDisposable
         Assert.All(studs, p => Assert.True(new XYZ(0.05, p.Y, 0.15).IsAlmostEqualTo(p)));
         Assert.Equal(new[] { 7.9, 7.7 }, frame.TopLeftProfileSegmentGroup.Segments.Single().ProfileCurve.FramingBeamsMngr.FramingBeams.Select(x => Math.Round(Start(x).Z, 3)));
     }
+
+    [Fact]
+    public void ALayerLinkedToNoConfigurationIsLeftAndTheOthersFramedUnlessTheUserCancels()
+    {
+        _links.Clear();
+        Link((FloorType)_model.Document.GetElement(_floor.GetTypeId()), (FrameLayerType.Nailer, "Missing"), (FrameLayerType.Frame, "Floor"));
+
+        Run(nameof(cFrameAllLayers), TaskDialogResult.Cancel);
+        Assert.Empty(TotalFrameUtils.GetTotalFramesFromElement(_floor));
+
+        Run(nameof(cFrameAllLayers), TaskDialogResult.Ok);
+        Assert.Equal(1, Assert.Single(TotalFrameUtils.GetTotalFramesFromElement(_floor)).LayerInfo.MainLayer.LayerIndex);
+    }
+
+    [Fact]
+    public void AFloorInAGroupIsFramedOnlyWhereTheUserConfirms()
+    {
+        _floor.GroupId = _model.Document.Add(new Group()).Id;
+
+        Run(nameof(cFrameWall), TaskDialogResult.No);
+        Assert.Empty(TotalFrameUtils.GetTotalFramesFromElement(_floor));
+
+        Run(nameof(cFrameWall), TaskDialogResult.Yes);
+        Assert.Single(TotalFrameUtils.GetTotalFramesFromElement(_floor));
+    }
 }
