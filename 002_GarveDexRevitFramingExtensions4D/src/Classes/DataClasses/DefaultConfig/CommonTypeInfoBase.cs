@@ -44,5 +44,9 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig
 
         /// <summary>The framing type of the group in the document (as <see cref="GetDefaultSymbol"/> finds it).</summary>
         public FamilySymbol GetFramingSymbol(Document doc, double layerWidth) => GetDefaultSymbol(doc, layerWidth);
+
+        /// <summary>The unique id of the type the user chose in place of a missing one (its report line is then fixed).</summary>
+        [System.Xml.Serialization.XmlIgnore]
+        public string FixedByUserSelection { get; set; }
     }
 }
