@@ -1,38 +1,14 @@
 using System;
-using System.Collections.Generic;
-using System.Linq;
 
 using Autodesk.Revit.UI;
 using Autodesk.Revit.DB;
 
 using Mui = Ac.Mui;
 
-using GarveDex.GlobalConstants;
-using GarveDex.ProgressBar;
-using GarveDex.Revit.FramingExtensions4D.Frame.Layers;
-using GarveDex.Revit.Extentions.InsertElements;
-using GarveDex.Revit.Extentions.Utilities;
-using GarveDex.Utilities.AppDomainUtils;
-using GarveDex.Utilities.Extensions;
-using GarveDex.ElementUtils;
-using GarveDex.CompoundStructureExtensions.Classes;
-using GarveDex.CompoundStructureExtensions.Utilities;
-using GarveDex.Revit.FramingExtensions4D.Classes.Actions;
-using GarveDex.Revit.FramingExtensions4D.Classes.Analysis.Frame.Groups.GroupUpdater;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses;
-using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Util;
-using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Opening;
-using GarveDex.Revit.FramingExtensions4D.Classes.Framing.Symbols;
-using GarveDex.Revit.FramingExtensions4D.Classes.Framing.Update;
-using GarveDex.Revit.FramingExtensions4D.Classes.Selection;
-using GarveDex.Revit.FramingExtensions4D.Classes.Services;
-using GarveDex.Revit.FramingExtensions4D.Classes.Utils;
-using GarveDex.Revit.FramingExtensions4D.Classes.Validation.FrameHost.View;
-using GarveDex.Revit.FramingExtensions4D.Classes.Validation.PreFrameValidate;
 using GarveDex.Revit.FramingExtensions4D.Classes.XmlConfigurations;
 using GarveDex.Revit.FramingExtensions4D.Forms;
-using WptType = GarveDex.Revit.FramingExtensions4D.WallPlusType;
 
 namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices
 {
@@ -48,7 +24,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices
 
                 var form = new MainWindow(GLOBAL_STATE.FRAME_HOST_TYPE, MainWindowType.Framing);
                 if ((GLOBAL_STATE.FRAME_HOST_TYPE == FrameHostType.WallFrame || GLOBAL_STATE.FRAME_HOST_TYPE == FrameHostType.RoofFrame || GLOBAL_STATE.FRAME_HOST_TYPE == FrameHostType.FloorFrame)
-                    && GLOBAL_STATE.WPT == WptType.Framing && GarveDex.HelpWindow.ToolTipModlessWindow.HelpWindowBase.IsFramingToolSupported())
+                    && GLOBAL_STATE.WPT == WallPlusType.Framing && GarveDex.HelpWindow.ToolTipModlessWindow.HelpWindowBase.IsFramingToolSupported())
                 {
                     var s = form.FindResource("MainWindowHelperStyle");
                     form.Style = s as System.Windows.Style;
