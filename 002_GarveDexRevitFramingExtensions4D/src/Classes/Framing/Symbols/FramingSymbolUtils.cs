@@ -1,9 +1,9 @@
 using System.Collections.Generic;
+using System.Windows.Forms;
 using Autodesk.Revit.DB;
-using Autodesk.Revit.UI;
+using GarveDex.Revit.Extentions.Utilities;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig;
 using GarveDex.Revit.FramingExtensions4D.Classes.Utils;
-using GarveDex.Utilities.AppDomainUtils;
 
 namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing.Symbols
 {
@@ -42,11 +42,8 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing.Symbols
             if (symbol == null && !ErrorMessageShownDisabledTypeCreation)
             {
                 ErrorMessageShownDisabledTypeCreation = true;
-                ErrorMessageShownDisabledTypeCreationAndContinue = new TaskDialog(ConfigAppDomain.GetComponentDisplayName())
-                {
-                    MainInstruction = string.Format(FramingLocalizationUtils.GetString("messageTypeNotFoundInProject", "{0}: {1}"), typeInfo.TypeFamilyName, typeInfo.TypeName),
-                    CommonButtons = TaskDialogCommonButtons.Yes | TaskDialogCommonButtons.No
-                }.Show() == TaskDialogResult.Yes;
+                ErrorMessageShownDisabledTypeCreationAndContinue = MessageBoxUtilities.ShowMessageYesNo(string.Format(
+                    FramingLocalizationUtils.GetString("messageTypeNotFoundInProject", "{0}: {1}"), typeInfo.TypeFamilyName, typeInfo.TypeName)) == DialogResult.Yes;
             }
 
             return symbol;

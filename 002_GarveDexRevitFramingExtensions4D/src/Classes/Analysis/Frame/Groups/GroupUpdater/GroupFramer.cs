@@ -1,9 +1,9 @@
+using System.Windows.Forms;
 using Autodesk.Revit.DB;
-using Autodesk.Revit.UI;
 using GarveDex.ProgressBar;
+using GarveDex.Revit.Extentions.Utilities;
 using GarveDex.Revit.FramingExtensions4D.Classes.Framing;
 using GarveDex.Revit.FramingExtensions4D.Classes.Utils;
-using GarveDex.Utilities.AppDomainUtils;
 
 namespace GarveDex.Revit.FramingExtensions4D.Classes.Analysis.Frame.Groups.GroupUpdater
 {
@@ -29,11 +29,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Analysis.Frame.Groups.Group
             Progress.SetStatus(_message);
             var groupId = _wallFramingManager.FrameHost.DirectFrameHost.GroupId;
             if (groupId != null && groupId != ElementId.InvalidElementId &&
-                new TaskDialog(ConfigAppDomain.GetComponentDisplayName())
-                {
-                    MainInstruction = FramingLocalizationUtils.GetString("messageFrameHostInGroup"),
-                    CommonButtons = TaskDialogCommonButtons.Yes | TaskDialogCommonButtons.No
-                }.Show() != TaskDialogResult.Yes)
+                MessageBoxUtilities.ShowMessageYesNo(FramingLocalizationUtils.GetString("messageFrameHostInGroup")) != DialogResult.Yes)
             {
                 return true;
             }
