@@ -51,9 +51,10 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing
         public HostObjectProfileInLayer FrameHostProfile { get; }
 
         /// <summary>
-        /// Frames the layer: a bottom and a top row of plates along the layer, a stud at each end, and studs between
-        /// them from the start at the frame's spacing (the first at its left offset, DGL1, where it has one),
-        /// all family instances of the configured types; the frame is stored on the host under the layer's keys.
+        /// Frames the layer between its side offsets: a bottom and a top row of plates along the layer, a stud at
+        /// each end, and studs between them from the start at the frame's spacing (the first at its left offset,
+        /// DGL1, where it has one), all family instances of the configured types; the frame is stored on the host
+        /// under the layer's keys.
         /// Where the document lacks a configured type the user is told (once a frame) and nothing is made.
         /// </summary>
         public void FrameWall()
@@ -79,16 +80,17 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing
             var level = doc.GetElement(FrameHost.DirectFrameHost.LevelId) as Level;
             var line = FrameHostProfile.BottomLine;
             var up = FrameHostProfile.Up;
-            var bottom = line.GetEndPoint(0) + up.Multiply(Frame.GetBottomOffset(true));
-            var top = line.GetEndPoint(0) + up.Multiply(FrameHostProfile.Height - Frame.GetTopOffset(true));
-            var bottomRow = CreatePlates(config.BottomPlateSettings, plateType, plateSymbol, level, bottom, up);
-            var topRow = CreatePlates(config.TopPlateSettings, plateType, plateSymbol, level, top, up.Negate());
+            var start = line.GetEndPoint(0) + line.Direction.Multiply(Frame.GetSideOffset(FrameSide.Left));
+            var length = line.Length - Frame.GetSideOffset(FrameSide.Left) - Frame.GetSideOffset(FrameSide.Right);
+            var bottom = start + up.Multiply(Frame.GetBottomOffset(true));
+            var top = start + up.Multiply(FrameHostProfile.Height - Frame.GetTopOffset(true));
+            var bottomRow = CreatePlates(config.BottomPlateSettings, plateType, plateSymbol, level, bottom, up, length);
+            var topRow = CreatePlates(config.TopPlateSettings, plateType, plateSymbol, level, top, up.Negate(), length);
             Frame.BottomLeftProfileSegmentGroup.Segments = new List<BottomProfileSegment> { Segment<BottomProfileSegment>(bottomRow.Line, bottomRow.Plates) };
             Frame.TopLeftProfileSegmentGroup.Segments = new List<TopProfileSegment> { Segment<TopProfileSegment>(topRow.Line, topRow.Plates) };
 
             var studBottom = bottom + up.Multiply(bottomRow.Height);
             var studHeight = (top - up.Multiply(topRow.Height) - studBottom).DotProduct(up);
-            var length = line.Length;
             var half = studType.Width / 2;
             Frame.SideSegments = new List<EndFrameSegment>
             {
@@ -109,10 +111,10 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing
 
         /// <summary>
         /// The row of plates that the settings' block places (one plate where it places none), stacked from the line
-        /// through <paramref name="start"/> along the layer towards <paramref name="inward"/>.
+        /// from <paramref name="start"/> along the layer, <paramref name="length"/> long, towards <paramref name="inward"/>.
         /// </summary>
         private (Line Line, List<FamilyInstance> Plates, double Height) CreatePlates(PlateSettings settings, CommonTypeInfoBase plateType,
-            FamilySymbol symbol, Level level, XYZ start, XYZ inward)
+            FamilySymbol symbol, Level level, XYZ start, XYZ inward, double length)
         {
             var count = settings?.Block?.Definition?.Items?.Where(x => x.JoinItemDefinition != null).Sum(x => x.JoinItemDefinition.Count) ?? 0;
             var height = PlateFrameExtensionUtils.GetPlateHeight(settings);
@@ -122,7 +124,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing
                 height = plateType.Width;
             }
 
-            var along = FrameHostProfile.BottomLine.Direction.Multiply(FrameHostProfile.BottomLine.Length);
+            var along = FrameHostProfile.BottomLine.Direction.Multiply(length);
             var plates = new List<FamilyInstance>();
             for (var i = 0; i < count; i++)
             {

@@ -188,7 +188,7 @@ public class FrameLayersTests : IDisposable
     }
 
     [Fact]
-    public void AWallsLayerIsFramedAlongItsLineInTheLayerFromTheFirstStudsOffsetWithTheBlocksPlates()
+    public void AWallsLayerIsFramedAlongItsLineInTheLayerFromItsSideOffsetAndFirstStudsOffsetWithTheBlocksPlates()
     {
         var doc = _model.Document;
         var type = doc.Add(new WallType());
@@ -200,6 +200,7 @@ public class FrameLayersTests : IDisposable
         Configuration("Wall", ConfigurationType.Wood, _joist.UniqueId, config =>
         {
             config.DefaultVerticalStudsInfo.DGL1 = 1.2;
+            config.DefaultWallCommonInfo.LeftOffset = 0.5;
             config.TopPlateSettings.Block.Definition.Items.Add(new CustomJoinItem { JoinItemDefinition = new JoinItemDefinition { Count = 2, Width = 0.2 } });
         });
         Link(type, (FrameLayerType.Sheeting, null), (FrameLayerType.Frame, "Wall"));
@@ -220,7 +221,7 @@ public class FrameLayersTests : IDisposable
 
         var frame = Assert.Single(TotalFrameUtils.GetTotalFramesFromElement(wall));
         var studs = frame.VerticalSegmentGroups.Single().Segments.Select(x => Start(x.ProfileCurve.FramingBeamsMngr.FramingBeams.Single())).ToList();
-        Assert.Equal(new[] { 1.2, 3.2, 5.2, 7.2, 9.2 }, studs.Select(p => Math.Round(p.Y, 3)));
+        Assert.Equal(new[] { 1.7, 3.7, 5.7, 7.7, 9.7 }, studs.Select(p => Math.Round(p.Y, 3)));
         Assert.All(studs, p => Assert.True(new XYZ(0.05, p.Y, 0.15).IsAlmostEqualTo(p)));
         Assert.Equal(new[] { 7.9, 7.7 }, frame.TopLeftProfileSegmentGroup.Segments.Single().ProfileCurve.FramingBeamsMngr.FramingBeams.Select(x => Math.Round(Start(x).Z, 3)));
     }
