@@ -3,6 +3,7 @@ using Autodesk.Revit.DB;
 using GarveDex.Revit.Extentions.Utilities;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses;
 using GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
+using GarveDex.Revit.FramingExtensions4D.Classes.Selection;
 using GarveDex.Revit.FramingExtensions4D.Classes.Utils;
 
 namespace GarveDex.Revit.FramingExtensions4D.Classes.Analysis.Frame.IdenticalHosts
@@ -28,10 +29,21 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Analysis.Frame.IdenticalHos
             return true;
         }
 
+        public static bool IsCommandAllowedToProceedMainSecondaryAssemblySituation(WallAndFrames hostAndFrames)
+        {
+            return IsCommandAllowedToProceedMainSecondaryAssemblySituation(hostAndFrames.FrameHost);
+        }
+
         /// <summary>The host has a frame to copy.</summary>
         public static bool IsCommandAllowedToProceed(FramingHost frameHost)
         {
             return TotalFrameUtils.GetTotalFramesFromElement(frameHost).Any();
+        }
+
+        /// <summary>The host has frames to copy.</summary>
+        public static bool IsCommandAllowedToProceed(WallAndFrames hostAndFrames)
+        {
+            return hostAndFrames.Frames.Any();
         }
     }
 }
