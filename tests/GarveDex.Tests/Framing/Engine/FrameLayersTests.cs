@@ -144,12 +144,14 @@ public class FrameLayersTests : IDisposable
     }
 
     [Fact]
-    public void AFramedLayerIsFramedAnewOnlyWhereTheUserChoosesTo()
+    public void AFramedLayerIsUpdatedOrFramedAnewAsTheUserChooses()
     {
         Run(nameof(cFrameWall));
         var first = Assert.Single(TotalFrameUtils.GetTotalFramesFromElement(_floor)).GetAllFrameBeams(_model.Document).Select(x => x.Id).ToList();
 
         Run(nameof(cFrameWall), TaskDialogResult.Cancel);
+        Assert.Equal(first, Assert.Single(TotalFrameUtils.GetTotalFramesFromElement(_floor)).GetAllFrameBeams(_model.Document).Select(x => x.Id));
+        Run(nameof(cFrameWall), TaskDialogResult.CommandLink1);
         Assert.Equal(first, Assert.Single(TotalFrameUtils.GetTotalFramesFromElement(_floor)).GetAllFrameBeams(_model.Document).Select(x => x.Id));
 
         Assert.Equal(Result.Succeeded, Run(nameof(cFrameWall), TaskDialogResult.CommandLink2));
