@@ -146,12 +146,14 @@ public class FrameLayersTests : IDisposable
     }
 
     [Fact]
-    public void AFramedLayerIsFramedAnewOnlyWhereTheUserChoosesTo()
+    public void AFramedLayerIsUpdatedOrFramedAnewAsTheUserChooses()
     {
         Run(nameof(cFrameWall));
         var first = Assert.Single(TotalFrameUtils.GetTotalFramesFromElement(_floor)).GetAllFrameBeams(_model.Document).Select(x => x.Id).ToList();
 
         Run(nameof(cFrameWall), TaskDialogResult.Cancel);
+        Assert.Equal(first, Assert.Single(TotalFrameUtils.GetTotalFramesFromElement(_floor)).GetAllFrameBeams(_model.Document).Select(x => x.Id));
+        Run(nameof(cFrameWall), TaskDialogResult.CommandLink1);
         Assert.Equal(first, Assert.Single(TotalFrameUtils.GetTotalFramesFromElement(_floor)).GetAllFrameBeams(_model.Document).Select(x => x.Id));
 
         Assert.Equal(Result.Succeeded, Run(nameof(cFrameWall), TaskDialogResult.CommandLink2));
@@ -190,7 +192,7 @@ public class FrameLayersTests : IDisposable
     }
 
     [Fact]
-    public void AWallsLayerIsFramedAlongItsLineInTheLayerFromTheFirstStudsOffsetWithTheBlocksPlates()
+    public void AWallsLayerIsFramedAlongItsLineInTheLayerFromItsSideOffsetAndFirstStudsOffsetWithTheBlocksPlates()
     {
         var doc = _model.Document;
         var type = doc.Add(new WallType());
@@ -202,6 +204,7 @@ public class FrameLayersTests : IDisposable
         Configuration("Wall", ConfigurationType.Wood, _joist.UniqueId, config =>
         {
             config.DefaultVerticalStudsInfo.DGL1 = 1.2;
+            config.DefaultWallCommonInfo.LeftOffset = 0.5;
             config.TopPlateSettings.Block.Definition.Items.Add(new CustomJoinItem { JoinItemDefinition = new JoinItemDefinition { Count = 2, Width = 0.2 } });
         });
         Link(type, (FrameLayerType.Sheeting, null), (FrameLayerType.Frame, "Wall"));
@@ -222,8 +225,33 @@ public class FrameLayersTests : IDisposable
 
         var frame = Assert.Single(TotalFrameUtils.GetTotalFramesFromElement(wall));
         var studs = frame.VerticalSegmentGroups.Single().Segments.Select(x => Start(x.ProfileCurve.FramingBeamsMngr.FramingBeams.Single())).ToList();
-        Assert.Equal(new[] { 1.2, 3.2, 5.2, 7.2, 9.2 }, studs.Select(p => Math.Round(p.Y, 3)));
+        Assert.Equal(new[] { 1.7, 3.7, 5.7, 7.7, 9.7 }, studs.Select(p => Math.Round(p.Y, 3)));
         Assert.All(studs, p => Assert.True(new XYZ(0.05, p.Y, 0.15).IsAlmostEqualTo(p)));
         Assert.Equal(new[] { 7.9, 7.7 }, frame.TopLeftProfileSegmentGroup.Segments.Single().ProfileCurve.FramingBeamsMngr.FramingBeams.Select(x => Math.Round(Start(x).Z, 3)));
+    }
+
+    [Fact]
+    public void ALayerLinkedToNoConfigurationIsLeftAndTheOthersFramedUnlessTheUserCancels()
+    {
+        _links.Clear();
+        Link((FloorType)_model.Document.GetElement(_floor.GetTypeId()), (FrameLayerType.Nailer, "Missing"), (FrameLayerType.Frame, "Floor"));
+
+        Run(nameof(cFrameAllLayers), TaskDialogResult.Cancel);
+        Assert.Empty(TotalFrameUtils.GetTotalFramesFromElement(_floor));
+
+        Run(nameof(cFrameAllLayers), TaskDialogResult.Ok);
+        Assert.Equal(1, Assert.Single(TotalFrameUtils.GetTotalFramesFromElement(_floor)).LayerInfo.MainLayer.LayerIndex);
+    }
+
+    [Fact]
+    public void AFloorInAGroupIsFramedOnlyWhereTheUserConfirms()
+    {
+        _floor.GroupId = _model.Document.Add(new Group()).Id;
+
+        Run(nameof(cFrameWall), TaskDialogResult.No);
+        Assert.Empty(TotalFrameUtils.GetTotalFramesFromElement(_floor));
+
+        Run(nameof(cFrameWall), TaskDialogResult.Yes);
+        Assert.Single(TotalFrameUtils.GetTotalFramesFromElement(_floor));
     }
 }
