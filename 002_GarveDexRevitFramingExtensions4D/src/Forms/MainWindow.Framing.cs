@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Windows;
-using Ac.Revit.Framing4D.UI.ViewModels.FrameHostTypes;
 using Autodesk.Revit.DB;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig;
@@ -26,9 +25,6 @@ namespace GarveDex.Revit.FramingExtensions4D.Forms
 
         public IMultiConfigController ConfigController => _ConfigController;
 
-        /// <summary>The host types of the document and the configurations linked to their layers (Apply frames by them).</summary>
-        public FrameHostTypesMegaConfig FrameHostTypesConfig { get; set; }
-
         /// <summary>Set when the missing types report closed the window before it was shown.</summary>
         public bool FromWasClosedByMissingTypesReport { get; set; }
 
@@ -38,7 +34,6 @@ namespace GarveDex.Revit.FramingExtensions4D.Forms
             ProjectDocument = doc;
             _beamCache = beamCache;
             _globalDetails = globalDetails;
-            FrameHostTypesConfig = FrameHostTypesMegaConfig.GetAllLinkInfo(doc);
             _ConfigController = new MultiConfigController(this, doc);
             ReloadConfigurationInUI();
             buttonOk.Click += (sender, args) =>
