@@ -4,5 +4,7 @@ namespace Autodesk.Revit.DB
     public partial class Element
     {
         public static ChangeType GetChangeTypeElementAddition() => new ChangeType("ElementAddition");
+
+        public static ChangeType GetChangeTypeAny() => new ChangeType("Any");
     }
 }
