@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using Autodesk.Revit.UI.Selection;
@@ -21,6 +22,23 @@ namespace GarveDex.ElementUtils
         public static List<Element> GetElementsFromSelection(this UIDocument uiDoc, ISelectionFilter filter)
         {
             return GetElementsFromSelection(uiDoc, null, filter);
+        }
+
+        /// <summary>
+        /// The elements the user picks one by one, with the prompt shown, until Escape ends the picking; an
+        /// element picked twice counts once.
+        /// </summary>
+        public static List<Element> PromptUserToSelectInModelMultiEscape(UIDocument uiDoc, ObjectType objectType, ISelectionFilter filter, string message)
+        {
+            var picked = new List<Element>();
+            while (true)
+            {
+                var element = PromptUserToSelectInModel(uiDoc, objectType, filter, message);
+                if (element == null)
+                    return picked;
+                if (picked.All(x => x.Id != element.Id))
+                    picked.Add(element);
+            }
         }
     }
 }

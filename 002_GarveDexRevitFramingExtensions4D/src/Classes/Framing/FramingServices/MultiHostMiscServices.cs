@@ -171,7 +171,7 @@ public static partial class MultiHostMiscServices
         var globalDetails = DefaultSettingsUtilities.InitMaterialClassTypes(uiDoc.Document);
         FrameHostStudSelectionFilter xx = new FrameHostStudSelectionFilter();
         FramedPartSelectionFilter filterBrowserItems = new FramedPartSelectionFilter();
-        var notStudInOpeningFilter = new InverseSelectionFilter(new StudInOpeningSelectionFilter());
+        ISelectionFilter notStudInOpeningFilter = new InverseSelectionFilter(new StudInOpeningSelectionFilter());
         var logicalAndFilter = new LogicalOrSelectionFilter(new[]
             {
                 new LogicalAndSelectionFilter(new[]
