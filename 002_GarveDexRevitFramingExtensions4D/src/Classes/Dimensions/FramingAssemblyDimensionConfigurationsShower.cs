@@ -1,3 +1,7 @@
+using System.Collections.ObjectModel;
+using System.Linq;
+using GarveDex.Revit.FramingExtensions4D.Classes.Dimensions.SmartDimensionsIntegration;
+using GarveDex.Revit.FramingExtensions4D.Forms.FramingDimensioning.UI.ModelWrappers;
 using GarveDex.Revit.FramingExtensions4D.Forms.FramingDimensioning.UI.ViewModels;
 using GarveDex.Revit.FramingExtensions4D.Forms.FramingDimensioning.UI.Views;
 
@@ -17,6 +21,20 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Dimensions
             var viewModel = new DimensionConfigurationMainViewModel(currentConfigurationName);
             bool? result = ShowView(viewModel);
             lastSelectedConfigurationName = result == true ? viewModel.SelectedConfiguration?.Name : currentConfigurationName;
+            return result;
+        }
+
+        /// <summary>
+        /// As above, and gives back every configuration there is once the window is closed (null where none is left).
+        /// </summary>
+        public bool? ShowDimensioningConfigWindow(bool isSelectionOnly, string currentConfigurationName, out string lastSelectedConfigurationName,
+            out ObservableCollection<MeasureConfigurationWrapper> configurationsWrappers)
+        {
+            var result = ShowDimensioningConfigWindow(isSelectionOnly, currentConfigurationName, out lastSelectedConfigurationName);
+            SmartDimensionsInSmartAssembliesConfigurationRepository.LoadAvailableConfigurations(out var measureConfigurations);
+            configurationsWrappers = measureConfigurations?.Count > 0
+                ? new ObservableCollection<MeasureConfigurationWrapper>(measureConfigurations.Select(x => new MeasureConfigurationWrapper(x)))
+                : null;
             return result;
         }
 

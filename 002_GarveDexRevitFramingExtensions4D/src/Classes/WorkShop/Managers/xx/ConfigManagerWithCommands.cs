@@ -10,7 +10,6 @@ using System.Windows.Input;
 using Autodesk.Revit.DB;
 using GarveDex.Revit.FramingDimensioning.BusinessLogic.Model.Rule.Global.Measure.CutParser.Model;
 using GarveDex.Revit.FramingExtensions4D.Forms;
-using GarveDex.Revit.FramingExtensions4D.Forms.CustomDialogs;
 using GarveDex.Revit.FramingExtensions4D.Forms.FramingDimensioning.UI.ModelWrappers;
 using GarveDex.Revit.FramingExtensions4D.Forms.SmartAssemblies;
 using GarveDex.Revit.FramingExtensions4D.Forms.SmartAssemblies.DimensioningConfig;
@@ -20,17 +19,12 @@ using GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.SmartTags;
 using GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.SmartViews;
 using GarveDex.Utilities.SerializationUtils;
 using GarveDex.Wpf.Extensions.Base;
-using GarveDex.ElementUtils.AllExtensions;
 using GarveDex.Revit.Extentions;
 using GarveDex.Utilities;
 using Autodesk.Revit.Attributes;
 using GarveDex.CollectionExtensions;
 using GarveDex.Repository.Configuration;
 using GarveDex.Geometry;
-using GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.Working;
-using GarveDex.ElementUtils.Material;
-using GarveDex.Utilities.DynamicUpdate;
-using GarveDex.Revit.FramingExtensions4D.Classes.Assemblies;
 
 namespace GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.Managers.xx
 {

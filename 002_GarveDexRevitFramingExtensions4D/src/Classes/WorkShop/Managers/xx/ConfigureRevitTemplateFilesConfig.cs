@@ -1,0 +1,35 @@
+using System.IO;
+using System.Xml.Serialization;
+using GarveDex.Utilities.AppDomainUtils;
+
+namespace GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.Managers.xx
+{
+    /// <summary>
+    /// The Revit template file (project template) that the shop drawings are set up from: the one a settings file of
+    /// the tool names.
+    /// </summary>
+    public static class ConfigureRevitTemplateFilesConfig
+    {
+        public const string SettingsFileName = "RevitTemplateFilesConfig.xml";
+
+        /// <summary>The template file the settings name, where it exists; else null.</summary>
+        public static string GetTemplateFileIfExists()
+        {
+            var settingsFile = ApplicationData.GetFileName(SettingsFileName, false);
+            if (!File.Exists(settingsFile))
+                return null;
+            try
+            {
+                using (var stream = File.OpenRead(settingsFile))
+                {
+                    var path = new XmlSerializer(typeof(string)).Deserialize(stream) as string;
+                    return File.Exists(path) ? path : null;
+                }
+            }
+            catch (System.InvalidOperationException)
+            {
+                return null;
+            }
+        }
+    }
+}
