@@ -5,6 +5,7 @@ using Autodesk.Revit.UI;
 using Autodesk.Revit.UI.Selection;
 using GarveDex.ElementUtils;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Opening;
 
 namespace GarveDex.Revit.FramingExtensions4D.Classes.Selection
 {
@@ -87,6 +88,21 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Selection
             }
 
             return hostsAndFrames;
+        }
+
+        /// <summary>
+        /// The opening whose framing holds the frame element selected (else picked), with its UID and the element's
+        /// host and frame; null when none does. checkForOpeningOnly lets only such elements be picked. The element's
+        /// frame is always looked for (checkForFrame), and the middle frame is not told apart (checkMiddleFrame).
+        /// </summary>
+        public static FrameOpening GetSingleOpeningAndFrame(UIDocument uiDoc, out string openingUid, out WallAndFrames wallAndFrames,
+            bool checkMiddleFrame, bool checkForOpeningOnly, bool checkForFrame)
+        {
+            var filter = checkForOpeningOnly ? new StudInOpeningSelectionFilter() : (ISelectionFilter)new StudSelectionFilter(true);
+            var stud = StudSelectionManager.GetSingleStud(uiDoc, out wallAndFrames, filter);
+            var opening = stud == null ? null : FrameOpeningUtils.FindOpeningByBeamUid(wallAndFrames?.Frames.FirstOrDefault(), stud.UniqueId);
+            openingUid = opening?.OpeningInfo?.OpeningUID;
+            return opening;
         }
     }
 }

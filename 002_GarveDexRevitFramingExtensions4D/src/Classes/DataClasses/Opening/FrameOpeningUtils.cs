@@ -1,4 +1,6 @@
+using System.Collections.Generic;
 using System.Linq;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Opening.Header;
 
 namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Opening
 {
@@ -17,6 +19,29 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Opening
             return openings?.FirstOrDefault(x => x.OpeningInfo?.OpeningUID == openingUid)
                    ?? openings?.Where(x => x.IsJoinedOpening()).SelectMany(x => x.JoinedOpening.OpeningsInJoin)
                        .FirstOrDefault(x => x?.OpeningInfo?.OpeningUID == openingUid);
+        }
+
+        /// <summary>
+        /// The frame's opening whose framing holds the beam (its cripples, its header's or sill's ridge cripples, a
+        /// join's cripples); null when none does.
+        /// </summary>
+        public static FrameOpening FindOpeningByBeamUid(TotalFrame frame, string beamUid)
+        {
+            return frame?.FrameOpenings?.FirstOrDefault(x => x != null && GetOpeningStuds(x).Any(s => s?.IsBeamPresent(beamUid) == true));
+        }
+
+        private static IEnumerable<VerticalFrameSegment> GetOpeningStuds(FrameOpening opening)
+        {
+            var managers = new List<StudManager> { opening.TopCrippleStudsManager, opening.BottomCrippleStudsManager };
+            if (opening.IsJoinedOpening())
+            {
+                managers.AddRange(opening.JoinedOpening.TopCrippleManagers);
+                managers.AddRange(opening.JoinedOpening.BottomCrippleManagers);
+            }
+            var ridges = new[] { opening.HeaderFrame, opening.SillFrame }.Where(x => x?.TopCripleRidges != null)
+                .SelectMany(x => x.TopCripleRidges.CrippleRidges);
+            return managers.Where(x => x?.Studs != null).SelectMany(x => x.Studs).Concat(ridges)
+                .Concat(opening.IsJoinedOpening() ? opening.JoinedOpening.OpeningsInJoin.Where(x => x != null).SelectMany(GetOpeningStuds) : Enumerable.Empty<VerticalFrameSegment>());
         }
     }
 }
