@@ -91,18 +91,35 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Selection
         }
 
         /// <summary>
-        /// The opening whose framing holds the frame element selected (else picked), with its UID and the element's
-        /// host and frame; null when none does. checkForOpeningOnly lets only such elements be picked. The element's
-        /// frame is always looked for (checkForFrame), and the middle frame is not told apart (checkMiddleFrame).
+        /// The opening selected (else picked): a door, window or other insert of a host, of a framed host only where
+        /// checkForFrame; where checkForOpeningOnly is off, a frame element that an opening's framing holds stands for
+        /// that opening. Gives its UID and its host with the host's frames (the main frame alone where
+        /// checkMiddleFrame), or the frame element's host and frame; null where nothing is picked.
         /// </summary>
-        public static FrameOpening GetSingleOpeningAndFrame(UIDocument uiDoc, out string openingUid, out WallAndFrames wallAndFrames,
+        public static void GetSingleOpeningAndFrame(UIDocument uiDoc, out string openingUid, out WallAndFrames wallAndFrames,
             bool checkMiddleFrame, bool checkForOpeningOnly, bool checkForFrame)
         {
-            var filter = checkForOpeningOnly ? new StudInOpeningSelectionFilter() : (ISelectionFilter)new StudSelectionFilter(true);
-            var stud = StudSelectionManager.GetSingleStud(uiDoc, out wallAndFrames, filter);
-            var opening = stud == null ? null : FrameOpeningUtils.FindOpeningByBeamUid(wallAndFrames?.Frames.FirstOrDefault(), stud.UniqueId);
-            openingUid = opening?.OpeningInfo?.OpeningUID;
-            return opening;
+            openingUid = null;
+            wallAndFrames = null;
+            var studInOpening = new StudInOpeningSelectionFilter();
+            var filter = new GarveDex.ElementUtils.SelectionFilter.ElementCategoryFilter(new BuiltInCategory[0], true,
+                e => !checkForOpeningOnly && studInOpening.AllowElement(e) || e is FamilyInstance { Host: HostObject host } &&
+                     (!checkForFrame || TotalFrameUtils.GetLayerFramesInfo(TotalFrameUtils.GetFramesMap(host)).Layers.Any()));
+            var selected = SelectionUtils.GetElementsFromSelection(uiDoc, null, filter);
+            var element = selected.Count == 1 ? selected[0] : SelectionUtils.PromptUserToSelectInModel(uiDoc, ObjectType.Element, filter, string.Empty);
+            if (element == null)
+                return;
+            if (!checkForOpeningOnly && studInOpening.AllowElement(element))
+            {
+                wallAndFrames = ExtractFrameRelatedDataFromElement.GetSingleWallAndFrameFromStud(element);
+                openingUid = FrameOpeningUtils.FindOpeningByBeamUid(wallAndFrames?.Frames.FirstOrDefault(), element.UniqueId)?.OpeningInfo?.OpeningUID;
+                return;
+            }
+
+            openingUid = element.UniqueId;
+            wallAndFrames = WallAndFrames.Get(((FamilyInstance)element).Host);
+            if (checkMiddleFrame)
+                wallAndFrames.Frames = new List<TotalFrame> { TotalFrameUtils.GetMainFrame(wallAndFrames.FrameHost) }.Where(x => x != null).ToList();
         }
     }
 }
