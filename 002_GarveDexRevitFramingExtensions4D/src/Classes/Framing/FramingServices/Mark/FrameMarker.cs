@@ -10,7 +10,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices.Mar
     /// Writes the mark parameters on a frame's members: the row that the frame's configuration type gives each
     /// member's stud type, with the frame's layer.
     /// </summary>
-    public class FrameMarker
+    public partial class FrameMarker
     {
         private readonly MarkConfig _markConfig;
         private readonly Document _doc;
