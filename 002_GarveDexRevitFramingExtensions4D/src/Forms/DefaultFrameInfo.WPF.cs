@@ -1,4 +1,3 @@
-using GarveDex.Revit.FramingExtensions4D.Classes.Xml;
 using System;
 using GarveDex.Wpf.Extensions.Enums;
 using System.Windows.Controls;
@@ -11,51 +10,22 @@ using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Conne
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Connections.L;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Connections.T.VM;
 using GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
-using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel.Details;
-using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.EnumsCommon;
-using GarveDex.Revit.FramingExtensions4D.Classes.Joins.Common;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Config;
-using GarveDex.Revit.FramingExtensions4D.Classes.Framing.Calculations;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel;
-using GarveDex.Revit.FramingExtensions4D.Classes.Framing.BeamsCache;
-using GarveDex.Revit.FramingExtensions4D.Classes.Framing.FrameEnds.T;
-using GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices.TopOpening.Common;
-using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel.Interior;
-using GarveDex.Revit.FramingExtensions4D.Classes.Joins.Common.DependencyJoinCustomizations;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel.Joins;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Details;
 using GarveDex.Revit.FramingExtensions4D.Forms.RP;
-using GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices.TopOpening;
-using GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices.TopOpening.Checker;
 using System.Linq;
 using GarveDex.Revit.FramingExtensions4D.FramingJoins.JoinTypes;
-using GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices.BridgingService;
-using GarveDex.Revit.FramingExtensions4D.FramingBracing;
 using GarveDex.Revit.FramingExtensions4D.Classes.Framing.FrameEnds.V;
 using MessageBox = System.Windows.MessageBox;
 using GarveDex.Wpf.Extensions.ObservableCollections;
-using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Connections.L.Vm;
 using GarveDex.Revit.FramingExtensions4D.Classes.XmlConfigurations;
 using GarveDex.Revit.FramingExtensions4D.Classes.Utils;
-using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel.Joins.TypesFilter;
-using GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices.TopOpening.Double;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel.Openings;
-using GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices.Openings;
-using GarveDex.Wpf.Extensions.MessageBoxEx;
-using GarveDex.Revit.FramingExtensions4D.Classes._3Dmodel;
-using GarveDex.Revit.FramingExtensions4D.WallJoins.Corners.CornerSupport;
-using GarveDex.Revit.FramingExtensions4D.Classes.Common.HorizontalBraceing;
 using System.Collections.Generic;
-using GarveDex.Revit.FramingExtensions4D.Classes.XML.Config.Advanced;
-using GarveDex.Revit.FramingExtensions4D.Classes.Framing.Wrappers.ConfigurationWrappers;
-using GarveDex.Revit.FramingExtensions4D.FramingMaterialPanels.FramingMaterialPanels.Vm;
-using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel.Details.Vm;
 using GarveDex.Revit.FramingExtensions4D.Classes.Framing;
-using GarveDex.ElementUtils.Helpers.Param;
-using static GarveDex.Revit.FramingExtensions4D.Classes.Framing.Calculations.StudHoles.StudHolesCalculatorByStudsDetails;
-using GarveDex.Revit.FramingExtensions4D.Classes.Framing.Calculations.StudHoles;
-using GarveDex.Revit.FramingExtensions4D.Classes.Framing.BeamsCache.Service.CustomBlocks;
 using GarveDex.CollectionExtensions;
 
 namespace GarveDex.Revit.FramingExtensions4D.Forms
@@ -217,6 +187,33 @@ namespace GarveDex.Revit.FramingExtensions4D.Forms
 
 
 
+        public static void ReTriggerFrameJoinBeamTypes(ObservableCollectionEx<RuleParameterExtended> ruleParameters, string groupName)
+        {
+
+            try
+            {
+                // Each lookup has its own try, so a failure on one name still lets the other two
+                // run. A name that is not present gives null from FirstOrDefault, and
+                // RetriggerRuleParameter ignores null. For example, groupName "Top" looks up
+                // "ToprulerBeamType" in the form "{groupName}ruleBeamType", that is
+                // "ToprruleBeamType" with the group name prefixed.
+                try { RetriggerRuleParameter(ruleParameters.FirstOrDefault(x => x.Name == $"{groupName}ruleBeamType")); } catch { }
+                try { RetriggerRuleParameter(ruleParameters.FirstOrDefault(x => x.Name == "CommonTypeInfoBaseruleBeamType")); } catch { }
+                try { RetriggerRuleParameter(ruleParameters.FirstOrDefault(x => x.Name == "LNonRotatableTyperuleBeamType")); } catch { }
+            }
+            catch { }
+        }
+
+
+        public static void RetriggerRuleParameter(RuleParameterExtended rp)
+        {
+            try
+            {
+                if (rp != null)
+                    rp.ValueString = rp.ValueString;
+            }
+            catch { }
+        }
 
 
 

@@ -2,7 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Revit.DB;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Profile;
+using GarveDex.Revit.FramingExtensions4D.Classes.Utils;
 
 namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses
 {

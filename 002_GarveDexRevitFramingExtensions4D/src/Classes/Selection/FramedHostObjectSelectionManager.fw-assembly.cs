@@ -5,6 +5,7 @@ using Autodesk.Revit.UI;
 using Autodesk.Revit.UI.Selection;
 using GarveDex.ElementUtils;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Opening;
 
 namespace GarveDex.Revit.FramingExtensions4D.Classes.Selection
 {
@@ -87,6 +88,38 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Selection
             }
 
             return hostsAndFrames;
+        }
+
+        /// <summary>
+        /// The opening selected (else picked): a door, window or other insert of a host, of a framed host only where
+        /// checkForFrame; where checkForOpeningOnly is off, a frame element that an opening's framing holds stands for
+        /// that opening. Gives its UID and its host with the host's frames (the main frame alone where
+        /// checkMiddleFrame), or the frame element's host and frame; null where nothing is picked.
+        /// </summary>
+        public static void GetSingleOpeningAndFrame(UIDocument uiDoc, out string openingUid, out WallAndFrames wallAndFrames,
+            bool checkMiddleFrame, bool checkForOpeningOnly, bool checkForFrame)
+        {
+            openingUid = null;
+            wallAndFrames = null;
+            var studInOpening = new StudInOpeningSelectionFilter();
+            var filter = new GarveDex.ElementUtils.SelectionFilter.ElementCategoryFilter(new BuiltInCategory[0], true,
+                e => !checkForOpeningOnly && studInOpening.AllowElement(e) || e is FamilyInstance { Host: HostObject host } &&
+                     (!checkForFrame || TotalFrameUtils.GetLayerFramesInfo(TotalFrameUtils.GetFramesMap(host)).Layers.Any()));
+            var selected = SelectionUtils.GetElementsFromSelection(uiDoc, null, filter);
+            var element = selected.Count == 1 ? selected[0] : SelectionUtils.PromptUserToSelectInModel(uiDoc, ObjectType.Element, filter, string.Empty);
+            if (element == null)
+                return;
+            if (!checkForOpeningOnly && studInOpening.AllowElement(element))
+            {
+                wallAndFrames = ExtractFrameRelatedDataFromElement.GetSingleWallAndFrameFromStud(element);
+                openingUid = FrameOpeningUtils.FindOpeningByBeamUid(wallAndFrames?.Frames.FirstOrDefault(), element.UniqueId)?.OpeningInfo?.OpeningUID;
+                return;
+            }
+
+            openingUid = element.UniqueId;
+            wallAndFrames = WallAndFrames.Get(((FamilyInstance)element).Host);
+            if (checkMiddleFrame)
+                wallAndFrames.Frames = new List<TotalFrame> { TotalFrameUtils.GetMainFrame(wallAndFrames.FrameHost) }.Where(x => x != null).ToList();
         }
     }
 }
