@@ -37,6 +37,12 @@ public class StartTests
         foreach (var item in panels.SelectMany(p => p.GetItems()))
             AssertJoinedToCommands(item);
 
+        var ran = false;
+        GarveDex.Common.Excecutors.AppDomainBasedStatic.TaskExecutor.GetModellesFramingTaskExecutor("Ac.FramingTaskExecutor")(() => ran = true);
+        Assert.False(ran);
+        ExternalEvent.ExecuteRaised(null);
+        Assert.True(ran);
+
         var frameCopy = new GarveDex.Revit.FramingExtensions4D.Classes.Analysis.Frame.FrameCopyTriggerUpdater(application.ActiveAddInId).GetUpdaterId();
         Assert.True(UpdaterRegistry.IsUpdaterRegistered(frameCopy));
         Assert.Equal(Result.Succeeded, new GarveDex.Revit.FloorPlus.Applications.StartUp().OnShutdown(application));
