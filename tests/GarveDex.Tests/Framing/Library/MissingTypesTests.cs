@@ -1,6 +1,8 @@
 using System.Linq;
 using Autodesk.Revit.DB;
+using GarveDex.Revit.FramingExtensions4D;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Details;
 using GarveDex.Revit.FramingExtensions4D.Classes.Library;
 using GarveDex.Revit.FramingExtensions4D.Forms.FramingMissingTypes;
 using Xunit;
@@ -38,5 +40,27 @@ public class MissingTypesTests
         Assert.Null(config.DefaultCommonFramingSettings.HorizontalPlatesTypeInfo.GetDefaultSymbol(doc, 0.15));
         Assert.False(config.IsAllTypesValid(doc, null, null));
         Assert.Single(FramingMissingTypesErrorLoger.LogItems, x => x.FramingUid == config.GUID);
+    }
+
+    [Fact]
+    public void ADetailsConfigurationLacksTheTypesOfTheTabsAddedAfterATabToo()
+    {
+        var doc = new Document();
+        doc.Add(new FamilySymbol { Name = "M12", FamilyName = "Bolt" });
+        var config = new FrameDetailsConfiguration();
+        config.DetailsOnStud.TypeFamilyName = "Bolt";
+        config.DetailsOnStud.TypeName = "M12";
+        config.DetailsOnStud.AdditionalTabs.Add(new VerticalHolesElementInfo { TypeFamilyName = "Bolt", TypeName = "M16" });
+        var previous = GLOBAL_SETTINGS.DocumentStatic;
+        GLOBAL_SETTINGS.DocumentStatic = doc;
+        try
+        {
+            Assert.False(FrameDetailsConfigurationUtils.IsAllTypesValid(config, null));
+            Assert.Equal("Bolt: M16", Assert.Single(FramingMissingTypesErrorLoger.LogItems, x => x.FramingUid == config.GUID).Message);
+        }
+        finally
+        {
+            GLOBAL_SETTINGS.DocumentStatic = previous;
+        }
     }
 }
