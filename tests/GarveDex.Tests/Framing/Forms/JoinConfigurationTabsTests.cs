@@ -4,6 +4,7 @@ using GarveDex.Revit.FramingExtensions4D.Classes.Cache.GlobalCache;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Connections.L;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Connections.T;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Connections.T.VM;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Util;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel.Joins;
@@ -50,6 +51,28 @@ public class JoinConfigurationTabsTests
         Assert.Equal(2, model.ConfigsByWallType.Count);
         Assert.True(model.ConfigsByWallType[0].IsDefault);
         Assert.Equal(2, tabs.ViewModels.Count);
+    }
+
+    [Fact]
+    public void ATJoinTabAddedForAWallTypeGivesThatTypesTJoinsItsOwnConfigurationAndTheDefaultTabStays()
+    {
+        CacheManager.Remove<WallTypesRepository>();
+        var doc = new Document();
+        var brick = doc.Add(new WallType { Name = "Brick 300", FamilyName = "Basic Wall", UniqueId = "brick" });
+        var brickWall = doc.Add(new Wall());
+        brickWall.SetTypeId(brick.Id);
+        var dfi = new DefaultFrameInfo();
+        var model = dfi.DefaultWallFrame.TConnectionConfiguration;
+        var tabs = new TJoinsVmManager(dfi, model, new TypesFilter(), false, new EventAggregator(), new BeamTypesCahce(), doc);
+
+        tabs.AddClicked(0);
+        tabs.ConfigsByWallType[1].SelectedTypes.Items.Single(x => x.Item.Guid == "brick").IsSelected = true;
+        tabs.RemoveClicked(0);
+
+        Assert.Equal(2, tabs.ViewModels.Count);
+        Assert.NotSame(model.ConfigsByWallType[0].TConfiguration, model.ConfigsByWallType[1].TConfiguration);
+        Assert.Same(model.ConfigsByWallType[1].TConfiguration, model.PickTConfig(brickWall));
+        Assert.False(tabs.ConfigsByWallType[0].SelectedTypes.Items.Single(x => x.Item.Guid == "brick").IsAllowedForSelection);
     }
 
     [Fact]
