@@ -1,6 +1,7 @@
 using System.Linq;
 using Autodesk.Revit.DB;
 using GarveDex.Revit.FramingExtensions4D.Classes.Cache.GlobalCache;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Connections.L;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Connections.T;
@@ -73,6 +74,24 @@ public class JoinConfigurationTabsTests
         Assert.NotSame(model.ConfigsByWallType[0].TConfiguration, model.ConfigsByWallType[1].TConfiguration);
         Assert.Same(model.ConfigsByWallType[1].TConfiguration, model.PickTConfig(brickWall));
         Assert.False(tabs.ConfigsByWallType[0].SelectedTypes.Items.Single(x => x.Item.Guid == "brick").IsAllowedForSelection);
+    }
+
+    [Fact]
+    public void AModifiedFramesEndsGetTheTabsOfTheirJoinTypesAndTakeTheirEditsBack()
+    {
+        var doc = new Document { DisplayUnitSystem = DisplayUnit.IMPERIAL };
+        var left = new EndFrameSegment { JoinType = WallJoinType.L, ConnectionConfig = new RotatableConnectionBase() };
+        var right = new EndFrameSegment { JoinType = WallJoinType.F, ConnectionConfig = new RotatableConnectionBase() };
+        var frame = new TotalFrame { CommonWallFrameInfo = new CommonWallFrameInfo(), DefaultFrameInfo = new DefaultFrameInfo() };
+
+        var ends = new BothEndModifyVmManager(left, right, frame, doc, new BeamTypesCahce(), new EventAggregator());
+        var tabs = ends.GetTabs();
+        Assert.IsType<LJoinInfoVm>(tabs[0]);
+        Assert.IsType<FJoinInfoWPF>(tabs[1]);
+        ((LJoinInfoVm)tabs[0]).RuleParameters.FindParameter("FrameHostEndOffset").ValueString = "6";
+        ends.UpdateFromRuleParameters();
+
+        Assert.Equal(0.5, left.ConnectionConfig.FrameHostEndOffset, 6);
     }
 
     [Fact]
