@@ -12,5 +12,8 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses
         public TJoinType JoinType { get; set; }
 
         public RotatableConnectionBase ConnectionConfig { get; set; }
+
+        /// <summary>The stud line at the middle of the join, which names the join (its UID).</summary>
+        public VerticalFrameSegment CenterSegment { get; set; }
     }
 }

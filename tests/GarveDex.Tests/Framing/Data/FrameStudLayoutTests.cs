@@ -4,6 +4,9 @@ using GarveDex.Geometry;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Config;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.OpeningModel.Configurations;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Opening;
+using GarveDex.Revit.FramingExtensions4D.Classes.Split.PlateSplitFromFrameEnds;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel.Noggings;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Profile;
 using GarveDex.Revit.FramingExtensions4D.Classes.Framing.Bracing;
@@ -126,5 +129,19 @@ public class FrameStudLayoutTests
         Assert.Same(defaults.VerticalFreeNoggingsConfiguration.Noggings[0], frame.VerticalFreeNoggingManager.Settings.Settings);
         Assert.Same(defaults.DefaultCornerBracingInfo, frame.BracingManager.CornerBracingSettings);
         Assert.Same(defaults.DefaultBracingGroupSettings, placedBraces.Settings);
+    }
+
+    [Fact]
+    public void AnEndIsUpdatedShortOnlyWhereNoPlateIsLengthenedAndAnOpeningSavesItsSettingsUnderANewName()
+    {
+        var ends = new PlatesSplitInfo { TopPlate = [new FrameJoinSplitData()], BottomPad = [new FrameJoinSplitData()] };
+        Assert.True(ends.LengthenIsZero());
+        ends.BottomPad[0].LengthenDistance = 0.1;
+        Assert.False(ends.LengthenIsZero());
+
+        var opening = new FrameOpening { InitialConfigurationName = "Window", OpeningSettings = new FrameInfoOpeningConfig { ConfigurationName = "Window", GUID = "g" } };
+        var saved = opening.MapToConfig("Wide window");
+        Assert.Equal(("Wide window", "g"), (saved.ConfigurationName, saved.GUID));
+        Assert.Equal("Window", opening.OpeningSettings.ConfigurationName);
     }
 }

@@ -1,5 +1,7 @@
 using System.Collections.Generic;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.OpeningModel.Configurations;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Opening.Header;
+using GarveDex.Revit.FramingExtensions4D.Classes.Utils;
 
 namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Opening
 {
@@ -10,6 +12,20 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Opening
     public class FrameOpening
     {
         public FrameOpeningInfo OpeningInfo { get; set; }
+
+        /// <summary>The name of the opening configuration that the opening was framed with.</summary>
+        public string InitialConfigurationName { get; set; }
+
+        /// <summary>The opening configuration that the opening was framed with.</summary>
+        public FrameInfoOpeningConfig OpeningSettings { get; set; }
+
+        /// <summary>The opening's settings as a configuration of their own under <paramref name="configurationName"/>.</summary>
+        public FrameInfoOpeningConfig MapToConfig(string configurationName)
+        {
+            var config = ObjectCopier.CloneXML(OpeningSettings ?? new FrameInfoOpeningConfig());
+            config.ConfigurationName = configurationName;
+            return config;
+        }
 
         /// <summary>The openings framed together with this one; null where the opening is framed alone.</summary>
         public JoinedFrameOpening JoinedOpening { get; set; }

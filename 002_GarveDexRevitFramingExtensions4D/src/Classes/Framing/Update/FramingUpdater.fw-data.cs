@@ -2,7 +2,9 @@ using System.Collections.Generic;
 using Autodesk.Revit.DB;
 using GarveDex.ProgressBar;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses;
+using GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices.Mark;
 using GarveDex.Revit.FramingExtensions4D.Classes.Split;
+using GarveDex.Revit.FramingExtensions4D.Frame.Layers;
 
 namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing.Update
 {
@@ -48,5 +50,26 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing.Update
         public bool ShortTopCoverPlatesUpdate(TotalFrame frame, bool hideProgressWhenDone) => UpdateFrame(frame, hideProgressWhenDone);
 
         public bool ShortBottomPadUpdate(TotalFrame frame, bool hideProgressWhenDone) => UpdateFrame(frame, hideProgressWhenDone);
+
+        public bool UpdateSideSegments(TotalFrame frame, bool hideProgressWhenDone, bool shortUpdate) => UpdateFrame(frame, hideProgressWhenDone);
+
+        /// <summary>The short update of the frame's T joins, around the opening boxes; it stores the frame's model as the other short updates do.</summary>
+        public bool UpdateT(List<BoundingBoxXYZ> openingBoxes) => UpdateFrame(_frame, false);
+
+        /// <summary>
+        /// Gathers the splits that the short T update makes for the engine's creators, which this build does not
+        /// hold: the splits themselves stay in the frame's splits, so there is nothing to gather.
+        /// </summary>
+        public void PrepareSplitInfo()
+        {
+        }
+
+        /// <summary>The layer of the frame (its model is stored on the host under the layer's keys).</summary>
+        public HostObjectLayerForConfig MainLayer => _frame?.LayerInfo?.MainLayer;
+
+        public FrameMarker GetFrameMarker() => FrameMarker.GetFrameMarker(_frame, _frameManager.FrameHost);
+
+        /// <summary>Stores the frame's model on its host under its layer's keys.</summary>
+        public void PersistChanges() => _frame.PersistOn(_frameManager.FrameHost, MainLayer);
     }
 }

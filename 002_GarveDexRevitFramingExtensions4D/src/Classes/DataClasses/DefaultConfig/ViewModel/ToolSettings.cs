@@ -33,6 +33,9 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.V
         /// <summary>The configuration limits the types it offers by its types filter (the dialog shows the filter's tab).</summary>
         public bool ActivateTypesFilter { get; set; }
 
+        /// <summary>The beams between the frame's top and bottom plates are coped (or cut) to them after an update.</summary>
+        public bool UseCopingOrCutting { get; set; }
+
         public bool ApplyMitterOffToWallToolMitterTopBottomPlates { get; set; }
 
         public bool AutoAllignCriplesWithNearestLeftStud { get; set; }

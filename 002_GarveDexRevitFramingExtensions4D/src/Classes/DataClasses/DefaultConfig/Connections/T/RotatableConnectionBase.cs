@@ -1,4 +1,5 @@
 using GarveDex.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.Model;
+using GarveDex.Revit.FramingExtensions4D.Classes.Split.PlateSplitFromFrameEnds;
 using GarveDex.Revit.FramingExtensions4D.Classes.Utils;
 using GarveDex.Revit.FramingExtensions4D.FramingJoins;
 
@@ -27,5 +28,8 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.C
         public double FrameHostEndOffset { get; set; }
 
         public CustomConnectionBase CustomConnection { get; set; } = new CustomConnectionBase();
+
+        /// <summary>How the plates of each row are split or shortened at the frame end.</summary>
+        public PlatesSplitInfo PlatesSplitInfo { get; set; } = new PlatesSplitInfo();
     }
 }
