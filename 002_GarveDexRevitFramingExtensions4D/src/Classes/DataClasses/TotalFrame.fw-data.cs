@@ -278,6 +278,10 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses
                 BracingGroupManager.Settings = defaultFrameInfo.DefaultBracingGroupSettings;
         }
 
+        /// <summary>The T join whose middle stud line holds the stud; null when none does.</summary>
+        public TJoinInfo FindTJoinByStud(string studUid) =>
+            TJoinsManger?.TJoins?.FirstOrDefault(x => x?.CenterSegment?.IsBeamPresent(studUid) == true);
+
         /// <summary>The frame's bracing takes the bracing settings of <paramref name="defaultFrameInfo"/>.</summary>
         public void SetDefaultSettingsToBraceInstances(DefaultFrameInfo defaultFrameInfo) => InitBracingManagerIfEmpty(defaultFrameInfo, true);
 

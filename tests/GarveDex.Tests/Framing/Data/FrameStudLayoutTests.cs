@@ -84,6 +84,11 @@ public class FrameStudLayoutTests
         Assert.True(frame.GetBeamExistInFramePredicate(StudType.NoggingStud).Execute("nogging"));
         Assert.True(nogging.GetBeamExistInFramePredicate().Execute("nogging"));
         Assert.False(nogging.GetBeamExistInFramePredicate().Execute("stud"));
+
+        var tJoin = new TJoinInfo { CenterSegment = new VerticalFrameSegment { ProfileCurve = Curve(3, 3, 0, 2, "t-stud") } };
+        frame.TJoinsManger.TJoins.Add(tJoin);
+        Assert.Same(tJoin, frame.FindTJoinByStud("t-stud"));
+        Assert.Null(frame.FindTJoinByStud("stud"));
     }
 
     [Fact]
