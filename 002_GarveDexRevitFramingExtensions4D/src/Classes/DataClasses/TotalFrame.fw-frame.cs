@@ -1,5 +1,7 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
+using Autodesk.Revit.DB;
 using GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 using GarveDex.Revit.FramingExtensions4D.Classes.Framing.Update.TopBottomPlates.CreateUpdate.Common;
 using GarveDex.Revit.FramingExtensions4D.Classes.Framing.Update.TopBottomPlates.Model;
@@ -70,6 +72,32 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses
                 ? offset
                 : offset + PlateFrameExtensionUtils.GetBottom_Plate_h(this) +
                   PlateFrameExtensionUtils.GetPlateHeight(DefaultFrameInfo?.BottomPadSettings);
+        }
+
+        /// <summary>
+        /// Copes the frame's studs (its end studs and those of its groups, which stand between its top and bottom
+        /// plates) with the top and bottom plates that run over them: each such plate cuts the stud, where it can.
+        /// </summary>
+        public void CopeBeamsBetweenTopAndBottom(Document doc)
+        {
+            var studs = GetVerticalSegmentsSortedFromStart(doc).Where(x => x.ProfileCurve?.FramingBeamsMngr?.FramingBeams != null)
+                .SelectMany(x => x.ProfileCurve.FramingBeamsMngr.FramingBeams).Select(x => x.GetBeam(doc)).OfType<FamilyInstance>().ToList();
+            var plates = GetTopProfileBeamsInRows(doc).Concat(GetBottomProfileBeamsInRows(doc))
+                .SelectMany(x => x.Item2).SelectMany(x => x).ToList();
+            MultiHostCutBeamsService.Cut(plates.Select(plate => Tuple.Create(plate, studs.Where(stud => IsOver(plate, stud)).Cast<Element>().ToList())).ToList(),
+                isFindOpenings: false);
+        }
+
+        /// <summary>The stud's line starts within the plate's length along the plate.</summary>
+        private static bool IsOver(FamilyInstance plate, FamilyInstance stud)
+        {
+            if (!(plate.Location is LocationCurve { Curve: Line line }) || !(stud.Location is LocationCurve { Curve: Curve studCurve }))
+            {
+                return false;
+            }
+
+            var along = (studCurve.GetEndPoint(0) - line.GetEndPoint(0)).DotProduct(line.Direction);
+            return along >= 0 && along <= line.Length;
         }
     }
 }

@@ -3,8 +3,11 @@ using System.Linq;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Structure;
 using GarveDex.CompoundStructureExtensions.Classes;
+using GarveDex.ElementUtils;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Opening;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Opening.Header;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Profile;
 using GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 using GarveDex.Revit.FramingExtensions4D.Classes.Framing.Symbols;
@@ -14,6 +17,7 @@ using GarveDex.Revit.FramingExtensions4D.Classes.Mark;
 using GarveDex.Revit.FramingExtensions4D.Classes.Profile;
 using GarveDex.Revit.FramingExtensions4D.Frame;
 using GarveDex.Revit.FramingExtensions4D.Frame.Layers;
+using GarveDex.Utilities.Extensions;
 
 namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing
 {
@@ -55,8 +59,11 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing
         /// <summary>
         /// Frames the layer between its side offsets: a bottom and a top row of plates along the layer, a stud at
         /// each end, and studs between them from the start at the frame's spacing (the first at its left offset,
-        /// DGL1, where it has one), all family instances of the configured types; the frame is stored on the host
-        /// under the layer's keys.
+        /// DGL1, where it has one), all family instances of the configured types. A door or window of the host keeps
+        /// the spacing's studs out of its span: a stud stands at each side of it, a header of the plates' type above
+        /// it and, where it stands over the studs' bottom, a sill below it, with cripples at the spacing above the
+        /// header and below the sill, stored as the frame's openings. The frame is stored on the host under the
+        /// layer's keys.
         /// Where the document lacks a configured type the user is told (once a frame) and nothing is made.
         /// </summary>
         public void FrameWall()
@@ -101,12 +108,40 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing
             };
             var layout = Frame.CommonWallFrameInfo;
             var group = new VerticalFrameSegmentGroup(FrameSide.Left, 0) { DG = layout.Spacing };
-            var at = layout.DGL1 > 0 ? layout.DGL1 : layout.Spacing;
-            for (var number = 1; layout.Spacing > 0 && at < length - 2 * half; at += layout.Spacing, number++)
+            var openings = FindOpenings(start, length);
+            var spacing = new List<double>();
+            for (var at = layout.DGL1 > 0 ? layout.DGL1 : layout.Spacing; layout.Spacing > 0 && at < length - 2 * half; at += layout.Spacing)
             {
-                group.Segments.Add(Stud(new VerticalFrameSegment(), studSymbol, level, studBottom, at, studHeight, number, FrameSide.Left));
+                spacing.Add(at);
+            }
+
+            var inOpening = spacing.Where(at => openings.Any(o => at + half > o.Left && at - half < o.Right)).ToList();
+            var number = 1;
+            foreach (var at in spacing.Except(inOpening).Concat(openings.SelectMany(o => new[] { o.Left - half, o.Right + half }))
+                         .Where(at => at > half && at < length - half).OrderBy(at => at))
+            {
+                group.Segments.Add(Stud(new VerticalFrameSegment(), studSymbol, level, studBottom, at, studHeight, number++, FrameSide.Left));
             }
             Frame.VerticalSegmentGroups = new List<VerticalFrameSegmentGroup> { group };
+
+            var studBottomHeight = Frame.GetBottomOffset(true) + bottomRow.Height;
+            var depth = plateType.Width;
+            Frame.FrameOpenings = openings.Select(o =>
+            {
+                var cripples = inOpening.Where(at => at > o.Left && at < o.Right).ToList();
+                var opening = new FrameOpening
+                {
+                    OpeningInfo = new FrameOpeningInfo { OpeningUID = o.Insert.UniqueId, Width = o.Right - o.Left },
+                    HeaderFrame = Across(o.Left, o.Right, start + up.Multiply(o.Top + depth / 2), plateSymbol, level),
+                    TopCrippleStudsManager = Cripples(cripples, start + up.Multiply(o.Top + depth), studBottomHeight + studHeight - o.Top - depth, studSymbol, level)
+                };
+                if (o.Bottom - depth > studBottomHeight)
+                {
+                    opening.SillFrame = Across(o.Left, o.Right, start + up.Multiply(o.Bottom - depth / 2), plateSymbol, level);
+                    opening.BottomCrippleStudsManager = Cripples(cripples, studBottom, o.Bottom - depth - studBottomHeight, studSymbol, level);
+                }
+                return opening;
+            }).ToList();
 
             Frame.PersistOn(FrameHost, layer);
         }
@@ -135,6 +170,45 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing
             }
 
             return (Line.CreateBound(start, start + along), plates, height);
+        }
+
+        /// <summary>
+        /// The doors and windows that the framed host holds and whose boxes reach into the frame's span: where each
+        /// lies along the layer from <paramref name="start"/> and how high over it.
+        /// </summary>
+        private List<(Element Insert, double Left, double Right, double Bottom, double Top)> FindOpenings(XYZ start, double length)
+        {
+            double Along(BoundingBoxXYZ box, XYZ direction, bool far) =>
+                new[] { (direction.X, box.Min.X, box.Max.X), (direction.Y, box.Min.Y, box.Max.Y), (direction.Z, box.Min.Z, box.Max.Z) }
+                    .Sum(x => x.Item1 * ((x.Item1 > 0) == far ? x.Item3 : x.Item2)) - start.DotProduct(direction);
+
+            return HostUtils.GetInserts(FrameHost.DirectFrameHost)
+                .Where(x => x is FamilyInstance && (x.Category?.Id.IntOrLong() == (long)BuiltInCategory.OST_Windows || x.Category?.Id.IntOrLong() == (long)BuiltInCategory.OST_Doors))
+                .Select(x => (Insert: x, Box: x.get_BoundingBox(null))).Where(x => x.Box != null)
+                .Select(x => (x.Insert, Along(x.Box, FrameHostProfile.BottomLine.Direction, false), Along(x.Box, FrameHostProfile.BottomLine.Direction, true),
+                    Along(x.Box, FrameHostProfile.Up, false), Along(x.Box, FrameHostProfile.Up, true)))
+                .Where(x => x.Item3 > 0 && x.Item2 < length).ToList();
+        }
+
+        /// <summary>A header or sill: a beam of the type across the opening from left to right, its line through <paramref name="at"/>'s height.</summary>
+        private HeaderFrame Across(double left, double right, XYZ at, FamilySymbol symbol, Level level)
+        {
+            var direction = FrameHostProfile.BottomLine.Direction;
+            var line = Line.CreateBound(at + direction.Multiply(left), at + direction.Multiply(right));
+            var across = new HeaderFrame { ProfileCurve = new ProfileCurve(line) };
+            across.ProfileCurve.FramingBeamsMngr.FramingBeams.Add(new FramingBeam(Place(line, symbol, level), null));
+            return across;
+        }
+
+        private CrippleStudManager Cripples(IEnumerable<double> positions, XYZ bottom, double height, FamilySymbol symbol, Level level)
+        {
+            var manager = new CrippleStudManager();
+            var number = 1;
+            foreach (var at in height > 0 ? positions : Enumerable.Empty<double>())
+            {
+                manager.Studs.Add(Stud(new VerticalFrameSegment(), symbol, level, bottom, at, height, number++, FrameSide.Left));
+            }
+            return manager;
         }
 
         private T Stud<T>(T stud, FamilySymbol symbol, Level level, XYZ bottom, double at, double height, int number, FrameSide side) where T : VerticalFrameSegment

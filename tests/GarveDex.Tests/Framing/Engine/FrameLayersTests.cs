@@ -12,6 +12,8 @@ using GarveDex.Revit.FloorPlus.Commands.IdenticalHosts;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Config;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Opening;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Profile;
 using GarveDex.Revit.FramingExtensions4D;
 using GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 using GarveDex.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.Model;
@@ -191,8 +193,8 @@ public class FrameLayersTests : IDisposable
         Assert.Equal(32, _model.Document.Elements.OfType<FamilyInstance>().Count());
     }
 
-    [Fact]
-    public void AWallsLayerIsFramedAlongItsLineInTheLayerFromItsSideOffsetAndFirstStudsOffsetWithTheBlocksPlates()
+    /// <summary>A wall 10 long and 8 high along Y, its core layer 0.5 wide linked to the configuration "Wall", framed.</summary>
+    private TotalFrame FrameWall(Action<FrameConfigurationInfo> configure, Action<Wall> fill = null)
     {
         var doc = _model.Document;
         var type = doc.Add(new WallType());
@@ -201,17 +203,13 @@ public class FrameLayersTests : IDisposable
             new(0.1, MaterialFunctionAssignment.None, ElementId.InvalidElementId),
             new(0.5, MaterialFunctionAssignment.Structure, ElementId.InvalidElementId)
         }));
-        Configuration("Wall", ConfigurationType.Wood, _joist.UniqueId, config =>
-        {
-            config.DefaultVerticalStudsInfo.DGL1 = 1.2;
-            config.DefaultWallCommonInfo.LeftOffset = 0.5;
-            config.TopPlateSettings.Block.Definition.Items.Add(new CustomJoinItem { JoinItemDefinition = new JoinItemDefinition { Count = 2, Width = 0.2 } });
-        });
+        Configuration("Wall", ConfigurationType.Wood, _joist.UniqueId, configure);
         Link(type, (FrameLayerType.Sheeting, null), (FrameLayerType.Frame, "Wall"));
         var wall = new Wall { Location = new LocationCurve(Line.CreateBound(XYZ.Zero, new XYZ(0, 10, 0))) };
         wall.SetTypeId(type.Id);
         wall.AddParameter(new Parameter(BuiltInParameter.WALL_USER_HEIGHT_PARAM, StorageType.Double, 8.0));
         doc.Add(wall);
+        fill?.Invoke(wall);
         var tool = GLOBAL_STATE.FRAME_HOST_TYPE;
         GLOBAL_STATE.FRAME_HOST_TYPE = FrameHostType.WallFrame;
         try
@@ -223,11 +221,61 @@ public class FrameLayersTests : IDisposable
             GLOBAL_STATE.FRAME_HOST_TYPE = tool;
         }
 
-        var frame = Assert.Single(TotalFrameUtils.GetTotalFramesFromElement(wall));
+        return Assert.Single(TotalFrameUtils.GetTotalFramesFromElement(wall));
+    }
+
+    [Fact]
+    public void AWallsLayerIsFramedAlongItsLineInTheLayerFromItsSideOffsetAndFirstStudsOffsetWithTheBlocksPlates()
+    {
+        var frame = FrameWall(config =>
+        {
+            config.DefaultVerticalStudsInfo.DGL1 = 1.2;
+            config.DefaultWallCommonInfo.LeftOffset = 0.5;
+            config.TopPlateSettings.Block.Definition.Items.Add(new CustomJoinItem { JoinItemDefinition = new JoinItemDefinition { Count = 2, Width = 0.2 } });
+        });
+
         var studs = frame.VerticalSegmentGroups.Single().Segments.Select(x => Start(x.ProfileCurve.FramingBeamsMngr.FramingBeams.Single())).ToList();
         Assert.Equal(new[] { 1.7, 3.7, 5.7, 7.7, 9.7 }, studs.Select(p => Math.Round(p.Y, 3)));
         Assert.All(studs, p => Assert.True(new XYZ(0.05, p.Y, 0.15).IsAlmostEqualTo(p)));
         Assert.Equal(new[] { 7.9, 7.7 }, frame.TopLeftProfileSegmentGroup.Segments.Single().ProfileCurve.FramingBeamsMngr.FramingBeams.Select(x => Math.Round(Start(x).Z, 3)));
+    }
+
+    [Fact]
+    public void AWindowKeepsTheStudsOutOfItsSpanAndIsStoredWithItsHeaderSillAndCripples()
+    {
+        FamilyInstance window = null;
+        var frame = FrameWall(null, wall =>
+        {
+            window = new FamilyInstance { Host = wall, Category = Category.GetCategory(_model.Document, BuiltInCategory.OST_Windows) };
+            var corners = new[] { new XYZ(-0.3, 3.5, 3), new XYZ(0.3, 3.5, 3), new XYZ(0.3, 6.5, 3), new XYZ(-0.3, 6.5, 3) };
+            window.Geometry.Add(GeometryCreationUtilities.CreateExtrusionGeometry(
+                new[] { CurveLoop.Create(corners.Select((p, i) => (Curve)Line.CreateBound(p, corners[(i + 1) % 4])).ToList()) }, XYZ.BasisZ, 3));
+            _model.Document.Add(window);
+        });
+
+        Assert.Equal(new[] { 2.0, 3.425, 6.575, 8 }, frame.VerticalSegmentGroups.Single().Segments.Select(x => Math.Round(Start(x.ProfileCurve.FramingBeamsMngr.FramingBeams.Single()).Y, 3)));
+        var opening = FrameOpeningUtils.FindOpening(frame, window.UniqueId);
+        var header = Start(opening.HeaderFrame.ProfileCurve.FramingBeamsMngr.FramingBeams.Single());
+        Assert.True(new XYZ(0.05, 3.5, 6.075).IsAlmostEqualTo(header));
+        Assert.Equal(2.925, Math.Round(Start(opening.SillFrame.ProfileCurve.FramingBeamsMngr.FramingBeams.Single()).Z, 3));
+        Assert.Equal(new[] { 4.0, 6 }, opening.TopCrippleStudsManager.Studs.Select(x => Math.Round(Start(x.ProfileCurve.FramingBeamsMngr.FramingBeams.Single()).Y, 3)));
+        Assert.Equal(2, opening.BottomCrippleStudsManager.Studs.Count);
+        var cripple = opening.TopCrippleStudsManager.Studs[0].ProfileCurve.FramingBeamsMngr.FramingBeams.Single();
+        Assert.Same(opening, FrameOpeningUtils.FindOpeningByBeamUid(frame, cripple.UID));
+    }
+
+    [Fact]
+    public void CopingAFrameCutsEachStudWithThePlatesAboveAndBelowIt()
+    {
+        var frame = FrameWall(null);
+
+        frame.CopeBeamsBetweenTopAndBottom(_model.Document);
+
+        var plates = new[] { frame.TopLeftProfileSegmentGroup.Segments.Single(), (ProfileSegment)frame.BottomLeftProfileSegmentGroup.Segments.Single() }
+            .Select(x => x.ProfileCurve.FramingBeamsMngr.FramingBeams.Single().GetBeam(_model.Document).Id);
+        var studs = frame.GetVerticalSegmentsSortedFromStart(_model.Document).Select(x => x.ProfileCurve.FramingBeamsMngr.FramingBeams.Single().GetBeam(_model.Document)).ToList();
+        Assert.Equal(6, studs.Count);
+        Assert.All(studs, x => Assert.Equal(plates, SolidSolidCutUtils.GetCuttingSolids(x)));
     }
 
     [Fact]

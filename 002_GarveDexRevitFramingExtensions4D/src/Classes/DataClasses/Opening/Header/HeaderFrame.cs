@@ -8,6 +8,9 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Opening.Header
     /// </summary>
     public class HeaderFrame
     {
+        /// <summary>The header's or sill's line across the opening, with its beams.</summary>
+        public Classes.Profile.ProfileCurve ProfileCurve { get; set; }
+
         public TopRidgeCrippleManager TopCripleRidges { get; set; }
     }
 
