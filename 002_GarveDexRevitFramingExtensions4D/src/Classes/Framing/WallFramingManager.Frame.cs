@@ -117,8 +117,8 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing
 
             var inOpening = spacing.Where(at => openings.Any(o => at + half > o.Left && at - half < o.Right)).ToList();
             var number = 1;
-            foreach (var at in spacing.Except(inOpening).Concat(openings.SelectMany(o => new[] { o.Left - half, o.Right + half }))
-                         .Where(at => at > half && at < length - half).OrderBy(at => at))
+            foreach (var at in spacing.Except(inOpening).Concat(openings.SelectMany(o => new[] { o.Left - half, o.Right + half })
+                         .Where(at => at > half && at < length - half)).OrderBy(at => at))
             {
                 group.Segments.Add(Stud(new VerticalFrameSegment(), studSymbol, level, studBottom, at, studHeight, number++, FrameSide.Left));
             }
