@@ -240,18 +240,21 @@ public class FrameLayersTests : IDisposable
         Assert.Equal(new[] { 7.9, 7.7 }, frame.TopLeftProfileSegmentGroup.Segments.Single().ProfileCurve.FramingBeamsMngr.FramingBeams.Select(x => Math.Round(Start(x).Z, 3)));
     }
 
+    /// <summary>A door or window of the wall, 3 wide from 3.5 along it, from <paramref name="bottom"/> up to 6.</summary>
+    private FamilyInstance Insert(Wall wall, BuiltInCategory category, double bottom)
+    {
+        var insert = new FamilyInstance { Host = wall, Category = Category.GetCategory(_model.Document, category) };
+        var corners = new[] { new XYZ(-0.3, 3.5, bottom), new XYZ(0.3, 3.5, bottom), new XYZ(0.3, 6.5, bottom), new XYZ(-0.3, 6.5, bottom) };
+        insert.Geometry.Add(GeometryCreationUtilities.CreateExtrusionGeometry(
+            new[] { CurveLoop.Create(corners.Select((p, i) => (Curve)Line.CreateBound(p, corners[(i + 1) % 4])).ToList()) }, XYZ.BasisZ, 6 - bottom));
+        return _model.Document.Add(insert);
+    }
+
     [Fact]
     public void AWindowKeepsTheStudsOutOfItsSpanAndIsStoredWithItsHeaderSillAndCripples()
     {
         FamilyInstance window = null;
-        var frame = FrameWall(null, wall =>
-        {
-            window = new FamilyInstance { Host = wall, Category = Category.GetCategory(_model.Document, BuiltInCategory.OST_Windows) };
-            var corners = new[] { new XYZ(-0.3, 3.5, 3), new XYZ(0.3, 3.5, 3), new XYZ(0.3, 6.5, 3), new XYZ(-0.3, 6.5, 3) };
-            window.Geometry.Add(GeometryCreationUtilities.CreateExtrusionGeometry(
-                new[] { CurveLoop.Create(corners.Select((p, i) => (Curve)Line.CreateBound(p, corners[(i + 1) % 4])).ToList()) }, XYZ.BasisZ, 3));
-            _model.Document.Add(window);
-        });
+        var frame = FrameWall(null, wall => window = Insert(wall, BuiltInCategory.OST_Windows, 3));
 
         Assert.Equal(new[] { 2.0, 3.425, 6.575, 8 }, frame.VerticalSegmentGroups.Single().Segments.Select(x => Math.Round(Start(x.ProfileCurve.FramingBeamsMngr.FramingBeams.Single()).Y, 3)));
         var opening = FrameOpeningUtils.FindOpening(frame, window.UniqueId);
@@ -262,6 +265,18 @@ public class FrameLayersTests : IDisposable
         Assert.Equal(2, opening.BottomCrippleStudsManager.Studs.Count);
         var cripple = opening.TopCrippleStudsManager.Studs[0].ProfileCurve.FramingBeamsMngr.FramingBeams.Single();
         Assert.Same(opening, FrameOpeningUtils.FindOpeningByBeamUid(frame, cripple.UID));
+    }
+
+    [Fact]
+    public void ADoorDownToTheFloorGetsNoSillNorCripplesBelow()
+    {
+        FamilyInstance door = null;
+        var frame = FrameWall(null, wall => door = Insert(wall, BuiltInCategory.OST_Doors, 0));
+
+        var opening = FrameOpeningUtils.FindOpening(frame, door.UniqueId);
+        Assert.Null(opening.SillFrame);
+        Assert.Null(opening.BottomCrippleStudsManager);
+        Assert.Equal(2, opening.TopCrippleStudsManager.Studs.Count);
     }
 
     [Fact]
