@@ -50,6 +50,7 @@ namespace GarveDex.Revit.FloorPlus
             {
                 switch (Action)
                 {
+                    case nameof(cFramingConfiguration): result = MultiHostMiscServices.OpenFramingConfigurationWindow(uiDoc.Document); break;
                     case nameof(cCreateAssembly): GlobalTransaction.CommitOnlyTransaction(); result = FrameAssemblyCreator.Create(UiApp).CreateAssembly(); break;
                     case nameof(cCutWithBeamEnds): result = new CutWithBeamEnds(uiDoc).CutBeamEnds(); break;
                     case nameof(cFrameHostNumbering): result = SortMarkCategory(GLOBAL_STATE.GetBuiltinCategoryOfTool()); break;

@@ -1,11 +1,15 @@
 using System.IO;
 using Autodesk.Revit.DB;
+using Autodesk.Revit.UI;
+using GarveDex.Revit.FloorPlus;
+using GarveDex.Revit.FloorPlus.Commands;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Config;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel.Openings;
 using GarveDex.Revit.FramingExtensions4D.Classes.XmlConfigurations;
 using GarveDex.Revit.FramingExtensions4D.Forms.RP;
+using GarveDex.Tests.SortAndCope;
 using GarveDex.Utilities.AppDomainUtils;
 using Xunit;
 using CacheManager = GarveDex.Revit.FramingExtensions4D.Classes.Cache.GlobalCache.CacheManager;
@@ -83,5 +87,21 @@ public class FramingConfigurationWindowTests
 
         Assert.True(shown);
         Assert.True(vm.Base.ActivateTypesFilter);
+    }
+
+    [Fact]
+    public void TheFramingConfigurationCommandOpensNoWindowOnADocumentWithoutFramingTypesAndAsksToLoadThem()
+    {
+        var model = new CopingModel();
+        var core = new Core { UiApp = model.UiApp, Action = nameof(cFramingConfiguration), TransactionName = nameof(cFramingConfiguration) };
+
+        var (result, shown) = CopingModel.Shown(() =>
+        {
+            core.StartProtected();
+            return core.Result;
+        });
+
+        Assert.Equal(Result.Failed, result);
+        Assert.Contains("messageNoFramingTypesLoadFamilies", shown);
     }
 }
