@@ -8,5 +8,8 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.AdditionalEleme
     public class AdditionalHorizontalElement
     {
         public ProfileSegment CreatedSegment { get; set; }
+
+        /// <summary>The settings and block of frame elements that the element is made from.</summary>
+        public AdditionalElementCreateData CreateData { get; set; }
     }
 }
