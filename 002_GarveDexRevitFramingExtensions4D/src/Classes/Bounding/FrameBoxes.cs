@@ -13,7 +13,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Bounding
     {
         /// <summary>
         /// The box of each opening of the frame (also of each opening framed in a join), grown by the opening's
-        /// offsets: its top and bottom offsets up and down, its left and right offsets on both horizontal axes.
+        /// offsets: its top and bottom offsets up and down, its left and right offsets along the host, left to right.
         /// Openings whose element the document no longer holds give none.
         /// </summary>
         public static List<BoundingBoxXYZ> GetRealOpeningBoxes(WallFramingManager frameManager)
@@ -83,10 +83,12 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Bounding
             if (box == null)
                 return null;
             var offsets = opening.OpeningInfo.OffsetInfo ?? new OpeningOffsets();
+            var leftToRight = frameManager.FrameHost.Fv?.LeftToRight ?? XYZ.BasisX;
+            var points = new[] { box.Min, box.Max }.SelectMany(x => new[] { x, x - leftToRight * offsets.LeftOffset, x + leftToRight * offsets.RightOffset }).ToList();
             return new BoundingBoxXYZ
             {
-                Min = new XYZ(box.Min.X - offsets.LeftOffset, box.Min.Y - offsets.LeftOffset, box.Min.Z - offsets.BottomOffset),
-                Max = new XYZ(box.Max.X + offsets.RightOffset, box.Max.Y + offsets.RightOffset, box.Max.Z + offsets.TopOffset)
+                Min = new XYZ(points.Min(x => x.X), points.Min(x => x.Y), box.Min.Z - offsets.BottomOffset),
+                Max = new XYZ(points.Max(x => x.X), points.Max(x => x.Y), box.Max.Z + offsets.TopOffset)
             };
         }
     }

@@ -14,7 +14,7 @@ namespace GarveDex.Tests.Framing.Engine;
 public class NoggingUpdateTests
 {
     [Fact]
-    public void NoggingsOfAnUpdatedRowThatNowLieInAnOpeningLoseTheirBeamsTheOthersStay()
+    public void NoggingsOfAnUpdatedRowThatNowLieInAnOpeningOrItsOffsetsLoseTheirBeamsTheOthersStay()
     {
         var doc = new Document();
         var wall = doc.Add(new Wall { Location = new LocationCurve(Line.CreateBound(XYZ.Zero, new XYZ(10, 0, 0))) });
@@ -26,11 +26,12 @@ public class NoggingUpdateTests
             curve.FramingBeamsMngr.FramingBeams.Add(new FramingBeam(beam, null));
             return new HorizontalFrameSegment { UID = uid, ProfileCurve = curve };
         }
-        var updated = new NoggingsManager { Noggings = [Nogging("inDoor", 4.5, 5.5), Nogging("beside", 8, 10)] };
+        // Seen from the wall's exterior (+Y) its right is -X: the door's right offset reaches from x 4 to 3.5.
+        var updated = new NoggingsManager { Noggings = [Nogging("inDoor", 4.5, 5.5), Nogging("inRightOffset", 3.6, 3.8), Nogging("beside", 8, 10)] };
         var skipped = new NoggingsManager { Noggings = [Nogging("skipped", 4.5, 5.5)] };
         var frame = new TotalFrame
         {
-            FrameOpenings = [new FrameOpening { OpeningInfo = new FrameOpeningInfo { OpeningUID = door.UniqueId } }],
+            FrameOpenings = [new FrameOpening { OpeningInfo = new FrameOpeningInfo { OpeningUID = door.UniqueId, OffsetInfo = new OpeningOffsets { RightOffset = 0.5 } } }],
             NoggingManagers = new NoggingManagers { Managers = [updated, skipped] }
         };
         var updater = new FramingUpdater(new FramingHost(wall), frame);
@@ -41,6 +42,7 @@ public class NoggingUpdateTests
         Assert.False(hasCopiedBox);
         Assert.Equal("beside", Assert.Single(updated.Noggings).UID);
         Assert.Null(doc.GetElement("inDoor"));
+        Assert.Null(doc.GetElement("inRightOffset"));
         Assert.NotNull(doc.GetElement("beside"));
         Assert.Single(skipped.Noggings);
     }
