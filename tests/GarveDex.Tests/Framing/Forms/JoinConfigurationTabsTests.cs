@@ -1,9 +1,11 @@
 using System.Linq;
 using Autodesk.Revit.DB;
 using GarveDex.Revit.FramingExtensions4D.Classes.Cache.GlobalCache;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Connections.L;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Connections.T;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Connections.T.VM;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Util;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel.Joins;
@@ -50,6 +52,46 @@ public class JoinConfigurationTabsTests
         Assert.Equal(2, model.ConfigsByWallType.Count);
         Assert.True(model.ConfigsByWallType[0].IsDefault);
         Assert.Equal(2, tabs.ViewModels.Count);
+    }
+
+    [Fact]
+    public void ATJoinTabAddedForAWallTypeGivesThatTypesTJoinsItsOwnConfigurationAndTheDefaultTabStays()
+    {
+        CacheManager.Remove<WallTypesRepository>();
+        var doc = new Document();
+        var brick = doc.Add(new WallType { Name = "Brick 300", FamilyName = "Basic Wall", UniqueId = "brick" });
+        var brickWall = doc.Add(new Wall());
+        brickWall.SetTypeId(brick.Id);
+        var dfi = new DefaultFrameInfo();
+        var model = dfi.DefaultWallFrame.TConnectionConfiguration;
+        var tabs = new TJoinsVmManager(dfi, model, new TypesFilter(), false, new EventAggregator(), new BeamTypesCahce(), doc);
+
+        tabs.AddClicked(0);
+        tabs.ConfigsByWallType[1].SelectedTypes.Items.Single(x => x.Item.Guid == "brick").IsSelected = true;
+        tabs.RemoveClicked(0);
+
+        Assert.Equal(2, tabs.ViewModels.Count);
+        Assert.NotSame(model.ConfigsByWallType[0].TConfiguration, model.ConfigsByWallType[1].TConfiguration);
+        Assert.Same(model.ConfigsByWallType[1].TConfiguration, model.PickTConfig(brickWall));
+        Assert.False(tabs.ConfigsByWallType[0].SelectedTypes.Items.Single(x => x.Item.Guid == "brick").IsAllowedForSelection);
+    }
+
+    [Fact]
+    public void AModifiedFramesEndsGetTheTabsOfTheirJoinTypesAndTakeTheirEditsBack()
+    {
+        var doc = new Document { DisplayUnitSystem = DisplayUnit.IMPERIAL };
+        var left = new EndFrameSegment { JoinType = WallJoinType.L, ConnectionConfig = new RotatableConnectionBase() };
+        var right = new EndFrameSegment { JoinType = WallJoinType.F, ConnectionConfig = new RotatableConnectionBase() };
+        var frame = new TotalFrame { CommonWallFrameInfo = new CommonWallFrameInfo(), DefaultFrameInfo = new DefaultFrameInfo() };
+
+        var ends = new BothEndModifyVmManager(left, right, frame, doc, new BeamTypesCahce(), new EventAggregator());
+        var tabs = ends.GetTabs();
+        Assert.IsType<LJoinInfoVm>(tabs[0]);
+        Assert.IsType<FJoinInfoWPF>(tabs[1]);
+        ((LJoinInfoVm)tabs[0]).RuleParameters.FindParameter("FrameHostEndOffset").ValueString = "6";
+        ends.UpdateFromRuleParameters();
+
+        Assert.Equal(0.5, left.ConnectionConfig.FrameHostEndOffset, 6);
     }
 
     [Fact]
