@@ -89,6 +89,15 @@ namespace GarveDex.Revit.FloorPlus
                     case nameof(cAutoAddBracesBetweenTwo): result = new BracingBetweenTwoCreator(uiDoc).PromptToCreateBracingBetweenTwo(); break;
                     case nameof(cAddExternalFreeFrameElement): result = new AddFreeExternalFrameElementService(uiDoc).PromtToAddExternalFreeFrameElement(); break;
                     case nameof(cRemoveExternalFreeFrameElementOrRemoveExternalElementsAssHorAdditional): result = new AddFreeExternalFrameElementService(uiDoc).PromtToRemoveExternalFreeFrameElement(); break;
+                    case nameof(cChangeToDefaultWallFraming): result = new GarveDex.Revit.FramingExtensions4D.Classes.DefaultFrameSettignsApplyer(uiDoc).ChangeWallFramingToDefault(); break;
+                    case nameof(cChageAdditionalElements):
+                        result = MultiHostMiscServices.PromptToAdditionalElement(uiDoc, new MultiHostMiscServices.ModifyAdditionalCaptions
+                        {
+                            ModifyAdditionalStud = Ac.Mui.Localization.GetString("cModifyVerAdditionalElement"),
+                            ModifyAdditionalSupportStud = Ac.Mui.Localization.GetString("cModifyAdditionalSupportStud"),
+                            ModifyAdditionalHorizontal = Ac.Mui.Localization.GetString("cModifyAdditionalElement")
+                        });
+                        break;
                     case "cShowAddModifyElementsFloatingMenu": result = ShowMenu(AddModifyElementsViewModel.Disposed, () => new AddModifyElementsViewModel(UiApp)); break;
                 }
             }

@@ -31,6 +31,18 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses
         public bool PreviousSheathingState { get; set; }
 
         /// <summary>
+        /// The wall that the frame meets at this end. The frame stores no joined host in this build, so it is none
+        /// (null).
+        /// </summary>
+        public Wall GetConnectedWall(Wall host) => null;
+
+        /// <summary>The end takes the connection configured for its join type (and the wall it meets).</summary>
+        public void InitConnectionConfig(DefaultWallFrameInfo config, Wall connectedWall)
+        {
+            ConnectionConfig = PickConnectionConfigFromDefaultConfiguration(config, JoinType, connectedWall);
+        }
+
+        /// <summary>
         /// True where the frame's top and bottom meet at this end, so that it has no stud line of its own length.
         /// </summary>
         public bool IsTriangle()

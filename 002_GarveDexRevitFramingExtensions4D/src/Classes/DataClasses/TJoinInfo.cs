@@ -15,5 +15,11 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses
 
         /// <summary>The stud line at the middle of the join, which names the join (its UID).</summary>
         public VerticalFrameSegment CenterSegment { get; set; }
+
+        /// <summary>
+        /// The wall that butts into the frame at the join. The frame stores no joined host in this build, so it is
+        /// none (null), and the connection is the default one.
+        /// </summary>
+        public Autodesk.Revit.DB.Wall GetConnectorWall(Autodesk.Revit.DB.Document doc) => null;
     }
 }

@@ -31,6 +31,15 @@ namespace GarveDex.Revit.FramingExtensions4D.Frame.Layers
 
         public string ConfigurationGUID { get; set; }
 
+        /// <summary>
+        /// The layer is linked to no framing configuration of its own (neither a name nor a GUID): each frame keeps
+        /// the configuration it was framed with.
+        /// </summary>
+        public bool IsFramingConfigVariable()
+        {
+            return string.IsNullOrWhiteSpace(ConfigurationName) && string.IsNullOrWhiteSpace(ConfigurationGUID);
+        }
+
         public string SheathingConfigurationName { get; set; }
 
         public string SheathingConfigurationGUID { get; set; }

@@ -25,5 +25,17 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig
         public PlateSettings BottomPadSettings { get; set; } = new PlateSettings();
 
         public RidgeSettings RidgeSettings { get; set; } = new RidgeSettings();
+
+        /// <summary>
+        /// The opening configuration that the frame's opening is framed with (the opening's settings under their
+        /// name); null where it was framed with none.
+        /// </summary>
+        public OpeningModel.Configurations.FrameInfoOpeningConfig GetDefaultOpeningFramingSettings(TotalFrame frame,
+            FrameConfigurationData configurationData, GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices.FramingHost frameHost,
+            GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Opening.FrameOpening opening,
+            Autodesk.Revit.DB.Document doc, double openingWidth)
+        {
+            return opening?.OpeningSettings;
+        }
     }
 }

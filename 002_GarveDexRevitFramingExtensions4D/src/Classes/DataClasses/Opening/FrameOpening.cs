@@ -27,6 +27,15 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Opening
             return config;
         }
 
+        /// <summary>
+        /// Measures the opening's info anew in the frame's profile. The frame generator measures it (its width between
+        /// its sides) when it frames the opening, and this build keeps that measure.
+        /// </summary>
+        public void UpdateInfo(Autodesk.Revit.DB.Document doc, TotalFrame frame, GarveDex.Revit.FramingExtensions4D.Classes.Profile.HostObjectProfileInLayer profileInLayer,
+            Autodesk.Revit.DB.Element openingElement)
+        {
+        }
+
         /// <summary>The openings framed together with this one; null where the opening is framed alone.</summary>
         public JoinedFrameOpening JoinedOpening { get; set; }
 

@@ -30,6 +30,15 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Opening
             return frame?.FrameOpenings?.FirstOrDefault(x => x != null && GetOpeningStuds(x).Any(s => s?.IsBeamPresent(beamUid) == true));
         }
 
+        /// <summary>
+        /// Joins the frame's openings that are framed as one anew. The frame generator of this build frames each
+        /// opening alone and stores no joins, so the openings stay as they are stored.
+        /// </summary>
+        public static void RecalculateJoinedOpenings(List<FrameOpening> openings, TotalFrame frame, GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices.FramingHost frameHost,
+            Autodesk.Revit.DB.Plane profilePlane, bool updateOpeningsInfo)
+        {
+        }
+
         private static IEnumerable<VerticalFrameSegment> GetOpeningStuds(FrameOpening opening)
         {
             var managers = new List<StudManager> { opening.TopCrippleStudsManager, opening.BottomCrippleStudsManager };

@@ -27,7 +27,13 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.AdditionalEleme
             var element = segment == null ? null : frame.FindAdditionalHorizontalBySegmentUid(segment.UID);
             if (element?.CreateData == null)
                 return Result.Cancelled;
-            var doc = selectedStud.Document;
+            return ShowSettings(wallAndFrame, frame, element, selectedStud.Document, captions, beamCache, frameHostType);
+        }
+
+        // the window (WPF) in a method of its own: the check above runs without loading it
+        private static Result ShowSettings(WallAndFrames wallAndFrame, TotalFrame frame, AdditionalHorizontalElement element, Document doc,
+            MultiHostMiscServices.ModifyAdditionalCaptions captions, BeamTypesCahce beamCache, FrameHostType frameHostType)
+        {
             var window = new MainWindow(frameHostType, MainWindowType.Other);
             window.Init(element.CreateData, frame, doc, beamCache);
             window.SetTitle(captions.ModifyAdditionalHorizontal, doc, frame);

@@ -50,6 +50,14 @@ namespace Ac.Revit.Framing4D.UI.ViewModels.FrameHostTypes
             return hostType == null ? null : (links ?? ReadLinks()).FirstOrDefault(x => x.HostTypeUniqueId == hostType.UniqueId);
         }
 
+        /// <summary>
+        /// The link of the host type's layer (the row at the layer's place); null where the type has no such row.
+        /// </summary>
+        public HostObjectLayerConfigVM FindInConfig(Document doc, HostObjectLayerForConfig layer)
+        {
+            return layer == null ? null : LayerInfo?.FirstOrDefault(x => x.Number - 1 == layer.LayerIndex);
+        }
+
         public static List<HostObjectAttrbutesAndLayerInfo> ReadLinks()
         {
             try
