@@ -317,4 +317,16 @@ public class FrameLayersTests : IDisposable
         Run(nameof(cFrameWall), TaskDialogResult.Yes);
         Assert.Single(TotalFrameUtils.GetTotalFramesFromElement(_floor));
     }
+
+    [Fact]
+    public void ChangingAFrameToDefaultGivesItTheSettingsItsLayerIsLinkedToNow()
+    {
+        Run(nameof(cFrameWall));
+        Configuration("Floor", ConfigurationType.Wood, _joist.UniqueId, c => c.DefaultVerticalStudsInfo.Spacing = 3);
+        CacheManager.Remove<WallPlusConfigRepository>();
+
+        Assert.Equal(Result.Succeeded, Run(nameof(cChangeToDefaultWallFraming)));
+
+        Assert.Equal(3, Assert.Single(TotalFrameUtils.GetTotalFramesFromElement(_floor)).CommonWallFrameInfo.Spacing);
+    }
 }
