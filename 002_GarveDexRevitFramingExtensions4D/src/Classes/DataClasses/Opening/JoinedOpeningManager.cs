@@ -5,7 +5,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Opening
 {
     /// <summary>
     /// Joins the openings of a host that stand so close that they are framed as one. The frame generator of this
-    /// build frames no openings (a frame of plates and studs only), so there are no framed openings to join.
+    /// build frames each opening on its own, so it joins none.
     /// </summary>
     public static class JoinedOpeningManager
     {
