@@ -98,6 +98,11 @@ namespace GarveDex.Revit.FloorPlus
                             ModifyAdditionalHorizontal = Ac.Mui.Localization.GetString("cModifyAdditionalElement")
                         });
                         break;
+                    case nameof(cSaveOpeningConfiguration): result = MultiHostMiscServices.SaveOpeningConfigFromFrame(uiDoc); break;
+                    case nameof(cSaveFramingAsConfiguration): result = MultiHostMiscServices.SaveConfigFromFrame(uiDoc); break;
+                    case nameof(Commands.Modify.cModifyFrame): result = MultiHostMiscServices.ModifyFrame(uiDoc); break;
+                    case nameof(cChangeFramingParametersDEBUG): result = MultiHostMiscServices.PromptToChangeFramingParameters(uiDoc); break;
+                    case nameof(cChageWallJoinTParametersDEBUG): result = MultiHostMiscServices.PromptToChangeWallJoin(uiDoc); break;
                     case "cShowAddModifyElementsFloatingMenu": result = ShowMenu(AddModifyElementsViewModel.Disposed, () => new AddModifyElementsViewModel(UiApp)); break;
                 }
             }
