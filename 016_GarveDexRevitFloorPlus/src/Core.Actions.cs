@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Runtime.CompilerServices;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using GarveDex.ElementExtentions;
@@ -13,6 +14,7 @@ using GarveDex.Revit.FloorPlus.Commands.Workshop;
 using GarveDex.Revit.FramingExtensions4D;
 using GarveDex.Revit.FramingExtensions4D.Classes.Analysis.Frame.IdenticalHosts;
 using GarveDex.Revit.FramingExtensions4D.Classes.Assembly;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Details.AdditionalDetails;
 using GarveDex.Revit.FramingExtensions4D.Classes.Framing.Bracing;
 using GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 using GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices.Cut;
@@ -50,6 +52,8 @@ namespace GarveDex.Revit.FloorPlus
             {
                 switch (Action)
                 {
+                    case nameof(cAddDetailsOnVerticalFace):
+                    case nameof(cDeleteDetailsOnVerticalFace): GlobalTransaction.CommitOnlyTransaction(); result = DetailsOnVerticalFace(uiDoc); break;
                     case nameof(cFramingConfiguration): result = MultiHostMiscServices.OpenFramingConfigurationWindow(uiDoc.Document); break;
                     case nameof(cCreateAssembly): GlobalTransaction.CommitOnlyTransaction(); result = FrameAssemblyCreator.Create(UiApp).CreateAssembly(); break;
                     case nameof(cCutWithBeamEnds): result = new CutWithBeamEnds(uiDoc).CutBeamEnds(); break;
@@ -141,6 +145,15 @@ namespace GarveDex.Revit.FloorPlus
         /// <summary>
         /// Opens Revit's load family dialog at the family library of the tool.
         /// </summary>
+        /// <summary>
+        /// Adds or deletes the details on vertical faces; a method of its own, so that compiling RunAction loads no WPF type.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private Result DetailsOnVerticalFace(UIDocument uiDoc) =>
+            Action == nameof(cAddDetailsOnVerticalFace)
+                ? new AdditionalDetailsService().PromptToAddDetails(uiDoc, TransactionName)
+                : AdditionalDetailsService.PromptToDeleteDetails(uiDoc);
+
         private Result OpenLibrary()
         {
             new CustomLoadFamilyDefaultPath(UiApp.Application).SetAsFirst(LoadFramingTypesFromLibraryService.GetPathToFamilyLibraryDatabase());

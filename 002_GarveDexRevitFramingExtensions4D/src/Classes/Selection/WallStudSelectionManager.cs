@@ -10,6 +10,12 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Selection
     public static partial class WallStudSelectionManager
     {
         /// <summary>
+        /// The selected or picked element that passes the filter, with the picked point; null when none is picked.
+        /// </summary>
+        public static FamilyInstance GetSingleStudOrInstance(UIDocument uiDoc, out XYZ pickedPoint, string message, ISelectionFilter filter) =>
+            StudSelectionManager.GetSingleStud(uiDoc, filter, out pickedPoint, message);
+
+        /// <summary>
         /// The host and frame of the selected or picked frame element; null when none is picked.
         /// </summary>
         public static WallAndFrames GetSingleFrameFromStud(UIDocument uiDoc, bool considerSheathing, bool includeFrameLayers)

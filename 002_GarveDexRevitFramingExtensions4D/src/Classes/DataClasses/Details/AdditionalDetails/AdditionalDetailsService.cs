@@ -15,7 +15,6 @@ using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Confi
 using GarveDex.Revit.FramingExtensions4D.Forms.RP;
 using GarveDex.Revit.FramingExtensions4D.Classes.Utils;
 using Ac.Mui;
-using GarveDex.Revit.FramingExtensions4D.Forms.SystemFamilyCutter;
 using static GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Util.DefaultSettingsUtilities;
 using GarveDex.CommonControls.Filtering.Implementations.Persistance;
 
