@@ -108,7 +108,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing
             };
             var layout = Frame.CommonWallFrameInfo;
             var group = new VerticalFrameSegmentGroup(FrameSide.Left, 0) { DG = layout.Spacing };
-            var openings = FindOpenings(start, length);
+            var openings = FindOpenings(FrameHost, FrameHostProfile, start, length);
             var spacing = new List<double>();
             for (var at = layout.DGL1 > 0 ? layout.DGL1 : layout.Spacing; layout.Spacing > 0 && at < length - 2 * half; at += layout.Spacing)
             {
@@ -173,20 +173,21 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing
         }
 
         /// <summary>
-        /// The doors and windows that the framed host holds and whose boxes reach into the frame's span: where each
-        /// lies along the layer from <paramref name="start"/> and how high over it.
+        /// The doors and windows that the host holds and whose boxes reach into the frame's span: where each
+        /// lies along the profile from <paramref name="start"/> and how high over it.
         /// </summary>
-        private List<(Element Insert, double Left, double Right, double Bottom, double Top)> FindOpenings(XYZ start, double length)
+        internal static List<(Element Insert, double Left, double Right, double Bottom, double Top)> FindOpenings(FramingHost host, HostObjectProfileInLayer profile,
+            XYZ start, double length)
         {
             double Along(BoundingBoxXYZ box, XYZ direction, bool far) =>
                 new[] { (direction.X, box.Min.X, box.Max.X), (direction.Y, box.Min.Y, box.Max.Y), (direction.Z, box.Min.Z, box.Max.Z) }
                     .Sum(x => x.Item1 * ((x.Item1 > 0) == far ? x.Item3 : x.Item2)) - start.DotProduct(direction);
 
-            return HostUtils.GetInserts(FrameHost.DirectFrameHost)
+            return HostUtils.GetInserts(host.DirectFrameHost)
                 .Where(x => x is FamilyInstance && (x.Category?.Id.IntOrLong() == (long)BuiltInCategory.OST_Windows || x.Category?.Id.IntOrLong() == (long)BuiltInCategory.OST_Doors))
                 .Select(x => (Insert: x, Box: x.get_BoundingBox(null))).Where(x => x.Box != null)
-                .Select(x => (x.Insert, Along(x.Box, FrameHostProfile.BottomLine.Direction, false), Along(x.Box, FrameHostProfile.BottomLine.Direction, true),
-                    Along(x.Box, FrameHostProfile.Up, false), Along(x.Box, FrameHostProfile.Up, true)))
+                .Select(x => (x.Insert, Along(x.Box, profile.BottomLine.Direction, false), Along(x.Box, profile.BottomLine.Direction, true),
+                    Along(x.Box, profile.Up, false), Along(x.Box, profile.Up, true)))
                 .Where(x => x.Item3 > 0 && x.Item2 < length).ToList();
         }
 

@@ -193,6 +193,30 @@ public class FrameLayersTests : IDisposable
         Assert.Equal(32, _model.Document.Elements.OfType<FamilyInstance>().Count());
     }
 
+    [Fact]
+    public void FramingSimilarFloorsCopiesOnlyToTheFloorWithItsWindowAtTheSamePlaceAndNamesThatWindow()
+    {
+        var type = (FloorType)_model.Document.GetElement(_floor.GetTypeId());
+        var moved = NewFloor(type, 20);
+        var same = NewFloor(type, 40);
+        FamilyInstance Window(Floor floor, double x)
+        {
+            var insert = new FamilyInstance { Host = floor, Category = Category.GetCategory(_model.Document, BuiltInCategory.OST_Windows) };
+            var corners = new[] { new XYZ(x, 2, 0), new XYZ(x + 2, 2, 0), new XYZ(x + 2, 4, 0), new XYZ(x, 4, 0) };
+            insert.Geometry.Add(GeometryCreationUtilities.CreateExtrusionGeometry(
+                new[] { CurveLoop.Create(corners.Select((p, i) => (Curve)Line.CreateBound(p, corners[(i + 1) % 4])).ToList()) }, XYZ.BasisZ, 0.9));
+            return _model.Document.Add(insert);
+        }
+        Window(_floor, 3);
+        Window(moved, 25);
+        var window = Window(same, 43);
+
+        Assert.Equal(Result.Succeeded, Run(nameof(cFrameSimilarAllLayers)));
+
+        Assert.Empty(TotalFrameUtils.GetTotalFramesFromElement(moved));
+        Assert.Contains(TotalFrameUtils.GetTotalFramesFromElement(same), x => FrameOpeningUtils.FindOpening(x, window.UniqueId) != null);
+    }
+
     /// <summary>A wall 10 long and 8 high along Y, its core layer 0.5 wide linked to the configuration "Wall", framed.</summary>
     private TotalFrame FrameWall(Action<FrameConfigurationInfo> configure, Action<Wall> fill = null)
     {
