@@ -42,7 +42,7 @@ using Localization = Ac.Mui.Localization;
 
 namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 
-public static partial class MultiHostMiscServices
+public static class MultiHostMiscServices
 {
     const string EditFramingConfigWindowSettingsFilename = "EditFramingConfigurationWindowSettings.xml";
     const string ModifyMultipleConnectionsWindowSettingsFilename = $"ModifyMultipleConnectionsWindowSettings.xml";
@@ -50,6 +50,26 @@ public static partial class MultiHostMiscServices
     private const int DefaultEditFramingConfigWindowHeight = 750;
     private const int DefaultEditFramingConnectionsWindowWidth = 1250;
     private const int DefaultEditFramingConnectionsWindowHeight = 900;
+
+    public static Result OpenFramingConfigurationWindow(Document doc)
+    {
+        GLOBAL_SETTINGS.GlobalBeamsCache = DefaultSettingsUtilities.InitMaterialClassTypes(doc, true);
+        var results = Result.Succeeded;
+        var globalDetails = DefaultSettingsUtilities.InitMaterialClassTypes(doc);
+        if (!GLOBAL_SETTINGS.IsAnyBeamPresentIfNoPromptToLoadAlsoInitDetails(doc, ref globalDetails))
+        {
+            results = Result.Failed;
+        }
+        else
+        {
+            results = new FramingConfigurationsShower().OpenFramingConfigurationWindow(GLOBAL_SETTINGS
+                .GlobalBeamsCache, globalDetails, doc);
+        }
+
+        if (GLOBAL_STATE.FRAMING_ASSEMBLIES_DYNAMIC_SETTINGS != null)
+            GLOBAL_STATE.FRAMING_ASSEMBLIES_DYNAMIC_SETTINGS.ApplyDynamicSettings(doc);
+        return results;
+    }
 
     public static Result PromptToChangeFramingParameters(UIDocument uiDoc)
     {
