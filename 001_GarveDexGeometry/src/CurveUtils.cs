@@ -1,10 +1,11 @@
 using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Revit.DB;
+using System;
 
 namespace GarveDex.Geometry
 {
-    public static partial class CurveUtils
+    public static class CurveUtils
     {
         public static XYZ GetEndPoint(Curve curve, int index)
         {
@@ -126,6 +127,40 @@ namespace GarveDex.Geometry
             }
 
             return chain;
+        }
+
+        /// <summary>The end points of the loop's curves, in the loop's order.</summary>
+        public static List<XYZ> GetEndPoints(CurveLoop loop)
+        {
+            return loop.SelectMany(GetEndPoints).ToList();
+        }
+
+        public static CurveArray ConvertToArray(this List<Curve> curves)
+        {
+            var array = new CurveArray();
+            curves.ForEach(array.Append);
+            return array;
+        }
+
+        /// <summary>
+        /// The unit vector from the curve's start to its end.
+        /// </summary>
+        public static XYZ Direction(this Curve curve)
+        {
+            return (curve.GetEndPoint(1) - curve.GetEndPoint(0)).Normalize();
+        }
+
+        public static XYZ EndPoint(this Curve curve, int index)
+        {
+            return curve.GetEndPoint(index);
+        }
+
+        /// <summary>
+        /// How far the curve's end point (0 or 1) lies from the plane.
+        /// </summary>
+        public static double DistanceTo(this Curve curve, int index, Plane plane)
+        {
+            return Math.Abs((curve.GetEndPoint(index) - plane.Origin).DotProduct(plane.Normal));
         }
     }
 }

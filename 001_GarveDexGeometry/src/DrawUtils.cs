@@ -7,7 +7,7 @@ namespace GarveDex.Geometry
     /// Draws points, vectors, curves, planes and solids into the model as model curves, to show geometry while working
     /// on it.
     /// </summary>
-    public static partial class DrawUtils
+    public static class DrawUtils
     {
         public static ModelCurve DrawLine(Document doc, XYZ start, XYZ end)
         {
@@ -70,6 +70,14 @@ namespace GarveDex.Geometry
             var direction = VectorUtils.GetVector(start, curve.GetEndPoint(1));
             var side = VectorUtils.IsVertical(direction) ? XYZ.BasisX : XYZ.BasisZ;
             return Plane.CreateByNormalAndOrigin(direction.CrossProduct(side).Normalize(), start);
+        }
+
+        /// <summary>
+        /// Draws the curve in the view (a sheet, a section...) as a detail curve.
+        /// </summary>
+        public static DetailCurve DrawCurveInView(View view, Curve curve)
+        {
+            return view.Document.Create.NewDetailCurve(view, curve);
         }
     }
 }

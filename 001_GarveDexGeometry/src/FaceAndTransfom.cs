@@ -5,7 +5,7 @@ namespace GarveDex.Geometry
     /// <summary>
     /// A face of an element and the transform that places it in the model (null where it is already there).
     /// </summary>
-    public partial class FaceAndTransfom
+    public class FaceAndTransfom
     {
         public Face Face;
         public Transform T;
@@ -16,6 +16,9 @@ namespace GarveDex.Geometry
             Face = face;
             T = t;
         }
+
+        /// <summary>The face's normal (at its origin in face coordinates), placed in the model by the transform.</summary>
+        public XYZ GetNormal() => (T ?? Transform.Identity).OfVector(Face.ComputeNormal(UV.Zero));
     }
 
     /// <summary>

@@ -4,7 +4,7 @@ using Autodesk.Revit.DB;
 
 namespace GarveDex.Geometry
 {
-    public static partial class FaceUtils
+    public static class FaceUtils
     {
         /// <summary>
         /// The normal of a planar face; a cylindrical face has none without a point (null).
@@ -88,5 +88,70 @@ namespace GarveDex.Geometry
         {
             return faces.Where(f => PointUtils.IsPointOnFace(f, point, tolerance)).ToList();
         }
+
+        /// <summary>
+        /// The faces of the element's solids read with the options, each with the transform of the instance it
+        /// comes from; curved faces too when complexFaces, else only flat ones.
+        /// </summary>
+        public static IList<FaceAndTransfom> GetFacesAll(Element element, Options opt, bool complexFaces)
+        {
+            return SolidUtilities.GetSolidsAndTransforms(element, opt)
+                .SelectMany(s => s.Solid.Faces.Cast<Face>().Where(f => complexFaces || f is PlanarFace).Select(f => new FaceAndTransfom(f, s.T)))
+                .ToList();
+        }
+
+        /// <summary>
+        /// The faces of the element's solids (curved ones too when complexFaces), with the transform that places
+        /// the first of them in the model (identity for the element's own geometry).
+        /// </summary>
+        public static List<Face> GetFacesAll(Element element, out Transform transform, bool complexFaces = true, bool computeReferences = false)
+        {
+            var solids = SolidUtilities.GetSolidsAndTransforms(element, new Options { ComputeReferences = computeReferences });
+            transform = solids.FirstOrDefault()?.T ?? Transform.Identity;
+            return solids.SelectMany(s => s.Solid.Faces.Cast<Face>()).Where(f => complexFaces || f is PlanarFace).ToList();
+        }
+
+        /// <summary>
+        /// The faces of the element's solids (in the element's geometry coordinates).
+        /// </summary>
+        public static List<Face> GetFacesAll(this Element element)
+        {
+            return SolidUtilities.GetSolidsAndTransforms(element).SelectMany(x => x.Solid.Faces.Cast<Face>()).ToList();
+        }
+
+        /// <summary>
+        /// The faces of the elements' solids, each with the transform that places it in the model.
+        /// </summary>
+        public static List<FaceAndTransfom> GetFacesAndTransformAll(List<Element> elements)
+        {
+            return elements.SelectMany(element => SolidUtilities.GetSolidsAndTransforms(element)
+                    .SelectMany(x => x.Solid.Faces.Cast<Face>().Select(f => new FaceAndTransfom(f, x.T) { Element = element })))
+                .ToList();
+        }
+
+        /// <summary>
+        /// The faces that the point (in model coordinates) lies on.
+        /// </summary>
+        public static List<FaceAndTransfom> GetFacesOnPoint(List<FaceAndTransfom> faces, XYZ point, double tolerance)
+        {
+            return faces.Where(f => PointUtils.IsPointOnFace(f.Face, f.T == null ? point : f.T.Inverse.OfPoint(point), tolerance)).ToList();
+        }
+
+        /// <summary>
+        /// The planar faces whose normals, placed by the transform, run along the direction either way, in their order
+        /// along it.
+        /// </summary>
+        public static List<PlanarFace> FindPlannarFacesByDirection(Document doc, ref XYZ searchDirection, Transform transform, List<Face> faces)
+        {
+            Transform placement = transform ?? Transform.Identity;
+            XYZ direction = searchDirection;
+            return faces.OfType<PlanarFace>()
+                .Where(f => placement.OfVector(f.FaceNormal).IsVectorsEqualAnySide(direction))
+                .OrderBy(f => placement.OfPoint(f.Origin).DotProduct(direction))
+                .ToList();
+        }
+
+        /// <summary>The curves of the loop's edges.</summary>
+        public static List<Curve> GetEdgesAsCurves(this EdgeArray loop) => loop.Cast<Edge>().Select(e => e.AsCurve()).ToList();
     }
 }

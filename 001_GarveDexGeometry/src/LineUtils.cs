@@ -4,7 +4,7 @@ using Autodesk.Revit.DB;
 
 namespace GarveDex.Geometry
 {
-    public static partial class LineUtils
+    public static class LineUtils
     {
         public static Line NewLineBound(XYZ start, XYZ end)
         {
@@ -129,6 +129,41 @@ namespace GarveDex.Geometry
                     AddLinesAndTransforms(instance.GetSymbolGeometry(), instanceTransform, result, ref instanceTransform);
                 }
             }
+        }
+
+        /// <summary>
+        /// The line made longer on the side where the point lies beyond it, up to the point's place along it; the
+        /// line as it is where the point lies alongside it.
+        /// </summary>
+        public static Line LengthenLineToPoint(this Line line, XYZ point)
+        {
+            var start = line.GetEndPoint(0);
+            var end = line.GetEndPoint(1);
+            var along = (point - start).DotProduct(line.Direction);
+            if (along > line.Length)
+            {
+                return NewLineBound(start, start + line.Direction * along);
+            }
+
+            return along < 0 ? NewLineBound(start + line.Direction * along, end) : line;
+        }
+
+        /// <summary>
+        /// The line made longer by <paramref name="length"/> at both ends.
+        /// </summary>
+        public static Line LengthenLine(this Line line, double length)
+        {
+            return LengthenLine(line, length, length);
+        }
+
+        /// <summary>
+        /// The line made longer by <paramref name="startLength"/> before its start and by
+        /// <paramref name="endLength"/> past its end; a negative length makes it shorter there.
+        /// </summary>
+        public static Line LengthenLine(this Line line, double startLength, double endLength)
+        {
+            return NewLineBound(line.GetEndPoint(0) - line.Direction * startLength,
+                line.GetEndPoint(1) + line.Direction * endLength);
         }
     }
 }

@@ -1,8 +1,9 @@
 using Autodesk.Revit.DB;
+using System.Collections.Generic;
 
 namespace GarveDex.Geometry
 {
-    public static partial class LocationUtils
+    public static class LocationUtils
     {
         /// <summary>
         /// The curve of the element's location; null for an element placed by a point or not at all.
@@ -45,6 +46,31 @@ namespace GarveDex.Geometry
         {
             var line = GetLocationCurveLine(element);
             return line == null ? null : VectorUtils.GetVectorOfCurve(line);
+        }
+
+        /// <summary>
+        /// The point an element is placed at, or the ends of its location curve; none for others.
+        /// </summary>
+        public static List<XYZ> GetLocationPoints(this Element element)
+        {
+            switch (element?.Location)
+            {
+                case LocationPoint point:
+                    return new List<XYZ> { point.Point };
+                case LocationCurve curve:
+                    return new List<XYZ> { curve.Curve.GetEndPoint(0), curve.Curve.GetEndPoint(1) };
+                default:
+                    return new List<XYZ>();
+            }
+        }
+
+        /// <summary>
+        /// The point an element is placed at, or the middle of its location curve; null for others.
+        /// </summary>
+        public static XYZ GelLocationMiddlePoint(this Element element)
+        {
+            var points = GetLocationPoints(element);
+            return points.Count == 0 ? null : PointUtils.GetMiddlePoint(points);
         }
     }
 }

@@ -5,7 +5,7 @@ using Autodesk.Revit.DB;
 
 namespace GarveDex.Geometry
 {
-    public static partial class PointUtils
+    public static class PointUtils
     {
         public const double DefaultTolerance = 0.0001;
 
@@ -225,6 +225,19 @@ namespace GarveDex.Geometry
         public static bool IsPointOnFaceByPointDoubleCompare(Face face, XYZ point, double tolerance)
         {
             return IsPointOnFace(face, point, tolerance);
+        }
+
+        public static List<XYZ> GetDistinctPoints(this List<XYZ> points, IEqualityComparer<XYZ> comparer)
+        {
+            return points.Distinct(comparer).ToList();
+        }
+
+        /// <summary>
+        /// The distance between the points; <paramref name="defaultValue"/> where a point is missing.
+        /// </summary>
+        public static double GetDistance(this XYZ a, XYZ b, double defaultValue)
+        {
+            return a == null || b == null ? defaultValue : a.DistanceTo(b);
         }
     }
 }

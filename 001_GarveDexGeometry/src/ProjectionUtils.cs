@@ -2,7 +2,7 @@ using Autodesk.Revit.DB;
 
 namespace GarveDex.Geometry
 {
-    public static partial class ProjectionUtils
+    public static class ProjectionUtils
     {
         public static XYZ PointProjectionOnPlane(this Plane plane, XYZ point)
         {
@@ -39,6 +39,14 @@ namespace GarveDex.Geometry
         public static XYZ GetPointProjectedWith90Deg(Curve curve, XYZ point)
         {
             return GetPointProjectedPerpendicular(curve, point);
+        }
+
+        /// <summary>
+        /// The point projected on the face; null where its projection falls outside the face.
+        /// </summary>
+        public static XYZ GetPointProjected(Face face, XYZ point)
+        {
+            return face?.Project(point)?.XYZPoint;
         }
     }
 }

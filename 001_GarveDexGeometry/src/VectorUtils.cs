@@ -3,7 +3,7 @@ using GarveDex.Utilities;
 
 namespace GarveDex.Geometry
 {
-    public static partial class VectorUtils
+    public static class VectorUtils
     {
         public const double DefaultTolerance = 0.0001;
 
@@ -156,6 +156,20 @@ namespace GarveDex.Geometry
             }
 
             return (XYZ.BasisZ - direction * direction.DotProduct(XYZ.BasisZ)).Normalize();
+        }
+
+        /// <summary>The normal of the host's frame: a wall's orientation, else up.</summary>
+        public static XYZ GetHostObjectNormal(this HostObject host)
+        {
+            return new FrameVectors(host).Normal;
+        }
+
+        /// <summary>
+        /// Neither level nor vertical.
+        /// </summary>
+        public static bool IsSlopedButNotVertical(this XYZ vector)
+        {
+            return vector != null && !vector.IsZeroLength() && !IsHorizontal(vector) && !IsVertical(vector);
         }
     }
 }

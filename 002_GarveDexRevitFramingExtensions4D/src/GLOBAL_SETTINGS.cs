@@ -2,13 +2,16 @@ using System.Collections.Generic;
 using Autodesk.Revit.DB;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Util;
 using GarveDex.Revit.FramingExtensions4D.Frame.Layers;
+using System.Linq;
+using GarveDex.Revit.Extentions.Utilities;
+using GarveDex.Revit.FramingExtensions4D.Classes.Utils;
 
 namespace GarveDex.Revit.FramingExtensions4D
 {
     /// <summary>
     /// Switches of the framing engine that hold for the whole session, and the document it works on.
     /// </summary>
-    public static partial class GLOBAL_SETTINGS
+    public static class GLOBAL_SETTINGS
     {
         /// <summary>
         /// The document that the running command works on.
@@ -100,6 +103,47 @@ namespace GarveDex.Revit.FramingExtensions4D
             if (GLOBAL_STATE.IsRalvolixTool)
                 disabled.Add(FrameLayerType.Sheeting);
             return disabled;
+        }
+
+        /// <summary>
+        /// The proficiency level the user chose in the smart dimensions configuration window.
+        /// </summary>
+        public static GarveDex.CommonControls.UI.UserProficiencyLevel UserProficiencySmartDimensions { get; set; }
+
+        /// <summary>
+        /// The document that the running command works on holds a framing (beam) type.
+        /// </summary>
+        public static bool IsAnyBeamPresent()
+        {
+            return DocumentStatic != null && new FilteredElementCollector(DocumentStatic)
+                .OfCategory(BuiltInCategory.OST_StructuralFraming).WhereElementIsElementType().Any();
+        }
+
+        /// <summary>
+        /// As <see cref="IsAnyBeamPresentIfNoPromptToLoad"/>; the details' types (made where none are given) become the
+        /// tool's details (<see cref="GlobalDetailsStatic"/>).
+        /// </summary>
+        public static bool IsAnyBeamPresentIfNoPromptToLoadAlsoInitDetails(Document doc, ref BeamTypesCahce globalDetails)
+        {
+            globalDetails ??= DefaultSettingsUtilities.InitMaterialClassTypes(doc);
+            GlobalDetailsStatic = globalDetails;
+            return IsAnyBeamPresentIfNoPromptToLoad(doc);
+        }
+
+        /// <summary>
+        /// The document holds a framing (beam) type; where it holds none the user is told to load the framing
+        /// families (cLoadFamiliesAndSchedules) first.
+        /// </summary>
+        public static bool IsAnyBeamPresentIfNoPromptToLoad(Document doc)
+        {
+            DocumentStatic = doc;
+            if (IsAnyBeamPresent())
+            {
+                return true;
+            }
+
+            MessageBoxUtilities.ShowMessage1(FramingLocalizationUtils.GetString("messageNoFramingTypesLoadFamilies"), System.Windows.Forms.MessageBoxIcon.Warning);
+            return false;
         }
     }
 }

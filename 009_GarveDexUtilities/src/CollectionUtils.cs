@@ -4,7 +4,7 @@ using Autodesk.Revit.DB;
 
 namespace GarveDex.Utilities
 {
-    public static partial class CollectionUtils
+    public static class CollectionUtils
     {
         public static bool IsNullOrEmptyIList<T>(this IList<T> list)
         {
@@ -28,5 +28,9 @@ namespace GarveDex.Utilities
         {
             return new XYZ(points.Max(p => p.X), points.Max(p => p.Y), points.Max(p => p.Z));
         }
+
+        public static XYZ GetXYZMinFromMany(this XYZ[] points) => points.ToList().GetXYZMinFromMany();
+
+        public static XYZ GetXYZMaxFromMany(this XYZ[] points) => points.ToList().GetXYZMaxFromMany();
     }
 }

@@ -6,7 +6,7 @@ namespace GarveDex.Utilities
     /// <summary>
     /// Comparisons of doubles (lengths in feet, angles in radians) with one tolerance.
     /// </summary>
-    public static partial class DoubleUtilities
+    public static class DoubleUtilities
     {
         public const double Tolerance = 1.0e-6;
 
@@ -104,6 +104,22 @@ namespace GarveDex.Utilities
         public static double CircleArea(double radius)
         {
             return Math.PI * radius * radius;
+        }
+
+        /// <summary>
+        /// Whether the value is zero within the tolerance.
+        /// </summary>
+        public static bool IsDoublesEqual(double a)
+        {
+            return IsDoublesEqual(a, 0);
+        }
+
+        /// <summary>
+        /// Whether the angle (radians) is a full turn or none.
+        /// </summary>
+        public static bool Is0Or360Angle(this double angle)
+        {
+            return IsDoublesEqual(angle, 0) || IsDoublesEqual(System.Math.Abs(angle), 2 * System.Math.PI);
         }
     }
 }

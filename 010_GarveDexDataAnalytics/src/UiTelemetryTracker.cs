@@ -8,6 +8,7 @@ using TelemetryControllerClient = GarveDex.DataAnalytics.TelemetryController;
 using TelemetryEventClient = GarveDex.DataAnalytics.TelemetryEvent;
 using TelemetryTextValueFormatterClient = GarveDex.DataAnalytics.TelemetryTextValueFormatter;
 using TelemetryUiPropertiesClient = GarveDex.DataAnalytics.TelemetryUiProperties;
+using GarveDex.DataAnalytics.GoogleAnalytics;
 
 namespace GarveDex.DataAnalytics
 {
@@ -433,5 +434,8 @@ namespace GarveDex.DataAnalytics
 
             return string.Empty;
         }
+
+        private static T FindVisualParent<T>(DependencyObject child) where T : DependencyObject
+            => Ga4TrackerHelper.FindVisualParent<T>(child);
     }
 }

@@ -1,10 +1,11 @@
 using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Revit.DB;
+using GarveDex.ElementUtils.ExtensionMethods;
 
 namespace GarveDex.ElementUtils
 {
-    public static partial class CategoryUtils
+    public static class CategoryUtils
     {
         /// <summary>
         /// The ids of the categories of the analytical model.
@@ -24,6 +25,24 @@ namespace GarveDex.ElementUtils
         }
 
         public static bool IsElementOfCategory(Element element, IEnumerable<BuiltInCategory> categories)
+        {
+            return categories.Any(category => IsElementOfCategory(element, category));
+        }
+
+        public static Category GetCategory(Document doc, BuiltInCategory bic)
+        {
+            return Category.GetCategory(doc, bic);
+        }
+
+        public static BuiltInCategory GetBuiltInCategory(Category category)
+        {
+            return category.GetBuiltInCategory();
+        }
+
+        /// <summary>
+        /// Whether the element is of one of the categories.
+        /// </summary>
+        public static bool IsElementOfCategory(this Element element, params BuiltInCategory[] categories)
         {
             return categories.Any(category => IsElementOfCategory(element, category));
         }

@@ -5,7 +5,7 @@ using Autodesk.Revit.DB;
 
 namespace GarveDex.ElementUtils
 {
-    public static partial class SubComponentsUtils
+    public static class SubComponentsUtils
     {
         /// <summary>
         /// The instances nested directly in the family instance; none for no instance.
@@ -62,6 +62,20 @@ namespace GarveDex.ElementUtils
         public static List<Element> GetSuperComponents<T>(List<T> elements) where T : Element
         {
             return elements.Where(e => (e as FamilyInstance)?.SuperComponent == null).Cast<Element>().ToList();
+        }
+
+        /// <summary>The innermost nested instances of the elements that are family instances, each once.</summary>
+        public static List<Element> GetAllLowestLevelSubcomonents(List<Element> elements)
+        {
+            var subComponents = new List<Element>();
+            foreach (Element element in elements)
+            {
+                if (element is FamilyInstance familyInstance)
+                {
+                    GetAllLowestLevelSubcomonents(familyInstance, ref subComponents);
+                }
+            }
+            return subComponents;
         }
     }
 }

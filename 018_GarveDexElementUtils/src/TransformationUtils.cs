@@ -3,7 +3,7 @@ using Autodesk.Revit.DB;
 
 namespace GarveDex.ElementUtils
 {
-    public static partial class TransformationUtils
+    public static class TransformationUtils
     {
         /// <summary>
         /// A copy of the element moved by the vector; null where nothing was copied.
@@ -21,6 +21,26 @@ namespace GarveDex.ElementUtils
         {
             ElementTransformUtils.MoveElement(element.Document, element.Id, XYZ.BasisZ);
             ElementTransformUtils.MoveElement(element.Document, element.Id, XYZ.BasisZ.Negate());
+        }
+
+        /// <summary>
+        /// Moves the element by the vector, regenerating the document afterwards when asked.
+        /// </summary>
+        public static void MoveElement(this Element element, XYZ translation, bool regenerate)
+        {
+            ElementTransformUtils.MoveElement(element.Document, element.Id, translation);
+            if (regenerate)
+            {
+                element.Document.Regenerate();
+            }
+        }
+
+        /// <summary>
+        /// Rotates the element about the axis by the angle (radians).
+        /// </summary>
+        public static void RotateElement(this Element element, Line axis, double angle)
+        {
+            ElementTransformUtils.RotateElement(element.Document, element.Id, axis, angle);
         }
     }
 }

@@ -6,7 +6,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes
     /// <summary>
     /// Creates the frame's beams and writes the framing parameters that they carry.
     /// </summary>
-    public static partial class BeamCreator
+    public static class BeamCreator
     {
         public const string BuildInPlaceParameterName = "Build In Place";
         public const string LinkToConnectedWallParameterName = "Link To Connected Wall";
@@ -19,6 +19,14 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes
         public static void SetLinkToConnectedWall(Element beam, bool linkToConnectedWall)
         {
             FramingParameterUtils.SetParameterValue(beam, LinkToConnectedWallParameterName, linkToConnectedWall);
+        }
+
+        /// <summary>
+        /// True for an element that SetBuildInPlace marked to be built in place.
+        /// </summary>
+        public static bool IsBuildInPlace(Element element)
+        {
+            return element.LookupParameter(BuildInPlaceParameterName)?.AsInteger() == 1;
         }
     }
 }

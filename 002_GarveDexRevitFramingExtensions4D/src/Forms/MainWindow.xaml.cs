@@ -13,6 +13,15 @@ using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Opening.OpeningMode
 using GarveDex.Revit.FramingExtensions4D.Classes.Mark;
 using GarveDex.Utilities.WebUtils;
 using Localization = Ac.Mui.Localization;
+using System.Collections.Generic;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Util;
+using GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
+using GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.FramingDimensionConfig;
+using GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.Managers.xx;
+using GarveDex.Revit.FramingExtensions4D.Forms.VM;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.AdditionalElement;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel.Noggings;
+using Ac.Revit.Framing4D.UI.ViewModels.FrameHostTypes;
 
 namespace GarveDex.Revit.FramingExtensions4D.Forms
 {
@@ -129,5 +138,147 @@ namespace GarveDex.Revit.FramingExtensions4D.Forms
         {
             Close();
         }
+
+        private BeamTypesCahce _beamCache;
+        private BeamTypesCahce _globalDetails;
+
+        /// <summary>The configuration dialog that the tree and tabs show.</summary>
+        public DefaultFrameInfoWPF WPF { get; private set; }
+
+        /// <summary>The configurations box of a framing configuration window.</summary>
+        public MultiConfigController _ConfigController;
+
+        public IMultiConfigController ConfigController => _ConfigController;
+
+        /// <summary>Set when the missing types report closed the window before it was shown.</summary>
+        public bool FromWasClosedByMissingTypesReport { get; set; }
+
+        /// <summary>The framing configurations of the repository, the one chosen shown; OK saves it and closes.</summary>
+        public void InitFramingConfigurationWindow(Document doc, BeamTypesCahce beamCache, BeamTypesCahce globalDetails)
+        {
+            ProjectDocument = doc;
+            _beamCache = beamCache;
+            _globalDetails = globalDetails;
+            _ConfigController = new MultiConfigController(this, doc);
+            ReloadConfigurationInUI();
+            buttonOk.Click += (sender, args) =>
+            {
+                OnOKSaveResults();
+                Close();
+            };
+        }
+
+        /// <summary>Builds the dialog for the configuration chosen and shows it.</summary>
+        public void ReloadConfigurationInUI()
+        {
+            var configuration = CurrentConfiguration;
+            if (configuration == null)
+                return;
+            ShowDialogTabs(new DefaultFrameInfoWPF(configuration, ProjectDocument, _beamCache, _globalDetails, this, _frameHostType,
+                configuration.DefaultCommonFramingSettings.ConfigType, null) { FormMultiConfigController = _ConfigController });
+            _ConfigController.SetConfigurationControls();
+            BindConfigurationToView(configuration);
+            ShowWariningLabelIfConfigHasInvalidTypes(configuration);
+            ConfigurationChanged?.Invoke(configuration);
+        }
+
+        /// <summary>A framing configuration is saved; a frame's, a join's settings are taken into the frame.</summary>
+        public void OnOKSaveResults()
+        {
+            if (WindowType == MainWindowType.Framing)
+                WPF?.PersistConfig(ProjectDocument);
+            else
+                WPF?.UpdateTotalFrameModel(ProjectDocument);
+        }
+
+        /// <summary>The settings of a frame.</summary>
+        public void Init(TotalFrame frame, Document doc, FramingMode mode, BeamTypesCahce beamCache, BeamTypesCahce globalDetails)
+        {
+            ProjectDocument = doc;
+            ShowDialogTabs(new DefaultFrameInfoWPF(frame, doc, mode, beamCache, this, _frameHostType));
+        }
+
+        /// <summary>The settings of the joins of frames.</summary>
+        public void Init(List<EndOrTSegment> endOrTSegments, TotalFrame frame, Document doc, FramingMode mode)
+        {
+            ProjectDocument = doc;
+            ShowDialogTabs(new DefaultFrameInfoWPF(endOrTSegments, frame, doc, mode, this, _frameHostType));
+        }
+
+        /// <summary>The settings of a T join of a frame.</summary>
+        public void Init(TJoinInfo tJoin, TotalFrame frame, Document doc, FramingMode mode, BeamTypesCahce beamCache)
+        {
+            ProjectDocument = doc;
+            ShowDialogTabs(new DefaultFrameInfoWPF(tJoin, frame, doc, mode, this, beamCache, _frameHostType));
+        }
+
+        /// <summary>The settings of a join at an end of a frame.</summary>
+        public void Init(EndFrameSegment endSegment, TotalFrame frame, Document doc, FramingMode mode, BeamTypesCahce beamCache)
+        {
+            ProjectDocument = doc;
+            ShowDialogTabs(new DefaultFrameInfoWPF(endSegment, frame, doc, mode, this, beamCache, _frameHostType));
+        }
+
+        /// <summary>The tree shows the dialog's nodes; the tabs, the node chosen.</summary>
+        private void ShowDialogTabs(DefaultFrameInfoWPF wpf)
+        {
+            WPF = wpf;
+            listBox.DisplayMemberPath = nameof(NameIRuleParameterProviderExtended.Name);
+            listBox.SelectionChanged -= ListBoxOnSelectionChanged;
+            listBox.SelectionChanged += ListBoxOnSelectionChanged;
+            listBox.ItemsSource = wpf.TreeTabs;
+            listBox.SelectedIndex = 0;
+        }
+
+        private void ListBoxOnSelectionChanged(object sender, RoutedEventArgs e)
+        {
+            tc.ItemsSource = (listBox.SelectedItem as NameIRuleParameterProviderExtended)?.RuleParamProvider;
+            tc.SelectedIndex = 0;
+        }
+
+        /// <summary>The shop drawing configurations that the window shows (a shop drawing window's).</summary>
+        public ConfigManagerWithCommands ConfigManager { get; private set; }
+
+        public AssemblyViewConfigVisibility Settings { get; private set; }
+
+        /// <summary>Shows the shop drawing configurations of the document, the one named chosen.</summary>
+        public void Init(AssemblyViewConfigVisibility settings, Document doc, string currentConfigurationName)
+        {
+            Settings = settings;
+            ConfigManager = new ConfigManagerWithCommands(this, doc, currentConfigurationName);
+        }
+
+        /// <summary>
+        /// Shows the document's shop drawing configurations (its default one chosen) until the window is closed;
+        /// <paramref name="showSTagsWindow"/> edits the smart tags of a configuration.
+        /// </summary>
+        public static void ShowShopDrawingsForm(Document doc, Action showSTagsWindow)
+        {
+            var form = new FramingWorkshopConfigShower(doc).InitWorkshopDrawingForm(null, false);
+            form.ConfigManager.SetShowSTagsAction(showSTagsWindow);
+            form.ShowDialog();
+        }
+
+        /// <summary>The settings of an opening of a frame.</summary>
+        public void Init(FrameInfoOpeningConfig openingConfig, TotalFrame frame, Document doc, BeamTypesCahce beamCache)
+        {
+            ProjectDocument = doc;
+            ShowDialogTabs(new DefaultFrameInfoWPF(openingConfig.OpeningType, frame.CommonWallFrameInfo.Filter,
+                frame.CommonWallFrameInfo.ToolsSettings.EnableFormulasForWoodElements, frame.GetDefaultFrameInfo(), openingConfig,
+                doc, beamCache, this, _frameHostType, frame.GetConfigurationType(), openingConfig.MeterialType));
+        }
+
+        /// <summary>The settings of an additional horizontal element of a frame.</summary>
+        public void Init(AdditionalElementCreateData additionalElement, TotalFrame frame, Document doc, BeamTypesCahce beamCache)
+        {
+            ProjectDocument = doc;
+            ShowDialogTabs(new DefaultFrameInfoWPF(additionalElement, frame, doc, FramingMode.ModifyHorizontal, this, beamCache,
+                _frameHostType, FormShowReason.ModifyInstanceConfiguration));
+        }
+
+        private FrameHostTypesMegaConfig _frameHostTypesConfig;
+
+        /// <summary>The host types of the window's document with their layers' links (read when first asked for).</summary>
+        public FrameHostTypesMegaConfig FrameHostTypesConfig => _frameHostTypesConfig ?? (_frameHostTypesConfig = FrameHostTypesMegaConfig.GetAllLinkInfo(ProjectDocument));
     }
 }

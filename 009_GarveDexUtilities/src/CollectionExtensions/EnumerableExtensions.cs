@@ -4,7 +4,7 @@ using System.Linq;
 
 namespace GarveDex.CollectionExtensions
 {
-    public static partial class EnumerableExtensions
+    public static class EnumerableExtensions
     {
         public static bool IsEmpty<T>(this IEnumerable<T> items)
         {
@@ -62,6 +62,19 @@ namespace GarveDex.CollectionExtensions
         public static T FindFirstExt<T>(this IEnumerable<T> items, Func<T, bool> predicate)
         {
             return items == null ? default : items.FirstOrDefault(predicate);
+        }
+
+        /// <summary>
+        /// Swaps the items at the two indexes.
+        /// </summary>
+        public static void SwapIndexes<T>(this IList<T> items, int first, int second)
+        {
+            (items[first], items[second]) = (items[second], items[first]);
+        }
+
+        public static IEnumerable<T> WhereNotNullExt<T>(this IEnumerable<T> items) where T : class
+        {
+            return items.Where(x => x != null);
         }
     }
 }

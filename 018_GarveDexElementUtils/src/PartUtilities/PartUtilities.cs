@@ -4,7 +4,7 @@ using Autodesk.Revit.DB;
 
 namespace GarveDex.ElementUtils.PartUtilities
 {
-    public static partial class PartUtilities
+    public static class PartUtilities
     {
         /// <summary>
         /// A part divided off another part: one of its source elements is a part.
@@ -40,6 +40,70 @@ namespace GarveDex.ElementUtils.PartUtilities
                 return Enumerable.Empty<Element>();
             }
             return part.GetSourceElementIds().Select(x => part.Document.GetElement(x.HostElementId)).Where(x => x != null);
+        }
+
+        /// <summary>
+        /// The parts that stand now made from the element (a host's layers, or a part divided or merged further):
+        /// every part that it reaches through the parts it was made from, and that no other part was made from.
+        /// </summary>
+        public static List<Part> GetAllParts(this Element element)
+        {
+            var parts = new FilteredElementCollector(element.Document).OfClass(typeof(Part)).Cast<Part>().ToList();
+            var sources = parts.ToDictionary(x => x.Id.IntegerValue, x => GetSourceElements(x).Select(s => s.Id.IntegerValue).ToList());
+            var madeFrom = new HashSet<int>(sources.Values.SelectMany(x => x));
+            return parts.Where(x => x.Id != element.Id && !madeFrom.Contains(x.Id.IntegerValue) && IsMadeFrom(x.Id.IntegerValue, element.Id.IntegerValue, sources))
+                .ToList();
+        }
+
+        private static bool IsMadeFrom(int partId, int elementId, Dictionary<int, List<int>> sources)
+        {
+            var visited = new HashSet<int>();
+            var open = new Stack<int>(new[] { partId });
+            while (open.Count > 0)
+            {
+                var id = open.Pop();
+                if (!visited.Add(id) || !sources.TryGetValue(id, out var madeOf))
+                {
+                    continue;
+                }
+                if (madeOf.Contains(elementId))
+                {
+                    return true;
+                }
+                madeOf.ForEach(open.Push);
+            }
+            return false;
+        }
+
+        /// <summary>
+        /// The part's face that looks to <paramref name="normal"/> once taken through <paramref name="transform"/>
+        /// (its outer face there), the widest of them; none where no flat face does.
+        /// </summary>
+        public static PlanarFace GetPartFrontFace(IList<Face> faces, Transform transform, XYZ normal)
+        {
+            transform ??= Transform.Identity;
+            return faces.OfType<PlanarFace>()
+                .Where(x => transform.OfVector(x.FaceNormal).Normalize().IsAlmostEqualTo(normal.Normalize()))
+                .OrderByDescending(x => x.Area)
+                .FirstOrDefault();
+        }
+
+        /// <summary>
+        /// Excludes the part from the model (hide) or takes it back.
+        /// </summary>
+        public static void HidePart(Part part, bool hide)
+        {
+            part.Excluded = hide;
+        }
+
+        public static double GetPartHeight(this Part part)
+        {
+            return part.get_Parameter(BuiltInParameter.DPART_HEIGHT_COMPUTED)?.AsDouble() ?? 0.0;
+        }
+
+        public static double GetPartLength(this Part part)
+        {
+            return part.get_Parameter(BuiltInParameter.DPART_LENGTH_COMPUTED)?.AsDouble() ?? 0.0;
         }
     }
 }

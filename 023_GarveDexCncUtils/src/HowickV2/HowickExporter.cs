@@ -375,5 +375,20 @@ namespace GarveDex.CncUtils.HowickV2
                 }
             }
         }
+
+        /// <summary>
+        /// The PROFILE of a file: by the profile name settings, for the machine of the export configuration and the
+        /// member's family type; the standard profile where there are no settings.
+        /// </summary>
+        protected string GetProfileName(CNCElement element)
+        {
+            var cncType = (_cncElementCollection?.GetCncCommandInfo?.Target as CncConfig)?.CNC_Type ?? CncType.Howick;
+            if (ProfileNameSettings == null)
+            {
+                return ProfileNameSettings.HowickDefaultProfileName;
+            }
+
+            return ProfileNameSettings.GetProfileName(cncType, element?.InstanceElement?.Symbol, _displayUnit == DisplayUnit.METRIC);
+        }
     }
 }

@@ -8,7 +8,7 @@ using Autodesk.Revit.DB.Events;
 namespace Autodesk.Revit.ApplicationServices
 {
     /// <summary>The running host application (the stand-in host makes one for the run).</summary>
-    public partial class Application
+    public class Application
     {
         private IDictionary<string, string> _libraryPaths = new Dictionary<string, string>();
 
@@ -70,5 +70,8 @@ namespace Autodesk.Revit.ApplicationServices
                 default: return SpecTypeId.String.Text;
             }
         }
+
+        /// <summary>Opening a project file is Revit's work: the stand-in opens none and returns null.</summary>
+        public Document OpenDocumentFile(string fileName) => null;
     }
 }

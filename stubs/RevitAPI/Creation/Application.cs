@@ -4,8 +4,10 @@ using Autodesk.Revit.DB;
 namespace Autodesk.Revit.Creation
 {
     /// <summary>Creates objects that belong to no document (ApplicationServices.Application.Create).</summary>
-    public partial class Application
+    public class Application
     {
         public Options NewGeometryOptions() => new Options();
+
+        public InstanceBinding NewInstanceBinding(CategorySet categorySet) => new InstanceBinding { Categories = categorySet };
     }
 }

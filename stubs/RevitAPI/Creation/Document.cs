@@ -7,7 +7,7 @@ using Autodesk.Revit.DB.Structure;
 namespace Autodesk.Revit.Creation
 {
     /// <summary>Creates elements in its model document (DB.Document.Create): dimensions, detail curves, reference planes, family instances.</summary>
-    public partial class Document : ItemFactoryBase
+    public class Document : ItemFactoryBase
     {
         /// <summary>A dimension of the document's first linear dimension type.</summary>
         public Dimension NewDimension(View view, Line line, ReferenceArray references) =>
@@ -84,5 +84,14 @@ namespace Autodesk.Revit.Creation
             var projection = (face ?? throw new ArgumentNullException(nameof(face))).Project(point);
             return projection == null ? null : face.ComputeNormal(projection.UVPoint);
         }
+
+        /// <summary>A model curve drawn on the sketch plane.</summary>
+        public ModelCurve NewModelCurve(Curve curve, SketchPlane sketchPlane) =>
+            Model.Add(new ModelCurve { Location = new LocationCurve(curve) });
+
+        internal Document(Autodesk.Revit.DB.Document document) { Model = document; }
+
+        /// <summary>The document whose Create this is; new elements go there.</summary>
+        internal Autodesk.Revit.DB.Document Model { get; }
     }
 }

@@ -4,7 +4,7 @@ using System.Text.RegularExpressions;
 namespace Autodesk.Revit.DB
 {
     /// <summary>A category of elements; a document holds one Category object per built-in category (Document.Settings.Categories).</summary>
-    public partial class Category : APIObject
+    public class Category : APIObject
     {
         /// <summary>Stand-in: a category with the name given, or one made from the enum name ("OST_StructuralFraming" is "Structural Framing").</summary>
         public Category(BuiltInCategory builtInCategory, string name = null)
@@ -31,5 +31,11 @@ namespace Autodesk.Revit.DB
         public static Category GetCategory(Document document, BuiltInCategory categoryId) => document.Settings.Categories[categoryId];
 
         public static Category GetCategory(Document document, ElementId categoryId) => document.Settings.Categories[(BuiltInCategory)categoryId.Value];
+
+        /// <summary>Stand-in: the tag categories are the built-in categories named "...Tags".</summary>
+        public bool IsTagCategory => BuiltInCategory.ToString().EndsWith("Tags");
+
+        /// <summary>Stand-in: settable; a category is a model one unless set otherwise.</summary>
+        public CategoryType CategoryType { get; set; } = CategoryType.Model;
     }
 }

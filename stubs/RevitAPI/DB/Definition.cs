@@ -1,7 +1,7 @@
 // Stand-in for the Revit API (RevitAPI.dll), written from this project's calls; not Autodesk's code.
 namespace Autodesk.Revit.DB
 {
-    public abstract partial class Definition : APIObject
+    public abstract class Definition : APIObject
     {
         private readonly ForgeTypeId _dataType;
 
@@ -15,5 +15,10 @@ namespace Autodesk.Revit.DB
 
         /// <summary>The spec of the parameter's values (empty when not known).</summary>
         public ForgeTypeId GetDataType() => _dataType;
+
+        /// <summary>Stand-in: the group the parameter shows under; the host or a test gives it.</summary>
+        public ForgeTypeId Group { get; set; } = new ForgeTypeId();
+
+        public ForgeTypeId GetGroupTypeId() => Group;
     }
 }

@@ -11,7 +11,7 @@ namespace Autodesk.Revit.DB
     /// DeletedElementIds: stand-in members) so the host can print what a command changed. While a transaction
     /// is open each change is logged with its undo, and a rollback undoes the changes made since its start.
     /// </summary>
-    public partial class Document : IDisposable
+    public class Document : IDisposable
     {
         private readonly Dictionary<ElementId, Element> _elements = new Dictionary<ElementId, Element>();
         private readonly List<(Action Undo, ChangeKind Kind, ElementId Id)> _undoLog = new List<(Action, ChangeKind, ElementId)>();
@@ -228,5 +228,19 @@ namespace Autodesk.Revit.DB
         public Units GetUnits() => new Units(DisplayUnitSystem);
 
         public void Dispose() { }
+
+        /// <summary>Stand-in: a document of the run has no file to close; it answers that it closed.</summary>
+        public bool Close(bool saveModified) => true;
+
+        /// <summary>The parameters that the document binds to categories.</summary>
+        public BindingMap ParameterBindings { get; } = new BindingMap();
+
+        public Element GetElement(Reference reference) => reference == null ? null : GetElement(reference.ElementId);
+
+        /// <summary>The solid-solid cuts made in this document (SolidSolidCutUtils).</summary>
+        internal readonly List<(Element Cut, Element Cutting)> SolidCuts = new List<(Element Cut, Element Cutting)>();
+
+        /// <summary>The void cuts made in this document (InstanceVoidCutUtils).</summary>
+        internal readonly List<(Element Cut, Element Cutting)> VoidCuts = new List<(Element Cut, Element Cutting)>();
     }
 }

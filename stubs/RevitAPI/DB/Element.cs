@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Autodesk.Revit.DB.ExtensibleStorage;
 
 namespace Autodesk.Revit.DB
 {
@@ -10,7 +11,7 @@ namespace Autodesk.Revit.DB
     /// setters for Category, Location and type, AddParameter: stand-in members that Revit doesn't have) and handed
     /// to the document with Document.Add, which gives them their id.
     /// </summary>
-    public partial class Element : IDisposable
+    public class Element : IDisposable
     {
         private List<Parameter> _parameters = new List<Parameter>();
         private string _name = "";
@@ -179,5 +180,59 @@ namespace Autodesk.Revit.DB
 
         /// <summary>Marks the element modified in its document and records how to undo the change.</summary>
         internal void Changed(Action undo) => Document?.RecordModified(this, undo);
+
+        private Dictionary<Guid, Entity> _entities = new Dictionary<Guid, Entity>();
+
+        /// <summary>A copy of the entity of the schema stored on the element, or an invalid entity.</summary>
+        public Entity GetEntity(Schema schema) => _entities.TryGetValue(schema.GUID, out var e) ? new Entity(e) : new Entity();
+
+        public void SetEntity(Entity entity)
+        {
+            var guid = entity.Schema.GUID;
+            _entities.TryGetValue(guid, out var old);
+            _entities[guid] = new Entity(entity);
+            Changed(() => { if (old == null) _entities.Remove(guid); else _entities[guid] = old; });
+        }
+
+        /// <summary>Removes the entity of the schema from the element; false where it had none.</summary>
+        public bool DeleteEntity(Schema schema)
+        {
+            if (!_entities.TryGetValue(schema.GUID, out var old)) return false;
+            _entities.Remove(schema.GUID);
+            Changed(() => _entities[schema.GUID] = old);
+            return true;
+        }
+
+        /// <summary>The materials of the element's faces; painted ones (which the stand-in has none of) when asked for those.</summary>
+        public ICollection<ElementId> GetMaterialIds(bool returnPaintMaterials) => returnPaintMaterials
+            ? new List<ElementId>()
+            : GetSolids().SelectMany(s => s.Solid.Faces.Cast<Face>()).Select(f => f.MaterialElementId)
+                .Where(id => id != ElementId.InvalidElementId).Distinct().ToList();
+
+        /// <summary>Stand-in: asked to compute references, the geometry's faces and edges get references to this element.</summary>
+        private void GiveReferences(IEnumerable<GeometryObject> objects)
+        {
+            var solids = objects.SelectMany(o => o is GeometryInstance gi ? gi.GetSymbolGeometry().OfType<Solid>() : o is Solid s ? new[] { s } : Enumerable.Empty<Solid>());
+            foreach (Solid solid in solids)
+            {
+                foreach (Face face in solid.Faces) face.Reference = face.Reference ?? new Reference(this, face);
+                foreach (Edge edge in solid.Edges) edge.Reference = edge.Reference ?? new Reference(this, edge);
+            }
+        }
+
+        /// <summary>The phase the element was created in; invalid for an element without phases.</summary>
+        public ElementId CreatedPhaseId { get; set; } = ElementId.InvalidElementId;
+
+        /// <summary>The group the element is a member of; invalid where it is in none.</summary>
+        public ElementId GroupId { get; set; } = ElementId.InvalidElementId;
+
+        public bool HasPhases() => CreatedPhaseId != ElementId.InvalidElementId;
+
+        /// <summary>Whether the view hides the element or its category.</summary>
+        public bool IsHidden(View view) => view.Hides(this);
+
+        public static ChangeType GetChangeTypeElementAddition() => new ChangeType("ElementAddition");
+
+        public static ChangeType GetChangeTypeAny() => new ChangeType("Any");
     }
 }

@@ -9,7 +9,7 @@ namespace Autodesk.Revit.DB
     /// A placed family type (beam, column, stud, detail). The host gives it its type (SetTypeId), host element,
     /// structural type and orientation; it keeps the copings (cuts by other beams) added to and removed from it.
     /// </summary>
-    public partial class FamilyInstance : Instance, IExtension
+    public class FamilyInstance : Instance, IExtension
     {
         private List<ElementId> _copings = new List<ElementId>();
         private bool[] _extended = new bool[2];
@@ -120,5 +120,20 @@ namespace Autodesk.Revit.DB
         }
 
         internal override bool DependsOn(ElementId id) => base.DependsOn(id) || Host?.Id == id || SuperComponent?.Id == id;
+
+        /// <summary>The references of the family's planes of the type; the stand-in's families define none.</summary>
+        public IList<Reference> GetReferences(FamilyInstanceReferenceType referenceType) => new List<Reference>();
+
+        public bool CanFlipFacing => true;
+
+        public bool FacingFlipped { get; private set; }
+
+        /// <summary>Turns the instance's facing side over.</summary>
+        public bool flipFacing()
+        {
+            FacingOrientation = FacingOrientation.Negate();
+            FacingFlipped = !FacingFlipped;
+            return true;
+        }
     }
 }

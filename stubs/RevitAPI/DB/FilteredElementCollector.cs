@@ -7,7 +7,7 @@ using System.Linq;
 namespace Autodesk.Revit.DB
 {
     /// <summary>Filters the elements that a document holds; each call narrows the set, enumeration runs the filters.</summary>
-    public partial class FilteredElementCollector : IEnumerable<Element>
+    public class FilteredElementCollector : IEnumerable<Element>
     {
         private readonly Document _document;
         private readonly List<Func<Element, bool>> _conditions = new List<Func<Element, bool>>();
@@ -56,5 +56,7 @@ namespace Autodesk.Revit.DB
             _document.Elements.Where(e => _conditions.All(c => c(e))).ToList().GetEnumerator();
 
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
+
+        public FilteredElementCollector OfCategoryId(ElementId categoryId) => Where(e => Equals(e.Category?.Id, categoryId));
     }
 }

@@ -4,7 +4,7 @@ using System.Linq;
 
 namespace Autodesk.Revit.DB
 {
-    public static partial class PartUtils
+    public static class PartUtils
     {
         public static bool ArePartsValidForDivide(Document document, ICollection<ElementId> elementIds) =>
             elementIds.Count > 0 && elementIds.All(id => document.GetElement(id) is Part);
@@ -22,6 +22,20 @@ namespace Autodesk.Revit.DB
             document.Delete(partIds);
             document.Add(merged);
             return document.Add(new PartMaker());
+        }
+
+        /// <summary>
+        /// Stand-in: records the division (the parts, the curves and their sketch plane) on a new PartMaker; the
+        /// pieces' solids are Revit's geometry kernel's work, and no pieces are made.
+        /// </summary>
+        public static PartMaker DivideParts(Document document, ICollection<ElementId> elementIdsToDivide, ICollection<ElementId> intersectingReferenceIds, IList<Curve> curveArray, ElementId sketchPlaneId)
+        {
+            return document.Add(new PartMaker
+            {
+                DividedElementIds = elementIdsToDivide.ToList(),
+                DivisionCurves = curveArray.ToList(),
+                SketchPlaneId = sketchPlaneId
+            });
         }
     }
 }

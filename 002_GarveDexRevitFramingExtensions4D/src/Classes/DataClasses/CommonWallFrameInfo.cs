@@ -2,13 +2,14 @@ using Autodesk.Revit.DB;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Config;
 using GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
+using GarveDex.Geometry;
 
 namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses
 {
     /// <summary>
     /// The framing information that a frame keeps of its own, with the host that it frames.
     /// </summary>
-    public partial class CommonWallFrameInfo : CommonFrameInfo
+    public class CommonWallFrameInfo : CommonFrameInfo
     {
         /// <summary>The name of the framing configuration that the frame was made with.</summary>
         public string InitialConfigurationName { get; set; }
@@ -62,5 +63,11 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses
         {
             return new FramingHost(doc.GetElement(FrameHostUniqueId));
         }
+
+        /// <summary>The directions in which the frame is seen: left to right, bottom to top, and its normal.</summary>
+        public FrameVectors FrameV { get; set; }
+
+        /// <summary>The slope of the framed host in radians: 0 for a wall or a flat floor.</summary>
+        public double FrameHostSlope { get; set; }
     }
 }

@@ -8,7 +8,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Split
     /// A split of a frame's segments (plates as a rule): which plates it splits, why, and its settings (top or
     /// bottom, plate number, the stud or join that made it, ...).
     /// </summary>
-    public partial class SegmentSplitInfo : AdditionalSerializableSettingsBase
+    public class SegmentSplitInfo : AdditionalSerializableSettingsBase
     {
         public SplitReasons SplitReason { get; set; }
 
@@ -27,5 +27,20 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Split
         /// </summary>
         [XmlIgnore]
         public FrameDatumPlane SplitPlane { get; set; }
+
+        private const string SplitLengtheningDataKey = "SplitLengtheningData";
+
+        /// <summary>
+        /// How far the plates are lengthened past the split; null where the split has no such data.
+        /// </summary>
+        public AutoSplitPlateData GetSplitLengtheningData()
+        {
+            return GetSetting(SplitLengtheningDataKey, out AutoSplitPlateData data) ? data : null;
+        }
+
+        public void SetSplitLengtheningData(AutoSplitPlateData data)
+        {
+            SetSerializedSetting(SplitLengtheningDataKey, data);
+        }
     }
 }

@@ -2,10 +2,14 @@ using System;
 using Autodesk.Revit.UI;
 using GarveDex.Common.Excecutors.Implementations;
 using GarveDex.Revit.FramingExtensions4D.Classes.Analysis.Frame;
+using System.IO;
+using Autodesk.Revit.DB;
+using GarveDex.Revit.FramingExtensions4D.Classes.Assembly;
+using GarveDex.Revit.FramingExtensions4D.Classes.Library;
 
 namespace GarveDex.Revit.FramingExtensions4D.Classes.StartUp
 {
-    public static partial class FramingStartupUtils
+    public static class FramingStartupUtils
     {
         /// <summary>
         /// What the framing tool sets up when the host starts: the updater that copies frames with their hosts, and the
@@ -16,6 +20,27 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.StartUp
         {
             FrameCopyTriggerUpdater.RegisterUpdater(application.ActiveAddInId);
             AppDomain.CurrentDomain.SetData("Ac.FramingTaskExecutor", new Action<Action>(new ActionExecutor(null).Execute));
+        }
+
+        /// <summary>
+        /// The transaction's failure handling with the warnings that framing raises deleted.
+        /// </summary>
+        public static FailureHandlingOptions GetFailureHandlingOptions(Transaction transaction)
+        {
+            return transaction.GetFailureHandlingOptions().SetFailuresPreprocessor(new AssemblyFailuresPreprocessor());
+        }
+
+        public static void SetFailureHandlingOptions(Transaction transaction, FailureHandlingOptions options)
+        {
+            transaction.SetFailureHandlingOptions(options);
+        }
+
+        /// <summary>
+        /// The library folder of the workshop's grid and gravity point families.
+        /// </summary>
+        public static string GetWorkshopGridAndGravityPointMainLibraryFilesLocation()
+        {
+            return Path.Combine(LoadFramingTypesFromLibraryService.GetPathToFamilyLibraryDatabase(), LoadFramingTypesFromLibraryService.GravityPointAndGridFamilies);
         }
     }
 }

@@ -1,4 +1,5 @@
 using GarveDex.CompoundStructureExtensions.Classes;
+using Autodesk.Revit.DB;
 
 namespace GarveDex.Revit.FramingExtensions4D.Frame.Layers
 {
@@ -6,7 +7,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Frame.Layers
     /// One layer of a host type as the host link settings show it: the layer's number, function, material and
     /// thickness, the kind of frame it is linked to and the framing and sheathing configurations it uses.
     /// </summary>
-    public partial class HostObjectLayerConfigVM
+    public class HostObjectLayerConfigVM
     {
         public int Number { get; set; }
 
@@ -49,5 +50,24 @@ namespace GarveDex.Revit.FramingExtensions4D.Frame.Layers
         /// </summary>
         [System.Xml.Serialization.XmlIgnore]
         public CompoundStructureLayerInfo TmpLayerInfo { get; set; }
+
+        /// <summary>
+        /// The layer of the host type's compound structure at layerIndex (at this row's place where it is -1), with
+        /// the kind of frame this row gives it; null where the type has no such layer.
+        /// </summary>
+        public HostObjectLayerForConfig FindInType(HostObjAttributes hostType, int layerIndex)
+        {
+            var index = layerIndex == -1 ? Number - 1 : layerIndex;
+            var layers = hostType?.GetCompoundStructure()?.GetLayers();
+            if (layers == null || index < 0 || index >= layers.Count)
+                return null;
+            return new HostObjectLayerForConfig
+            {
+                LayerIndex = index,
+                LayerFunction = layers[index].Function.ToString(),
+                Width = layers[index].Width,
+                FramingLayerType = FramingLayerType
+            };
+        }
     }
 }

@@ -6,7 +6,7 @@ using System.Linq;
 namespace Autodesk.Revit.DB.ExtensibleStorage
 {
     /// <summary>Collects a schema's fields; Finish registers the schema.</summary>
-    public partial class SchemaBuilder
+    public class SchemaBuilder
     {
         private readonly Guid _guid;
         private readonly List<FieldBuilder> _fields = new List<FieldBuilder>();
@@ -28,5 +28,12 @@ namespace Autodesk.Revit.DB.ExtensibleStorage
         }
 
         public Schema Finish() => Schema.Register(new Schema(_guid, _fields.Select(f => f.Field)));
+
+        public FieldBuilder AddSimpleField(string fieldName, Type fieldType)
+        {
+            var builder = new FieldBuilder(new Field(fieldName, fieldType, null));
+            _fields.Add(builder);
+            return builder;
+        }
     }
 }

@@ -5,7 +5,7 @@ using System.Collections.Generic;
 namespace Autodesk.Revit.DB
 {
     /// <summary>Moves and rotates elements: the stand-in moves the element's location (its point or its curve).</summary>
-    public static partial class ElementTransformUtils
+    public static class ElementTransformUtils
     {
         public static void MoveElement(Document document, ElementId elementId, XYZ translation) =>
             Place(document.GetElement(elementId), Transform.CreateTranslation(translation));
@@ -26,5 +26,9 @@ namespace Autodesk.Revit.DB
             else if (element is View view)
                 view.Move(transform);
         }
+
+        /// <summary>Copying elements between documents is Revit's work: the stand-in copies none.</summary>
+        public static ICollection<ElementId> CopyElements(Document sourceDocument, ICollection<ElementId> elementsToCopy, Document destinationDocument,
+            Transform transform, CopyPasteOptions options) => new List<ElementId>();
     }
 }

@@ -2,7 +2,7 @@
 namespace Autodesk.Revit.DB
 {
     /// <summary>A bounded surface of a solid, with its edge loops. What the stand-in can't compute for a surface kind stays null/Disjoint.</summary>
-    public abstract partial class Face : GeometryObject
+    public abstract class Face : GeometryObject
     {
         public Reference Reference { get; internal set; }
 
@@ -26,5 +26,8 @@ namespace Autodesk.Revit.DB
             results = null;
             return SetComparisonResult.Disjoint;
         }
+
+        /// <summary>Stand-in: settable so the host or a test can give the face its material.</summary>
+        public ElementId MaterialElementId { get; set; } = ElementId.InvalidElementId;
     }
 }

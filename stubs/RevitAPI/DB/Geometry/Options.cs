@@ -2,10 +2,12 @@
 namespace Autodesk.Revit.DB
 {
     /// <summary>What Element.get_Geometry returns: references, detail level, hidden objects.</summary>
-    public partial class Options
+    public class Options
     {
         public bool ComputeReferences { get; set; }
         public ViewDetailLevel DetailLevel { get; set; }
         public View View { get; set; }
+
+        public bool IncludeNonVisibleObjects { get; set; }
     }
 }

@@ -4,7 +4,7 @@ using System;
 namespace Autodesk.Revit.DB
 {
     /// <summary>An axis-aligned box in model coordinates.</summary>
-    public partial class Outline
+    public class Outline
     {
         public Outline(XYZ minimumPoint, XYZ maximumPoint)
         {
@@ -38,6 +38,10 @@ namespace Autodesk.Revit.DB
         {
             MinimumPoint = new XYZ(Math.Min(MinimumPoint.X, point.X), Math.Min(MinimumPoint.Y, point.Y), Math.Min(MinimumPoint.Z, point.Z));
             MaximumPoint = new XYZ(Math.Max(MaximumPoint.X, point.X), Math.Max(MaximumPoint.Y, point.Y), Math.Max(MaximumPoint.Z, point.Z));
+        }
+
+        public Outline(Outline outline) : this(outline.MinimumPoint, outline.MaximumPoint)
+        {
         }
     }
 }

@@ -6,7 +6,7 @@ using System.Linq;
 namespace Autodesk.Revit.DB
 {
     /// <summary>A closed volume bounded by faces. The stand-in's solids are extrusions of closed profiles (GeometryCreationUtilities).</summary>
-    public partial class Solid : GeometryObject
+    public class Solid : GeometryObject
     {
         private readonly Plane _plane;
         private readonly List<List<UV>> _profile;
@@ -109,5 +109,11 @@ namespace Autodesk.Revit.DB
                 result.Segments.Add(Line.CreateBound(line.Evaluate(start, false), line.Evaluate(end, false)));
             return result;
         }
+
+        /// <summary>The same extrusion moved by the transform: its first face's loops (the profile) swept along the moved direction.</summary>
+        internal Solid Transformed(Transform transform) =>
+            GeometryCreationUtilities.CreateExtrusionGeometry(
+                Faces[0].EdgeLoops.Select(loop => CurveLoop.Create(loop.Select(edge => edge.AsCurve().CreateTransformed(transform)).ToList())).ToList(),
+                transform.OfVector(_direction), _distance);
     }
 }

@@ -6,7 +6,7 @@ using System.Linq;
 namespace Autodesk.Revit.DB
 {
     /// <summary>Cuts of one element's solid by another's. The stand-in records the cuts in the document; it shapes no geometry.</summary>
-    public static partial class SolidSolidCutUtils
+    public static class SolidSolidCutUtils
     {
         /// <summary>Stand-in: family instances take part in solid cuts.</summary>
         public static bool IsAllowedForSolidCut(Element element) => element is FamilyInstance;
@@ -34,5 +34,18 @@ namespace Autodesk.Revit.DB
 
         public static ICollection<ElementId> GetCuttingSolids(Element element) =>
             element.Document.SolidCuts.Where(c => c.Cut.Id == element.Id).Select(c => c.Cutting.Id).ToList();
+
+        /// <summary>Removes the cut between the two elements, whichever of them cuts the other.</summary>
+        public static void RemoveCutBetweenSolids(Document document, Element first, Element second)
+        {
+            foreach (var cut in document.SolidCuts.ToArray())
+            {
+                if ((cut.Cut.Id == first.Id && cut.Cutting.Id == second.Id) || (cut.Cut.Id == second.Id && cut.Cutting.Id == first.Id))
+                {
+                    document.SolidCuts.Remove(cut);
+                    cut.Cut.Changed(() => document.SolidCuts.Add(cut));
+                }
+            }
+        }
     }
 }

@@ -4,10 +4,12 @@ using System.Collections.Generic;
 
 namespace Autodesk.Revit.DB
 {
-    public static partial class SolidUtils
+    public static class SolidUtils
     {
         /// <summary>Stand-in: telling a solid's separate volumes apart is Revit's kernel's work; the solid comes back whole.</summary>
         public static IList<Solid> SplitVolumes(Solid solid) =>
             new List<Solid> { solid ?? throw new ArgumentNullException(nameof(solid)) };
+
+        public static Solid CreateTransformed(Solid solid, Transform transform) => solid.Transformed(transform);
     }
 }

@@ -1,8 +1,10 @@
 // Stand-in for the Revit API (RevitAPI.dll), written from this project's calls; not Autodesk's code.
+using System.Collections.Generic;
+
 namespace Autodesk.Revit.DB.Structure
 {
     /// <summary>One rebar set of a container; the host gives its layout (stand-in setters).</summary>
-    public partial class RebarContainerItem
+    public class RebarContainerItem
     {
         private readonly RebarViewSettings _views = new RebarViewSettings();
 
@@ -14,5 +16,11 @@ namespace Autodesk.Revit.DB.Structure
 
         public bool CanApplyPresentationMode(View dBView) => RebarViewSettings.CanApply(dBView, LayoutRule);
         public void SetPresentationMode(View dBView, RebarPresentationMode presentationMode) => _views.PresentationModes[dBView] = presentationMode;
+
+        /// <summary>Stand-in: the path the bars are laid out along, given by the host.</summary>
+        public Curve DistributionPath { get; set; }
+
+        /// <summary>Stand-in: the center lines of the bars, given by the host.</summary>
+        public IList<Curve> CenterlineCurves { get; } = new List<Curve>();
     }
 }

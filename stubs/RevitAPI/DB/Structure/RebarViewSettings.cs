@@ -4,7 +4,7 @@ using System.Collections.Generic;
 namespace Autodesk.Revit.DB.Structure
 {
     /// <summary>Stand-in helper: how a rebar set shows in each view (presentation mode, unobscured).</summary>
-    internal sealed partial class RebarViewSettings
+    internal sealed class RebarViewSettings
     {
         internal readonly Dictionary<View, RebarPresentationMode> PresentationModes = new Dictionary<View, RebarPresentationMode>();
         internal readonly HashSet<View> UnobscuredIn = new HashSet<View>();
@@ -15,6 +15,13 @@ namespace Autodesk.Revit.DB.Structure
         internal void SetUnobscured(View view, bool unobscured)
         {
             if (unobscured) UnobscuredIn.Add(view); else UnobscuredIn.Remove(view);
+        }
+
+        internal readonly HashSet<View> SolidIn = new HashSet<View>();
+
+        internal void SetSolid(View view, bool solid)
+        {
+            if (solid) SolidIn.Add(view); else SolidIn.Remove(view);
         }
     }
 }

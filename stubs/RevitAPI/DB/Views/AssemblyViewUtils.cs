@@ -7,7 +7,7 @@ namespace Autodesk.Revit.DB
     /// Views of an assembly, in the assembly's coordinates (AssemblyInstance.GetTransform): each view's crop box is
     /// the box around the assembly's members seen in the view's frame.
     /// </summary>
-    public static partial class AssemblyViewUtils
+    public static class AssemblyViewUtils
     {
         public static ViewSection CreateDetailSection(Document document, ElementId assemblyInstanceId, AssemblyDetailViewOrientation viewOrientation)
         {
@@ -74,5 +74,13 @@ namespace Autodesk.Revit.DB
             View.BoxInFrame(frame, ((AssemblyInstance)document.GetElement(assemblyInstanceId)).GetMemberIds()
                 .Select(id => document.GetElement(id).get_BoundingBox(null)).Where(b => b != null)
                 .SelectMany(b => new[] { b.Min.X, b.Max.X }.SelectMany(x => new[] { b.Min.Y, b.Max.Y }.SelectMany(y => new[] { new XYZ(x, y, b.Min.Z), new XYZ(x, y, b.Max.Z) }))));
+
+        /// <summary>A schedule of the assembly's members of the category.</summary>
+        public static ViewSchedule CreateSingleCategorySchedule(Document document, ElementId assemblyInstanceId, ElementId scheduleCategoryId)
+        {
+            var view = Schedule(document, assemblyInstanceId, "Schedule");
+            view.Definition.CategoryId = scheduleCategoryId;
+            return view;
+        }
     }
 }

@@ -7,7 +7,7 @@ namespace Autodesk.Revit.DB
     /// A reference to an element, or to a face, edge, curve, plane or point of its geometry (the element's
     /// geometry and reference planes make those with the geometry object).
     /// </summary>
-    public partial class Reference
+    public class Reference
     {
         internal Reference(Element element, GeometryObject geometryObject) : this(element)
         {
@@ -44,5 +44,16 @@ namespace Autodesk.Revit.DB
                 default: return GlobalPoint;
             }
         }
+
+        public Reference(Element element) { ElementId = element.Id; }
+
+        public ElementId ElementId { get; }
+
+        /// <summary>The point clicked, where the pick gave one (stand-in: set by the pick).</summary>
+        public XYZ GlobalPoint { get; set; }
+
+        /// <summary>True where both stand for the same element (through the same link) and the same geometry.</summary>
+        public bool EqualTo(Reference other) =>
+            other != null && ElementId == other.ElementId && LinkedElementId == other.LinkedElementId && ReferenceEquals(GeometryObject, other.GeometryObject);
     }
 }

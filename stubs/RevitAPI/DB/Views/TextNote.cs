@@ -4,7 +4,7 @@ using System.Linq;
 namespace Autodesk.Revit.DB
 {
     /// <summary>A text note in a view: its text, its position (its location point), its type and width.</summary>
-    public partial class TextNote : Element
+    public class TextNote : Element
     {
         public static TextNote Create(Document document, ElementId viewId, XYZ position, string text, ElementId typeId)
         {
@@ -22,5 +22,21 @@ namespace Autodesk.Revit.DB
             (TextNoteType?.get_Parameter(BuiltInParameter.TEXT_SIZE)?.AsDouble() ?? 0) * Text.Split('\r', '\n').Count(line => line.Length > 0);
 
         internal override bool DependsOn(ElementId id) => base.DependsOn(id) || OwnerViewId == id;
+
+        /// <summary>A text note of the options' type, drawn in the view at the position.</summary>
+        public static TextNote Create(Document document, ElementId viewId, XYZ position, string text, TextNoteOptions options)
+        {
+            var note = Create(document, viewId, position, text, options.TypeId);
+            note.HorizontalAlignment = options.HorizontalAlignment;
+            note.Rotation = options.Rotation;
+            return note;
+        }
+
+        public HorizontalTextAlignment HorizontalAlignment { get; set; }
+        /// <summary>Stand-in: settable; the width of the note on paper.</summary>
+        public double Width { get; set; }
+
+        /// <summary>Stand-in: the angle the note was made with.</summary>
+        public double Rotation { get; private set; }
     }
 }

@@ -11,7 +11,7 @@ namespace Autodesk.Revit.DB
     /// It keeps the elements and categories hidden in it and the graphic overrides set on it. Scale, detail level
     /// and the crop flags are its built-in parameters too, as in Revit. Drawing the view is Revit's work.
     /// </summary>
-    public partial class View : Element
+    public class View : Element
     {
         private BoundingBoxXYZ _cropBox;
         private ElementId _viewTemplateId = ElementId.InvalidElementId;
@@ -179,6 +179,26 @@ namespace Autodesk.Revit.DB
                 Min = new XYZ(local.Min(p => p.X), local.Min(p => p.Y), local.Min(p => p.Z)),
                 Max = new XYZ(local.Max(p => p.X), local.Max(p => p.Y), local.Max(p => p.Z))
             };
+        }
+
+        /// <summary>Ends the temporary hiding: what was hidden for the while shows again.</summary>
+        public void DisableTemporaryViewMode(TemporaryViewMode mode) => _temporaryHiddenIds.Clear();
+
+        public void UnhideElements(ICollection<ElementId> elementIds)
+        {
+            var removed = elementIds.Where(_hiddenElementIds.Remove).ToList();
+            Changed(() => _hiddenElementIds.UnionWith(removed));
+        }
+
+        /// <summary>The view's type and name, as the project browser shows them ("DetailSection: Detail Section A 1").</summary>
+        public string Title => ViewType + ": " + Name;
+
+        /// <summary>Moves the view's frame (and so its crop box) as its viewer is rotated or moved.</summary>
+        internal void Move(Transform transform)
+        {
+            var old = Frame;
+            Frame = transform.Multiply(Frame);
+            Changed(() => Frame = old);
         }
     }
 }

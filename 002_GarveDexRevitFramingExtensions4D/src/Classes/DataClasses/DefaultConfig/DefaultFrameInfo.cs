@@ -1,12 +1,15 @@
 using System.Xml.Serialization;
 using GarveDex.Revit.FramingExtensions4D.Classes.Framing.Update.TopBottomPlates.Model;
+using GarveDex.Revit.FramingExtensions4D.Classes.Framing.Bracing;
+using GarveDex.Revit.FramingExtensions4D.Classes.Framing.Bracing.BraceGroups;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel.Noggings;
 
 namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig
 {
     /// <summary>
     /// The framing settings of a layer: the configuration a frame was made with, in parts.
     /// </summary>
-    public partial class DefaultFrameInfo
+    public class DefaultFrameInfo
     {
         public CommonFramingSettings DefaultCommonFramingSettings { get; set; } = new CommonFramingSettings();
 
@@ -37,5 +40,22 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig
         {
             return opening?.OpeningSettings;
         }
+
+        /// <summary>The settings of the frame's ends and joins with other frames.</summary>
+        public DefaultWallFrameInfo DefaultWallFrame { get; set; } = new DefaultWallFrameInfo();
+
+        public BracingInfo DefaultBracingInfo { get; set; } = new BracingInfo { GroupName = "Bracing" };
+
+        public BracingInfo DefaultCornerBracingInfo { get; set; } = new BracingInfo { GroupName = "CornerBracing" };
+
+        public BraceGroupSettings DefaultBracingGroupSettings { get; set; } = new BraceGroupSettings();
+
+        public NoggingsConfiguration NoggingsConfiguration { get; set; } = new NoggingsConfiguration();
+
+        public NoggingsConfiguration VerticalNoggingsConfiguration { get; set; } = new NoggingsConfiguration();
+
+        public NoggingsConfiguration VerticalFreeNoggingsConfiguration { get; set; } = new NoggingsConfiguration();
+
+        public NoggingsConfiguration CutOpeningsConfiguration { get; set; } = new NoggingsConfiguration();
     }
 }

@@ -1,13 +1,20 @@
 using GarveDex.ProgressBar;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses;
 using GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
+using System.Collections.Generic;
+using Autodesk.Revit.DB;
+using GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices.Mark;
+using GarveDex.Revit.FramingExtensions4D.Classes.Split;
+using GarveDex.Revit.FramingExtensions4D.Frame.Layers;
+using GarveDex.CompoundStructureExtensions.Classes;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Config;
 
 namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing.Update
 {
     /// <summary>
     /// Updates the frame of a host's layer after its settings, host or joins changed.
     /// </summary>
-    public partial class FramingUpdater
+    public class FramingUpdater
     {
         public readonly WallFramingManager _frameManager;
 
@@ -37,6 +44,78 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing.Update
             Progress.Show(title, resetWindowState);
             if (showCancelButton)
                 Progress.ShowCancelButton();
+        }
+
+        /// <summary>
+        /// Updates the frame: stores its model (its segments, managers and splits as they stand now) on its host
+        /// under its layer's keys, unless the user cancelled the update in the progress window. The frame's
+        /// elements are made by the engine's creators, which this build does not hold. True where the update was
+        /// cancelled; the progress window is hidden when <paramref name="hideProgressWhenDone"/>.
+        /// </summary>
+        public bool UpdateFrame(TotalFrame frame, bool hideProgressWhenDone = true)
+        {
+            var cancelled = Progress.IsShown && Progress.WasTerminatedByUser;
+            if (!cancelled)
+                frame.PersistOn(_frameManager.FrameHost, frame.LayerInfo?.MainLayer);
+            if (hideProgressWhenDone && Progress.IsShown)
+                Progress.Hide();
+            return cancelled;
+        }
+
+        /// <summary>
+        /// Updates the frame as <see cref="UpdateFrame(TotalFrame, bool)"/>, after adding the split (where one is
+        /// given) to the frame's splits. The other options steer the engine's creators, which this build does not hold.
+        /// </summary>
+        public bool UpdateFrame(TotalFrame frame, bool hideProgressWhenDone, SegmentSplitInfo split,
+            bool keepJoinedFrames = false, List<ElementId> elementsToKeep = null, bool onlyOpenings = false)
+        {
+            if (split != null && !frame.SplitsOfFrame.Splits.Contains(split))
+                frame.SplitsOfFrame.Splits.Add(split);
+            return UpdateFrame(frame, hideProgressWhenDone);
+        }
+
+        /// <summary>
+        /// The short updates remake only one row of plates after its splits changed; they store the frame's model
+        /// as <see cref="UpdateFrame(TotalFrame, bool)"/> does, keeping the progress window up for the full update
+        /// that follows unless <paramref name="hideProgressWhenDone"/>.
+        /// </summary>
+        public bool ShortTopPlatesUpdate(TotalFrame frame, bool hideProgressWhenDone) => UpdateFrame(frame, hideProgressWhenDone);
+
+        public bool ShortBottomPlatesUpdate(TotalFrame frame, bool hideProgressWhenDone) => UpdateFrame(frame, hideProgressWhenDone);
+
+        public bool ShortTopCoverPlatesUpdate(TotalFrame frame, bool hideProgressWhenDone) => UpdateFrame(frame, hideProgressWhenDone);
+
+        public bool ShortBottomPadUpdate(TotalFrame frame, bool hideProgressWhenDone) => UpdateFrame(frame, hideProgressWhenDone);
+
+        public bool UpdateSideSegments(TotalFrame frame, bool hideProgressWhenDone, bool shortUpdate) => UpdateFrame(frame, hideProgressWhenDone);
+
+        /// <summary>The short update of the frame's T joins, around the opening boxes; it stores the frame's model as the other short updates do.</summary>
+        public bool UpdateT(List<BoundingBoxXYZ> openingBoxes) => UpdateFrame(_frame, false);
+
+        /// <summary>
+        /// Gathers the splits that the short T update makes for the engine's creators, which this build does not
+        /// hold: the splits themselves stay in the frame's splits, so there is nothing to gather.
+        /// </summary>
+        public void PrepareSplitInfo()
+        {
+        }
+
+        /// <summary>The layer of the frame (its model is stored on the host under the layer's keys).</summary>
+        public HostObjectLayerForConfig MainLayer => _frame?.LayerInfo?.MainLayer;
+
+        public FrameMarker GetFrameMarker() => FrameMarker.GetFrameMarker(_frame, _frameManager.FrameHost);
+
+        /// <summary>Stores the frame's model on its host under its layer's keys.</summary>
+        public void PersistChanges() => _frame.PersistOn(_frameManager.FrameHost, MainLayer);
+
+        /// <summary>
+        /// The updater of the frame of the host's layer. The layer, the kind of configuration and whether the
+        /// layers are framed by the current layer's profile are the frame's own (its layer info, its configuration,
+        /// its tool settings), which the update reads from it.
+        /// </summary>
+        public FramingUpdater(Document doc, FramingHost frameHost, CompoundStructureLayerInfo layer, ConfigurationType configurationType,
+            bool frameLayersByCurrentLayerProfile, TotalFrame frame) : this(frameHost, frame)
+        {
         }
     }
 }

@@ -9,6 +9,9 @@ using GarveDex.Revit.FramingDimensioning.BusinessLogic.Model.Rule.Enumerations;
 
 using GarveDex.Revit.FramingExtensions4D.Forms.FramingDimensioning.UI.Base;
 using GarveDex.Revit.FramingExtensions4D.Forms.FramingDimensioning.UI.ModelWrappers;
+using System;
+using System.Linq;
+using GarveDex.Common.ValueProviders.Interfaces;
 
 namespace GarveDex.Revit.FramingExtensions4D.Forms.FramingDimensioning.UI.ViewModels
 {
@@ -125,5 +128,28 @@ namespace GarveDex.Revit.FramingExtensions4D.Forms.FramingDimensioning.UI.ViewMo
             DimensionTypes = _dimensionTypesRepository.Get();
         }
 
+        /// <summary>
+        /// The choices the pane lists: the directions, and for each view and direction the sides an element may be
+        /// measured at.
+        /// </summary>
+        private void InitializeSourceCollections()
+        {
+            HorizontalSides = Enum.GetValues(typeof(HorizontalDirection)).Cast<HorizontalDirection>().ToList();
+            VerticalSides = Enum.GetValues(typeof(VerticalDirection)).Cast<VerticalDirection>().ToList();
+            SearchNearestDirections = Enum.GetValues(typeof(SearchForNearestDirection)).Cast<SearchForNearestDirection>().ToList();
+            MeasureSidesByView = Enum.GetValues(typeof(ElementViewType)).Cast<ElementViewType>().ToDictionary(
+                view => view,
+                view => (IDictionary<MeasurementType, IValueProvider<MeasureRule, ElementViewType, MeasurementType, MeasureSide[]>>)new Dictionary<MeasurementType, IValueProvider<MeasureRule, ElementViewType, MeasurementType, MeasureSide[]>>
+                {
+                    [MeasurementType.Horizontal] = new AllMeasureSides(),
+                    [MeasurementType.Vertical] = new AllMeasureSides()
+                });
+        }
+
+        private class AllMeasureSides : IValueProvider<MeasureRule, ElementViewType, MeasurementType, MeasureSide[]>
+        {
+            public MeasureSide[] Provide(MeasureRule rule, ElementViewType viewType, MeasurementType measurementType)
+                => Enum.GetValues(typeof(MeasureSide)).Cast<MeasureSide>().ToArray();
+        }
     }
 }

@@ -6,7 +6,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.V
 /// The stored settings of one row of noggings in a frame configuration: their type, whether they are inserted and in
 /// which bays.
 /// </summary>
-public partial class NoggingInfo : CommonTypeInfoBase
+public class NoggingInfo : CommonTypeInfoBase
 {
     public bool InsertNoggings { get; set; }
 
@@ -35,4 +35,9 @@ public partial class NoggingInfo : CommonTypeInfoBase
         foreach (var property in typeof(NoggingInfo).GetProperties(BindingFlags.Public | BindingFlags.Instance))
             property.SetValue(this, property.GetValue(fromBase));
     }
+
+    /// <summary>The two arrays that place the noggings.</summary>
+    public ArrayNoggings Array1 { get; set; } = new ArrayNoggings();
+
+    public ArrayNoggings Array2 { get; set; } = new ArrayNoggings();
 }

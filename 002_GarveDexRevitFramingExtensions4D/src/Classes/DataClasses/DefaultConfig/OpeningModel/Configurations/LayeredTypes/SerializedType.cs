@@ -1,10 +1,13 @@
+using System.Linq;
+using Autodesk.Revit.DB;
+
 namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.OpeningModel.Configurations.LayeredTypes
 {
     /// <summary>
     /// A type that a configuration names, stored by its family and type names, unique id and size, so that it is
     /// found again in another project (the type info of a group, with whether its depth follows the layer's core).
     /// </summary>
-    public partial class SerializedType : CommonTypeInfoBase
+    public class SerializedType : CommonTypeInfoBase
     {
         public SerializedType()
         {
@@ -21,5 +24,28 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.O
         }
 
         public bool DepthByCore { get; set; }
+
+        /// <summary>
+        /// Finds the stored type in the document (by its unique id, else, with searchByName, by family and type name)
+        /// and takes its current unique id and names; with clearIfMissing a type the document doesn't hold loses its id.
+        /// </summary>
+        public void UpdateTypeInfo(Document doc, bool searchByName, bool clearIfMissing)
+        {
+            var symbol = string.IsNullOrEmpty(TypeUID) ? null : doc.GetElement(TypeUID) as FamilySymbol;
+            if (symbol == null && searchByName)
+                symbol = new FilteredElementCollector(doc).OfClass(typeof(FamilySymbol)).Cast<FamilySymbol>()
+                    .FirstOrDefault(x => x.Name == TypeName && x.FamilyName == TypeFamilyName);
+
+            if (symbol == null)
+            {
+                if (clearIfMissing)
+                    TypeUID = null;
+                return;
+            }
+
+            TypeUID = symbol.UniqueId;
+            TypeName = symbol.Name;
+            TypeFamilyName = symbol.FamilyName;
+        }
     }
 }

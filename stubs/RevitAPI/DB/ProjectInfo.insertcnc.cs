@@ -1,8 +1,0 @@
-// Stand-in for the Revit API (RevitAPI.dll), written from this project's calls; not Autodesk's code.
-namespace Autodesk.Revit.DB
-{
-    public partial class ProjectInfo
-    {
-        public string Number { get; set; }
-    }
-}

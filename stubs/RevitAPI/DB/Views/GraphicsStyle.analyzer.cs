@@ -1,9 +1,0 @@
-// Stand-in for the Revit API (RevitAPI.dll), written from this project's calls; not Autodesk's code.
-namespace Autodesk.Revit.DB
-{
-    public partial class GraphicsStyle
-    {
-        /// <summary>Stand-in: settable; the (sub)category whose style this is.</summary>
-        public Category GraphicsStyleCategory { get; set; }
-    }
-}
