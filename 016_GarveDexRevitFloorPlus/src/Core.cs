@@ -33,6 +33,8 @@ using GarveDex.Revit.FramingExtensions4D.Classes.Views.MakeshiftAssembly;
 using GarveDex.Revit.FramingExtensions4D.SortMark.BuisnessLogic;
 using GarveDex.Revit.FramingExtensions4D.SortMark.BuisnessLogic.BatchNumbering;
 using GarveDex.Revit.FramingExtensions4D.SortMark.Dto;
+using GarveDex.CommonControls.Services;
+using GarveDex.Revit.FramingDimensioning.Plugin;
 
 namespace GarveDex.Revit.FloorPlus
 {
@@ -205,6 +207,18 @@ namespace GarveDex.Revit.FloorPlus
                     case nameof(Commands.Modify.cModifyFrame): result = MultiHostMiscServices.ModifyFrame(uiDoc); break;
                     case nameof(cChangeFramingParametersDEBUG): result = MultiHostMiscServices.PromptToChangeFramingParameters(uiDoc); break;
                     case nameof(cChageWallJoinTParametersDEBUG): result = MultiHostMiscServices.PromptToChangeWallJoin(uiDoc); break;
+                    case nameof(cShowSelectElementsFloatingMenu): result = ShowMenu(SelectElementsViewModel.Disposed, () => new SelectElementsViewModel()); break;
+                    case "cSelectElementsInFrame": result = MultiHostSelectionService.SelectElementInFrame(uiDoc); break;
+                    case "cSelectSameElementTypeElementInFrame": result = MultiHostSelectionService.SelectSameElementTypeElementInFrame(uiDoc); break;
+                    case "cSelectElementsInAllFrames": result = MultiHostSelectionService.SelectElementsInAllFrames(uiDoc); break;
+                    case "cSelectElementsInFramesByLevel": result = MultiHostSelectionService.SelectElementsInFramesByLevel(uiDoc); break;
+                    case "cSelectAll": result = MultiHostSelectionService.SelectAllElementsInFrame(uiDoc); break;
+                    case "cSelectAllElementsInAllFrames": result = MultiHostSelectionService.SelectAllElementsInAllFrames(uiDoc); break;
+                    case nameof(cShowMirrorGroupMenu): result = ShowMenu(MirrorGroupViewModel.Disposed, () => new MirrorGroupViewModel()); break;
+                    case nameof(cConfigurePaths): result = ConfigurePathsController.Create().PromptToSetActiveLocation() ? Result.Succeeded : Result.Cancelled; break;
+                    case nameof(Commands.TemplateProject.cRevitTemplateFilePathConfiguration): result = ConfigureRevitTemplateFilesConfig.PromptToSetTemplateFile() ? Result.Succeeded : Result.Cancelled; break;
+                    case nameof(cWorkshopDrawingConfig): result = MultiHostMiscServices.ShowWorkshopDrawingConfig(uiDoc.Document, TransactionName, () => new ShowSmartTagsPanel().Start(UiApp)); break;
+                    case nameof(Commands.Assembly.cNumberFrameElements): result = SortMarkCategory(BuiltInCategory.OST_StructuralFraming); break;
                     case "cShowAddModifyElementsFloatingMenu": result = ShowMenu(AddModifyElementsViewModel.Disposed, () => new AddModifyElementsViewModel(UiApp)); break;
                 }
             }

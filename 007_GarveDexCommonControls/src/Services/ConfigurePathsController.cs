@@ -1,4 +1,5 @@
 using System.IO;
+using System.Windows.Forms;
 using System.Xml.Serialization;
 using Autodesk.Revit.DB;
 using GarveDex.Utilities.AppDomainUtils;
@@ -23,6 +24,24 @@ namespace GarveDex.CommonControls.Services
         public string GetActiveLocation()
         {
             return GetGetActiveLocationFromCustomUserSettingsFile(ApplicationData.GetFileName(SettingsFileName, false), DefaultFolderName, null);
+        }
+
+        /// <summary>
+        /// Asks for the configurations folder, from the active one, and names the chosen one in the settings file;
+        /// false where the dialog is cancelled.
+        /// </summary>
+        public bool PromptToSetActiveLocation()
+        {
+            using (var dialog = new FolderBrowserDialog { SelectedPath = GetActiveLocation() })
+            {
+                if (dialog.ShowDialog() != DialogResult.OK)
+                    return false;
+                using (var stream = File.Create(ApplicationData.GetFileName(SettingsFileName, false)))
+                {
+                    new XmlSerializer(typeof(string)).Serialize(stream, dialog.SelectedPath);
+                }
+                return true;
+            }
         }
 
         /// <summary>

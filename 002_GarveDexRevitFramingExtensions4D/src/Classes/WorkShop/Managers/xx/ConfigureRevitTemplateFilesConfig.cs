@@ -1,4 +1,5 @@
 using System.IO;
+using System.Windows.Forms;
 using System.Xml.Serialization;
 using GarveDex.Utilities.AppDomainUtils;
 
@@ -29,6 +30,24 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.Managers.xx
             catch (System.InvalidOperationException)
             {
                 return null;
+            }
+        }
+
+        /// <summary>
+        /// Asks for the template file, from the one the settings name, and names the chosen one in the settings file;
+        /// false where the dialog is cancelled.
+        /// </summary>
+        public static bool PromptToSetTemplateFile()
+        {
+            using (var dialog = new OpenFileDialog { Filter = "Revit (*.rte;*.rvt)|*.rte;*.rvt", FileName = GetTemplateFileIfExists() ?? "" })
+            {
+                if (dialog.ShowDialog() != DialogResult.OK)
+                    return false;
+                using (var stream = File.Create(ApplicationData.GetFileName(SettingsFileName, false)))
+                {
+                    new XmlSerializer(typeof(string)).Serialize(stream, dialog.FileName);
+                }
+                return true;
             }
         }
     }
