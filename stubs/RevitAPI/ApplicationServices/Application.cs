@@ -71,7 +71,7 @@ namespace Autodesk.Revit.ApplicationServices
             }
         }
 
-        /// <summary>Opening a project file is Revit's work: the stand-in opens none and returns null.</summary>
-        public Document OpenDocumentFile(string fileName) => null;
+        /// <summary>Reading a project file is Revit's work: the stand-in opens the document made for that file, else none (null).</summary>
+        public Document OpenDocumentFile(string fileName) => Document.Files.TryGetValue(fileName, out var document) ? document : null;
     }
 }

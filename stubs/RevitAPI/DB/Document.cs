@@ -25,7 +25,12 @@ namespace Autodesk.Revit.DB
         {
             Title = title;
             PathName = pathName;
+            if (!string.IsNullOrEmpty(pathName))
+                Files[pathName] = this;
         }
+
+        /// <summary>Stand-in: the documents made for a file, by its path: what opening that file opens.</summary>
+        internal static readonly Dictionary<string, Document> Files = new Dictionary<string, Document>();
 
         public string Title { get; set; }
         public string PathName { get; set; }

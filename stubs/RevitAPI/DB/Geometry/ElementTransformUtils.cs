@@ -1,6 +1,7 @@
 // Stand-in for the Revit API (RevitAPI.dll), written from this project's calls; not Autodesk's code.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace Autodesk.Revit.DB
 {
@@ -27,8 +28,10 @@ namespace Autodesk.Revit.DB
                 view.Move(transform);
         }
 
-        /// <summary>Copying elements between documents is Revit's work: the stand-in copies none.</summary>
+        /// <summary>Copies of the source document's elements, placed by the transform, added to the destination document.</summary>
         public static ICollection<ElementId> CopyElements(Document sourceDocument, ICollection<ElementId> elementsToCopy, Document destinationDocument,
-            Transform transform, CopyPasteOptions options) => new List<ElementId>();
+            Transform transform, CopyPasteOptions options) =>
+            elementsToCopy.Select(sourceDocument.GetElement).Where(e => e != null).ToList()
+                .Select(e => destinationDocument.Add(e.CopyWith(transform ?? Transform.Identity)).Id).ToList();
     }
 }

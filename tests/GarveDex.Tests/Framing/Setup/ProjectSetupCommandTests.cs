@@ -80,6 +80,28 @@ public class ProjectSetupCommandTests : IDisposable
     }
 
     [Fact]
+    public void TransferProjectStandartsCopiesTheTemplatesFramingTypesThatTheDocumentLacks()
+    {
+        var path = Path.Combine(_folder, "standards.rte");
+        File.WriteAllText(path, "");
+        using (var stream = File.Create(ApplicationData.GetFileName(ConfigureRevitTemplateFilesConfig.SettingsFileName, false)))
+            new System.Xml.Serialization.XmlSerializer(typeof(string)).Serialize(stream, path);
+        var template = new Document("standards", path);
+        FramingType(template, "2x4");
+        FramingType(template, "2x6");
+        FramingType(_model.Document, "2x4");
+
+        var core = new Core { UiApp = _model.UiApp, Action = nameof(cTransferProjectStandarts), TransactionName = "Transfer" };
+        core.StartProtected();
+
+        Assert.Equal(Result.Succeeded, core.Result);
+        Assert.Equal(new[] { "2x4", "2x6" }, new FilteredElementCollector(_model.Document).OfClass(typeof(FamilySymbol)).ToElements().Select(x => x.Name).OrderBy(x => x));
+    }
+
+    private static void FramingType(Document doc, string name) =>
+        doc.Add(new FamilySymbol { Name = name, Category = Category.GetCategory(doc, BuiltInCategory.OST_StructuralFraming) });
+
+    [Fact]
     public void TheSelectMenusItemsRunTheirSelectionsThroughCore()
     {
         var picked = _model.Document.Add(new FamilyInstance());
