@@ -218,6 +218,7 @@ namespace GarveDex.Revit.FloorPlus
                     case nameof(cConfigurePaths): result = ConfigurePathsController.Create().PromptToSetActiveLocation() ? Result.Succeeded : Result.Cancelled; break;
                     case nameof(Commands.TemplateProject.cRevitTemplateFilePathConfiguration): result = ConfigureRevitTemplateFilesConfig.PromptToSetTemplateFile() ? Result.Succeeded : Result.Cancelled; break;
                     case nameof(Commands.TemplateProject.cTransferProjectStandarts): result = ProjectStandardsTransfer.Transfer(UiApp); break;
+                    case nameof(cOpenDimensioningPlane): GlobalTransaction.CommitOnlyTransaction(); result = new OpenDimensioningPlane().Start(UiApp); break;
                     case nameof(cWorkshopDrawingConfig): result = MultiHostMiscServices.ShowWorkshopDrawingConfig(uiDoc.Document, TransactionName, () => new ShowSmartTagsPanel().Start(UiApp)); break;
                     case nameof(Commands.Assembly.cNumberFrameElements): result = SortMarkCategory(BuiltInCategory.OST_StructuralFraming); break;
                     case "cShowAddModifyElementsFloatingMenu": result = ShowMenu(AddModifyElementsViewModel.Disposed, () => new AddModifyElementsViewModel(UiApp)); break;
