@@ -33,6 +33,7 @@ using GarveDex.Revit.FramingExtensions4D.Classes.Views.MakeshiftAssembly;
 using GarveDex.Revit.FramingExtensions4D.SortMark.BuisnessLogic;
 using GarveDex.Revit.FramingExtensions4D.SortMark.BuisnessLogic.BatchNumbering;
 using GarveDex.Revit.FramingExtensions4D.SortMark.Dto;
+using GarveDex.Revit.FramingExtensions4D.Classes.TrimExtend;
 
 namespace GarveDex.Revit.FloorPlus
 {
@@ -205,6 +206,14 @@ namespace GarveDex.Revit.FloorPlus
                     case nameof(Commands.Modify.cModifyFrame): result = MultiHostMiscServices.ModifyFrame(uiDoc); break;
                     case nameof(cChangeFramingParametersDEBUG): result = MultiHostMiscServices.PromptToChangeFramingParameters(uiDoc); break;
                     case nameof(cChageWallJoinTParametersDEBUG): result = MultiHostMiscServices.PromptToChangeWallJoin(uiDoc); break;
+                    case nameof(cCutBeams): result = MultiHostCutBeamsService.CutBeams(uiDoc, TransactionName, false); break;
+                    case nameof(cCutBeamsWithVoid): result = MultiHostCutBeamsService.CutBeams(uiDoc, TransactionName, true); break;
+                    case nameof(cCutBeamEnds): result = MultiHostCutBeamsService.CutBeamEnds(uiDoc, TransactionName); break;
+                    case nameof(cUnCutBeams): result = MultiHostCutBeamsService.UncutBeams(uiDoc, TransactionName); break;
+                    case nameof(cUnCutBeamEnds): result = MultiHostCutBeamsService.UncutBeamEnds(uiDoc, TransactionName); break;
+                    case nameof(cInverseCuts): result = MultiHostCutBeamsService.InverseCuts(uiDoc, TransactionName); break;
+                    case nameof(cTrimToFace): result = TrimExtendService.PromptToTrimToFace(uiDoc, TransactionName); break;
+                    case nameof(cTrimmExtendElement): result = TrimExtendService.PromptToTrimExtendElement(uiDoc, TransactionName); break;
                     case "cShowAddModifyElementsFloatingMenu": result = ShowMenu(AddModifyElementsViewModel.Disposed, () => new AddModifyElementsViewModel(UiApp)); break;
                 }
             }

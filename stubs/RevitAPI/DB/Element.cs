@@ -234,5 +234,8 @@ namespace Autodesk.Revit.DB
         public static ChangeType GetChangeTypeElementAddition() => new ChangeType("ElementAddition");
 
         public static ChangeType GetChangeTypeAny() => new ChangeType("Any");
+
+        /// <summary>The face, edge or other geometry the reference stands for; null for a reference to the whole element.</summary>
+        public GeometryObject GetGeometryObjectFromReference(Reference reference) => reference?.GeometryObject;
     }
 }

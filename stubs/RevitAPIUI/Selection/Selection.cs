@@ -48,7 +48,7 @@ namespace Autodesk.Revit.UI.Selection
         /// <summary>Stand-in: one pick the run makes, of these elements (a PickObject takes the first the filter allows).</summary>
         public void AddPick(params ElementId[] elementIds) => AddPick(null, elementIds);
 
-        /// <summary>Stand-in: one pick at this point, of these elements; with none, a pick of the point alone.</summary>
+        /// <summary>Stand-in: one pick at this point, of these elements (a face pick takes their face there); with none, a pick of the point alone.</summary>
         public void AddPick(XYZ point, params ElementId[] elementIds) => State.Picks.Enqueue(new Pick { Ids = elementIds, Point = point });
 
         public Reference PickObject(ObjectType objectType) => PickObject(objectType, null, null);
@@ -90,6 +90,12 @@ namespace Autodesk.Revit.UI.Selection
             return State.Picks.Dequeue().Point;
         }
 
+        // The reference of the element's face that holds the point (the nearest one), or null: a click on no face.
+        static Reference FaceAt(Element element, XYZ point) => point == null ? null
+            : element.get_Geometry(new Options { ComputeReferences = true })?.OfType<Solid>().SelectMany(s => s.Faces.Cast<Face>())
+                .Select(f => (Face: f, At: f.Project(point))).Where(f => f.At != null).OrderBy(f => f.At.Distance)
+                .Select(f => f.Face.Reference).FirstOrDefault();
+
         // The next pick's elements that the filter allows; a missing pick, or a point where elements are asked, cancels.
         List<Reference> NextReferences(ObjectType objectType, ISelectionFilter filter)
         {
@@ -98,7 +104,8 @@ namespace Autodesk.Revit.UI.Selection
                 throw new OperationCanceledException("The user cancelled the pick.");
             State.Picks.Dequeue();
             return pick.Ids.Select(id => _document.GetElement(id)).Where(e => e != null)
-                .Select(e => new Reference(e) { GlobalPoint = pick.Point })
+                .Select(e => objectType == ObjectType.Face ? FaceAt(e, pick.Point) : new Reference(e) { GlobalPoint = pick.Point })
+                .Where(r => r != null)
                 .Where(r => filter == null || (filter.AllowElement(_document.GetElement(r))
                     && (objectType == ObjectType.Element || filter.AllowReference(r, r.GlobalPoint))))
                 .ToList();

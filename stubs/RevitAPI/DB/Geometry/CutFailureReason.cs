@@ -8,5 +8,6 @@ namespace Autodesk.Revit.DB
         CutAlreadyExists,
         SameElement,
         NotSolidCuttable,
+        OppositeCutExists,
     }
 }

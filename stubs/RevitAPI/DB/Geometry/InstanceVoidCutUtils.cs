@@ -24,5 +24,20 @@ namespace Autodesk.Revit.DB
 
         /// <summary>Stand-in: family instances can be cut by voids, as they take part in solid cuts.</summary>
         public static bool CanBeCutWithVoid(Element element) => element is FamilyInstance;
+
+        public static bool InstanceVoidCutExists(Element element, Element cuttingInstance) =>
+            element.Document.VoidCuts.Any(cut => cut.Cut.Id == element.Id && cut.Cutting.Id == cuttingInstance.Id);
+
+        public static System.Collections.Generic.ICollection<ElementId> GetCuttingVoidInstances(Element element) =>
+            element.Document.VoidCuts.Where(cut => cut.Cut.Id == element.Id).Select(cut => cut.Cutting.Id).ToList();
+
+        public static void RemoveInstanceVoidCut(Document document, Element element, Element cuttingInstance)
+        {
+            foreach (var cut in document.VoidCuts.Where(c => c.Cut.Id == element.Id && c.Cutting.Id == cuttingInstance.Id).ToArray())
+            {
+                document.VoidCuts.Remove(cut);
+                cut.Cut.Changed(() => document.VoidCuts.Add(cut));
+            }
+        }
     }
 }

@@ -16,6 +16,7 @@ namespace Autodesk.Revit.DB
             reason = cuttingElement.Id == cutElement.Id ? CutFailureReason.SameElement
                 : !IsAllowedForSolidCut(cuttingElement) || !IsAllowedForSolidCut(cutElement) ? CutFailureReason.NotSolidCuttable
                 : cuttingElement.Document.SolidCuts.Contains((cutElement, cuttingElement)) ? CutFailureReason.CutAlreadyExists
+                : cuttingElement.Document.SolidCuts.Contains((cuttingElement, cutElement)) ? CutFailureReason.OppositeCutExists
                 : CutFailureReason.None;
             return reason == CutFailureReason.None;
         }

@@ -8,6 +8,7 @@ using GarveDex.ElementUtils;
 using GarveDex.ElementUtils.CutUtils;
 using GarveDex.Geometry;
 using GarveDex.ProgressBar;
+using GarveDex.Revit.SortAndCope.Utilities;
 
 namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices
 {
@@ -75,7 +76,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices
         }
 
         /// <summary>
-        /// Takes away the cuts between each beam and its elements; Cancelled where the user stops the progress.
+        /// Takes away the cuts between each beam and its elements (solid and void cuts, either way); Cancelled where the user stops the progress.
         /// </summary>
         public static Result Uncut(List<Tuple<FamilyInstance, List<Element>>> beamsAndElements)
         {
@@ -89,6 +90,8 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices
                 foreach (var element in pair.Item2)
                 {
                     SolidSolidCutUtils.RemoveCutBetweenSolids(element.Document, element, pair.Item1);
+                    InstanceVoidCutUtils.RemoveInstanceVoidCut(element.Document, element, pair.Item1);
+                    InstanceVoidCutUtils.RemoveInstanceVoidCut(element.Document, pair.Item1, element);
                 }
             }
 
@@ -118,6 +121,76 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices
             }
 
             return Result.Succeeded;
+        }
+
+        /// <summary>
+        /// Cuts the selected (else picked) beams with the beams whose boxes meet theirs (with their voids only, where
+        /// <paramref name="voidOnly"/>); Cancelled where none is picked.
+        /// </summary>
+        public static Result CutBeams(UIDocument uiDoc, string message, bool voidOnly) =>
+            ForEachBeam(uiDoc, message, GetBeamsInBBox, (beam, others) => Cut(beam, others, voidOnly, false));
+
+        /// <summary>
+        /// Cuts each selected (else picked) beam with the framing at its ends, after taking away the cuts between them
+        /// (the other way round from <see cref="Cut.CutWithBeamEnds"/>).
+        /// </summary>
+        public static Result CutBeamEnds(UIDocument uiDoc, string message) =>
+            ForEachBeam(uiDoc, message, beam => GetBemsIntersectingEnds(uiDoc, beam, GetBeamsInBBox(beam)), (beam, others) =>
+            {
+                Uncut(new List<Tuple<FamilyInstance, List<Element>>> { Tuple.Create(beam, others) });
+                Cut(beam, others, false, false);
+            });
+
+        /// <summary>
+        /// Takes away the cuts between each selected (else picked) beam and the beams whose boxes meet its box.
+        /// </summary>
+        public static Result UncutBeams(UIDocument uiDoc, string message) =>
+            ForEachBeam(uiDoc, message, GetBeamsInBBox, (beam, others) => Uncut(new List<Tuple<FamilyInstance, List<Element>>> { Tuple.Create(beam, others) }));
+
+        /// <summary>
+        /// Takes away the cuts between each selected (else picked) beam and the framing at its ends.
+        /// </summary>
+        public static Result UncutBeamEnds(UIDocument uiDoc, string message) =>
+            ForEachBeam(uiDoc, message, beam => GetBemsIntersectingEnds(uiDoc, beam, GetBeamsInBBox(beam)),
+                (beam, others) => Uncut(new List<Tuple<FamilyInstance, List<Element>>> { Tuple.Create(beam, others) }));
+
+        /// <summary>
+        /// Between the selected (else picked) beams, a cut of one by another becomes a cut of the other by the one: a
+        /// void cut alone stays a void cut, a solid cut is made again as <see cref="CutBeams"/> makes it.
+        /// </summary>
+        public static Result InverseCuts(UIDocument uiDoc, string message)
+        {
+            var beams = GetBeams(uiDoc, message).ToList();
+            var cuts = beams.SelectMany(beam => beams.Where(other => other.Id != beam.Id)
+                    .Where(other => SolidSolidCutUtils.GetCuttingSolids(beam).Contains(other.Id) || InstanceVoidCutUtils.InstanceVoidCutExists(beam, other))
+                    .Select(other => new { Beam = beam, By = other, VoidOnly = !SolidSolidCutUtils.GetCuttingSolids(beam).Contains(other.Id) }))
+                .ToList();
+            foreach (var cut in cuts)
+            {
+                Uncut(new List<Tuple<FamilyInstance, List<Element>>> { Tuple.Create(cut.Beam, new List<Element> { cut.By }) });
+                Cut(cut.Beam, new List<Element> { cut.By }, cut.VoidOnly, true);
+            }
+
+            return beams.Any() ? Result.Succeeded : Result.Cancelled;
+        }
+
+        // Cuts the beam with the others (the others with the beam, where inverse), by the coping tool's cut.
+        private static void Cut(FamilyInstance beam, List<Element> others, bool voidOnly, bool inverse)
+        {
+            var beams = others.OfType<FamilyInstance>().ToList();
+            NewCopingUtilities.MakeCoping4SelectedAutomatic(beam.Document, beam, voidOnly, 0, ref beams, useCut: true, inverseCut: inverse);
+        }
+
+        // Runs the job on each selected (else picked) beam with its elements that the finder gives; Cancelled where none is picked.
+        private static Result ForEachBeam(UIDocument uiDoc, string message, Func<FamilyInstance, List<Element>> find, Action<FamilyInstance, List<Element>> job)
+        {
+            var beams = GetBeams(uiDoc, message).ToList();
+            foreach (var beam in beams)
+            {
+                job(beam, find(beam).Where(e => e.Id != beam.Id).ToList());
+            }
+
+            return beams.Any() ? Result.Succeeded : Result.Cancelled;
         }
     }
 }
