@@ -13,7 +13,7 @@ using GarveDex.Revit.SortAndCope.Utilities;
 namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices
 {
     /// <summary>
-    /// Cuts the framing elements that meet a beam's ends with that beam, and takes such cuts away.
+    /// Cuts beams and the framing elements they meet (at their ends, or anywhere) with each other, and takes such cuts away.
     /// </summary>
     public static class MultiHostCutBeamsService
     {
@@ -132,12 +132,12 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices
 
         /// <summary>
         /// Cuts each selected (else picked) beam with the framing at its ends, after taking away the cuts between them
-        /// (the other way round from <see cref="Cut.CutWithBeamEnds"/>).
+        /// (the other way round from <c>CutWithBeamEnds</c>).
         /// </summary>
         public static Result CutBeamEnds(UIDocument uiDoc, string message) =>
             ForEachBeam(uiDoc, message, beam => GetBemsIntersectingEnds(uiDoc, beam, GetBeamsInBBox(beam)), (beam, others) =>
             {
-                Uncut(new List<Tuple<FamilyInstance, List<Element>>> { Tuple.Create(beam, others) });
+                Uncut(Pairs(beam, others));
                 Cut(beam, others, false, false);
             });
 
@@ -145,14 +145,14 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices
         /// Takes away the cuts between each selected (else picked) beam and the beams whose boxes meet its box.
         /// </summary>
         public static Result UncutBeams(UIDocument uiDoc, string message) =>
-            ForEachBeam(uiDoc, message, GetBeamsInBBox, (beam, others) => Uncut(new List<Tuple<FamilyInstance, List<Element>>> { Tuple.Create(beam, others) }));
+            ForEachBeam(uiDoc, message, GetBeamsInBBox, (beam, others) => Uncut(Pairs(beam, others)));
 
         /// <summary>
         /// Takes away the cuts between each selected (else picked) beam and the framing at its ends.
         /// </summary>
         public static Result UncutBeamEnds(UIDocument uiDoc, string message) =>
             ForEachBeam(uiDoc, message, beam => GetBemsIntersectingEnds(uiDoc, beam, GetBeamsInBBox(beam)),
-                (beam, others) => Uncut(new List<Tuple<FamilyInstance, List<Element>>> { Tuple.Create(beam, others) }));
+                (beam, others) => Uncut(Pairs(beam, others)));
 
         /// <summary>
         /// Between the selected (else picked) beams, a cut of one by another becomes a cut of the other by the one: a
@@ -167,12 +167,15 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices
                 .ToList();
             foreach (var cut in cuts)
             {
-                Uncut(new List<Tuple<FamilyInstance, List<Element>>> { Tuple.Create(cut.Beam, new List<Element> { cut.By }) });
+                Uncut(Pairs(cut.Beam, new List<Element> { cut.By }));
                 Cut(cut.Beam, new List<Element> { cut.By }, cut.VoidOnly, true);
             }
 
             return beams.Any() ? Result.Succeeded : Result.Cancelled;
         }
+
+        private static List<Tuple<FamilyInstance, List<Element>>> Pairs(FamilyInstance beam, List<Element> others) =>
+            new List<Tuple<FamilyInstance, List<Element>>> { Tuple.Create(beam, others) };
 
         // Cuts the beam with the others (the others with the beam, where inverse), by the coping tool's cut.
         private static void Cut(FamilyInstance beam, List<Element> others, bool voidOnly, bool inverse)
