@@ -35,6 +35,7 @@ using GarveDex.Revit.FramingExtensions4D.SortMark.BuisnessLogic.BatchNumbering;
 using GarveDex.Revit.FramingExtensions4D.SortMark.Dto;
 using GarveDex.CommonControls.Services;
 using GarveDex.Revit.FramingDimensioning.Plugin;
+using GarveDex.Revit.FramingExtensions4D.Classes.TrimExtend;
 
 namespace GarveDex.Revit.FloorPlus
 {
@@ -221,6 +222,14 @@ namespace GarveDex.Revit.FloorPlus
                     case nameof(cOpenDimensioningPlane): GlobalTransaction.CommitOnlyTransaction(); result = new OpenDimensioningPlane().Start(UiApp); break;
                     case nameof(cWorkshopDrawingConfig): result = MultiHostMiscServices.ShowWorkshopDrawingConfig(uiDoc.Document, TransactionName, () => new ShowSmartTagsPanel().Start(UiApp)); break;
                     case nameof(Commands.Assembly.cNumberFrameElements): result = SortMarkCategory(BuiltInCategory.OST_StructuralFraming); break;
+                    case nameof(cCutBeams): result = MultiHostCutBeamsService.CutBeams(uiDoc, TransactionName, false); break;
+                    case nameof(cCutBeamsWithVoid): result = MultiHostCutBeamsService.CutBeams(uiDoc, TransactionName, true); break;
+                    case nameof(cCutBeamEnds): result = MultiHostCutBeamsService.CutBeamEnds(uiDoc, TransactionName); break;
+                    case nameof(cUnCutBeams): result = MultiHostCutBeamsService.UncutBeams(uiDoc, TransactionName); break;
+                    case nameof(cUnCutBeamEnds): result = MultiHostCutBeamsService.UncutBeamEnds(uiDoc, TransactionName); break;
+                    case nameof(cInverseCuts): result = MultiHostCutBeamsService.InverseCuts(uiDoc, TransactionName); break;
+                    case nameof(cTrimToFace): result = TrimExtendService.PromptToTrimToFace(uiDoc, TransactionName); break;
+                    case nameof(cTrimmExtendElement): result = TrimExtendService.PromptToTrimExtendElement(uiDoc, TransactionName); break;
                     case "cShowAddModifyElementsFloatingMenu": result = ShowMenu(AddModifyElementsViewModel.Disposed, () => new AddModifyElementsViewModel(UiApp)); break;
                 }
             }
