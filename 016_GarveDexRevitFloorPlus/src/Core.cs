@@ -33,6 +33,7 @@ using GarveDex.Revit.FramingExtensions4D.Classes.Views.MakeshiftAssembly;
 using GarveDex.Revit.FramingExtensions4D.SortMark.BuisnessLogic;
 using GarveDex.Revit.FramingExtensions4D.SortMark.BuisnessLogic.BatchNumbering;
 using GarveDex.Revit.FramingExtensions4D.SortMark.Dto;
+using GarveDex.Revit.FramingExtensions4D.Classes.Split.StudSplit;
 
 namespace GarveDex.Revit.FloorPlus
 {
@@ -205,6 +206,15 @@ namespace GarveDex.Revit.FloorPlus
                     case nameof(Commands.Modify.cModifyFrame): result = MultiHostMiscServices.ModifyFrame(uiDoc); break;
                     case nameof(cChangeFramingParametersDEBUG): result = MultiHostMiscServices.PromptToChangeFramingParameters(uiDoc); break;
                     case nameof(cChageWallJoinTParametersDEBUG): result = MultiHostMiscServices.PromptToChangeWallJoin(uiDoc); break;
+                    case nameof(cPromtToSplitStud): result = StudSplitManager.PromptToSplitStud(uiDoc); break;
+                    case nameof(cPromptToDeleteStudSplit): result = StudSplitManager.PromptToDeleteStudSplits(uiDoc); break;
+                    case nameof(cSplitNogging): result = TopBottomPlateSplitManager.PromptToSplitNogging(uiDoc); break;
+                    case nameof(cAutoSplitTopBottomPlates): result = FrameAutoSplitter.AutoSplit(uiDoc, false, FrameAutoSplitter.SplitPlates); break;
+                    case nameof(cAutoSplitAllFramesTopBottomPlates): result = FrameAutoSplitter.AutoSplit(uiDoc, true, FrameAutoSplitter.SplitPlates); break;
+                    case nameof(cAutoSplitNoggings): result = FrameAutoSplitter.AutoSplit(uiDoc, false, FrameAutoSplitter.SplitNoggings); break;
+                    case nameof(cAutoSplitAllFramesNoggings): result = FrameAutoSplitter.AutoSplit(uiDoc, true, FrameAutoSplitter.SplitNoggings); break;
+                    case nameof(cAutoSplitStud): result = FrameAutoSplitter.AutoSplit(uiDoc, false, FrameAutoSplitter.SplitStuds); break;
+                    case nameof(cAutoSplitAllFramesStuds): result = FrameAutoSplitter.AutoSplit(uiDoc, true, FrameAutoSplitter.SplitStuds); break;
                     case "cShowAddModifyElementsFloatingMenu": result = ShowMenu(AddModifyElementsViewModel.Disposed, () => new AddModifyElementsViewModel(UiApp)); break;
                 }
             }

@@ -16,5 +16,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes
         public const string AutoPlateSplitWithFreeDistanceSplitPoint = "AutoPlateSplitWithFreeDistanceSplitPoint";
         public const string NoggingNumber = "NoggingNumber";
         public const string IndexOfNoggingsInNoggingManager = "IndexOfNoggingsInNoggingManager";
+        public const string SplitPoint = "SplitPoint";
+        public const string SplitStudGap = "SplitStudGap";
     }
 }

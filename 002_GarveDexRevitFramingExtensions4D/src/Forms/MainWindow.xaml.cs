@@ -280,5 +280,13 @@ namespace GarveDex.Revit.FramingExtensions4D.Forms
 
         /// <summary>The host types of the window's document with their layers' links (read when first asked for).</summary>
         public FrameHostTypesMegaConfig FrameHostTypesConfig => _frameHostTypesConfig ?? (_frameHostTypesConfig = FrameHostTypesMegaConfig.GetAllLinkInfo(ProjectDocument));
+
+        /// <summary>The settings of a split of studs, in one tab of the caption given.</summary>
+        public void Init(Classes.Split.StudSplit.StudSplitSettings settings, TotalFrame frame, Document doc, string tabCaption)
+        {
+            ProjectDocument = doc;
+            ShowDialogTabs(new DefaultFrameInfoWPF(settings, frame, doc, FramingMode.Modify, this, _frameHostType,
+                FormShowReason.ModifyInstanceConfiguration, tabCaption, out _));
+        }
     }
 }

@@ -12,6 +12,7 @@ using Autodesk.Revit.DB.Structure;
 using GarveDex.CompoundStructureExtensions.Classes;
 using GarveDex.ElementUtils;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel.Noggings;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Opening;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Opening.Header;
 using GarveDex.Revit.FramingExtensions4D.Classes.Framing.Symbols;
@@ -185,8 +186,9 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing
 
             var inOpening = spacing.Where(at => openings.Any(o => at + half > o.Left && at - half < o.Right)).ToList();
             var number = 1;
-            foreach (var at in spacing.Except(inOpening).Concat(openings.SelectMany(o => new[] { o.Left - half, o.Right + half })
-                         .Where(at => at > half && at < length - half)).OrderBy(at => at))
+            var studsAt = spacing.Except(inOpening).Concat(openings.SelectMany(o => new[] { o.Left - half, o.Right + half })
+                .Where(at => at > half && at < length - half)).OrderBy(at => at).ToList();
+            foreach (var at in studsAt)
             {
                 group.Segments.Add(Stud(new VerticalFrameSegment(), studSymbol, level, studBottom, at, studHeight, number++, FrameSide.Left));
             }
@@ -210,8 +212,68 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing
                 }
                 return opening;
             }).ToList();
+            Frame.NoggingManagers = new NoggingManagers
+            {
+                Managers = config.NoggingsConfiguration.Noggings.Select(row => new NoggingsManager
+                {
+                    Settings = new NoggingSettings { Settings = row },
+                    Noggings = Noggings(row, plateType, layerWidth, level, studBottom, studHeight, studBottomHeight, depth,
+                        new[] { half }.Concat(studsAt).Concat(new[] { length - half }).ToList(), half, openings)
+                }).ToList()
+            };
 
             Frame.PersistOn(FrameHost, layer);
+        }
+
+        /// <summary>
+        /// The noggings of a configured row where it inserts any: for each of its two arrays, <c>Number</c> lines at
+        /// <c>Spacing</c> from <c>Offset</c> over the studs' bottom (from the bottom), under their top (from the top) or
+        /// around their middle, each across the bays between the studs standing at <paramref name="studsAt"/>: one
+        /// nogging a bay with short noggings, else one through the studs along each run of bays that no opening
+        /// (with its header and sill) interrupts at that height. Of the row's type, the plates' where it names none.
+        /// </summary>
+        private List<HorizontalFrameSegment> Noggings(NoggingInfo row, CommonTypeInfoBase plateType, double layerWidth, Level level, XYZ studBottom,
+            double studHeight, double studBottomHeight, double depth, List<double> studsAt, double half,
+            List<(Element Insert, double Left, double Right, double Bottom, double Top)> openings)
+        {
+            var noggings = new List<HorizontalFrameSegment>();
+            var symbol = row.InsertNoggings ? FramingSymbolUtils.GetSymbol(FrameHost.Document, string.IsNullOrEmpty(row.TypeName) ? plateType : row, layerWidth) : null;
+            if (symbol == null)
+            {
+                return noggings;
+            }
+
+            var heights = new[] { row.Array1, row.Array2 }.Where(a => a != null && a.ArrayDirection != ArrayFromTopBottom.None)
+                .SelectMany(a => Enumerable.Range(0, a.Number).Select(i => a.ArrayDirection.IsFromBottom() ? a.Offset + i * a.Spacing
+                    : a.ArrayDirection.IsFromTop() ? studHeight - a.Offset - i * a.Spacing
+                    : studHeight / 2 + a.Offset + (i - (a.Number - 1) / 2.0) * a.Spacing))
+                .Where(h => h > 0 && h < studHeight).Distinct();
+            var direction = FrameHostProfile.BottomLine.Direction;
+            foreach (var h in heights)
+            {
+                var at = studBottom + FrameHostProfile.Up.Multiply(h);
+                double? from = null;
+                for (var i = 0; i + 1 < studsAt.Count; i++)
+                {
+                    var middle = (studsAt[i] + studsAt[i + 1]) / 2;
+                    var open = !openings.Any(o => middle > o.Left && middle < o.Right && studBottomHeight + h > o.Bottom - depth && studBottomHeight + h < o.Top + depth);
+                    from ??= open ? studsAt[i] + half : null;
+                    if (from == null || (open && !row.UseShortNoggings && i + 2 < studsAt.Count))
+                    {
+                        continue;
+                    }
+
+                    var to = open ? studsAt[i + 1] - half : studsAt[i] - half;
+                    if (to > from)
+                    {
+                        var line = Line.CreateBound(at + direction.Multiply(from.Value), at + direction.Multiply(to));
+                        noggings.Add(Segment<HorizontalFrameSegment>(line, new List<FamilyInstance> { Place(line, symbol, level) }));
+                    }
+                    from = null;
+                }
+            }
+
+            return noggings;
         }
 
         /// <summary>

@@ -342,10 +342,56 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Split
             return isElementsSplitDeleted;
         }
 
+        /// <summary>
+        ///     A stud the user picks, then a nogging of its frame: the nogging is split where the stud crosses it (the
+        ///     split stored in the nogging's splits, the frame updated). Cancelled where a pick is cancelled or the stud
+        ///     does not cross the nogging.
+        /// </summary>
+        public static Result PromptToSplitNogging(UIDocument uiDoc)
+        {
+            var wallWithFrame = WallStudSelectionManager.GetSingleFrameFromStud(uiDoc, out var stud,
+                FramingLocalizationUtils.GetString("messagePickStudForPlateSplit", "Pick a stud to split at"), new VerticalJoistOrStudLineSelectionFilter(uiDoc.Document));
+            if (wallWithFrame == null)
+                return Result.Cancelled;
+            var frame = wallWithFrame.Frames[0];
+            var noggingBeam = StudSelectionManager.GetSingleStud(uiDoc, wallWithFrame.Frames, out _,
+                FramingLocalizationUtils.GetString("messageSelectNoggingForSplit", "Select a nogging for split"),
+                new GarveDex.ElementUtils.SelectionFilter.ElementCategoryFilter(new BuiltInCategory[0], true, x => frame.FindNoggingsByBeamUid(x.UniqueId, out _) != null));
+            if (noggingBeam == null)
+                return Result.Cancelled;
+            var nogging = frame.FindNoggingsByBeamUid(noggingBeam.UniqueId, out var manager);
+            var number = nogging.ProfileCurve.FramingBeamsMngr.FramingBeams.FindIndex(x => x.UID == noggingBeam.UniqueId);
+            if (SplitNoggingAt(wallWithFrame.FrameHost, manager, nogging, noggingBeam, number, stud.GetLocationCurveLineAsCopy().GetEndPoint(0), stud.UniqueId) == null)
+                return Result.Cancelled;
+            FramingUpdater.GetUpdaterForFrame(wallWithFrame.FrameHost, frame).UpdateFrame(frame);
+            return Result.Succeeded;
+        }
 
-
-
-
-
+        /// <summary>
+        ///     Stores a split of the nogging's beam <paramref name="number"/> across it where <paramref name="point"/>
+        ///     lies along it (its index in its row, the beam's number, the point and the stud split at, where one is);
+        ///     null where the point lies beyond the beam's ends.
+        /// </summary>
+        public static SegmentSplitInfo SplitNoggingAt(FramingHost frameHost, NoggingsManager manager, HorizontalFrameSegment nogging,
+            Element beam, int number, XYZ point, string studUid)
+        {
+            var line = beam.GetLocationCurveLineAsCopy();
+            var along = (point - line.GetEndPoint(0)).DotProduct(line.Direction);
+            if (along <= 0 || along >= line.Length)
+                return null;
+            var at = line.GetEndPoint(0) + line.Direction.Multiply(along);
+            var split = new SegmentSplitInfo
+            {
+                SplitPlateType = SplitPlateTypes.OneWithNumber,
+                SplitPlane = new FrameDatumPlane(frameHost, PlaneUtils.NewPlane(line.Direction, at))
+            };
+            split.Settings.Add(SettingsConstants.IndexOfNoggingsInNoggingManager, manager.Noggings.IndexOf(nogging));
+            split.Settings.Add(SettingsConstants.NoggingNumber, number);
+            if (studUid != null)
+                split.Settings.Add(SettingsConstants.SplitingStudUID, studUid);
+            split.SetSerializedSetting(SettingsConstants.SplitPoint, new GarveDex.Revit.Extentions.Serialization.XYZ(at));
+            nogging.Splits.Splits.Add(split);
+            return split;
+        }
     }
 }

@@ -12,6 +12,7 @@ using GarveDex.Revit.FloorPlus.Commands.IdenticalHosts;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Config;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel.Noggings;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Opening;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Profile;
 using GarveDex.Revit.FramingExtensions4D;
@@ -289,6 +290,25 @@ public class FrameLayersTests : IDisposable
         Assert.Equal(2, opening.BottomCrippleStudsManager.Studs.Count);
         var cripple = opening.TopCrippleStudsManager.Studs[0].ProfileCurve.FramingBeamsMngr.FramingBeams.Single();
         Assert.Same(opening, FrameOpeningUtils.FindOpeningByBeamUid(frame, cripple.UID));
+    }
+
+    [Fact]
+    public void TheConfiguredNoggingRowsAreFramedAcrossTheBaysLongOrShortAndKeptOutOfTheWindowAtItsHeight()
+    {
+        var frame = FrameWall(config => config.NoggingsConfiguration.Noggings.AddRange(new[]
+        {
+            new NoggingInfo { InsertNoggings = true, Array1 = new ArrayNoggings(ArrayFromTopBottom.FromBottom) { Number = 2, Offset = 1, Spacing = 3 } },
+            new NoggingInfo { InsertNoggings = true, UseShortNoggings = true, Array1 = new ArrayNoggings(ArrayFromTopBottom.FromTop) { Number = 1, Offset = 0.5 } },
+            new NoggingInfo { Array1 = new ArrayNoggings(ArrayFromTopBottom.FromBottom) }
+        }), wall => Insert(wall, BuiltInCategory.OST_Windows, 3));
+
+        (double, double, double)[] Noggings(NoggingsManager row) => row.Noggings.Select(x => ((LocationCurve)x.ProfileCurve.FramingBeamsMngr.FramingBeams.Single().GetBeam(_model.Document).Location).Curve)
+            .Select(x => (Math.Round(x.GetEndPoint(0).Y, 3), Math.Round(x.GetEndPoint(1).Y, 3), Math.Round(x.GetEndPoint(0).Z, 3))).ToArray();
+        var rows = frame.NoggingManagers.Managers;
+        Assert.Equal(new[] { (0.15, 9.85, 1.15), (0.15, 3.35, 4.15), (6.65, 9.85, 4.15) }, Noggings(rows[0]));
+        Assert.Equal(new[] { 0.15, 2.075, 3.5, 6.65, 8.075 }, Noggings(rows[1]).Select(x => x.Item1));
+        Assert.Empty(rows[2].Noggings);
+        Assert.Same(rows[1], frame.GetNoggingManagerByBeam(frame.GetAllFrameBeams(_model.Document).First(x => Math.Abs(((LocationCurve)x.Location).Curve.GetEndPoint(0).Z - 7.35) < 0.001)));
     }
 
     [Fact]
