@@ -36,6 +36,7 @@ using GarveDex.Revit.FramingExtensions4D.SortMark.Dto;
 using GarveDex.CommonControls.Services;
 using GarveDex.Revit.FramingDimensioning.Plugin;
 using GarveDex.Revit.FramingExtensions4D.Classes.TrimExtend;
+using GarveDex.Revit.FramingExtensions4D.Classes.Split.StudSplit;
 
 namespace GarveDex.Revit.FloorPlus
 {
@@ -230,6 +231,15 @@ namespace GarveDex.Revit.FloorPlus
                     case nameof(cInverseCuts): result = MultiHostCutBeamsService.InverseCuts(uiDoc, TransactionName); break;
                     case nameof(cTrimToFace): result = TrimExtendService.PromptToTrimToFace(uiDoc, TransactionName); break;
                     case nameof(cTrimmExtendElement): result = TrimExtendService.PromptToTrimExtendElement(uiDoc, TransactionName); break;
+                    case nameof(cPromtToSplitStud): result = StudSplitManager.PromptToSplitStud(uiDoc); break;
+                    case nameof(cPromptToDeleteStudSplit): result = StudSplitManager.PromptToDeleteStudSplits(uiDoc); break;
+                    case nameof(cSplitNogging): result = TopBottomPlateSplitManager.PromptToSplitNogging(uiDoc); break;
+                    case nameof(cAutoSplitTopBottomPlates): result = FrameAutoSplitter.AutoSplit(uiDoc, false, FrameAutoSplitter.SplitPlates); break;
+                    case nameof(cAutoSplitAllFramesTopBottomPlates): result = FrameAutoSplitter.AutoSplit(uiDoc, true, FrameAutoSplitter.SplitPlates); break;
+                    case nameof(cAutoSplitNoggings): result = FrameAutoSplitter.AutoSplit(uiDoc, false, FrameAutoSplitter.SplitNoggings); break;
+                    case nameof(cAutoSplitAllFramesNoggings): result = FrameAutoSplitter.AutoSplit(uiDoc, true, FrameAutoSplitter.SplitNoggings); break;
+                    case nameof(cAutoSplitStud): result = FrameAutoSplitter.AutoSplit(uiDoc, false, FrameAutoSplitter.SplitStuds); break;
+                    case nameof(cAutoSplitAllFramesStuds): result = FrameAutoSplitter.AutoSplit(uiDoc, true, FrameAutoSplitter.SplitStuds); break;
                     case "cShowAddModifyElementsFloatingMenu": result = ShowMenu(AddModifyElementsViewModel.Disposed, () => new AddModifyElementsViewModel(UiApp)); break;
                 }
             }
