@@ -33,6 +33,9 @@ using GarveDex.Revit.FramingExtensions4D.Classes.Views.MakeshiftAssembly;
 using GarveDex.Revit.FramingExtensions4D.SortMark.BuisnessLogic;
 using GarveDex.Revit.FramingExtensions4D.SortMark.BuisnessLogic.BatchNumbering;
 using GarveDex.Revit.FramingExtensions4D.SortMark.Dto;
+using GarveDex.Revit.FloorPlus.AdditionalElements;
+using GarveDex.Revit.FramingExtensions4D.Classes.Framing.Bracing.Brace;
+using GarveDex.Revit.FramingExtensions4D.Classes.Framing.Bracing.BraceGroups.Modify;
 
 namespace GarveDex.Revit.FloorPlus
 {
@@ -205,6 +208,16 @@ namespace GarveDex.Revit.FloorPlus
                     case nameof(Commands.Modify.cModifyFrame): result = MultiHostMiscServices.ModifyFrame(uiDoc); break;
                     case nameof(cChangeFramingParametersDEBUG): result = MultiHostMiscServices.PromptToChangeFramingParameters(uiDoc); break;
                     case nameof(cChageWallJoinTParametersDEBUG): result = MultiHostMiscServices.PromptToChangeWallJoin(uiDoc); break;
+                    case nameof(cAddBracingBetweenStuds): result = new FrameBracingService(uiDoc).PromptToAddBracingBetweenStuds(BraceAddPossiton.ToExterior, true); break;
+                    case nameof(cAddBracingBetweenStudsInternal): result = new FrameBracingService(uiDoc).PromptToAddBracingBetweenStuds(BraceAddPossiton.ToInterior, true); break;
+                    case nameof(cAddBracingBetweenStudsCenterNonContinious): result = new FrameBracingService(uiDoc).PromptToAddBracingBetweenStuds(BraceAddPossiton.ToCenter, false); break;
+                    case nameof(cAddCornerBrace): result = new FrameBracingService(uiDoc).PromptToAddCornerBrace(BraceAddPossiton.ToCenter); break;
+                    case nameof(cAddCornerBraceExternalSide): result = new FrameBracingService(uiDoc).PromptToAddCornerBrace(BraceAddPossiton.ToExterior); break;
+                    case nameof(cAddCornerBraceInternalSide): result = new FrameBracingService(uiDoc).PromptToAddCornerBrace(BraceAddPossiton.ToInterior); break;
+                    case nameof(cModifyBrace): result = new FrameBracingService(uiDoc).PromptToModifyBrace(); break;
+                    case nameof(cDeleteBrace): result = new FrameBracingService(uiDoc).PromptToDeleteBrace(); break;
+                    case nameof(cModifyBraceGroup): result = new BraceGroupModifier(uiDoc).PromptToModify(); break;
+                    case nameof(cDeleteBraceGroup): result = new BraceGroupModifier(uiDoc).PromptToDelete(); break;
                     case "cShowAddModifyElementsFloatingMenu": result = ShowMenu(AddModifyElementsViewModel.Disposed, () => new AddModifyElementsViewModel(UiApp)); break;
                 }
             }

@@ -280,5 +280,20 @@ namespace GarveDex.Revit.FramingExtensions4D.Forms
 
         /// <summary>The host types of the window's document with their layers' links (read when first asked for).</summary>
         public FrameHostTypesMegaConfig FrameHostTypesConfig => _frameHostTypesConfig ?? (_frameHostTypesConfig = FrameHostTypesMegaConfig.GetAllLinkInfo(ProjectDocument));
+
+        /// <summary>The settings of a brace placed on a frame.</summary>
+        public void Init(Classes.Framing.Bracing.BracingInfo bracing, TotalFrame frame, Document doc, BeamTypesCahce beamCache)
+        {
+            ProjectDocument = doc;
+            ShowDialogTabs(new DefaultFrameInfoWPF(bracing, frame, doc, FramingMode.ModifyBracing, this, beamCache, _frameHostType));
+        }
+
+        /// <summary>The settings of a brace group of a frame.</summary>
+        public void Init(Classes.Framing.Bracing.BraceGroups.BraceGroup braceGroup, TotalFrame frame, Document doc, BeamTypesCahce beamCache)
+        {
+            ProjectDocument = doc;
+            ShowDialogTabs(new DefaultFrameInfoWPF(braceGroup, frame, doc, FramingMode.ModifyBraceGroup, this, beamCache, _frameHostType,
+                FormShowReason.ModifyInstanceConfiguration));
+        }
     }
 }

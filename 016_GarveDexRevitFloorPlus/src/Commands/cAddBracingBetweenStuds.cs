@@ -8,6 +8,7 @@ using GarveDex.CncUtils;
 using GarveDex.ElementUtils;
 using GarveDex.LoggingUtility;
 using GarveDex.Revit.Extentions;
+using GarveDex.Revit.FloorPlus.AdditionalElements;
 using GarveDex.Revit.MenuBuilder.Sections;
 using Autodesk.Revit.DB.Structure;
 using System;

@@ -306,7 +306,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses
 
         public void InitAdditionalManagerIfEmpty() => AdditionalElementsManager ??= new AdditionalDetailsManager();
 
-        /// <summary>The frame gets a bracing manager with the bracing settings of <paramref name="defaultFrameInfo"/> where it has none (or always, with <paramref name="replaceExisting"/>).</summary>
+        /// <summary>The frame gets a bracing manager with the bracing settings of <paramref name="defaultFrameInfo"/> where it has none (or always, with <paramref name="replaceExisting"/>); its placed braces stay.</summary>
         public void InitBracingManagerIfEmpty(DefaultFrameInfo defaultFrameInfo, bool replaceExisting = false)
         {
             if (BracingManager != null && !replaceExisting)
@@ -314,7 +314,8 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses
             BracingManager = new BracingManager
             {
                 BracingSettings = defaultFrameInfo.DefaultBracingInfo,
-                CornerBracingSettings = defaultFrameInfo.DefaultCornerBracingInfo
+                CornerBracingSettings = defaultFrameInfo.DefaultCornerBracingInfo,
+                Braces = BracingManager?.Braces ?? new List<FrameBrace>()
             };
         }
 

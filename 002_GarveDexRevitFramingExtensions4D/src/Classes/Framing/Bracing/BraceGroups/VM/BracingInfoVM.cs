@@ -60,8 +60,11 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing.Bracing.BraceGroups
 
         internal static void ReadTypeRow(ObservableCollectionEx<RuleParameterExtended> rows, CommonTypeInfoBase info)
         {
-            if (rows.FindParameter(info.GroupName + "ruleBeamType")?.ValueObject is string typeName)
+            if (rows.FindParameter(info.GroupName + "ruleBeamType")?.ValueObject is string typeName && typeName != info.TypeName)
+            {
                 info.TypeName = typeName;
+                info.TypeUID = null;
+            }
         }
     }
 }
