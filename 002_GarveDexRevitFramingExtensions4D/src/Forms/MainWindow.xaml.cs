@@ -295,5 +295,27 @@ namespace GarveDex.Revit.FramingExtensions4D.Forms
             ShowDialogTabs(new DefaultFrameInfoWPF(braceGroup, frame, doc, FramingMode.ModifyBraceGroup, this, beamCache, _frameHostType,
                 FormShowReason.ModifyInstanceConfiguration));
         }
+
+        /// <summary>
+        /// A window of the settings of a part of a frame, which <paramref name="init"/> shows, under the title; OK takes
+        /// them in and runs <paramref name="onOk"/>. Succeeded where OK closed it.
+        /// </summary>
+        public static Autodesk.Revit.UI.Result ShowToModify(Document doc, TotalFrame frame, string title, Action<MainWindow, BeamTypesCahce> init, Action onOk)
+        {
+            GLOBAL_SETTINGS.GlobalBeamsCache = DefaultSettingsUtilities.InitMaterialClassTypes(doc, true);
+            var window = new MainWindow(GLOBAL_STATE.FRAME_HOST_TYPE, MainWindowType.Other);
+            init(window, GLOBAL_SETTINGS.GlobalBeamsCache);
+            window.SetTitle(title, doc, frame);
+            var result = Autodesk.Revit.UI.Result.Cancelled;
+            window.buttonOk.Click += (sender, args) =>
+            {
+                window.OnOKSaveResults();
+                onOk();
+                result = Autodesk.Revit.UI.Result.Succeeded;
+                window.Close();
+            };
+            window.ShowDialog();
+            return result;
+        }
     }
 }

@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using Autodesk.Revit.DB;
@@ -7,9 +6,7 @@ using Autodesk.Revit.UI;
 using Autodesk.Revit.UI.Selection;
 using GarveDex.ElementUtils;
 using GarveDex.Geometry;
-using GarveDex.Revit.FramingExtensions4D;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses;
-using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Util;
 using GarveDex.Revit.FramingExtensions4D.Classes.Framing.Bracing;
 using GarveDex.Revit.FramingExtensions4D.Classes.Framing.Bracing.Brace;
 using GarveDex.Revit.FramingExtensions4D.Classes.Framing.Bracing.BraceGroups;
@@ -194,25 +191,10 @@ namespace GarveDex.Revit.FloorPlus.AdditionalElements
 
         // the window (WPF) in a method of its own: the picks above run without loading it
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private Result ShowSettings(WallAndFrames wallAndFrames, FrameBrace brace)
-        {
-            var doc = _uiDoc.Document;
-            var frame = wallAndFrames.Frames[0];
-            GLOBAL_SETTINGS.GlobalBeamsCache = DefaultSettingsUtilities.InitMaterialClassTypes(doc, true);
-            var window = new MainWindow(GLOBAL_STATE.FRAME_HOST_TYPE, MainWindowType.Other);
-            window.Init(brace.Settings, frame, doc, GLOBAL_SETTINGS.GlobalBeamsCache);
-            window.SetTitle(Ac.Mui.Localization.GetString("cModifyBrace"), doc, frame);
-            var result = Result.Cancelled;
-            window.buttonOk.Click += (sender, args) =>
-            {
-                window.OnOKSaveResults();
-                Update(wallAndFrames.FrameHost, frame, brace);
-                result = Result.Succeeded;
-                window.Close();
-            };
-            window.ShowDialog();
-            return result;
-        }
+        private Result ShowSettings(WallAndFrames wallAndFrames, FrameBrace brace) =>
+            MainWindow.ShowToModify(_uiDoc.Document, wallAndFrames.Frames[0], Ac.Mui.Localization.GetString("cModifyBrace"),
+                (window, beamCache) => window.Init(brace.Settings, wallAndFrames.Frames[0], _uiDoc.Document, beamCache),
+                () => Update(wallAndFrames.FrameHost, wallAndFrames.Frames[0], brace));
 
         /// <summary>A frame element that a placed brace of its frame holds.</summary>
         private class BraceSelectionFilter : ISelectionFilter

@@ -6,7 +6,6 @@ using Autodesk.Revit.UI.Selection;
 using GarveDex.ElementUtils;
 using GarveDex.Geometry;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses;
-using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Util;
 using GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 using GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices.Mark;
 using GarveDex.Revit.FramingExtensions4D.Classes.Selection;
@@ -82,23 +81,8 @@ public class BraceGroupModifier
 
     // the window (WPF) in a method of its own: the pick above runs without loading it
     [MethodImpl(MethodImplOptions.NoInlining)]
-    private Result ShowSettings(WallAndFrames wallAndFrames, BraceGroup group)
-    {
-        var doc = _uiDoc.Document;
-        var frame = wallAndFrames.Frames[0];
-        GLOBAL_SETTINGS.GlobalBeamsCache = DefaultSettingsUtilities.InitMaterialClassTypes(doc, true);
-        var window = new MainWindow(GLOBAL_STATE.FRAME_HOST_TYPE, MainWindowType.Other);
-        window.Init(group, frame, doc, GLOBAL_SETTINGS.GlobalBeamsCache);
-        window.SetTitle(Ac.Mui.Localization.GetString("cModifyBraceGroup"), doc, frame);
-        var result = Result.Cancelled;
-        window.buttonOk.Click += (sender, args) =>
-        {
-            window.OnOKSaveResults();
-            Rebuild(wallAndFrames.FrameHost, frame, group);
-            result = Result.Succeeded;
-            window.Close();
-        };
-        window.ShowDialog();
-        return result;
-    }
+    private Result ShowSettings(WallAndFrames wallAndFrames, BraceGroup group) =>
+        MainWindow.ShowToModify(_uiDoc.Document, wallAndFrames.Frames[0], Ac.Mui.Localization.GetString("cModifyBraceGroup"),
+            (window, beamCache) => window.Init(group, wallAndFrames.Frames[0], _uiDoc.Document, beamCache),
+            () => Rebuild(wallAndFrames.FrameHost, wallAndFrames.Frames[0], group));
 }
