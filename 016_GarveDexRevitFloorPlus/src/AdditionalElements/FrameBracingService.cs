@@ -201,8 +201,18 @@ namespace GarveDex.Revit.FloorPlus.AdditionalElements
         {
             private readonly StudSelectionFilter _studFilter = new StudSelectionFilter(true);
 
-            public bool AllowElement(Element elem) =>
-                _studFilter.AllowElement(elem) && ExtractFrameRelatedDataFromElement.GetFrameFromStud(elem)?.BracingManager?.FindBraceByBeamUid(elem.UniqueId) != null;
+            // An element whose frame can't be read is refused, as the brace group filter refuses it.
+            public bool AllowElement(Element elem)
+            {
+                try
+                {
+                    return _studFilter.AllowElement(elem) && ExtractFrameRelatedDataFromElement.GetFrameFromStud(elem)?.BracingManager?.FindBraceByBeamUid(elem.UniqueId) != null;
+                }
+                catch
+                {
+                    return false;
+                }
+            }
 
             public bool AllowReference(Reference reference, XYZ position) => false;
         }
