@@ -37,6 +37,9 @@ using GarveDex.CommonControls.Services;
 using GarveDex.Revit.FramingDimensioning.Plugin;
 using GarveDex.Revit.FramingExtensions4D.Classes.TrimExtend;
 using GarveDex.Revit.FramingExtensions4D.Classes.Split.StudSplit;
+using GarveDex.Revit.FloorPlus.AdditionalElements;
+using GarveDex.Revit.FramingExtensions4D.Classes.Framing.Bracing.Brace;
+using GarveDex.Revit.FramingExtensions4D.Classes.Framing.Bracing.BraceGroups.Modify;
 
 namespace GarveDex.Revit.FloorPlus
 {
@@ -240,6 +243,16 @@ namespace GarveDex.Revit.FloorPlus
                     case nameof(cAutoSplitAllFramesNoggings): result = FrameAutoSplitter.AutoSplit(uiDoc, true, FrameAutoSplitter.SplitNoggings); break;
                     case nameof(cAutoSplitStud): result = FrameAutoSplitter.AutoSplit(uiDoc, false, FrameAutoSplitter.SplitStuds); break;
                     case nameof(cAutoSplitAllFramesStuds): result = FrameAutoSplitter.AutoSplit(uiDoc, true, FrameAutoSplitter.SplitStuds); break;
+                    case nameof(cAddBracingBetweenStuds): result = new FrameBracingService(uiDoc).PromptToAddBracingBetweenStuds(BraceAddPossiton.ToExterior, true); break;
+                    case nameof(cAddBracingBetweenStudsInternal): result = new FrameBracingService(uiDoc).PromptToAddBracingBetweenStuds(BraceAddPossiton.ToInterior, true); break;
+                    case nameof(cAddBracingBetweenStudsCenterNonContinious): result = new FrameBracingService(uiDoc).PromptToAddBracingBetweenStuds(BraceAddPossiton.ToCenter, false); break;
+                    case nameof(cAddCornerBrace): result = new FrameBracingService(uiDoc).PromptToAddCornerBrace(BraceAddPossiton.ToCenter); break;
+                    case nameof(cAddCornerBraceExternalSide): result = new FrameBracingService(uiDoc).PromptToAddCornerBrace(BraceAddPossiton.ToExterior); break;
+                    case nameof(cAddCornerBraceInternalSide): result = new FrameBracingService(uiDoc).PromptToAddCornerBrace(BraceAddPossiton.ToInterior); break;
+                    case nameof(cModifyBrace): result = new FrameBracingService(uiDoc).PromptToModifyBrace(); break;
+                    case nameof(cDeleteBrace): result = new FrameBracingService(uiDoc).PromptToDeleteBrace(); break;
+                    case nameof(cModifyBraceGroup): result = new BraceGroupModifier(uiDoc).PromptToModify(); break;
+                    case nameof(cDeleteBraceGroup): result = new BraceGroupModifier(uiDoc).PromptToDelete(); break;
                     case "cShowAddModifyElementsFloatingMenu": result = ShowMenu(AddModifyElementsViewModel.Disposed, () => new AddModifyElementsViewModel(UiApp)); break;
                 }
             }
