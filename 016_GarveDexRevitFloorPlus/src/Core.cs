@@ -33,6 +33,7 @@ using GarveDex.Revit.FramingExtensions4D.Classes.Views.MakeshiftAssembly;
 using GarveDex.Revit.FramingExtensions4D.SortMark.BuisnessLogic;
 using GarveDex.Revit.FramingExtensions4D.SortMark.BuisnessLogic.BatchNumbering;
 using GarveDex.Revit.FramingExtensions4D.SortMark.Dto;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.AdditionalElement;
 
 namespace GarveDex.Revit.FloorPlus
 {
@@ -205,6 +206,15 @@ namespace GarveDex.Revit.FloorPlus
                     case nameof(Commands.Modify.cModifyFrame): result = MultiHostMiscServices.ModifyFrame(uiDoc); break;
                     case nameof(cChangeFramingParametersDEBUG): result = MultiHostMiscServices.PromptToChangeFramingParameters(uiDoc); break;
                     case nameof(cChageWallJoinTParametersDEBUG): result = MultiHostMiscServices.PromptToChangeWallJoin(uiDoc); break;
+                    case nameof(cAddAditionalElement): result = new AdditionalElementsService(uiDoc, TransactionName).PromptToAddHorizontalElement(); break;
+                    case nameof(cAddAditionalSupportStud): result = new AdditionalElementsService(uiDoc, TransactionName).PromptToAddVerticalElement(AdditionalElementType.SupportStudVertical); break;
+                    case nameof(cAddVerAditionalElement): result = new AdditionalElementsService(uiDoc, TransactionName).PromptToAddVerticalElement(AdditionalElementType.Vertical); break;
+                    case nameof(cAddExternalElementsAssHorAdditional): result = new AdditionalElementsService(uiDoc).PromptToAddExternalElementsAsHorizontalAdditional(); break;
+                    case nameof(cRemoveExternalElementsAssHorAdditional): result = new AdditionalElementsService(uiDoc).PromptToRemoveExternalElementsAsHorizontalAdditional(false); break;
+                    case nameof(cDeleteExternalElementsAssHorAdditional): result = new AdditionalElementsService(uiDoc).PromptToRemoveExternalElementsAsHorizontalAdditional(true); break;
+                    case nameof(cDeleteAdditionalElementsOrBraceOrCopiedElements): result = new AdditionalElementsService(uiDoc).PromptToDeleteAdditionalElementOrBraceOrCopiedElement(); break;
+                    case nameof(Commands.AddAdditional.cFrameByLines): result = new AdditionalElementsService(uiDoc, TransactionName).PromptToFrameByLines(); break;
+                    case nameof(cInsertRidgeStud): result = new AdditionalElementsService(uiDoc).PromptToInsertRidgeStud(); break;
                     case "cShowAddModifyElementsFloatingMenu": result = ShowMenu(AddModifyElementsViewModel.Disposed, () => new AddModifyElementsViewModel(UiApp)); break;
                 }
             }

@@ -22,6 +22,7 @@ using GarveDex.Revit.FramingExtensions4D.Forms.VM;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.AdditionalElement;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel.Noggings;
 using Ac.Revit.Framing4D.UI.ViewModels.FrameHostTypes;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.AdditionalElement.Vertical;
 
 namespace GarveDex.Revit.FramingExtensions4D.Forms
 {
@@ -280,5 +281,12 @@ namespace GarveDex.Revit.FramingExtensions4D.Forms
 
         /// <summary>The host types of the window's document with their layers' links (read when first asked for).</summary>
         public FrameHostTypesMegaConfig FrameHostTypesConfig => _frameHostTypesConfig ?? (_frameHostTypesConfig = FrameHostTypesMegaConfig.GetAllLinkInfo(ProjectDocument));
+
+        /// <summary>The settings of a vertical element (an additional or support stud) to be added to a frame.</summary>
+        public void Init(AdditionalVerticalInfo additionalElement, TotalFrame frame, Document doc, BeamTypesCahce beamCache, AdditionalElementType elementType)
+        {
+            ProjectDocument = doc;
+            ShowDialogTabs(new DefaultFrameInfoWPF(additionalElement, frame, doc, FramingMode.ModifyVertical, this, beamCache, _frameHostType, false, elementType));
+        }
     }
 }

@@ -25,6 +25,7 @@ using System;
 using GarveDex.Revit.FramingExtensions4D.Classes.Framing.Update.TopBottomPlates.CreateUpdate.Common;
 using GarveDex.Revit.FramingExtensions4D.Classes.Framing.Update.TopBottomPlates.Model;
 using GarveDex.Revit.FramingExtensions4D.Classes.Utils;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.AdditionalElement.Vertical;
 
 namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses
 {
@@ -181,8 +182,8 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses
         /// <summary>
         /// The frame's studs (its end segments and the studs of its groups) sorted from its start, left to right;
         /// with the segments of its top and bottom profiles when <paramref name="includeTopBottomPlates"/>.
-        /// Kings, additional studs and additional horizontals are held by managers this frame does not store, so
-        /// those switches add nothing.
+        /// Kings are held by managers this frame does not store, so that switch adds nothing; the additional studs and
+        /// horizontals come last where asked for.
         /// </summary>
         public List<VerticalFrameSegment> GetVerticalSegmentsSortedFromStart(Document doc, bool logException = false,
             bool includeTopBottomPlates = false, bool includeSegmentsWithNoBeams = true, bool includeKings = true,
@@ -199,6 +200,12 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses
                 studs.AddRange(ProfileSegments().Where(x => includeSegmentsWithNoBeams || x.ProfileCurve?.HasFramingBeams() == true)
                     .Select(x => new VerticalFrameSegment(x, x.UID)));
             }
+
+            if (includeAdditionalStuds)
+                studs.AddRange((AdditionalVerticalElements ?? new List<AdditionalVerticalElement>()).Select(x => x?.CreatedSegment).Where(x => x != null));
+            if (includeAdditionalHorizontals)
+                studs.AddRange((AdditionalHorizontalElements ?? new List<AdditionalHorizontalElement>()).Select(x => x?.CreatedSegment).Where(x => x != null)
+                    .Select(x => new VerticalFrameSegment(x, x.UID)));
 
             return studs;
         }
@@ -255,6 +262,20 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses
                 return nogging;
             }
 
+            var additional = FindAdditionalHorizontalByBeamUid(beamUid)?.CreatedSegment;
+            if (additional != null)
+            {
+                studType = StudType.HorAdditionalElementStud;
+                return additional;
+            }
+
+            var additionalStud = FindAdditionalVerticalByBeamUid(beamUid)?.CreatedSegment;
+            if (additionalStud != null)
+            {
+                studType = StudType.VerticalStud;
+                return additionalStud;
+            }
+
             var external = ExternalAdditionalFrameElements?.CopiedFrameElements?.Elements.FirstOrDefault(x => x.UniqueId == beamUid)
                            ?? ExternalAdditionalFrameElements?.AddedExternalFrameElements?.Elements.FirstOrDefault(x => x.UniqueId == beamUid);
             if (external != null)
@@ -269,8 +290,9 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses
         public ProfileSegment FindHorizontalNoggingSegment(string segmentUid) =>
             AllNoggingsManagers().Where(x => x.Noggings != null).SelectMany(x => x.Noggings).FirstOrDefault(x => x?.UID == segmentUid);
 
-        /// <summary>The additional horizontal whose segment has the UID: the frame stores none, so there is none.</summary>
-        public AdditionalHorizontalElement FindAdditionalHorizontalBySegmentUid(string segmentUid) => null;
+        /// <summary>The additional horizontal whose segment has the UID; null when the frame has none.</summary>
+        public AdditionalHorizontalElement FindAdditionalHorizontalBySegmentUid(string segmentUid) =>
+            AdditionalHorizontalElements?.FirstOrDefault(x => x?.CreatedSegment?.UID == segmentUid);
 
         /// <summary>The framing settings of the frame; empty settings, kept on the frame, where it has none stored.</summary>
         public DefaultFrameInfo GetDefaultFrameInfo() => DefaultFrameInfo ??= new DefaultFrameInfo();
@@ -510,5 +532,22 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses
         {
             return new FrameConfigurationData { ConfigurationName = CommonWallFrameInfo?.InitialConfigurationName ?? "", OpeningType = openingType };
         }
+
+        /// <summary>
+        /// The horizontal elements added to the frame: rows of bridging, noggings or blocking between two of its studs,
+        /// and beams from outside it joined as its additional horizontals (stored under the layer's key).
+        /// </summary>
+        public List<AdditionalHorizontalElement> AdditionalHorizontalElements { get; set; } = new List<AdditionalHorizontalElement>();
+
+        /// <summary>The elements added to the frame on lines of their own: additional, support and ridge studs, members along lines.</summary>
+        public List<AdditionalVerticalElement> AdditionalVerticalElements { get; set; } = new List<AdditionalVerticalElement>();
+
+        /// <summary>The additional horizontal whose beams include the beam; null when the frame has none.</summary>
+        public AdditionalHorizontalElement FindAdditionalHorizontalByBeamUid(string beamUid) =>
+            AdditionalHorizontalElements?.FirstOrDefault(x => x?.CreatedSegment?.ProfileCurve?.IsBeamPresent(beamUid) == true);
+
+        /// <summary>The additional element on a line of its own whose beams include the beam; null when the frame has none.</summary>
+        public AdditionalVerticalElement FindAdditionalVerticalByBeamUid(string beamUid) =>
+            AdditionalVerticalElements?.FirstOrDefault(x => x?.CreatedSegment?.ProfileCurve?.IsBeamPresent(beamUid) == true);
     }
 }

@@ -16,6 +16,8 @@ using GarveDex.Revit.FramingExtensions4D.Classes.Peristance;
 using GarveDex.Revit.FramingExtensions4D.Classes.Split;
 using GarveDex.Revit.FramingExtensions4D.Frame.Layers;
 using GarveDex.Utilities.SerializationUtils;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.AdditionalElement.Horizontal;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.AdditionalElement.Vertical;
 
 namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses
 {
@@ -80,6 +82,8 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses
                 BottomRightProfileSegmentGroup = GetPart<RightProfileSegmentGroup<BottomProfileSegment>>(map, layer.DicNames.BottomRightProfileSegmentGroup) ?? new RightProfileSegmentGroup<BottomProfileSegment>(),
                 SplitsOfFrame = GetPart<FrameSplits>(map, layer.DicNames.SplitsOfFrame) ?? new FrameSplits(),
                 ExternalAdditionalFrameElements = GetPart<ExternalAdditionalFrameElements>(map, layer.DicNames.ExternalAdditionalFrameElements) ?? new ExternalAdditionalFrameElements(),
+                AdditionalHorizontalElements = GetPart<List<AdditionalHorizontalElement>>(map, layer.DicNames.AdditionalHorizontalElements) ?? new List<AdditionalHorizontalElement>(),
+                AdditionalVerticalElements = GetPart<List<AdditionalVerticalElement>>(map, layer.DicNames.AdditionalVerticalElements) ?? new List<AdditionalVerticalElement>(),
                 MiddleStudManager = GetPart<StudManager>(map, layer.DicNames.MiddleStudManager),
                 BottomPad = GetPart<ProfileSegmentGroup<BottomProfileSegment>>(map, layer.DicNames.BottomPad) ?? new ProfileSegmentGroup<BottomProfileSegment>(),
                 TopCover = GetPart<ProfileSegmentGroup<TopProfileSegment>>(map, layer.DicNames.TopCover) ?? new ProfileSegmentGroup<TopProfileSegment>(),

@@ -74,6 +74,8 @@ namespace GarveDex.Revit.FramingExtensions4D.Frame.Layers
             public string BracingGroupManager => _prefix + nameof(BracingGroupManager);
             public string SplitsOfFrame => _prefix + nameof(SplitsOfFrame);
             public string ExternalAdditionalFrameElements => _prefix + nameof(ExternalAdditionalFrameElements);
+            public string AdditionalHorizontalElements => _prefix + nameof(AdditionalHorizontalElements);
+            public string AdditionalVerticalElements => _prefix + nameof(AdditionalVerticalElements);
         }
     }
 }

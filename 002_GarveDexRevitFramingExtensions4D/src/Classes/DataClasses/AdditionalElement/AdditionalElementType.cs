@@ -6,6 +6,9 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.AdditionalEleme
     public enum AdditionalElementType
     {
         Horizontal,
-        SupportStudVertical
+        SupportStudVertical,
+        Vertical,
+        RidgeStud,
+        ByLine
     }
 }

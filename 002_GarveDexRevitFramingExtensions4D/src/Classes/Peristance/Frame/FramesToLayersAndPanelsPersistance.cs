@@ -93,6 +93,8 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Peristance.Frame
                     PersistKeyValue(_layer.DicNames.SplitsOfFrame, frame.SplitsOfFrame);
                     PersistKeyValue(_layer.DicNames.ExternalAdditionalFrameElements,
                         frame.ExternalAdditionalFrameElements);
+                    PersistKeyValue(_layer.DicNames.AdditionalHorizontalElements, frame.AdditionalHorizontalElements);
+                    PersistKeyValue(_layer.DicNames.AdditionalVerticalElements, frame.AdditionalVerticalElements);
 
                     entity.Set<IDictionary<string, string>>(wallFrameFields, _stringMap);
                     element.SetEntity(entity);
