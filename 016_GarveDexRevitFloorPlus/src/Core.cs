@@ -214,6 +214,7 @@ namespace GarveDex.Revit.FloorPlus
                     case nameof(cDeleteExternalElementsAssHorAdditional): result = new AdditionalElementsService(uiDoc).PromptToRemoveExternalElementsAsHorizontalAdditional(true); break;
                     case nameof(cDeleteAdditionalElementsOrBraceOrCopiedElements): result = new AdditionalElementsService(uiDoc).PromptToDeleteAdditionalElementOrBraceOrCopiedElement(); break;
                     case nameof(Commands.AddAdditional.cFrameByLines): result = new AdditionalElementsService(uiDoc, TransactionName).PromptToFrameByLines(); break;
+                    case nameof(Commands.AddAdditional.cAddVerticalBlock): result = new AdditionalElementsService(uiDoc, TransactionName).PromptToAddVerticalBlock(); break;
                     case nameof(cInsertRidgeStud): result = new AdditionalElementsService(uiDoc).PromptToInsertRidgeStud(); break;
                     case "cShowAddModifyElementsFloatingMenu": result = ShowMenu(AddModifyElementsViewModel.Disposed, () => new AddModifyElementsViewModel(UiApp)); break;
                 }

@@ -23,6 +23,7 @@ using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.AdditionalElement;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel.Noggings;
 using Ac.Revit.Framing4D.UI.ViewModels.FrameHostTypes;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.AdditionalElement.Vertical;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.AdditionalElement.AdditionalVerticalBlock;
 
 namespace GarveDex.Revit.FramingExtensions4D.Forms
 {
@@ -287,6 +288,15 @@ namespace GarveDex.Revit.FramingExtensions4D.Forms
         {
             ProjectDocument = doc;
             ShowDialogTabs(new DefaultFrameInfoWPF(additionalElement, frame, doc, FramingMode.ModifyVertical, this, beamCache, _frameHostType, false, elementType));
+        }
+
+        /// <summary>The block of a vertical block to be added to a frame; the tab's view model holds the block the user edits.</summary>
+        public AdditionalVerticalBlockVm Init(AdditionalVerticalBlockSettings settings, TotalFrame frame, Document doc, BeamTypesCahce beamCache, string tabCaption)
+        {
+            ProjectDocument = doc;
+            ShowDialogTabs(new DefaultFrameInfoWPF(settings, frame, doc, FramingMode.ModifyVertical, this, beamCache, _frameHostType,
+                GLOBAL_STATE.GetCurrentStructuralMaterialType(), tabCaption, out var settingsVm));
+            return settingsVm;
         }
     }
 }

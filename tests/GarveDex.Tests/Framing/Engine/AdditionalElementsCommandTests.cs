@@ -6,6 +6,8 @@ using GarveDex.Revit.FloorPlus.Commands;
 using GarveDex.Revit.FloorPlus.Commands.AddAdditional;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.AdditionalElement;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.AdditionalElement.AdditionalVerticalBlock;
+using GarveDex.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.Model;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.AdditionalElement.Vertical;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Profile;
@@ -102,6 +104,25 @@ public class AdditionalElementsCommandTests
         AssertLine(new XYZ(3.5, 0, 0), new XYZ(3.5, 0, 8), beams[0]);
         AssertLine(new XYZ(6.8, 0, 0), new XYZ(6.8, 0, 8), beams[1]);
         Assert.Equal(new[] { _studs[2].GetTypeId(), _studs[1].GetTypeId() }, beams.Select(x => x.GetTypeId()).ToArray());
+    }
+
+    [Fact]
+    public void AVerticalBlockStandsItsItemsSideBySideCentredOnThePickedPointOfTheBlocksOverrideType()
+    {
+        var blockType = _model.Document.Add(new FamilySymbol { Category = Category.GetCategory(_model.Document, BuiltInCategory.OST_StructuralFraming) });
+        var settings = new AdditionalVerticalBlockSettings();
+        settings.Block.OverrideTypeUID = blockType.UniqueId;
+        settings.Block.Definition.Items.Add(new CustomJoinItem { JoinItemDefinition = new() { Count = 2, Width = 0.3 } });
+
+        Assert.True(AdditionalElementsService.AddVerticalBlock(new FramingHost(_wall), StoredFrame(), _studs[1], new XYZ(3, 0, 2), settings));
+
+        var block = Assert.Single(StoredFrame().AdditionalVerticalElements);
+        Assert.Equal(AdditionalElementType.VerticalBlock, block.ElementType);
+        var beams = block.CreatedSegment.GetAllBeams(_model.Document);
+        Assert.Equal(2, beams.Count);
+        AssertLine(new XYZ(3.15, 0, 0), new XYZ(3.15, 0, 8), beams[0]);
+        AssertLine(new XYZ(2.85, 0, 0), new XYZ(2.85, 0, 8), beams[1]);
+        Assert.All(beams, x => Assert.Equal(blockType.Id, x.GetTypeId()));
     }
 
     [Fact]

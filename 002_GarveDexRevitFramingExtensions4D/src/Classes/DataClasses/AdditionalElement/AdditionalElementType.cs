@@ -8,6 +8,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.AdditionalEleme
         Horizontal,
         SupportStudVertical,
         Vertical,
+        VerticalBlock,
         RidgeStud,
         ByLine
     }

@@ -10,6 +10,7 @@ using GarveDex.ElementUtils;
 using GarveDex.Geometry;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.AdditionalElement;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.AdditionalElement.AdditionalVerticalBlock;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.AdditionalElement.Horizontal;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.AdditionalElement.Vertical;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Util;
@@ -28,8 +29,8 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing.Studs.Services
 {
     /// <summary>
     /// Adds elements to a frame and takes them off it: rows of bridging, noggings or blocking between two studs and
-    /// beams from outside the frame (its additional horizontals), additional, support and ridge studs and members along
-    /// lines (its additional elements on lines of their own); each is stored on the frame.
+    /// beams from outside the frame (its additional horizontals), additional, support and ridge studs, vertical blocks and
+    /// members along lines (its additional elements on lines of their own); each is stored on the frame.
     /// </summary>
     public class AdditionalElementsService
     {
@@ -149,13 +150,68 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing.Studs.Services
             }
             else
             {
-                line = frame.GetVerticalSegmentsSortedFromStart(doc).SelectMany(x => x.GetAllBeams(doc)).Select(x => x.GetLocationCurveLine())
-                    .Where(x => x != null && Math.Abs(x.Direction.DotProduct(frameHost.Fv.BottomToTop)) > Tolerance)
-                    .OrderBy(x => Math.Abs((point - x.GetEndPoint(0)).DotProduct(right))).FirstOrDefault();
-                line = line == null ? null : Moved(line, right * (point - line.GetEndPoint(0)).DotProduct(right));
+                line = AtPoint(frameHost, frame, point);
             }
 
             return line != null && AddVertical(frameHost, frame, line, symbol, info, elementType);
+        }
+
+        /// <summary>
+        /// A vertical block at the picked point of a frame's stud or plate, its block as the dialog gives it.
+        /// </summary>
+        public Result PromptToAddVerticalBlock()
+        {
+            var picked = SelectionUtils.PromptUserToSelectInModel(_uiDoc, ObjectType.Element, new StudSelectionFilter(true),
+                FramingLocalizationUtils.GetString("messageSelectStudOrPlate"), out XYZ point, true) as FamilyInstance;
+            var wallAndFrames = picked == null ? null : ExtractFrameRelatedDataFromElement.GetSingleWallAndFrameFromStud(picked);
+            if (wallAndFrames == null || point == null)
+                return Result.Cancelled;
+            var settings = new AdditionalVerticalBlockSettings();
+            if (!ShowBlockSettings(settings, wallAndFrames.Frames[0], _uiDoc.Document, _title))
+                return Result.Cancelled;
+            return AddVerticalBlock(wallAndFrames.FrameHost, wallAndFrames.Frames[0], picked, point, settings) ? Result.Succeeded : Result.Cancelled;
+        }
+
+        /// <summary>
+        /// Places the block's items side by side along the frame, centred on the point and as high as the frame's stud
+        /// nearest to it: each item its count of studs of its width (the type's where it gives none), of the block's
+        /// override type, else the frame's stud type, else the picked element's. Stores the block on the frame; false
+        /// where it places nothing.
+        /// </summary>
+        public static bool AddVerticalBlock(FramingHost frameHost, TotalFrame frame, FamilyInstance picked, XYZ point, AdditionalVerticalBlockSettings settings)
+        {
+            var doc = frameHost.Document;
+            var right = frameHost.Fv.LeftToRight;
+            var symbol = (string.IsNullOrEmpty(settings.Block.OverrideTypeUID) ? null : doc.GetElement(settings.Block.OverrideTypeUID) as FamilySymbol)
+                         ?? frame.GetDefaultFrameInfo().DefaultVerticalStudsInfo?.GetDefaultSymbol(doc, frame.LayerInfo?.GetCurrentLayerWidth() ?? 0) ?? Symbol(picked);
+            var widths = settings.Block.Definition.Items.Select(x => x.JoinItemDefinition).Where(x => x != null)
+                .SelectMany(x => Enumerable.Repeat(x.Width > Tolerance ? x.Width : FramingBeamUtils.GetB(symbol), Math.Max(0, x.Count))).ToList();
+            var axis = AtPoint(frameHost, frame, point);
+            if (axis == null || widths.Count == 0 || symbol == null)
+                return false;
+
+            var segment = new VerticalFrameSegment { UID = Guid.NewGuid().ToString(), ProfileCurve = new ProfileCurve(axis) };
+            var at = -widths.Sum() / 2;
+            foreach (var width in widths)
+            {
+                AddBeam(segment.ProfileCurve, frameHost, frame, Moved(axis, right * (at + width / 2)), symbol);
+                at += width;
+            }
+
+            frame.AdditionalVerticalElements.Add(new AdditionalVerticalElement { ElementType = AdditionalElementType.VerticalBlock, CreatedSegment = segment, Block = settings });
+            frame.PersistOn(frameHost, frame.LayerInfo.MainLayer);
+            return true;
+        }
+
+        /// <summary>The frame's upright stud nearest to the point along the frame, moved along the frame to the point; null where it has none.</summary>
+        private static Line AtPoint(FramingHost frameHost, TotalFrame frame, XYZ point)
+        {
+            var doc = frameHost.Document;
+            var right = frameHost.Fv.LeftToRight;
+            var line = frame.GetVerticalSegmentsSortedFromStart(doc).SelectMany(x => x.GetAllBeams(doc)).Select(x => x.GetLocationCurveLine())
+                .Where(x => x != null && Math.Abs(x.Direction.DotProduct(frameHost.Fv.BottomToTop)) > Tolerance)
+                .OrderBy(x => Math.Abs((point - x.GetEndPoint(0)).DotProduct(right))).FirstOrDefault();
+            return line == null ? null : Moved(line, right * (point - line.GetEndPoint(0)).DotProduct(right));
         }
 
         /// <summary>
@@ -367,6 +423,19 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing.Studs.Services
             GLOBAL_SETTINGS.GlobalBeamsCache = DefaultSettingsUtilities.InitMaterialClassTypes(doc, true);
             window.Init(info, frame, doc, GLOBAL_SETTINGS.GlobalBeamsCache, elementType);
             return ShowDialog(window, doc, frame, title);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static bool ShowBlockSettings(AdditionalVerticalBlockSettings settings, TotalFrame frame, Document doc, string title)
+        {
+            var window = new MainWindow(GLOBAL_STATE.FRAME_HOST_TYPE, MainWindowType.Other);
+            GLOBAL_SETTINGS.GlobalBeamsCache = DefaultSettingsUtilities.InitMaterialClassTypes(doc, true);
+            var settingsVm = window.Init(settings, frame, doc, GLOBAL_SETTINGS.GlobalBeamsCache, title);
+            if (!ShowDialog(window, doc, frame, title))
+                return false;
+            settingsVm.UpdateCustomJoinParameters();
+            settings.Block = settingsVm.CustomConnection;
+            return true;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
