@@ -172,11 +172,11 @@ public class AdditionalElementsCommandTests
         Assert.Equal(_studs[0].GetTypeId(), beam.GetTypeId());
     }
 
-    /// <summary>A beam from outside the frame, 1 deep, across all its studs at 4, joined to it by the command.</summary>
-    private FamilyInstance JoinExternalBeam()
+    /// <summary>A beam from outside the frame, 1 deep, across all its studs at 4 (with the others given), joined to it by the command.</summary>
+    private FamilyInstance JoinExternalBeam(params Element[] others)
     {
         var beam = _model.Member(new XYZ(-1, 0, 4), new XYZ(9, 0, 4));
-        _model.Select(beam);
+        _model.Select(others.Append(beam).ToArray());
         Pick(_studs[0]);
         Assert.Equal(Result.Succeeded, Run(nameof(cAddExternalElementsAssHorAdditional)));
         _model.Select();
@@ -184,14 +184,16 @@ public class AdditionalElementsCommandTests
     }
 
     [Fact]
-    public void AnExternalBeamJoinsTheFrameAsAnAdditionalHorizontalAndSplitsTheStudsItCrosses()
+    public void AnExternalBeamJoinsTheFrameAsAnAdditionalHorizontalAndSplitsTheStudsItCrossesOneBesideTheFrameSplitsNone()
     {
+        var beside = _model.Member(new XYZ(-1, 3, 6), new XYZ(9, 3, 6));
         var count = MemberCount;
 
-        var beam = JoinExternalBeam();
+        var beam = JoinExternalBeam(beside);
 
         var frame = StoredFrame();
-        Assert.Null(Assert.Single(frame.AdditionalHorizontalElements).CreateData);
+        Assert.Equal(2, frame.AdditionalHorizontalElements.Count);
+        Assert.All(frame.AdditionalHorizontalElements, x => Assert.Null(x.CreateData));
         Assert.Equal(StudType.HorAdditionalElementStud, frame.FindAnySegmentByBeamUid(beam.UniqueId, out var type) == null ? StudType.INVALID : type);
         Assert.Equal(count + 1 + _studs.Length, MemberCount);
         AssertLine(new XYZ(4, 0, 0), new XYZ(4, 0, 3.5), _studs[2]);

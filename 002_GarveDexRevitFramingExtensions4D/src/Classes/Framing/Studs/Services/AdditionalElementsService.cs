@@ -20,6 +20,7 @@ using GarveDex.Revit.FramingExtensions4D.Classes.Framing.Bracing.Utils;
 using GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 using GarveDex.Revit.FramingExtensions4D.Classes.Profile;
 using GarveDex.Revit.FramingExtensions4D.Classes.Selection;
+using GarveDex.Revit.FramingExtensions4D.Classes.Selection.ChooseFrames;
 using GarveDex.Revit.FramingExtensions4D.Classes.Selection.Filters;
 using GarveDex.Revit.FramingExtensions4D.Classes.Utils;
 using GarveDex.Revit.FramingExtensions4D.Forms;
@@ -47,13 +48,13 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing.Studs.Services
         }
 
         /// <summary>
-        /// Two picked studs of a frame bound a bay; the row of the settings the dialog gives is placed across it.
+        /// Two picked studs (upright segments) of a frame bound a bay; the row of the settings the dialog gives is placed across it.
         /// </summary>
         public Result PromptToAddHorizontalElement()
         {
-            var stud1 = StudSelectionManager.GetSingleStud(_uiDoc, out WallAndFrames wallAndFrames);
+            var stud1 = StudSelectionManager.GetSingleStud(_uiDoc, out WallAndFrames wallAndFrames, new VerticalJoistOrStudLineSelectionFilter(_uiDoc.Document));
             var frame = wallAndFrames?.Frames?.FirstOrDefault();
-            var stud2 = stud1 == null || frame == null ? null : StudSelectionManager.GetSingleStud(_uiDoc, frame);
+            var stud2 = stud1 == null || frame == null ? null : StudSelectionManager.GetSingleStud(_uiDoc, frame, new VerticalJoistOrStudLineSelectionFilter(_uiDoc.Document));
             if (stud2 == null || stud2.Id == stud1.Id)
                 return Result.Cancelled;
             var data = new AdditionalElementCreateData { Settings = { Settings = { TypeUID = Symbol(stud1)?.UniqueId } } };
@@ -276,7 +277,8 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing.Studs.Services
 
         /// <summary>
         /// The beam becomes an additional horizontal of the frame (no settings: it is not made by the frame), and each
-        /// stud of the frame that it crosses is split into a stud below its bottom face and one above its top face.
+        /// stud of the frame that it crosses (within their widths across the frame) is split into a stud below its
+        /// bottom face and one above its top face.
         /// </summary>
         public static void AddExternalHorizontal(FramingHost frameHost, TotalFrame frame, FamilyInstance beam)
         {
@@ -297,7 +299,9 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing.Studs.Services
                 {
                     var studLine = beamOfStud.GetLocationCurveLine();
                     var x = studLine?.GetEndPoint(0).DotProduct(right) ?? double.NaN;
-                    if (studLine == null || Math.Abs(studLine.Direction.DotProduct(up)) < Tolerance || x <= Math.Min(a, b) + Tolerance || x >= Math.Max(a, b) - Tolerance)
+                    if (studLine == null || Math.Abs(studLine.Direction.DotProduct(up)) < Tolerance || x <= Math.Min(a, b) + Tolerance || x >= Math.Max(a, b) - Tolerance
+                        || Math.Abs((studLine.GetEndPoint(0) - line.GetEndPoint(0)).DotProduct(frameHost.Fv.Normal)) >
+                        (FramingBeamUtils.GetB(Symbol(beam)) + FramingBeamUtils.GetB(Symbol(beamOfStud))) / 2 + Tolerance)
                         continue;
                     var height = line.Evaluate((x - a) / (b - a), true).DotProduct(up);
                     double low = Low(studLine, up), high = High(studLine, up);
