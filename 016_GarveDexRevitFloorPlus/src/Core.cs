@@ -40,6 +40,7 @@ using GarveDex.Revit.FramingExtensions4D.Classes.Split.StudSplit;
 using GarveDex.Revit.FloorPlus.AdditionalElements;
 using GarveDex.Revit.FramingExtensions4D.Classes.Framing.Bracing.Brace;
 using GarveDex.Revit.FramingExtensions4D.Classes.Framing.Bracing.BraceGroups.Modify;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.AdditionalElement;
 
 namespace GarveDex.Revit.FloorPlus
 {
@@ -253,6 +254,16 @@ namespace GarveDex.Revit.FloorPlus
                     case nameof(cDeleteBrace): result = new FrameBracingService(uiDoc).PromptToDeleteBrace(); break;
                     case nameof(cModifyBraceGroup): result = new BraceGroupModifier(uiDoc).PromptToModify(); break;
                     case nameof(cDeleteBraceGroup): result = new BraceGroupModifier(uiDoc).PromptToDelete(); break;
+                    case nameof(cAddAditionalElement): result = new AdditionalElementsService(uiDoc, TransactionName).PromptToAddHorizontalElement(); break;
+                    case nameof(cAddAditionalSupportStud): result = new AdditionalElementsService(uiDoc, TransactionName).PromptToAddVerticalElement(AdditionalElementType.SupportStudVertical); break;
+                    case nameof(cAddVerAditionalElement): result = new AdditionalElementsService(uiDoc, TransactionName).PromptToAddVerticalElement(AdditionalElementType.Vertical); break;
+                    case nameof(cAddExternalElementsAssHorAdditional): result = new AdditionalElementsService(uiDoc).PromptToAddExternalElementsAsHorizontalAdditional(); break;
+                    case nameof(cRemoveExternalElementsAssHorAdditional): result = new AdditionalElementsService(uiDoc).PromptToRemoveExternalElementsAsHorizontalAdditional(false); break;
+                    case nameof(cDeleteExternalElementsAssHorAdditional): result = new AdditionalElementsService(uiDoc).PromptToRemoveExternalElementsAsHorizontalAdditional(true); break;
+                    case nameof(cDeleteAdditionalElementsOrBraceOrCopiedElements): result = new AdditionalElementsService(uiDoc).PromptToDeleteAdditionalElementOrBraceOrCopiedElement(); break;
+                    case nameof(Commands.AddAdditional.cFrameByLines): result = new AdditionalElementsService(uiDoc, TransactionName).PromptToFrameByLines(); break;
+                    case nameof(Commands.AddAdditional.cAddVerticalBlock): result = new AdditionalElementsService(uiDoc, TransactionName).PromptToAddVerticalBlock(); break;
+                    case nameof(cInsertRidgeStud): result = new AdditionalElementsService(uiDoc).PromptToInsertRidgeStud(); break;
                     case "cShowAddModifyElementsFloatingMenu": result = ShowMenu(AddModifyElementsViewModel.Disposed, () => new AddModifyElementsViewModel(UiApp)); break;
                 }
             }

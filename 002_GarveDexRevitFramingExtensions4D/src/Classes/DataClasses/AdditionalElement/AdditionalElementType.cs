@@ -6,6 +6,10 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.AdditionalEleme
     public enum AdditionalElementType
     {
         Horizontal,
-        SupportStudVertical
+        SupportStudVertical,
+        Vertical,
+        VerticalBlock,
+        RidgeStud,
+        ByLine
     }
 }
