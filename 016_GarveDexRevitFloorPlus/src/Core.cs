@@ -33,6 +33,8 @@ using GarveDex.Revit.FramingExtensions4D.Classes.Views.MakeshiftAssembly;
 using GarveDex.Revit.FramingExtensions4D.SortMark.BuisnessLogic;
 using GarveDex.Revit.FramingExtensions4D.SortMark.BuisnessLogic.BatchNumbering;
 using GarveDex.Revit.FramingExtensions4D.SortMark.Dto;
+using GarveDex.Revit.FloorPlus.FramingAssemblies;
+using GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.AssemblyPartialUpdate;
 
 namespace GarveDex.Revit.FloorPlus
 {
@@ -205,6 +207,16 @@ namespace GarveDex.Revit.FloorPlus
                     case nameof(Commands.Modify.cModifyFrame): result = MultiHostMiscServices.ModifyFrame(uiDoc); break;
                     case nameof(cChangeFramingParametersDEBUG): result = MultiHostMiscServices.PromptToChangeFramingParameters(uiDoc); break;
                     case nameof(cChageWallJoinTParametersDEBUG): result = MultiHostMiscServices.PromptToChangeWallJoin(uiDoc); break;
+                    case nameof(cCreateMultiHostAssembly): GlobalTransaction.CommitOnlyTransaction(); result = FrameAssemblyCreator.Create(UiApp).CreateMultiHostAssembly(); break;
+                    case nameof(cUpdateAssemblies): result = FramingAssemblyTools.UpdateAssemblies(UiApp, null, false); break;
+                    case nameof(cUpdateAssembliesPartially):
+                        result = FramingAssemblyTools.UpdateAssemblies(UiApp, new AssemblyPartialUpdateSettings { Renewed = { DisplayNameKey.Dimensions, DisplayNameKey.Tags } }, false);
+                        break;
+                    case "cUpdatePartOrFrameAssemblies": result = FramingAssemblyTools.UpdateAssemblies(UiApp); break;
+                    case nameof(Commands.Assembly.cUpdatePartAssembly): result = FramingAssemblyTools.UpdateAssemblies(UiApp, null, true); break;
+                    case nameof(cDisassembleAssembly): result = FramingAssemblyTools.DisassembleAssemblies(uiDoc); break;
+                    case nameof(cCalculateAssemblyDimensions): result = FramingAssemblyTools.CalculateAssemblyDimensions(uiDoc); break;
+                    case nameof(cCalculateFrameElementsMass): result = FramingAssemblyTools.CalculateFrameElementsMass(UiApp); break;
                     case "cShowAddModifyElementsFloatingMenu": result = ShowMenu(AddModifyElementsViewModel.Disposed, () => new AddModifyElementsViewModel(UiApp)); break;
                 }
             }

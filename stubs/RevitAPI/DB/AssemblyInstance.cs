@@ -62,5 +62,13 @@ namespace Autodesk.Revit.DB
             foreach (var member in memberIds.Select(Document.GetElement).Where(e => e != null)) member.SetAssemblyInstanceId(Id);
         }
 
+        /// <summary>Dissolves the assembly: its members are kept, in no assembly, and the assembly is deleted.</summary>
+        public ICollection<ElementId> Disassemble()
+        {
+            var members = GetMemberIds();
+            foreach (var member in members.Select(Document.GetElement)) member.SetAssemblyInstanceId(ElementId.InvalidElementId);
+            Document.Delete(Id);
+            return members;
+        }
     }
 }

@@ -817,6 +817,29 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Assembly
         }
         #endregion
 
+        /// <summary>
+        /// One assembly of the frames of the hosts that the user picks (in level and id order), named by their marks
+        /// joined by "-", with the parts of their framed layers and the configuration's views.
+        /// </summary>
+        public Result CreateMultiHostAssembly()
+        {
+            var frameHosts = SortUtilities.SortByLevelAndId(FramedHostObjectSelectionManager.GetHostsAndFramesFromStudOrHost(_doc, _uiApp.ActiveUIDocument,
+                FramingLocalizationUtils.GetString("messageSelectWallFrameForAssembly"), true, false, false, false, false, true)).Where(IsValidForAssemblyCreation).ToList();
+            var conf = frameHosts.Count == 0 ? null : new FrameAssemblyConfigurationSystem(_uiApp).GetAssemblyConfigFramingTools(frameHosts) as DefaultWorkShopmanager;
+            if (conf == null)
+                return Result.Cancelled;
+            var views = new List<View>();
+            if (CreateFrameAssembly(frameHosts.SelectMany(GetMembersForCreateAssembly).ToList(), string.Join("-", frameHosts.Select(x => x.FrameHost.DirectFrameHost.GetMark())),
+                    frameHosts[0], conf.AssemblyViewsConfig, out var assembly, ref views, conf) || assembly == null)
+                return Result.Cancelled;
+            var t = new Transaction(_doc, Localization.GetString("cCreateAssembly"));
+            t.Start();
+            foreach (var frameHost in frameHosts)
+                PostAssemblyCreationCreateAddParts(frameHost, assembly, conf.AssemblyViewsConfig);
+            assembly.SetParameterValue(GLOBAL_SETTINGS.SDC, conf.ConfigurationName);
+            t.Commit();
+            return Result.Succeeded;
+        }
     }
 
 

@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+
 namespace GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.AssemblyPartialUpdate
 {
     /// <summary>
@@ -6,5 +8,6 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.AssemblyPartialUpd
     /// </summary>
     public class AssemblyPartialUpdateSettings
     {
+        public List<DisplayNameKey> Renewed { get; set; } = new List<DisplayNameKey>();
     }
 }

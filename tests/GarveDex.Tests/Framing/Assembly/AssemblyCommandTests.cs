@@ -1,0 +1,203 @@
+using System;
+using System.IO;
+using System.Linq;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.DB.Structure;
+using Autodesk.Revit.UI;
+using GarveDex.Revit.FloorPlus;
+using GarveDex.Revit.FloorPlus.Commands;
+using GarveDex.Revit.FramingExtensions4D;
+using GarveDex.Revit.FramingExtensions4D.Classes.Assembly.Persistance;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses;
+using GarveDex.Revit.FramingExtensions4D.Classes.Peristance;
+using GarveDex.Revit.FramingExtensions4D.Classes.WorkShop;
+using GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.Managers.xx;
+using GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.VM;
+using GarveDex.Revit.FramingExtensions4D.Frame.Layers;
+using GarveDex.Tests.SortAndCope;
+using GarveDex.Utilities.AppDomainUtils;
+using GarveDex.Utilities.SerializationUtils;
+using Xunit;
+
+namespace GarveDex.Tests.Framing.Assembly;
+
+/// <summary>
+/// The assembly commands on framed walls of studs, with the user's one workshop configuration in a folder of the test's own.
+/// </summary>
+public class AssemblyCommandTests : IDisposable
+{
+    private readonly CopingModel _model = new CopingModel();
+    private readonly string _folder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+
+    public AssemblyCommandTests()
+    {
+        ConfigAppDomain.SetValue("ApplicationData_ProductH40", _folder);
+        Directory.CreateDirectory(GLOBAL_PARAMETERS.GetWorkshopDrawingConfigurationPath());
+        ApplicationData.SerializeXmlWithPath(new DefaultWorkShopmanager { ConfigurationName = "Frames", AssemblyViewsConfig = new AssemblyViewConfig() },
+            Path.Combine(GLOBAL_PARAMETERS.GetWorkshopDrawingConfigurationPath(), "Frames.xml"));
+    }
+
+    public void Dispose()
+    {
+        ConfigAppDomain.SetValue("ApplicationData_ProductH40", null);
+        if (Directory.Exists(_folder))
+            Directory.Delete(_folder, true);
+    }
+
+    private Wall FramedWall(string mark, double y = 0)
+    {
+        var wall = _model.Document.Add(new Wall { Location = new LocationCurve(Line.CreateBound(new XYZ(0, y, 0), new XYZ(10, y, 0))) });
+        wall.SetTypeId(_model.Document.Add(new WallType()).Id);
+        wall.AddParameter(new Parameter(BuiltInParameter.ALL_MODEL_MARK, StorageType.String, mark));
+        StoredLayerFrames.StoreOn(wall, null, new HostObjectLayerForConfig { LayerIndex = 1, Width = 0.5, FramingLayerType = FrameLayerType.Frame });
+        return wall;
+    }
+
+    private FamilyInstance Stud(Wall wall, double x)
+    {
+        var y = ((LocationCurve)wall.Location).Curve.GetEndPoint(0).Y;
+        var stud = _model.Member(new XYZ(x, y, 0), new XYZ(x, y, 8), StructuralType.Column);
+        StudInfo.PersistOn(stud, wall.UniqueId, "0");
+        return stud;
+    }
+
+    /// <summary>A framing assembly of the wall's studs, made as the framing tool makes it, with its configuration's name.</summary>
+    private AssemblyInstance FramingAssembly(params Element[] members)
+    {
+        var assembly = AssemblyInstance.Create(_model.Document, CopingModel.Ids(members), members[0].Category.Id);
+        FrameAssemblyInfoExtensions.Perist(new FrameAssemblyInfo(new GuidAndName { Name = "Frames" }), assembly);
+        return assembly;
+    }
+
+    private Result Run(string action, params Element[] picks)
+    {
+        foreach (var pick in picks)
+            _model.UiApp.ActiveUIDocument.Selection.AddPick(pick.Id);
+        var core = new Core { UiApp = _model.UiApp, Action = action, TransactionName = action };
+        core.StartProtected();
+        return core.Result;
+    }
+
+    private AssemblyInstance[] Assemblies() =>
+        new FilteredElementCollector(_model.Document).OfClass(typeof(AssemblyInstance)).Cast<AssemblyInstance>().ToArray();
+
+    [Fact]
+    public void CreateMultiHostAssemblyMakesOneAssemblyOfThePickedHostsFramesNamedByTheirMarks()
+    {
+        var first = FramedWall("W1");
+        var second = FramedWall("W2", 20);
+        var studs = new[] { Stud(first, 0), Stud(first, 10), Stud(second, 0), Stud(second, 10) };
+        var otherWallsStud = Stud(FramedWall("W3", 40), 5);
+        _model.UiApp.ActiveUIDocument.Selection.AddPick(first.Id, second.Id);
+
+        Assert.Equal(Result.Succeeded, Run(nameof(cCreateMultiHostAssembly)));
+
+        var assembly = Assemblies().Single();
+        Assert.Equal("W1-W2", assembly.AssemblyTypeName);
+        Assert.Equal(CopingModel.Ids(studs).OrderBy(x => x.Value), assembly.GetMemberIds().OrderBy(x => x.Value));
+        Assert.Equal(ElementId.InvalidElementId, otherWallsStud.AssemblyInstanceId);
+    }
+
+    [Fact]
+    public void UpdateAssembliesTakesTheHostsNewFrameElementsAndMakesTheViewsAgainAPartialUpdateKeepsThem()
+    {
+        var wall = FramedWall("W1");
+        var assembly = FramingAssembly(Stud(wall, 0), Stud(wall, 10));
+        var sheet = AssemblyViewUtils.CreateSheet(_model.Document, assembly.Id, ElementId.InvalidElementId);
+        var added = Stud(wall, 5);
+
+        Assert.Equal(Result.Succeeded, Run(nameof(cUpdateAssembliesPartially), assembly));
+        Assert.Equal(assembly.Id, added.AssemblyInstanceId);
+        Assert.NotNull(_model.Document.GetElement(sheet.Id));
+
+        Assert.Equal(Result.Succeeded, Run(nameof(cUpdateAssemblies), assembly));
+        Assert.Null(_model.Document.GetElement(sheet.Id));
+        Assert.Equal(3, assembly.GetMemberIds().Count);
+    }
+
+    [Fact]
+    public void UpdatePartAssemblyTakesTheHostsNewPartsAndLeavesAFrameAssemblyAlone()
+    {
+        var wall = FramedWall("W1");
+        Part Part()
+        {
+            var part = _model.Document.Add(new Part { Category = Category.GetCategory(_model.Document, BuiltInCategory.OST_Parts) });
+            part.SetSourceElementIds(new[] { wall.Id });
+            return part;
+        }
+        var partAssembly = FramingAssembly(Part());
+        var newPart = Part();
+        var frameAssembly = FramingAssembly(Stud(wall, 0));
+        var newStud = Stud(wall, 10);
+
+        Assert.Equal(Result.Cancelled, Run(nameof(Revit.FloorPlus.Commands.Assembly.cUpdatePartAssembly), frameAssembly));
+        Assert.Equal(ElementId.InvalidElementId, newStud.AssemblyInstanceId);
+
+        Assert.Equal(Result.Succeeded, Run(nameof(Revit.FloorPlus.Commands.Assembly.cUpdatePartAssembly), partAssembly));
+        Assert.Equal(partAssembly.Id, newPart.AssemblyInstanceId);
+        Assert.Equal(ElementId.InvalidElementId, newStud.AssemblyInstanceId);
+    }
+
+    [Fact]
+    public void DisassembleAssemblyDissolvesThePickedFramingAssemblyAndKeepsItsMembers()
+    {
+        var wall = FramedWall("W1");
+        var studs = new[] { Stud(wall, 0), Stud(wall, 10) };
+        var assembly = FramingAssembly(studs);
+
+        Assert.Equal(Result.Succeeded, Run(nameof(cDisassembleAssembly), assembly));
+
+        Assert.Empty(Assemblies());
+        Assert.All(studs, x => Assert.Same(x, _model.Document.GetElement(x.Id)));
+        Assert.All(studs, x => Assert.Equal(ElementId.InvalidElementId, x.AssemblyInstanceId));
+    }
+
+    [Fact]
+    public void APickCancelledOrOfAnAssemblyTheFramingToolDidNotMakeChangesNothing()
+    {
+        var stud = Stud(FramedWall("W1"), 0);
+        var foreign = AssemblyInstance.Create(_model.Document, new[] { stud.Id }, stud.Category.Id);
+
+        Assert.Equal(Result.Cancelled, Run(nameof(cDisassembleAssembly)));
+        Assert.Equal(Result.Cancelled, Run(nameof(cDisassembleAssembly), foreign));
+
+        Assert.Equal(foreign.Id, stud.AssemblyInstanceId);
+    }
+
+    [Fact]
+    public void CalculateAssemblyDimensionsWritesTheMembersSizeAlongTheAssemblysAxes()
+    {
+        var wall = FramedWall("W1");
+        var assembly = FramingAssembly(Stud(wall, 0), Stud(wall, 10));
+        foreach (var name in new[] { "Calculated Length", "Calculated Width", "Calculated Height" })
+            assembly.AddParameter(new Parameter(new InternalDefinition(name), StorageType.Double, 0.0));
+
+        Assert.Equal(Result.Succeeded, Run(nameof(cCalculateAssemblyDimensions), assembly));
+
+        Assert.Equal(10.5, assembly.LookupParameter("Calculated Length").AsDouble(), 6);
+        Assert.Equal(1.0, assembly.LookupParameter("Calculated Width").AsDouble(), 6);
+        Assert.Equal(8.0, assembly.LookupParameter("Calculated Height").AsDouble(), 6);
+    }
+
+    [Fact]
+    public void CalculateFrameElementsMassWeighsEachMemberByItsMaterialsDensityAndSumsTheAssembly()
+    {
+        const string mass = "Framing Member Mass";
+        var wall = FramedWall("W1");
+        var asset = _model.Document.Add(new PropertySetElement(new StructuralAsset { Density = 2 }));
+        var timber = _model.Document.Add(new Material { StructuralAssetId = asset.Id });
+        var studs = new[] { Stud(wall, 0), Stud(wall, 10) };
+        foreach (var stud in studs)
+        {
+            stud.AddParameter(new Parameter(BuiltInParameter.STRUCTURAL_MATERIAL_PARAM, StorageType.ElementId, timber.Id));
+            stud.AddParameter(new Parameter(new InternalDefinition(mass), StorageType.Double, 0.0));
+        }
+        var assembly = FramingAssembly(studs);
+        assembly.AddParameter(new Parameter(new InternalDefinition(mass), StorageType.Double, 0.0));
+
+        Assert.Equal(Result.Succeeded, Run(nameof(cCalculateFrameElementsMass), assembly));
+
+        Assert.All(studs, x => Assert.Equal(0.5 * 1.0 * 8 * 2, x.LookupParameter(mass).AsDouble(), 6));
+        Assert.Equal(16, assembly.LookupParameter(mass).AsDouble(), 6);
+    }
+}
