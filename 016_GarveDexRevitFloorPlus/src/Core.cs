@@ -35,6 +35,7 @@ using GarveDex.Revit.FramingExtensions4D.SortMark.BuisnessLogic.BatchNumbering;
 using GarveDex.Revit.FramingExtensions4D.SortMark.Dto;
 using GarveDex.Revit.FloorPlus.FramingAssemblies;
 using GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.AssemblyPartialUpdate;
+using GarveDex.Revit.Extentions.PartAssembly;
 
 namespace GarveDex.Revit.FloorPlus
 {
@@ -217,6 +218,7 @@ namespace GarveDex.Revit.FloorPlus
                     case nameof(cDisassembleAssembly): result = FramingAssemblyTools.DisassembleAssemblies(uiDoc); break;
                     case nameof(cCalculateAssemblyDimensions): result = FramingAssemblyTools.CalculateAssemblyDimensions(uiDoc); break;
                     case nameof(cCalculateFrameElementsMass): result = FramingAssemblyTools.CalculateFrameElementsMass(UiApp); break;
+                    case nameof(Commands.Assembly.cCreatePartAssembly): GlobalTransaction.CommitOnlyTransaction(); result = new PartAssemblyCreator(UiApp).CreatePartAssembly(); break;
                     case "cShowAddModifyElementsFloatingMenu": result = ShowMenu(AddModifyElementsViewModel.Disposed, () => new AddModifyElementsViewModel(UiApp)); break;
                 }
             }

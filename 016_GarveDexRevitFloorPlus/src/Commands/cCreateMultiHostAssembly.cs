@@ -8,6 +8,7 @@ using GarveDex.Common.Helpers;
 using GarveDex.ElementUtils;
 using GarveDex.LoggingUtility;
 using GarveDex.Revit.Extentions;
+using GarveDex.Revit.FloorPlus.FramingAssemblies;
 using System;
 
 using Autodesk.Revit.DB.Analysis;

@@ -4,6 +4,7 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using GarveDex.LoggingUtility;
 using GarveDex.Revit.Extentions;
+using GarveDex.Revit.FloorPlus.FramingAssemblies;
 using GarveDex.Revit.MenuBuilder.Sections;
 using System;
 using Ac.Mui.Resources;

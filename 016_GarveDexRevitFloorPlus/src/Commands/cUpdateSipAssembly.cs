@@ -5,6 +5,7 @@ using Autodesk.Revit.UI;
 using GarveDex.AccLicensing.Enums;
 using GarveDex.LoggingUtility;
 using GarveDex.Revit.Extentions;
+using GarveDex.Revit.FloorPlus.FramingAssemblies;
 using GarveDex.Revit.MenuBuilder.Sections;
 using System;
 using Ac.Mui.Resources;

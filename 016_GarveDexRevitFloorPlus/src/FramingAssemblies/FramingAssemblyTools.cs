@@ -8,6 +8,7 @@ using GarveDex.ElementUtils.MaterialUtils;
 using GarveDex.Geometry;
 using GarveDex.Revit.Extentions.GravityPoint;
 using GarveDex.Revit.Extentions.InsertElements;
+using GarveDex.Revit.Extentions.PartAssembly;
 using GarveDex.Revit.FramingDimensioning.DataAccess.Repositories;
 using GarveDex.Revit.FramingExtensions4D.Classes.Assembly;
 using GarveDex.Revit.FramingExtensions4D.Classes.Assembly.CreateUpdate;
@@ -101,8 +102,7 @@ namespace GarveDex.Revit.FloorPlus.FramingAssemblies
         {
             var doc = host.FrameHost.Document;
             if (isPart)
-                return new FilteredElementCollector(doc).OfClass(typeof(Part)).Cast<Part>()
-                    .Where(x => x.GetSourceElementIds().Any(s => s.HostElementId == host.FrameHost.DirectFrameHost.Id)).Cast<Element>().ToList();
+                return PartAssemblyCreator.GetParts(host.FrameHost);
             return host.GetAllFrameBeams(doc).Cast<Element>()
                 .Concat(AssemblyPartsByConfigUtilities.GetCreatePartsAndTheirHostedElementsBelongingToLayers(host.FrameHost,
                     FrameAssemblyUtilities.GetLayersToAddToAssembly(host.FrameHost), host.FrameHost.Fv?.BottomToTop)).ToList();

@@ -1,6 +1,7 @@
 using System;
 using Ac.Mui;
 using GarveDex.Revit.Extentions;
+using GarveDex.Revit.Extentions.PartAssembly;
 using GarveDex.Revit.Licensing;
 using Autodesk.Revit.ApplicationServices;
 using Autodesk.Revit.Attributes;

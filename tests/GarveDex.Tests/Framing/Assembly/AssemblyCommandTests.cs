@@ -115,18 +115,36 @@ public class AssemblyCommandTests : IDisposable
         Assert.Equal(3, assembly.GetMemberIds().Count);
     }
 
+    private Part Part(Wall wall)
+    {
+        var part = _model.Document.Add(new Part { Category = Category.GetCategory(_model.Document, BuiltInCategory.OST_Parts) });
+        part.SetSourceElementIds(new[] { wall.Id });
+        part.Geometry.Add(Geometry.SolidUtilitiesTests.Box(XYZ.Zero, new XYZ(10, 0.5, 8)));
+        return part;
+    }
+
+    [Fact]
+    public void CreatePartAssemblyMakesThePickedHostsAssemblyOfItsPartsAlone()
+    {
+        var wall = FramedWall("W1");
+        var parts = new[] { Part(wall), Part(wall) };
+        var stud = Stud(wall, 0);
+        Part(FramedWall("W2", 20));
+
+        Assert.Equal(Result.Succeeded, Run(nameof(Revit.FloorPlus.Commands.Assembly.cCreatePartAssembly), wall));
+
+        var assembly = Assemblies().Single();
+        Assert.Equal("W1", assembly.AssemblyTypeName);
+        Assert.Equal(CopingModel.Ids(parts).OrderBy(x => x.Value), assembly.GetMemberIds().OrderBy(x => x.Value));
+        Assert.Equal(ElementId.InvalidElementId, stud.AssemblyInstanceId);
+    }
+
     [Fact]
     public void UpdatePartAssemblyTakesTheHostsNewPartsAndLeavesAFrameAssemblyAlone()
     {
         var wall = FramedWall("W1");
-        Part Part()
-        {
-            var part = _model.Document.Add(new Part { Category = Category.GetCategory(_model.Document, BuiltInCategory.OST_Parts) });
-            part.SetSourceElementIds(new[] { wall.Id });
-            return part;
-        }
-        var partAssembly = FramingAssembly(Part());
-        var newPart = Part();
+        var partAssembly = FramingAssembly(Part(wall));
+        var newPart = Part(wall);
         var frameAssembly = FramingAssembly(Stud(wall, 0));
         var newStud = Stud(wall, 10);
 
