@@ -219,6 +219,11 @@ namespace GarveDex.Revit.FloorPlus
                     case nameof(cCalculateAssemblyDimensions): result = FramingAssemblyTools.CalculateAssemblyDimensions(uiDoc); break;
                     case nameof(cCalculateFrameElementsMass): result = FramingAssemblyTools.CalculateFrameElementsMass(UiApp); break;
                     case nameof(Commands.Assembly.cCreatePartAssembly): GlobalTransaction.CommitOnlyTransaction(); result = new PartAssemblyCreator(UiApp).CreatePartAssembly(); break;
+                    case nameof(Commands.Assembly.cSelectAssembliesByLayer): result = FramingAssemblyTools.SelectAssembliesByLayer(uiDoc); break;
+                    case nameof(cSortAssemblyElements): result = FramingAssemblyTools.SortAssemblyElements(uiDoc, SortAndNumberingType.SortStructuralFramingFromStartToEnd); break;
+                    case nameof(cSortAssemblyElementsById): result = FramingAssemblyTools.SortAssemblyElements(uiDoc, SortAndNumberingType.SortStrFramingById); break;
+                    case nameof(cSortAssemblyElementsByMark): result = FramingAssemblyTools.SortAssemblyElements(uiDoc, SortAndNumberingType.SortStrFramingByWallMark); break;
+                    case nameof(cSortStructuralFramingByAssemblyName): result = FramingAssemblyTools.SortAssemblyElements(uiDoc, SortAndNumberingType.SortStrFramingByAssemblyName); break;
                     case "cShowAddModifyElementsFloatingMenu": result = ShowMenu(AddModifyElementsViewModel.Disposed, () => new AddModifyElementsViewModel(UiApp)); break;
                 }
             }

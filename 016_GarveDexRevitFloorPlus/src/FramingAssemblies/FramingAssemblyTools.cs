@@ -19,6 +19,10 @@ using GarveDex.Revit.FramingExtensions4D.Classes.Selection;
 using GarveDex.Revit.FramingExtensions4D.Classes.Views.MakeshiftAssembly;
 using GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.AssemblyPartialUpdate;
 using GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.Managers.xx;
+using GarveDex.Revit.FramingExtensions4D.Classes.Assembly.Persistance;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses;
+using GarveDex.Revit.FramingExtensions4D.Classes.Mark.Numbering;
+using GarveDex.Revit.FramingExtensions4D.Frame.Layers;
 
 namespace GarveDex.Revit.FloorPlus.FramingAssemblies
 {
@@ -159,6 +163,76 @@ namespace GarveDex.Revit.FloorPlus.FramingAssemblies
                     true, true, false, null, FrameAssemblyUtilities.IsElementMassCalculationAllowed);
             }
             return assemblies.Count == 0 ? Result.Cancelled : Result.Succeeded;
+        }
+
+        /// <summary>
+        /// The framing assemblies whose frames are of the same layer types as those of the picked one are selected.
+        /// </summary>
+        public static Result SelectAssembliesByLayer(UIDocument uiDoc)
+        {
+            var picked = SmartAssemblySelectionManager.GetSelectedOrPrompt(uiDoc, isFramingAssembly: true).FirstOrDefault();
+            if (picked == null)
+                return Result.Cancelled;
+            var layers = LayerTypes(picked);
+            SelectionUtils.SelectElementsInDocument(uiDoc, new FilteredElementCollector(uiDoc.Document).OfClass(typeof(AssemblyInstance)).Cast<AssemblyInstance>()
+                .Where(x => x.Get() != null && LayerTypes(x).SetEquals(layers)).Cast<Element>().ToList());
+            return Result.Succeeded;
+        }
+
+        private static HashSet<FrameLayerType> LayerTypes(AssemblyInstance assembly)
+        {
+            return new HashSet<FrameLayerType>(MultiHostAssemblyInstanceInfo.GetFromAssembly(assembly, FrameAssemblyType.Frame).FrameHostAndFrames
+                .SelectMany(x => UpdateAssembly.GetLayerTypeToFramesBinding(x).Keys));
+        }
+
+        /// <summary>
+        /// Numbers the members of the picked framing assemblies ("FM HostMemberSortMark", from 1 in each assembly)
+        /// in the order the sorting gives: from the assembly's start to its end (along its X, then up), by id, or by
+        /// their host's mark and then from start to end. Sorting by assembly name numbers the structural framing of all
+        /// assemblies, by their assembly's name and then from start to end, with no pick.
+        /// </summary>
+        public static Result SortAssemblyElements(UIDocument uiDoc, SortAndNumberingType sorting)
+        {
+            var doc = uiDoc.Document;
+            List<List<Element>> groups;
+            if (sorting == SortAndNumberingType.SortStrFramingByAssemblyName)
+            {
+                groups = new List<List<Element>>
+                {
+                    new FilteredElementCollector(doc).OfCategory(BuiltInCategory.OST_StructuralFraming).WhereElementIsNotElementType()
+                        .Where(x => doc.GetElement(x.AssemblyInstanceId) is AssemblyInstance).Select(x => (Element: x, Assembly: (AssemblyInstance)doc.GetElement(x.AssemblyInstanceId)))
+                        .OrderBy(x => x.Assembly.AssemblyTypeName).ThenBy(x => Along(x.Element, x.Assembly.GetTransform().BasisX)).ThenBy(x => Along(x.Element, x.Assembly.GetTransform().BasisZ))
+                        .Select(x => x.Element).ToList()
+                };
+            }
+            else
+            {
+                var assemblies = SmartAssemblySelectionManager.GetSelectedOrPrompt(uiDoc, isFramingAssembly: true);
+                if (assemblies.Count == 0)
+                    return Result.Cancelled;
+                groups = assemblies.Select(assembly =>
+                {
+                    var members = assembly.GetMemberIds().Select(doc.GetElement).Where(x => x is FamilyInstance).ToList();
+                    var transform = assembly.GetTransform();
+                    return sorting == SortAndNumberingType.SortStrFramingById
+                        ? members.OrderBy(x => x.Id.Value).ToList()
+                        : members.OrderBy(x => sorting == SortAndNumberingType.SortStrFramingByWallMark ? ExtractFrameRelatedDataFromElement.GetSingleWallAndFrameFromStud(x)?.FrameHost.DirectFrameHost.GetMark() : "")
+                            .ThenBy(x => Along(x, transform.BasisX)).ThenBy(x => Along(x, transform.BasisZ)).ToList();
+                }).ToList();
+            }
+            foreach (var group in groups)
+            {
+                for (var i = 0; i < group.Count; i++)
+                    group[i].SetParameterValue("FM HostMemberSortMark", i + 1);
+            }
+            return Result.Succeeded;
+        }
+
+        private static double Along(Element element, XYZ direction)
+        {
+            var box = element.get_BoundingBox(null);
+            var point = element.Location is LocationCurve curve ? curve.Curve.Evaluate(0.5, true) : (element.Location as LocationPoint)?.Point ?? (box.Min + box.Max) / 2;
+            return point.DotProduct(direction);
         }
     }
 }

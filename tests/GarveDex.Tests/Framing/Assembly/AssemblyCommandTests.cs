@@ -26,6 +26,7 @@ namespace GarveDex.Tests.Framing.Assembly;
 /// </summary>
 public class AssemblyCommandTests : IDisposable
 {
+    private const string SortMark = "FM HostMemberSortMark";
     private readonly CopingModel _model = new CopingModel();
     private readonly string _folder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
 
@@ -44,12 +45,12 @@ public class AssemblyCommandTests : IDisposable
             Directory.Delete(_folder, true);
     }
 
-    private Wall FramedWall(string mark, double y = 0)
+    private Wall FramedWall(string mark, double y = 0, FrameLayerType layer = FrameLayerType.Frame)
     {
         var wall = _model.Document.Add(new Wall { Location = new LocationCurve(Line.CreateBound(new XYZ(0, y, 0), new XYZ(10, y, 0))) });
         wall.SetTypeId(_model.Document.Add(new WallType()).Id);
         wall.AddParameter(new Parameter(BuiltInParameter.ALL_MODEL_MARK, StorageType.String, mark));
-        StoredLayerFrames.StoreOn(wall, null, new HostObjectLayerForConfig { LayerIndex = 1, Width = 0.5, FramingLayerType = FrameLayerType.Frame });
+        StoredLayerFrames.StoreOn(wall, null, new HostObjectLayerForConfig { LayerIndex = 1, Width = 0.5, FramingLayerType = layer });
         return wall;
     }
 
@@ -58,6 +59,7 @@ public class AssemblyCommandTests : IDisposable
         var y = ((LocationCurve)wall.Location).Curve.GetEndPoint(0).Y;
         var stud = _model.Member(new XYZ(x, y, 0), new XYZ(x, y, 8), StructuralType.Column);
         StudInfo.PersistOn(stud, wall.UniqueId, "0");
+        stud.AddParameter(new Parameter(new InternalDefinition(SortMark), StorageType.Integer, 0));
         return stud;
     }
 
@@ -217,5 +219,61 @@ public class AssemblyCommandTests : IDisposable
 
         Assert.All(studs, x => Assert.Equal(0.5 * 1.0 * 8 * 2, x.LookupParameter(mass).AsDouble(), 6));
         Assert.Equal(16, assembly.LookupParameter(mass).AsDouble(), 6);
+    }
+
+    [Fact]
+    public void SelectAssembliesByLayerSelectsTheFramingAssembliesOfThePickedOnesLayerTypes()
+    {
+        var frames = new[] { FramedWall("W1"), FramedWall("W2", 20) }.Select(x => FramingAssembly(Stud(x, 0))).ToArray();
+        FramingAssembly(Stud(FramedWall("N1", 40, FrameLayerType.Nailer), 0));
+        var stud = Stud(FramedWall("W3", 60), 0);
+        AssemblyInstance.Create(_model.Document, new[] { stud.Id }, stud.Category.Id);
+
+        Assert.Equal(Result.Succeeded, Run(nameof(Revit.FloorPlus.Commands.Assembly.cSelectAssembliesByLayer), frames[0]));
+
+        Assert.Equal(CopingModel.Ids(frames), _model.UiApp.ActiveUIDocument.Selection.GetElementIds().OrderBy(x => x.Value));
+    }
+
+    private int[] SortMarks(params FamilyInstance[] studs) => studs.Select(x => x.LookupParameter(SortMark).AsInteger()).ToArray();
+
+    [Fact]
+    public void SortAssemblyElementsNumbersThePickedAssemblysMembersFromItsStartToItsEnd()
+    {
+        var wall = FramedWall("W1");
+        var studs = new[] { Stud(wall, 10), Stud(wall, 0), Stud(wall, 5) };
+        var assembly = FramingAssembly(studs);
+
+        Assert.Equal(Result.Succeeded, Run(nameof(cSortAssemblyElements), assembly));
+        Assert.Equal(new[] { 3, 1, 2 }, SortMarks(studs));
+
+        Assert.Equal(Result.Succeeded, Run(nameof(cSortAssemblyElementsById), assembly));
+        Assert.Equal(new[] { 1, 2, 3 }, SortMarks(studs));
+    }
+
+    [Fact]
+    public void SortAssemblyElementsByMarkNumbersTheMembersByTheirHostsMarkThenFromStartToEnd()
+    {
+        var second = FramedWall("W2");
+        var first = FramedWall("W1", 20);
+        var studs = new[] { Stud(second, 0), Stud(first, 10), Stud(first, 0) };
+        var assembly = FramingAssembly(studs);
+
+        Assert.Equal(Result.Succeeded, Run(nameof(cSortAssemblyElementsByMark), assembly));
+
+        Assert.Equal(new[] { 3, 2, 1 }, SortMarks(studs));
+    }
+
+    [Fact]
+    public void SortStructuralFramingByAssemblyNameNumbersTheFramingOfAllAssembliesByTheirNames()
+    {
+        var wall = FramedWall("W1");
+        var studs = new[] { Stud(wall, 10), Stud(wall, 0), Stud(wall, 5) };
+        FramingAssembly(studs[0]).AssemblyTypeName = "B";
+        FramingAssembly(studs[1], studs[2]).AssemblyTypeName = "A";
+        var free = Stud(wall, 3);
+
+        Assert.Equal(Result.Succeeded, Run(nameof(cSortStructuralFramingByAssemblyName)));
+
+        Assert.Equal(new[] { 3, 1, 2, 0 }, SortMarks(studs[0], studs[1], studs[2], free));
     }
 }
