@@ -224,6 +224,7 @@ namespace GarveDex.Revit.FloorPlus
                     case nameof(cSortAssemblyElementsById): result = FramingAssemblyTools.SortAssemblyElements(uiDoc, SortAndNumberingType.SortStrFramingById); break;
                     case nameof(cSortAssemblyElementsByMark): result = FramingAssemblyTools.SortAssemblyElements(uiDoc, SortAndNumberingType.SortStrFramingByWallMark); break;
                     case nameof(cSortStructuralFramingByAssemblyName): result = FramingAssemblyTools.SortAssemblyElements(uiDoc, SortAndNumberingType.SortStrFramingByAssemblyName); break;
+                    case nameof(Commands.Assembly.cShowPartAssemblyFloatingMenu): result = ShowMenu(PartAssemblyViewModel.Disposed, () => new PartAssemblyViewModel()); break;
                     case "cShowAddModifyElementsFloatingMenu": result = ShowMenu(AddModifyElementsViewModel.Disposed, () => new AddModifyElementsViewModel(UiApp)); break;
                 }
             }
