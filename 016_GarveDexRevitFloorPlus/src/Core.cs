@@ -225,6 +225,7 @@ namespace GarveDex.Revit.FloorPlus
                     case nameof(cSortAssemblyElementsByMark): result = FramingAssemblyTools.SortAssemblyElements(uiDoc, SortAndNumberingType.SortStrFramingByWallMark); break;
                     case nameof(cSortStructuralFramingByAssemblyName): result = FramingAssemblyTools.SortAssemblyElements(uiDoc, SortAndNumberingType.SortStrFramingByAssemblyName); break;
                     case nameof(Commands.Assembly.cShowPartAssemblyFloatingMenu): result = ShowMenu(PartAssemblyViewModel.Disposed, () => new PartAssemblyViewModel()); break;
+                    case nameof(cCreateAssemblyFromSimilarHosts): GlobalTransaction.CommitOnlyTransaction(); result = FrameAssemblyCreator.Create(UiApp).CreateAssemblyFromSimilarHosts(); break;
                     case "cShowAddModifyElementsFloatingMenu": result = ShowMenu(AddModifyElementsViewModel.Disposed, () => new AddModifyElementsViewModel(UiApp)); break;
                 }
             }

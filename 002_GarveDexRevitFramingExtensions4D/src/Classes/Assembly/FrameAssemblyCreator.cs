@@ -56,6 +56,7 @@ using GarveDex.Revit.FramingExtensions4D.Forms;
 using Ac.Mui;
 using Localization = Ac.Mui.Localization;
 using Brite.Controls;
+using GarveDex.Revit.FramingExtensions4D.Classes.Analysis.Frame.IdenticalHosts;
 
 namespace GarveDex.Revit.FramingExtensions4D.Classes.Assembly
 {
@@ -819,26 +820,57 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Assembly
 
         /// <summary>
         /// One assembly of the frames of the hosts that the user picks (in level and id order), named by their marks
-        /// joined by "-", with the parts of their framed layers and the configuration's views.
+        /// joined by "-".
         /// </summary>
         public Result CreateMultiHostAssembly()
         {
-            var frameHosts = SortUtilities.SortByLevelAndId(FramedHostObjectSelectionManager.GetHostsAndFramesFromStudOrHost(_doc, _uiApp.ActiveUIDocument,
+            var frameHosts = PickFrameHosts();
+            var conf = GetConfiguration(frameHosts);
+            return conf != null && CreateNamedAssembly(frameHosts, string.Join("-", frameHosts.Select(x => x.FrameHost.DirectFrameHost.GetMark())), conf)
+                ? Result.Succeeded : Result.Cancelled;
+        }
+
+        /// <summary>
+        /// The assembly of the picked host's frames and, of the same name, one of each framed host like it (those that
+        /// its frames are copied to when framing similar hosts).
+        /// </summary>
+        public Result CreateAssemblyFromSimilarHosts()
+        {
+            var picked = PickFrameHosts().FirstOrDefault();
+            var frameHosts = picked == null ? new List<WallAndFrames>()
+                : new[] { picked }.Concat(CopyFramesToSimilar.GetSimilarHosts(picked.FrameHost).Select(WallAndFrames.Get).Where(IsValidForAssemblyCreation)).ToList();
+            var conf = GetConfiguration(frameHosts);
+            return conf != null && frameHosts.All(x => CreateNamedAssembly(new List<WallAndFrames> { x }, picked.FrameHost.DirectFrameHost.GetMark(), conf))
+                ? Result.Succeeded : Result.Cancelled;
+        }
+
+        private List<WallAndFrames> PickFrameHosts()
+        {
+            return SortUtilities.SortByLevelAndId(FramedHostObjectSelectionManager.GetHostsAndFramesFromStudOrHost(_doc, _uiApp.ActiveUIDocument,
                 FramingLocalizationUtils.GetString("messageSelectWallFrameForAssembly"), true, false, false, false, false, true)).Where(IsValidForAssemblyCreation).ToList();
-            var conf = frameHosts.Count == 0 ? null : new FrameAssemblyConfigurationSystem(_uiApp).GetAssemblyConfigFramingTools(frameHosts) as DefaultWorkShopmanager;
-            if (conf == null)
-                return Result.Cancelled;
+        }
+
+        private DefaultWorkShopmanager GetConfiguration(List<WallAndFrames> frameHosts)
+        {
+            return frameHosts.Count == 0 ? null : new FrameAssemblyConfigurationSystem(_uiApp).GetAssemblyConfigFramingTools(frameHosts) as DefaultWorkShopmanager;
+        }
+
+        /// <summary>
+        /// One assembly of the hosts' frames with the parts of their framed layers and the configuration's views; false
+        /// where it was cancelled or not made.
+        /// </summary>
+        private bool CreateNamedAssembly(List<WallAndFrames> frameHosts, string name, DefaultWorkShopmanager conf)
+        {
             var views = new List<View>();
-            if (CreateFrameAssembly(frameHosts.SelectMany(GetMembersForCreateAssembly).ToList(), string.Join("-", frameHosts.Select(x => x.FrameHost.DirectFrameHost.GetMark())),
-                    frameHosts[0], conf.AssemblyViewsConfig, out var assembly, ref views, conf) || assembly == null)
-                return Result.Cancelled;
+            if (CreateFrameAssembly(frameHosts.SelectMany(GetMembersForCreateAssembly).ToList(), name, frameHosts[0], conf.AssemblyViewsConfig, out var assembly, ref views, conf) || assembly == null)
+                return false;
             var t = new Transaction(_doc, Localization.GetString("cCreateAssembly"));
             t.Start();
             foreach (var frameHost in frameHosts)
                 PostAssemblyCreationCreateAddParts(frameHost, assembly, conf.AssemblyViewsConfig);
             assembly.SetParameterValue(GLOBAL_SETTINGS.SDC, conf.ConfigurationName);
             t.Commit();
-            return Result.Succeeded;
+            return true;
         }
     }
 

@@ -45,10 +45,11 @@ public class AssemblyCommandTests : IDisposable
             Directory.Delete(_folder, true);
     }
 
-    private Wall FramedWall(string mark, double y = 0, FrameLayerType layer = FrameLayerType.Frame)
+    private Wall FramedWall(string mark, double y = 0, FrameLayerType layer = FrameLayerType.Frame, WallType type = null, double length = 10)
     {
-        var wall = _model.Document.Add(new Wall { Location = new LocationCurve(Line.CreateBound(new XYZ(0, y, 0), new XYZ(10, y, 0))) });
-        wall.SetTypeId(_model.Document.Add(new WallType()).Id);
+        var wall = _model.Document.Add(new Wall { Location = new LocationCurve(Line.CreateBound(new XYZ(0, y, 0), new XYZ(length, y, 0))) });
+        wall.SetTypeId((type ?? _model.Document.Add(new WallType())).Id);
+        wall.AddParameter(new Parameter(BuiltInParameter.WALL_USER_HEIGHT_PARAM, StorageType.Double, 8.0));
         wall.AddParameter(new Parameter(BuiltInParameter.ALL_MODEL_MARK, StorageType.String, mark));
         StoredLayerFrames.StoreOn(wall, null, new HostObjectLayerForConfig { LayerIndex = 1, Width = 0.5, FramingLayerType = layer });
         return wall;
@@ -98,6 +99,23 @@ public class AssemblyCommandTests : IDisposable
         Assert.Equal("W1-W2", assembly.AssemblyTypeName);
         Assert.Equal(CopingModel.Ids(studs).OrderBy(x => x.Value), assembly.GetMemberIds().OrderBy(x => x.Value));
         Assert.Equal(ElementId.InvalidElementId, otherWallsStud.AssemblyInstanceId);
+    }
+
+    [Fact]
+    public void CreateAssemblyFromSimilarHostsMakesTheAssemblyOfThePickedHostAndOfTheSameNameOfEachHostLikeIt()
+    {
+        var type = _model.Document.Add(new WallType());
+        type.SetCompoundStructure(CompoundStructure.CreateSimpleCompoundStructure(new[] { new CompoundStructureLayer(0.5, MaterialFunctionAssignment.Structure, ElementId.InvalidElementId) }));
+        var picked = FramedWall("W1", 0, FrameLayerType.Frame, type);
+        var similar = FramedWall("W2", 20, FrameLayerType.Frame, type);
+        var longer = FramedWall("W3", 40, FrameLayerType.Frame, type, 12);
+        var studs = new[] { picked, similar, longer }.Select(x => Stud(x, 5)).ToArray();
+
+        Assert.Equal(Result.Succeeded, Run(nameof(cCreateAssemblyFromSimilarHosts), picked));
+
+        Assert.Equal(new[] { "W1", "W1" }, Assemblies().Select(x => x.AssemblyTypeName));
+        Assert.Equal(Assemblies().Select(x => x.Id), studs.Take(2).Select(x => x.AssemblyInstanceId));
+        Assert.Equal(ElementId.InvalidElementId, studs[2].AssemblyInstanceId);
     }
 
     [Fact]

@@ -34,7 +34,25 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Analysis.Frame.IdenticalHos
             var frames = options.AllLayers ? WallAndFrames.Get(source).Frames : framesFrom.Frames;
             var openings = Openings(source, from);
             Progress.SetStatus(progressCaption);
-            foreach (var host in new FilteredElementCollector(uiDoc.Document).OfClass(source.DirectFrameHost.GetType()).OfType<HostObject>()
+            foreach (var (target, to, its) in Similar(source, from, openings))
+            {
+                frames.ForEach(frame => CopyFrame(frame, target, from, to, openings.Zip(its, (a, b) => (a.Insert.UniqueId, b.Insert.UniqueId)).ToList()));
+            }
+
+            return Result.Succeeded;
+        }
+
+        /// <summary>The hosts like the source that its frames are copied to.</summary>
+        public static List<FramingHost> GetSimilarHosts(FramingHost source)
+        {
+            var from = Profile(source);
+            return from == null ? new List<FramingHost>() : Similar(source, from, Openings(source, from)).Select(x => x.Host).ToList();
+        }
+
+        private static IEnumerable<(FramingHost Host, HostObjectProfileInLayer Profile, List<(Element Insert, double Left, double Right, double Bottom, double Top)> Openings)> Similar(
+            FramingHost source, HostObjectProfileInLayer from, List<(Element Insert, double Left, double Right, double Bottom, double Top)> openings)
+        {
+            foreach (var host in new FilteredElementCollector(source.Document).OfClass(source.DirectFrameHost.GetType()).OfType<HostObject>()
                          .Where(x => x.Id != source.DirectFrameHost.Id && x.GetTypeId() == source.DirectFrameHost.GetTypeId()))
             {
                 var target = new FramingHost(host);
@@ -44,11 +62,9 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Analysis.Frame.IdenticalHos
                     && its.Count == openings.Count && openings.Zip(its, (a, b) => new[] { a.Left - b.Left, a.Right - b.Right, a.Bottom - b.Bottom, a.Top - b.Top })
                         .All(x => x.All(d => System.Math.Abs(d) < 1e-6)))
                 {
-                    frames.ForEach(frame => CopyFrame(frame, target, from, to, openings.Zip(its, (a, b) => (a.Insert.UniqueId, b.Insert.UniqueId)).ToList()));
+                    yield return (target, to, its);
                 }
             }
-
-            return Result.Succeeded;
         }
 
         private static HostObjectProfileInLayer Profile(FramingHost host)
