@@ -226,6 +226,7 @@ namespace GarveDex.Revit.FloorPlus
                     case nameof(cSortStructuralFramingByAssemblyName): result = FramingAssemblyTools.SortAssemblyElements(uiDoc, SortAndNumberingType.SortStrFramingByAssemblyName); break;
                     case nameof(Commands.Assembly.cShowPartAssemblyFloatingMenu): result = ShowMenu(PartAssemblyViewModel.Disposed, () => new PartAssemblyViewModel()); break;
                     case nameof(cCreateAssemblyFromSimilarHosts): GlobalTransaction.CommitOnlyTransaction(); result = FrameAssemblyCreator.Create(UiApp).CreateAssemblyFromSimilarHosts(); break;
+                    case nameof(cShowAssemblies): result = FramingAssemblyTools.ShowAssemblies(uiDoc); break;
                     case "cShowAddModifyElementsFloatingMenu": result = ShowMenu(AddModifyElementsViewModel.Disposed, () => new AddModifyElementsViewModel(UiApp)); break;
                 }
             }

@@ -179,6 +179,16 @@ namespace GarveDex.Revit.FloorPlus.FramingAssemblies
             return Result.Succeeded;
         }
 
+        /// <summary>
+        /// The document's framing assemblies are selected and shown; none, and the command cancels.
+        /// </summary>
+        public static Result ShowAssemblies(UIDocument uiDoc)
+        {
+            var assemblies = new FilteredElementCollector(uiDoc.Document).OfClass(typeof(AssemblyInstance)).Cast<AssemblyInstance>().Where(x => x.Get() != null).Cast<Element>().ToList();
+            SelectionUtils.SelectElementsInDocument(uiDoc, assemblies, true);
+            return assemblies.Count == 0 ? Result.Cancelled : Result.Succeeded;
+        }
+
         private static HashSet<FrameLayerType> LayerTypes(AssemblyInstance assembly)
         {
             return new HashSet<FrameLayerType>(MultiHostAssemblyInstanceInfo.GetFromAssembly(assembly, FrameAssemblyType.Frame).FrameHostAndFrames

@@ -252,6 +252,18 @@ public class AssemblyCommandTests : IDisposable
         Assert.Equal(CopingModel.Ids(frames), _model.UiApp.ActiveUIDocument.Selection.GetElementIds().OrderBy(x => x.Value));
     }
 
+    [Fact]
+    public void ShowAssembliesSelectsTheDocumentsFramingAssemblies()
+    {
+        var framing = FramingAssembly(Stud(FramedWall("W1"), 0));
+        var stud = Stud(FramedWall("W2", 20), 0);
+        AssemblyInstance.Create(_model.Document, new[] { stud.Id }, stud.Category.Id);
+
+        Assert.Equal(Result.Succeeded, Run(nameof(cShowAssemblies)));
+
+        Assert.Equal(new[] { framing.Id }, _model.UiApp.ActiveUIDocument.Selection.GetElementIds());
+    }
+
     private int[] SortMarks(params FamilyInstance[] studs) => studs.Select(x => x.LookupParameter(SortMark).AsInteger()).ToArray();
 
     [Fact]
