@@ -1,10 +1,13 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Structure;
 using Autodesk.Revit.UI;
+using GarveDex.ElementUtils;
 using GarveDex.Revit.FloorPlus;
+using GarveDex.Revit.FramingDimensioning.BusinessLogic.Model.Rule.Global.Measure.CutParser.Model;
 using GarveDex.Revit.FloorPlus.Commands;
 using GarveDex.Revit.FramingExtensions4D;
 using GarveDex.Revit.FramingExtensions4D.Classes.Assembly.Persistance;
@@ -34,7 +37,11 @@ public class AssemblyCommandTests : IDisposable
     {
         ConfigAppDomain.SetValue("ApplicationData_ProductH40", _folder);
         Directory.CreateDirectory(GLOBAL_PARAMETERS.GetWorkshopDrawingConfigurationPath());
-        ApplicationData.SerializeXmlWithPath(new DefaultWorkShopmanager { ConfigurationName = "Frames", AssemblyViewsConfig = new AssemblyViewConfig() },
+        ApplicationData.SerializeXmlWithPath(new DefaultWorkShopmanager
+            {
+                ConfigurationName = "Frames",
+                AssemblyViewsConfig = new AssemblyViewConfig { AssemblyViewConfigItems = new List<AssemblyViewConfigItem> { new(RevitAssemblyViewType.CreatePartList, true, "Parts") } }
+            },
             Path.Combine(GLOBAL_PARAMETERS.GetWorkshopDrawingConfigurationPath(), "Frames.xml"));
     }
 
@@ -132,6 +139,7 @@ public class AssemblyCommandTests : IDisposable
 
         Assert.Equal(Result.Succeeded, Run(nameof(cUpdateAssemblies), assembly));
         Assert.Null(_model.Document.GetElement(sheet.Id));
+        Assert.IsType<ViewSchedule>(Assert.Single(CollectorUtils.GetAllAssemblyViews(assembly)));
         Assert.Equal(3, assembly.GetMemberIds().Count);
     }
 
@@ -160,7 +168,7 @@ public class AssemblyCommandTests : IDisposable
     }
 
     [Fact]
-    public void UpdatePartAssemblyTakesTheHostsNewPartsAndLeavesAFrameAssemblyAlone()
+    public void UpdatePartAssemblyTakesTheHostsNewPartsAndLeavesAFrameAssemblyAloneWhichUpdatingByKindUpdates()
     {
         var wall = FramedWall("W1");
         var partAssembly = FramingAssembly(Part(wall));
@@ -174,6 +182,9 @@ public class AssemblyCommandTests : IDisposable
         Assert.Equal(Result.Succeeded, Run(nameof(Revit.FloorPlus.Commands.Assembly.cUpdatePartAssembly), partAssembly));
         Assert.Equal(partAssembly.Id, newPart.AssemblyInstanceId);
         Assert.Equal(ElementId.InvalidElementId, newStud.AssemblyInstanceId);
+
+        Assert.Equal(Result.Succeeded, Run("cUpdatePartOrFrameAssemblies", frameAssembly));
+        Assert.Equal(frameAssembly.Id, newStud.AssemblyInstanceId);
     }
 
     [Fact]
