@@ -41,6 +41,9 @@ using GarveDex.Revit.FloorPlus.AdditionalElements;
 using GarveDex.Revit.FramingExtensions4D.Classes.Framing.Bracing.Brace;
 using GarveDex.Revit.FramingExtensions4D.Classes.Framing.Bracing.BraceGroups.Modify;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.AdditionalElement;
+using GarveDex.Revit.FloorPlus.FramingAssemblies;
+using GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.AssemblyPartialUpdate;
+using GarveDex.Revit.Extentions.PartAssembly;
 
 namespace GarveDex.Revit.FloorPlus
 {
@@ -264,6 +267,25 @@ namespace GarveDex.Revit.FloorPlus
                     case nameof(Commands.AddAdditional.cFrameByLines): result = new AdditionalElementsService(uiDoc, TransactionName).PromptToFrameByLines(); break;
                     case nameof(Commands.AddAdditional.cAddVerticalBlock): result = new AdditionalElementsService(uiDoc, TransactionName).PromptToAddVerticalBlock(); break;
                     case nameof(cInsertRidgeStud): result = new AdditionalElementsService(uiDoc).PromptToInsertRidgeStud(); break;
+                    case nameof(cCreateMultiHostAssembly): GlobalTransaction.CommitOnlyTransaction(); result = FrameAssemblyCreator.Create(UiApp).CreateMultiHostAssembly(); break;
+                    case nameof(cUpdateAssemblies): result = FramingAssemblyTools.UpdateAssemblies(UiApp, null, false); break;
+                    case nameof(cUpdateAssembliesPartially):
+                        result = FramingAssemblyTools.UpdateAssemblies(UiApp, new AssemblyPartialUpdateSettings { Renewed = { DisplayNameKey.Dimensions, DisplayNameKey.Tags } }, false);
+                        break;
+                    case "cUpdatePartOrFrameAssemblies": result = FramingAssemblyTools.UpdateAssemblies(UiApp); break;
+                    case nameof(Commands.Assembly.cUpdatePartAssembly): result = FramingAssemblyTools.UpdateAssemblies(UiApp, null, true); break;
+                    case nameof(cDisassembleAssembly): result = FramingAssemblyTools.DisassembleAssemblies(uiDoc); break;
+                    case nameof(cCalculateAssemblyDimensions): result = FramingAssemblyTools.CalculateAssemblyDimensions(uiDoc); break;
+                    case nameof(cCalculateFrameElementsMass): result = FramingAssemblyTools.CalculateFrameElementsMass(UiApp); break;
+                    case nameof(Commands.Assembly.cCreatePartAssembly): GlobalTransaction.CommitOnlyTransaction(); result = new PartAssemblyCreator(UiApp).CreatePartAssembly(); break;
+                    case nameof(Commands.Assembly.cSelectAssembliesByLayer): result = FramingAssemblyTools.SelectAssembliesByLayer(uiDoc); break;
+                    case nameof(cSortAssemblyElements): result = FramingAssemblyTools.SortAssemblyElements(uiDoc, SortAndNumberingType.SortStructuralFramingFromStartToEnd); break;
+                    case nameof(cSortAssemblyElementsById): result = FramingAssemblyTools.SortAssemblyElements(uiDoc, SortAndNumberingType.SortStrFramingById); break;
+                    case nameof(cSortAssemblyElementsByMark): result = FramingAssemblyTools.SortAssemblyElements(uiDoc, SortAndNumberingType.SortStrFramingByWallMark); break;
+                    case nameof(cSortStructuralFramingByAssemblyName): result = FramingAssemblyTools.SortAssemblyElements(uiDoc, SortAndNumberingType.SortStrFramingByAssemblyName); break;
+                    case nameof(Commands.Assembly.cShowPartAssemblyFloatingMenu): result = ShowMenu(PartAssemblyViewModel.Disposed, () => new PartAssemblyViewModel()); break;
+                    case nameof(cCreateAssemblyFromSimilarHosts): GlobalTransaction.CommitOnlyTransaction(); result = FrameAssemblyCreator.Create(UiApp).CreateAssemblyFromSimilarHosts(); break;
+                    case nameof(cShowAssemblies): result = FramingAssemblyTools.ShowAssemblies(uiDoc); break;
                     case "cShowAddModifyElementsFloatingMenu": result = ShowMenu(AddModifyElementsViewModel.Disposed, () => new AddModifyElementsViewModel(UiApp)); break;
                 }
             }
