@@ -205,6 +205,12 @@ namespace GarveDex.Revit.FloorPlus
                     case nameof(Commands.Modify.cModifyFrame): result = MultiHostMiscServices.ModifyFrame(uiDoc); break;
                     case nameof(cChangeFramingParametersDEBUG): result = MultiHostMiscServices.PromptToChangeFramingParameters(uiDoc); break;
                     case nameof(cChageWallJoinTParametersDEBUG): result = MultiHostMiscServices.PromptToChangeWallJoin(uiDoc); break;
+                    case nameof(Commands.Modify.cModifyMultipleFrames): result = MultiHostMiscServices.ModifyMultipleFrames(uiDoc); break;
+                    case nameof(Commands.Modify.cModifyStructuralConnections): result = MultiHostMiscServices.ModifyMultipleConnections(uiDoc); break;
+                    case nameof(cChangeToDefaultOpening): result = new GarveDex.Revit.FramingExtensions4D.Classes.DefaultFrameSettignsApplyer(uiDoc).ChangeOpeningToDefault(); break;
+                    case nameof(cDeleteFrame): result = new MultiHostFramingService(uiDoc).PromptToDeleteFrames(); break;
+                    case nameof(cCopyFrame): result = SimilarHostUpdater.PromptToCopyToPickedHosts(uiDoc, TransactionName); break;
+                    case nameof(cFrameWallProfile): result = new MultiHostFramingService(uiDoc).FrameLayers(FrameLayerType.Frame); break;
                     case "cShowAddModifyElementsFloatingMenu": result = ShowMenu(AddModifyElementsViewModel.Disposed, () => new AddModifyElementsViewModel(UiApp)); break;
                 }
             }

@@ -39,4 +39,19 @@ public class DefaultFrameSettignsApplyer
     }
   
    
+
+    /// <summary>
+    /// The opening selected (else picked) of a framed host takes again the opening settings of the configurations that
+    /// its host's layers are linked to now; its frames are updated.
+    /// </summary>
+    public Result ChangeOpeningToDefault()
+    {
+        FramedHostObjectSelectionManager.GetSingleOpeningAndFrame(_uiDoc, out var openingUid, out var wallAndFrames,
+            checkMiddleFrame: false, checkForOpeningOnly: true, checkForFrame: true);
+        if (wallAndFrames == null)
+            return Result.Cancelled;
+        GLOBAL_SETTINGS.GlobalBeamsCache = DefaultSettingsUtilities.InitMaterialClassTypes(_uiDoc.Document, true);
+        GLOBAL_SETTINGS.GlobalDetailsStatic = DefaultSettingsUtilities.InitMaterialClassTypes(_uiDoc.Document, false);
+        return FrameDefaultUtilities.ChangeOpeningToDefault(wallAndFrames, openingUid, _uiDoc, FrameActionUtils.FrameHostStructureChanged);
+    }
 }

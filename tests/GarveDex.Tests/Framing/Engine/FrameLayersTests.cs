@@ -33,10 +33,10 @@ namespace GarveDex.Tests.Framing.Engine;
 /// </summary>
 public class FrameLayersTests : IDisposable
 {
-    private readonly CopingModel _model = new();
+    internal readonly CopingModel _model = new();
     private readonly string _folder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
     private readonly FamilySymbol _joist;
-    private readonly Floor _floor;
+    internal readonly Floor _floor;
 
     public FrameLayersTests()
     {
@@ -57,7 +57,7 @@ public class FrameLayersTests : IDisposable
         Link(type, (FrameLayerType.Nailer, "Nailer"), (FrameLayerType.Frame, "Floor"));
     }
 
-    private Floor NewFloor(FloorType type, double x, double length = 10)
+    internal Floor NewFloor(FloorType type, double x, double length = 10)
     {
         var floor = new Floor { Category = Category.GetCategory(_model.Document, BuiltInCategory.OST_Floors) };
         floor.SetTypeId(type.Id);
@@ -99,7 +99,7 @@ public class FrameLayersTests : IDisposable
             Directory.Delete(_folder, true);
     }
 
-    private Result Run(string action, params TaskDialogResult[] answers)
+    internal Result Run(string action, params TaskDialogResult[] answers)
     {
         foreach (var answer in answers) TaskDialog.Answers.Enqueue(answer);
         _model.Select(_floor);
@@ -218,7 +218,7 @@ public class FrameLayersTests : IDisposable
     }
 
     /// <summary>A wall 10 long and 8 high along Y, its core layer 0.5 wide linked to the configuration "Wall", framed.</summary>
-    private TotalFrame FrameWall(Action<FrameConfigurationInfo> configure, Action<Wall> fill = null)
+    internal TotalFrame FrameWall(Action<FrameConfigurationInfo> configure, Action<Wall> fill = null)
     {
         var doc = _model.Document;
         var type = doc.Add(new WallType());
@@ -265,7 +265,7 @@ public class FrameLayersTests : IDisposable
     }
 
     /// <summary>A door or window of the wall, 3 wide from 3.5 along it, from <paramref name="bottom"/> up to 6.</summary>
-    private FamilyInstance Insert(Wall wall, BuiltInCategory category, double bottom)
+    internal FamilyInstance Insert(Wall wall, BuiltInCategory category, double bottom)
     {
         var insert = new FamilyInstance { Host = wall, Category = Category.GetCategory(_model.Document, category) };
         var corners = new[] { new XYZ(-0.3, 3.5, bottom), new XYZ(0.3, 3.5, bottom), new XYZ(0.3, 6.5, bottom), new XYZ(-0.3, 6.5, bottom) };

@@ -421,6 +421,22 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices
             }
             return false;
         }
+
+        /// <summary>
+        /// Deletes the frames of the framed hosts selected (else picked), or of the hosts of the frame elements
+        /// selected: the frames' elements and the frames stored on the hosts, as reframing anew does.
+        /// </summary>
+        public Result PromptToDeleteFrames()
+        {
+            var hosts = FramedHostObjectSelectionManager.GetHostsAndFramesFromStudOrHost(_doc, _uiDoc, "");
+            foreach (var host in hosts)
+            {
+                WallAndFrames.Get(host.FrameHost).Frames.ForEach(x => x.DeleteFrameFrom(host.FrameHost));
+                TotalFrameUtils.DeleteEntity(host.FrameHost);
+            }
+
+            return hosts.Any() ? Result.Succeeded : Result.Cancelled;
+        }
     }
     public class FramingConfigurationsShower
     {

@@ -18,11 +18,12 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Analysis.Frame.IdenticalHos
     /// Copies the frames of a host to the hosts like it: of its kind and type, with a profile as long and as high, and
     /// its doors and windows as large at the same places along it. Each frame's elements are copied to the same place on
     /// the other host (moved and turned with it), and the frame is stored on that host with its copied elements and its
-    /// openings naming that host's inserts, in place of its frame of the same layer.
+    /// openings naming that host's inserts, in place of its frame of the same layer. Where the hosts are given
+    /// (<c>among</c>), only those of them that are like it.
     /// </summary>
     public static class CopyFramesToSimilar
     {
-        public static Result CopyToSimilar(WallAndFrames framesFrom, UIDocument uiDoc, string progressCaption, CopyFrameOptions options)
+        public static Result CopyToSimilar(WallAndFrames framesFrom, UIDocument uiDoc, string progressCaption, CopyFrameOptions options, ICollection<ElementId> among = null)
         {
             var source = framesFrom?.FrameHost;
             var from = source == null ? null : Profile(source);
@@ -35,7 +36,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Analysis.Frame.IdenticalHos
             var openings = Openings(source, from);
             Progress.SetStatus(progressCaption);
             foreach (var host in new FilteredElementCollector(uiDoc.Document).OfClass(source.DirectFrameHost.GetType()).OfType<HostObject>()
-                         .Where(x => x.Id != source.DirectFrameHost.Id && x.GetTypeId() == source.DirectFrameHost.GetTypeId()))
+                         .Where(x => x.Id != source.DirectFrameHost.Id && x.GetTypeId() == source.DirectFrameHost.GetTypeId() && among?.Contains(x.Id) != false))
             {
                 var target = new FramingHost(host);
                 var to = Profile(target);

@@ -75,5 +75,23 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Analysis.Frame.IdenticalHos
 			}
 			return result;
 		}
+
+		/// <summary>
+		/// The frames of the framed host that the user picks (or selects) are copied to those of the hosts the user picks
+		/// next that are like it (CopyFramesToSimilar's rule).
+		/// </summary>
+		public static Result PromptToCopyToPickedHosts(UIDocument uiDoc, string progressCaption)
+		{
+			var from = FramedHostObjectSelectionManager.GetHostsAndFramesFromStudOrHost(uiDoc.Document, uiDoc, "", clearSelectionIfMoreThanOne: true,
+				clearSelectionAfter: true, allowMultiple: false).FirstOrDefault();
+			if (from == null || !UniqueFrameFilter.IsCommandAllowedToProceedMainSecondaryAssemblySituation(from))
+			{
+				return Result.Cancelled;
+			}
+			var targets = FramedHostObjectSelectionManager.PromptToSelectHostObjects(uiDoc).Select(x => x.Id).ToList();
+			return targets.Any()
+				? CopyFramesToSimilar.CopyToSimilar(from, uiDoc, progressCaption, CopyFrameOptions.GetDefaultOptions(uiDoc, false), targets)
+				: Result.Cancelled;
+		}
 	}
 }

@@ -1,0 +1,100 @@
+using System;
+using System.Linq;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.UI;
+using Autodesk.Revit.UI.Selection;
+using GarveDex.Revit.FloorPlus;
+using GarveDex.Revit.FloorPlus.Commands;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Opening;
+using Xunit;
+
+namespace GarveDex.Tests.Framing.Engine;
+
+/// <summary>
+/// The frame, opening and configuration commands on the framed floors and walls of <see cref="FrameLayersTests"/>.
+/// </summary>
+public class FrameModifyCommandTests : IDisposable
+{
+    private readonly FrameLayersTests _layers = new();
+
+    public void Dispose() => _layers.Dispose();
+
+    private Document Doc => _layers._model.Document;
+
+    private Selection Selection => _layers._model.UiApp.ActiveUIDocument.Selection;
+
+    /// <summary>Runs the action on what is selected and picked now.</summary>
+    private Result Run(string action)
+    {
+        var core = new Core { UiApp = _layers._model.UiApp, Action = action, TransactionName = action };
+        core.StartProtected();
+        return core.Result;
+    }
+
+    [Fact]
+    public void DeletingAFrameDeletesItsElementsAndTheFramesStoredOnItsHost()
+    {
+        _layers.Run(nameof(Revit.FloorPlus.Commands.Frame.cFrameAllLayers));
+
+        Assert.Equal(Result.Succeeded, _layers.Run(nameof(cDeleteFrame)));
+
+        Assert.Empty(TotalFrameUtils.GetTotalFramesFromElement(_layers._floor));
+        Assert.Empty(Doc.Elements.OfType<FamilyInstance>());
+    }
+
+    [Fact]
+    public void FramingAWallsProfileFramesItsFrameLayer()
+    {
+        Assert.Equal(Result.Succeeded, _layers.Run(nameof(cFrameWallProfile)));
+
+        Assert.Equal(1, Assert.Single(TotalFrameUtils.GetTotalFramesFromElement(_layers._floor)).LayerInfo.MainLayer.LayerIndex);
+    }
+
+    [Fact]
+    public void CopyingAFrameCopiesItOnlyToThePickedHostsLikeIt()
+    {
+        var type = (FloorType)Doc.GetElement(_layers._floor.GetTypeId());
+        var picked = _layers.NewFloor(type, 20);
+        var notPicked = _layers.NewFloor(type, 40);
+        var shorter = _layers.NewFloor(type, 60, 8);
+        _layers.Run(nameof(cFrameWall));
+        Selection.AddPick(picked.Id, shorter.Id);
+
+        Assert.Equal(Result.Succeeded, _layers.Run(nameof(cCopyFrame)));
+
+        Assert.Equal(8, Assert.Single(TotalFrameUtils.GetTotalFramesFromElement(picked)).GetAllFrameBeams(Doc).Count);
+        Assert.Empty(TotalFrameUtils.GetTotalFramesFromElement(notPicked));
+        Assert.Empty(TotalFrameUtils.GetTotalFramesFromElement(shorter));
+    }
+
+    [Fact]
+    public void ChangingAnOpeningToDefaultKeepsItsFrameStoredWithTheOpening()
+    {
+        FamilyInstance window = null;
+        _layers.FrameWall(null, wall => window = _layers.Insert(wall, BuiltInCategory.OST_Windows, 3));
+        Selection.AddPick(window.Id);
+
+        Assert.Equal(Result.Succeeded, Run(nameof(cChangeToDefaultOpening)));
+
+        var frame = Assert.Single(TotalFrameUtils.GetTotalFramesFromElement((HostObject)window.Host));
+        Assert.NotNull(FrameOpeningUtils.FindOpening(frame, window.UniqueId));
+        Assert.Empty(Selection.GetElementIds());
+    }
+
+    [Theory]
+    [InlineData(nameof(cDeleteFrame))]
+    [InlineData(nameof(cCopyFrame))]
+    [InlineData(nameof(cChangeToDefaultOpening))]
+    public void APickOfAnElementTheCommandRefusesThenEscCancelsItWithNothingChanged(string action)
+    {
+        _layers.Run(nameof(cFrameWall));
+        var beams = TotalFrameUtils.GetTotalFramesFromElement(_layers._floor).Single().GetAllFrameBeams(Doc).Select(x => x.Id).ToList();
+        Selection.SetElementIds(new ElementId[0]);
+        Selection.AddPick(Doc.Add(new Floor()).Id);
+
+        Assert.Equal(Result.Cancelled, Run(action));
+
+        Assert.Equal(beams, TotalFrameUtils.GetTotalFramesFromElement(_layers._floor).Single().GetAllFrameBeams(Doc).Select(x => x.Id));
+    }
+}
