@@ -33,6 +33,7 @@ using GarveDex.Revit.FramingExtensions4D.Classes.Views.MakeshiftAssembly;
 using GarveDex.Revit.FramingExtensions4D.SortMark.BuisnessLogic;
 using GarveDex.Revit.FramingExtensions4D.SortMark.BuisnessLogic.BatchNumbering;
 using GarveDex.Revit.FramingExtensions4D.SortMark.Dto;
+using GarveDex.Revit.FramingExtensions4D.Classes.Analysis.Frame.Groups;
 
 namespace GarveDex.Revit.FloorPlus
 {
@@ -211,6 +212,9 @@ namespace GarveDex.Revit.FloorPlus
                     case nameof(cDeleteFrame): result = new MultiHostFramingService(uiDoc).PromptToDeleteFrames(); break;
                     case nameof(cCopyFrame): result = SimilarHostUpdater.PromptToCopyToPickedHosts(uiDoc, TransactionName); break;
                     case nameof(cFrameWallProfile): result = new MultiHostFramingService(uiDoc).FrameLayers(FrameLayerType.Frame); break;
+                    case nameof(cCopyFrameFromGroupToGroups): result = GroupFramesService.PromptToCopyToOtherInstances(uiDoc, TransactionName); break;
+                    case nameof(cDeleteFramesInGroups): result = GroupFramesService.PromptToDeleteInAllInstances(uiDoc); break;
+                    case nameof(Commands.Modify.cModifyStructuralFramings): result = MultiHostMiscServices.ModifyMultipleFrames(uiDoc); break;
                     case "cShowAddModifyElementsFloatingMenu": result = ShowMenu(AddModifyElementsViewModel.Disposed, () => new AddModifyElementsViewModel(UiApp)); break;
                 }
             }

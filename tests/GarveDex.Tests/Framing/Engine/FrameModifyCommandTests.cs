@@ -82,10 +82,38 @@ public class FrameModifyCommandTests : IDisposable
         Assert.Empty(Selection.GetElementIds());
     }
 
+    [Fact]
+    public void AGroupsFramesAreCopiedToTheSameHostsOfItsOtherInstancesAndDeletedFromAllOfThem()
+    {
+        var groupType = Doc.Add(new Element());
+        Floor InGroup(Floor floor, ElementId typeId)
+        {
+            var group = new Group();
+            group.SetTypeId(typeId);
+            floor.GroupId = Doc.Add(group).Id;
+            return floor;
+        }
+        var type = (FloorType)Doc.GetElement(_layers._floor.GetTypeId());
+        InGroup(_layers._floor, groupType.Id);
+        var copy = InGroup(_layers.NewFloor(type, 20), groupType.Id);
+        var otherGroup = InGroup(_layers.NewFloor(type, 40), Doc.Add(new Element()).Id);
+        _layers.Run(nameof(cFrameWall), TaskDialogResult.Yes);
+
+        Assert.Equal(Result.Succeeded, _layers.Run(nameof(cCopyFrameFromGroupToGroups)));
+        Assert.Equal(8, Assert.Single(TotalFrameUtils.GetTotalFramesFromElement(copy)).GetAllFrameBeams(Doc).Count);
+        Assert.Empty(TotalFrameUtils.GetTotalFramesFromElement(otherGroup));
+
+        Assert.Equal(Result.Succeeded, _layers.Run(nameof(cDeleteFramesInGroups)));
+        Assert.Empty(TotalFrameUtils.GetTotalFramesFromElement(_layers._floor));
+        Assert.Empty(TotalFrameUtils.GetTotalFramesFromElement(copy));
+        Assert.Empty(Doc.Elements.OfType<FamilyInstance>());
+    }
+
     [Theory]
     [InlineData(nameof(cDeleteFrame))]
     [InlineData(nameof(cCopyFrame))]
     [InlineData(nameof(cChangeToDefaultOpening))]
+    [InlineData(nameof(cCopyFrameFromGroupToGroups))]
     public void APickOfAnElementTheCommandRefusesThenEscCancelsItWithNothingChanged(string action)
     {
         _layers.Run(nameof(cFrameWall));

@@ -429,13 +429,15 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices
         public Result PromptToDeleteFrames()
         {
             var hosts = FramedHostObjectSelectionManager.GetHostsAndFramesFromStudOrHost(_doc, _uiDoc, "");
-            foreach (var host in hosts)
-            {
-                WallAndFrames.Get(host.FrameHost).Frames.ForEach(x => x.DeleteFrameFrom(host.FrameHost));
-                TotalFrameUtils.DeleteEntity(host.FrameHost);
-            }
-
+            hosts.ForEach(x => DeleteFrames(x.FrameHost));
             return hosts.Any() ? Result.Succeeded : Result.Cancelled;
+        }
+
+        /// <summary>Deletes the host's frames: their elements and the frames stored on it.</summary>
+        public static void DeleteFrames(FramingHost frameHost)
+        {
+            WallAndFrames.Get(frameHost).Frames.ForEach(x => x.DeleteFrameFrom(frameHost));
+            TotalFrameUtils.DeleteEntity(frameHost);
         }
     }
     public class FramingConfigurationsShower
