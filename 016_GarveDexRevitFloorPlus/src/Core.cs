@@ -215,6 +215,8 @@ namespace GarveDex.Revit.FloorPlus
                     case nameof(cCopyFrameFromGroupToGroups): result = GroupFramesService.PromptToCopyToOtherInstances(uiDoc, TransactionName); break;
                     case nameof(cDeleteFramesInGroups): result = GroupFramesService.PromptToDeleteInAllInstances(uiDoc); break;
                     case nameof(Commands.Modify.cModifyStructuralFramings): result = MultiHostMiscServices.ModifyMultipleFrames(uiDoc); break;
+                    case nameof(cModifyMultiOpening): result = new GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Opening.OpeningModifyer(uiDoc).PromptToChangeOpeningsParameters(); break;
+                    case nameof(cModifyCeilings): result = MultiHostMiscServices.ModifyCeilings(uiDoc); break;
                     case "cShowAddModifyElementsFloatingMenu": result = ShowMenu(AddModifyElementsViewModel.Disposed, () => new AddModifyElementsViewModel(UiApp)); break;
                 }
             }

@@ -114,6 +114,8 @@ public class FrameModifyCommandTests : IDisposable
     [InlineData(nameof(cCopyFrame))]
     [InlineData(nameof(cChangeToDefaultOpening))]
     [InlineData(nameof(cCopyFrameFromGroupToGroups))]
+    [InlineData(nameof(cModifyMultiOpening))]
+    [InlineData(nameof(cModifyCeilings))]
     public void APickOfAnElementTheCommandRefusesThenEscCancelsItWithNothingChanged(string action)
     {
         _layers.Run(nameof(cFrameWall));

@@ -1,3 +1,6 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Runtime.CompilerServices;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.OpeningModel.Configurations;
@@ -7,6 +10,7 @@ using GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices.ApplyCo
 using GarveDex.Revit.FramingExtensions4D.Classes.Framing.Update;
 using GarveDex.Revit.FramingExtensions4D.Classes.Selection;
 using GarveDex.Revit.FramingExtensions4D.Forms;
+using GarveDex.ElementUtils;
 
 namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Opening
 {
@@ -42,6 +46,49 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Opening
                 window.WPF.PersistOpeningFromModifyOpeningConfigs(doc);
                 new OpeningSettingApplyer(doc, frame).Apply(opening, openingConfig);
                 FramingUpdater.GetUpdaterForFrame(wallAndFrame.FrameHost, frame).UpdateFrame(frame);
+            }).Show();
+            return Result.Succeeded;
+        }
+
+        /// <summary>
+        /// The openings that the user picks one by one (doors and windows of framed hosts, or frame elements of their
+        /// framing) until Esc: the opening window shows the settings of the first that has any, and OK (or apply) takes
+        /// them into every picked opening and updates their frames. Cancelled where no picked opening has settings.
+        /// </summary>
+        public Result PromptToChangeOpeningsParameters()
+        {
+            GLOBAL_SETTINGS.GlobalBeamsCache = DefaultSettingsUtilities.InitMaterialClassTypes(_uiDoc.Document, true);
+            var picked = new List<(WallAndFrames Host, FrameOpening Opening)>();
+            while (true)
+            {
+                FramedHostObjectSelectionManager.GetSingleOpeningAndFrame(_uiDoc, out var openingUid, out var wallAndFrames,
+                    checkMiddleFrame: true, checkForOpeningOnly: false, checkForFrame: true);
+                SelectionUtils.ClearSelection(_uiDoc);
+                if (wallAndFrames == null)
+                    break;
+                var opening = FrameOpeningUtils.FindOpening(wallAndFrames.Frames.FirstOrDefault(), openingUid);
+                if (opening?.OpeningSettings is FrameInfoOpeningConfig && picked.All(x => x.Opening.OpeningInfo?.OpeningUID != openingUid))
+                    picked.Add((wallAndFrames, opening));
+            }
+
+            return picked.Count == 0 ? Result.Cancelled : ShowOpeningsWindow(picked, GLOBAL_SETTINGS.GlobalBeamsCache);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private Result ShowOpeningsWindow(List<(WallAndFrames Host, FrameOpening Opening)> picked, BeamTypesCahce beamCache)
+        {
+            var doc = _uiDoc.Document;
+            var openingConfig = (FrameInfoOpeningConfig)picked[0].Opening.OpeningSettings;
+            var window = new MainWindow(GLOBAL_STATE.FRAME_HOST_TYPE, MainWindowType.Other);
+            window.Init(openingConfig, picked[0].Host.Frames[0], doc, beamCache);
+            new ModifyOpeningApplyManager(window, _uiDoc, OpeningOpeningJoinType.Invalid, openingConfig.OpeningType, () =>
+            {
+                window.WPF.PersistOpeningFromModifyOpeningConfigs(doc);
+                foreach (var (host, opening) in picked)
+                {
+                    new OpeningSettingApplyer(doc, host.Frames[0]).Apply(opening, openingConfig);
+                    FramingUpdater.GetUpdaterForFrame(host.FrameHost, host.Frames[0]).UpdateFrame(host.Frames[0]);
+                }
             }).Show();
             return Result.Succeeded;
         }

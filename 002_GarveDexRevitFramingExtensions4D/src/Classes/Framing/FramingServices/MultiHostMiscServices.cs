@@ -409,7 +409,7 @@ public static class MultiHostMiscServices
 
     private static Result PromptToChangeFramingParameters(FramingHost frameHost,
         TotalFrame frame, BeamTypesCahce beamCache, BeamTypesCahce globalDetails,
-        Element selectedElement)
+        Element selectedElement, List<TotalFrame> frames = null)
     {
         if (frameHost?.DirectFrameHost != null && frame != null && frame.CommonWallFrameInfo != null)
         {
@@ -428,7 +428,7 @@ public static class MultiHostMiscServices
             Ga4TrackerHelper.AttachGATrakcingToWindow(frameConfigurator);
             var modifyFrameApplyManager = new ModifyFrameApplyManager(frameConfigurator,
                 new UIApplication(frameHost.Document.Application),
-                new List<TotalFrame>() { frame });
+                frames ?? new List<TotalFrame>() { frame });
             modifyFrameApplyManager.Show();
         }
 
@@ -768,5 +768,30 @@ public static class MultiHostMiscServices
         public string ModifyAdditionalStud;
         public string ModifyAdditionalSupportStud;
         public string ModifyAdditionalHorizontal;
+    }
+
+    /// <summary>
+    /// The frames of the framed ceilings selected (else picked), the main frame of each, are changed together in the
+    /// frame window, which shows the first, as <see cref="ModifyFrame(UIDocument)"/> does for a frame element's frame.
+    /// </summary>
+    public static Result ModifyCeilings(UIDocument uiDoc)
+    {
+        var filter = new GarveDex.ElementUtils.SelectionFilter.ElementCategoryFilter(new[] { BuiltInCategory.OST_Ceilings }, false,
+            e => e is HostObject && TotalFrameUtils.GetLayerFramesInfo(TotalFrameUtils.GetFramesMap(e)).Layers.Any());
+        var ceilings = FramedHostObjectSelectionManager.GetHostObjectsFromSelection(uiDoc, filter);
+        if (ceilings.Count == 0)
+            ceilings = SelectionUtils.PromptUserToSelectInModelMultiEscape(uiDoc, ObjectType.Element, filter, string.Empty).OfType<HostObject>().ToList();
+        SelectionUtils.ClearSelection(uiDoc);
+        var hosts = ceilings.Select(x => new FramingHost(x)).ToList();
+        var frames = hosts.Select(TotalFrameUtils.GetMainFrame).ToList();
+        var changed = frames.FindIndex(x => x?.LayerInfo?.MainLayer == null);
+        if (changed >= 0)
+            FrameActionUtils.FrameHostStructureChanged(hosts[changed]);
+        if (hosts.Count == 0 || changed >= 0)
+            return Result.Cancelled;
+
+        GLOBAL_SETTINGS.GlobalBeamsCache = DefaultSettingsUtilities.InitMaterialClassTypes(uiDoc.Document, true);
+        return PromptToChangeFramingParameters(hosts[0], frames[0], GLOBAL_SETTINGS.GlobalBeamsCache,
+            DefaultSettingsUtilities.InitMaterialClassTypes(uiDoc.Document), ceilings[0], frames);
     }
 }
