@@ -217,6 +217,7 @@ namespace GarveDex.Revit.FloorPlus
                     case nameof(Commands.Modify.cModifyStructuralFramings): result = MultiHostMiscServices.ModifyMultipleFrames(uiDoc); break;
                     case nameof(cModifyMultiOpening): result = new GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Opening.OpeningModifyer(uiDoc).PromptToChangeOpeningsParameters(); break;
                     case nameof(cModifyCeilings): result = MultiHostMiscServices.ModifyCeilings(uiDoc); break;
+                    case nameof(cCheckWallFramings): GarveDex.Revit.FramingExtensions4D.Classes.Validation.FrameHost.View.CheckWallFramingsForm.ShowCheck(uiDoc.Document); result = Result.Succeeded; break;
                     case "cShowAddModifyElementsFloatingMenu": result = ShowMenu(AddModifyElementsViewModel.Disposed, () => new AddModifyElementsViewModel(UiApp)); break;
                 }
             }

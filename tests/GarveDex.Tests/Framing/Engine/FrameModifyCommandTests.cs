@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
@@ -7,6 +8,7 @@ using GarveDex.Revit.FloorPlus;
 using GarveDex.Revit.FloorPlus.Commands;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Opening;
+using GarveDex.Revit.FramingExtensions4D.Classes.Validation.FrameHost.View;
 using Xunit;
 
 namespace GarveDex.Tests.Framing.Engine;
@@ -107,6 +109,29 @@ public class FrameModifyCommandTests : IDisposable
         Assert.Empty(TotalFrameUtils.GetTotalFramesFromElement(_layers._floor));
         Assert.Empty(TotalFrameUtils.GetTotalFramesFromElement(copy));
         Assert.Empty(Doc.Elements.OfType<FamilyInstance>());
+    }
+
+    [Fact]
+    public void TheCheckWindowListsTheFramedHostsWhoseFramedLayerChangedInTheirType()
+    {
+        _layers.Run(nameof(cFrameWall));
+        Assert.Equal(Result.Succeeded, Run(nameof(cCheckWallFramings)));
+        var window = System.Windows.Forms.Application.OpenForms.OfType<CheckWallFramingsForm>().Single();
+        var rows = window.Controls.OfType<System.Windows.Forms.ListView>().Single().Items;
+        try
+        {
+            Assert.Empty(rows);
+            ((FloorType)Doc.GetElement(_layers._floor.GetTypeId())).SetCompoundStructure(CompoundStructure.CreateSimpleCompoundStructure(
+                new List<CompoundStructureLayer> { new(0.1, MaterialFunctionAssignment.None, ElementId.InvalidElementId), new(0.7, MaterialFunctionAssignment.Structure, ElementId.InvalidElementId) }));
+
+            CheckWallFramingsForm.RefreshWallframingsForm(Doc);
+
+            Assert.Equal(_layers._floor.Id.ToString(), Assert.Single(rows.Cast<System.Windows.Forms.ListViewItem>()).Text);
+        }
+        finally
+        {
+            window.Close();
+        }
     }
 
     [Theory]

@@ -1,15 +1,83 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows.Forms;
 using Autodesk.Revit.DB;
+using GarveDex.CompoundStructureExtensions.Classes;
+using GarveDex.ElementUtils;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses;
+using GarveDex.Revit.FramingExtensions4D.Classes.Utils;
 
 namespace GarveDex.Revit.FramingExtensions4D.Classes.Validation.FrameHost.View
 {
     /// <summary>
-    /// The window that lists the checks of the frames (cCheckWallFramings), refreshed after framing where it is open.
-    /// This build does not hold the window, so none is ever open and there is nothing to refresh.
+    /// The window of the frames' check (cCheckWallFramings): the framed hosts whose frame no longer fits the host, a
+    /// frame's layer being gone from the host type or changed (its index, function or width), one row a frame. It stays
+    /// open beside the model and is refreshed after framing.
     /// </summary>
-    public static class CheckWallFramingsForm
+    public class CheckWallFramingsForm : Form
     {
+        private static CheckWallFramingsForm _open;
+        private readonly Document _doc;
+        private readonly ListView _rows = new ListView { Dock = DockStyle.Fill, View = System.Windows.Forms.View.Details, FullRowSelect = true };
+
+        private CheckWallFramingsForm(Document doc)
+        {
+            _doc = doc;
+            Text = FramingLocalizationUtils.GetString("cCheckWallFramings");
+            Width = 700;
+            Height = 400;
+            foreach (var column in new[] { "Id", "Name", "Category", "Message" })
+                _rows.Columns.Add(column, column == "Message" ? 350 : 100);
+            Controls.Add(_rows);
+            Fill();
+        }
+
+        /// <summary>The frames of the document's framed hosts that no longer fit their host.</summary>
+        public static List<IValidationResultBase> Check(Document doc)
+        {
+            var results = new List<IValidationResultBase>();
+            foreach (var host in new FilteredElementCollector(doc).OfClass(typeof(HostObject)).OfType<HostObject>())
+            {
+                var layers = HostObjectUtilities.GetHostObjectType(host)?.GetCompoundStructure()?.GetLayers();
+                foreach (var frame in TotalFrameUtils.GetTotalFramesFromElement(host))
+                {
+                    var index = frame.LayerInfo?.MainLayer?.LayerIndex ?? -1;
+                    if (layers == null || index < 0 || index >= layers.Count ||
+                        !frame.LayerInfo.MainLayer.EqualsTo(new CompoundStructureLayerInfo { Layer = layers[index], LayerIndex = index }))
+                    {
+                        results.Add(new FrameHostValidationResult
+                        {
+                            Element = host,
+                            Category = host.Category?.Name,
+                            Message = FramingLocalizationUtils.GetString("messageFrameHostStructureChanged")
+                        });
+                    }
+                }
+            }
+
+            return results;
+        }
+
+        /// <summary>Shows the window with the document's check, in place of one open already.</summary>
+        public static void ShowCheck(Document doc)
+        {
+            _open?.Close();
+            _open = new CheckWallFramingsForm(doc);
+            _open.Show();
+        }
+
+        /// <summary>Checks the document again where the window is open on it.</summary>
         public static void RefreshWallframingsForm(Document doc)
         {
+            if (_open != null && !_open.IsDisposed && _open._doc == doc)
+                _open.Fill();
+        }
+
+        private void Fill()
+        {
+            _rows.Items.Clear();
+            foreach (var result in Check(_doc))
+                _rows.Items.Add(new ListViewItem(new[] { result.ElementId, result.ElementName, result.Category, result.Message }) { Tag = result });
         }
     }
 }
