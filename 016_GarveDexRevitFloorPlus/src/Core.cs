@@ -218,6 +218,8 @@ namespace GarveDex.Revit.FloorPlus
                     case nameof(cModifyMultiOpening): result = new GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Opening.OpeningModifyer(uiDoc).PromptToChangeOpeningsParameters(); break;
                     case nameof(cModifyCeilings): result = MultiHostMiscServices.ModifyCeilings(uiDoc); break;
                     case nameof(cCheckWallFramings): GarveDex.Revit.FramingExtensions4D.Classes.Validation.FrameHost.View.CheckWallFramingsForm.ShowCheck(uiDoc.Document); result = Result.Succeeded; break;
+                    case nameof(cWPFDefaultOptions): result = GarveDex.Revit.FramingExtensions4D.Forms.DefaultOptionsForm.ShowDefaultOptions(uiDoc.Document); break;
+                    case nameof(cWallLink): result = GarveDex.Revit.FramingExtensions4D.Forms.HostLink.HostLinkSettingsShower.Show(uiDoc.Document, TransactionName); break;
                     case "cShowAddModifyElementsFloatingMenu": result = ShowMenu(AddModifyElementsViewModel.Disposed, () => new AddModifyElementsViewModel(UiApp)); break;
                 }
             }

@@ -9,6 +9,10 @@ using GarveDex.Revit.FloorPlus.Commands;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Opening;
 using GarveDex.Revit.FramingExtensions4D.Classes.Validation.FrameHost.View;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel;
+using GarveDex.Revit.FramingExtensions4D.Forms;
+using GarveDex.Revit.FramingExtensions4D.Forms.RP;
+using GarveDex.Tests.SortAndCope;
 using Xunit;
 
 namespace GarveDex.Tests.Framing.Engine;
@@ -132,6 +136,22 @@ public class FrameModifyCommandTests : IDisposable
         {
             window.Close();
         }
+    }
+
+    [Fact]
+    public void TheDefaultOptionsAreStoredAsTheToolsSettingsWithTheValuesTheUserEntered()
+    {
+        using (CopingModel.Answer(form => form is DefaultOptionsForm, form =>
+               {
+                   var rows = form.Controls.OfType<System.Windows.Forms.DataGridView>().Single().Rows.Cast<System.Windows.Forms.DataGridViewRow>();
+                   rows.Single(x => ((RuleParameterExtended)x.Tag).Name == "ruleMinimalNoggingCutLength").Cells[1].Value = "304.8";
+                   form.DialogResult = System.Windows.Forms.DialogResult.OK;
+               }))
+        {
+            Assert.Equal(Result.Succeeded, Run(nameof(cWPFDefaultOptions)));
+        }
+
+        Assert.Equal(1.0, ToolSettings.GetConfig(null).MinimalNoggingCutLength!.Value, 6);
     }
 
     [Theory]
