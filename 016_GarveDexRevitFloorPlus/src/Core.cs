@@ -220,6 +220,7 @@ namespace GarveDex.Revit.FloorPlus
                     case nameof(cCheckWallFramings): GarveDex.Revit.FramingExtensions4D.Classes.Validation.FrameHost.View.CheckWallFramingsForm.ShowCheck(uiDoc.Document); result = Result.Succeeded; break;
                     case nameof(cWPFDefaultOptions): result = GarveDex.Revit.FramingExtensions4D.Forms.DefaultOptionsForm.ShowDefaultOptions(uiDoc.Document); break;
                     case nameof(cWallLink): result = GarveDex.Revit.FramingExtensions4D.Forms.HostLink.HostLinkSettingsShower.Show(uiDoc.Document, TransactionName); break;
+                    case nameof(cCheckCustomConnections): result = GarveDex.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.Controlers.CustomConnectionsChecker.ShowCheck(uiDoc.Document, TransactionName); break;
                     case "cShowAddModifyElementsFloatingMenu": result = ShowMenu(AddModifyElementsViewModel.Disposed, () => new AddModifyElementsViewModel(UiApp)); break;
                 }
             }

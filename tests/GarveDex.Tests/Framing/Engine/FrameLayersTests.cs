@@ -78,7 +78,7 @@ public class FrameLayersTests : IDisposable
         File.WriteAllText(HostObjectAttrbutesAndLayerInfo.GetLinksPath(), Serializer.SerializeXml(_links));
     }
 
-    private static void Configuration(string name, ConfigurationType kind, string typeUid, Action<FrameConfigurationInfo> more = null)
+    internal static void Configuration(string name, ConfigurationType kind, string typeUid, Action<FrameConfigurationInfo> more = null)
     {
         var config = new FrameConfigurationInfo();
         config.DefaultCommonFramingSettings.ConfigType = kind;

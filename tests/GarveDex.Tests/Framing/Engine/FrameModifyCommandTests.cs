@@ -13,6 +13,10 @@ using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewM
 using GarveDex.Revit.FramingExtensions4D.Forms;
 using GarveDex.Revit.FramingExtensions4D.Forms.RP;
 using GarveDex.Tests.SortAndCope;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Config;
+using GarveDex.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.Model;
+using GarveDex.Revit.FramingExtensions4D.Classes.XmlConfigurations;
+using CacheManager = GarveDex.Revit.FramingExtensions4D.Classes.Cache.GlobalCache.CacheManager;
 using Xunit;
 
 namespace GarveDex.Tests.Framing.Engine;
@@ -152,6 +156,27 @@ public class FrameModifyCommandTests : IDisposable
         }
 
         Assert.Equal(1.0, ToolSettings.GetConfig(null).MinimalNoggingCutLength!.Value, 6);
+    }
+
+    [Fact]
+    public void TheCustomConnectionsCheckNamesTheConfigurationsWhoseConnectionTypeTheDocumentLacks()
+    {
+        void WithConnectionOf(string name, string typeUid) => FrameLayersTests.Configuration(name, ConfigurationType.Wood, typeUid, c =>
+            c.DefaultWallFrame.FConnectionConfig.CustomConnection = new CustomConnectionBase
+            {
+                OverrideTypeUID = typeUid,
+                Definition = { Items = { new CustomJoinItem { JoinItemDefinition = new JoinItemDefinition { Count = 1, Width = 0.2 } } } }
+            });
+        WithConnectionOf("Lacking", "missing");
+        WithConnectionOf("Having", Doc.GetElement(_layers._floor.GetTypeId()).UniqueId);
+        CacheManager.Remove<WallPlusConfigRepository>();
+
+        var (result, shown) = CopingModel.Shown(() => Run(nameof(cCheckCustomConnections)));
+
+        Assert.Equal(Result.Succeeded, result);
+        Assert.Contains("Lacking: ", shown);
+        Assert.DoesNotContain("Having", shown);
+        Assert.DoesNotContain("Floor", shown);
     }
 
     [Theory]
