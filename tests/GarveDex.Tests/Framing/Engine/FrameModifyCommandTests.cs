@@ -7,17 +7,17 @@ using Autodesk.Revit.UI.Selection;
 using GarveDex.Revit.FloorPlus;
 using GarveDex.Revit.FloorPlus.Commands;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses;
-using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Opening;
-using GarveDex.Revit.FramingExtensions4D.Classes.Validation.FrameHost.View;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Config;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Opening;
+using GarveDex.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.Model;
+using GarveDex.Revit.FramingExtensions4D.Classes.Validation.FrameHost.View;
+using GarveDex.Revit.FramingExtensions4D.Classes.XmlConfigurations;
 using GarveDex.Revit.FramingExtensions4D.Forms;
 using GarveDex.Revit.FramingExtensions4D.Forms.RP;
 using GarveDex.Tests.SortAndCope;
-using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Config;
-using GarveDex.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.Model;
-using GarveDex.Revit.FramingExtensions4D.Classes.XmlConfigurations;
-using CacheManager = GarveDex.Revit.FramingExtensions4D.Classes.Cache.GlobalCache.CacheManager;
 using Xunit;
+using CacheManager = GarveDex.Revit.FramingExtensions4D.Classes.Cache.GlobalCache.CacheManager;
 
 namespace GarveDex.Tests.Framing.Engine;
 
