@@ -44,6 +44,7 @@ using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.AdditionalElement;
 using GarveDex.Revit.FloorPlus.FramingAssemblies;
 using GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.AssemblyPartialUpdate;
 using GarveDex.Revit.Extentions.PartAssembly;
+using GarveDex.Revit.FramingExtensions4D.Classes.Analysis.Frame.Groups;
 
 namespace GarveDex.Revit.FloorPlus
 {
@@ -286,6 +287,21 @@ namespace GarveDex.Revit.FloorPlus
                     case nameof(Commands.Assembly.cShowPartAssemblyFloatingMenu): result = ShowMenu(PartAssemblyViewModel.Disposed, () => new PartAssemblyViewModel()); break;
                     case nameof(cCreateAssemblyFromSimilarHosts): GlobalTransaction.CommitOnlyTransaction(); result = FrameAssemblyCreator.Create(UiApp).CreateAssemblyFromSimilarHosts(); break;
                     case nameof(cShowAssemblies): result = FramingAssemblyTools.ShowAssemblies(uiDoc); break;
+                    case nameof(Commands.Modify.cModifyMultipleFrames): result = MultiHostMiscServices.ModifyMultipleFrames(uiDoc); break;
+                    case nameof(Commands.Modify.cModifyStructuralConnections): result = MultiHostMiscServices.ModifyMultipleConnections(uiDoc); break;
+                    case nameof(cChangeToDefaultOpening): result = new GarveDex.Revit.FramingExtensions4D.Classes.DefaultFrameSettignsApplyer(uiDoc).ChangeOpeningToDefault(); break;
+                    case nameof(cDeleteFrame): result = new MultiHostFramingService(uiDoc).PromptToDeleteFrames(); break;
+                    case nameof(cCopyFrame): result = SimilarHostUpdater.PromptToCopyToPickedHosts(uiDoc, TransactionName); break;
+                    case nameof(cFrameWallProfile): result = new MultiHostFramingService(uiDoc).FrameLayers(FrameLayerType.Frame); break;
+                    case nameof(cCopyFrameFromGroupToGroups): result = GroupFramesService.PromptToCopyToOtherInstances(uiDoc, TransactionName); break;
+                    case nameof(cDeleteFramesInGroups): result = GroupFramesService.PromptToDeleteInAllInstances(uiDoc); break;
+                    case nameof(Commands.Modify.cModifyStructuralFramings): result = MultiHostMiscServices.ModifyMultipleFrames(uiDoc); break;
+                    case nameof(cModifyMultiOpening): result = new GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Opening.OpeningModifyer(uiDoc).PromptToChangeOpeningsParameters(); break;
+                    case nameof(cModifyCeilings): result = MultiHostMiscServices.ModifyCeilings(uiDoc); break;
+                    case nameof(cCheckWallFramings): GarveDex.Revit.FramingExtensions4D.Classes.Validation.FrameHost.View.CheckWallFramingsForm.ShowCheck(uiDoc.Document); result = Result.Succeeded; break;
+                    case nameof(cWPFDefaultOptions): result = GarveDex.Revit.FramingExtensions4D.Forms.DefaultOptionsForm.ShowDefaultOptions(uiDoc.Document); break;
+                    case nameof(cWallLink): result = GarveDex.Revit.FramingExtensions4D.Forms.HostLink.HostLinkSettingsShower.Show(uiDoc.Document, TransactionName); break;
+                    case nameof(cCheckCustomConnections): result = GarveDex.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.Controlers.CustomConnectionsChecker.ShowCheck(uiDoc.Document, TransactionName); break;
                     case "cShowAddModifyElementsFloatingMenu": result = ShowMenu(AddModifyElementsViewModel.Disposed, () => new AddModifyElementsViewModel(UiApp)); break;
                 }
             }

@@ -421,6 +421,24 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices
             }
             return false;
         }
+
+        /// <summary>
+        /// Deletes the frames of the framed hosts selected (else picked), or of the hosts of the frame elements
+        /// selected: the frames' elements and the frames stored on the hosts, as reframing anew does.
+        /// </summary>
+        public Result PromptToDeleteFrames()
+        {
+            var hosts = FramedHostObjectSelectionManager.GetHostsAndFramesFromStudOrHost(_doc, _uiDoc, "");
+            hosts.ForEach(x => DeleteFrames(x.FrameHost));
+            return hosts.Any() ? Result.Succeeded : Result.Cancelled;
+        }
+
+        /// <summary>Deletes the host's frames: their elements and the frames stored on it.</summary>
+        public static void DeleteFrames(FramingHost frameHost)
+        {
+            WallAndFrames.Get(frameHost).Frames.ForEach(x => x.DeleteFrameFrom(frameHost));
+            TotalFrameUtils.DeleteEntity(frameHost);
+        }
     }
     public class FramingConfigurationsShower
     {

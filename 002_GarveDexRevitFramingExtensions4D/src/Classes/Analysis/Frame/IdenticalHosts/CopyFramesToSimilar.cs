@@ -18,11 +18,12 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Analysis.Frame.IdenticalHos
     /// Copies the frames of a host to the hosts like it: of its kind and type, with a profile as long and as high, and
     /// its doors and windows as large at the same places along it. Each frame's elements are copied to the same place on
     /// the other host (moved and turned with it), and the frame is stored on that host with its copied elements and its
-    /// openings naming that host's inserts, in place of its frame of the same layer.
+    /// openings naming that host's inserts, in place of its frame of the same layer. Where the hosts are given
+    /// (<c>among</c>), only those of them that are like it.
     /// </summary>
     public static class CopyFramesToSimilar
     {
-        public static Result CopyToSimilar(WallAndFrames framesFrom, UIDocument uiDoc, string progressCaption, CopyFrameOptions options)
+        public static Result CopyToSimilar(WallAndFrames framesFrom, UIDocument uiDoc, string progressCaption, CopyFrameOptions options, ICollection<ElementId> among = null)
         {
             var source = framesFrom?.FrameHost;
             var from = source == null ? null : Profile(source);
@@ -34,7 +35,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Analysis.Frame.IdenticalHos
             var frames = options.AllLayers ? WallAndFrames.Get(source).Frames : framesFrom.Frames;
             var openings = Openings(source, from);
             Progress.SetStatus(progressCaption);
-            foreach (var (target, to, its) in Similar(source, from, openings))
+            foreach (var (target, to, its) in Similar(source, from, openings).Where(x => among?.Contains(x.Host.DirectFrameHost.Id) != false))
             {
                 frames.ForEach(frame => CopyFrame(frame, target, from, to, openings.Zip(its, (a, b) => (a.Insert.UniqueId, b.Insert.UniqueId)).ToList()));
             }
