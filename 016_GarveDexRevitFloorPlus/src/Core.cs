@@ -37,6 +37,7 @@ using GarveDex.CommonControls.Services;
 using GarveDex.Revit.FramingDimensioning.Plugin;
 using GarveDex.Revit.FramingExtensions4D.Classes.TrimExtend;
 using GarveDex.Revit.FramingExtensions4D.Classes.Split.StudSplit;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Details;
 
 namespace GarveDex.Revit.FloorPlus
 {
@@ -240,6 +241,13 @@ namespace GarveDex.Revit.FloorPlus
                     case nameof(cAutoSplitAllFramesNoggings): result = FrameAutoSplitter.AutoSplit(uiDoc, true, FrameAutoSplitter.SplitNoggings); break;
                     case nameof(cAutoSplitStud): result = FrameAutoSplitter.AutoSplit(uiDoc, false, FrameAutoSplitter.SplitStuds); break;
                     case nameof(cAutoSplitAllFramesStuds): result = FrameAutoSplitter.AutoSplit(uiDoc, true, FrameAutoSplitter.SplitStuds); break;
+                    case nameof(cDetailConfiguration): result = FrameDetailsConfigurationShower.Show(uiDoc.Document, TransactionName); break;
+                    case nameof(cAddDetailsWithConfiguration): result = new FrameDetailsService(uiDoc).PromptToAddDetails(TransactionName, false); break;
+                    case nameof(cModifyDetails): result = new FrameDetailsService(uiDoc).PromptToAddDetails(TransactionName, true); break;
+                    case nameof(cUpdateDetails): result = new FrameDetailsService(uiDoc).PromptToUpdateDetails(TransactionName); break;
+                    case nameof(cDeleteDetails): result = new FrameDetailsService(uiDoc).PromptToDeleteDetails(TransactionName); break;
+                    case nameof(cDeleteFrameDetails): result = new FrameDetailsService(uiDoc).PromptToDeleteFrameDetails(TransactionName); break;
+                    case nameof(Commands.Details.cAddExternalDetails): result = new FrameDetailsService(uiDoc).PromptToAddExternalDetails(TransactionName); break;
                     case "cShowAddModifyElementsFloatingMenu": result = ShowMenu(AddModifyElementsViewModel.Disposed, () => new AddModifyElementsViewModel(UiApp)); break;
                 }
             }

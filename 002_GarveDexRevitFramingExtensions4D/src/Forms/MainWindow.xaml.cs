@@ -288,5 +288,31 @@ namespace GarveDex.Revit.FramingExtensions4D.Forms
             ShowDialogTabs(new DefaultFrameInfoWPF(settings, frame, doc, FramingMode.Modify, this, _frameHostType,
                 FormShowReason.ModifyInstanceConfiguration, tabCaption, out _));
         }
+
+        /// <summary>
+        /// The frame details configurations in the configurations box, the one chosen in the details tabs of the
+        /// dialog; OK writes the tabs back to it and saves it by <paramref name="save"/>, then closes.
+        /// </summary>
+        public void InitDetailsConfigurationWindow(Document doc, BeamTypesCahce globalDetails, List<Classes.DataClasses.Details.FrameDetailsConfiguration> configurations,
+            Action<Classes.DataClasses.Details.FrameDetailsConfiguration> save)
+        {
+            ProjectDocument = doc;
+            cbConfigsA.ItemsSource = configurations;
+            cbConfigsA.DisplayMemberPath = nameof(IXmlConfigurationBase.ConfigurationName);
+            cbConfigsA.SelectionChanged += (sender, args) =>
+            {
+                if (cbConfigsA.SelectedItem is Classes.DataClasses.Details.FrameDetailsConfiguration configuration)
+                    ShowDialogTabs(new DefaultFrameInfoWPF(configuration, doc, globalDetails, this, _frameHostType, Classes.DataClasses.DefaultConfig.Config.ConfigurationType.NONE, null,
+                        GLOBAL_STATE.GetCurrentStructuralMaterialType()));
+            };
+            cbConfigsA.SelectedIndex = 0;
+            buttonOk.Click += (sender, args) =>
+            {
+                WPF?.UpdateDetails(doc);
+                if (WPF?.DetailsConfiguration != null)
+                    save(WPF.DetailsConfiguration);
+                Close();
+            };
+        }
     }
 }

@@ -74,7 +74,7 @@ public class ElementHost : ElementHostBase
     public override BuiltInCategory Category => (BuiltInCategory)(Element.Instance.Category?.Id.Value ?? (long)BuiltInCategory.INVALID);
 
     public override List<FaceAndTransfom> AllFaces =>
-        SolidUtilities.GetSolidsAndTransforms(Element.Instance)
+        SolidUtilities.GetSolidsAndTransforms(Element.Instance, new Options { ComputeReferences = true })
             .SelectMany(x => x.Solid.Faces.Cast<Face>().Select(f => new FaceAndTransfom(f, x.T) { Element = Element.Instance }))
             .ToList();
 
