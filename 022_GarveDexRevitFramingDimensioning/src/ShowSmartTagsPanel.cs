@@ -3,6 +3,7 @@ using Autodesk.Revit.UI;
 using GarveDex.Revit.FramingDimensioning.Plugin.Starts;
 using GarveDex.Revit.FramingExtensions4D;
 using GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.SmartTags;
+using GarveDex.Revit.SmartTags.ConfigWindows;
 
 namespace GarveDex.Revit.FramingDimensioning.Plugin
 {

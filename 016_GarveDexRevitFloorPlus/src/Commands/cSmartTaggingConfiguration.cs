@@ -1,3 +1,4 @@
+using GarveDex.Revit.SmartTags.ConfigWindows;
 using Autodesk.Revit.Attributes;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;

@@ -5,7 +5,7 @@ using System.Windows.Forms;
 using GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.SmartTags;
 using GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.VM;
 
-namespace GarveDex.Revit.FramingDimensioning.Plugin
+namespace GarveDex.Revit.SmartTags.ConfigWindows
 {
     /// <summary>
     /// The smart tags panel in its plainest form: the tagging configurations in a box, the one chosen's rules in a
