@@ -4,6 +4,7 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using Autodesk.Revit.UI.Selection;
 using GarveDex.ElementUtils;
+using ElementCategoryFilter = GarveDex.ElementUtils.SelectionFilter.ElementCategoryFilter;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Details.AdditionalDetails;
 using GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 using GarveDex.Revit.FramingExtensions4D.Classes.Mark;
@@ -96,12 +97,13 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Details
         /// </summary>
         public Result PromptToDeleteDetails(string caption)
         {
-            var filter = new RecordedDetailFilter(Doc);
+            var frames = AllFrames(Doc);
+            var filter = new ElementCategoryFilter(new BuiltInCategory[0], true, e => e is FamilyInstance && FrameRecording(frames, e.UniqueId) != null);
             var deleted = false;
             Element detail;
             while ((detail = SelectionUtils.PromptUserToSelectInModel(_uiDoc, ObjectType.Element, filter, caption, true)) != null)
             {
-                var frame = FindFrameRecording(Doc, detail.UniqueId);
+                var frame = FrameRecording(frames, detail.UniqueId);
                 foreach (var manager in Managers(frame))
                     manager.AdditionalDetails.Remove(detail.UniqueId);
                 Doc.Delete(detail.Id);
@@ -117,7 +119,9 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Details
         /// </summary>
         public Result PromptToAddExternalDetails(string caption)
         {
-            var filter = new ExternalDetailFilter(Doc);
+            var frames = AllFrames(Doc);
+            var filter = new ElementCategoryFilter(new BuiltInCategory[0], true, e => e is FamilyInstance { Location: LocationPoint }
+                && StudInfo.GetStudInfoFromElement(e) == null && FrameRecording(frames, e.UniqueId) == null);
             var details = SelectionUtils.GetElementsFromSelection(_uiDoc, filter);
             if (details.Count == 0)
             {
@@ -226,35 +230,12 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Details
             new[] { frame.DetailsOnHorizontalManager, frame.VerticalHoleManager, frame.DetailsOnStudsJoistsManager, frame.AdditionalDetailsManager, frame.AdditionalElementsManager }
                 .Where(x => x != null);
 
-        /// <summary>The frame of the document that records the detail; null where none does.</summary>
-        private static TotalFrame FindFrameRecording(Document doc, string uniqueId) =>
-            new FilteredElementCollector(doc).OfClass(typeof(HostObject)).Cast<HostObject>()
-                .SelectMany(x => x.GetTotalFramesFromElement())
-                .FirstOrDefault(x => Managers(x).Any(m => m.AdditionalDetails.Contains(uniqueId)));
+        /// <summary>The frames of the document's framed hosts.</summary>
+        private static List<TotalFrame> AllFrames(Document doc) =>
+            new FilteredElementCollector(doc).OfClass(typeof(HostObject)).Cast<HostObject>().SelectMany(x => x.GetTotalFramesFromElement()).ToList();
 
-        /// <summary>Allows the details that a frame records.</summary>
-        private class RecordedDetailFilter : ISelectionFilter
-        {
-            private readonly Document _doc;
-
-            public RecordedDetailFilter(Document doc) => _doc = doc;
-
-            public bool AllowElement(Element elem) => elem is FamilyInstance && FindFrameRecording(_doc, elem.UniqueId) != null;
-
-            public bool AllowReference(Reference reference, XYZ position) => false;
-        }
-
-        /// <summary>Allows a family instance placed at a point that is no frame element and that no frame records.</summary>
-        private class ExternalDetailFilter : ISelectionFilter
-        {
-            private readonly Document _doc;
-
-            public ExternalDetailFilter(Document doc) => _doc = doc;
-
-            public bool AllowElement(Element elem) => elem is FamilyInstance { Location: LocationPoint }
-                && StudInfo.GetStudInfoFromElement(elem) == null && FindFrameRecording(_doc, elem.UniqueId) == null;
-
-            public bool AllowReference(Reference reference, XYZ position) => false;
-        }
+        /// <summary>The frame that records the detail; null where none does.</summary>
+        private static TotalFrame FrameRecording(List<TotalFrame> frames, string uniqueId) =>
+            frames.FirstOrDefault(x => Managers(x).Any(m => m.AdditionalDetails.Contains(uniqueId)));
     }
 }
