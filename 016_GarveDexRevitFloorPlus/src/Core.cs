@@ -45,6 +45,7 @@ using GarveDex.Revit.FloorPlus.FramingAssemblies;
 using GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.AssemblyPartialUpdate;
 using GarveDex.Revit.Extentions.PartAssembly;
 using GarveDex.Revit.FramingExtensions4D.Classes.Analysis.Frame.Groups;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Details;
 
 namespace GarveDex.Revit.FloorPlus
 {
@@ -302,6 +303,13 @@ namespace GarveDex.Revit.FloorPlus
                     case nameof(cWPFDefaultOptions): result = GarveDex.Revit.FramingExtensions4D.Forms.DefaultOptionsForm.ShowDefaultOptions(uiDoc.Document); break;
                     case nameof(cWallLink): result = GarveDex.Revit.FramingExtensions4D.Forms.HostLink.HostLinkSettingsShower.Show(uiDoc.Document, TransactionName); break;
                     case nameof(cCheckCustomConnections): result = GarveDex.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.Controlers.CustomConnectionsChecker.ShowCheck(uiDoc.Document, TransactionName); break;
+                    case nameof(cDetailConfiguration): result = FrameDetailsConfigurationShower.Show(uiDoc.Document, TransactionName); break;
+                    case nameof(cAddDetailsWithConfiguration): result = new FrameDetailsService(uiDoc).PromptToAddDetails(TransactionName, false); break;
+                    case nameof(cModifyDetails): result = new FrameDetailsService(uiDoc).PromptToAddDetails(TransactionName, true); break;
+                    case nameof(cUpdateDetails): result = new FrameDetailsService(uiDoc).PromptToUpdateDetails(TransactionName); break;
+                    case nameof(cDeleteDetails): result = new FrameDetailsService(uiDoc).PromptToDeleteDetails(TransactionName); break;
+                    case nameof(cDeleteFrameDetails): result = new FrameDetailsService(uiDoc).PromptToDeleteFrameDetails(TransactionName); break;
+                    case nameof(Commands.Details.cAddExternalDetails): result = new FrameDetailsService(uiDoc).PromptToAddExternalDetails(TransactionName); break;
                     case "cShowAddModifyElementsFloatingMenu": result = ShowMenu(AddModifyElementsViewModel.Disposed, () => new AddModifyElementsViewModel(UiApp)); break;
                 }
             }
