@@ -5,6 +5,7 @@ namespace GarveDex.CommonControls.LoadFamilies
     /// <summary>
     /// One catalog row: display text, the Item it loads, and per-column read-only flags.
     /// </summary>
+    [XmlType(Namespace = "GarveDex.CommonControls")] // the framing tool's row of the same name derives from it
     public class MultiSelectItemModel<T>:SelectItemModel<T>
     {
         private string _displayName;
