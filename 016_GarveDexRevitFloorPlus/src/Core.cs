@@ -37,6 +37,7 @@ using GarveDex.CommonControls.Services;
 using GarveDex.Revit.FramingDimensioning.Plugin;
 using GarveDex.Revit.FramingExtensions4D.Classes.TrimExtend;
 using GarveDex.Revit.FramingExtensions4D.Classes.Split.StudSplit;
+using GarveDex.Revit.FramingExtensions4D.Classes.Mark.NumberingSetup.View;
 
 namespace GarveDex.Revit.FloorPlus
 {
@@ -241,6 +242,7 @@ namespace GarveDex.Revit.FloorPlus
                     case nameof(cAutoSplitStud): result = FrameAutoSplitter.AutoSplit(uiDoc, false, FrameAutoSplitter.SplitStuds); break;
                     case nameof(cAutoSplitAllFramesStuds): result = FrameAutoSplitter.AutoSplit(uiDoc, true, FrameAutoSplitter.SplitStuds); break;
                     case nameof(cMarkAllFramesByNumberingSetup): result = NumberingSetupMarker.MarkAllFrames(UiApp, NumberingSetupRepository.Load()); break;
+                    case nameof(cElementNumberingSetup): result = ShowNumberingSetup(); break;
                     case "cShowAddModifyElementsFloatingMenu": result = ShowMenu(AddModifyElementsViewModel.Disposed, () => new AddModifyElementsViewModel(UiApp)); break;
                 }
             }
@@ -294,6 +296,13 @@ namespace GarveDex.Revit.FloorPlus
             new GarveDex.CommonControls.LoadFamilies.OpenLoadFamilyRevitWindow(UiApp).Open();
             return Result.Succeeded;
         }
+
+        /// <summary>
+        /// Shows the numbering setup window and saves the setup on OK; a method of its own, so that compiling RunAction
+        /// loads no WPF type.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private Result ShowNumberingSetup() => NumberingSetupView.ShowSetup(UiApp, TransactionName);
 
         /// <summary>
         /// Shows the floating menu of the view model, where no menu of its kind is open (its view model's Disposed
