@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using Autodesk.Revit.DB;
 using GarveDex.ElementExtentions.StorageClasses.CNC.DataClasses;
+using GarveDex.ElementExtentions.StorageClasses.CNC.DataClasses.Connections;
 using GarveDex.ElementUtils.StorageClasses;
 using GarveDex.Geometry;
 
@@ -79,4 +80,27 @@ public partial class CNCElement : FamilyInstanceCurve
     public Line LenghtenedLine { get; set; }
 
     public Document Doc => InstanceElement?.Document;
+
+    /// <summary>
+    /// How this member meets the member that it was found from (CncElementUtils.GetIntersectingMembers).
+    /// </summary>
+    public CncConnectionType TypeOfConnection { get; set; }
+
+    /// <summary>
+    /// From the meeting point along the member whose end meets the other (along this member where no end meets).
+    /// </summary>
+    public XYZ VectorFromConnection { get; set; }
+
+    public bool IsIntersectingEndWithOther { get; set; }
+
+    public bool IsItersectingMidleWithMiddle { get; set; }
+
+    public bool ThisIntersectingMemberConnectsWithEndPoint { get; set; }
+
+    public bool HostMemberConnectsWithEndPoint { get; set; }
+
+    /// <summary>
+    /// The angle between the two members' curves.
+    /// </summary>
+    public double Slope { get; set; }
 }

@@ -4,7 +4,6 @@ using GarveDex.ElementUtils;
 using GarveDex.ElementUtils.StorageClasses;
 using GarveDex.Geometry;
 using GarveDex.Utilities;
-using GarveDex.ElementExtentions.FormCategories;
 using GarveDex.ElementExtentions.StorageClasses.CNC.DataClasses;
 using GarveDex.ElementExtentions.StorageClasses.CNC.DataClasses.Connections;
 using System.Linq;

@@ -38,6 +38,7 @@ using GarveDex.Revit.FramingDimensioning.Plugin;
 using GarveDex.Revit.FramingExtensions4D.Classes.TrimExtend;
 using GarveDex.Revit.FramingExtensions4D.Classes.Split.StudSplit;
 using GarveDex.Revit.FramingExtensions4D.Classes.Mark.NumberingSetup.View;
+using GarveDex.Revit.FloorPlus.FramingAssemblies;
 
 namespace GarveDex.Revit.FloorPlus
 {
@@ -243,6 +244,7 @@ namespace GarveDex.Revit.FloorPlus
                     case nameof(cAutoSplitAllFramesStuds): result = FrameAutoSplitter.AutoSplit(uiDoc, true, FrameAutoSplitter.SplitStuds); break;
                     case nameof(cMarkAllFramesByNumberingSetup): result = NumberingSetupMarker.MarkAllFrames(UiApp, NumberingSetupRepository.Load()); break;
                     case nameof(cElementNumberingSetup): result = ShowNumberingSetup(); break;
+                    case nameof(cWritePositionsForCNCMarking): result = CncMarkingPositionsWriter.WritePositions(uiDoc); break;
                     case "cShowAddModifyElementsFloatingMenu": result = ShowMenu(AddModifyElementsViewModel.Disposed, () => new AddModifyElementsViewModel(UiApp)); break;
                 }
             }

@@ -9,6 +9,7 @@ using GarveDex.CncUtils;
 using GarveDex.ElementUtils;
 using GarveDex.LoggingUtility;
 using GarveDex.Revit.Extentions;
+using GarveDex.Revit.FloorPlus.FramingAssemblies;
 using GarveDex.Revit.MenuBuilder.Sections;
 using System;
 using Ac.Mui.Resources;
