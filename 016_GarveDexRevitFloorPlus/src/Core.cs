@@ -46,6 +46,8 @@ using GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.AssemblyPartialUpdate;
 using GarveDex.Revit.Extentions.PartAssembly;
 using GarveDex.Revit.FramingExtensions4D.Classes.Analysis.Frame.Groups;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Details;
+using GarveDex.Revit.FramingExtensions4D.Classes.Mark.NumberingSetup.View;
+using GarveDex.Revit.FloorPlus.FramingAssemblies;
 
 namespace GarveDex.Revit.FloorPlus
 {
@@ -310,6 +312,9 @@ namespace GarveDex.Revit.FloorPlus
                     case nameof(cDeleteDetails): result = new FrameDetailsService(uiDoc).PromptToDeleteDetails(TransactionName); break;
                     case nameof(cDeleteFrameDetails): result = new FrameDetailsService(uiDoc).PromptToDeleteFrameDetails(TransactionName); break;
                     case nameof(Commands.Details.cAddExternalDetails): result = new FrameDetailsService(uiDoc).PromptToAddExternalDetails(TransactionName); break;
+                    case nameof(cMarkAllFramesByNumberingSetup): result = NumberingSetupMarker.MarkAllFrames(UiApp, NumberingSetupRepository.Load()); break;
+                    case nameof(cElementNumberingSetup): result = ShowNumberingSetup(); break;
+                    case nameof(cWritePositionsForCNCMarking): result = CncMarkingPositionsWriter.WritePositions(uiDoc); break;
                     case "cShowAddModifyElementsFloatingMenu": result = ShowMenu(AddModifyElementsViewModel.Disposed, () => new AddModifyElementsViewModel(UiApp)); break;
                 }
             }
@@ -363,6 +368,13 @@ namespace GarveDex.Revit.FloorPlus
             new GarveDex.CommonControls.LoadFamilies.OpenLoadFamilyRevitWindow(UiApp).Open();
             return Result.Succeeded;
         }
+
+        /// <summary>
+        /// Shows the numbering setup window and saves the setup on OK; a method of its own, so that compiling RunAction
+        /// loads no WPF type.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private Result ShowNumberingSetup() => NumberingSetupView.ShowSetup(UiApp, TransactionName);
 
         /// <summary>
         /// Shows the floating menu of the view model, where no menu of its kind is open (its view model's Disposed

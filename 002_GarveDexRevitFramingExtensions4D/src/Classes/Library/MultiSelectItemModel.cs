@@ -4,6 +4,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Library
     /// A row of the framing tool's selection lists: the catalog row of the common controls with one selection
     /// flag (the load flag) and the group it is shown under.
     /// </summary>
+    [System.Xml.Serialization.XmlType(Namespace = "GarveDex.Revit.FramingExtensions4D")] // the common controls' row of the same name is its base
     public class MultiSelectItemModel<T> : CommonControls.LoadFamilies.MultiSelectItemModel<T>
     {
         private string _groupName;
