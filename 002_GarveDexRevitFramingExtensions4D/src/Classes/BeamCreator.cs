@@ -28,5 +28,13 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes
         {
             return element.LookupParameter(BuildInPlaceParameterName)?.AsInteger() == 1;
         }
+
+        /// <summary>
+        /// True for a beam that the user pinned: an update leaves it where it stands.
+        /// </summary>
+        public static bool IsBeamLocked(FamilyInstance beam)
+        {
+            return beam?.Pinned == true;
+        }
     }
 }

@@ -234,5 +234,13 @@ namespace Autodesk.Revit.DB
         public static ChangeType GetChangeTypeElementAddition() => new ChangeType("ElementAddition");
 
         public static ChangeType GetChangeTypeAny() => new ChangeType("Any");
+
+        private bool _pinned;
+
+        public bool Pinned
+        {
+            get => _pinned;
+            set { var old = _pinned; _pinned = value; Changed(() => _pinned = old); }
+        }
     }
 }

@@ -42,6 +42,9 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses
             if (beam != null)
                 doc.Delete(beam.Id);
         }
+
+        /// <summary>Keeps the value under the key among the beam's settings, stored with the frame.</summary>
+        public void SetSetting(string key, object value) => SetSerializedSetting(key, value);
     }
 
     /// <summary>

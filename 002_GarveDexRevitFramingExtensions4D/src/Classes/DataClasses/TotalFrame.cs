@@ -510,5 +510,8 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses
         {
             return new FrameConfigurationData { ConfigurationName = CommonWallFrameInfo?.InitialConfigurationName ?? "", OpeningType = openingType };
         }
+
+        /// <summary>The width of the frame's layer (none where the frame has no layer).</summary>
+        public double GetCurrentLayerWidth() => LayerInfo?.GetCurrentLayerWidth() ?? 0;
     }
 }

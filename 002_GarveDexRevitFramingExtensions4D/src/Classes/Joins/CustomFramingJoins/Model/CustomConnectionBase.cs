@@ -34,6 +34,9 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.Mo
     public class CustomConnectionDefinition
     {
         public List<CustomJoinItem> Items { get; set; } = new List<CustomJoinItem>();
+
+        /// <summary>The number of beams that the items place.</summary>
+        public int GetTotalBeamCount() => Items?.Where(x => x.JoinItemDefinition != null).Sum(x => x.JoinItemDefinition.Count) ?? 0;
     }
 
     public class CustomJoinItem
