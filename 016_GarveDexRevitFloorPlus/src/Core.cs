@@ -205,6 +205,10 @@ namespace GarveDex.Revit.FloorPlus
                     case nameof(Commands.Modify.cModifyFrame): result = MultiHostMiscServices.ModifyFrame(uiDoc); break;
                     case nameof(cChangeFramingParametersDEBUG): result = MultiHostMiscServices.PromptToChangeFramingParameters(uiDoc); break;
                     case nameof(cChageWallJoinTParametersDEBUG): result = MultiHostMiscServices.PromptToChangeWallJoin(uiDoc); break;
+                    case nameof(Commands.Studs.cMoveStuds): result = MoveStudService.PromptToMoveStuds(uiDoc); break;
+                    case nameof(Commands.Studs.cRestoreMovedStuds): result = MoveStudService.PromptToRestoreMovedStuds(uiDoc); break;
+                    case nameof(cDeleteElements): result = DeleteStudService.PromptToDeleteStuds(uiDoc); break;
+                    case nameof(cRestoreDeletedElements): result = DeleteStudService.PromptToRestoreDeletedStuds(uiDoc); break;
                     case "cShowAddModifyElementsFloatingMenu": result = ShowMenu(AddModifyElementsViewModel.Disposed, () => new AddModifyElementsViewModel(UiApp)); break;
                 }
             }

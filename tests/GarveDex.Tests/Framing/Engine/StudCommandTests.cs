@@ -1,0 +1,111 @@
+using System.Linq;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.UI;
+using GarveDex.Revit.FloorPlus;
+using GarveDex.Revit.FloorPlus.Commands;
+using GarveDex.Revit.FloorPlus.Commands.Studs;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Profile;
+using GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
+using GarveDex.Revit.FramingExtensions4D.Classes.Framing.Studs.Services;
+using GarveDex.Revit.FramingExtensions4D.Classes.Profile;
+using GarveDex.Revit.FramingExtensions4D.Frame.Layers;
+using GarveDex.Tests.SortAndCope;
+using Xunit;
+
+namespace GarveDex.Tests.Framing.Engine;
+
+public class StudCommandTests
+{
+    private readonly CopingModel _model = new CopingModel();
+    private readonly Wall _wall;
+    private readonly FamilyInstance[] _studs;
+    private readonly FamilyInstance _plate;
+
+    /// <summary>A framed wall along X: 8 ft studs at 0, 2, 4, 6 and 8 over a bottom plate, all stored on its frame.</summary>
+    public StudCommandTests()
+    {
+        _wall = _model.Document.Add(new Wall { Location = new LocationCurve(Line.CreateBound(XYZ.Zero, new XYZ(10, 0, 0))) });
+        _studs = new[] { 0.0, 2, 4, 6, 8 }.Select(x => _model.Member(new XYZ(x, 0, 0), new XYZ(x, 0, 8))).ToArray();
+        _plate = _model.Member(new XYZ(0, 0, -0.25), new XYZ(8, 0, -0.25));
+        var bottom = new BottomProfileSegment { UID = "bottom", ProfileCurve = new ProfileCurve() };
+        bottom.ProfileCurve.FramingBeamsMngr.FramingBeams.Add(new FramingBeam(_plate, null));
+        var frame = new TotalFrame
+        {
+            CommonWallFrameInfo = new CommonWallFrameInfo { Spacing = 2 },
+            VerticalSegmentGroups = [new VerticalFrameSegmentGroup { Segments = _studs.Select(Stud).ToList() }],
+            BottomLeftProfileSegmentGroup = { Segments = [bottom] }
+        };
+        foreach (var element in _studs.Append(_plate)) StudInfo.PersistOn(element, _wall.UniqueId, string.Empty);
+        frame.PersistOn(new FramingHost(_wall), new HostObjectLayerForConfig { LayerIndex = 1, Width = 0.5, FramingLayerType = FrameLayerType.Frame });
+    }
+
+    private static VerticalFrameSegment Stud(FamilyInstance beam)
+    {
+        var curve = new ProfileCurve();
+        curve.FramingBeamsMngr.FramingBeams.Add(new FramingBeam(beam, null));
+        return new VerticalFrameSegment { UID = beam.UniqueId, ProfileCurve = curve };
+    }
+
+    private TotalFrame StoredFrame() => Assert.Single(TotalFrameUtils.GetTotalFramesFromElement(_wall));
+
+    private FramingBeam StoredBeam(int stud) =>
+        StoredFrame().VerticalSegmentGroups.Single().Segments[stud].ProfileCurve.FramingBeamsMngr.FramingBeams.Single();
+
+    private static double X(Element element) => ((LocationCurve)element.Location).Curve.GetEndPoint(0).X;
+
+    private Result Run(string action, params Element[] picks)
+    {
+        foreach (var pick in picks) _model.UiApp.ActiveUIDocument.Selection.AddPick(pick.Id);
+        var core = new Core { UiApp = _model.UiApp, Action = action, TransactionName = action };
+        core.StartProtected();
+        return core.Result;
+    }
+
+    [Fact]
+    public void MovedStudsKeepTheirDistanceOnTheFrameAndRestoringPutsThemBack()
+    {
+        Result moved;
+        using (CopingModel.Answer(true, (MoveStudService.DistanceKey, "0.5")))
+            moved = Run(nameof(cMoveStuds), _studs[1], _studs[3]);
+
+        Assert.Equal(Result.Succeeded, moved);
+        // Along the frame's left to right, which for this wall (seen from its exterior) runs towards -X.
+        Assert.Equal(-1, new FramingHost(_wall).Fv.LeftToRight.X, 6);
+        Assert.Equal(new[] { 0, 1.5, 4, 5.5, 8 }, _studs.Select(X));
+        Assert.Equal(0.5, MoveStudService.GetMoveDistance(StoredBeam(1)));
+        var line = Line.CreateBound(new XYZ(2, 0, 0), new XYZ(2, 0, 8));
+        Assert.Equal(2.5, MoveStudService.MoveStudLineIfHasSettings(line, StoredBeam(1), XYZ.BasisX).GetEndPoint(0).X, 6);
+
+        Assert.Equal(Result.Succeeded, Run(nameof(cRestoreMovedStuds), _studs[1]));
+        Assert.Equal(2, X(_studs[1]));
+        Assert.Equal(0, MoveStudService.GetMoveDistance(StoredBeam(1)));
+        Assert.Equal(0.5, MoveStudService.GetMoveDistance(StoredBeam(3)));
+    }
+
+    [Fact]
+    public void DeletedStudsStayDeletedThroughAnUpdateUntilTheirFrameRestoresThem()
+    {
+        Assert.Equal(Result.Succeeded, Run(nameof(cDeleteElements), _studs[2]));
+
+        Assert.Null(_model.Document.GetElement(_studs[2].Id));
+        Assert.True(DeleteStudService.DeleteStudIfHasDeleteSetting(StoredBeam(2), _model.Document, null, true));
+        Assert.False(DeleteStudService.DeleteStudIfHasDeleteSetting(StoredBeam(1), _model.Document, null, true));
+
+        Assert.Equal(Result.Succeeded, Run(nameof(cRestoreDeletedElements), _wall));
+        var restored = (FamilyInstance)StoredBeam(2).GetBeam(_model.Document);
+        Assert.Equal(4, X(restored));
+        Assert.Equal(_studs[2].GetTypeId(), restored.GetTypeId());
+        Assert.False(DeleteStudService.DeleteStudIfHasDeleteSetting(StoredBeam(2), _model.Document, null, true));
+    }
+
+    [Fact]
+    public void APickedPlateIsRefusedAndACancelledPickChangesNothing()
+    {
+        // The plate is refused as no stud; the pick after it is cancelled (the queue of picks runs out).
+        Assert.Equal(Result.Cancelled, Run(nameof(cDeleteElements), _plate));
+
+        Assert.All(_studs.Append(_plate), x => Assert.NotNull(_model.Document.GetElement(x.Id)));
+        Assert.False(DeleteStudService.DeleteStudIfHasDeleteSetting(StoredBeam(2), _model.Document, null, true));
+    }
+}
