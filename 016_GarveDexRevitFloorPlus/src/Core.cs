@@ -33,6 +33,7 @@ using GarveDex.Revit.FramingExtensions4D.Classes.Views.MakeshiftAssembly;
 using GarveDex.Revit.FramingExtensions4D.SortMark.BuisnessLogic;
 using GarveDex.Revit.FramingExtensions4D.SortMark.BuisnessLogic.BatchNumbering;
 using GarveDex.Revit.FramingExtensions4D.SortMark.Dto;
+using GarveDex.Revit.FramingExtensions4D.Classes.Tools.AlignStuds;
 
 namespace GarveDex.Revit.FloorPlus
 {
@@ -209,6 +210,11 @@ namespace GarveDex.Revit.FloorPlus
                     case nameof(Commands.Studs.cRestoreMovedStuds): result = MoveStudService.PromptToRestoreMovedStuds(uiDoc); break;
                     case nameof(cDeleteElements): result = DeleteStudService.PromptToDeleteStuds(uiDoc); break;
                     case nameof(cRestoreDeletedElements): result = DeleteStudService.PromptToRestoreDeletedStuds(uiDoc); break;
+                    case nameof(cAllignStudsBySelectedStud): result = new StudsAligner(uiDoc).AlignBySelectedStud(); break;
+                    case nameof(cAllignStudsByExternalStud): result = new StudsAligner(uiDoc).AlignByExternalStud(); break;
+                    case nameof(cAllignStudsByTwoExternal): result = new StudsAligner(uiDoc).AlignByTwoExternal(); break;
+                    case nameof(cAllignStudsByExternalFaceAndStudFace): result = new StudsAligner(uiDoc).AlignByExternalFaceAndStudFace(); break;
+                    case nameof(cAllignStudsByTwoFaces): result = new StudsAligner(uiDoc).AlignByTwoFaces(); break;
                     case "cShowAddModifyElementsFloatingMenu": result = ShowMenu(AddModifyElementsViewModel.Disposed, () => new AddModifyElementsViewModel(UiApp)); break;
                 }
             }

@@ -11,6 +11,7 @@ using GarveDex.Geometry;
 using GarveDex.Revit.FramingExtensions4D.Classes.Actions;
 using GarveDex.Revit.FramingExtensions4D.Classes.Services;
 using GarveDex.Revit.FramingExtensions4D.Classes.Mark;
+using GarveDex.Revit.FramingExtensions4D.Classes.Tools.AlignStuds;
 using GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 using GarveDex.Geometry.Comparers;
 using View = Autodesk.Revit.DB.View;

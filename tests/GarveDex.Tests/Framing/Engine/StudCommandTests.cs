@@ -28,16 +28,21 @@ public class StudCommandTests
         _wall = _model.Document.Add(new Wall { Location = new LocationCurve(Line.CreateBound(XYZ.Zero, new XYZ(10, 0, 0))) });
         _studs = new[] { 0.0, 2, 4, 6, 8 }.Select(x => _model.Member(new XYZ(x, 0, 0), new XYZ(x, 0, 8))).ToArray();
         _plate = _model.Member(new XYZ(0, 0, -0.25), new XYZ(8, 0, -0.25));
+        Frame(_wall, _studs, _plate, 2);
+    }
+
+    private void Frame(Wall wall, FamilyInstance[] studs, FamilyInstance plate, double spacing)
+    {
         var bottom = new BottomProfileSegment { UID = "bottom", ProfileCurve = new ProfileCurve() };
-        bottom.ProfileCurve.FramingBeamsMngr.FramingBeams.Add(new FramingBeam(_plate, null));
+        bottom.ProfileCurve.FramingBeamsMngr.FramingBeams.Add(new FramingBeam(plate, null));
         var frame = new TotalFrame
         {
-            CommonWallFrameInfo = new CommonWallFrameInfo { Spacing = 2 },
-            VerticalSegmentGroups = [new VerticalFrameSegmentGroup { Segments = _studs.Select(Stud).ToList() }],
+            CommonWallFrameInfo = new CommonWallFrameInfo { Spacing = spacing },
+            VerticalSegmentGroups = [new VerticalFrameSegmentGroup { Segments = studs.Select(Stud).ToList() }],
             BottomLeftProfileSegmentGroup = { Segments = [bottom] }
         };
-        foreach (var element in _studs.Append(_plate)) StudInfo.PersistOn(element, _wall.UniqueId, string.Empty);
-        frame.PersistOn(new FramingHost(_wall), new HostObjectLayerForConfig { LayerIndex = 1, Width = 0.5, FramingLayerType = FrameLayerType.Frame });
+        foreach (var element in studs.Append(plate)) StudInfo.PersistOn(element, wall.UniqueId, string.Empty);
+        frame.PersistOn(new FramingHost(wall), new HostObjectLayerForConfig { LayerIndex = 1, Width = 0.5, FramingLayerType = FrameLayerType.Frame });
     }
 
     private static VerticalFrameSegment Stud(FamilyInstance beam)
@@ -54,9 +59,11 @@ public class StudCommandTests
 
     private static double X(Element element) => ((LocationCurve)element.Location).Curve.GetEndPoint(0).X;
 
-    private Result Run(string action, params Element[] picks)
+    private Result Run(string action, params Element[] picks) => Run(action, picks.Select(x => ((XYZ)null, x)).ToArray());
+
+    private Result Run(string action, params (XYZ Point, Element Element)[] picks)
     {
-        foreach (var pick in picks) _model.UiApp.ActiveUIDocument.Selection.AddPick(pick.Id);
+        foreach (var pick in picks) _model.UiApp.ActiveUIDocument.Selection.AddPick(pick.Point, pick.Element.Id);
         var core = new Core { UiApp = _model.UiApp, Action = action, TransactionName = action };
         core.StartProtected();
         return core.Result;
@@ -107,5 +114,58 @@ public class StudCommandTests
 
         Assert.All(_studs.Append(_plate), x => Assert.NotNull(_model.Document.GetElement(x.Id)));
         Assert.False(DeleteStudService.DeleteStudIfHasDeleteSetting(StoredBeam(2), _model.Document, null, true));
+    }
+
+    [Fact]
+    public void AligningBySelectedStudPutsThePickedStudsOnTheFramesSpacingFromIt()
+    {
+        Frame(_wall, _studs, _plate, 3);
+
+        Assert.Equal(Result.Succeeded, Run(nameof(cAllignStudsBySelectedStud), _studs[2], _studs[1], _studs[4]));
+
+        // 3 ft from the stud at 4: the stud at 2 goes to 1, the one at 8 to 7; the reference stays.
+        Assert.Equal(new[] { 0.0, 1, 4, 6, 7 }, _studs.Select(X).Select(x => System.Math.Round(x, 6)));
+        Assert.Equal(1, MoveStudService.GetMoveDistance(StoredBeam(1)), 6);
+    }
+
+    [Fact]
+    public void AligningByExternalStudPutsThePickedStudOnTheLineOfAStudOfAnotherFrame()
+    {
+        var otherWall = _model.Document.Add(new Wall { Location = new LocationCurve(Line.CreateBound(new XYZ(0, 5, 0), new XYZ(10, 5, 0))) });
+        var other = _model.Member(new XYZ(4.7, 5, 0), new XYZ(4.7, 5, 8));
+        Frame(otherWall, [other], _model.Member(new XYZ(0, 5, -0.25), new XYZ(8, 5, -0.25)), 2);
+
+        // The second pick of a stud of the same frame is refused.
+        Assert.Equal(Result.Succeeded, Run(nameof(cAllignStudsByExternalStud), _studs[2], _studs[3], other));
+
+        Assert.Equal(4.7, X(_studs[2]), 6);
+        Assert.Equal(6, X(_studs[3]));
+    }
+
+    [Fact]
+    public void AligningByTwoExternalPutsThePickedStudMidwayBetweenThem()
+    {
+        Assert.Equal(Result.Succeeded, Run(nameof(cAllignStudsByTwoExternal), _model.Column(5, 1), _model.Column(6, 1), _studs[2]));
+
+        Assert.Equal(5.5, X(_studs[2]), 6);
+    }
+
+    [Fact]
+    public void AligningByExternalFaceAndStudFaceBringsThePickedStudFaceToThePickedExternalFace()
+    {
+        var column = _model.Column(5.5, 1);
+
+        Assert.Equal(Result.Succeeded, Run(nameof(cAllignStudsByExternalFaceAndStudFace), (new XYZ(5.3, 0.75, 1), column), (new XYZ(4.25, 0, 1), _studs[2])));
+
+        Assert.Equal(5.05, X(_studs[2]), 6);
+    }
+
+    [Fact]
+    public void AligningByTwoFacesBringsThePickedStudFaceToTheOtherFace()
+    {
+        Assert.Equal(Result.Succeeded, Run(nameof(cAllignStudsByTwoFaces), (new XYZ(4.25, 0, 1), _studs[2]), (new XYZ(5.75, 0, 1), _studs[3])));
+
+        Assert.Equal(5.5, X(_studs[2]), 6);
+        Assert.Equal(6, X(_studs[3]));
     }
 }
