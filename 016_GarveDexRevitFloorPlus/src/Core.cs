@@ -215,6 +215,7 @@ namespace GarveDex.Revit.FloorPlus
                     case nameof(cAllignStudsByTwoExternal): result = new StudsAligner(uiDoc).AlignByTwoExternal(); break;
                     case nameof(cAllignStudsByExternalFaceAndStudFace): result = new StudsAligner(uiDoc).AlignByExternalFaceAndStudFace(); break;
                     case nameof(cAllignStudsByTwoFaces): result = new StudsAligner(uiDoc).AlignByTwoFaces(); break;
+                    case nameof(cAllignNogging): result = GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices.Align.VerticalSidingAllignerBetweenTwoFrames.PromptToAllign(uiDoc); break;
                     case "cShowAddModifyElementsFloatingMenu": result = ShowMenu(AddModifyElementsViewModel.Disposed, () => new AddModifyElementsViewModel(UiApp)); break;
                 }
             }

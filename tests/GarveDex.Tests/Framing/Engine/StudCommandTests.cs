@@ -6,6 +6,7 @@ using GarveDex.Revit.FloorPlus.Commands;
 using GarveDex.Revit.FloorPlus.Commands.Studs;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Profile;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel.Noggings;
 using GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 using GarveDex.Revit.FramingExtensions4D.Classes.Framing.Studs.Services;
 using GarveDex.Revit.FramingExtensions4D.Classes.Profile;
@@ -167,5 +168,33 @@ public class StudCommandTests
 
         Assert.Equal(5.5, X(_studs[2]), 6);
         Assert.Equal(6, X(_studs[3]));
+    }
+
+    private FamilyInstance NoggingFrame(double y, double x, double offset)
+    {
+        var wall = _model.Document.Add(new Wall { Location = new LocationCurve(Line.CreateBound(new XYZ(0, y, 0), new XYZ(10, y, 0))) });
+        var nogging = _model.Member(new XYZ(x, y, 0), new XYZ(x, y, 8));
+        var row = new HorizontalFrameSegment { UID = "row", ProfileCurve = new ProfileCurve() };
+        row.ProfileCurve.FramingBeamsMngr.FramingBeams.Add(new FramingBeam(nogging, null));
+        var manager = new NoggingsManager { Noggings = [row] };
+        manager.Settings.Settings.Array1 = new ArrayNoggings { ArrayDirection = ArrayFromTopBottom.FromBottom, Spacing = 2, Offset = offset };
+        StudInfo.PersistOn(nogging, wall.UniqueId, string.Empty);
+        new TotalFrame { CommonWallFrameInfo = new CommonWallFrameInfo { FrameV = new FramingHost(wall).Fv }, VerticalNoggingManagers = new NoggingManagers { Managers = [manager] } }
+            .PersistOn(new FramingHost(wall), new HostObjectLayerForConfig { LayerIndex = 1, Width = 0.5, FramingLayerType = FrameLayerType.Frame });
+        return nogging;
+    }
+
+    [Fact]
+    public void AligningNoggingsShiftsTheSecondFramesArrayOffsetByTheRemainderOfTheirDistanceOverItsSpacing()
+    {
+        var reference = NoggingFrame(0, 3, 0);
+        var toAlign = NoggingFrame(5, 6, 0.25);
+
+        // A stud is no nogging and is refused; the second pick of the reference's own frame is refused too.
+        Assert.Equal(Result.Succeeded, Run(nameof(cAllignNogging), _studs[1], reference, reference, toAlign));
+
+        var host = ExtractFrameRelatedDataFromElement.GetFramedHostObjectFromStud(toAlign);
+        Assert.Equal(1.25, ExtractFrameRelatedDataFromElement.GetFrameFromStud(toAlign, host).GetNoggingManagerByBeam(toAlign).Settings.Settings.Array1.Offset, 6);
+        Assert.Equal(0, ExtractFrameRelatedDataFromElement.GetFrameFromStud(reference).GetNoggingManagerByBeam(reference).Settings.Settings.Array1.Offset);
     }
 }

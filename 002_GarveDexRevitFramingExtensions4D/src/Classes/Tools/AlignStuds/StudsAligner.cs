@@ -105,12 +105,10 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Tools.AlignStuds
         private static bool Move(FamilyInstance stud, double distance) =>
             MoveStudService.ChangeStud(stud, (frame, fb) => MoveStudService.GetMoveDistance(fb) + distance);
 
-        /// <summary>Where the point lies along the stud's frame, left to right.</summary>
+        /// <summary>Where the point lies along the stud's frame, left to right (its host's direction).</summary>
         private static double Along(FamilyInstance stud, XYZ point)
         {
-            var host = ExtractFrameRelatedDataFromElement.GetFramedHostObjectFromStud(stud);
-            var leftToRight = ExtractFrameRelatedDataFromElement.GetFrameFromStud(stud, host)?.CommonWallFrameInfo?.FrameV?.LeftToRight ?? host.Fv.LeftToRight;
-            return point.DotProduct(leftToRight);
+            return point.DotProduct(ExtractFrameRelatedDataFromElement.GetFramedHostObjectFromStud(stud).Fv.LeftToRight);
         }
 
         /// <summary>The element's location point, or the point of its line nearest to <paramref name="near"/> (its start where none is given).</summary>

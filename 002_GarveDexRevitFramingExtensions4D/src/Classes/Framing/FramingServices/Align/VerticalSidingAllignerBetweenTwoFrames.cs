@@ -2,6 +2,13 @@ using GarveDex.Geometry;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel.Noggings;
 using Autodesk.Revit.DB;
+using Autodesk.Revit.UI;
+using Autodesk.Revit.UI.Selection;
+using GarveDex.ElementUtils;
+using GarveDex.Revit.FramingExtensions4D.Classes.Framing.Update;
+using GarveDex.Revit.FramingExtensions4D.Classes.Selection;
+using GarveDex.Revit.FramingExtensions4D.Classes.Utils;
+using ElementCategoryFilter = GarveDex.ElementUtils.SelectionFilter.ElementCategoryFilter;
 
 namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices.Align
 {
@@ -73,6 +80,34 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices.Ali
             }
 
             return false;
+        }
+
+        /// <summary>
+        /// A nogging (or vertical siding) picked in one frame is the reference; the nogging row of another frame
+        /// picked next moves its array offset to line up with it, and that frame is updated.
+        /// </summary>
+        public static Result PromptToAllign(UIDocument uiDoc)
+        {
+            var studFilter = new StudSelectionFilter(true);
+            TotalFrame FrameOf(Element e) => ExtractFrameRelatedDataFromElement.GetFrameFromStud(e);
+            bool IsNogging(Element e) => studFilter.AllowElement(e) && FrameOf(e)?.GetNoggingManagerByBeam(e) != null;
+            var message = FramingLocalizationUtils.GetString("messageSelectNogging");
+            var reference = SelectionUtils.PromptUserToSelectInModel(uiDoc, ObjectType.Element,
+                new ElementCategoryFilter(new BuiltInCategory[0], true, IsNogging), message);
+            var referenceFrame = reference == null ? null : FrameOf(reference);
+            var toAllign = referenceFrame == null ? null : SelectionUtils.PromptUserToSelectInModel(uiDoc, ObjectType.Element,
+                new ElementCategoryFilter(new BuiltInCategory[0], true, e => IsNogging(e) && !referenceFrame.IsFrameOf(e)), message);
+            if (toAllign == null)
+                return Result.Cancelled;
+            var host = ExtractFrameRelatedDataFromElement.GetFramedHostObjectFromStud(toAllign);
+            var frame = ExtractFrameRelatedDataFromElement.GetFrameFromStud(toAllign, host);
+            // The frame's vectors are its host's (the stored frame does not keep them).
+            frame.CommonWallFrameInfo ??= new CommonWallFrameInfo();
+            frame.CommonWallFrameInfo.FrameV = host.Fv;
+            if (!new VerticalSidingAllignerBetweenTwoFrames(reference, referenceFrame, toAllign, frame).Allign())
+                return Result.Cancelled;
+            FramingUpdater.GetUpdaterForFrame(host, frame).UpdateFrame(frame);
+            return Result.Succeeded;
         }
     }
 }

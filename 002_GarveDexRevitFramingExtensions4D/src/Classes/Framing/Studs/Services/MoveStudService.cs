@@ -78,7 +78,8 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing.Studs.Services
             var fb = (frame?.FindAnySegmentByBeamUid(stud.UniqueId, out _) as VerticalFrameSegment)?.ProfileCurve?.FramingBeamsMngr.Find(stud.UniqueId);
             if (fb == null)
                 return false;
-            var leftToRight = frame.CommonWallFrameInfo?.FrameV?.LeftToRight ?? host.Fv.LeftToRight;
+            // The frame's vectors are its host's (the stored frame does not keep them).
+            var leftToRight = host.Fv.LeftToRight;
             var distance = newDistance(frame, fb);
             var delta = distance - GetMoveDistance(fb);
             if (delta != 0 && stud.Location is LocationCurve location)
