@@ -216,6 +216,7 @@ namespace GarveDex.Revit.FloorPlus
                     case nameof(cAllignStudsByExternalFaceAndStudFace): result = new StudsAligner(uiDoc).AlignByExternalFaceAndStudFace(); break;
                     case nameof(cAllignStudsByTwoFaces): result = new StudsAligner(uiDoc).AlignByTwoFaces(); break;
                     case nameof(cAllignNogging): result = GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices.Align.VerticalSidingAllignerBetweenTwoFrames.PromptToAllign(uiDoc); break;
+                    case nameof(cUpdateFrameByMaxSpacing): result = new MultiHostFrameUpdater(uiDoc).UpdateFrameByMaxSpacing(); break;
                     case "cShowAddModifyElementsFloatingMenu": result = ShowMenu(AddModifyElementsViewModel.Disposed, () => new AddModifyElementsViewModel(UiApp)); break;
                 }
             }

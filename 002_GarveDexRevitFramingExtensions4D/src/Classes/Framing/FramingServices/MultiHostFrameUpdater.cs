@@ -15,6 +15,8 @@ using GarveDex.Revit.FramingExtensions4D.Classes.Utils;
 using GarveDex.Revit.Extentions.InsertElements;
 using GarveDex.Utilities.AppDomainUtils;
 using GarveDex.Utilities.Extensions;
+using System.Linq;
+using Autodesk.Revit.DB.Structure;
 
 namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices
 {
@@ -127,6 +129,53 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices
                 if(Progress.IsShown) Progress.Hide();
             }
             return result;
+        }
+
+        /// <summary>
+        /// The frames of the hosts selected (else picked) get studs in each bay between two of their studs that is
+        /// wider than the frame's spacing, evenly, so that no bay is wider; the bays of their openings are left as
+        /// they are and their other studs are kept. Then the frames are updated.
+        /// </summary>
+        public Result UpdateFrameByMaxSpacing()
+        {
+            var hosts = FramedHostObjectSelectionManager.GetHostsAndFramesFromStudOrHost(_doc, _uiDoc, "", false, false, false, false, false, true);
+            foreach (var host in hosts)
+                foreach (var frame in host.Frames)
+                    AddStudsByMaxSpacing(host.FrameHost, frame);
+            return hosts.Count == 0 ? Result.Cancelled : UpdateFrame(hosts);
+        }
+
+        private void AddStudsByMaxSpacing(FramingHost host, TotalFrame frame)
+        {
+            var spacing = frame.CommonWallFrameInfo?.Spacing > 0 ? frame.CommonWallFrameInfo.Spacing : frame.GetDefaultFrameInfo().DefaultVerticalStudsInfo.Spacing;
+            var leftToRight = host.Fv.LeftToRight;
+            double Along(Element beam) => ((LocationCurve)beam.Location).Curve.GetEndPoint(0).DotProduct(leftToRight);
+            Element[] Beams(Profile.ProfileCurve curve) => curve?.FramingBeamsMngr?.FramingBeams?.Select(x => x?.GetBeam(_doc)).Where(x => x?.Location is LocationCurve).ToArray() ?? new Element[0];
+            var studs = frame.GetVerticalSegmentsSortedFromStart(_doc).SelectMany(x => Beams(x.ProfileCurve)).OfType<FamilyInstance>().OrderBy(Along).ToList();
+            var openings = frame.FrameOpenings.SelectMany(x => new[] { x.HeaderFrame, x.SillFrame }).Where(x => x != null).SelectMany(x => Beams(x.ProfileCurve))
+                .Select(x => ((LocationCurve)x.Location).Curve).Select(x => (Min: System.Math.Min(x.GetEndPoint(0).DotProduct(leftToRight), x.GetEndPoint(1).DotProduct(leftToRight)),
+                    Max: System.Math.Max(x.GetEndPoint(0).DotProduct(leftToRight), x.GetEndPoint(1).DotProduct(leftToRight)))).ToList();
+            if (spacing <= 0 || studs.Count < 2)
+                return;
+            var group = frame.VerticalSegmentGroups.FirstOrDefault() ?? new VerticalFrameSegmentGroup();
+            if (!frame.VerticalSegmentGroups.Contains(group))
+                frame.VerticalSegmentGroups.Add(group);
+            for (var i = 1; i < studs.Count; i++)
+            {
+                var (left, right) = (Along(studs[i - 1]), Along(studs[i]));
+                var count = (int)System.Math.Ceiling((right - left) / spacing - 1e-9) - 1;
+                if (count <= 0 || openings.Any(x => x.Min < right && x.Max > left))
+                    continue;
+                for (var n = 1; n <= count; n++)
+                {
+                    var line = ((LocationCurve)studs[i - 1].Location).Curve.CreateTransformed(Transform.CreateTranslation(leftToRight.Multiply((right - left) * n / (count + 1))));
+                    var stud = _doc.Create.NewFamilyInstance(line, studs[i - 1].Symbol, _doc.GetElement(studs[i - 1].LevelId) as Level, StructuralType.Beam);
+                    StudInfo.PersistOn(stud, host.UniqueId, frame.LayerInfo?.Number.ToString() ?? string.Empty);
+                    var segment = new VerticalFrameSegment { UID = System.Guid.NewGuid().ToString(), ProfileCurve = new Profile.ProfileCurve(line) };
+                    segment.ProfileCurve.FramingBeamsMngr.FramingBeams.Add(new FramingBeam(stud, null));
+                    group.Segments.Add(segment);
+                }
+            }
         }
     }
 }
