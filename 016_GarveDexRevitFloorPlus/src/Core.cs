@@ -34,6 +34,7 @@ using GarveDex.Revit.FramingExtensions4D.SortMark.BuisnessLogic;
 using GarveDex.Revit.FramingExtensions4D.SortMark.BuisnessLogic.BatchNumbering;
 using GarveDex.Revit.FramingExtensions4D.SortMark.Dto;
 using GarveDex.Revit.FramingExtensions4D.Classes.Tools.AlignStuds;
+using GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices.Align;
 
 namespace GarveDex.Revit.FloorPlus
 {
@@ -215,8 +216,10 @@ namespace GarveDex.Revit.FloorPlus
                     case nameof(cAllignStudsByTwoExternal): result = new StudsAligner(uiDoc).AlignByTwoExternal(); break;
                     case nameof(cAllignStudsByExternalFaceAndStudFace): result = new StudsAligner(uiDoc).AlignByExternalFaceAndStudFace(); break;
                     case nameof(cAllignStudsByTwoFaces): result = new StudsAligner(uiDoc).AlignByTwoFaces(); break;
-                    case nameof(cAllignNogging): result = GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices.Align.VerticalSidingAllignerBetweenTwoFrames.PromptToAllign(uiDoc); break;
+                    case nameof(cAllignNogging): result = VerticalSidingAllignerBetweenTwoFrames.PromptToAllign(uiDoc); break;
                     case nameof(cUpdateFrameByMaxSpacing): result = new MultiHostFrameUpdater(uiDoc).UpdateFrameByMaxSpacing(); break;
+                    case nameof(cAllignCripplesWithStuds): result = CrippleStudsAligner.PromptToAllignCripples(uiDoc, true); break;
+                    case nameof(cDisAllignCripplesWithStuds): result = CrippleStudsAligner.PromptToAllignCripples(uiDoc, false); break;
                     case "cShowAddModifyElementsFloatingMenu": result = ShowMenu(AddModifyElementsViewModel.Disposed, () => new AddModifyElementsViewModel(UiApp)); break;
                 }
             }

@@ -6,6 +6,8 @@ using GarveDex.Revit.FloorPlus.Commands;
 using GarveDex.Revit.FloorPlus.Commands.Studs;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Profile;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Opening;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Opening.Header;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel.Noggings;
 using GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 using GarveDex.Revit.FramingExtensions4D.Classes.Framing.Studs.Services;
@@ -209,5 +211,30 @@ public class StudCommandTests
         Assert.Equal(new[] { 0.0, 2, 4, 6, 8 }, studs.Select(X).Select(x => System.Math.Round(x, 6)).OrderBy(x => x));
         Assert.Equal(new[] { _studs[0], _studs[1], _studs[4] }, studs.Take(3));
         Assert.All(studs.Skip(3), x => Assert.Equal(_studs[4].GetTypeId(), x.GetTypeId()));
+    }
+
+    [Fact]
+    public void CripplesGoAtTheSpacingFromTheOpeningsSideOrBackOnTheStudGridAndTheFrameKeepsTheOption()
+    {
+        var header = _model.Member(new XYZ(3.5, 0, 6), new XYZ(6.5, 0, 6));
+        var cripples = new[] { 4.0, 6 }.Select(x => _model.Member(new XYZ(x, 0, 6.25), new XYZ(x, 0, 8))).ToArray();
+        var headerFrame = new HeaderFrame { ProfileCurve = new ProfileCurve() };
+        headerFrame.ProfileCurve.FramingBeamsMngr.FramingBeams.Add(new FramingBeam(header, null));
+        var frame = StoredFrame();
+        frame.FrameOpenings = [new FrameOpening { HeaderFrame = headerFrame, TopCrippleStudsManager = new CrippleStudManager { Studs = cripples.Select(Stud).ToList() } }];
+        foreach (var element in cripples.Append(header)) StudInfo.PersistOn(element, _wall.UniqueId, string.Empty);
+        frame.PersistOn(new FramingHost(_wall), frame.LayerInfo.MainLayer);
+        double[] Cripples() => StoredFrame().FrameOpenings.Single().TopCrippleStudsManager.Studs
+            .Select(x => System.Math.Round(X(x.ProfileCurve.FramingBeamsMngr.FramingBeams.Single().GetBeam(_model.Document)), 6)).OrderBy(x => x).ToArray();
+
+        // The opening's left side, along the wall's left to right (-X), is at 6.5.
+        Assert.Equal(Result.Succeeded, Run(nameof(cDisAllignCripplesWithStuds), header));
+        Assert.Equal(new[] { 4.5 }, Cripples());
+        Assert.False(StoredFrame().CommonWallFrameInfo.ToolsSettings.AutoAllignCripplesWithStuds);
+        Assert.All(cripples, x => Assert.Null(_model.Document.GetElement(x.Id)));
+
+        Assert.Equal(Result.Succeeded, Run(nameof(cAllignCripplesWithStuds), _studs[0]));
+        Assert.Equal(new[] { 4.0, 6 }, Cripples());
+        Assert.True(StoredFrame().CommonWallFrameInfo.ToolsSettings.AutoAllignCripplesWithStuds);
     }
 }
