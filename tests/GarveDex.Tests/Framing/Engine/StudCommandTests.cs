@@ -76,7 +76,8 @@ public class StudCommandTests
     public void MovedStudsKeepTheirDistanceOnTheFrameAndRestoringPutsThemBack()
     {
         Result moved;
-        using (CopingModel.Answer(true, (MoveStudService.DistanceKey, "0.5")))
+        // 152.4 mm in the metric document: 0.5 ft.
+        using (CopingModel.Answer(true, (MoveStudService.DistanceKey, "152.4")))
             moved = Run(nameof(cMoveStuds), _studs[1], _studs[3]);
 
         Assert.Equal(Result.Succeeded, moved);

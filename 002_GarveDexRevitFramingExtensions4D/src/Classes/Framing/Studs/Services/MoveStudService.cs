@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Globalization;
 using System.Linq;
 using System.Windows.Forms;
 using Autodesk.Revit.DB;
@@ -11,6 +10,7 @@ using GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 using GarveDex.Revit.FramingExtensions4D.Classes.Framing.Update;
 using GarveDex.Revit.FramingExtensions4D.Classes.Selection.ChooseFrames;
 using GarveDex.Revit.FramingExtensions4D.Classes.Utils;
+using GarveDex.Revit.UnitUtilities;
 
 namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing.Studs.Services
 {
@@ -36,7 +36,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing.Studs.Services
         public static double GetMoveDistance(FramingBeam fb) => fb != null && fb.GetSetting(MoveStudDistanceSetting, out double distance) ? distance : 0;
 
         /// <summary>
-        /// The studs selected (else picked) move by the distance asked in the dialog, along their frames.
+        /// The studs selected (else picked) move by the distance asked in the dialog (the document's length units), along their frames.
         /// </summary>
         public static Result PromptToMoveStuds(UIDocument uiDoc)
         {
@@ -47,9 +47,10 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing.Studs.Services
             using (var form = new ParametersForm(parameters, DistanceKey))
             {
                 if (form.ShowDialog() != DialogResult.OK
-                    || !double.TryParse(System.Convert.ToString(parameters[DistanceKey], CultureInfo.InvariantCulture), NumberStyles.Float, CultureInfo.InvariantCulture, out var distance)
+                    || !double.TryParse(System.Convert.ToString(parameters[DistanceKey]), out var distance)
                     || distance == 0)
                     return Result.Cancelled;
+                distance = distance.Document_Length_DUT_ToApi(uiDoc.Document);
                 foreach (var stud in studs)
                     ChangeStud(stud, (frame, fb) => GetMoveDistance(fb) + distance);
             }
