@@ -130,7 +130,8 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing
         /// DGL1, where it has one), all family instances of the configured types. A door or window of the host keeps
         /// the spacing's studs out of its span: a stud stands at each side of it, a header of the plates' type above
         /// it and, where it stands over the studs' bottom, a sill below it, with cripples at the spacing above the
-        /// header and below the sill, stored as the frame's openings. The frame is stored on the host under the
+        /// header and below the sill (on the studs' spacing where the tool settings align cripples with studs, else at the
+        /// spacing from the opening's left side), stored as the frame's openings. The frame is stored on the host under the
         /// layer's keys.
         /// Where the document lacks a configured type the user is told (once a frame) and nothing is made.
         /// </summary>
@@ -196,7 +197,9 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing
             var depth = plateType.Width;
             Frame.FrameOpenings = openings.Select(o =>
             {
-                var cripples = inOpening.Where(at => at > o.Left && at < o.Right).ToList();
+                var cripples = layout.ToolsSettings?.AutoAllignCripplesWithStuds == true || layout.Spacing <= 0
+                    ? inOpening.Where(at => at > o.Left && at < o.Right).ToList()
+                    : Enumerable.Range(1, (int)System.Math.Ceiling((o.Right - o.Left) / layout.Spacing) - 1).Select(k => o.Left + k * layout.Spacing).ToList();
                 var opening = new FrameOpening
                 {
                     OpeningInfo = new FrameOpeningInfo { OpeningUID = o.Insert.UniqueId, Width = o.Right - o.Left },

@@ -278,7 +278,7 @@ public class FrameLayersTests : IDisposable
     public void AWindowKeepsTheStudsOutOfItsSpanAndIsStoredWithItsHeaderSillAndCripples()
     {
         FamilyInstance window = null;
-        var frame = FrameWall(null, wall => window = Insert(wall, BuiltInCategory.OST_Windows, 3));
+        var frame = FrameWall(AlignCripples, wall => window = Insert(wall, BuiltInCategory.OST_Windows, 3));
 
         Assert.Equal(new[] { 2.0, 3.425, 6.575, 8 }, frame.VerticalSegmentGroups.Single().Segments.Select(x => Math.Round(Start(x.ProfileCurve.FramingBeamsMngr.FramingBeams.Single()).Y, 3)));
         var opening = FrameOpeningUtils.FindOpening(frame, window.UniqueId);
@@ -295,7 +295,7 @@ public class FrameLayersTests : IDisposable
     public void ADoorDownToTheFloorGetsNoSillNorCripplesBelow()
     {
         FamilyInstance door = null;
-        var frame = FrameWall(null, wall => door = Insert(wall, BuiltInCategory.OST_Doors, 0));
+        var frame = FrameWall(AlignCripples, wall => door = Insert(wall, BuiltInCategory.OST_Doors, 0));
 
         var opening = FrameOpeningUtils.FindOpening(frame, door.UniqueId);
         Assert.Null(opening.SillFrame);
@@ -352,5 +352,17 @@ public class FrameLayersTests : IDisposable
         Assert.Equal(Result.Succeeded, Run(nameof(cChangeToDefaultWallFraming)));
 
         Assert.Equal(3, Assert.Single(TotalFrameUtils.GetTotalFramesFromElement(_floor)).CommonWallFrameInfo.Spacing);
+    }
+
+    private static void AlignCripples(FrameConfigurationInfo config) => config.DefaultWallFrame.ToolsSettings.AutoAllignCripplesWithStuds = true;
+
+    [Fact]
+    public void CripplesNotAlignedWithStudsStandAtTheSpacingFromTheOpeningsSide()
+    {
+        FamilyInstance window = null;
+        var frame = FrameWall(null, wall => window = Insert(wall, BuiltInCategory.OST_Windows, 3));
+
+        var opening = FrameOpeningUtils.FindOpening(frame, window.UniqueId);
+        Assert.Equal(new[] { 5.5 }, opening.TopCrippleStudsManager.Studs.Select(x => Math.Round(Start(x.ProfileCurve.FramingBeamsMngr.FramingBeams.Single()).Y, 3)));
     }
 }
