@@ -48,6 +48,8 @@ using GarveDex.Revit.FramingExtensions4D.Classes.Analysis.Frame.Groups;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Details;
 using GarveDex.Revit.FramingExtensions4D.Classes.Mark.NumberingSetup.View;
 using GarveDex.Revit.FloorPlus.FramingAssemblies;
+using GarveDex.Revit.FramingExtensions4D.Classes.Tools.AlignStuds;
+using GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices.Align;
 
 namespace GarveDex.Revit.FloorPlus
 {
@@ -315,6 +317,19 @@ namespace GarveDex.Revit.FloorPlus
                     case nameof(cMarkAllFramesByNumberingSetup): result = NumberingSetupMarker.MarkAllFrames(UiApp, NumberingSetupRepository.Load()); break;
                     case nameof(cElementNumberingSetup): result = ShowNumberingSetup(); break;
                     case nameof(cWritePositionsForCNCMarking): result = CncMarkingPositionsWriter.WritePositions(uiDoc); break;
+                    case nameof(Commands.Studs.cMoveStuds): result = MoveStudService.PromptToMoveStuds(uiDoc); break;
+                    case nameof(Commands.Studs.cRestoreMovedStuds): result = MoveStudService.PromptToRestoreMovedStuds(uiDoc); break;
+                    case nameof(cDeleteElements): result = DeleteStudService.PromptToDeleteStuds(uiDoc); break;
+                    case nameof(cRestoreDeletedElements): result = DeleteStudService.PromptToRestoreDeletedStuds(uiDoc); break;
+                    case nameof(cAllignStudsBySelectedStud): result = new StudsAligner(uiDoc).AlignBySelectedStud(); break;
+                    case nameof(cAllignStudsByExternalStud): result = new StudsAligner(uiDoc).AlignByExternalStud(); break;
+                    case nameof(cAllignStudsByTwoExternal): result = new StudsAligner(uiDoc).AlignByTwoExternal(); break;
+                    case nameof(cAllignStudsByExternalFaceAndStudFace): result = new StudsAligner(uiDoc).AlignByExternalFaceAndStudFace(); break;
+                    case nameof(cAllignStudsByTwoFaces): result = new StudsAligner(uiDoc).AlignByTwoFaces(); break;
+                    case nameof(cAllignNogging): result = VerticalSidingAllignerBetweenTwoFrames.PromptToAllign(uiDoc); break;
+                    case nameof(cUpdateFrameByMaxSpacing): result = new MultiHostFrameUpdater(uiDoc).UpdateFrameByMaxSpacing(); break;
+                    case nameof(cAllignCripplesWithStuds): result = CrippleStudsAligner.PromptToAllignCripples(uiDoc, true); break;
+                    case nameof(cDisAllignCripplesWithStuds): result = CrippleStudsAligner.PromptToAllignCripples(uiDoc, false); break;
                     case "cShowAddModifyElementsFloatingMenu": result = ShowMenu(AddModifyElementsViewModel.Disposed, () => new AddModifyElementsViewModel(UiApp)); break;
                 }
             }

@@ -237,5 +237,12 @@ namespace Autodesk.Revit.DB
 
         /// <summary>The face, edge or other geometry the reference stands for; null for a reference to the whole element.</summary>
         public GeometryObject GetGeometryObjectFromReference(Reference reference) => reference?.GeometryObject;
+        private bool _pinned;
+
+        public bool Pinned
+        {
+            get => _pinned;
+            set { var old = _pinned; _pinned = value; Changed(() => _pinned = old); }
+        }
     }
 }

@@ -550,5 +550,8 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses
         /// <summary>The additional element on a line of its own whose beams include the beam; null when the frame has none.</summary>
         public AdditionalVerticalElement FindAdditionalVerticalByBeamUid(string beamUid) =>
             AdditionalVerticalElements?.FirstOrDefault(x => x?.CreatedSegment?.ProfileCurve?.IsBeamPresent(beamUid) == true);
+
+        /// <summary>The width of the frame's layer (none where the frame has no layer).</summary>
+        public double GetCurrentLayerWidth() => LayerInfo?.GetCurrentLayerWidth() ?? 0;
     }
 }
