@@ -33,6 +33,8 @@ using GarveDex.Revit.FramingExtensions4D.Classes.Views.MakeshiftAssembly;
 using GarveDex.Revit.FramingExtensions4D.SortMark.BuisnessLogic;
 using GarveDex.Revit.FramingExtensions4D.SortMark.BuisnessLogic.BatchNumbering;
 using GarveDex.Revit.FramingExtensions4D.SortMark.Dto;
+using GarveDex.Revit.FramingExtensions4D.Classes.Parts;
+using GarveDex.Revit.FramingExtensions4D.Classes.Parts.Dimensions;
 
 namespace GarveDex.Revit.FloorPlus
 {
@@ -205,6 +207,10 @@ namespace GarveDex.Revit.FloorPlus
                     case nameof(Commands.Modify.cModifyFrame): result = MultiHostMiscServices.ModifyFrame(uiDoc); break;
                     case nameof(cChangeFramingParametersDEBUG): result = MultiHostMiscServices.PromptToChangeFramingParameters(uiDoc); break;
                     case nameof(cChageWallJoinTParametersDEBUG): result = MultiHostMiscServices.PromptToChangeWallJoin(uiDoc); break;
+                    case nameof(cUpdatePartsParameters): result = PartGabaritSetter.PromptToSetDimensions(uiDoc); break;
+                    case nameof(cResetParts): result = PartResetManager.PromptToResetParts(uiDoc, false); break;
+                    case nameof(cResetPartsNotPredefinedToBeFramed): result = PartResetManager.PromptToResetParts(uiDoc, true); break;
+                    case nameof(cResetAllParts): result = PartResetManager.ResetAllParts(uiDoc.Document); break;
                     case "cShowAddModifyElementsFloatingMenu": result = ShowMenu(AddModifyElementsViewModel.Disposed, () => new AddModifyElementsViewModel(UiApp)); break;
                 }
             }

@@ -1,0 +1,142 @@
+using System.Collections.Generic;
+using System.Linq;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.UI;
+using GarveDex.Revit.FloorPlus;
+using GarveDex.Revit.FloorPlus.Commands;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses;
+using GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
+using GarveDex.Revit.FramingExtensions4D.Frame.Layers;
+using GarveDex.Tests.SortAndCope;
+using Xunit;
+
+namespace GarveDex.Tests.Framing.Parts;
+
+public class PartCommandTests
+{
+    /// <summary>
+    /// A wall along x (0 to 4) with its layer's part (0 to 4 long, 0 to 8 high), which carries the calculated size parameters.
+    /// </summary>
+    private static (CopingModel model, Wall wall, Part layerPart) WallWithPart()
+    {
+        var model = new CopingModel();
+        var wall = model.Document.Add(new Wall { Location = new LocationCurve(Line.CreateBound(XYZ.Zero, new XYZ(4, 0, 0))) });
+        var part = model.Document.Add(new Part { Category = model.Document.Settings.Categories[BuiltInCategory.OST_Parts] });
+        part.SetSourceElementIds(new[] { wall.Id });
+        part.Geometry.Add(Box(0, 4));
+        part.AddParameter(new Parameter(new InternalDefinition("Calculated Height"), StorageType.Double, 0.0));
+        part.AddParameter(new Parameter(new InternalDefinition("Calculated Length"), StorageType.Double, 0.0));
+        return (model, wall, part);
+    }
+
+    private static Solid Box(double from, double to)
+    {
+        var corners = new[] { new XYZ(from, 0, 0), new XYZ(to, 0, 0), new XYZ(to, 0, 8), new XYZ(from, 0, 8) };
+        var loop = CurveLoop.Create(corners.Select((p, i) => (Curve)Line.CreateBound(p, corners[(i + 1) % 4])).ToList());
+        return GeometryCreationUtilities.CreateExtrusionGeometry(new List<CurveLoop> { loop }, XYZ.BasisY, 0.05);
+    }
+
+    /// <summary>
+    /// The part divided in two (0 to 1 and 1 to 4) along a line at x = 1, the division recorded.
+    /// </summary>
+    private static List<Part> Divide(Document doc, Part part)
+    {
+        PartUtils.DivideParts(doc, new[] { part.Id }, new ElementId[0], new List<Curve> { Line.CreateBound(new XYZ(1, 0, 0), new XYZ(1, 0, 8)) }, ElementId.InvalidElementId);
+        return new[] { (0.0, 1.0), (1.0, 4.0) }.Select(x =>
+        {
+            var piece = doc.Add(new Part { Category = part.Category });
+            piece.SetSourceElementIds(new[] { part.Id });
+            piece.Geometry.Add(Box(x.Item1, x.Item2));
+            return piece;
+        }).ToList();
+    }
+
+    private static Core Run(CopingModel model, string action)
+    {
+        var core = new Core { UiApp = model.UiApp, Action = action, TransactionName = action };
+        core.StartProtected();
+        return core;
+    }
+
+    [Fact]
+    public void UpdatePartsParametersWritesThePickedPartsHeightAndLengthAlongItsWall()
+    {
+        var (model, _, part) = WallWithPart();
+        model.UiApp.ActiveUIDocument.Selection.AddPick(part.Id);
+
+        Assert.Equal(Result.Succeeded, Run(model, nameof(cUpdatePartsParameters)).Result);
+
+        Assert.Equal(8.0, part.LookupParameter("Calculated Height").AsDouble(), 6);
+        Assert.Equal(4.0, part.LookupParameter("Calculated Length").AsDouble(), 6);
+    }
+
+    [Fact]
+    public void UpdatePartsParametersRefusesAWallAndEndsCancelledWithNothingWritten()
+    {
+        var (model, wall, part) = WallWithPart();
+        model.UiApp.ActiveUIDocument.Selection.AddPick(wall.Id);
+
+        Assert.Equal(Result.Cancelled, Run(model, nameof(cUpdatePartsParameters)).Result);
+        Assert.Equal(0.0, part.LookupParameter("Calculated Height").AsDouble());
+    }
+
+    [Fact]
+    public void ResetPartsRemovesThePickedWallsDivisionsAndKeepsItsLayerPart()
+    {
+        var (model, wall, part) = WallWithPart();
+        var pieces = Divide(model.Document, part);
+        model.UiApp.ActiveUIDocument.Selection.AddPick(wall.Id);
+
+        Assert.Equal(Result.Succeeded, Run(model, nameof(cResetParts)).Result);
+
+        Assert.Empty(model.Document.Elements.OfType<PartMaker>());
+        Assert.All(pieces, x => Assert.Null(model.Document.GetElement(x.Id)));
+        Assert.Same(part, model.Document.GetElement(part.Id));
+    }
+
+    [Fact]
+    public void ResetPartsCancelledPickEndsCancelledWithTheDivisionKept()
+    {
+        var (model, _, part) = WallWithPart();
+        var pieces = Divide(model.Document, part);
+
+        Assert.Equal(Result.Cancelled, Run(model, nameof(cResetParts)).Result);
+
+        Assert.Single(model.Document.Elements.OfType<PartMaker>());
+        Assert.All(pieces, x => Assert.NotNull(model.Document.GetElement(x.Id)));
+    }
+
+    [Fact]
+    public void ResetPartsNotPredefinedToBeFramedKeepsTheDivisionOfAPartThatCarriesAFrame()
+    {
+        var (model, wall, framedPart) = WallWithPart();
+        var other = model.Document.Add(new Part { Category = framedPart.Category });
+        other.SetSourceElementIds(new[] { wall.Id });
+        var framedPieces = Divide(model.Document, framedPart);
+        var otherPieces = Divide(model.Document, other);
+        new TotalFrame().PersistOn(new FramingHost(framedPieces[0]), new HostObjectLayerForConfig { LayerIndex = 0, FramingLayerType = FrameLayerType.Frame });
+        model.UiApp.ActiveUIDocument.Selection.AddPick(wall.Id);
+
+        Assert.Equal(Result.Succeeded, Run(model, nameof(cResetPartsNotPredefinedToBeFramed)).Result);
+
+        Assert.All(framedPieces, x => Assert.NotNull(model.Document.GetElement(x.Id)));
+        Assert.All(otherPieces, x => Assert.Null(model.Document.GetElement(x.Id)));
+        Assert.Equal(new[] { framedPart.Id }, Assert.Single(model.Document.Elements.OfType<PartMaker>()).DividedElementIds);
+    }
+
+    [Fact]
+    public void ResetAllPartsRemovesTheDivisionsOfEveryHostsParts()
+    {
+        var (model, _, part) = WallWithPart();
+        var secondWall = model.Document.Add(new Wall { Location = new LocationCurve(Line.CreateBound(new XYZ(0, 5, 0), new XYZ(4, 5, 0))) });
+        var second = model.Document.Add(new Part { Category = part.Category });
+        second.SetSourceElementIds(new[] { secondWall.Id });
+        Divide(model.Document, part);
+        Divide(model.Document, second);
+
+        Assert.Equal(Result.Succeeded, Run(model, nameof(cResetAllParts)).Result);
+
+        Assert.Empty(model.Document.Elements.OfType<PartMaker>());
+        Assert.Equal(new[] { part.Id, second.Id }, model.Document.Elements.OfType<Part>().Select(x => x.Id).OrderBy(x => x.Value));
+    }
+}
