@@ -69,7 +69,7 @@ namespace GarveDex.Geometry
             return faces.SelectMany(GetEdges).ToList();
         }
 
-        public static List<Curve> GetEdgesAsCurves(Face face)
+        public static List<Curve> GetEdgesAsCurves(this Face face)
         {
             return GetEdges(face).Select(e => e.AsCurve()).ToList();
         }
@@ -153,5 +153,34 @@ namespace GarveDex.Geometry
 
         /// <summary>The curves of the loop's edges.</summary>
         public static List<Curve> GetEdgesAsCurves(this EdgeArray loop) => loop.Cast<Edge>().Select(e => e.AsCurve()).ToList();
+
+        /// <summary>
+        /// The edges of the face's outer loop that meet at an inner (concave) corner of it.
+        /// </summary>
+        public static List<Edge> GetConcaveEdges(this PlanarFace face)
+        {
+            var edges = face.EdgeLoops.Cast<EdgeArray>().Select(x => x.Cast<Edge>().ToList())
+                .OrderByDescending(x => x.Sum(e => e.AsCurve().Length)).FirstOrDefault() ?? new List<Edge>();
+            var chain = CurveUtils.GetContiguosCurves(edges.Select(x => x.AsCurve()));
+            var points = chain.Select(x => x.GetEndPoint(0)).ToList();
+            var normal = face.FaceNormal;
+            var area = XYZ.Zero;
+            for (var i = 0; i < points.Count; i++)
+            {
+                area += points[i].CrossProduct(points[(i + 1) % points.Count]);
+            }
+            var orientation = area.DotProduct(normal) >= 0 ? 1 : -1;
+            var concaveCorners = new List<XYZ>();
+            for (var i = 0; i < chain.Count; i++)
+            {
+                var next = chain[(i + 1) % chain.Count];
+                var turn = (chain[i].GetEndPoint(1) - chain[i].GetEndPoint(0)).CrossProduct(next.GetEndPoint(1) - next.GetEndPoint(0)).DotProduct(normal);
+                if (turn * orientation < -1e-9)
+                {
+                    concaveCorners.Add(chain[i].GetEndPoint(1));
+                }
+            }
+            return edges.Where(x => concaveCorners.Any(p => p.IsAlmostEqualTo(x.AsCurve().GetEndPoint(0)) || p.IsAlmostEqualTo(x.AsCurve().GetEndPoint(1)))).ToList();
+        }
     }
 }

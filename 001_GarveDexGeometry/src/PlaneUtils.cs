@@ -9,7 +9,7 @@ namespace GarveDex.Geometry
             return Plane.CreateByNormalAndOrigin(normal, origin);
         }
 
-        public static Plane GetPlane(PlanarFace face)
+        public static Plane GetPlane(this PlanarFace face)
         {
             return NewPlane(face.FaceNormal, face.Origin);
         }

@@ -235,7 +235,7 @@ namespace GarveDex.Geometry
         /// <summary>
         /// The distance between the points; <paramref name="defaultValue"/> where a point is missing.
         /// </summary>
-        public static double GetDistance(this XYZ a, XYZ b, double defaultValue)
+        public static double GetDistance(this XYZ a, XYZ b, double defaultValue = 0)
         {
             return a == null || b == null ? defaultValue : a.DistanceTo(b);
         }

@@ -16,7 +16,7 @@ namespace GarveDex.ElementUtils
         /// <summary>
         /// The thickness of the host: a wall's width, else the width of its type's layers.
         /// </summary>
-        public static double GetThickness(HostObject hostObject)
+        public static double GetThickness(this HostObject hostObject)
         {
             if (hostObject is Wall wall)
             {

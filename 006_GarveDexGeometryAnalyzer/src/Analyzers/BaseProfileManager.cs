@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Revit.DB;
+using GarveDex.Geometry.DataClasses;
 
 namespace GarveDex.GeometryAnalyzer.Analyzers;
 
@@ -79,5 +80,29 @@ public static class BaseProfileManager
         }
 
         return inside;
+    }
+
+    /// <summary>
+    /// The outer loop of the face as a profile.
+    /// </summary>
+    public static CurveArray CalculateProfileFromFace(Face face)
+    {
+        GetInnerLoopsFromFace(face, out var outerLoop);
+        var profile = new CurveArray();
+        outerLoop?.ForEach(profile.Append);
+        return profile;
+    }
+
+    public static ProfileCurveModel GetProfileCurveModel(CurveArray profile, XYZ leftToRight, XYZ bottomToTop)
+    {
+        return ProfileCurveModelAnalyzer.GetProfileCurveModel(profile, null, leftToRight, bottomToTop);
+    }
+
+    /// <summary>
+    /// The loops of the face's holes.
+    /// </summary>
+    public static List<List<Curve>> CalculateInnerLoopsFromFace(this Face face)
+    {
+        return GetInnerLoopsFromFace(face, out _);
     }
 }

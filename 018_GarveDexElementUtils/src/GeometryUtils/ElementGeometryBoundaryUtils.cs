@@ -119,4 +119,34 @@ public static class ElementGeometryBoundaryUtils
     {
         return GetAllPointsInGeometry(new[] { element });
     }
+
+    /// <summary>
+    /// The corners of the element's geometry seen along <paramref name="startToEnd"/> and <paramref name="bottomToTop"/>:
+    /// its first and last points along startToEnd at the bottom and at the top.
+    /// </summary>
+    public static void GetMostDistantPointsOfElement(this Element element, XYZ startToEnd, XYZ normal, XYZ bottomToTop,
+        ref XYZ start, ref XYZ end, ref XYZ topStart, ref XYZ topEnd)
+    {
+        var points = element.GetAllPointsInGeometry();
+        if (points.Count == 0)
+        {
+            return;
+        }
+        var bottom = points.Min(p => p.DotProduct(bottomToTop));
+        var top = points.Max(p => p.DotProduct(bottomToTop));
+        var atBottom = points.Where(p => System.Math.Abs(p.DotProduct(bottomToTop) - bottom) < 1e-9).ToList();
+        var atTop = points.Where(p => System.Math.Abs(p.DotProduct(bottomToTop) - top) < 1e-9).ToList();
+        start = atBottom.OrderBy(p => p.DotProduct(startToEnd)).First();
+        end = atBottom.OrderByDescending(p => p.DotProduct(startToEnd)).First();
+        topStart = atTop.OrderBy(p => p.DotProduct(startToEnd)).First();
+        topEnd = atTop.OrderByDescending(p => p.DotProduct(startToEnd)).First();
+    }
+
+    /// <summary>
+    /// The points of the element's geometry lying farthest back and farthest forward along the direction.
+    /// </summary>
+    public static void GetMostDistantPointsOfElement(this Element element, XYZ direction, XYZ normal, XYZ bottomToTop, out XYZ most0, out XYZ most1)
+    {
+        GetMostDistantPointsOfElement(element, direction, out most0, out most1);
+    }
 }

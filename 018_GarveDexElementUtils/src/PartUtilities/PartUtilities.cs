@@ -105,5 +105,19 @@ namespace GarveDex.ElementUtils.PartUtilities
         {
             return part.get_Parameter(BuiltInParameter.DPART_LENGTH_COMPUTED)?.AsDouble() ?? 0.0;
         }
+
+        /// <summary>
+        /// The part of the host's layer that the part was divided off, through any divisions (the part itself where
+        /// it was not divided off another part).
+        /// </summary>
+        public static Part GetPartsMostParentPart(Part part)
+        {
+            var parent = part;
+            while (GetSourceElements(parent).FirstOrDefault(x => x is Part) is Part source)
+            {
+                parent = source;
+            }
+            return parent;
+        }
     }
 }

@@ -39,5 +39,6 @@ namespace Autodesk.Revit.DB
         WALL_USER_HEIGHT_PARAM = -1003001,
         DPART_HEIGHT_COMPUTED = -1019001,
         DPART_LENGTH_COMPUTED = -1019002,
+        DPART_MATERIAL_ID_PARAM = -1019003,
     }
 }

@@ -19,6 +19,9 @@ namespace Autodesk.Revit.DB
         {
             var copy = CreateSimpleCompoundStructure(_layers);
             copy._sweeps.AddRange(_sweeps);
+            copy._exteriorShellLayers = _exteriorShellLayers;
+            copy._interiorShellLayers = _interiorShellLayers;
+            copy.StructuralMaterialIndex = StructuralMaterialIndex;
             return copy;
         }
 
@@ -30,5 +33,22 @@ namespace Autodesk.Revit.DB
 
         public IList<WallSweepInfo> GetWallSweepsInfo(WallSweepType sweepType) => _sweeps.Where(s => s.WallSweepType == sweepType).ToList();
         public void ClearWallSweeps(WallSweepType sweepType) => _sweeps.RemoveAll(s => s.WallSweepType == sweepType);
+
+        private int _exteriorShellLayers;
+        private int _interiorShellLayers;
+
+        /// <summary>The layers outside the core on the exterior (interior) side; none at first: all layers are core.</summary>
+        public void SetNumberOfShellLayers(ShellLayerType shellLayerType, int numLayers)
+        {
+            if (shellLayerType == ShellLayerType.Exterior) _exteriorShellLayers = numLayers; else _interiorShellLayers = numLayers;
+        }
+
+        public int GetFirstCoreLayerIndex() => _exteriorShellLayers;
+        public int GetLastCoreLayerIndex() => _layers.Count - 1 - _interiorShellLayers;
+
+        /// <summary>The index of the structural layer; -1 where none is set.</summary>
+        public int StructuralMaterialIndex { get; set; } = -1;
     }
+
+    public enum ShellLayerType { Exterior, Interior }
 }

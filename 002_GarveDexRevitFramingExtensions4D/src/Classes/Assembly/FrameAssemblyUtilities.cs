@@ -191,5 +191,15 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Assembly
             transform.BasisY = transform.BasisZ.CrossProduct(transform.BasisX);
             assembly.SetTransform(transform);
         }
+
+        /// <summary>
+        /// The host's layers that its type's links mark as sheathing.
+        /// </summary>
+        public static List<GarveDex.CompoundStructureExtensions.Classes.CompoundStructureLayerInfo> GetSheetingLayers(FramingHost framingHost)
+        {
+            var links = Ac.Revit.Framing4D.UI.ViewModels.FrameHostTypes.HostObjectAttrbutesAndLayerInfo.GetHostObjectLinkInfoUpdatedLightweightVersion(framingHost.ParentHost.GetHostObjectType());
+            return GarveDex.CompoundStructureExtensions.Utilities.HostObjectProfileUtilities.GetAllLayers(framingHost.ParentHost)
+                .Where(x => links?.FindInConfig(framingHost.Document, x)?.FramingLayerType.IsSheathing() == true).ToList();
+        }
     }
 }

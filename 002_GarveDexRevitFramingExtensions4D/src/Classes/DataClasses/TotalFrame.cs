@@ -510,5 +510,13 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses
         {
             return new FrameConfigurationData { ConfigurationName = CommonWallFrameInfo?.InitialConfigurationName ?? "", OpeningType = openingType };
         }
+
+        /// <summary>
+        /// The frame's openings, those framed as one each on its own.
+        /// </summary>
+        public List<FrameOpening> GetSingleFrameOpenings()
+        {
+            return (FrameOpenings ?? new List<FrameOpening>()).SelectMany(x => x.GetSingleFrameOpenings(true)).ToList();
+        }
     }
 }

@@ -6,21 +6,16 @@ using System.Linq;
 using System.Linq.Expressions;
 using System.Windows.Forms;
 using Ac.Revit.Framing4D.UI.ViewModels.FrameHostTypes;
-using Ac.Revit.Framing4D.Utils.Settings;
 using GarveDex.BimCore;
-using GarveDex.BimTreeCore.Entities;
 using GarveDex.CollectionExtensions;
 using GarveDex.CompoundStructureExtensions;
 using GarveDex.CompoundStructureExtensions.Classes;
 using GarveDex.CompoundStructureExtensions.Utilities;
 using GarveDex.Common.Model;
-using GarveDex.Common.MultiRowsInput.Model;
 using GarveDex.ElementUtils;
-using GarveDex.ElementUtils.CADLinks;
 using GarveDex.Geometry.Comparers;
 using GarveDex.Geometry.DataClasses;
 using GarveDex.Geometry.Extensions;
-using GarveDex.Geometry.VisitedOffsetStrategies;
 using GarveDex.GeometryAnalyzer.Analyzers;
 using GarveDex.GeometryAnalyzer.ExtensionMethods;
 using GarveDex.Repository.Common;
@@ -30,9 +25,6 @@ using GarveDex.Repository.Configuration.Interfaces;
 using GarveDex.Repository.Repositories.Implementations;
 using GarveDex.Revit.Extentions;
 using GarveDex.Revit.UnitUtilities;
-using GarveDex.Wpf.MessageBoxEx.VIewModels;
-using GarveDex.Wpf.Views;
-using GarveDex.WorkshopDrawings.Common;
 using GarveDex.WorkshopDrawings.Model;
 using Autodesk.Revit.UI;
 using Autodesk.Revit.UI.Selection;
@@ -41,20 +33,16 @@ using Autodesk.Revit.DB;
 using GarveDex.ElementUtils.GeometryUtils;
 using GarveDex.ProgressBar;
 using GarveDex.Revit.Extentions.Utilities;
-using GarveDex.GlobalConstants.AC;
-using GarveDex.GlobalConstants.CADLinks;
 using GarveDex.Revit.FramingExtensions4D.Classes.Assembly.CreateUpdate;
 using GarveDex.Revit.FramingExtensions4D.Classes.Assembly.Utils;
 using GarveDex.Revit.FramingExtensions4D.Classes.Beams;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses;
-using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.HostObjectAttributes;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Opening;
 using GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 using GarveDex.Revit.FramingExtensions4D.Classes.Mark;
 using GarveDex.Revit.FramingExtensions4D.Classes.Parts.OffsetSplit;
 using GarveDex.Revit.FramingExtensions4D.Classes.Parts.Sheathing;
 using GarveDex.Revit.FramingExtensions4D.Classes.Parts.Split;
-using GarveDex.Revit.FramingExtensions4D.Classes.Parts.Split.Csg;
 using GarveDex.Revit.FramingExtensions4D.Classes.Parts.Split.Modify;
 using GarveDex.Revit.FramingExtensions4D.Classes.Parts.Split.Strategies;
 using GarveDex.Revit.FramingExtensions4D.Classes.Profile;
@@ -66,20 +54,14 @@ using GarveDex.Revit.FramingExtensions4D.Forms.PartConfiguration;
 using GarveDex.Revit.FramingExtensions4D.Forms.PartConfiguration.Model;
 using GarveDex.Revit.FramingExtensions4D.Forms.PartConfiguration.VM;
 using GarveDex.Revit.FramingExtensions4D.Forms.PartConfiguration.VM.PartConfiguration;
-using GarveDex.Revit.FramingExtensions4D.Forms.PartConfiguration.VM.PartConfigurations;
-using GarveDex.Revit.Extentions.BID.WallJoins.Enums;
 using GarveDex.ElementUtils.PartUtilities;
 using GarveDex.Geometry;
-using GarveDex.GeometryAnalyzer.Analyzers.BaseProfile;
 using GarveDex.GeometryAnalyzer.Analyzers.SideCutOut;
-using GarveDex.GeometryAnalyzer.Geometric;
 using GarveDex.GlobalConstants;
-using GarveDex.GlobalConstants.Revit;
 using PartUtils = Autodesk.Revit.DB.PartUtils;
-using GarveDex.Revit.FramingExtensions4D.Classes.Parts.Split.Labeling;
 using GarveDex.Wpf.Controls;
 using GarveDex.Wpf.Extensions;
-using GarveDex.Wpf.TaskbarProgress;
+using GarveDex.Revit.FramingExtensions4D.Classes.Assembly;
 
 namespace GarveDex.Revit.FramingExtensions4D.Classes.Parts
 {
@@ -1385,7 +1367,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Parts
                     isOpeningBelongValidlyCovers = true;
 
                     var profileCurve =
-                        BaseProfileManager.GetProfileCurveModel(loop.ClosedLoop.GetCurveArray(), leftDir,
+                        BaseProfileManager.GetProfileCurveModel(loop.ClosedLoop.ConvertToArray(), leftDir,
                             topDir);
                     foreach (var face in partFaces)
                     {

@@ -69,5 +69,28 @@ namespace GarveDex.Revit.FramingExtensions4D.Frame.Layers
                 FramingLayerType = FramingLayerType
             };
         }
+
+        /// <summary>
+        /// The parts of the layer are divided by its sheathing or part configuration.
+        /// </summary>
+        public bool? AllowToSplitParts { get; set; }
+
+        /// <summary>
+        /// The parts of the layer are hidden when the sheathing is applied.
+        /// </summary>
+        public bool HidePartsOfThisLayer { get; set; }
+
+        /// <summary>
+        /// The frame of this layer divides the sheathing of the other layers.
+        /// </summary>
+        public bool SplitSheathingByThisLayer { get; set; }
+
+        /// <summary>
+        /// The layer is linked to no sheathing or part configuration of its own: the user chooses one.
+        /// </summary>
+        public bool IsSheathingPanelingConfigVariable()
+        {
+            return string.IsNullOrWhiteSpace(SheathingConfigurationName) && string.IsNullOrWhiteSpace(SheathingConfigurationGUID);
+        }
     }
 }

@@ -13,5 +13,15 @@ namespace GarveDex.Revit.FramingExtensions4D.Frame.Layers
         {
             return frameLayer?.MainLayer != null && frameLayer.MainLayer.EqualsTo(layer);
         }
+
+        public static bool IsEqual(Document doc, GarveDex.CompoundStructureExtensions.Classes.CompoundStructureLayerInfo layer, GarveDex.CompoundStructureExtensions.Classes.CompoundStructureLayerInfo other)
+        {
+            return layer != null && layer.EqualsTo(other);
+        }
+
+        public static bool IsEqual(Document doc, HostObjectLayerForConfig frameLayer, GarveDex.CompoundStructureExtensions.Classes.CompoundStructureLayerInfo layer)
+        {
+            return frameLayer != null && frameLayer.EqualsTo(layer);
+        }
     }
 }

@@ -12,6 +12,7 @@ using GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.CustomViews;
 using GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.Managers.xx;
 using GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.ViewManagement.VisibilityByLayer;
 using GarveDex.Revit.FramingExtensions4D.Frame.Layers;
+using GarveDex.Revit.FramingExtensions4D.Classes.Mark;
 
 namespace GarveDex.Revit.FramingExtensions4D.Classes.Assembly.CreateUpdate
 {
@@ -152,6 +153,14 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Assembly.CreateUpdate
         public static void ApplyTakeOffTemplate(AssemblyInstance assembly, List<View> takeOffs, AssemblyViewConfig conf)
         {
             ApplyScheduleTemplate(assembly, takeOffs, conf);
+        }
+
+        /// <summary>
+        /// The parts take the mark parameters given (their kind and layer).
+        /// </summary>
+        public static void SetPartsMarkParameters(FramingHost frameHost, List<Part> parts, string hostMark, StudMarkParameters markParameters, MarkConfig markConfig)
+        {
+            parts.ForEach(x => markParameters.Apply(x));
         }
     }
 }

@@ -50,6 +50,26 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Opening
         public HeaderFrame HeaderFrame { get; set; }
 
         public HeaderFrame SillFrame { get; set; }
+
+        /// <summary>
+        /// The opening itself, or the openings framed with it as one where <paramref name="splitJoined"/> is set.
+        /// </summary>
+        public List<FrameOpening> GetSingleFrameOpenings(bool splitJoined)
+        {
+            return splitJoined && IsJoinedOpening() && JoinedOpening.OpeningsInJoin.Count > 0
+                ? JoinedOpening.OpeningsInJoin
+                : new List<FrameOpening> { this };
+        }
+
+        /// <summary>
+        /// How far the opening's profile is moved out at its top (the header stays within it either way).
+        /// </summary>
+        public double GetTopOffset(bool withoutHeader) => OpeningInfo?.OffsetInfo?.TopOffset ?? 0;
+
+        /// <summary>
+        /// How far the opening's profile is moved out at its bottom (the sill stays within it either way).
+        /// </summary>
+        public double GetBottomOffset(bool withoutSill) => OpeningInfo?.OffsetInfo?.BottomOffset ?? 0;
     }
 
     /// <summary>
@@ -62,6 +82,17 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Opening
         public double Width { get; set; }
 
         public OpeningOffsets OffsetInfo { get; set; } = new OpeningOffsets();
+
+        /// <summary>
+        /// Where the opening element stands (stored in a namespace of its own, apart from the Revit XYZ of the frame).
+        /// </summary>
+        [System.Xml.Serialization.XmlElement(Namespace = "GarveDex.Revit.Extentions.Serialization")]
+        public GarveDex.Revit.Extentions.Serialization.XYZ LocationPoint { get; set; }
+
+        /// <summary>
+        /// The category of the opening element (doors, windows, ...).
+        /// </summary>
+        public Autodesk.Revit.DB.BuiltInCategory CategoryOfOpening { get; set; } = Autodesk.Revit.DB.BuiltInCategory.INVALID;
     }
 
     /// <summary>

@@ -34,6 +34,22 @@ namespace GarveDex.Revit.FramingExtensions4D.Forms.PartConfiguration.Model
             { SheathingOpeningType.Door, Door.SecondLayer },
             { SheathingOpeningType.Opening, Opening.SecondLayer },
         };
+
+        /// <summary>
+        /// The kind of sheathing opening of an opening element's category: windows, doors, and any other opening.
+        /// </summary>
+        public static SheathingOpeningType MapCategoryToSheathingOpeningType(Autodesk.Revit.DB.BuiltInCategory category)
+        {
+            switch (category)
+            {
+                case Autodesk.Revit.DB.BuiltInCategory.OST_Windows:
+                    return SheathingOpeningType.Window;
+                case Autodesk.Revit.DB.BuiltInCategory.OST_Doors:
+                    return SheathingOpeningType.Door;
+                default:
+                    return SheathingOpeningType.Opening;
+            }
+        }
     }
 
     /// <summary>

@@ -1,3 +1,4 @@
+using System.Linq;
 using GarveDex.Revit.FramingExtensions4D.Frame.Layers;
 
 namespace GarveDex.Revit.FramingExtensions4D.Forms.PartConfiguration.VM
@@ -32,6 +33,30 @@ namespace GarveDex.Revit.FramingExtensions4D.Forms.PartConfiguration.VM
         {
             SheathingConfiguration?.UpdateDivisionProfileInfo();
             PanelingConfiguration?.UpdateDivisionProfileInfo();
+        }
+
+        /// <summary>
+        /// The name and id of the configuration (the sheathing one, else the part one).
+        /// </summary>
+        public Repository.Configuration.IXmlConfiguration GetConfigurationIdentity()
+        {
+            return (Repository.Configuration.IXmlConfiguration)SheathingConfiguration ?? PanelingConfiguration;
+        }
+
+        public bool HasConfig()
+        {
+            return GetConfigurationIdentity() != null;
+        }
+
+        /// <summary>
+        /// The configuration holds the layouts it applies (both sides' layers of a sheathing one).
+        /// </summary>
+        public bool IsDimensionsValid()
+        {
+            var layouts = SheathingConfiguration?.SheatingLayoutSettings;
+            return SheathingConfiguration != null
+                ? new[] { layouts?.InnerSheathing, layouts?.OuterSheathing }.All(x => x?.FirstLayer != null && x.SecondLayer != null)
+                : PanelingConfiguration?.SheatingLayoutSettings != null;
         }
     }
 }

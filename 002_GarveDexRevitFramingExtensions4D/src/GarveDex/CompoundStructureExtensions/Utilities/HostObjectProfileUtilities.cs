@@ -1,3 +1,6 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
 using Autodesk.Revit.DB;
 using GarveDex.CompoundStructureExtensions.Classes;
 
@@ -32,6 +35,43 @@ namespace GarveDex.CompoundStructureExtensions.Utilities
         private static bool IsWithoutLayers(HostObjAttributes hostType)
         {
             return (hostType?.GetCompoundStructure()?.GetLayers().Count ?? 0) == 0;
+        }
+
+        /// <summary>
+        /// The layers of the host's type, from the exterior, with where each lies towards the core.
+        /// </summary>
+        public static List<CompoundStructureLayerInfo> GetAllLayers(HostObject host)
+        {
+            var structure = (host?.Document.GetElement(host.GetTypeId()) as HostObjAttributes)?.GetCompoundStructure();
+            if (structure == null)
+            {
+                return new List<CompoundStructureLayerInfo>();
+            }
+            var first = structure.GetFirstCoreLayerIndex();
+            var last = structure.GetLastCoreLayerIndex();
+            return structure.GetLayers().Select((layer, i) => new CompoundStructureLayerInfo
+            {
+                Layer = layer,
+                LayerIndex = i,
+                IsInCoreBoundary = i >= first && i <= last,
+                IsExteriorFromCore = i < first,
+                IsStructuralMaterialIndexInCoreBoundary = i == structure.StructuralMaterialIndex && i >= first && i <= last
+            }).ToList();
+        }
+
+        /// <summary>
+        /// Each layer with the parts made from it: the parts of the layer's material (a part takes its layer's
+        /// material), each part with the first such layer.
+        /// </summary>
+        public static List<Tuple<CompoundStructureLayerInfo, List<Part>>> BindLayersWithParts(List<CompoundStructureLayerInfo> layers, List<Part> parts, XYZ bottomToTop)
+        {
+            var bound = layers.Select(x => Tuple.Create(x, new List<Part>())).ToList();
+            foreach (var part in parts)
+            {
+                var materialId = part.get_Parameter(BuiltInParameter.DPART_MATERIAL_ID_PARAM)?.AsElementId();
+                bound.FirstOrDefault(x => x.Item1.Layer != null && x.Item1.Layer.MaterialId == materialId)?.Item2.Add(part);
+            }
+            return bound;
         }
     }
 }

@@ -44,5 +44,13 @@ namespace GarveDex.Repository.Repositories.Implementations
         {
             return configs;
         }
+
+        /// <summary>
+        /// Holds the configurations given in place of those read.
+        /// </summary>
+        protected void SetConfigurationsList(IEnumerable<DeserializedObjectFromFile<T>> configurations)
+        {
+            _configurations = configurations.ToList();
+        }
     }
 }

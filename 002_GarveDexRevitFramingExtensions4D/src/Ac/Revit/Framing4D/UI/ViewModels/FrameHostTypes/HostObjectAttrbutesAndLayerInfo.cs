@@ -76,5 +76,13 @@ namespace Ac.Revit.Framing4D.UI.ViewModels.FrameHostTypes
         }
 
         public static string GetLinksPath() => Path.Combine(ApplicationData.GetFolderInApplicationDataAndToolFolder("HostLinks"), LinksFileName);
+
+        /// <summary>
+        /// The link of the host type's layer (the row at the layer's place); null where the type has no such row.
+        /// </summary>
+        public HostObjectLayerConfigVM FindInConfig(Document doc, GarveDex.CompoundStructureExtensions.Classes.CompoundStructureLayerInfo layer)
+        {
+            return layer == null ? null : LayerInfo?.FirstOrDefault(x => x.Number - 1 == layer.LayerIndex);
+        }
     }
 }
