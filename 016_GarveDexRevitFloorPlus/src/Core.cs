@@ -211,6 +211,8 @@ namespace GarveDex.Revit.FloorPlus
                     case nameof(cResetParts): result = PartResetManager.PromptToResetParts(uiDoc, false); break;
                     case nameof(cResetPartsNotPredefinedToBeFramed): result = PartResetManager.PromptToResetParts(uiDoc, true); break;
                     case nameof(cResetAllParts): result = PartResetManager.ResetAllParts(uiDoc.Document); break;
+                    case nameof(cApplySheathing): result = new SheathingManager(uiDoc.Document).PromptToApply(uiDoc); break;
+                    case nameof(cSplitParts): result = new PartManager(uiDoc.Document).PromptToApply(uiDoc); break;
                     case "cShowAddModifyElementsFloatingMenu": result = ShowMenu(AddModifyElementsViewModel.Disposed, () => new AddModifyElementsViewModel(UiApp)); break;
                 }
             }

@@ -1684,5 +1684,67 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Parts
             }
             return offset;
         }
+
+        /// <summary>
+        /// Divides the parts of the layers that this manager applies to, on the hosts the user selects or picks, by
+        /// the configurations their layers are linked to (or that the user chooses for them). Cancelled where no
+        /// host is picked.
+        /// </summary>
+        public Result PromptToApply(UIDocument uiDoc)
+        {
+            var hosts = GetWallsAndFrames(uiDoc, skipFramedWallChecking: true,
+                selectionMessage: FramingLocalizationUtils.GetString("globalCaptionSelectHosts", ""));
+            if (hosts.Count == 0)
+            {
+                return Result.Cancelled;
+            }
+            foreach (var host in hosts)
+            {
+                SelectedFrameHostLayersConfig = ReadLayersAndConfigs(host, out var canceled);
+                if (canceled)
+                {
+                    return Result.Cancelled;
+                }
+                if (SelectedFrameHostLayersConfig == null)
+                {
+                    continue;
+                }
+                FramesInHost = host.Frames;
+                var parts = host.FrameHost.DirectFrameHost.GetAllParts();
+                InitData(parts, parts, host.FrameHost);
+                // Only where a layer asks for a choice: the choice window is WPF's, loaded with the method.
+                if (SelectedFrameHostLayersConfig.LayerInfo.Any(x => x.IsSheathingPanelingConfigVariable() && x.AllowToSplitParts.GetValueOrDefault()))
+                {
+                    PromptForConfigSelection();
+                }
+                ApplyToLayers();
+                HideNonSheathingParts(parts);
+            }
+            return Result.Succeeded;
+        }
+
+        /// <summary>
+        /// Applies the configurations to the layers this manager divides.
+        /// </summary>
+        protected virtual void ApplyToLayers()
+        {
+        }
+
+        /// <summary>
+        /// Offsets the part's faces and divides it by the layout (its offsets as cut-offs, its openings' loops), keeps
+        /// the configuration on it and writes its calculated size.
+        /// </summary>
+        protected void DividePart(Part part, PartOrSheathingConfiguration configuration, SheathingLayout layout, PartJoinInfo partJoinInfo,
+            XYZ starToEndDirection, Dictionary<SheathingOpeningType, SheathingOpeningLayerSettings> openingSettings)
+        {
+            var kept = SetPartOffsets(part, starToEndDirection, layout, new PartConnectionSettings(), new PartConnectionSettings(),
+                partJoinInfo, openingSettings, null);
+            if (OpeningProfileSplitCurves.Count > 0)
+            {
+                new SinglePartSplitter(FrameHost).Split(kept, OpeningProfileSplitCurves);
+            }
+            new PartSplitInfoProvider().Persist(part, new PartSplitInfo { Configuration = configuration });
+            new Dimensions.PartGabaritSetter().SetDimensions(part, FrameHost.Fv);
+        }
     }
 }

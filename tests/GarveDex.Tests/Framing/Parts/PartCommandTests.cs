@@ -1,12 +1,18 @@
+using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using Ac.Revit.Framing4D.UI.ViewModels.FrameHostTypes;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using GarveDex.Revit.FloorPlus;
 using GarveDex.Revit.FloorPlus.Commands;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses;
 using GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
+using GarveDex.Revit.FramingExtensions4D.Forms.PartConfiguration.VM;
 using GarveDex.Revit.FramingExtensions4D.Frame.Layers;
+using GarveDex.Utilities.AppDomainUtils;
+using GarveDex.Utilities.SerializationUtils;
 using GarveDex.Tests.SortAndCope;
 using Xunit;
 
@@ -138,5 +144,88 @@ public class PartCommandTests
 
         Assert.Empty(model.Document.Elements.OfType<PartMaker>());
         Assert.Equal(new[] { part.Id, second.Id }, model.Document.Elements.OfType<Part>().Select(x => x.Id).OrderBy(x => x.Value));
+    }
+
+    /// <summary>
+    /// A wall whose type has an outer sheathing layer (linked as sheathing to the configuration "OSB") and a core
+    /// layer (linked as paneling to "Board"), each with its part; each configuration splits its bottom off at 0.5.
+    /// Runs the action in a tool folder of its own.
+    /// </summary>
+    private static void WithLayeredWall(Action<CopingModel, Wall, Part, Part> test)
+    {
+        var folder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+        ConfigAppDomain.SetValue("ApplicationData_ProductH40", folder);
+        try
+        {
+            var model = new CopingModel();
+            var doc = model.Document;
+            doc.ActiveView = ViewSection.CreateDetail(doc, ElementId.InvalidElementId, new BoundingBoxXYZ());
+            var osb = doc.Add(new Material());
+            var board = doc.Add(new Material());
+            var type = doc.Add(new WallType());
+            type.SetCompoundStructure(CompoundStructure.CreateSimpleCompoundStructure(new List<CompoundStructureLayer>
+            {
+                new CompoundStructureLayer(0.05, MaterialFunctionAssignment.None, osb.Id),
+                new CompoundStructureLayer(0.5, MaterialFunctionAssignment.Structure, board.Id)
+            }));
+            var wall = doc.Add(new Wall { Location = new LocationCurve(Line.CreateBound(XYZ.Zero, new XYZ(4, 0, 0))) });
+            wall.SetTypeId(type.Id);
+            Part LayerPart(Material material)
+            {
+                var part = doc.Add(new Part { Category = doc.Settings.Categories[BuiltInCategory.OST_Parts] });
+                part.SetSourceElementIds(new[] { wall.Id });
+                part.Geometry.Add(Box(0, 4));
+                part.AddParameter(new Parameter(BuiltInParameter.DPART_MATERIAL_ID_PARAM, StorageType.ElementId, material.Id));
+                return part;
+            }
+            var links = new HostObjectAttrbutesAndLayerInfo(type);
+            links.LayerInfo[0].FramingLayerType = FrameLayerType.Sheeting;
+            links.LayerInfo[0].SheathingConfigurationName = "OSB";
+            links.LayerInfo[1].FramingLayerType = FrameLayerType.Paneling;
+            links.LayerInfo[1].SheathingConfigurationName = "Board";
+            links.LayerInfo.ForEach(x => x.AllowToSplitParts = true);
+            File.WriteAllText(HostObjectAttrbutesAndLayerInfo.GetLinksPath(), Serializer.SerializeXml(new List<HostObjectAttrbutesAndLayerInfo> { links }));
+            var sheathing = new SheathingConfigurationVM { ConfigurationName = "OSB" };
+            sheathing.SheatingLayoutSettings.OuterSheathing.FirstLayer.BottomSplitOffOffset = 0.5;
+            sheathing.Persist();
+            var paneling = new PartConfigurationVM { ConfigurationName = "Board" };
+            paneling.SheatingLayoutSettings.BottomSplitOffOffset = 0.5;
+            paneling.Persist();
+            test(model, wall, LayerPart(osb), LayerPart(board));
+        }
+        finally
+        {
+            ConfigAppDomain.SetValue("ApplicationData_ProductH40", null);
+            if (Directory.Exists(folder))
+                Directory.Delete(folder, true);
+        }
+    }
+
+    [Fact]
+    public void ApplySheathingDividesThePickedWallsSheathingPartByItsConfigurationAndLeavesTheCore()
+    {
+        WithLayeredWall((model, wall, sheathing, core) =>
+        {
+            model.UiApp.ActiveUIDocument.Selection.AddPick(wall.Id);
+
+            Assert.Equal(Result.Succeeded, Run(model, nameof(cApplySheathing)).Result);
+
+            var division = Assert.Single(model.Document.Elements.OfType<PartMaker>());
+            Assert.Equal(new[] { sheathing.Id }, division.DividedElementIds);
+            Assert.All(Assert.Single(division.DivisionCurves).Tessellate(), p => Assert.Equal(0.5, p.Z, 6));
+        });
+    }
+
+    [Fact]
+    public void SplitPartsDividesThePickedWallsOtherLayersPartByItsPartConfiguration()
+    {
+        WithLayeredWall((model, wall, sheathing, core) =>
+        {
+            model.UiApp.ActiveUIDocument.Selection.AddPick(wall.Id);
+
+            Assert.Equal(Result.Succeeded, Run(model, nameof(cSplitParts)).Result);
+
+            Assert.Equal(new[] { core.Id }, Assert.Single(model.Document.Elements.OfType<PartMaker>()).DividedElementIds);
+        });
     }
 }
