@@ -35,6 +35,7 @@ using GarveDex.Revit.FramingExtensions4D.SortMark.BuisnessLogic.BatchNumbering;
 using GarveDex.Revit.FramingExtensions4D.SortMark.Dto;
 using GarveDex.Revit.FramingExtensions4D.Classes.Parts;
 using GarveDex.Revit.FramingExtensions4D.Classes.Parts.Dimensions;
+using GarveDex.Revit.FramingExtensions4D.Classes.Parts.Split.Strategies;
 
 namespace GarveDex.Revit.FloorPlus
 {
@@ -213,6 +214,7 @@ namespace GarveDex.Revit.FloorPlus
                     case nameof(cResetAllParts): result = PartResetManager.ResetAllParts(uiDoc.Document); break;
                     case nameof(cApplySheathing): result = new SheathingManager(uiDoc.Document).PromptToApply(uiDoc); break;
                     case nameof(cSplitParts): result = new PartManager(uiDoc.Document).PromptToApply(uiDoc); break;
+                    case nameof(cSplitOnePartOnTheFly): result = SinglePartSplitter.PromptToSplit(uiDoc); break;
                     case "cShowAddModifyElementsFloatingMenu": result = ShowMenu(AddModifyElementsViewModel.Disposed, () => new AddModifyElementsViewModel(UiApp)); break;
                 }
             }

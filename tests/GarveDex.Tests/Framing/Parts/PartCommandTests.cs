@@ -228,4 +228,21 @@ public class PartCommandTests
             Assert.Equal(new[] { core.Id }, Assert.Single(model.Document.Elements.OfType<PartMaker>()).DividedElementIds);
         });
     }
+
+    [Fact]
+    public void SplitOnePartOnTheFlyDividesThePickedPartAlongTheLineBetweenThePickedPoints()
+    {
+        var (model, _, part) = WallWithPart();
+        var selection = model.UiApp.ActiveUIDocument.Selection;
+        selection.AddPick(part.Id);
+        selection.AddPick(new XYZ(1, 0, 0));
+        selection.AddPick(new XYZ(1, 0, 8));
+
+        Assert.Equal(Result.Succeeded, Run(model, nameof(cSplitOnePartOnTheFly)).Result);
+
+        var division = Assert.Single(model.Document.Elements.OfType<PartMaker>());
+        Assert.Equal(new[] { part.Id }, division.DividedElementIds);
+        var line = Assert.Single(division.DivisionCurves);
+        Assert.True(line.GetEndPoint(0).IsAlmostEqualTo(new XYZ(1, 0, 0)) && line.GetEndPoint(1).IsAlmostEqualTo(new XYZ(1, 0, 8)));
+    }
 }

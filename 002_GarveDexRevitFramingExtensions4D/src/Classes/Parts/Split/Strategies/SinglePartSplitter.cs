@@ -2,6 +2,10 @@ using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Revit.DB;
 using GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
+using Autodesk.Revit.UI;
+using GarveDex.ElementUtils.PartUtilities;
+using GarveDex.Revit.FramingExtensions4D.Classes.Selection.Filters;
+using GarveDex.Revit.FramingExtensions4D.Classes.Utils;
 
 namespace GarveDex.Revit.FramingExtensions4D.Classes.Parts.Split.Strategies
 {
@@ -23,6 +27,31 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Parts.Split.Strategies
             var curves = splittingCurves.Select(x => x.Curve).ToList();
             var sketchPlane = SketchPlane.Create(doc, Plane.CreateByNormalAndOrigin(_frameHost.Fv.Normal, curves[0].GetEndPoint(0)));
             return PartUtils.DivideParts(doc, new List<ElementId> { part.Id }, new List<ElementId>(), curves, sketchPlane.Id);
+        }
+
+        /// <summary>
+        /// Divides the part the user selects or picks along the line between the two points the user picks next.
+        /// Cancelled where a pick is cancelled.
+        /// </summary>
+        public static Result PromptToSplit(UIDocument uiDoc)
+        {
+            var part = SheathingPartManagerBase.SelectPart(uiDoc, new PartSelectionFilter());
+            if (part == null)
+            {
+                return Result.Cancelled;
+            }
+            try
+            {
+                var start = uiDoc.Selection.PickPoint(FramingLocalizationUtils.GetString("pickStartPointPromptMessage", ""));
+                var end = uiDoc.Selection.PickPoint(FramingLocalizationUtils.GetString("pickEndPointPromptMessage", ""));
+                new SinglePartSplitter(new FramingHost(PartUtilities.GetPartsHost(part)))
+                    .Split(part, new List<SplittingCurve> { new SplittingCurve(Line.CreateBound(start, end), "Line") });
+                return Result.Succeeded;
+            }
+            catch (Autodesk.Revit.Exceptions.OperationCanceledException)
+            {
+                return Result.Cancelled;
+            }
         }
     }
 }
