@@ -215,6 +215,8 @@ namespace GarveDex.Revit.FloorPlus
                     case nameof(cApplySheathing): result = new SheathingManager(uiDoc.Document).PromptToApply(uiDoc); break;
                     case nameof(cSplitParts): result = new PartManager(uiDoc.Document).PromptToApply(uiDoc); break;
                     case nameof(cSplitOnePartOnTheFly): result = SinglePartSplitter.PromptToSplit(uiDoc); break;
+                    case nameof(Commands.Sheathing.cModifyPartSplit): result = SheathingPartManagerBase.PromptToModifyPartSplit(uiDoc, false); break;
+                    case nameof(Commands.Sheathing.cModifySheathingPanelingOpenings): result = SheathingPartManagerBase.PromptToModifyPartSplit(uiDoc, true); break;
                     case "cShowAddModifyElementsFloatingMenu": result = ShowMenu(AddModifyElementsViewModel.Disposed, () => new AddModifyElementsViewModel(UiApp)); break;
                 }
             }

@@ -62,6 +62,7 @@ using PartUtils = Autodesk.Revit.DB.PartUtils;
 using GarveDex.Wpf.Controls;
 using GarveDex.Wpf.Extensions;
 using GarveDex.Revit.FramingExtensions4D.Classes.Assembly;
+using GarveDex.Revit.FramingExtensions4D.Classes.Selection.Filters;
 
 namespace GarveDex.Revit.FramingExtensions4D.Classes.Parts
 {
@@ -1745,6 +1746,91 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Parts
             }
             new PartSplitInfoProvider().Persist(part, new PartSplitInfo { Configuration = configuration });
             new Dimensions.PartGabaritSetter().SetDimensions(part, FrameHost.Fv);
+        }
+
+        /// <summary>
+        /// Changes the split settings of the part the user selects or picks (<paramref name="openings"/>: the
+        /// settings of the door or window the user picks next) in the configuration window, and divides the part's
+        /// layer part again by them. Cancelled where a pick is cancelled or the window is not closed with OK.
+        /// </summary>
+        public static Result PromptToModifyPartSplit(UIDocument uiDoc, bool openings)
+        {
+            var part = SelectPart(uiDoc, new PartSelectionFilter());
+            if (part == null)
+            {
+                return Result.Cancelled;
+            }
+            var layerPart = PartUtilities.GetPartsMostParentPart(part);
+            if (!(PartUtilities.GetPartsHost(layerPart) is HostObject hostObject))
+            {
+                return Result.Cancelled;
+            }
+            var layer = HostObjectProfileUtilities.BindLayersWithParts(HostObjectProfileUtilities.GetAllLayers(hostObject), new List<Part> { layerPart }, null)
+                .FirstOrDefault(x => x.Item2.Count > 0)?.Item1;
+            var link = HostObjectAttrbutesAndLayerInfo.GetHostObjectLinkInfoUpdatedLightweightVersion(hostObject.GetHostObjectType(), null)?.FindInConfig(uiDoc.Document, layer);
+            if (link == null)
+            {
+                return Result.Cancelled;
+            }
+            SheathingPartManagerBase manager = link.FramingLayerType.IsSheathing() ? new SheathingManager(uiDoc.Document) : new PartManager(uiDoc.Document);
+            return manager.ModifyPartSplit(uiDoc, WallAndFrames.Get(hostObject), layerPart, openings);
+        }
+
+        private Result ModifyPartSplit(UIDocument uiDoc, WallAndFrames host, Part layerPart, bool openings)
+        {
+            SelectedFrameHostLayersConfig = ReadLayersAndConfigs(host, out var canceled);
+            if (canceled || SelectedFrameHostLayersConfig == null)
+            {
+                return Result.Cancelled;
+            }
+            FramesInHost = host.Frames;
+            var parts = host.FrameHost.DirectFrameHost.GetAllParts().Where(x => PartUtilities.GetPartsMostParentPart(x).Id != layerPart.Id).ToList();
+            parts.Add(layerPart);
+            InitData(new List<Part> { layerPart }, parts, host.FrameHost);
+            CurrentSplittingLayer = SheathingLayersAndParts.Find(x => x.Parts.Any(p => p.Id == layerPart.Id));
+            if (CurrentSplittingLayer == null)
+            {
+                return Result.Cancelled;
+            }
+            var layerConfig = SelectedFrameHostLayersConfig.FindInConfig(Doc, CurrentSplittingLayer.Layer);
+            var partJoinInfo = GetPartJoinInfo(FrameHost, GetLayersAndPartsOnSameSide(layerPart), CurrentSplittingLayer.IsInternalSheathing, CurrentSplittingLayer, layerPart);
+            var metadata = new PartLayerMetadata(partJoinInfo);
+            if (openings)
+            {
+                var opening = SelectionUtils.PromptUserToSelectInModel(uiDoc, ObjectType.Element,
+                    new GarveDex.ElementUtils.SelectionFilter.ElementCategoryFilter(new[] { BuiltInCategory.OST_Doors, BuiltInCategory.OST_Windows }, false, null),
+                    FramingLocalizationUtils.GetString("globalCaptionSelectOpening", ""));
+                if (opening == null)
+                {
+                    return Result.Cancelled;
+                }
+                var points = opening.GetAllPointsInGeometry();
+                metadata = new ModifyOpeningPartLayerMetadata(partJoinInfo, SheathingAdditionalOpeningOffset.MapCategoryToSheathingOpeningType(opening.Category.BuiltInCategory),
+                    points.Count > 0 ? PointUtils.GetDimensionInVector(points, _frameV.LeftToRight) : 0);
+            }
+            var configuration = PickConfiguration(uiDoc, layerConfig, layerPart, metadata, openings);
+            if (configuration == null)
+            {
+                return Result.Cancelled;
+            }
+            new PartResetManager().ResetParts(new List<Part> { layerPart });
+            OffsetPart(layerPart, configuration, partJoinInfo, _starToEndDirection);
+            return Result.Succeeded;
+        }
+
+        /// <summary>
+        /// The configuration as the modification window leaves it (its own method: the window is WPF's).
+        /// </summary>
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private static PartOrSheathingConfiguration PickConfiguration(UIDocument uiDoc, HostObjectLayerConfigVM layerConfig, Part part, PartLayerMetadata metadata, bool openings)
+        {
+            return layerConfig.FramingLayerType.IsSheathing()
+                ? PickConfigPanelingOrSheathing<SheathingConfigurationVM>(uiDoc, layerConfig, part, metadata, openings
+                    ? TMainWindow2PartOrSheathingConfigurationShower.ShowFormForOpeningsModification<SheathingConfigurationVM>
+                    : TMainWindow2PartOrSheathingConfigurationShower.ShowFormForModification<SheathingConfigurationVM>)
+                : PickConfigPanelingOrSheathing<PartConfigurationVM>(uiDoc, layerConfig, part, metadata, openings
+                    ? TMainWindow2PartOrSheathingConfigurationShower.ShowFormForOpeningsModification<PartConfigurationVM>
+                    : TMainWindow2PartOrSheathingConfigurationShower.ShowFormForModification<PartConfigurationVM>);
         }
     }
 }

@@ -245,4 +245,30 @@ public class PartCommandTests
         var line = Assert.Single(division.DivisionCurves);
         Assert.True(line.GetEndPoint(0).IsAlmostEqualTo(new XYZ(1, 0, 0)) && line.GetEndPoint(1).IsAlmostEqualTo(new XYZ(1, 0, 8)));
     }
+
+    [Fact]
+    public void ModifyPartSplitRefusesAWallAndEndsCancelled()
+    {
+        var (model, wall, part) = WallWithPart();
+        Divide(model.Document, part);
+        model.UiApp.ActiveUIDocument.Selection.AddPick(wall.Id);
+
+        Assert.Equal(Result.Cancelled, Run(model, nameof(Revit.FloorPlus.Commands.Sheathing.cModifyPartSplit)).Result);
+        Assert.Single(model.Document.Elements.OfType<PartMaker>());
+    }
+
+    [Fact]
+    public void ModifySheathingPanelingOpeningsWithTheOpeningPickCancelledKeepsThePartsDivision()
+    {
+        WithLayeredWall((model, _, sheathing, _) =>
+        {
+            var pieces = Divide(model.Document, sheathing);
+            model.UiApp.ActiveUIDocument.Selection.AddPick(pieces[0].Id);
+
+            Assert.Equal(Result.Cancelled, Run(model, nameof(Revit.FloorPlus.Commands.Sheathing.cModifySheathingPanelingOpenings)).Result);
+
+            Assert.Equal(new[] { sheathing.Id }, Assert.Single(model.Document.Elements.OfType<PartMaker>()).DividedElementIds);
+            Assert.All(pieces, x => Assert.NotNull(model.Document.GetElement(x.Id)));
+        });
+    }
 }
