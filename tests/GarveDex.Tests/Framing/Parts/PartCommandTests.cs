@@ -147,11 +147,11 @@ public class PartCommandTests
     }
 
     /// <summary>
-    /// A wall whose type has an outer sheathing layer (linked as sheathing to the configuration "OSB") and a core
-    /// layer (linked as paneling to "Board"), each with its part; each configuration splits its bottom off at 0.5.
-    /// Runs the action in a tool folder of its own.
+    /// A wall whose type has an outer and an inner sheathing layer (linked as sheathing to the configuration "OSB",
+    /// which splits the outer layer's bottom off at 0.5 and the inner one's at 1) around a core layer (linked as
+    /// paneling to "Board", which splits at 0.5), each with its part. Runs the test in a tool folder of its own.
     /// </summary>
-    private static void WithLayeredWall(Action<CopingModel, Wall, Part, Part> test)
+    private static void WithLayeredWall(Action<CopingModel, Wall, Part, Part, Part> test)
     {
         var folder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
         ConfigAppDomain.SetValue("ApplicationData_ProductH40", folder);
@@ -162,11 +162,13 @@ public class PartCommandTests
             doc.ActiveView = ViewSection.CreateDetail(doc, ElementId.InvalidElementId, new BoundingBoxXYZ());
             var osb = doc.Add(new Material());
             var board = doc.Add(new Material());
+            var gypsum = doc.Add(new Material());
             var type = doc.Add(new WallType());
             type.SetCompoundStructure(CompoundStructure.CreateSimpleCompoundStructure(new List<CompoundStructureLayer>
             {
                 new CompoundStructureLayer(0.05, MaterialFunctionAssignment.None, osb.Id),
-                new CompoundStructureLayer(0.5, MaterialFunctionAssignment.Structure, board.Id)
+                new CompoundStructureLayer(0.5, MaterialFunctionAssignment.Structure, board.Id),
+                new CompoundStructureLayer(0.05, MaterialFunctionAssignment.None, gypsum.Id)
             }));
             var wall = doc.Add(new Wall { Location = new LocationCurve(Line.CreateBound(XYZ.Zero, new XYZ(4, 0, 0))) });
             wall.SetTypeId(type.Id);
@@ -183,15 +185,18 @@ public class PartCommandTests
             links.LayerInfo[0].SheathingConfigurationName = "OSB";
             links.LayerInfo[1].FramingLayerType = FrameLayerType.Paneling;
             links.LayerInfo[1].SheathingConfigurationName = "Board";
+            links.LayerInfo[2].FramingLayerType = FrameLayerType.Sheeting;
+            links.LayerInfo[2].SheathingConfigurationName = "OSB";
             links.LayerInfo.ForEach(x => x.AllowToSplitParts = true);
             File.WriteAllText(HostObjectAttrbutesAndLayerInfo.GetLinksPath(), Serializer.SerializeXml(new List<HostObjectAttrbutesAndLayerInfo> { links }));
             var sheathing = new SheathingConfigurationVM { ConfigurationName = "OSB" };
             sheathing.SheatingLayoutSettings.OuterSheathing.FirstLayer.BottomSplitOffOffset = 0.5;
+            sheathing.SheatingLayoutSettings.InnerSheathing.FirstLayer.BottomSplitOffOffset = 1.0;
             sheathing.Persist();
             var paneling = new PartConfigurationVM { ConfigurationName = "Board" };
             paneling.SheatingLayoutSettings.BottomSplitOffOffset = 0.5;
             paneling.Persist();
-            test(model, wall, LayerPart(osb), LayerPart(board));
+            test(model, wall, LayerPart(osb), LayerPart(board), LayerPart(gypsum));
         }
         finally
         {
@@ -202,24 +207,25 @@ public class PartCommandTests
     }
 
     [Fact]
-    public void ApplySheathingDividesThePickedWallsSheathingPartByItsConfigurationAndLeavesTheCore()
+    public void ApplySheathingDividesEachSheathingPartByTheLayoutOfItsSideAndLeavesTheCore()
     {
-        WithLayeredWall((model, wall, sheathing, core) =>
+        WithLayeredWall((model, wall, outer, core, inner) =>
         {
             model.UiApp.ActiveUIDocument.Selection.AddPick(wall.Id);
 
             Assert.Equal(Result.Succeeded, Run(model, nameof(cApplySheathing)).Result);
 
-            var division = Assert.Single(model.Document.Elements.OfType<PartMaker>());
-            Assert.Equal(new[] { sheathing.Id }, division.DividedElementIds);
-            Assert.All(Assert.Single(division.DivisionCurves).Tessellate(), p => Assert.Equal(0.5, p.Z, 6));
+            var divisions = model.Document.Elements.OfType<PartMaker>().ToDictionary(x => Assert.Single(x.DividedElementIds), x => Assert.Single(x.DivisionCurves));
+            Assert.Equal(new[] { outer.Id, inner.Id }, divisions.Keys.OrderBy(x => x.Value));
+            Assert.All(divisions[outer.Id].Tessellate(), p => Assert.Equal(0.5, p.Z, 6));
+            Assert.All(divisions[inner.Id].Tessellate(), p => Assert.Equal(1.0, p.Z, 6));
         });
     }
 
     [Fact]
     public void SplitPartsDividesThePickedWallsOtherLayersPartByItsPartConfiguration()
     {
-        WithLayeredWall((model, wall, sheathing, core) =>
+        WithLayeredWall((model, wall, _, core, _) =>
         {
             model.UiApp.ActiveUIDocument.Selection.AddPick(wall.Id);
 
@@ -260,7 +266,7 @@ public class PartCommandTests
     [Fact]
     public void ModifySheathingPanelingOpeningsWithTheOpeningPickCancelledKeepsThePartsDivision()
     {
-        WithLayeredWall((model, _, sheathing, _) =>
+        WithLayeredWall((model, _, sheathing, _, _) =>
         {
             var pieces = Divide(model.Document, sheathing);
             model.UiApp.ActiveUIDocument.Selection.AddPick(pieces[0].Id);
