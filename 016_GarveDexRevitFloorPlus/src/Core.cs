@@ -50,6 +50,9 @@ using GarveDex.Revit.FramingExtensions4D.Classes.Mark.NumberingSetup.View;
 using GarveDex.Revit.FloorPlus.FramingAssemblies;
 using GarveDex.Revit.FramingExtensions4D.Classes.Tools.AlignStuds;
 using GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices.Align;
+using GarveDex.Revit.FramingExtensions4D.Classes.Parts;
+using GarveDex.Revit.FramingExtensions4D.Classes.Parts.Dimensions;
+using GarveDex.Revit.FramingExtensions4D.Classes.Parts.Split.Strategies;
 
 namespace GarveDex.Revit.FloorPlus
 {
@@ -330,6 +333,15 @@ namespace GarveDex.Revit.FloorPlus
                     case nameof(cUpdateFrameByMaxSpacing): result = new MultiHostFrameUpdater(uiDoc).UpdateFrameByMaxSpacing(); break;
                     case nameof(cAllignCripplesWithStuds): result = CrippleStudsAligner.PromptToAllignCripples(uiDoc, true); break;
                     case nameof(cDisAllignCripplesWithStuds): result = CrippleStudsAligner.PromptToAllignCripples(uiDoc, false); break;
+                    case nameof(cUpdatePartsParameters): result = PartGabaritSetter.PromptToSetDimensions(uiDoc); break;
+                    case nameof(cResetParts): result = PartResetManager.PromptToResetParts(uiDoc, false); break;
+                    case nameof(cResetPartsNotPredefinedToBeFramed): result = PartResetManager.PromptToResetParts(uiDoc, true); break;
+                    case nameof(cResetAllParts): result = PartResetManager.ResetAllParts(uiDoc.Document); break;
+                    case nameof(cApplySheathing): result = new SheathingManager(uiDoc.Document).PromptToApply(uiDoc); break;
+                    case nameof(cSplitParts): result = new PartManager(uiDoc.Document).PromptToApply(uiDoc); break;
+                    case nameof(cSplitOnePartOnTheFly): result = SinglePartSplitter.PromptToSplit(uiDoc); break;
+                    case nameof(Commands.Sheathing.cModifyPartSplit): result = SheathingPartManagerBase.PromptToModifyPartSplit(uiDoc, false); break;
+                    case nameof(Commands.Sheathing.cModifySheathingPanelingOpenings): result = SheathingPartManagerBase.PromptToModifyPartSplit(uiDoc, true); break;
                     case "cShowAddModifyElementsFloatingMenu": result = ShowMenu(AddModifyElementsViewModel.Disposed, () => new AddModifyElementsViewModel(UiApp)); break;
                 }
             }

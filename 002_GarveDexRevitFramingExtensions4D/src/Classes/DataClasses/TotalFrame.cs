@@ -553,5 +553,13 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses
 
         /// <summary>The width of the frame's layer (none where the frame has no layer).</summary>
         public double GetCurrentLayerWidth() => LayerInfo?.GetCurrentLayerWidth() ?? 0;
+
+        /// <summary>
+        /// The frame's openings, those framed as one each on its own.
+        /// </summary>
+        public List<FrameOpening> GetSingleFrameOpenings()
+        {
+            return (FrameOpenings ?? new List<FrameOpening>()).SelectMany(x => x.GetSingleFrameOpenings(true)).ToList();
+        }
     }
 }

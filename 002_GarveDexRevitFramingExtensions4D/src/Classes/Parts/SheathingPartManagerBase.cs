@@ -6,21 +6,16 @@ using System.Linq;
 using System.Linq.Expressions;
 using System.Windows.Forms;
 using Ac.Revit.Framing4D.UI.ViewModels.FrameHostTypes;
-using Ac.Revit.Framing4D.Utils.Settings;
 using GarveDex.BimCore;
-using GarveDex.BimTreeCore.Entities;
 using GarveDex.CollectionExtensions;
 using GarveDex.CompoundStructureExtensions;
 using GarveDex.CompoundStructureExtensions.Classes;
 using GarveDex.CompoundStructureExtensions.Utilities;
 using GarveDex.Common.Model;
-using GarveDex.Common.MultiRowsInput.Model;
 using GarveDex.ElementUtils;
-using GarveDex.ElementUtils.CADLinks;
 using GarveDex.Geometry.Comparers;
 using GarveDex.Geometry.DataClasses;
 using GarveDex.Geometry.Extensions;
-using GarveDex.Geometry.VisitedOffsetStrategies;
 using GarveDex.GeometryAnalyzer.Analyzers;
 using GarveDex.GeometryAnalyzer.ExtensionMethods;
 using GarveDex.Repository.Common;
@@ -30,9 +25,6 @@ using GarveDex.Repository.Configuration.Interfaces;
 using GarveDex.Repository.Repositories.Implementations;
 using GarveDex.Revit.Extentions;
 using GarveDex.Revit.UnitUtilities;
-using GarveDex.Wpf.MessageBoxEx.VIewModels;
-using GarveDex.Wpf.Views;
-using GarveDex.WorkshopDrawings.Common;
 using GarveDex.WorkshopDrawings.Model;
 using Autodesk.Revit.UI;
 using Autodesk.Revit.UI.Selection;
@@ -41,20 +33,16 @@ using Autodesk.Revit.DB;
 using GarveDex.ElementUtils.GeometryUtils;
 using GarveDex.ProgressBar;
 using GarveDex.Revit.Extentions.Utilities;
-using GarveDex.GlobalConstants.AC;
-using GarveDex.GlobalConstants.CADLinks;
 using GarveDex.Revit.FramingExtensions4D.Classes.Assembly.CreateUpdate;
 using GarveDex.Revit.FramingExtensions4D.Classes.Assembly.Utils;
 using GarveDex.Revit.FramingExtensions4D.Classes.Beams;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses;
-using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.HostObjectAttributes;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Opening;
 using GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 using GarveDex.Revit.FramingExtensions4D.Classes.Mark;
 using GarveDex.Revit.FramingExtensions4D.Classes.Parts.OffsetSplit;
 using GarveDex.Revit.FramingExtensions4D.Classes.Parts.Sheathing;
 using GarveDex.Revit.FramingExtensions4D.Classes.Parts.Split;
-using GarveDex.Revit.FramingExtensions4D.Classes.Parts.Split.Csg;
 using GarveDex.Revit.FramingExtensions4D.Classes.Parts.Split.Modify;
 using GarveDex.Revit.FramingExtensions4D.Classes.Parts.Split.Strategies;
 using GarveDex.Revit.FramingExtensions4D.Classes.Profile;
@@ -66,20 +54,15 @@ using GarveDex.Revit.FramingExtensions4D.Forms.PartConfiguration;
 using GarveDex.Revit.FramingExtensions4D.Forms.PartConfiguration.Model;
 using GarveDex.Revit.FramingExtensions4D.Forms.PartConfiguration.VM;
 using GarveDex.Revit.FramingExtensions4D.Forms.PartConfiguration.VM.PartConfiguration;
-using GarveDex.Revit.FramingExtensions4D.Forms.PartConfiguration.VM.PartConfigurations;
-using GarveDex.Revit.Extentions.BID.WallJoins.Enums;
 using GarveDex.ElementUtils.PartUtilities;
 using GarveDex.Geometry;
-using GarveDex.GeometryAnalyzer.Analyzers.BaseProfile;
 using GarveDex.GeometryAnalyzer.Analyzers.SideCutOut;
-using GarveDex.GeometryAnalyzer.Geometric;
 using GarveDex.GlobalConstants;
-using GarveDex.GlobalConstants.Revit;
 using PartUtils = Autodesk.Revit.DB.PartUtils;
-using GarveDex.Revit.FramingExtensions4D.Classes.Parts.Split.Labeling;
 using GarveDex.Wpf.Controls;
 using GarveDex.Wpf.Extensions;
-using GarveDex.Wpf.TaskbarProgress;
+using GarveDex.Revit.FramingExtensions4D.Classes.Assembly;
+using GarveDex.Revit.FramingExtensions4D.Classes.Selection.Filters;
 
 namespace GarveDex.Revit.FramingExtensions4D.Classes.Parts
 {
@@ -1385,7 +1368,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Parts
                     isOpeningBelongValidlyCovers = true;
 
                     var profileCurve =
-                        BaseProfileManager.GetProfileCurveModel(loop.ClosedLoop.GetCurveArray(), leftDir,
+                        BaseProfileManager.GetProfileCurveModel(loop.ClosedLoop.ConvertToArray(), leftDir,
                             topDir);
                     foreach (var face in partFaces)
                     {
@@ -1701,6 +1684,153 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Parts
                     PointUtils.GetXYZWithZ(faceNormal, 0).Normalize());
             }
             return offset;
+        }
+
+        /// <summary>
+        /// Divides the parts of the layers that this manager applies to, on the hosts the user selects or picks, by
+        /// the configurations their layers are linked to (or that the user chooses for them). Cancelled where no
+        /// host is picked.
+        /// </summary>
+        public Result PromptToApply(UIDocument uiDoc)
+        {
+            var hosts = GetWallsAndFrames(uiDoc, skipFramedWallChecking: true,
+                selectionMessage: FramingLocalizationUtils.GetString("globalCaptionSelectHosts", ""));
+            if (hosts.Count == 0)
+            {
+                return Result.Cancelled;
+            }
+            foreach (var host in hosts)
+            {
+                SelectedFrameHostLayersConfig = ReadLayersAndConfigs(host, out var canceled);
+                if (canceled)
+                {
+                    return Result.Cancelled;
+                }
+                if (SelectedFrameHostLayersConfig == null)
+                {
+                    continue;
+                }
+                FramesInHost = host.Frames;
+                var parts = host.FrameHost.DirectFrameHost.GetAllParts();
+                InitData(parts, parts, host.FrameHost);
+                // Only where a layer asks for a choice: the choice window is WPF's, loaded with the method.
+                if (SelectedFrameHostLayersConfig.LayerInfo.Any(x => x.IsSheathingPanelingConfigVariable() && x.AllowToSplitParts.GetValueOrDefault()))
+                {
+                    PromptForConfigSelection();
+                }
+                ApplyToLayers();
+                HideNonSheathingParts(parts);
+            }
+            return Result.Succeeded;
+        }
+
+        /// <summary>
+        /// Applies the configurations to the layers this manager divides.
+        /// </summary>
+        protected virtual void ApplyToLayers()
+        {
+        }
+
+        /// <summary>
+        /// Offsets the part's faces and divides it by the layout (its offsets as cut-offs, its openings' loops), keeps
+        /// the configuration on it and writes its calculated size.
+        /// </summary>
+        protected void DividePart(Part part, PartOrSheathingConfiguration configuration, SheathingLayout layout, PartJoinInfo partJoinInfo,
+            XYZ starToEndDirection, Dictionary<SheathingOpeningType, SheathingOpeningLayerSettings> openingSettings)
+        {
+            var kept = SetPartOffsets(part, starToEndDirection, layout, new PartConnectionSettings(), new PartConnectionSettings(),
+                partJoinInfo, openingSettings, null);
+            if (OpeningProfileSplitCurves.Count > 0)
+            {
+                new SinglePartSplitter(FrameHost).Split(kept, OpeningProfileSplitCurves);
+            }
+            new PartSplitInfoProvider().Persist(part, new PartSplitInfo { Configuration = configuration });
+            new Dimensions.PartGabaritSetter().SetDimensions(part, FrameHost.Fv);
+        }
+
+        /// <summary>
+        /// Changes the split settings of the part the user selects or picks (<paramref name="openings"/>: the
+        /// settings of the door or window the user picks next) in the configuration window, and divides the part's
+        /// layer part again by them. Cancelled where a pick is cancelled or the window is not closed with OK.
+        /// </summary>
+        public static Result PromptToModifyPartSplit(UIDocument uiDoc, bool openings)
+        {
+            var part = SelectPart(uiDoc, new PartSelectionFilter());
+            if (part == null)
+            {
+                return Result.Cancelled;
+            }
+            var layerPart = PartUtilities.GetPartsMostParentPart(part);
+            if (!(PartUtilities.GetPartsHost(layerPart) is HostObject hostObject))
+            {
+                return Result.Cancelled;
+            }
+            var layer = HostObjectProfileUtilities.BindLayersWithParts(HostObjectProfileUtilities.GetAllLayers(hostObject), new List<Part> { layerPart }, null)
+                .FirstOrDefault(x => x.Item2.Count > 0)?.Item1;
+            var link = HostObjectAttrbutesAndLayerInfo.GetHostObjectLinkInfoUpdatedLightweightVersion(hostObject.GetHostObjectType(), null)?.FindInConfig(uiDoc.Document, layer);
+            if (link == null)
+            {
+                return Result.Cancelled;
+            }
+            SheathingPartManagerBase manager = link.FramingLayerType.IsSheathing() ? new SheathingManager(uiDoc.Document) : new PartManager(uiDoc.Document);
+            return manager.ModifyPartSplit(uiDoc, WallAndFrames.Get(hostObject), layerPart, openings);
+        }
+
+        private Result ModifyPartSplit(UIDocument uiDoc, WallAndFrames host, Part layerPart, bool openings)
+        {
+            SelectedFrameHostLayersConfig = ReadLayersAndConfigs(host, out var canceled);
+            if (canceled || SelectedFrameHostLayersConfig == null)
+            {
+                return Result.Cancelled;
+            }
+            FramesInHost = host.Frames;
+            var parts = host.FrameHost.DirectFrameHost.GetAllParts().Where(x => PartUtilities.GetPartsMostParentPart(x).Id != layerPart.Id).ToList();
+            parts.Add(layerPart);
+            InitData(new List<Part> { layerPart }, parts, host.FrameHost);
+            CurrentSplittingLayer = SheathingLayersAndParts.Find(x => x.Parts.Any(p => p.Id == layerPart.Id));
+            if (CurrentSplittingLayer == null)
+            {
+                return Result.Cancelled;
+            }
+            var layerConfig = SelectedFrameHostLayersConfig.FindInConfig(Doc, CurrentSplittingLayer.Layer);
+            var partJoinInfo = GetPartJoinInfo(FrameHost, GetLayersAndPartsOnSameSide(layerPart), CurrentSplittingLayer.IsInternalSheathing, CurrentSplittingLayer, layerPart);
+            var metadata = new PartLayerMetadata(partJoinInfo);
+            if (openings)
+            {
+                var opening = SelectionUtils.PromptUserToSelectInModel(uiDoc, ObjectType.Element,
+                    new GarveDex.ElementUtils.SelectionFilter.ElementCategoryFilter(new[] { BuiltInCategory.OST_Doors, BuiltInCategory.OST_Windows }, false, null),
+                    FramingLocalizationUtils.GetString("globalCaptionSelectOpening", ""));
+                if (opening == null)
+                {
+                    return Result.Cancelled;
+                }
+                var points = opening.GetAllPointsInGeometry();
+                metadata = new ModifyOpeningPartLayerMetadata(partJoinInfo, SheathingAdditionalOpeningOffset.MapCategoryToSheathingOpeningType(opening.Category.BuiltInCategory),
+                    points.Count > 0 ? PointUtils.GetDimensionInVector(points, _frameV.LeftToRight) : 0);
+            }
+            var configuration = PickConfiguration(uiDoc, layerConfig, layerPart, metadata, openings);
+            if (configuration == null)
+            {
+                return Result.Cancelled;
+            }
+            new PartResetManager().ResetParts(new List<Part> { layerPart });
+            OffsetPart(layerPart, configuration, partJoinInfo, _starToEndDirection);
+            return Result.Succeeded;
+        }
+
+        /// <summary>
+        /// The configuration as the modification window leaves it (its own method: the window is WPF's).
+        /// </summary>
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private static PartOrSheathingConfiguration PickConfiguration(UIDocument uiDoc, HostObjectLayerConfigVM layerConfig, Part part, PartLayerMetadata metadata, bool openings)
+        {
+            return layerConfig.FramingLayerType.IsSheathing()
+                ? PickConfigPanelingOrSheathing<SheathingConfigurationVM>(uiDoc, layerConfig, part, metadata, openings
+                    ? TMainWindow2PartOrSheathingConfigurationShower.ShowFormForOpeningsModification<SheathingConfigurationVM>
+                    : TMainWindow2PartOrSheathingConfigurationShower.ShowFormForModification<SheathingConfigurationVM>)
+                : PickConfigPanelingOrSheathing<PartConfigurationVM>(uiDoc, layerConfig, part, metadata, openings
+                    ? TMainWindow2PartOrSheathingConfigurationShower.ShowFormForOpeningsModification<PartConfigurationVM>
+                    : TMainWindow2PartOrSheathingConfigurationShower.ShowFormForModification<PartConfigurationVM>);
         }
     }
 }

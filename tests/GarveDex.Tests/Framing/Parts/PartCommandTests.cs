@@ -1,0 +1,280 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Ac.Revit.Framing4D.UI.ViewModels.FrameHostTypes;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.UI;
+using GarveDex.Revit.FloorPlus;
+using GarveDex.Revit.FloorPlus.Commands;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses;
+using GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
+using GarveDex.Revit.FramingExtensions4D.Forms.PartConfiguration.VM;
+using GarveDex.Revit.FramingExtensions4D.Frame.Layers;
+using GarveDex.Utilities.AppDomainUtils;
+using GarveDex.Utilities.SerializationUtils;
+using GarveDex.Tests.SortAndCope;
+using Xunit;
+
+namespace GarveDex.Tests.Framing.Parts;
+
+public class PartCommandTests
+{
+    /// <summary>
+    /// A wall along x (0 to 4) with its layer's part (0 to 4 long, 0 to 8 high), which carries the calculated size parameters.
+    /// </summary>
+    private static (CopingModel model, Wall wall, Part layerPart) WallWithPart()
+    {
+        var model = new CopingModel();
+        var wall = model.Document.Add(new Wall { Location = new LocationCurve(Line.CreateBound(XYZ.Zero, new XYZ(4, 0, 0))) });
+        var part = model.Document.Add(new Part { Category = model.Document.Settings.Categories[BuiltInCategory.OST_Parts] });
+        part.SetSourceElementIds(new[] { wall.Id });
+        part.Geometry.Add(Box(0, 4));
+        part.AddParameter(new Parameter(new InternalDefinition("Calculated Height"), StorageType.Double, 0.0));
+        part.AddParameter(new Parameter(new InternalDefinition("Calculated Length"), StorageType.Double, 0.0));
+        return (model, wall, part);
+    }
+
+    private static Solid Box(double from, double to)
+    {
+        var corners = new[] { new XYZ(from, 0, 0), new XYZ(to, 0, 0), new XYZ(to, 0, 8), new XYZ(from, 0, 8) };
+        var loop = CurveLoop.Create(corners.Select((p, i) => (Curve)Line.CreateBound(p, corners[(i + 1) % 4])).ToList());
+        return GeometryCreationUtilities.CreateExtrusionGeometry(new List<CurveLoop> { loop }, XYZ.BasisY, 0.05);
+    }
+
+    /// <summary>
+    /// The part divided in two (0 to 1 and 1 to 4) along a line at x = 1, the division recorded.
+    /// </summary>
+    private static List<Part> Divide(Document doc, Part part)
+    {
+        PartUtils.DivideParts(doc, new[] { part.Id }, new ElementId[0], new List<Curve> { Line.CreateBound(new XYZ(1, 0, 0), new XYZ(1, 0, 8)) }, ElementId.InvalidElementId);
+        return new[] { (0.0, 1.0), (1.0, 4.0) }.Select(x =>
+        {
+            var piece = doc.Add(new Part { Category = part.Category });
+            piece.SetSourceElementIds(new[] { part.Id });
+            piece.Geometry.Add(Box(x.Item1, x.Item2));
+            return piece;
+        }).ToList();
+    }
+
+    private static Core Run(CopingModel model, string action)
+    {
+        var core = new Core { UiApp = model.UiApp, Action = action, TransactionName = action };
+        core.StartProtected();
+        return core;
+    }
+
+    [Fact]
+    public void UpdatePartsParametersWritesThePickedPartsHeightAndLengthAlongItsWall()
+    {
+        var (model, _, part) = WallWithPart();
+        model.UiApp.ActiveUIDocument.Selection.AddPick(part.Id);
+
+        Assert.Equal(Result.Succeeded, Run(model, nameof(cUpdatePartsParameters)).Result);
+
+        Assert.Equal(8.0, part.LookupParameter("Calculated Height").AsDouble(), 6);
+        Assert.Equal(4.0, part.LookupParameter("Calculated Length").AsDouble(), 6);
+    }
+
+    [Fact]
+    public void UpdatePartsParametersRefusesAWallAndEndsCancelledWithNothingWritten()
+    {
+        var (model, wall, part) = WallWithPart();
+        model.UiApp.ActiveUIDocument.Selection.AddPick(wall.Id);
+
+        Assert.Equal(Result.Cancelled, Run(model, nameof(cUpdatePartsParameters)).Result);
+        Assert.Equal(0.0, part.LookupParameter("Calculated Height").AsDouble());
+    }
+
+    [Fact]
+    public void ResetPartsRemovesThePickedWallsDivisionsAndKeepsItsLayerPart()
+    {
+        var (model, wall, part) = WallWithPart();
+        var pieces = Divide(model.Document, part);
+        model.UiApp.ActiveUIDocument.Selection.AddPick(wall.Id);
+
+        Assert.Equal(Result.Succeeded, Run(model, nameof(cResetParts)).Result);
+
+        Assert.Empty(model.Document.Elements.OfType<PartMaker>());
+        Assert.All(pieces, x => Assert.Null(model.Document.GetElement(x.Id)));
+        Assert.Same(part, model.Document.GetElement(part.Id));
+    }
+
+    [Fact]
+    public void ResetPartsCancelledPickEndsCancelledWithTheDivisionKept()
+    {
+        var (model, _, part) = WallWithPart();
+        var pieces = Divide(model.Document, part);
+
+        Assert.Equal(Result.Cancelled, Run(model, nameof(cResetParts)).Result);
+
+        Assert.Single(model.Document.Elements.OfType<PartMaker>());
+        Assert.All(pieces, x => Assert.NotNull(model.Document.GetElement(x.Id)));
+    }
+
+    [Fact]
+    public void ResetPartsNotPredefinedToBeFramedKeepsTheDivisionOfAPartThatCarriesAFrame()
+    {
+        var (model, wall, framedPart) = WallWithPart();
+        var other = model.Document.Add(new Part { Category = framedPart.Category });
+        other.SetSourceElementIds(new[] { wall.Id });
+        var framedPieces = Divide(model.Document, framedPart);
+        var otherPieces = Divide(model.Document, other);
+        new TotalFrame().PersistOn(new FramingHost(framedPieces[0]), new HostObjectLayerForConfig { LayerIndex = 0, FramingLayerType = FrameLayerType.Frame });
+        model.UiApp.ActiveUIDocument.Selection.AddPick(wall.Id);
+
+        Assert.Equal(Result.Succeeded, Run(model, nameof(cResetPartsNotPredefinedToBeFramed)).Result);
+
+        Assert.All(framedPieces, x => Assert.NotNull(model.Document.GetElement(x.Id)));
+        Assert.All(otherPieces, x => Assert.Null(model.Document.GetElement(x.Id)));
+        Assert.Equal(new[] { framedPart.Id }, Assert.Single(model.Document.Elements.OfType<PartMaker>()).DividedElementIds);
+    }
+
+    [Fact]
+    public void ResetAllPartsRemovesTheDivisionsOfEveryHostsParts()
+    {
+        var (model, _, part) = WallWithPart();
+        var secondWall = model.Document.Add(new Wall { Location = new LocationCurve(Line.CreateBound(new XYZ(0, 5, 0), new XYZ(4, 5, 0))) });
+        var second = model.Document.Add(new Part { Category = part.Category });
+        second.SetSourceElementIds(new[] { secondWall.Id });
+        Divide(model.Document, part);
+        Divide(model.Document, second);
+
+        Assert.Equal(Result.Succeeded, Run(model, nameof(cResetAllParts)).Result);
+
+        Assert.Empty(model.Document.Elements.OfType<PartMaker>());
+        Assert.Equal(new[] { part.Id, second.Id }, model.Document.Elements.OfType<Part>().Select(x => x.Id).OrderBy(x => x.Value));
+    }
+
+    /// <summary>
+    /// A wall whose type has an outer and an inner sheathing layer (linked as sheathing to the configuration "OSB",
+    /// which splits the outer layer's bottom off at 0.5 and the inner one's at 1) around a core layer (linked as
+    /// paneling to "Board", which splits at 0.5), each with its part. Runs the test in a tool folder of its own.
+    /// </summary>
+    private static void WithLayeredWall(Action<CopingModel, Wall, Part, Part, Part> test)
+    {
+        var folder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+        ConfigAppDomain.SetValue("ApplicationData_ProductH40", folder);
+        try
+        {
+            var model = new CopingModel();
+            var doc = model.Document;
+            doc.ActiveView = ViewSection.CreateDetail(doc, ElementId.InvalidElementId, new BoundingBoxXYZ());
+            var osb = doc.Add(new Material());
+            var board = doc.Add(new Material());
+            var gypsum = doc.Add(new Material());
+            var type = doc.Add(new WallType());
+            type.SetCompoundStructure(CompoundStructure.CreateSimpleCompoundStructure(new List<CompoundStructureLayer>
+            {
+                new CompoundStructureLayer(0.05, MaterialFunctionAssignment.None, osb.Id),
+                new CompoundStructureLayer(0.5, MaterialFunctionAssignment.Structure, board.Id),
+                new CompoundStructureLayer(0.05, MaterialFunctionAssignment.None, gypsum.Id)
+            }));
+            var wall = doc.Add(new Wall { Location = new LocationCurve(Line.CreateBound(XYZ.Zero, new XYZ(4, 0, 0))) });
+            wall.SetTypeId(type.Id);
+            Part LayerPart(Material material)
+            {
+                var part = doc.Add(new Part { Category = doc.Settings.Categories[BuiltInCategory.OST_Parts] });
+                part.SetSourceElementIds(new[] { wall.Id });
+                part.Geometry.Add(Box(0, 4));
+                part.AddParameter(new Parameter(BuiltInParameter.DPART_MATERIAL_ID_PARAM, StorageType.ElementId, material.Id));
+                return part;
+            }
+            var links = new HostObjectAttrbutesAndLayerInfo(type);
+            links.LayerInfo[0].FramingLayerType = FrameLayerType.Sheeting;
+            links.LayerInfo[0].SheathingConfigurationName = "OSB";
+            links.LayerInfo[1].FramingLayerType = FrameLayerType.Paneling;
+            links.LayerInfo[1].SheathingConfigurationName = "Board";
+            links.LayerInfo[2].FramingLayerType = FrameLayerType.Sheeting;
+            links.LayerInfo[2].SheathingConfigurationName = "OSB";
+            links.LayerInfo.ForEach(x => x.AllowToSplitParts = true);
+            File.WriteAllText(HostObjectAttrbutesAndLayerInfo.GetLinksPath(), Serializer.SerializeXml(new List<HostObjectAttrbutesAndLayerInfo> { links }));
+            var sheathing = new SheathingConfigurationVM { ConfigurationName = "OSB" };
+            sheathing.SheatingLayoutSettings.OuterSheathing.FirstLayer.BottomSplitOffOffset = 0.5;
+            sheathing.SheatingLayoutSettings.InnerSheathing.FirstLayer.BottomSplitOffOffset = 1.0;
+            sheathing.Persist();
+            var paneling = new PartConfigurationVM { ConfigurationName = "Board" };
+            paneling.SheatingLayoutSettings.BottomSplitOffOffset = 0.5;
+            paneling.Persist();
+            test(model, wall, LayerPart(osb), LayerPart(board), LayerPart(gypsum));
+        }
+        finally
+        {
+            ConfigAppDomain.SetValue("ApplicationData_ProductH40", null);
+            if (Directory.Exists(folder))
+                Directory.Delete(folder, true);
+        }
+    }
+
+    [Fact]
+    public void ApplySheathingDividesEachSheathingPartByTheLayoutOfItsSideAndLeavesTheCore()
+    {
+        WithLayeredWall((model, wall, outer, core, inner) =>
+        {
+            model.UiApp.ActiveUIDocument.Selection.AddPick(wall.Id);
+
+            Assert.Equal(Result.Succeeded, Run(model, nameof(cApplySheathing)).Result);
+
+            var divisions = model.Document.Elements.OfType<PartMaker>().ToDictionary(x => Assert.Single(x.DividedElementIds), x => Assert.Single(x.DivisionCurves));
+            Assert.Equal(new[] { outer.Id, inner.Id }, divisions.Keys.OrderBy(x => x.Value));
+            Assert.All(divisions[outer.Id].Tessellate(), p => Assert.Equal(0.5, p.Z, 6));
+            Assert.All(divisions[inner.Id].Tessellate(), p => Assert.Equal(1.0, p.Z, 6));
+        });
+    }
+
+    [Fact]
+    public void SplitPartsDividesThePickedWallsOtherLayersPartByItsPartConfiguration()
+    {
+        WithLayeredWall((model, wall, _, core, _) =>
+        {
+            model.UiApp.ActiveUIDocument.Selection.AddPick(wall.Id);
+
+            Assert.Equal(Result.Succeeded, Run(model, nameof(cSplitParts)).Result);
+
+            Assert.Equal(new[] { core.Id }, Assert.Single(model.Document.Elements.OfType<PartMaker>()).DividedElementIds);
+        });
+    }
+
+    [Fact]
+    public void SplitOnePartOnTheFlyDividesThePickedPartAlongTheLineBetweenThePickedPoints()
+    {
+        var (model, _, part) = WallWithPart();
+        var selection = model.UiApp.ActiveUIDocument.Selection;
+        selection.AddPick(part.Id);
+        selection.AddPick(new XYZ(1, 0, 0));
+        selection.AddPick(new XYZ(1, 0, 8));
+
+        Assert.Equal(Result.Succeeded, Run(model, nameof(cSplitOnePartOnTheFly)).Result);
+
+        var division = Assert.Single(model.Document.Elements.OfType<PartMaker>());
+        Assert.Equal(new[] { part.Id }, division.DividedElementIds);
+        var line = Assert.Single(division.DivisionCurves);
+        Assert.True(line.GetEndPoint(0).IsAlmostEqualTo(new XYZ(1, 0, 0)) && line.GetEndPoint(1).IsAlmostEqualTo(new XYZ(1, 0, 8)));
+    }
+
+    [Fact]
+    public void ModifyPartSplitRefusesAWallAndEndsCancelled()
+    {
+        var (model, wall, part) = WallWithPart();
+        Divide(model.Document, part);
+        model.UiApp.ActiveUIDocument.Selection.AddPick(wall.Id);
+
+        Assert.Equal(Result.Cancelled, Run(model, nameof(Revit.FloorPlus.Commands.Sheathing.cModifyPartSplit)).Result);
+        Assert.Single(model.Document.Elements.OfType<PartMaker>());
+    }
+
+    [Fact]
+    public void ModifySheathingPanelingOpeningsWithTheOpeningPickCancelledKeepsThePartsDivision()
+    {
+        WithLayeredWall((model, _, sheathing, _, _) =>
+        {
+            var pieces = Divide(model.Document, sheathing);
+            model.UiApp.ActiveUIDocument.Selection.AddPick(pieces[0].Id);
+
+            Assert.Equal(Result.Cancelled, Run(model, nameof(Revit.FloorPlus.Commands.Sheathing.cModifySheathingPanelingOpenings)).Result);
+
+            Assert.Equal(new[] { sheathing.Id }, Assert.Single(model.Document.Elements.OfType<PartMaker>()).DividedElementIds);
+            Assert.All(pieces, x => Assert.NotNull(model.Document.GetElement(x.Id)));
+        });
+    }
+}
