@@ -46,6 +46,7 @@ using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewM
 using GarveDex.CommonControls.Filtering.Implementations.Persistance;
 using GarveDex.Wpf.Extensions.ObservableCollections;
 using GarveDex.CollectionExtensions;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.FaceBasedObjects;
 
 namespace GarveDex.Revit.FramingExtensions4D.Forms  {
     public partial class DefaultFrameInfoWPF {

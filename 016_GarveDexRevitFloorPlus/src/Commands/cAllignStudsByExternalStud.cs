@@ -12,6 +12,7 @@ using GarveDex.Revit.MenuBuilder.Sections;
 using Autodesk.Revit.DB.Structure;
 using System;
 using Ac.Mui.Resources;
+using GarveDex.Revit.FloorPlus.AdditionalElements;
 
 namespace GarveDex.Revit.FloorPlus.Commands
 {

@@ -12,6 +12,7 @@ using GarveDex.Revit.MenuBuilder.Sections;
 
 using Autodesk.Revit.DB.Analysis;
 using Ac.Mui.Resources;
+using GarveDex.Revit.FloorPlus.FramingAssemblies;
 
 namespace GarveDex.Revit.FloorPlus.Commands
 {

@@ -10,6 +10,7 @@ using GarveDex.LoggingUtility;
 using GarveDex.Revit.MenuBuilder.Sections;
 using System;
 using Ac.Mui.Resources;
+using GarveDex.Revit.FloorPlus.AdditionalElements;
 
 namespace GarveDex.Revit.FloorPlus.Commands
 {

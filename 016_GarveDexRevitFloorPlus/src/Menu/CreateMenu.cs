@@ -10,6 +10,7 @@ using GarveDex.Revit.FloorPlus.Properties;
 using GarveDex.Revit.MenuBuilder;
 using Autodesk.Revit.ApplicationServices;
 using Autodesk.Revit.UI;
+using GarveDex.Revit.SmartTags;
 
 namespace GarveDex.Revit.FloorPlus.Menu
 {

@@ -17,6 +17,7 @@ using System.Collections.Generic;
 using System.Linq;
 using GarveDex.ElementUtils;
 using GarveDex.ElementUtils.GeometryUtils;
+using GarveDex.Revit.FramingDimensioning.BusinessLogic.Manager;
 
 namespace GarveDex.Revit.FramingDimensioning.BusinessLogic.Measure
 {

@@ -57,6 +57,7 @@ using Ac.Mui;
 using Localization = Ac.Mui.Localization;
 using Brite.Controls;
 using GarveDex.Revit.FramingExtensions4D.Classes.Analysis.Frame.IdenticalHosts;
+using GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices.Mark;
 
 namespace GarveDex.Revit.FramingExtensions4D.Classes.Assembly
 {

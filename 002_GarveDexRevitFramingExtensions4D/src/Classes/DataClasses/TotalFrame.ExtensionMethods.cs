@@ -12,6 +12,7 @@ using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Plate.Segments;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Profile;
 using GarveDex.Revit.FramingExtensions4D.Classes.Mark;
 using GarveDex.Revit.FramingExtensions4D.Classes.Services.Search;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Types;
 
 // ReSharper disable once CheckNamespace
 namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses

@@ -22,6 +22,7 @@ using GarveDex.ElementUtils;
 using GarveDex.Revit.Extentions;
 using GarveDex.Revit.FramingExtensions4D.FramingJoins.JoinTypes;
 using GarveDex.Utilities;
+using GarveDex.Revit.FramingExtensions4D.Classes.Services.Search;
 
 namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses
 {

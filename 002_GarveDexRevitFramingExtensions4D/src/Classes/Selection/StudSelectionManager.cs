@@ -13,6 +13,8 @@ using System.Collections.Generic;
 using GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 using GarveDex.ElementUtils.SelectionFilter;
 using AdditionalElement = GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.AdditionalElement;
+using GarveDex.Revit.FramingExtensions4D.Classes.Assembly.CreateUpdate.MultiHostAssembly;
+using GarveDex.Revit.FramingExtensions4D.Classes.Assembly.CreateUpdate.MultiHostAssembly.Persistance;
 
 namespace GarveDex.Revit.FramingExtensions4D.Classes.Selection;
 

@@ -15,6 +15,9 @@ using GarveDex.Revit.FramingExtensions4D.Classes.Tools.AlignStuds;
 using GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 using GarveDex.Geometry.Comparers;
 using View = Autodesk.Revit.DB.View;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Plate;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Plate.Segments;
+using GarveDex.Revit.FramingExtensions4D.Classes.Services.Search;
 
 namespace GarveDex.Revit.FramingExtensions4D.Classes.Split
 {

@@ -14,6 +14,7 @@ using GarveDex.Revit.FramingExtensions4D.Classes.Utils;
 using Autodesk.Revit.UI;
 using GarveDex.Geometry;
 using GarveDex.Geometry.Comparers;
+using GarveDex.Revit.FramingExtensions4D.Classes.Services.Search;
 
 
 namespace GarveDex.Revit.FramingExtensions4D.Classes.Split

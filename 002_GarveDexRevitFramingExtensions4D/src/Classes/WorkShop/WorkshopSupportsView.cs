@@ -29,6 +29,7 @@ using GarveDex.Utilities;
 using AppDomainUtils = GarveDex.Utilities.AppDomainUtils;
 using System.Runtime.Caching;
 using GarveDex.Revit.UnitUtilities;
+using GarveDex.Revit.FramingExtensions4D.Classes.Cache;
 
 namespace GarveDex.Revit.FramingExtensions4D.Classes.WorkShop
 

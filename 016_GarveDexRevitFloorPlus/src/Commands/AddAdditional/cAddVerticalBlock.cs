@@ -6,6 +6,7 @@ using Autodesk.Revit.ApplicationServices;
 using Autodesk.Revit.Attributes;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
+using GarveDex.Revit.SmartTags;
 
 namespace GarveDex.Revit.FloorPlus.Commands.AddAdditional
 {

@@ -8,6 +8,7 @@ using Autodesk.Revit.Attributes;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using Element = Autodesk.Revit.DB.Element;
+using GarveDex.Revit.SmartTags;
 
 namespace GarveDex.Revit.FloorPlus.Commands.Assembly
 {

@@ -17,6 +17,7 @@ using GarveDex.Utilities.AppDomainUtils;
 using GarveDex.Utilities.Extensions;
 using System.Linq;
 using Autodesk.Revit.DB.Structure;
+using GarveDex.Revit.FramingExtensions4D.Classes.Cache;
 
 namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices
 {

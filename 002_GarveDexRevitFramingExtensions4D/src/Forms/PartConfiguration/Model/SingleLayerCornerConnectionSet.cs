@@ -5,6 +5,7 @@ using System.Xml.Serialization;
 using Ac.Revit.Framing4D.UI.ViewModels;
 using GarveDex.Wpf.Extensions.ObservableCollections;
 using GarveDex.Revit.FramingExtensions4D.Forms.PartConfiguration.VM;
+using GarveDex.Revit.FramingExtensions4D.Classes.Parts.Sheathing;
 
 namespace GarveDex.Revit.FramingExtensions4D.Forms.PartConfiguration.Model
 {

@@ -4,6 +4,7 @@ using GarveDex.Revit.FramingExtensions4D.Forms.PartConfiguration.VM;
 using GarveDex.Wpf.Extensions.ObservableCollections;
 using System.Collections.Generic;
 using System.Linq;
+using GarveDex.Revit.FramingExtensions4D.Classes.Parts.Sheathing;
 
 namespace GarveDex.Revit.FramingExtensions4D.Forms.PartConfiguration.Model
 {

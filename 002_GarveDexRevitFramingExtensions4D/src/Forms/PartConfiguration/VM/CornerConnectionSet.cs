@@ -4,6 +4,7 @@ using System.Linq;
 using Ac.Revit.Framing4D.UI.ViewModels;
 using GarveDex.Revit.FramingExtensions4D.Forms.PartConfiguration.Model;
 using System.Xml.Serialization;
+using GarveDex.Revit.FramingExtensions4D.Classes.Parts.Sheathing;
 
 namespace GarveDex.Revit.FramingExtensions4D.Forms.PartConfiguration.VM
 {

@@ -6,6 +6,7 @@ using GarveDex.Utilities.NumericalUtils;
 using Ac.Mui;
 using GarveDex.Wpf.Extensions.Base;
 using GarveDex.Wpf.Extensions.ObservableCollections;
+using GarveDex.Revit.FramingExtensions4D.Classes.Parts.Sheathing;
 
 namespace GarveDex.Revit.FramingExtensions4D.Forms.PartConfiguration.VM
 {

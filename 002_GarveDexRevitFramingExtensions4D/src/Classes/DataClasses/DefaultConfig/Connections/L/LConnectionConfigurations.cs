@@ -20,6 +20,10 @@ using GarveDex.GlobalConstants;
 using GarveDex.CommonControls.Filtering.Implementations.Persistance;
 using Prism.Events;
 using GarveDex.Wpf.Extensions.ObservableCollections;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel.Openings;
+using GarveDex.Revit.FramingExtensions4D.FramingJoins.Configuration;
+using GarveDex.Revit.FramingExtensions4D.Classes.Framing.CustomJoins.Migrate.FrameJoins;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel.Joins;
 
 namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Connections.L
 {

@@ -3,6 +3,7 @@ using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Conne
 using Autodesk.Revit.DB;
 using System.Collections.Generic;
 using System.Linq;
+using GarveDex.Wpf.Extensions.Model;
 
 namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Connections.T;
 

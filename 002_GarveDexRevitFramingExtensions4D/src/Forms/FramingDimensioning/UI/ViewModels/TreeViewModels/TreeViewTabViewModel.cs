@@ -7,6 +7,7 @@ using GarveDex.Wpf.Extensions.EventsHandlers.WeakAction;
 using GarveDex.Revit.FramingExtensions4D.Forms.FramingDimensioning.UI.ModelWrappers;
 using GarveDex.Revit.FramingExtensions4D.Forms.FramingDimensioning.UI.Base;
 using GarveDex.Revit.FramingExtensions4D.Forms.FramingDimensioning.UI.Events;
+using GarveDex.Revit.FramingExtensions4D.Forms.FramingDimensioning.UI.Factories.TreeViewFactories;
 
 namespace GarveDex.Revit.FramingExtensions4D.Forms.FramingDimensioning.UI.ViewModels.TreeViewModels
 {
