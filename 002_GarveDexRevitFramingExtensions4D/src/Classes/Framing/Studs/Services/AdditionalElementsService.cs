@@ -174,30 +174,26 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing.Studs.Services
         }
 
         /// <summary>
-        /// Places the block's items side by side along the frame, centred on the point and as high as the frame's stud
-        /// nearest to it: each item its count of studs of its width (the type's where it gives none), of the block's
-        /// override type, else the frame's stud type, else the picked element's. Stores the block on the frame; false
-        /// where it places nothing.
+        /// Places the block's items through <see cref="AdditionalVerticalBlockUpdater"/> along the frame's stud nearest
+        /// to the point, moved to the point: side by side, centred on it, each item its count of studs of its width, of the
+        /// block's override type, else the frame's stud type, else the picked element's. Stores the block on the frame;
+        /// false where it places nothing.
         /// </summary>
         public static bool AddVerticalBlock(FramingHost frameHost, TotalFrame frame, FamilyInstance picked, XYZ point, AdditionalVerticalBlockSettings settings)
         {
             var doc = frameHost.Document;
-            var right = frameHost.Fv.LeftToRight;
-            var symbol = (string.IsNullOrEmpty(settings.Block.OverrideTypeUID) ? null : doc.GetElement(settings.Block.OverrideTypeUID) as FamilySymbol)
-                         ?? frame.GetDefaultFrameInfo().DefaultVerticalStudsInfo?.GetDefaultSymbol(doc, frame.LayerInfo?.GetCurrentLayerWidth() ?? 0) ?? Symbol(picked);
-            var widths = settings.Block.Definition.Items.Select(x => x.JoinItemDefinition).Where(x => x != null)
-                .SelectMany(x => Enumerable.Repeat(x.Width > Tolerance ? x.Width : FramingBeamUtils.GetB(symbol), Math.Max(0, x.Count))).ToList();
+            var symbol = frame.GetDefaultFrameInfo().DefaultVerticalStudsInfo?.GetDefaultSymbol(doc, frame.LayerInfo?.GetCurrentLayerWidth() ?? 0) ?? Symbol(picked);
             var axis = AtPoint(frameHost, frame, point);
-            if (axis == null || widths.Count == 0 || symbol == null)
+            if (axis == null || !settings.Block.HasDefinedBeams())
                 return false;
 
+            // The frame's vectors are its host's (the stored frame does not keep them).
+            frame.CommonWallFrameInfo ??= new CommonWallFrameInfo();
+            frame.CommonWallFrameInfo.FrameV = frameHost.Fv;
             var segment = new VerticalFrameSegment { UID = Guid.NewGuid().ToString(), ProfileCurve = new ProfileCurve(axis) };
-            var at = -widths.Sum() / 2;
-            foreach (var width in widths)
-            {
-                AddBeam(segment.ProfileCurve, frameHost, frame, Moved(axis, right * (at + width / 2)), symbol);
-                at += width;
-            }
+            new AdditionalVerticalBlockUpdater(WallFramingManager.GetFrameManager(frameHost, frame), settings, symbol).UpdateVertical(segment);
+            if (segment.GetAllBeams(doc).Count == 0)
+                return false;
 
             frame.AdditionalVerticalElements.Add(new AdditionalVerticalElement { ElementType = AdditionalElementType.VerticalBlock, CreatedSegment = segment, Block = settings });
             frame.PersistOn(frameHost, frame.LayerInfo.MainLayer);
