@@ -23,6 +23,9 @@ using GarveDex.Revit.FramingExtensions4D.Classes.Assembly.Persistance;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses;
 using GarveDex.Revit.FramingExtensions4D.Classes.Mark.Numbering;
 using GarveDex.Revit.FramingExtensions4D.Frame.Layers;
+using GarveDex.Revit.FramingExtensions4D.Classes.Validation.FrameHost;
+using GarveDex.Revit.FramingExtensions4D.Classes.Validation.FrameHost.View;
+using Ac.Mui;
 
 namespace GarveDex.Revit.FloorPlus.FramingAssemblies
 {
@@ -180,13 +183,18 @@ namespace GarveDex.Revit.FloorPlus.FramingAssemblies
         }
 
         /// <summary>
-        /// The document's framing assemblies are selected and shown; none, and the command cancels.
+        /// The document's framing assemblies are listed by name, and the one picked is shown: its sheet or one of its
+        /// views opened, else it is selected. None, or the list cancelled, and the command cancels.
         /// </summary>
         public static Result ShowAssemblies(UIDocument uiDoc)
         {
-            var assemblies = new FilteredElementCollector(uiDoc.Document).OfClass(typeof(AssemblyInstance)).Cast<AssemblyInstance>().Where(x => x.Get() != null).Cast<Element>().ToList();
-            SelectionUtils.SelectElementsInDocument(uiDoc, assemblies, true);
-            return assemblies.Count == 0 ? Result.Cancelled : Result.Succeeded;
+            var assemblies = new FilteredElementCollector(uiDoc.Document).OfClass(typeof(AssemblyInstance)).Cast<AssemblyInstance>().Where(x => x.Get() != null).ToList();
+            var picked = assemblies.Count == 0 ? null : CheckWallFramingsForm.Pick(Localization.GetString(nameof(Commands.cShowAssemblies)),
+                assemblies.Select(x => new FrameHostValidationResult { Element = x, Category = x.Category?.Name }));
+            if (!(picked?.Element is AssemblyInstance assembly))
+                return Result.Cancelled;
+            OpenAssemblySheetView.ShowAssembly(uiDoc, assembly);
+            return Result.Succeeded;
         }
 
         private static HashSet<FrameLayerType> LayerTypes(AssemblyInstance assembly)

@@ -70,5 +70,12 @@ namespace Autodesk.Revit.DB
             Document.Delete(Id);
             return members;
         }
+
+        /// <summary>An assembly goes by its type's name.</summary>
+        public override string Name
+        {
+            get => AssemblyTypeName;
+            set => AssemblyTypeName = value;
+        }
     }
 }

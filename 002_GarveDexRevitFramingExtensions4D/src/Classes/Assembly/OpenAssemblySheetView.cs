@@ -50,4 +50,24 @@ public static class OpenAssemblySheetView
 
         return Result.Succeeded;
     }
+
+    /// <summary>
+    /// Shows the assembly: its first sheet opened, else the first of its views; with none, the assembly selected.
+    /// </summary>
+    public static void ShowAssembly(UIDocument uiDoc, AssemblyInstance assembly)
+    {
+        var view = (View)assembly.GetAssemblySheets().FirstOrDefault() ?? CollectorUtils.GetAllAssemblyViews(assembly).FirstOrDefault();
+        if (view == null)
+        {
+            SelectionUtils.SelectElementsInDocument(uiDoc, new Element[] { assembly }, true);
+            return;
+        }
+
+        if (ConfigAppDomain.IsWoodFramingCltOrSmartDocumentation())
+            uiDoc.RequestViewChange(view);
+        else
+            uiDoc.ActiveView = view;
+        uiDoc.RefreshActiveView();
+        SheetUtilities.ZoomView(uiDoc.GetOpenUIViews().FirstOrDefault(uv => uv.ViewId.Equals(view.Id)));
+    }
 }

@@ -13,6 +13,7 @@ using GarveDex.Revit.FramingExtensions4D;
 using GarveDex.Revit.FramingExtensions4D.Classes.Assembly.Persistance;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses;
 using GarveDex.Revit.FramingExtensions4D.Classes.Peristance;
+using GarveDex.Revit.FramingExtensions4D.Classes.Validation.FrameHost.View;
 using GarveDex.Revit.FramingExtensions4D.Classes.WorkShop;
 using GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.Managers.xx;
 using GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.VM;
@@ -264,15 +265,38 @@ public class AssemblyCommandTests : IDisposable
     }
 
     [Fact]
-    public void ShowAssembliesSelectsTheDocumentsFramingAssemblies()
+    public void ShowAssembliesListsTheFramingAssembliesByNameAndOpensThePickedOnesSheetOrSelectsIt()
     {
-        var framing = FramingAssembly(Stud(FramedWall("W1"), 0));
-        var stud = Stud(FramedWall("W2", 20), 0);
+        var withSheet = FramingAssembly(Stud(FramedWall("W1"), 0));
+        withSheet.AssemblyTypeName = "W1";
+        var sheet = AssemblyViewUtils.CreateSheet(_model.Document, withSheet.Id, ElementId.InvalidElementId);
+        var bare = FramingAssembly(Stud(FramedWall("W2", 20), 0));
+        bare.AssemblyTypeName = "W2";
+        var stud = Stud(FramedWall("W3", 40), 0);
         AssemblyInstance.Create(_model.Document, new[] { stud.Id }, stud.Category.Id);
+        string[] listed = null;
+        Result Show(string name)
+        {
+            using var answer = CopingModel.Answer(form => form is CheckWallFramingsForm, form =>
+            {
+                var rows = form.Controls.OfType<System.Windows.Forms.ListView>().Single().Items.Cast<System.Windows.Forms.ListViewItem>().ToList();
+                listed = rows.Select(x => x.SubItems[1].Text).ToArray();
+                rows.ForEach(x => x.Selected = x.SubItems[1].Text == name);
+                ((System.Windows.Forms.Button)(name == null ? form.CancelButton : form.AcceptButton)).PerformClick();
+            });
+            return Run(nameof(cShowAssemblies));
+        }
 
-        Assert.Equal(Result.Succeeded, Run(nameof(cShowAssemblies)));
+        Assert.Equal(Result.Cancelled, Show(null));
+        Assert.Equal(new[] { "W1", "W2" }, listed);
+        Assert.Null(_model.UiApp.ActiveUIDocument.ActiveView);
 
-        Assert.Equal(new[] { framing.Id }, _model.UiApp.ActiveUIDocument.Selection.GetElementIds());
+        Assert.Equal(Result.Succeeded, Show("W1"));
+        Assert.Equal(sheet.Id, _model.UiApp.ActiveUIDocument.ActiveView.Id);
+        Assert.Empty(_model.UiApp.ActiveUIDocument.Selection.GetElementIds());
+
+        Assert.Equal(Result.Succeeded, Show("W2"));
+        Assert.Equal(new[] { bare.Id }, _model.UiApp.ActiveUIDocument.Selection.GetElementIds());
     }
 
     private int[] SortMarks(params FamilyInstance[] studs) => studs.Select(x => x.LookupParameter(SortMark).AsInteger()).ToArray();

@@ -29,7 +29,8 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Validation.FrameHost.View
             foreach (var column in new[] { "Id", "Name", "Category", "Message" })
                 _rows.Columns.Add(column, column == "Message" ? 350 : 100);
             Controls.Add(_rows);
-            Fill();
+            if (doc != null)
+                Fill();
         }
 
         /// <summary>The frames of the document's framed hosts that no longer fit their host.</summary>
@@ -78,6 +79,27 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Validation.FrameHost.View
             _rows.Items.Clear();
             foreach (var result in Check(_doc))
                 _rows.Items.Add(new ListViewItem(new[] { result.ElementId, result.ElementName, result.Category, result.Message }) { Tag = result });
+        }
+
+        /// <summary>
+        /// The same list as a dialog of the rows a command offers, under its caption: OK gives the row picked; Cancel,
+        /// or no row picked, gives null.
+        /// </summary>
+        public static IValidationResultBase Pick(string caption, IEnumerable<IValidationResultBase> rows)
+        {
+            using (var form = new CheckWallFramingsForm(null) { Text = caption })
+            {
+                foreach (var row in rows)
+                    form._rows.Items.Add(new ListViewItem(new[] { row.ElementId, row.ElementName, row.Category, row.Message }) { Tag = row });
+                form._rows.MultiSelect = false;
+                var ok = new Button { Text = Ac.Mui.Localization.GetString("buttonOK"), DialogResult = DialogResult.OK, Dock = DockStyle.Bottom };
+                var cancel = new Button { Text = Ac.Mui.Localization.GetString("buttonCancel"), DialogResult = DialogResult.Cancel, Dock = DockStyle.Bottom };
+                form.Controls.Add(ok);
+                form.Controls.Add(cancel);
+                form.AcceptButton = ok;
+                form.CancelButton = cancel;
+                return form.ShowDialog() == DialogResult.OK ? form._rows.SelectedItems.Cast<ListViewItem>().FirstOrDefault()?.Tag as IValidationResultBase : null;
+            }
         }
     }
 }
