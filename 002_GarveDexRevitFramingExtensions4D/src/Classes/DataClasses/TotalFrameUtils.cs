@@ -69,7 +69,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses
                 FramingHost = frameHost,
                 LayerInfo = new TotalFrameLayerInfo(layer),
                 DefaultFrameInfo = GetPart<DefaultFrameInfo>(map, layer.DicNames.DefaultFrameInfo),
-                CommonWallFrameInfo = GetPart<CommonWallFrameInfo>(map, layer.DicNames.CommonWallFrameInfo),
+                CommonWallFrameInfo = WithVectorsOf(frameHost, GetPart<CommonWallFrameInfo>(map, layer.DicNames.CommonWallFrameInfo)),
                 AdditionalDetailsManager = GetPart<AdditionalDetailsManager>(map, layer.DicNames.AdditionalDetailsManager),
                 AdditionalElementsManager = GetPart<AdditionalDetailsManager>(map, layer.DicNames.AdditionalElementsManager),
                 SideSegments = GetPart<List<EndFrameSegment>>(map, layer.DicNames.SideSegments) ?? new List<EndFrameSegment>(),
@@ -150,6 +150,16 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses
             var schema = WallFrameDataPerisistance.GetSchema();
             if (schema != null)
                 frameHost?.DirectFrameHost?.DeleteEntity(schema);
+        }
+
+        /// <summary>
+        /// The frame's vectors are its host's, as when it was framed (a Revit XYZ has no XML form, so none are stored).
+        /// </summary>
+        private static CommonWallFrameInfo WithVectorsOf(FramingHost frameHost, CommonWallFrameInfo info)
+        {
+            if (info != null)
+                info.FrameV = frameHost.Fv;
+            return info;
         }
     }
 }

@@ -60,7 +60,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Split
         /// </summary>
         public static bool SplitPlates(FramingHost frameHost, TotalFrame frame)
         {
-            // a stored frame keeps no vectors (a Revit XYZ has no XML form): they are its host's
+            // the frame's vectors are its host's (as the frame is read back)
             frame.CommonWallFrameInfo.FrameV = frameHost.Fv;
             var splits = new MinimalLengthOfLastPlateSplitter(WallFramingManager.GetFrameManager(frameHost, frame)).CalculateAutoSplitsOfPlates();
             var removed = frame.SplitsOfFrame.Splits.RemoveAll(x => x.GetSettingBool(SettingsConstants.SplitReasonIsAutoPlateSplitWithFreeDistance));

@@ -187,4 +187,16 @@ public class StoredFrameTests
         Assert.Equal(Result.Succeeded, remove.Result);
         Assert.False(Assert.Single(TotalFrameUtils.GetTotalFramesFromElement(wall)).ExternalAdditionalFrameElements.AddedExternalFrameElements.Contains(column));
     }
+
+    [Fact]
+    public void AFramedWallsFrameIsReadBackWithItsHostsVectors()
+    {
+        using var layers = new FrameLayersTests();
+        var read = layers.FrameWall(null);
+
+        var host = new FramingHost(read.FramingHost.DirectFrameHost);
+        Assert.True(host.Fv.LeftToRight.IsAlmostEqualTo(read.CommonWallFrameInfo.FrameV.LeftToRight));
+        Assert.True(host.Fv.BottomToTop.IsAlmostEqualTo(read.CommonWallFrameInfo.FrameV.BottomToTop));
+        Assert.True(host.Fv.Normal.IsAlmostEqualTo(read.CommonWallFrameInfo.FrameV.Normal));
+    }
 }

@@ -101,7 +101,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices.Ali
                 return Result.Cancelled;
             var host = ExtractFrameRelatedDataFromElement.GetFramedHostObjectFromStud(toAllign);
             var frame = ExtractFrameRelatedDataFromElement.GetFrameFromStud(toAllign, host);
-            // The frame's vectors are its host's (the stored frame does not keep them).
+            // The frame's vectors are its host's (as the frame is read back).
             frame.CommonWallFrameInfo ??= new CommonWallFrameInfo();
             frame.CommonWallFrameInfo.FrameV = host.Fv;
             if (!new VerticalSidingAllignerBetweenTwoFrames(reference, referenceFrame, toAllign, frame).Allign())
