@@ -342,6 +342,8 @@ namespace GarveDex.Revit.FloorPlus
                     case nameof(cSplitOnePartOnTheFly): result = SinglePartSplitter.PromptToSplit(uiDoc); break;
                     case nameof(Commands.Sheathing.cModifyPartSplit): result = SheathingPartManagerBase.PromptToModifyPartSplit(uiDoc, false); break;
                     case nameof(Commands.Sheathing.cModifySheathingPanelingOpenings): result = SheathingPartManagerBase.PromptToModifyPartSplit(uiDoc, true); break;
+                    case nameof(cDefaultDoorConfig): result = ShowOpeningConfigurationRanges(uiDoc, GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.WallOpeningType.Door); break;
+                    case nameof(cDefaultWindowConfig): result = ShowOpeningConfigurationRanges(uiDoc, GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.WallOpeningType.Window); break;
                     case "cShowAddModifyElementsFloatingMenu": result = ShowMenu(AddModifyElementsViewModel.Disposed, () => new AddModifyElementsViewModel(UiApp)); break;
                 }
             }
@@ -438,5 +440,13 @@ namespace GarveDex.Revit.FloorPlus
                 ? Result.Succeeded
                 : Result.Cancelled;
         }
+
+        /// <summary>
+        /// Shows the door or window configurations by size range and saves them on Save; a method of its own, so that
+        /// compiling RunAction loads no WPF type.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private Result ShowOpeningConfigurationRanges(UIDocument uiDoc, GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.WallOpeningType openingType)
+            => GarveDex.Revit.FramingExtensions4D.Forms.OpeningConfigurationRangesShower.Show(uiDoc.Document, openingType, TransactionName);
     }
 }

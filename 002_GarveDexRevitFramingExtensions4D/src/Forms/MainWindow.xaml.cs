@@ -369,5 +369,65 @@ namespace GarveDex.Revit.FramingExtensions4D.Forms
                 Close();
             };
         }
+
+        /// <summary>
+        /// The opening configurations of the framing configuration that <paramref name="confData"/> names, of its
+        /// opening type, in the configurations box, the one named <paramref name="openingName"/> chosen and shown in the
+        /// opening tab (with the types filter and formulas setting of the framing configuration given); Save writes the
+        /// one shown into the framing configuration's folder.
+        /// </summary>
+        public void Init(FrameConfigurationData confData, FrameConfigurationInfo frameConfigInfoPreload, Document doc, BeamTypesCahce beamCache,
+            string openingName, Autodesk.Revit.DB.Structure.StructuralMaterialType mt, FrameHostTypesMegaConfig allInfo)
+        {
+            InitOpeningConfigurations(confData, doc, allInfo, openingName,
+                CobnfigurationFromToItem.GetAllDimensioningConfigsFull(confData, mt, beamCache, null, false)
+                    .Where(x => x.OpeningType == confData.OpeningType).ToList<IXmlConfigurationBase>(),
+                config => new DefaultFrameInfoWPF(confData.OpeningType, frameConfigInfoPreload?.DefaultWallFrame?.Filter,
+                    frameConfigInfoPreload?.DefaultWallFrame?.ToolsSettings?.EnableFormulasForWoodElements ?? false,
+                    frameConfigInfoPreload ?? new DefaultFrameInfo(), (FrameInfoOpeningConfig)config, doc, beamCache, this, _frameHostType, confData.CT, mt),
+                config => ((FrameInfoOpeningConfig)config).Persist(confData));
+        }
+
+        /// <summary>
+        /// As <see cref="Init(FrameConfigurationData, FrameConfigurationInfo, Document, BeamTypesCahce, string, Autodesk.Revit.DB.Structure.StructuralMaterialType, FrameHostTypesMegaConfig)"/>,
+        /// for the configurations of joined openings of the join type that <paramref name="confData"/> names.
+        /// </summary>
+        public void InitWindowWindowJoin(FrameConfigurationData confData, Document doc, BeamTypesCahce beamCache, string openingName,
+            Autodesk.Revit.DB.Structure.StructuralMaterialType mt, BindOpeningConfigToViewHellper helper, FrameHostTypesMegaConfig allInfo)
+        {
+            InitOpeningConfigurations(confData, doc, allInfo, openingName,
+                Classes.DataClasses.DefaultConfig.OpeningModel.JoinedOpeningConfigRepository<JoinedOpeningConfig>.GetAllJoinConfigsFull(confData, mt, beamCache).ToList<IXmlConfigurationBase>(),
+                config => helper.Bind((JoinedOpeningConfig)config, doc, beamCache, confData.CT, mt),
+                config => GarveDex.Utilities.AppDomainUtils.ApplicationData.SerializeXmlWithPath(config,
+                    System.IO.Path.Combine(JoinedOpeningConfig.GetPath(confData, true), config.ConfigurationName + ".xml")));
+        }
+
+        private void InitOpeningConfigurations(FrameConfigurationData confData, Document doc, FrameHostTypesMegaConfig allInfo, string openingName,
+            List<IXmlConfigurationBase> configurations, Func<IXmlConfigurationBase, DefaultFrameInfoWPF> view, Action<IXmlConfigurationBase> save)
+        {
+            ProjectDocument = doc;
+            OpeningConfData = confData;
+            _frameHostTypesConfig = allInfo;
+            cbConfigsA.ItemsSource = configurations;
+            cbConfigsA.DisplayMemberPath = nameof(IXmlConfigurationBase.ConfigurationName);
+            cbConfigsA.SelectionChanged += (sender, args) =>
+            {
+                if (cbConfigsA.SelectedItem is IXmlConfigurationBase configuration)
+                {
+                    ShowDialogTabs(view(configuration));
+                    OpenningConfigurationChanged?.Invoke(configuration, confData);
+                }
+            };
+            cbConfigsA.SelectedItem = configurations.FirstOrDefault(x => x.ConfigurationName == openingName) ?? configurations.FirstOrDefault();
+            btSaveA.Visibility = Visibility.Visible;
+            btSaveA.Click += (sender, args) =>
+            {
+                if (cbConfigsA.SelectedItem is IXmlConfigurationBase configuration)
+                {
+                    WPF?.PersistDefaultSettingsOpening(doc);
+                    save(configuration);
+                }
+            };
+        }
     }
 }

@@ -561,5 +561,8 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses
         {
             return (FrameOpenings ?? new List<FrameOpening>()).SelectMany(x => x.GetSingleFrameOpenings(true)).ToList();
         }
+
+        /// <summary>The frame's opening of that UID; null where the frame holds none.</summary>
+        public FrameOpening FindOpening(string openingUid) => FrameOpeningUtils.FindOpening(this, openingUid);
     }
 }

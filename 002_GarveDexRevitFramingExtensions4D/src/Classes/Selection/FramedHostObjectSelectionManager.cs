@@ -191,5 +191,35 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Selection
         {
             return PromptToSelectHostObjects(uiDoc).Where(h => filter == null || filter.AllowElement(h)).Select(h => new FramingHost(h)).ToList();
         }
+
+        /// <summary>
+        /// The opening that <paramref name="filter"/> allows, selected (else picked): its UID, its host with the host's
+        /// frames (the main frame alone where checkMiddleFrame) and those frames; a frame element of an opening's framing
+        /// stands for that opening. Null where nothing is picked.
+        /// </summary>
+        public static void GetSingleOpeningAndFrame(UIDocument uiDoc, ISelectionFilter filter, out string openingUid,
+            out WallAndFrames wallAndFrames, out List<TotalFrame> frames, bool checkMiddleFrame)
+        {
+            openingUid = null;
+            wallAndFrames = null;
+            frames = new List<TotalFrame>();
+            var selected = SelectionUtils.GetElementsFromSelection(uiDoc, null, filter);
+            var element = selected.Count == 1 ? selected[0] : SelectionUtils.PromptUserToSelectInModel(uiDoc, ObjectType.Element, filter, string.Empty);
+            if (element == null)
+                return;
+            if (new StudInOpeningSelectionFilter().AllowElement(element))
+            {
+                wallAndFrames = ExtractFrameRelatedDataFromElement.GetSingleWallAndFrameFromStud(element);
+                openingUid = FrameOpeningUtils.FindOpeningByBeamUid(wallAndFrames?.Frames.FirstOrDefault(), element.UniqueId)?.OpeningInfo?.OpeningUID;
+            }
+            else if (element is FamilyInstance { Host: HostObject host })
+            {
+                openingUid = element.UniqueId;
+                wallAndFrames = WallAndFrames.Get(host);
+                if (checkMiddleFrame)
+                    wallAndFrames.Frames = new List<TotalFrame> { TotalFrameUtils.GetMainFrame(wallAndFrames.FrameHost) }.Where(x => x != null).ToList();
+            }
+            frames = wallAndFrames?.Frames ?? frames;
+        }
     }
 }

@@ -1,4 +1,3 @@
-using GarveDex.CommonControls.UserControls;
 using GarveDex.Wpf.Extensions.Base;
 using GarveDex.Wpf.Extensions.EventsHandlers;
 using GarveDex.Wpf.Extensions.EventsHandlers.WeakAction;
@@ -14,46 +13,20 @@ using System.Runtime.CompilerServices;
 using System.Windows;
 using System.Windows.Input;
 using Ac;
-using GarveDex.CommonControls.Classes.RelayCommand;
-using GarveDex.Revit.FramingDimensioning.Classes.Framing;
-using GarveDex.Revit.FramingDimensioning.Classes.Framing.Elements.Default;
-using GarveDex.Revit.FramingDimensioning.Classes.Framing.FramingServices.ApplyConfig;
-using GarveDex.Revit.FramingDimensioning.Classes.Framing.FramingServices.Join;
-using GarveDex.Revit.FramingDimensioning.Classes.Framing.Snapper;
-using GarveDex.Revit.FramingDimensioning.Classes.GeomTypes;
-using GarveDex.Revit.FramingDimensioning.Classes.OtherClasses;
-using GarveDex.Revit.FramingDimensioning.Classes.OtherClasses.Revit;
-using GarveDex.Revit.FramingDimensioning.Main;
-using GarveDex.Revit.FramingExtensions4D.Classes.CLT;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.OpeningModel;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.OpeningModel.Configurations;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Util;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Validation;
-using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Wall;
-using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Intersections;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Opening.OpeningModel;
-using GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices.Graphics;
-using GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices.GraphicsServices;
 using GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.VM;
-using GarveDex.Revit.FramingExtensions4D.Constants;
 using GarveDex.Revit.FramingExtensions4D.Forms;
-using GarveDex.Revit.FramingExtensions4D.UserControls.Main.Stacking;
 using GarveDex.Revit.FramingDimensioning;
 using GarveDex.Utilities;
 using GarveDex.Wpf.Controls;
 using HelixToolkit.Core;
-using CommonTypes = GarveDex.Revit.FramingExtensions4D.Classes.CLT.CommonTypes;
-using SA = GarveDex.Revit.FramingDimensioning.Classes.OtherClasses.SelectionAssistance;
 using Windows = System.Windows;
 using System.Xml.Serialization;
-using GarveDex.Revit.FramingDimensioning.Classes.Configurations;
 using GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices.ApplyConfig;
-using GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices.Graphics.Preview;
-using GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices.Graphics.Tags;
-using GarveDex.Revit.FramingExtensions4D.Classes.Opening;
-using Common.Wpf._2.ViewModels;
-using Common.Wpf.MUI;
-using ConfigurationRange = GarveDex.Revit.FramingDimensioning.Classes.Configurations.ConfigurationRange;
 using ConfigurationType = GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Config.ConfigurationType;
 using OpeningOpeningJoinType = GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Opening.OpeningModel.OpeningOpeningJoinType;
 namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig
@@ -269,7 +242,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig
                 // positioning type and help support present.
                 if (GLOBAL_STATE.FRAME_HOST_TYPE == FrameHostType.WallFrame || GLOBAL_STATE.FRAME_HOST_TYPE == FrameHostType.RoofFrame || GLOBAL_STATE.FRAME_HOST_TYPE == FrameHostType.FloorFrame)
                 {
-                    if (GLOBAL_STATE.WPT == WallPositioningType.None && GarveDex.HelpWindow.ToolTipModlessWindow.HelpWindowBase.IsFramingToolSupported())
+                    if (GLOBAL_STATE.WPT == 0 && GarveDex.HelpWindow.ToolTipModlessWindow.HelpWindowBase.IsFramingToolSupported())
                     {
                         mainWindow.Style = mainWindow.FindResource("MainWindowHelperStyle") as Windows.Style;
                     }

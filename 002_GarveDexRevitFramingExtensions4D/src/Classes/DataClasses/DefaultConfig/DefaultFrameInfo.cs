@@ -30,15 +30,23 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig
         public RidgeSettings RidgeSettings { get; set; } = new RidgeSettings();
 
         /// <summary>
-        /// The opening configuration that the frame's opening is framed with (the opening's settings under their
-        /// name); null where it was framed with none.
+        /// The opening configuration that the frame's opening is framed with: for a door or window, the one that the
+        /// door or window configuration ranges (cDefaultDoorConfig, cDefaultWindowConfig) give for its width among the
+        /// frame's framing configuration's; else the opening's settings under their name; null where it has none.
         /// </summary>
         public OpeningModel.Configurations.FrameInfoOpeningConfig GetDefaultOpeningFramingSettings(TotalFrame frame,
             FrameConfigurationData configurationData, GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices.FramingHost frameHost,
             GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Opening.FrameOpening opening,
             Autodesk.Revit.DB.Document doc, double openingWidth)
         {
-            return opening?.OpeningSettings;
+            var openingType = doc?.GetElement(opening?.OpeningInfo?.OpeningUID ?? "")?.Category?.BuiltInCategory switch
+            {
+                Autodesk.Revit.DB.BuiltInCategory.OST_Doors => WallOpeningType.Door,
+                Autodesk.Revit.DB.BuiltInCategory.OST_Windows => WallOpeningType.Window,
+                _ => WallOpeningType.Undefined
+            };
+            return (openingType == WallOpeningType.Undefined ? null
+                : OpeningConfigurationRanges.Get(openingType).FindConfiguration(configurationData, openingWidth)) ?? opening?.OpeningSettings;
         }
 
         /// <summary>The settings of the frame's ends and joins with other frames.</summary>

@@ -3,5 +3,6 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Opening.Opening
     public enum BearingType
     {
         NonBearing,
+        Bearing,
     }
 }

@@ -3,7 +3,6 @@ using System.Windows;
 using GarveDex.CommonControls.UI.TreeConfiguration.Classes;
 using GarveDex.Common.Excecutors.AppDomainBasedStatic;
 using GarveDex.ElementUtils;
-using GarveDex.ModalContentPresenter.DataClasses.Model;
 using GarveDex.Revit.Extentions.InsertElements;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig;
