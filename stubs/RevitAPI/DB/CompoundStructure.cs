@@ -19,9 +19,6 @@ namespace Autodesk.Revit.DB
         {
             var copy = CreateSimpleCompoundStructure(_layers);
             copy._sweeps.AddRange(_sweeps);
-            copy._exteriorShellLayers = _exteriorShellLayers;
-            copy._interiorShellLayers = _interiorShellLayers;
-            copy.StructuralMaterialIndex = StructuralMaterialIndex;
             return copy;
         }
 
@@ -34,21 +31,11 @@ namespace Autodesk.Revit.DB
         public IList<WallSweepInfo> GetWallSweepsInfo(WallSweepType sweepType) => _sweeps.Where(s => s.WallSweepType == sweepType).ToList();
         public void ClearWallSweeps(WallSweepType sweepType) => _sweeps.RemoveAll(s => s.WallSweepType == sweepType);
 
-        private int _exteriorShellLayers;
-        private int _interiorShellLayers;
+        /// <summary>Stand-in: the structure has no shell layers; all layers are core, from the first to the last.</summary>
+        public int GetFirstCoreLayerIndex() => 0;
+        public int GetLastCoreLayerIndex() => _layers.Count - 1;
 
-        /// <summary>The layers outside the core on the exterior (interior) side; none at first: all layers are core.</summary>
-        public void SetNumberOfShellLayers(ShellLayerType shellLayerType, int numLayers)
-        {
-            if (shellLayerType == ShellLayerType.Exterior) _exteriorShellLayers = numLayers; else _interiorShellLayers = numLayers;
-        }
-
-        public int GetFirstCoreLayerIndex() => _exteriorShellLayers;
-        public int GetLastCoreLayerIndex() => _layers.Count - 1 - _interiorShellLayers;
-
-        /// <summary>The index of the structural layer; -1 where none is set.</summary>
-        public int StructuralMaterialIndex { get; set; } = -1;
+        /// <summary>Stand-in: no layer is marked structural (-1).</summary>
+        public int StructuralMaterialIndex => -1;
     }
-
-    public enum ShellLayerType { Exterior, Interior }
 }

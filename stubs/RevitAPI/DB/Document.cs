@@ -119,13 +119,6 @@ namespace Autodesk.Revit.DB
             return element;
         }
 
-        /// <summary>Adds copies of the elements moved by the translation; returns the copies' ids.</summary>
-        internal ICollection<ElementId> Copy(ICollection<ElementId> elementIds, XYZ translation)
-        {
-            var transform = Transform.CreateTranslation(translation);
-            return elementIds.Select(GetElement).Where(e => e != null).ToList().Select(e => Add(e.CopyWith(transform)).Id).ToList();
-        }
-
         public Element GetElement(ElementId id) => id != null && _elements.TryGetValue(id, out var e) ? e : null;
 
         public Element GetElement(string uniqueId) => _elements.Values.FirstOrDefault(e => e.UniqueId == uniqueId);

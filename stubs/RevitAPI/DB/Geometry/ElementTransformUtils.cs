@@ -14,9 +14,9 @@ namespace Autodesk.Revit.DB
         public static void RotateElement(Document document, ElementId elementId, Line axis, double angle) =>
             Place(document.GetElement(elementId), Transform.CreateRotationAtPoint(axis.Direction, angle, axis.Origin));
 
-        /// <summary>Copies of the elements, moved by the translation (the document makes them).</summary>
+        /// <summary>Copies of the elements, moved by the translation.</summary>
         public static ICollection<ElementId> CopyElements(Document document, ICollection<ElementId> elementsToCopy, XYZ translation) =>
-            document.Copy(elementsToCopy, translation);
+            CopyElements(document, elementsToCopy, document, Transform.CreateTranslation(translation), null);
 
         private static void Place(Element element, Transform transform)
         {
