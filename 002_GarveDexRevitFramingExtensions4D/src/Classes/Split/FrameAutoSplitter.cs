@@ -60,8 +60,6 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Split
         /// </summary>
         public static bool SplitPlates(FramingHost frameHost, TotalFrame frame)
         {
-            // the frame's vectors are its host's (as the frame is read back)
-            frame.CommonWallFrameInfo.FrameV = frameHost.Fv;
             var splits = new MinimalLengthOfLastPlateSplitter(WallFramingManager.GetFrameManager(frameHost, frame)).CalculateAutoSplitsOfPlates();
             var removed = frame.SplitsOfFrame.Splits.RemoveAll(x => x.GetSettingBool(SettingsConstants.SplitReasonIsAutoPlateSplitWithFreeDistance));
             frame.SplitsOfFrame.Splits.AddRange(splits);

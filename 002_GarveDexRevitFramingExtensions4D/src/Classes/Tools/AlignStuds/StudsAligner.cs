@@ -103,7 +103,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Tools.AlignStuds
         }
 
         private static bool Move(FamilyInstance stud, double distance) =>
-            MoveStudService.ChangeStud(stud, (frame, fb) => MoveStudService.GetMoveDistance(fb) + distance);
+            MoveStudService.ChangeStud(stud, fb => MoveStudService.GetMoveDistance(fb) + distance);
 
         /// <summary>Where the point lies along the stud's frame, left to right (its host's direction).</summary>
         private static double Along(FamilyInstance stud, XYZ point)

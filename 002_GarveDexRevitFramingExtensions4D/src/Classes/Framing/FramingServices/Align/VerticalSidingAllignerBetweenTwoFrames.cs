@@ -101,9 +101,6 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices.Ali
                 return Result.Cancelled;
             var host = ExtractFrameRelatedDataFromElement.GetFramedHostObjectFromStud(toAllign);
             var frame = ExtractFrameRelatedDataFromElement.GetFrameFromStud(toAllign, host);
-            // The frame's vectors are its host's (as the frame is read back).
-            frame.CommonWallFrameInfo ??= new CommonWallFrameInfo();
-            frame.CommonWallFrameInfo.FrameV = host.Fv;
             if (!new VerticalSidingAllignerBetweenTwoFrames(reference, referenceFrame, toAllign, frame).Allign())
                 return Result.Cancelled;
             FramingUpdater.GetUpdaterForFrame(host, frame).UpdateFrame(frame);

@@ -187,9 +187,8 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing.Studs.Services
             if (axis == null || !settings.Block.HasDefinedBeams())
                 return false;
 
-            // The frame's vectors are its host's (the stored frame does not keep them).
-            frame.CommonWallFrameInfo ??= new CommonWallFrameInfo();
-            frame.CommonWallFrameInfo.FrameV = frameHost.Fv;
+            // A frame read back has its host's vectors; one stored without its own information takes them here.
+            frame.CommonWallFrameInfo ??= new CommonWallFrameInfo { FrameV = frameHost.Fv };
             var segment = new VerticalFrameSegment { UID = Guid.NewGuid().ToString(), ProfileCurve = new ProfileCurve(axis) };
             new AdditionalVerticalBlockUpdater(WallFramingManager.GetFrameManager(frameHost, frame), settings, symbol).UpdateVertical(segment);
             if (segment.GetAllBeams(doc).Count == 0)

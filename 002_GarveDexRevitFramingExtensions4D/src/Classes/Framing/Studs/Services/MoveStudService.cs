@@ -52,7 +52,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing.Studs.Services
                     return Result.Cancelled;
                 distance = distance.Document_Length_DUT_ToApi(uiDoc.Document);
                 foreach (var stud in studs)
-                    ChangeStud(stud, (frame, fb) => GetMoveDistance(fb) + distance);
+                    ChangeStud(stud, fb => GetMoveDistance(fb) + distance);
             }
             return Result.Succeeded;
         }
@@ -64,7 +64,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing.Studs.Services
         {
             var studs = GetStuds(uiDoc);
             foreach (var stud in studs)
-                ChangeStud(stud, (frame, fb) => 0);
+                ChangeStud(stud, fb => 0);
             return studs.Count == 0 ? Result.Cancelled : Result.Succeeded;
         }
 
@@ -72,7 +72,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing.Studs.Services
         /// Moves the stud of its frame to the distance that <paramref name="newDistance"/> gives (from its place),
         /// keeps the distance as its move setting and updates the frame; false where the stud is no frame's stud.
         /// </summary>
-        public static bool ChangeStud(FamilyInstance stud, System.Func<TotalFrame, FramingBeam, double> newDistance)
+        public static bool ChangeStud(FamilyInstance stud, System.Func<FramingBeam, double> newDistance)
         {
             var host = ExtractFrameRelatedDataFromElement.GetFramedHostObjectFromStud(stud);
             var frame = host == null ? null : ExtractFrameRelatedDataFromElement.GetFrameFromStud(stud, host);
@@ -81,7 +81,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing.Studs.Services
                 return false;
             // The frame's vectors are its host's (the stored frame does not keep them).
             var leftToRight = host.Fv.LeftToRight;
-            var distance = newDistance(frame, fb);
+            var distance = newDistance(fb);
             var delta = distance - GetMoveDistance(fb);
             if (delta != 0 && stud.Location is LocationCurve location)
                 location.Curve = location.Curve.CreateTransformed(Transform.CreateTranslation(leftToRight.Multiply(delta)));
