@@ -31,6 +31,7 @@ using Window = System.Windows.Window;
 using static GarveDex.Revit.FramingExtensions4D.GLOBAL_STATE;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Details;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.FaceBasedObjects;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Config;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Util;
@@ -46,7 +47,6 @@ using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewM
 using GarveDex.CommonControls.Filtering.Implementations.Persistance;
 using GarveDex.Wpf.Extensions.ObservableCollections;
 using GarveDex.CollectionExtensions;
-using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.FaceBasedObjects;
 
 namespace GarveDex.Revit.FramingExtensions4D.Forms  {
     public partial class DefaultFrameInfoWPF {

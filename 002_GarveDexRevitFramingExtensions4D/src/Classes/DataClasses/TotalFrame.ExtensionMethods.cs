@@ -3,6 +3,7 @@ using GarveDex.Utilities;
 using Autodesk.Revit.DB;
 
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Types;
 using Config = GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Config;
 
 using GarveDex.ElementExtentions;
@@ -12,7 +13,6 @@ using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Plate.Segments;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Profile;
 using GarveDex.Revit.FramingExtensions4D.Classes.Mark;
 using GarveDex.Revit.FramingExtensions4D.Classes.Services.Search;
-using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Types;
 
 // ReSharper disable once CheckNamespace
 namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses

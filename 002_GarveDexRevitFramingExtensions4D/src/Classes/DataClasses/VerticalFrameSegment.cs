@@ -14,6 +14,7 @@ using GarveDex.Revit.FramingExtensions4D.Classes.Framing.Update.TopBottomPlates.
 using GarveDex.Revit.FramingExtensions4D.Classes.Framing.Update.TopBottomPlates.CreateUpdate.Common;
 using GarveDex.Revit.FramingExtensions4D.Classes.Framing.Update.TopBottomPlates.Services.Miter;
 using GarveDex.Revit.FramingExtensions4D.Classes.Profile;
+using GarveDex.Revit.FramingExtensions4D.Classes.Services.Search;
 using GarveDex.Revit.FramingExtensions4D.Classes.Utils;
 using GarveDex.Revit.FramingExtensions4D.Frame;
 using Autodesk.Revit.DB;
@@ -22,7 +23,6 @@ using GarveDex.ElementUtils;
 using GarveDex.Revit.Extentions;
 using GarveDex.Revit.FramingExtensions4D.FramingJoins.JoinTypes;
 using GarveDex.Utilities;
-using GarveDex.Revit.FramingExtensions4D.Classes.Services.Search;
 
 namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses
 {

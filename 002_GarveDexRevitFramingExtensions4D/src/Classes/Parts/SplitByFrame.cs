@@ -12,13 +12,10 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Parts
         {
             FrameHost = frameHost;
             Frame = frame;
-            FrameIsInSameLayerAsParts = frameIsInSameLayerAsParts;
         }
 
         public FramingHost FrameHost { get; }
 
         public TotalFrame Frame { get; }
-
-        public bool FrameIsInSameLayerAsParts { get; }
     }
 }

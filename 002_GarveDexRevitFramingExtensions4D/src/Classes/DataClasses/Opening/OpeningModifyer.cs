@@ -34,20 +34,10 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Opening
         public Result PromptToChangeOpeningParameters(WallAndFrames wallAndFrame, string openingUid, BeamTypesCahce beamCache,
             Element selectedElement)
         {
-            var frame = wallAndFrame.Frames[0];
-            var opening = FrameOpeningUtils.FindOpening(frame, openingUid);
-            if (!(opening?.OpeningSettings is FrameInfoOpeningConfig openingConfig))
-                return Result.Cancelled;
-            var doc = _uiDoc.Document;
-            var window = new MainWindow(GLOBAL_STATE.FRAME_HOST_TYPE, MainWindowType.Other);
-            window.Init(openingConfig, frame, doc, beamCache);
-            new ModifyOpeningApplyManager(window, _uiDoc, OpeningOpeningJoinType.Invalid, openingConfig.OpeningType, () =>
-            {
-                window.WPF.PersistOpeningFromModifyOpeningConfigs(doc);
-                new OpeningSettingApplyer(doc, frame).Apply(opening, openingConfig);
-                FramingUpdater.GetUpdaterForFrame(wallAndFrame.FrameHost, frame).UpdateFrame(frame);
-            }).Show();
-            return Result.Succeeded;
+            var opening = FrameOpeningUtils.FindOpening(wallAndFrame.Frames[0], openingUid);
+            return opening?.OpeningSettings is FrameInfoOpeningConfig
+                ? ShowOpeningsWindow(new List<(WallAndFrames Host, FrameOpening Opening)> { (wallAndFrame, opening) }, beamCache)
+                : Result.Cancelled;
         }
 
         /// <summary>

@@ -4,8 +4,8 @@ using System.Linq;
 using System.Xml.Serialization;
 using Ac.Revit.Framing4D.UI.ViewModels;
 using GarveDex.Wpf.Extensions.ObservableCollections;
-using GarveDex.Revit.FramingExtensions4D.Forms.PartConfiguration.VM;
 using GarveDex.Revit.FramingExtensions4D.Classes.Parts.Sheathing;
+using GarveDex.Revit.FramingExtensions4D.Forms.PartConfiguration.VM;
 
 namespace GarveDex.Revit.FramingExtensions4D.Forms.PartConfiguration.Model
 {

@@ -1,10 +1,10 @@
 using GarveDex.Wpf.Extensions.ObservableCollections;
 using System.Collections.Generic;
 using System.Linq;
+using GarveDex.Revit.FramingExtensions4D.Classes.Parts.Sheathing;
 using Ac.Revit.Framing4D.UI.ViewModels;
 using GarveDex.Revit.FramingExtensions4D.Forms.PartConfiguration.Model;
 using System.Xml.Serialization;
-using GarveDex.Revit.FramingExtensions4D.Classes.Parts.Sheathing;
 
 namespace GarveDex.Revit.FramingExtensions4D.Forms.PartConfiguration.VM
 {

@@ -3,10 +3,10 @@ using System.Linq;
 using GarveDex.Revit.FramingExtensions4D.Forms.PartConfiguration.Model;
 using System.Xml.Serialization;
 using GarveDex.Utilities.NumericalUtils;
+using GarveDex.Revit.FramingExtensions4D.Classes.Parts.Sheathing;
 using Ac.Mui;
 using GarveDex.Wpf.Extensions.Base;
 using GarveDex.Wpf.Extensions.ObservableCollections;
-using GarveDex.Revit.FramingExtensions4D.Classes.Parts.Sheathing;
 
 namespace GarveDex.Revit.FramingExtensions4D.Forms.PartConfiguration.VM
 {

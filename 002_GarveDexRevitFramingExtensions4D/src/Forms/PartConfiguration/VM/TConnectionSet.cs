@@ -1,11 +1,11 @@
 using Ac.Mui;
 using Ac.Revit.Framing4D.UI.ViewModels;
+using GarveDex.Revit.FramingExtensions4D.Classes.Parts.Sheathing;
 using GarveDex.Revit.FramingExtensions4D.Forms.PartConfiguration.Model;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Serialization;
-using GarveDex.Revit.FramingExtensions4D.Classes.Parts.Sheathing;
 
 namespace GarveDex.Revit.FramingExtensions4D.Forms.PartConfiguration.VM
 {

@@ -1,6 +1,7 @@
 using Ac.Mui;
 using Ac.Revit.Framing4D.UI.ViewModels;
 using GarveDex.Revit.FramingExtensions4D.Classes;
+using GarveDex.Revit.FramingExtensions4D.Classes.Parts.Sheathing;
 using GarveDex.Revit.FramingExtensions4D.Forms.PartConfiguration.Model;
 using GarveDex.Revit.FramingExtensions4D.Forms.PartConfiguration.View;
 using GarveDex.Utilities;
@@ -13,7 +14,6 @@ using System.ComponentModel.DataAnnotations;
 using System.Linq;
 using System.Windows.Media.Media3D;
 using System.Xml.Serialization;
-using GarveDex.Revit.FramingExtensions4D.Classes.Parts.Sheathing;
 
 namespace GarveDex.Revit.FramingExtensions4D.Forms.PartConfiguration.VM
 {

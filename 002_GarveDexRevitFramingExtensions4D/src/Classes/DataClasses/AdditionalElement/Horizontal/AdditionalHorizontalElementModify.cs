@@ -27,24 +27,14 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.AdditionalEleme
             var element = segment == null ? null : frame.FindAdditionalHorizontalBySegmentUid(segment.UID);
             if (element?.CreateData == null)
                 return Result.Cancelled;
-            return ShowSettings(wallAndFrame, frame, element, selectedStud.Document, captions, beamCache, frameHostType);
+            ShowSettings(wallAndFrame, frame, element, selectedStud.Document, captions);
+            return Result.Succeeded;
         }
 
         // the window (WPF) in a method of its own: the check above runs without loading it
-        private static Result ShowSettings(WallAndFrames wallAndFrame, TotalFrame frame, AdditionalHorizontalElement element, Document doc,
-            MultiHostMiscServices.ModifyAdditionalCaptions captions, BeamTypesCahce beamCache, FrameHostType frameHostType)
-        {
-            var window = new MainWindow(frameHostType, MainWindowType.Other);
-            window.Init(element.CreateData, frame, doc, beamCache);
-            window.SetTitle(captions.ModifyAdditionalHorizontal, doc, frame);
-            window.buttonOk.Click += (sender, args) =>
-            {
-                window.OnOKSaveResults();
-                FramingUpdater.GetUpdaterForFrame(wallAndFrame.FrameHost, frame).UpdateFrame(frame);
-                window.Close();
-            };
-            window.ShowDialog();
-            return Result.Succeeded;
-        }
+        private static void ShowSettings(WallAndFrames wallAndFrame, TotalFrame frame, AdditionalHorizontalElement element, Document doc,
+            MultiHostMiscServices.ModifyAdditionalCaptions captions) =>
+            MainWindow.ShowToModify(doc, frame, captions.ModifyAdditionalHorizontal, (window, beamCache) => window.Init(element.CreateData, frame, doc, beamCache),
+                () => FramingUpdater.GetUpdaterForFrame(wallAndFrame.FrameHost, frame).UpdateFrame(frame));
     }
 }

@@ -5,12 +5,16 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Structure;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Connections.Common;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Connections.T;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel.Openings;
 using GarveDex.Revit.FramingExtensions4D.Forms;
 using GarveDex.Revit.FramingExtensions4D.Forms.RP;
 using GarveDex.Revit.FramingExtensions4D.FramingJoins;
+using GarveDex.Revit.FramingExtensions4D.FramingJoins.Configuration;
 using GarveDex.Revit.FramingExtensions4D.FramingJoins.JoinTypes;
 using GarveDex.CollectionExtensions;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Config;
+using GarveDex.Revit.FramingExtensions4D.Classes.Framing.CustomJoins.Migrate.FrameJoins;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel.Joins;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Util;
 using GarveDex.CommonControls.UI.TreeConfiguration.Classes;
 using GarveDex.Revit.UnitUtilities;
@@ -20,10 +24,6 @@ using GarveDex.GlobalConstants;
 using GarveDex.CommonControls.Filtering.Implementations.Persistance;
 using Prism.Events;
 using GarveDex.Wpf.Extensions.ObservableCollections;
-using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel.Openings;
-using GarveDex.Revit.FramingExtensions4D.FramingJoins.Configuration;
-using GarveDex.Revit.FramingExtensions4D.Classes.Framing.CustomJoins.Migrate.FrameJoins;
-using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel.Joins;
 
 namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Connections.L
 {

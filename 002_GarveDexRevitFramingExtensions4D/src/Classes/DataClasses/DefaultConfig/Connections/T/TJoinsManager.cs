@@ -1,9 +1,9 @@
 using Ac.Revit.Framing4D.UI.ViewModels;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Connections.Common;
+using GarveDex.Wpf.Extensions.Model;
 using Autodesk.Revit.DB;
 using System.Collections.Generic;
 using System.Linq;
-using GarveDex.Wpf.Extensions.Model;
 
 namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Connections.T;
 

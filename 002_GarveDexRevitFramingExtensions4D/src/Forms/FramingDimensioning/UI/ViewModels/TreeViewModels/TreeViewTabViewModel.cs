@@ -6,8 +6,8 @@ using GarveDex.Wpf.Extensions.Base;
 using GarveDex.Wpf.Extensions.EventsHandlers.WeakAction;
 using GarveDex.Revit.FramingExtensions4D.Forms.FramingDimensioning.UI.ModelWrappers;
 using GarveDex.Revit.FramingExtensions4D.Forms.FramingDimensioning.UI.Base;
-using GarveDex.Revit.FramingExtensions4D.Forms.FramingDimensioning.UI.Events;
 using GarveDex.Revit.FramingExtensions4D.Forms.FramingDimensioning.UI.Factories.TreeViewFactories;
+using GarveDex.Revit.FramingExtensions4D.Forms.FramingDimensioning.UI.Events;
 
 namespace GarveDex.Revit.FramingExtensions4D.Forms.FramingDimensioning.UI.ViewModels.TreeViewModels
 {

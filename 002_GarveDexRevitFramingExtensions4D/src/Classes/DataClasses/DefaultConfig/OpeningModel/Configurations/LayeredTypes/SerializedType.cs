@@ -1,4 +1,3 @@
-using System.Linq;
 using Autodesk.Revit.DB;
 
 namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.OpeningModel.Configurations.LayeredTypes
@@ -31,11 +30,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.O
         /// </summary>
         public void UpdateTypeInfo(Document doc, bool searchByName, bool clearIfMissing)
         {
-            var symbol = string.IsNullOrEmpty(TypeUID) ? null : doc.GetElement(TypeUID) as FamilySymbol;
-            if (symbol == null && searchByName)
-                symbol = new FilteredElementCollector(doc).OfClass(typeof(FamilySymbol)).Cast<FamilySymbol>()
-                    .FirstOrDefault(x => x.Name == TypeName && x.FamilyName == TypeFamilyName);
-
+            var symbol = searchByName ? GetDefaultSymbol(doc, Width) : string.IsNullOrEmpty(TypeUID) ? null : doc.GetElement(TypeUID) as FamilySymbol;
             if (symbol == null)
             {
                 if (clearIfMissing)
