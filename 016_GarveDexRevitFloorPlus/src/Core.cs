@@ -47,7 +47,6 @@ using GarveDex.Revit.Extentions.PartAssembly;
 using GarveDex.Revit.FramingExtensions4D.Classes.Analysis.Frame.Groups;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Details;
 using GarveDex.Revit.FramingExtensions4D.Classes.Mark.NumberingSetup.View;
-using GarveDex.Revit.FloorPlus.FramingAssemblies;
 using GarveDex.Revit.FramingExtensions4D.Classes.Tools.AlignStuds;
 using GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices.Align;
 using GarveDex.Revit.FramingExtensions4D.Classes.Parts;

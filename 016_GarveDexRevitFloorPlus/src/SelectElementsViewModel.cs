@@ -23,7 +23,7 @@ namespace GarveDex.Revit.FloorPlus
         public static bool Disposed => _disposed;
 
         /// <summary>The actions of the menu's items, which Core runs: a frame element's selections.</summary>
-        public static readonly string[] Actions =
+        private static readonly string[] Actions =
         {
             "cSelectElementsInFrame", "cSelectSameElementTypeElementInFrame", "cSelectElementsInAllFrames",
             "cSelectElementsInFramesByLevel", "cSelectAll", "cSelectAllElementsInAllFrames"

@@ -112,27 +112,8 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Selection
         public static void GetSingleOpeningAndFrame(UIDocument uiDoc, out string openingUid, out WallAndFrames wallAndFrames,
             bool checkMiddleFrame, bool checkForOpeningOnly, bool checkForFrame)
         {
-            openingUid = null;
-            wallAndFrames = null;
-            var studInOpening = new StudInOpeningSelectionFilter();
-            var filter = new GarveDex.ElementUtils.SelectionFilter.ElementCategoryFilter(new BuiltInCategory[0], true,
-                e => !checkForOpeningOnly && studInOpening.AllowElement(e) || e is FamilyInstance { Host: HostObject host } &&
-                     (!checkForFrame || TotalFrameUtils.GetLayerFramesInfo(TotalFrameUtils.GetFramesMap(host)).Layers.Any()));
-            var selected = SelectionUtils.GetElementsFromSelection(uiDoc, null, filter);
-            var element = selected.Count == 1 ? selected[0] : SelectionUtils.PromptUserToSelectInModel(uiDoc, ObjectType.Element, filter, string.Empty);
-            if (element == null)
-                return;
-            if (!checkForOpeningOnly && studInOpening.AllowElement(element))
-            {
-                wallAndFrames = ExtractFrameRelatedDataFromElement.GetSingleWallAndFrameFromStud(element);
-                openingUid = FrameOpeningUtils.FindOpeningByBeamUid(wallAndFrames?.Frames.FirstOrDefault(), element.UniqueId)?.OpeningInfo?.OpeningUID;
-                return;
-            }
-
-            openingUid = element.UniqueId;
-            wallAndFrames = WallAndFrames.Get(((FamilyInstance)element).Host);
-            if (checkMiddleFrame)
-                wallAndFrames.Frames = new List<TotalFrame> { TotalFrameUtils.GetMainFrame(wallAndFrames.FrameHost) }.Where(x => x != null).ToList();
+            GetSingleOpeningAndFrame(uiDoc, OpeningSelectionFilterFactory.GetSelectionFilter(DataClasses.DefaultConfig.WallOpeningType.Undefined, checkForFrame, !checkForOpeningOnly),
+                out openingUid, out wallAndFrames, out _, checkMiddleFrame);
         }
 
         /// <summary>

@@ -54,8 +54,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Analysis.Frame.Groups
             var doc = uiDoc.Document;
             Group GroupOf(Element e) => e as Group ?? doc.GetElement(e.GroupId ?? ElementId.InvalidElementId) as Group;
             ISelectionFilter filter = new GarveDex.ElementUtils.SelectionFilter.ElementCategoryFilter(new BuiltInCategory[0], true, e => GroupOf(e) != null);
-            var selected = SelectionUtils.GetElementsFromSelection(uiDoc, null, filter);
-            var element = selected.Count > 0 ? selected[0] : SelectionUtils.PromptUserToSelectInModel(uiDoc, ObjectType.Element, filter, string.Empty);
+            var element = SelectionUtils.GetSelectedElementsOrPrompt(uiDoc, filter, string.Empty).FirstOrDefault();
             return element == null ? null : GroupOf(element);
         }
 
