@@ -407,49 +407,22 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing.Studs.Services
 
         // the dialogs (WPF) in methods of their own: the picks above run without loading them
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private static bool ShowHorizontalSettings(AdditionalElementCreateData data, TotalFrame frame, Document doc, string title)
-        {
-            var window = new MainWindow(GLOBAL_STATE.FRAME_HOST_TYPE, MainWindowType.Other);
-            GLOBAL_SETTINGS.GlobalBeamsCache = DefaultSettingsUtilities.InitMaterialClassTypes(doc, true);
-            window.Init(data, frame, doc, GLOBAL_SETTINGS.GlobalBeamsCache);
-            return ShowDialog(window, doc, frame, title);
-        }
+        private static bool ShowHorizontalSettings(AdditionalElementCreateData data, TotalFrame frame, Document doc, string title) =>
+            MainWindow.ShowToModify(doc, frame, title, (window, beamCache) => window.Init(data, frame, doc, beamCache), () => { }) == Result.Succeeded;
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private static bool ShowVerticalSettings(AdditionalVerticalInfo info, TotalFrame frame, Document doc, string title, AdditionalElementType elementType)
-        {
-            var window = new MainWindow(GLOBAL_STATE.FRAME_HOST_TYPE, MainWindowType.Other);
-            GLOBAL_SETTINGS.GlobalBeamsCache = DefaultSettingsUtilities.InitMaterialClassTypes(doc, true);
-            window.Init(info, frame, doc, GLOBAL_SETTINGS.GlobalBeamsCache, elementType);
-            return ShowDialog(window, doc, frame, title);
-        }
+        private static bool ShowVerticalSettings(AdditionalVerticalInfo info, TotalFrame frame, Document doc, string title, AdditionalElementType elementType) =>
+            MainWindow.ShowToModify(doc, frame, title, (window, beamCache) => window.Init(info, frame, doc, beamCache, elementType), () => { }) == Result.Succeeded;
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private static bool ShowBlockSettings(AdditionalVerticalBlockSettings settings, TotalFrame frame, Document doc, string title)
         {
-            var window = new MainWindow(GLOBAL_STATE.FRAME_HOST_TYPE, MainWindowType.Other);
-            GLOBAL_SETTINGS.GlobalBeamsCache = DefaultSettingsUtilities.InitMaterialClassTypes(doc, true);
-            var settingsVm = window.Init(settings, frame, doc, GLOBAL_SETTINGS.GlobalBeamsCache, title);
-            if (!ShowDialog(window, doc, frame, title))
-                return false;
-            settingsVm.UpdateCustomJoinParameters();
-            settings.Block = settingsVm.CustomConnection;
-            return true;
-        }
-
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        private static bool ShowDialog(MainWindow window, Document doc, TotalFrame frame, string title)
-        {
-            var ok = false;
-            window.SetTitle(title, doc, frame);
-            window.buttonOk.Click += (sender, args) =>
+            AdditionalVerticalBlockVm settingsVm = null;
+            return MainWindow.ShowToModify(doc, frame, title, (window, beamCache) => settingsVm = window.Init(settings, frame, doc, beamCache, title), () =>
             {
-                window.OnOKSaveResults();
-                ok = true;
-                window.Close();
-            };
-            window.ShowDialog();
-            return ok;
+                settingsVm.UpdateCustomJoinParameters();
+                settings.Block = settingsVm.CustomConnection;
+            }) == Result.Succeeded;
         }
 
         /// <summary>Allows a model or detail line that is straight.</summary>
