@@ -47,7 +47,7 @@ public class OpeningConfigurationRangesTests : IDisposable
 
         var added = bearing.Ranges.Last();
         Assert.Equal((2.0, 4.0), (added.From, added.To));
-        Assert.Equal(new[] { "-1", wide.GUID }, added.AllTemplates.Select(x => x.GUID).OrderBy(x => x));
+        Assert.Equal(new[] { "-1", wide.GUID }, added.AllTemplates.Select(x => x.GUID).OrderBy(x => x, StringComparer.Ordinal));
         added.ConfigurationGUID = added.AllTemplates.Single(x => x.GUID == wide.GUID);
         Assert.True(ranges.Persist(WallOpeningType.Door));
 
