@@ -68,7 +68,26 @@ namespace GarveDex.Revit.SortAndCope.ExternalCommands
         }
 
         /// <summary>
-        /// Each element of coped gets a coping by every element of coping whose location line meets its own.
+        /// An element's axis: its location line, or for a vertical column (a location point) the line through its
+        /// point from its base (base level and offset) to its top (top level and offset).
+        /// </summary>
+        private static Line GetAxis(FamilyInstance element)
+        {
+            if (!(element.Location is LocationPoint location))
+                return (element.Location as LocationCurve)?.Curve as Line;
+
+            var baseLevel = element.Document.GetElement(element.GetParameter(BuiltInParameter.FAMILY_BASE_LEVEL_PARAM)?.AsElementId()) as Level;
+            var topLevel = element.Document.GetElement(element.GetParameter(BuiltInParameter.FAMILY_TOP_LEVEL_PARAM)?.AsElementId()) as Level;
+            if (baseLevel == null || topLevel == null)
+                return null;
+
+            var bottom = baseLevel.Elevation + element.GetParameterValueAsDoubleNotNullable(BuiltInParameter.FAMILY_BASE_LEVEL_OFFSET_PARAM);
+            var top = topLevel.Elevation + element.GetParameterValueAsDoubleNotNullable(BuiltInParameter.FAMILY_TOP_LEVEL_OFFSET_PARAM);
+            return Line.CreateBound(new XYZ(location.Point.X, location.Point.Y, bottom), new XYZ(location.Point.X, location.Point.Y, top));
+        }
+
+        /// <summary>
+        /// Each element of coped gets a coping by every element of coping whose axis meets its own.
         /// </summary>
         private static Result Cope(Document doc, List<FamilyInstance> coped, List<FamilyInstance> coping)
         {
@@ -93,10 +112,10 @@ namespace GarveDex.Revit.SortAndCope.ExternalCommands
             transaction.Start();
             foreach (var element in coped)
             {
-                var line = (element.Location as LocationCurve)?.Curve as Line;
+                var line = GetAxis(element);
                 foreach (var other in coping)
                 {
-                    var otherLine = (other.Location as LocationCurve)?.Curve as Line;
+                    var otherLine = GetAxis(other);
                     if (line == null || otherLine == null || IntersectionUtils.GetIntersections(line, otherLine, out _) != SetComparisonResult.Overlap)
                         continue;
 

@@ -12,9 +12,9 @@ namespace Autodesk.Revit.DB
     {
         private object _value;
 
-        /// <summary>Stand-in: a built-in parameter.</summary>
+        /// <summary>Stand-in: a built-in parameter, under the name Revit shows for it where the project reads that name.</summary>
         public Parameter(BuiltInParameter parameter, StorageType storageType, object value = null)
-            : this(new InternalDefinition(parameter.ToString(), parameter), storageType, value) { }
+            : this(new InternalDefinition(parameter == BuiltInParameter.STRUCTURAL_COPING_DISTANCE ? "Coping Distance" : parameter.ToString(), parameter), storageType, value) { }
 
         /// <summary>Stand-in: a parameter under a definition (an ExternalDefinition makes it shared).</summary>
         public Parameter(Definition definition, StorageType storageType, object value = null)

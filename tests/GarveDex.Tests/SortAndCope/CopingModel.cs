@@ -43,7 +43,7 @@ sealed class CopingModel
             Category = Category.GetCategory(Document, category), Location = new LocationCurve(line), StructuralType = type, StructuralUsage = usage
         };
         member.SetTypeId(section.Id);
-        member.AddParameter(new Parameter(new InternalDefinition("Coping Distance", BuiltInParameter.STRUCTURAL_COPING_DISTANCE), StorageType.Double, 0.0));
+        member.AddParameter(new Parameter(BuiltInParameter.STRUCTURAL_COPING_DISTANCE, StorageType.Double, 0.0));
         member.AddParameter(new Parameter(new InternalDefinition("Start Extension", BuiltInParameter.START_EXTENSION), StorageType.Double, 0.0));
         member.AddParameter(new Parameter(new InternalDefinition("End Extension", BuiltInParameter.END_EXTENSION), StorageType.Double, 0.0));
 
@@ -61,7 +61,23 @@ sealed class CopingModel
     public FamilyInstance Beam(double x0, double y0, double x1, double y1, double b = 0.5) =>
         Member(new XYZ(x0, y0, 10), new XYZ(x1, y1, 10), b: b);
 
-    public FamilyInstance Column(double x, double y) => Member(new XYZ(x, y, 0), new XYZ(x, y, 10), StructuralType.Column, category: BuiltInCategory.OST_StructuralColumns);
+    /// <summary>
+    /// A vertical column as Revit places one: a location point, standing from its base level (at 0) and offset (4)
+    /// to its top level (at 8) and offset (2), so from 4 to 10.
+    /// </summary>
+    public FamilyInstance Column(double x, double y)
+    {
+        var column = SlantedColumn(new XYZ(x, y, 4), new XYZ(x, y, 10));
+        column.Location = new LocationPoint(new XYZ(x, y, 0));
+        column.AddParameter(new Parameter(BuiltInParameter.FAMILY_BASE_LEVEL_PARAM, StorageType.ElementId, Document.Add(new Level { Elevation = 0 }).Id));
+        column.AddParameter(new Parameter(BuiltInParameter.FAMILY_BASE_LEVEL_OFFSET_PARAM, StorageType.Double, 4.0));
+        column.AddParameter(new Parameter(BuiltInParameter.FAMILY_TOP_LEVEL_PARAM, StorageType.ElementId, Document.Add(new Level { Elevation = 8 }).Id));
+        column.AddParameter(new Parameter(BuiltInParameter.FAMILY_TOP_LEVEL_OFFSET_PARAM, StorageType.Double, 2.0));
+        return column;
+    }
+
+    /// <summary>A slanted column: its location is its line.</summary>
+    public FamilyInstance SlantedColumn(XYZ start, XYZ end) => Member(start, end, StructuralType.Column, category: BuiltInCategory.OST_StructuralColumns);
 
     public Truss Truss(params FamilyInstance[] members)
     {

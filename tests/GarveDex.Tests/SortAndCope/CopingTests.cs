@@ -193,54 +193,59 @@ public class CopingTests
         Assert.Equal(0, Parameter(selected, BuiltInParameter.STRUCTURAL_COPING_DISTANCE), 9);
     }
 
+    // A vertical column standing from 4 to 10, two beams meeting its top, a beam passing under its foot, and a
+    // slanted column reaching up to the first beam.
+    static (CopingModel, FamilyInstance Column, FamilyInstance Slanted, FamilyInstance Beam1, FamilyInstance Beam2, FamilyInstance Under) ColumnModel()
+    {
+        var model = new CopingModel();
+        var beam1 = model.Beam(0, 0, 20, 0);
+        var beam2 = model.Beam(10, 0, 10, 10);
+        var under = model.Member(new XYZ(10, -5, 2), new XYZ(10, 5, 2));
+        var column = model.Column(10, 0);
+        var slanted = model.SlantedColumn(new XYZ(5, -5, 0), new XYZ(5, 0, 10));
+        return (model, column, slanted, beam1, beam2, under);
+    }
+
     [Fact]
     public void CopingColumnsCopesEveryColumnByTheBeamsMeetingIt()
     {
-        var model = new CopingModel();
-        var beam = model.Beam(0, 0, 20, 0);
-        var column = model.Column(10, 0);
-        var apart = model.Column(10, 5);
+        var (model, column, slanted, beam1, beam2, _) = ColumnModel();
 
         using (Answer(true, ("CopingDistanceTo", "25")))
             ExternalCommandCopingColumns.CopingColumns(model.UiApp);
 
-        Assert.Equal(Ids(beam), Copings(column));
-        Assert.Empty(apart.GetCopingIds());
-        Assert.Empty(beam.GetCopingIds());
+        Assert.Equal(Ids(beam1, beam2), Copings(column));
+        Assert.Equal(Ids(beam1), Copings(slanted));
+        Assert.Empty(beam1.GetCopingIds());
         Assert.Equal(Mm25, Parameter(column, BuiltInParameter.STRUCTURAL_COPING_DISTANCE), 9);
     }
 
     [Fact]
     public void Coping2ColumnsCopesTheSelectedBeamsByTheColumnsTheyMeet()
     {
-        var model = new CopingModel();
-        var beam = model.Beam(0, 0, 20, 0);
-        var other = model.Beam(10, -10, 10, 10);
-        var column = model.Column(10, 0);
-        model.Select(beam);
+        var (model, column, slanted, beam1, beam2, under) = ColumnModel();
+        model.Select(beam1, beam2, under);
 
         using (Answer(true, ("CopingDistanceTo", "25")))
             ExternalCommandCopingColumns.Coping2Columns(model.UiApp);
 
-        Assert.Equal(Ids(column), Copings(beam));
-        Assert.Empty(other.GetCopingIds());
+        Assert.Equal(Ids(column, slanted), Copings(beam1));
+        Assert.Equal(Ids(column), Copings(beam2));
+        Assert.Empty(under.GetCopingIds());
         Assert.Empty(column.GetCopingIds());
     }
 
     [Fact]
     public void CopingColumns2BeamsCopesTheSelectedColumnsByTheBeamsTheyMeet()
     {
-        var model = new CopingModel();
-        var beam = model.Beam(0, 0, 20, 0);
-        var column = model.Column(10, 0);
-        var other = model.Column(20, 0);
+        var (model, column, slanted, beam1, beam2, _) = ColumnModel();
         model.Select(column);
 
         using (Answer(true, ("CopingDistanceTo", "25")))
             ExternalCommandCopingColumns.CopingColumns2Beams(model.UiApp);
 
-        Assert.Equal(Ids(beam), Copings(column));
-        Assert.Empty(other.GetCopingIds());
-        Assert.Empty(beam.GetCopingIds());
+        Assert.Equal(Ids(beam1, beam2), Copings(column));
+        Assert.Empty(slanted.GetCopingIds());
+        Assert.Empty(beam1.GetCopingIds());
     }
 }
