@@ -193,11 +193,19 @@ namespace GarveDex.Revit.FramingExtensions4D.Forms
                 WPF?.UpdateTotalFrameModel(ProjectDocument);
         }
 
-        /// <summary>The settings of a frame.</summary>
+        /// <summary>
+        /// The settings of a frame; OK takes the edits into the frame and closes, before the apply manager's OK
+        /// updates the frames.
+        /// </summary>
         public void Init(TotalFrame frame, Document doc, FramingMode mode, BeamTypesCahce beamCache, BeamTypesCahce globalDetails)
         {
             ProjectDocument = doc;
             ShowDialogTabs(new DefaultFrameInfoWPF(frame, doc, mode, beamCache, this, _frameHostType));
+            buttonOk.Click += (sender, args) =>
+            {
+                OnOKSaveResults();
+                Close();
+            };
         }
 
         /// <summary>The settings of the joins of frames.</summary>
