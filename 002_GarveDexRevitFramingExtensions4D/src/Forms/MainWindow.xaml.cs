@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using System.Windows;
+using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Input;
 using System.Windows.Media;
@@ -127,12 +128,12 @@ namespace GarveDex.Revit.FramingExtensions4D.Forms
         }
 
         /// <summary>
-        /// Shows the configuration chosen in the configurations box (a shop drawing configuration) in the tabs;
-        /// false where none is chosen.
+        /// Shows the assembly views of the configuration chosen in the configurations box (a shop drawing
+        /// configuration) in the tab; false where none is chosen.
         /// </summary>
         public bool PreviewAssemblyConfig()
         {
-            tc.DataContext = cbConfigsA.SelectedItem;
+            ConfigManager?.RefreshAssemblyViews();
             return cbConfigsA.SelectedItem != null;
         }
 
@@ -251,11 +252,19 @@ namespace GarveDex.Revit.FramingExtensions4D.Forms
 
         public AssemblyViewConfigVisibility Settings { get; private set; }
 
-        /// <summary>Shows the shop drawing configurations of the document, the one named chosen.</summary>
+        /// <summary>
+        /// Shows the shop drawing configurations of the document in the configurations box, the one named chosen, and
+        /// the chosen one's assembly views in the tab; the box's buttons save, duplicate, rename and delete them.
+        /// </summary>
         public void Init(AssemblyViewConfigVisibility settings, Document doc, string currentConfigurationName)
         {
             Settings = settings;
-            ConfigManager = new ConfigManagerWithCommands(this, doc, currentConfigurationName);
+            ConfigManager = new ConfigManagerWithCommands(this, doc, currentConfigurationName) { ShowDimensionigWindow = settings.ShowDimensionigWindow };
+            HideTreeView();
+            btSaveA.Content = Localization.GetString("buttonSave");
+            DeleteMenuItem.Content = Localization.GetString("buttonDelete");
+            tc.Items.Add(new TabItem { Header = "Assembly views", DataContext = ConfigManager, Content = new SmartAssemblies.AssemblyViewsConfigView() });
+            ConfigManager.RefreshAssemblyViews();
         }
 
         /// <summary>
@@ -266,6 +275,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Forms
         {
             var form = new FramingWorkshopConfigShower(doc).InitWorkshopDrawingForm(null, false);
             form.ConfigManager.SetShowSTagsAction(showSTagsWindow);
+            form.ConfigManager.OnPropertyChanged(nameof(ConfigManagerWithCommands.EditTaggingVisibility));
             form.ShowDialog();
         }
 
