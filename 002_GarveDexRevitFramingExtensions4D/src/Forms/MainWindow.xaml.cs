@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using System.Windows;
+using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Input;
 using System.Windows.Media;
@@ -127,12 +128,12 @@ namespace GarveDex.Revit.FramingExtensions4D.Forms
         }
 
         /// <summary>
-        /// Shows the configuration chosen in the configurations box (a shop drawing configuration) in the tabs;
-        /// false where none is chosen.
+        /// Shows the assembly views of the configuration chosen in the configurations box (a shop drawing
+        /// configuration) in the tab; false where none is chosen.
         /// </summary>
         public bool PreviewAssemblyConfig()
         {
-            tc.DataContext = cbConfigsA.SelectedItem;
+            ConfigManager?.RefreshAssemblyViews();
             return cbConfigsA.SelectedItem != null;
         }
 
@@ -193,11 +194,19 @@ namespace GarveDex.Revit.FramingExtensions4D.Forms
                 WPF?.UpdateTotalFrameModel(ProjectDocument);
         }
 
-        /// <summary>The settings of a frame.</summary>
+        /// <summary>
+        /// The settings of a frame; OK takes the edits into the frame and closes, before the apply manager's OK
+        /// updates the frames.
+        /// </summary>
         public void Init(TotalFrame frame, Document doc, FramingMode mode, BeamTypesCahce beamCache, BeamTypesCahce globalDetails)
         {
             ProjectDocument = doc;
             ShowDialogTabs(new DefaultFrameInfoWPF(frame, doc, mode, beamCache, this, _frameHostType));
+            buttonOk.Click += (sender, args) =>
+            {
+                OnOKSaveResults();
+                Close();
+            };
         }
 
         /// <summary>The settings of the joins of frames.</summary>
@@ -243,11 +252,19 @@ namespace GarveDex.Revit.FramingExtensions4D.Forms
 
         public AssemblyViewConfigVisibility Settings { get; private set; }
 
-        /// <summary>Shows the shop drawing configurations of the document, the one named chosen.</summary>
+        /// <summary>
+        /// Shows the shop drawing configurations of the document in the configurations box, the one named chosen, and
+        /// the chosen one's assembly views in the tab; the box's buttons save, duplicate, rename and delete them.
+        /// </summary>
         public void Init(AssemblyViewConfigVisibility settings, Document doc, string currentConfigurationName)
         {
             Settings = settings;
-            ConfigManager = new ConfigManagerWithCommands(this, doc, currentConfigurationName);
+            ConfigManager = new ConfigManagerWithCommands(this, doc, currentConfigurationName) { ShowDimensionigWindow = settings.ShowDimensionigWindow };
+            HideTreeView();
+            btSaveA.Content = Localization.GetString("buttonSave");
+            DeleteMenuItem.Content = Localization.GetString("buttonDelete");
+            tc.Items.Add(new TabItem { Header = "Assembly views", DataContext = ConfigManager, Content = new SmartAssemblies.AssemblyViewsConfigView() });
+            ConfigManager.RefreshAssemblyViews();
         }
 
         /// <summary>
@@ -258,6 +275,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Forms
         {
             var form = new FramingWorkshopConfigShower(doc).InitWorkshopDrawingForm(null, false);
             form.ConfigManager.SetShowSTagsAction(showSTagsWindow);
+            form.ConfigManager.OnPropertyChanged(nameof(ConfigManagerWithCommands.EditTaggingVisibility));
             form.ShowDialog();
         }
 
