@@ -9,6 +9,8 @@ using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig;
 using GarveDex.Revit.FramingExtensions4D.Classes.Framing.Bracing;
 using GarveDex.Revit.FramingExtensions4D.Classes.Framing.Bracing.Brace;
 using GarveDex.Revit.FramingExtensions4D.Classes.Framing.Bracing.BraceGroups.Modify;
+using GarveDex.Revit.FramingExtensions4D.Classes.Framing.Bracing.BraceGroups.VM;
+using GarveDex.Revit.FramingExtensions4D.Forms.RP;
 using GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 using GarveDex.Revit.FramingExtensions4D.Classes.Profile;
 using GarveDex.Revit.FramingExtensions4D.Frame.Layers;
@@ -173,11 +175,14 @@ public class BracingCommandTests
         Run(nameof(cAddBracingBetweenStuds), _studs[0], _studs[2]);
         Assert.Equal(Result.Cancelled, Run(nameof(cModifyBrace), _studs[1]));
 
-        // What the dialog's OK runs, once it has taken the new type into the brace's settings.
+        // What the dialog's OK runs, once its bracing tab has taken the type chosen into the brace's settings.
         var frame = StoredFrame();
         var brace = Assert.Single(frame.BracingManager.Braces);
         var old = Assert.Single(brace.GetAllBeams(_model.Document));
-        brace.Settings.TypeUID = _cornerType.UniqueId;
+        var tab = new BracingInfoVM(brace.Settings, null, default, false);
+        tab.CreateRuleParameters(_model.Document, null, default);
+        tab.RuleParameters.FindParameter(brace.Settings.GroupName + "ruleBeamType").ValueString = _cornerType.UniqueId;
+        tab.UpdateFromRuleParameters(_model.Document);
         InTransaction(() => FrameBracingService.Update(new FramingHost(_wall), frame, brace));
 
         var beam = Assert.Single(StoredBrace().GetAllBeams(_model.Document));
@@ -212,7 +217,10 @@ public class BracingCommandTests
 
         var frame = StoredFrame();
         var group = Assert.Single(frame.BracingGroupManager.Groups);
-        group.Settings.TypeUID = _cornerType.UniqueId;
+        var tab = new BraceGroupSettingsVM(group.Settings, default, null, default, false);
+        tab.CreateRuleParameters(_model.Document, "", null, default);
+        tab.RuleParameters.FindParameter(group.Settings.GroupName + "ruleBeamType").ValueString = _cornerType.UniqueId;
+        tab.UpdateFromRuleParameters(_model.Document);
         InTransaction(() => BraceGroupModifier.Rebuild(new FramingHost(_wall), frame, group));
 
         var beams = Assert.Single(StoredFrame().BracingGroupManager.Groups).GetAllBeams(_model.Document);

@@ -21,17 +21,17 @@ public class AdditionalElementTabsTests
         var told = new List<bool>();
         var info = new AdditionalVerticalInfo { TypeName = "2x4" };
         var vm = new VerAdditionalElementVM(info, ConfigurationType.Wood, new TypesFilter(), told.Add);
-        vm.CreateRuleParameters(null, null, ConfigurationType.Wood, StructuralMaterialType.Wood, AdditionalElementType.SupportStudVertical, null, false, true);
+        vm.CreateRuleParameters(new Document(), null, ConfigurationType.Wood, StructuralMaterialType.Wood, AdditionalElementType.SupportStudVertical, null, false, true);
 
         vm.RuleParameters.FindParameter("selectExternalElement").ValueString = "True";
-        vm.UpdateFromRuleParameters(null, false);
+        vm.UpdateFromRuleParameters(new Document(), false);
 
         Assert.Equal(new[] { true }, told);
         Assert.True(info.SelectExternalElement);
         Assert.Equal("2x4", info.TypeName);
 
         var modified = new VerAdditionalElementVM(info, ConfigurationType.Wood, new TypesFilter(), null);
-        modified.CreateRuleParameters(null, null, ConfigurationType.Wood, StructuralMaterialType.Wood, AdditionalElementType.SupportStudVertical, null, true, false);
+        modified.CreateRuleParameters(new Document(), null, ConfigurationType.Wood, StructuralMaterialType.Wood, AdditionalElementType.SupportStudVertical, null, true, false);
         Assert.Null(modified.RuleParameters.FindParameter("selectExternalElement"));
     }
 

@@ -13,11 +13,14 @@ namespace GarveDex.Tests.Framing.Forms;
 public class DetailsConfigurationTabsTests
 {
     [Fact]
-    public void TheDetailsTabsOfAConfigurationAreNamedInTurnAndWriteBackToTheirOwnTab()
+    public void TheDetailsTabsOfAConfigurationAreNamedInTurnAndWriteBackToTheirOwnTabTheTypeThatPlacingFinds()
     {
+        var doc = new Document();
+        doc.Add(new FamilySymbol { Name = "M12", FamilyName = "Screw" });
+        var bolt = doc.Add(new FamilySymbol { Name = "M12", FamilyName = "Bolt" });
         var configuration = new FrameDetailsConfiguration();
-        configuration.DetailsOnPlates.AdditionalTabs.Add(new VerticalHolesElementInfo { TypeName = "Screw" });
-        var manager = new DetailsOnPlateVmManager(null, "", null, ConfigurationType.Wood);
+        configuration.DetailsOnPlates.AdditionalTabs.Add(new VerticalHolesElementInfo { TypeName = "M12", TypeFamilyName = "Screw" });
+        var manager = new DetailsOnPlateVmManager(doc, "", null, ConfigurationType.Wood);
         manager.Add(new VerticalHolesElementVM(configuration.DetailsOnPlates, ConfigurationType.Wood, true, false, "Details", null));
         configuration.DetailsOnPlates.AdditionalTabs.ForEach(t => manager.Add(new VerticalHolesElementVM(t, ConfigurationType.Wood, true, false, "", null)));
         manager.CreateRuleParameters();
@@ -25,12 +28,12 @@ public class DetailsConfigurationTabsTests
 
         var second = manager.ViewModels[1];
         second.RuleParameters.FindParameter("insertDetails_Rule").ValueString = "True";
-        second.RuleParameters.FindParameter(second.GroupName + "ruleBeamType").ValueObject = "Bolt";
-        manager.UpdateFromRuleParameters(null);
+        second.RuleParameters.FindParameter(second.GroupName + "ruleBeamType").ValueString = bolt.UniqueId;
+        manager.UpdateFromRuleParameters(doc);
 
         Assert.Equal(new[] { "Details", "Details II" }, manager.ViewModels.ConvertAll(x => x.DisplayName));
         Assert.True(configuration.DetailsOnPlates.AdditionalTabs[0].InsertDetails);
-        Assert.Equal("Bolt", configuration.DetailsOnPlates.AdditionalTabs[0].TypeName);
+        Assert.Same(bolt, configuration.DetailsOnPlates.AdditionalTabs[0].GetDefaultSymbol(doc, 0));
         Assert.False(configuration.DetailsOnPlates.InsertDetails);
     }
 
@@ -43,9 +46,9 @@ public class DetailsConfigurationTabsTests
         configuration.AdditionalDetails.AdditionalTabs.ForEach(t => manager.Add(new AdditionalDetailsVM(t, string.Empty)));
         Assert.Empty(manager.ViewModels[0].RuleParameters);
 
-        manager.CreateRuleParameters(null, "", null, ConfigurationType.Wood);
+        manager.CreateRuleParameters(new Document(), "", null, ConfigurationType.Wood);
         manager.ViewModels[0].RuleParameters.FindParameter("insertDetails_Rule").ValueString = "False";
-        manager.UpdateFromRuleParameters(null);
+        manager.UpdateFromRuleParameters(new Document());
 
         Assert.False(configuration.AdditionalDetails.AdditionalTabs[0].InsertDetails);
     }

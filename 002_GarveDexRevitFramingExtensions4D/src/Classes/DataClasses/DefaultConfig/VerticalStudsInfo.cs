@@ -67,7 +67,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig
             };
             RuleParameters = new ObservableCollectionEx<RuleParameterExtended>
             {
-                BracingInfoVM.CreateTypeRow(this),
+                BracingInfoVM.CreateTypeRow(this, doc),
                 spacingRow,
                 RuleParameterExtended.CreateLength(doc, "SPLM", space + FramingLocalizationUtils.GetString("globalCaptionSPLM"), SPLM, lengthFormat),
                 RuleParameterExtended.CreateLength(doc, "SPACING", space + FramingLocalizationUtils.GetString("globalCaptionSPACING"), Spacing, lengthFormat),
@@ -80,7 +80,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig
         /// <summary>Takes the values of the rows; a value a row doesn't hold stays.</summary>
         public void UpdateFromRuleParameters(Document doc)
         {
-            BracingInfoVM.ReadTypeRow(RuleParameters, this);
+            BracingInfoVM.ReadTypeRow(RuleParameters, this, doc);
             StudSpacingType = RuleParameters.UpdateEnum("ruleStudSpacingVM", StudSpacingType);
             SPLM = RuleParameters.UpdateDoubleLength("SPLM", doc, SPLM);
             Spacing = RuleParameters.UpdateDoubleLength("SPACING", doc, Spacing);

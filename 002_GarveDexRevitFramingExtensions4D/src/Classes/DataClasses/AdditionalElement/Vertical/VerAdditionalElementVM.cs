@@ -36,14 +36,14 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.AdditionalEleme
         public void CreateRuleParameters(Document doc, BeamTypesCahce beamCache, ConfigurationType ct, StructuralMaterialType mt,
             AdditionalElementType additionalElementType, IEventAggregator eventAggregator, bool isModify, bool showSelectStartOffsetElementButton)
         {
-            RuleParameters = new ObservableCollectionEx<RuleParameterExtended> { BracingInfoVM.CreateTypeRow(_base) };
+            RuleParameters = new ObservableCollectionEx<RuleParameterExtended> { BracingInfoVM.CreateTypeRow(_base, doc) };
             if (_selectExternalElementChanged != null)
                 RuleParameters.Add(CreateSelectExternalElementRow(_base.SelectExternalElement, _selectExternalElementChanged));
         }
 
         public void UpdateFromRuleParameters(Document doc, bool isModify)
         {
-            BracingInfoVM.ReadTypeRow(RuleParameters, _base);
+            BracingInfoVM.ReadTypeRow(RuleParameters, _base, doc);
             _base.SelectExternalElement = RuleParameters.UpdateBoolean(SelectExternalElementRule, _base.SelectExternalElement);
         }
 

@@ -37,8 +37,22 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.T
         {
             _doc = doc;
             var group = groupName ?? _typeInfo.GroupName;
-            var current = _typeInfo.GetDefaultSymbol(doc, _typeInfo.Width);
-            var types = new FilteredElementCollector(doc).OfClass(typeof(FamilySymbol)).WherePasses(familyFilter).Cast<FamilySymbol>().ToList();
+            ruleParameters.Add(CreateTypeRow(_typeInfo, doc, familyFilter, strictByFilter, group));
+            ruleParameters.Add(RuleParameterExtended.CreateLength(doc, group + "ruleWidth",
+                FramingLocalizationUtils.GetString("globalCaptionWidth"), _typeInfo.Width, lengthFormat, group: group));
+            ruleParameters.Add(RuleParameterExtended.CreateLength(doc, group + "ruleDepth",
+                FramingLocalizationUtils.GetString("globalCaptionDepth"), _typeInfo.Depth, lengthFormat, group: group));
+        }
+
+        /// <summary>
+        /// The type row of a group: the document's types that the filter passes (all of them without a filter), and
+        /// the group's own type too unless strict; its value the unique id of the type chosen.
+        /// </summary>
+        public static RuleParameterExtended CreateTypeRow(CommonTypeInfoBase typeInfo, Document doc, ElementFilter familyFilter, bool strictByFilter, string group)
+        {
+            var current = typeInfo.GetDefaultSymbol(doc, typeInfo.Width);
+            var collector = new FilteredElementCollector(doc).OfClass(typeof(FamilySymbol));
+            var types = (familyFilter == null ? collector : collector.WherePasses(familyFilter)).Cast<FamilySymbol>().ToList();
             if (!strictByFilter && current != null && !types.Contains(current))
                 types.Add(current);
 
@@ -46,17 +60,24 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.T
             {
                 Name = group + "ruleBeamType",
                 Caption = FramingLocalizationUtils.GetString("globalCaptionBeamType"),
-                ValueString = current?.UniqueId ?? _typeInfo.TypeUID,
+                ValueString = current?.UniqueId ?? typeInfo.TypeUID,
                 Group = group,
                 ComboBoxRevitVMDataContext = new ComboBoxRevitVM()
             };
             typeRow.ComboBoxRevitVMDataContext.SetItems(types.Select(x => Tuple.Create(x.Name, x.FamilyName, x.UniqueId)).ToList());
             typeRow.ComboBoxRevitVMDataContext.SetSelectedItem(typeRow.ValueString);
-            ruleParameters.Add(typeRow);
-            ruleParameters.Add(RuleParameterExtended.CreateLength(doc, group + "ruleWidth",
-                FramingLocalizationUtils.GetString("globalCaptionWidth"), _typeInfo.Width, lengthFormat, group: group));
-            ruleParameters.Add(RuleParameterExtended.CreateLength(doc, group + "ruleDepth",
-                FramingLocalizationUtils.GetString("globalCaptionDepth"), _typeInfo.Depth, lengthFormat, group: group));
+            return typeRow;
+        }
+
+        /// <summary>Takes the type chosen in the group's type row: its unique id, type name and family name, by which <see cref="CommonTypeInfoBase.GetDefaultSymbol"/> finds it.</summary>
+        public static void ReadTypeRow(ObservableCollectionEx<RuleParameterExtended> ruleParameters, CommonTypeInfoBase typeInfo, Document doc, string group)
+        {
+            if (doc.GetElement(ruleParameters.FindParameter(group + "ruleBeamType")?.ValueString ?? "") is FamilySymbol chosen)
+            {
+                typeInfo.TypeUID = chosen.UniqueId;
+                typeInfo.TypeName = chosen.Name;
+                typeInfo.TypeFamilyName = chosen.FamilyName;
+            }
         }
 
         /// <summary>The preview of the group's type (its picture in the document, where it has one).</summary>
@@ -74,12 +95,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.T
             bool withDepthByCore = false, string groupName = null)
         {
             var group = groupName ?? _typeInfo.GroupName;
-            if (doc.GetElement(ruleParameters.FindParameter(group + "ruleBeamType")?.ValueString ?? "") is FamilySymbol chosen)
-            {
-                _typeInfo.TypeUID = chosen.UniqueId;
-                _typeInfo.TypeName = chosen.Name;
-                _typeInfo.TypeFamilyName = chosen.FamilyName;
-            }
+            ReadTypeRow(ruleParameters, _typeInfo, doc, group);
             _typeInfo.Width = ruleParameters.UpdateDoubleLength(group + "ruleWidth", doc, _typeInfo.Width);
             _typeInfo.Depth = ruleParameters.UpdateDoubleLength(group + "ruleDepth", doc, _typeInfo.Depth);
         }

@@ -24,15 +24,15 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing.Bracing.BraceGroups
         {
             RuleParameters = new ObservableCollectionEx<RuleParameterExtended>
             {
-                BracingInfoVM.CreateTypeRow(_base),
-                BracingInfoVM.CreateTypeRow(_base.HorizontalType)
+                BracingInfoVM.CreateTypeRow(_base, doc),
+                BracingInfoVM.CreateTypeRow(_base.HorizontalType, doc)
             };
         }
 
         public void UpdateFromRuleParameters(Document doc)
         {
-            BracingInfoVM.ReadTypeRow(RuleParameters, _base);
-            BracingInfoVM.ReadTypeRow(RuleParameters, _base.HorizontalType);
+            BracingInfoVM.ReadTypeRow(RuleParameters, _base, doc);
+            BracingInfoVM.ReadTypeRow(RuleParameters, _base.HorizontalType, doc);
         }
     }
 }

@@ -2,6 +2,7 @@ using System.ComponentModel;
 using Autodesk.Revit.DB;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Config;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Types;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Util;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel.Openings;
@@ -32,7 +33,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing.Bracing.BraceGroups
             RuleParameters = new ObservableCollectionEx<RuleParameterExtended>
             {
                 RuleParameterExtended.CreateBooleanParameter(InsertBracingRule, FramingLocalizationUtils.GetString("globalCaptionInsertBracing"), _base.InsertBracing),
-                CreateTypeRow(_base)
+                CreateTypeRow(_base, doc)
             };
             PropertyChangedMy(RuleParameters.FindParameter(InsertBracingRule), null);
         }
@@ -40,7 +41,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing.Bracing.BraceGroups
         public void UpdateFromRuleParameters(Document doc)
         {
             _base.InsertBracing = RuleParameters.UpdateBoolean(InsertBracingRule, _base.InsertBracing);
-            ReadTypeRow(RuleParameters, _base);
+            ReadTypeRow(RuleParameters, _base, doc);
         }
 
         public void PropertyChangedMy(object sender, PropertyChangedEventArgs e)
@@ -49,22 +50,14 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing.Bracing.BraceGroups
                 RuleParameters.SetReadOnlyForParameter(_base.GroupName + "ruleBeamType", !rp.GetValueBoolean());
         }
 
-        /// <summary>The row of the type of a group's elements, named after the group ("...ruleBeamType").</summary>
-        internal static RuleParameterExtended CreateTypeRow(CommonTypeInfoBase info) => new RuleParameterExtended
-        {
-            Name = info.GroupName + "ruleBeamType",
-            Caption = FramingLocalizationUtils.GetString("globalCaptionBeamType"),
-            ValueObject = info.TypeName,
-            Group = info.GroupName
-        };
+        /// <summary>
+        /// The row of the type of a group's elements, named after the group ("...ruleBeamType"): the document's framing
+        /// types, its value the unique id of the type chosen.
+        /// </summary>
+        internal static RuleParameterExtended CreateTypeRow(CommonTypeInfoBase info, Document doc) =>
+            CommonTypeInfoBaseVM.CreateTypeRow(info, doc, new ElementCategoryFilter(BuiltInCategory.OST_StructuralFraming), false, info.GroupName);
 
-        internal static void ReadTypeRow(ObservableCollectionEx<RuleParameterExtended> rows, CommonTypeInfoBase info)
-        {
-            if (rows.FindParameter(info.GroupName + "ruleBeamType")?.ValueObject is string typeName && typeName != info.TypeName)
-            {
-                info.TypeName = typeName;
-                info.TypeUID = null;
-            }
-        }
+        internal static void ReadTypeRow(ObservableCollectionEx<RuleParameterExtended> rows, CommonTypeInfoBase info, Document doc) =>
+            CommonTypeInfoBaseVM.ReadTypeRow(rows, info, doc, info.GroupName);
     }
 }

@@ -1,5 +1,6 @@
 using Autodesk.Revit.DB;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Config;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Types;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Util;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel.Openings;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Details;
@@ -11,7 +12,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.V
 {
     /// <summary>
     /// A tab of the details configuration dialog: whether the details (or holes) of its tab are inserted on the plates
-    /// (or studs) and their type, written back to the tab's settings.
+    /// (or studs) and their type (one of the document's types), written back to the tab's settings.
     /// </summary>
     public class VerticalHolesElementVM : RuleParameterProviderBase
     {
@@ -35,21 +36,14 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.V
             {
                 RuleParameterExtended.CreateBooleanParameter(InsertDetailsRule,
                     FramingLocalizationUtils.GetString(_isDetails ? "globalCaptionInsertDetails" : "globalCaptionInsertHoles"), _base.InsertDetails),
-                new RuleParameterExtended
-                {
-                    Name = GroupName + "ruleBeamType",
-                    Caption = FramingLocalizationUtils.GetString("globalCaptionBeamType"),
-                    ValueObject = _base.TypeName,
-                    Group = GroupName
-                }
+                CommonTypeInfoBaseVM.CreateTypeRow(_base, doc, null, false, GroupName)
             };
         }
 
         public void UpdateFromRuleParameters(Document doc)
         {
             _base.InsertDetails = RuleParameters.UpdateBoolean(InsertDetailsRule, _base.InsertDetails);
-            if (RuleParameters.FindParameter(GroupName + "ruleBeamType")?.ValueObject is string typeName)
-                _base.TypeName = typeName;
+            CommonTypeInfoBaseVM.ReadTypeRow(RuleParameters, _base, doc, GroupName);
         }
     }
 }
