@@ -36,7 +36,7 @@ public class FrameLayersTests : IDisposable
 {
     internal readonly CopingModel _model = new();
     private readonly string _folder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
-    private readonly FamilySymbol _joist;
+    internal readonly FamilySymbol _joist;
     internal readonly Floor _floor;
 
     public FrameLayersTests()

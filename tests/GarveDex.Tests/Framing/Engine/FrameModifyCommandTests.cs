@@ -1,11 +1,13 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Ac.Revit.Framing4D.UI.ViewModels.FrameHostTypes;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using Autodesk.Revit.UI.Selection;
 using GarveDex.Revit.FloorPlus;
 using GarveDex.Revit.FloorPlus.Commands;
+using GarveDex.Revit.FramingExtensions4D;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Config;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel;
@@ -177,6 +179,31 @@ public class FrameModifyCommandTests : IDisposable
         Assert.Contains("Lacking: ", shown);
         Assert.DoesNotContain("Having", shown);
         Assert.DoesNotContain("Floor", shown);
+    }
+
+    [Fact]
+    public void ALayerLinkedInTheHostLinkWindowIsSavedAndFramedByTheConfigurationChosenThere()
+    {
+        FrameLayersTests.Configuration("Joists", ConfigurationType.Wood, _layers._joist.UniqueId, c => c.DefaultVerticalStudsInfo.Spacing = 3);
+        var tool = GLOBAL_STATE.FRAME_HOST_TYPE;
+        GLOBAL_STATE.FRAME_HOST_TYPE = FrameHostType.FloorFrame;
+        try
+        {
+            // What cWallLink's window binds (the floor type's layers, the configurations to choose from) and its Save stores.
+            var links = FrameHostTypesMegaConfig.GetAllLinkInfo(Doc);
+            var core = links.FindInConfig((HostObjAttributes)Doc.GetElement(_layers._floor.GetTypeId())).LayerInfo[1];
+            Assert.True(core.IsInCoreBoundary);
+            core.ConfigurationName = links.FramingConfigurations.Single(x => x.Name == "Joists").DisplayName;
+            links.Persist();
+        }
+        finally
+        {
+            GLOBAL_STATE.FRAME_HOST_TYPE = tool;
+        }
+
+        Assert.Equal(Result.Succeeded, _layers.Run(nameof(cFrameWall)));
+
+        Assert.Equal(3, Assert.Single(TotalFrameUtils.GetTotalFramesFromElement(_layers._floor)).CommonWallFrameInfo.Spacing);
     }
 
     [Theory]

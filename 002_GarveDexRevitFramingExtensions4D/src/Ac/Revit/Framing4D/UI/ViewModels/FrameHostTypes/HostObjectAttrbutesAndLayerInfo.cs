@@ -20,11 +20,12 @@ namespace Ac.Revit.Framing4D.UI.ViewModels.FrameHostTypes
         }
 
         /// <summary>
-        /// The host type with its layers, none linked yet.
+        /// The host type with its layers (those between its first and last core layer in the core), none linked yet.
         /// </summary>
         public HostObjectAttrbutesAndLayerInfo(HostObjAttributes hostType)
         {
-            var layers = hostType.GetCompoundStructure()?.GetLayers() ?? new List<CompoundStructureLayer>();
+            var structure = hostType.GetCompoundStructure();
+            var layers = structure?.GetLayers() ?? new List<CompoundStructureLayer>();
             HostTypeUniqueId = hostType.UniqueId;
             HostTypeName = hostType.Name;
             LayerInfo = layers.Select((layer, i) => new HostObjectLayerConfigVM
@@ -33,6 +34,7 @@ namespace Ac.Revit.Framing4D.UI.ViewModels.FrameHostTypes
                 Function = layer.Function.ToString(),
                 ThickensApi = layer.Width,
                 Thickness = layer.Width.ToString(),
+                IsInCoreBoundary = i >= structure.GetFirstCoreLayerIndex() && i <= structure.GetLastCoreLayerIndex()
             }).ToList();
         }
 
