@@ -8,6 +8,7 @@ using GarveDex.Revit.FloorPlus.Commands;
 using GarveDex.Revit.FramingExtensions4D.Classes.Library;
 using GarveDex.Revit.FramingExtensions4D.Classes.StartUp;
 using GarveDex.Tests.SortAndCope;
+using GarveDex.Utilities.AppDomainUtils;
 using Xunit;
 
 namespace GarveDex.Tests.Framing.Library;
@@ -51,6 +52,27 @@ public class LibraryTests : IDisposable
         Assert.Same(beam, library.LoadFamily(_model.Document, "Beam"));
         Assert.Null(library.LoadFamily(_model.Document, "Stud"));
         Assert.Null(library.LoadFamily(_model.Document, "Plate"));
+    }
+
+    [Fact]
+    public void ACompanyCatalogAndTheOverwriteChoiceOfTheLoadWindowAreSavedAsItsOkSavesThem()
+    {
+        // The window's model holds a WPF visibility, so the test begins at what its OK saves and its next opening reads.
+        ConfigAppDomain.SetValue("ApplicationData_ProductH40", _folder);
+        try
+        {
+            var catalog = new MultiSelectItemWithBrowseCommandModel { Item = Folder("Company"), DisplayName = "Company", IsSelected = true };
+            new LoadFramingTypesFromLibraryModel(new List<MultiSelectItemWithBrowseCommandModel> { catalog }, true).Persist();
+
+            var saved = LoadFramingTypesFromLibraryModel.GetPersisted();
+
+            Assert.Equal((Folder("Company"), true), (Assert.Single(saved.CustomPaths).Item, saved.CustomPaths[0].IsSelected));
+            Assert.True(saved.OverwriteParameters);
+        }
+        finally
+        {
+            ConfigAppDomain.SetValue("ApplicationData_ProductH40", null);
+        }
     }
 
     [Fact]
