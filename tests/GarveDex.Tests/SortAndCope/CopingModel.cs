@@ -48,14 +48,19 @@ sealed class CopingModel
         member.AddParameter(new Parameter(new InternalDefinition("End Extension", BuiltInParameter.END_EXTENSION), StorageType.Double, 0.0));
 
         if (b > 0 && h > 0)
-        {
-            var across = line.Direction.CrossProduct(XYZ.BasisZ).IsZeroLength() ? XYZ.BasisX : line.Direction.CrossProduct(XYZ.BasisZ).Normalize();
-            var up = across.CrossProduct(line.Direction);
-            var corners = new[] { -1, 1 }.SelectMany(i => new[] { i, -i }.Select(j => start + across * (i * b / 2) + up * (j * h / 2))).ToList();
-            var profile = CurveLoop.Create(corners.Select((p, i) => (Curve)Line.CreateBound(p, corners[(i + 1) % 4])).ToList());
-            member.Geometry.Add(GeometryCreationUtilities.CreateExtrusionGeometry(new[] { profile }, line.Direction, line.Length));
-        }
+            AddSection(member, b, h);
         return Document.Add(member);
+    }
+
+    /// <summary>Gives the member along its location line the solid of a b wide (level) and h high section.</summary>
+    public static void AddSection(FamilyInstance member, double b, double h)
+    {
+        var line = (Line)((LocationCurve)member.Location).Curve;
+        var across = line.Direction.CrossProduct(XYZ.BasisZ).IsZeroLength() ? XYZ.BasisX : line.Direction.CrossProduct(XYZ.BasisZ).Normalize();
+        var up = across.CrossProduct(line.Direction);
+        var corners = new[] { -1, 1 }.SelectMany(i => new[] { i, -i }.Select(j => line.GetEndPoint(0) + across * (i * b / 2) + up * (j * h / 2))).ToList();
+        var profile = CurveLoop.Create(corners.Select((p, i) => (Curve)Line.CreateBound(p, corners[(i + 1) % 4])).ToList());
+        member.Geometry.Add(GeometryCreationUtilities.CreateExtrusionGeometry(new[] { profile }, line.Direction, line.Length));
     }
 
     public FamilyInstance Beam(double x0, double y0, double x1, double y1, double b = 0.5) =>

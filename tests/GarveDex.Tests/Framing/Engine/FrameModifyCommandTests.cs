@@ -11,6 +11,8 @@ using GarveDex.Revit.FramingExtensions4D;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Config;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Details.AdditionalDetails;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.FaceBasedObjects;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Opening;
 using GarveDex.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.Model;
 using GarveDex.Revit.FramingExtensions4D.Classes.Validation.FrameHost.View;
@@ -204,6 +206,37 @@ public class FrameModifyCommandTests : IDisposable
         Assert.Equal(Result.Succeeded, _layers.Run(nameof(cFrameWall)));
 
         Assert.Equal(3, Assert.Single(TotalFrameUtils.GetTotalFramesFromElement(_layers._floor)).CommonWallFrameInfo.Spacing);
+    }
+
+    [Fact]
+    public void ADetailOnAVerticalFaceLiesOnTheFaceOfTheStudSideOrPlateSideChosen()
+    {
+        _layers.Run(nameof(cFrameWall));
+        var frame = TotalFrameUtils.GetTotalFramesFromElement(_layers._floor).Single();
+        FamilyInstance Beam(Revit.FramingExtensions4D.Classes.DataClasses.Profile.IProfileCurve segment) => (FamilyInstance)segment.ProfileCurve.FramingBeamsMngr.FramingBeams.Single().GetBeam(Doc);
+        var joist = Beam(frame.VerticalSegmentGroups.Single().Segments[0]);
+        var plate = Beam(frame.BottomLeftProfileSegmentGroup.Segments.Single());
+        CopingModel.AddSection(joist, 0.15, 0.8);
+        CopingModel.AddSection(plate, 0.15, 0.8);
+        var screw = Doc.Add(new FamilySymbol());
+        var config = new DetailOnVerticalConfig
+        {
+            RP = new RuleParameterExtended { ValueString = screw.UniqueId },
+            DefaultStudSide = OffsetFromType.FromFrameRight,
+            DefaultPlateSide = InsertLocation.Top
+        };
+
+        new AdditionalDetailsCreatorSimple(Doc, config).Create(new List<FamilyInstance> { joist, plate });
+
+        // The floor's frame runs left to right along X and bottom to top along Y: the joist's right face, the plate's top face.
+        var details = Doc.Elements.OfType<FamilyInstance>().Where(x => x.GetTypeId() == screw.Id).ToList();
+        Assert.Equal(new[] { joist, plate }, details.Select(x => x.Host));
+        XYZ Normal(FamilyInstance detail) => ((PlanarFace)detail.Host.GetGeometryObjectFromReference(detail.HostFace)).FaceNormal;
+        Assert.True(Normal(details[0]).IsAlmostEqualTo(XYZ.BasisX) && Normal(details[1]).IsAlmostEqualTo(XYZ.BasisY));
+        var start = ((LocationCurve)joist.Location).Curve.GetEndPoint(0);
+        Assert.True(((LocationPoint)details[0].Location).Point.IsAlmostEqualTo(start + XYZ.BasisX * 0.075));
+        Assert.Equal(0.15, ((LocationPoint)details[1].Location).Point.Y, 6);
+        Assert.Equal(details.Select(x => x.UniqueId), TotalFrameUtils.GetTotalFramesFromElement(_layers._floor).Single().AdditionalElementsManager.AdditionalDetails);
     }
 
     [Theory]
