@@ -8,8 +8,8 @@ using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.AdditionalElement;
 namespace GarveDex.Revit.FramingExtensions4D.Classes.Selection
 {
     /// <summary>
-    /// Allows what the stud filter allows where it lies as an additional element of the given kind does
-    /// (a horizontal one lies level, a support stud stands upright).
+    /// Allows what the stud filter allows where it lies as an additional element of the given kind does in its frame
+    /// (a horizontal one across the frame's studs, a support stud along them: the frame's bottom-to-top vector).
     /// </summary>
     public class StudInAdditionalSelectionFilter : ISelectionFilter
     {
@@ -32,15 +32,17 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Selection
         {
             if (!_studFilter.AllowElement(elem))
                 return false;
-            if (_inFrameOnly && ExtractFrameRelatedDataFromElement.GetFrameFromStud(elem) == null)
+            var frame = ExtractFrameRelatedDataFromElement.GetFrameFromStud(elem);
+            if (_inFrameOnly && frame == null)
                 return false;
             if (_anyType)
                 return true;
             var line = elem.GetLocationCurveCurve() as Line;
-            if (line == null)
+            var up = (frame?.CommonWallFrameInfo?.FrameV ?? frame?.FramingHost?.Fv)?.BottomToTop;
+            if (line == null || up == null)
                 return false;
-            var isLevel = Math.Abs(line.Direction.Z) < 1e-6;
-            return _elementType == AdditionalElementType.Horizontal ? isLevel : !isLevel;
+            var isAcross = Math.Abs(line.Direction.DotProduct(up)) < 1e-6;
+            return _elementType == AdditionalElementType.Horizontal ? isAcross : !isAcross;
         }
 
         public bool AllowReference(Reference reference, XYZ position)

@@ -92,18 +92,15 @@ public class AdditionalElementsCommandTests
     }
 
     [Fact]
-    public void ASupportStudStandsAgainstThePickedStudOnThePickedSideAndAnAdditionalStudAtThePickedPoint()
+    public void AnAdditionalStudStandsAtThePickedPoint()
     {
-        var frameHost = new FramingHost(_wall);
-        Assert.True(AdditionalElementsService.AddVerticalElement(frameHost, StoredFrame(), _studs[2], new XYZ(3.9, 0, 4), new AdditionalVerticalInfo(), AdditionalElementType.SupportStudVertical));
-        Assert.True(AdditionalElementsService.AddVerticalElement(frameHost, StoredFrame(), _studs[1], new XYZ(6.8, 0, 5), new AdditionalVerticalInfo(), AdditionalElementType.Vertical));
+        Assert.True(AdditionalElementsService.AddVerticalElement(new FramingHost(_wall), StoredFrame(), _studs[1], new XYZ(6.8, 0, 5), new AdditionalVerticalInfo(), AdditionalElementType.Vertical));
 
-        var added = StoredFrame().AdditionalVerticalElements;
-        Assert.Equal(new[] { AdditionalElementType.SupportStudVertical, AdditionalElementType.Vertical }, added.Select(x => x.ElementType).ToArray());
-        var beams = added.Select(x => Assert.Single(x.CreatedSegment.GetAllBeams(_model.Document))).ToList();
-        AssertLine(new XYZ(3.5, 0, 0), new XYZ(3.5, 0, 8), beams[0]);
-        AssertLine(new XYZ(6.8, 0, 0), new XYZ(6.8, 0, 8), beams[1]);
-        Assert.Equal(new[] { _studs[2].GetTypeId(), _studs[1].GetTypeId() }, beams.Select(x => x.GetTypeId()).ToArray());
+        var added = Assert.Single(StoredFrame().AdditionalVerticalElements);
+        Assert.Equal(AdditionalElementType.Vertical, added.ElementType);
+        var beam = Assert.Single(added.CreatedSegment.GetAllBeams(_model.Document));
+        AssertLine(new XYZ(6.8, 0, 0), new XYZ(6.8, 0, 8), beam);
+        Assert.Equal(_studs[1].GetTypeId(), beam.GetTypeId());
     }
 
     [Fact]
@@ -123,19 +120,6 @@ public class AdditionalElementsCommandTests
         AssertLine(new XYZ(3.15, 0, 0), new XYZ(3.15, 0, 8), beams[0]);
         AssertLine(new XYZ(2.85, 0, 0), new XYZ(2.85, 0, 8), beams[1]);
         Assert.All(beams, x => Assert.Equal(blockType.Id, x.GetTypeId()));
-    }
-
-    [Fact]
-    public void TheSupportStudCommandRefusesALevelMemberAndEndsCancelledWhenThePickIsCancelled()
-    {
-        var plate = _model.Member(new XYZ(0, 0, 8), new XYZ(8, 0, 8));
-        StudInfo.PersistOn(plate, _wall.UniqueId, string.Empty);
-        var count = MemberCount;
-        Pick(plate, new XYZ(1, 0, 8));
-
-        Assert.Equal(Result.Cancelled, Run(nameof(cAddAditionalSupportStud)));
-        Assert.Equal(count, MemberCount);
-        Assert.Empty(StoredFrame().AdditionalVerticalElements);
     }
 
     [Fact]

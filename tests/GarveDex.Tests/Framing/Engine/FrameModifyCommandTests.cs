@@ -6,11 +6,17 @@ using Autodesk.Revit.UI;
 using Autodesk.Revit.UI.Selection;
 using GarveDex.Revit.FloorPlus;
 using GarveDex.Revit.FloorPlus.Commands;
+using GarveDex.Revit.FloorPlus.FramingAssemblies;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.AdditionalElement;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.AdditionalElement.Vertical;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Config;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Opening;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Profile;
+using GarveDex.Revit.FramingExtensions4D.Classes.Framing.Studs.Services;
 using GarveDex.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.Model;
+using GarveDex.Revit.FramingExtensions4D.Classes.Services.Search;
 using GarveDex.Revit.FramingExtensions4D.Classes.Validation.FrameHost.View;
 using GarveDex.Revit.FramingExtensions4D.Classes.XmlConfigurations;
 using GarveDex.Revit.FramingExtensions4D.Forms;
@@ -76,6 +82,45 @@ public class FrameModifyCommandTests : IDisposable
         Assert.Equal(8, Assert.Single(TotalFrameUtils.GetTotalFramesFromElement(picked)).GetAllFrameBeams(Doc).Count);
         Assert.Empty(TotalFrameUtils.GetTotalFramesFromElement(notPicked));
         Assert.Empty(TotalFrameUtils.GetTotalFramesFromElement(shorter));
+    }
+
+    /// <summary>
+    /// The floor framed by cFrameWall, nothing selected: joists at 2, 4, 6 and 8 and end joists at 0.075 and 9.925, all
+    /// from y 0.15 to 5.85, between the rims along y 0.075 and 5.925.
+    /// </summary>
+    private TotalFrame FramedFloor()
+    {
+        _layers.Run(nameof(cFrameWall));
+        _layers._model.Select();
+        return Assert.Single(TotalFrameUtils.GetTotalFramesFromElement(_layers._floor));
+    }
+
+    private FamilyInstance Joist(TotalFrame frame, int index) => frame.VerticalSegmentGroups.Single().Segments[index].GetAllBeams(Doc).Single();
+
+    private FamilyInstance EndJoist(TotalFrame frame, int index) => frame.SideSegments[index].GetAllBeams(Doc).Single();
+
+    private FamilyInstance Rim(ProfileSegment segment) => segment.ProfileCurve.GetAllBeams(Doc, true).Single();
+
+    [Fact]
+    public void TheSupportStudCommandRefusesARimAndTakesAJoistBesideWhichItsSupportIsLaid()
+    {
+        var frame = FramedFloor();
+        var count = Doc.Elements.OfType<FamilyInstance>().Count();
+        Selection.AddPick(new XYZ(3, 0.075, 0.4), Rim(frame.BottomLeftProfileSegmentGroup.Segments.Single()).Id);
+        Assert.Equal(Result.Cancelled, Run(nameof(cAddAditionalSupportStud)));
+        Assert.Equal(count, Doc.Elements.OfType<FamilyInstance>().Count());
+
+        // The joist is taken and its settings window opened: a WPF window, which Mono can't load.
+        Selection.AddPick(new XYZ(4.1, 3, 0.4), Joist(frame, 1).Id);
+        Assert.Contains("MainWindow", Assert.IsType<TypeLoadException>(Record.Exception(() => Run(nameof(cAddAditionalSupportStud)))).Message);
+
+        // What the window's OK lays: the support, of the joist's type 0.15 wide, against the joist's face on the side picked.
+        Doc.GetElement(Joist(frame, 1).GetTypeId()).AddParameter(new Parameter(new InternalDefinition("b"), StorageType.Double, 0.15));
+        Assert.True(AdditionalElementsService.AddVerticalElement(frame.FramingHost, frame, Joist(frame, 1), new XYZ(4.1, 3, 0.4), new AdditionalVerticalInfo(), AdditionalElementType.SupportStudVertical));
+        var stored = Assert.Single(TotalFrameUtils.GetTotalFramesFromElement(_layers._floor));
+        var line = ((LocationCurve)Assert.Single(Assert.Single(stored.AdditionalVerticalElements).CreatedSegment.GetAllBeams(Doc)).Location).Curve;
+        Assert.True(new XYZ(4.15, 0.15, 0.4).IsAlmostEqualTo(line.GetEndPoint(0)), $"{line.GetEndPoint(0)}");
+        Assert.True(new XYZ(4.15, 5.85, 0.4).IsAlmostEqualTo(line.GetEndPoint(1)), $"{line.GetEndPoint(1)}");
     }
 
     [Fact]
