@@ -1,13 +1,12 @@
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI.Selection;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses;
-using GarveDex.Geometry;
 
 namespace GarveDex.Revit.FramingExtensions4D.Classes.Selection
 {
     /// <summary>
-    /// Allows what the stud filter allows where it stands in a wall join: at an end of its wall's location line,
-    /// no farther from it than the wall is wide.
+    /// Allows what the stud filter allows where it stands in a join of its frame: in one of the frame's end segments or
+    /// T-joins.
     /// </summary>
     public class StudInJoinSelectionFilter : ISelectionFilter
     {
@@ -22,15 +21,8 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Selection
         {
             if (!_studFilter.AllowElement(elem))
                 return false;
-            var wall = ExtractFrameRelatedDataFromElement.GetFramedHostObjectFromStud(elem)?.DirectFrameHost as Wall;
-            var wallLine = wall?.GetLocationCurveCurve();
-            var studLine = elem.GetLocationCurveCurve();
-            if (wallLine == null || studLine == null)
-                return false;
-            var studPoint = studLine.Evaluate(0.5, true);
-            var studAtWall = wallLine.Project(studPoint)?.XYZPoint ?? studPoint;
-            return studAtWall.DistanceTo(wallLine.GetEndPoint(0)) <= wall.Width ||
-                   studAtWall.DistanceTo(wallLine.GetEndPoint(1)) <= wall.Width;
+            var frame = ExtractFrameRelatedDataFromElement.GetFrameFromStud(elem);
+            return frame?.FindEndSegmentByStud(elem.UniqueId, out _) != null || frame?.FindTJoinByStud(elem.UniqueId) != null;
         }
 
         public bool AllowReference(Reference reference, XYZ position)

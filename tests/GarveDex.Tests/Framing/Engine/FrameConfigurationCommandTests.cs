@@ -38,7 +38,6 @@ public class FrameConfigurationCommandTests
     [Theory]
     [InlineData(nameof(cModifyFrame))]
     [InlineData(nameof(cChangeFramingParametersDEBUG))]
-    [InlineData(nameof(cChageWallJoinTParametersDEBUG))]
     public void TheModifyFrameCommandsAskForASingleFrameElementWhereTwoAreSelected(string action)
     {
         var wall = FramedWall(1);

@@ -124,6 +124,20 @@ public class FrameModifyCommandTests : IDisposable
     }
 
     [Fact]
+    public void TheJoinCommandTakesTheFloorsEndJoistsInItsJoinsAndRefusesAJoistBetween()
+    {
+        var frame = FramedFloor();
+        _layers._model.Select(EndJoist(frame, 0), EndJoist(frame, 1));
+        Assert.Contains(CopingModel.Text("messageSelectSingleStud"), CopingModel.Shown(() => Run(nameof(cChageWallJoinTParametersDEBUG))).Shown);
+
+        // The joist between is refused, so the end joist alone goes on to its end join (whose window is WPF).
+        _layers._model.Select(Joist(frame, 1), EndJoist(frame, 1));
+        Assert.Equal((Result.Succeeded, ""), CopingModel.Shown(() => Run(nameof(cChageWallJoinTParametersDEBUG))));
+        Assert.NotNull(frame.FindEndSegmentByStud(EndJoist(frame, 1).UniqueId, out var index));
+        Assert.Equal(1, index);
+    }
+
+    [Fact]
     public void ChangingAnOpeningToDefaultKeepsItsFrameStoredWithTheOpening()
     {
         FamilyInstance window = null;
