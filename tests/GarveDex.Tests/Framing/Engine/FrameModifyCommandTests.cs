@@ -138,6 +138,27 @@ public class FrameModifyCommandTests : IDisposable
     }
 
     [Fact]
+    public void TheCncPositionsOfEachJoistAreTheRimsItStandsBetweenAndOfEachRimItsJoists()
+    {
+        var frame = FramedFloor();
+        foreach (var member in frame.GetAllFrameBeams(Doc).Where(x => x.Id != EndJoist(frame, 0).Id))
+            member.AddParameter(new Parameter(new InternalDefinition(CncMarkingPositionsWriter.PositionsParameter, dataType: SpecTypeId.String.Text), StorageType.String, ""));
+        string Positions(Element e) => e.LookupParameter(CncMarkingPositionsWriter.PositionsParameter)?.AsString();
+        var rims = new[] { Rim(frame.BottomLeftProfileSegmentGroup.Segments.Single()), Rim(frame.TopLeftProfileSegmentGroup.Segments.Single()) };
+
+        Assert.Equal(Result.Cancelled, Run(nameof(cWritePositionsForCNCMarking)));
+        Assert.All(rims, x => Assert.Equal("", Positions(x)));
+
+        Selection.AddPick(Joist(frame, 0).Id);
+        Assert.Equal(Result.Succeeded, Run(nameof(cWritePositionsForCNCMarking)));
+
+        // The joists end at the rims' faces, 5.7 long; the rims run from 0 along x. The end joist without the parameter is skipped.
+        Assert.All(frame.VerticalSegmentGroups.Single().Segments.Select(x => x.GetAllBeams(Doc).Single()).Append(EndJoist(frame, 1)), x => Assert.Equal("0;1737", Positions(x)));
+        Assert.All(rims, x => Assert.Equal("23;610;1219;1829;2438;3025", Positions(x)));
+        Assert.Null(Positions(EndJoist(frame, 0)));
+    }
+
+    [Fact]
     public void ChangingAnOpeningToDefaultKeepsItsFrameStoredWithTheOpening()
     {
         FamilyInstance window = null;
