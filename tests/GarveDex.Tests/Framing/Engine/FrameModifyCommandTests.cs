@@ -138,6 +138,24 @@ public class FrameModifyCommandTests : IDisposable
     }
 
     [Fact]
+    public void ABeamTakenOffTheFrameCanBeAddedToItAgain()
+    {
+        var frame = FramedFloor();
+        var beam = _layers._model.Member(new XYZ(1, 1, 0.4), new XYZ(9, 1, 0.4));
+        bool Held(string action, Element picked)
+        {
+            _layers._model.Select(beam);
+            Selection.AddPick(picked.Id);
+            Assert.Equal(Result.Succeeded, Run(action));
+            return Assert.Single(TotalFrameUtils.GetTotalFramesFromElement(_layers._floor)).IsFrameContainingElement(beam);
+        }
+
+        Assert.True(Held(nameof(cAddExternalFreeFrameElement), Joist(frame, 0)));
+        Assert.False(Held(nameof(cRemoveExternalFreeFrameElementOrRemoveExternalElementsAssHorAdditional), beam));
+        Assert.True(Held(nameof(cAddExternalFreeFrameElement), Joist(frame, 0)));
+    }
+
+    [Fact]
     public void TheCncPositionsOfEachJoistAreTheRimsItStandsBetweenAndOfEachRimItsJoists()
     {
         var frame = FramedFloor();

@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI.Selection;
@@ -13,11 +12,8 @@ using GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 using GarveDex.Revit.FramingExtensions4D.Classes.Mark;
 using GarveDex.Revit.FramingExtensions4D.Classes.Profile;
 using Autodesk.Revit.DB.ExtensibleStorage;
-using GarveDex.Revit.FloorPlus;
-using GarveDex.Revit.FloorPlus.Commands;
 using GarveDex.Revit.FramingExtensions4D.Classes.Peristance;
 using GarveDex.Utilities.SerializationUtils;
-using Autodesk.Revit.UI;
 using GarveDex.Revit.FramingExtensions4D.Classes.Services.Search;
 using GarveDex.Revit.FramingExtensions4D.Frame;
 using GarveDex.Revit.FramingExtensions4D.Frame.Layers;
@@ -140,52 +136,6 @@ public class StoredFrameTests
         Assert.Equal("ridge", read.SearchBottomCrippleStuds("ridge-beam").UID);
         Assert.Equal("joined", read.SearchBottomCrippleStuds("joined-beam").UID);
         Assert.Equal(2, read.GetAllCrippleManagers().Count());
-    }
-
-    private static (Core core, Wall wall) FramedWallIn(GarveDex.Tests.SortAndCope.CopingModel model, string action)
-    {
-        var wall = model.Document.Add(new Wall { Location = new LocationCurve(Line.CreateBound(XYZ.Zero, new XYZ(10, 0, 0))) });
-        StoredLayerFrames.StoreOn(wall, null, Core());
-        return (new Core { UiApp = model.UiApp, Action = action, TransactionName = action }, wall);
-    }
-
-    private static FamilyInstance ColumnAddedToFrameOfPickedStud(GarveDex.Tests.SortAndCope.CopingModel model, Wall wall, Core core)
-    {
-        var stud = model.Document.Add(new FamilyInstance());
-        StudInfo.PersistOn(stud, wall.UniqueId, string.Empty);
-        var column = model.Document.Add(new FamilyInstance { Category = Category.GetCategory(model.Document, BuiltInCategory.OST_Columns) });
-        model.UiApp.ActiveUIDocument.Selection.SetElementIds(new List<ElementId> { column.Id });
-        model.UiApp.ActiveUIDocument.Selection.AddPick(stud.Id);
-        core.StartProtected();
-        return column;
-    }
-
-    [Fact]
-    public void ASelectedColumnIsAddedToTheFrameOfThePickedStud()
-    {
-        var model = new GarveDex.Tests.SortAndCope.CopingModel();
-        var (core, wall) = FramedWallIn(model, nameof(cAddExternalFreeFrameElement));
-        var column = ColumnAddedToFrameOfPickedStud(model, wall, core);
-
-        Assert.Equal(Result.Succeeded, core.Result);
-        var frame = Assert.Single(TotalFrameUtils.GetTotalFramesFromElement(wall));
-        Assert.True(frame.ExternalAdditionalFrameElements.AddedExternalFrameElements.Contains(column));
-        Assert.Same(wall, ExtractFrameRelatedDataFromElement.GetFrameFromStud(column).FramingHost.DirectFrameHost);
-    }
-
-    [Fact]
-    public void APickedAddedColumnIsTakenOffItsFrame()
-    {
-        var model = new GarveDex.Tests.SortAndCope.CopingModel();
-        var (core, wall) = FramedWallIn(model, nameof(cAddExternalFreeFrameElement));
-        var column = ColumnAddedToFrameOfPickedStud(model, wall, core);
-        model.UiApp.ActiveUIDocument.Selection.AddPick(column.Id);
-
-        var remove = new Core { UiApp = model.UiApp, Action = nameof(cRemoveExternalFreeFrameElementOrRemoveExternalElementsAssHorAdditional), TransactionName = "remove" };
-        remove.StartProtected();
-
-        Assert.Equal(Result.Succeeded, remove.Result);
-        Assert.False(Assert.Single(TotalFrameUtils.GetTotalFramesFromElement(wall)).ExternalAdditionalFrameElements.AddedExternalFrameElements.Contains(column));
     }
 
     [Fact]
