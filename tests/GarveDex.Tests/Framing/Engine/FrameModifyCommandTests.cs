@@ -7,14 +7,20 @@ using Autodesk.Revit.UI;
 using Autodesk.Revit.UI.Selection;
 using GarveDex.Revit.FloorPlus;
 using GarveDex.Revit.FloorPlus.Commands;
+using GarveDex.Revit.FloorPlus.FramingAssemblies;
 using GarveDex.Revit.FramingExtensions4D;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.AdditionalElement;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.AdditionalElement.Vertical;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Config;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Details.AdditionalDetails;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.FaceBasedObjects;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Opening;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Profile;
+using GarveDex.Revit.FramingExtensions4D.Classes.Framing.Studs.Services;
 using GarveDex.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.Model;
+using GarveDex.Revit.FramingExtensions4D.Classes.Services.Search;
 using GarveDex.Revit.FramingExtensions4D.Classes.Validation.FrameHost.View;
 using GarveDex.Revit.FramingExtensions4D.Classes.XmlConfigurations;
 using GarveDex.Revit.FramingExtensions4D.Forms;
@@ -80,6 +86,98 @@ public class FrameModifyCommandTests : IDisposable
         Assert.Equal(8, Assert.Single(TotalFrameUtils.GetTotalFramesFromElement(picked)).GetAllFrameBeams(Doc).Count);
         Assert.Empty(TotalFrameUtils.GetTotalFramesFromElement(notPicked));
         Assert.Empty(TotalFrameUtils.GetTotalFramesFromElement(shorter));
+    }
+
+    /// <summary>
+    /// The floor framed by cFrameWall, nothing selected: joists at 2, 4, 6 and 8 and end joists at 0.075 and 9.925, all
+    /// from y 0.15 to 5.85, between the rims along y 0.075 and 5.925.
+    /// </summary>
+    private TotalFrame FramedFloor()
+    {
+        _layers.Run(nameof(cFrameWall));
+        _layers._model.Select();
+        return Assert.Single(TotalFrameUtils.GetTotalFramesFromElement(_layers._floor));
+    }
+
+    private FamilyInstance Joist(TotalFrame frame, int index) => frame.VerticalSegmentGroups.Single().Segments[index].GetAllBeams(Doc).Single();
+
+    private FamilyInstance EndJoist(TotalFrame frame, int index) => frame.SideSegments[index].GetAllBeams(Doc).Single();
+
+    private FamilyInstance Rim(ProfileSegment segment) => segment.ProfileCurve.GetAllBeams(Doc, true).Single();
+
+    [Fact]
+    public void TheSupportStudCommandRefusesARimAndTakesAJoistBesideWhichItsSupportIsLaid()
+    {
+        var frame = FramedFloor();
+        var count = Doc.Elements.OfType<FamilyInstance>().Count();
+        Selection.AddPick(new XYZ(3, 0.075, 0.4), Rim(frame.BottomLeftProfileSegmentGroup.Segments.Single()).Id);
+        Assert.Equal(Result.Cancelled, Run(nameof(cAddAditionalSupportStud)));
+        Assert.Equal(count, Doc.Elements.OfType<FamilyInstance>().Count());
+
+        // The joist is taken and its settings window opened: a WPF window, which Mono can't load.
+        Selection.AddPick(new XYZ(4.1, 3, 0.4), Joist(frame, 1).Id);
+        Assert.Contains("MainWindow", Assert.IsType<TypeLoadException>(Record.Exception(() => Run(nameof(cAddAditionalSupportStud)))).Message);
+
+        // What the window's OK lays: the support, of the joist's type 0.15 wide, against the joist's face on the side picked.
+        Doc.GetElement(Joist(frame, 1).GetTypeId()).AddParameter(new Parameter(new InternalDefinition("b"), StorageType.Double, 0.15));
+        Assert.True(AdditionalElementsService.AddVerticalElement(frame.FramingHost, frame, Joist(frame, 1), new XYZ(4.1, 3, 0.4), new AdditionalVerticalInfo(), AdditionalElementType.SupportStudVertical));
+        var stored = Assert.Single(TotalFrameUtils.GetTotalFramesFromElement(_layers._floor));
+        var line = ((LocationCurve)Assert.Single(Assert.Single(stored.AdditionalVerticalElements).CreatedSegment.GetAllBeams(Doc)).Location).Curve;
+        Assert.True(new XYZ(4.15, 0.15, 0.4).IsAlmostEqualTo(line.GetEndPoint(0)), $"{line.GetEndPoint(0)}");
+        Assert.True(new XYZ(4.15, 5.85, 0.4).IsAlmostEqualTo(line.GetEndPoint(1)), $"{line.GetEndPoint(1)}");
+    }
+
+    [Fact]
+    public void TheJoinCommandTakesTheFloorsEndJoistsInItsJoinsAndRefusesAJoistBetween()
+    {
+        var frame = FramedFloor();
+        _layers._model.Select(EndJoist(frame, 0), EndJoist(frame, 1));
+        Assert.Contains(CopingModel.Text("messageSelectSingleStud"), CopingModel.Shown(() => Run(nameof(cChageWallJoinTParametersDEBUG))).Shown);
+
+        // The joist between is refused, so the end joist alone goes on to its end join (whose window is WPF).
+        _layers._model.Select(Joist(frame, 1), EndJoist(frame, 1));
+        Assert.Equal((Result.Succeeded, ""), CopingModel.Shown(() => Run(nameof(cChageWallJoinTParametersDEBUG))));
+        Assert.NotNull(frame.FindEndSegmentByStud(EndJoist(frame, 1).UniqueId, out var index));
+        Assert.Equal(1, index);
+    }
+
+    [Fact]
+    public void ABeamTakenOffTheFrameCanBeAddedToItAgain()
+    {
+        var frame = FramedFloor();
+        var beam = _layers._model.Member(new XYZ(1, 1, 0.4), new XYZ(9, 1, 0.4));
+        bool Held(string action, Element picked)
+        {
+            _layers._model.Select(beam);
+            Selection.AddPick(picked.Id);
+            Assert.Equal(Result.Succeeded, Run(action));
+            return Assert.Single(TotalFrameUtils.GetTotalFramesFromElement(_layers._floor)).IsFrameContainingElement(beam);
+        }
+
+        Assert.True(Held(nameof(cAddExternalFreeFrameElement), Joist(frame, 0)));
+        Assert.False(Held(nameof(cRemoveExternalFreeFrameElementOrRemoveExternalElementsAssHorAdditional), beam));
+        Assert.True(Held(nameof(cAddExternalFreeFrameElement), Joist(frame, 0)));
+    }
+
+    [Fact]
+    public void TheCncPositionsOfEachJoistAreTheRimsItStandsBetweenAndOfEachRimItsJoists()
+    {
+        var frame = FramedFloor();
+        foreach (var member in frame.GetAllFrameBeams(Doc).Where(x => x.Id != EndJoist(frame, 0).Id))
+            member.AddParameter(new Parameter(new InternalDefinition(CncMarkingPositionsWriter.PositionsParameter, dataType: SpecTypeId.String.Text), StorageType.String, ""));
+        string Positions(Element e) => e.LookupParameter(CncMarkingPositionsWriter.PositionsParameter)?.AsString();
+        var rims = new[] { Rim(frame.BottomLeftProfileSegmentGroup.Segments.Single()), Rim(frame.TopLeftProfileSegmentGroup.Segments.Single()) };
+
+        Assert.Equal(Result.Cancelled, Run(nameof(cWritePositionsForCNCMarking)));
+        Assert.All(rims, x => Assert.Equal("", Positions(x)));
+
+        Selection.AddPick(Joist(frame, 0).Id);
+        Assert.Equal(Result.Succeeded, Run(nameof(cWritePositionsForCNCMarking)));
+
+        // The joists end at the rims' faces, 5.7 long; the rims run from 0 along x. The end joist without the parameter is skipped.
+        Assert.All(frame.VerticalSegmentGroups.Single().Segments.Select(x => x.GetAllBeams(Doc).Single()).Append(EndJoist(frame, 1)), x => Assert.Equal("0;1737", Positions(x)));
+        Assert.All(rims, x => Assert.Equal("23;610;1219;1829;2438;3025", Positions(x)));
+        Assert.Null(Positions(EndJoist(frame, 0)));
     }
 
     [Fact]
