@@ -68,7 +68,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses
             {
                 FramingHost = frameHost,
                 LayerInfo = new TotalFrameLayerInfo(layer),
-                DefaultFrameInfo = GetPart<DefaultFrameInfo>(map, layer.DicNames.DefaultFrameInfo),
+                DefaultFrameInfo = GetPart<FrameConfigurationInfo>(map, layer.DicNames.DefaultFrameInfo) ?? GetPart<DefaultFrameInfo>(map, layer.DicNames.DefaultFrameInfo),
                 CommonWallFrameInfo = WithVectorsOf(frameHost, GetPart<CommonWallFrameInfo>(map, layer.DicNames.CommonWallFrameInfo)),
                 AdditionalDetailsManager = GetPart<AdditionalDetailsManager>(map, layer.DicNames.AdditionalDetailsManager),
                 AdditionalElementsManager = GetPart<AdditionalDetailsManager>(map, layer.DicNames.AdditionalElementsManager),
