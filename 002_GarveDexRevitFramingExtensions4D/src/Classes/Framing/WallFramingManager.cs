@@ -106,6 +106,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing
                     FrameHostUniqueId = frameHost.UniqueId,
                     InitialConfigurationName = (framingConfiguration as FrameConfigurationInfo)?.ConfigurationName,
                     FrameV = frameHost.Fv,
+                    StartToEndDirection = new GarveDex.Revit.Extentions.Serialization.XYZ(frameHost.Fv.LeftToRight),
                     ToolsSettings = framingConfiguration.DefaultWallFrame.ToolsSettings,
                     Filter = framingConfiguration.DefaultWallFrame.Filter,
                     StudSpacingType = framingConfiguration.DefaultVerticalStudsInfo.StudSpacingType,
