@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
@@ -17,40 +18,31 @@ using Xunit;
 
 namespace GarveDex.Tests.Framing.Engine;
 
-public class BracingCommandTests
+/// <summary>Braces on the floor framed by cFrameWall (<see cref="FramedFloor"/>): braces 0.1 wide, corner braces 0.3.</summary>
+public class BracingCommandTests : IDisposable
 {
-    private readonly CopingModel _model = new CopingModel();
-    private readonly Wall _wall;
+    private readonly FrameLayersTests _layers = new();
+    private readonly CopingModel _model;
+    private readonly Floor _floor;
     private readonly FamilyInstance[] _studs;
     private readonly FamilySymbol _braceType;
     private readonly FamilySymbol _cornerType;
 
-    /// <summary>
-    /// A framed wall along X (its exterior towards +Y) with a 0.5 thick frame layer, 8 ft studs every 2 ft from 0 to
-    /// 16, braces 0.1 wide and corner braces 0.3 wide.
-    /// </summary>
     public BracingCommandTests()
     {
-        var doc = _model.Document;
-        _wall = doc.Add(new Wall { Location = new LocationCurve(Line.CreateBound(XYZ.Zero, new XYZ(18, 0, 0))) });
-        _studs = Enumerable.Range(0, 9).Select(i => _model.Member(new XYZ(2 * i, 0, 0), new XYZ(2 * i, 0, 8))).ToArray();
+        _model = _layers._model;
+        _floor = _layers._floor;
         _braceType = Type(0.1);
         _cornerType = Type(0.3);
-        var frame = new TotalFrame
+        _studs = _layers.FrameJoists(c =>
         {
-            CommonWallFrameInfo = new CommonWallFrameInfo { StartToEndDirection = new Revit.Extentions.Serialization.XYZ(XYZ.BasisX) },
-            DefaultFrameInfo = new DefaultFrameInfo
-            {
-                DefaultVerticalStudsInfo = { TypeUID = doc.GetElement(_studs[0].GetTypeId()).UniqueId },
-                DefaultBracingInfo = { TypeUID = _braceType.UniqueId },
-                DefaultCornerBracingInfo = { TypeUID = _cornerType.UniqueId },
-                DefaultBracingGroupSettings = { TypeUID = _braceType.UniqueId }
-            },
-            VerticalSegmentGroups = [new VerticalFrameSegmentGroup { Segments = _studs.Select(Stud).ToList() }]
-        };
-        foreach (var stud in _studs) StudInfo.PersistOn(stud, _wall.UniqueId, string.Empty);
-        frame.PersistOn(new FramingHost(_wall), new HostObjectLayerForConfig { LayerIndex = 1, Width = 0.5, FramingLayerType = FrameLayerType.Frame });
+            c.DefaultBracingInfo.TypeUID = _braceType.UniqueId;
+            c.DefaultCornerBracingInfo.TypeUID = _cornerType.UniqueId;
+            c.DefaultBracingGroupSettings.TypeUID = _braceType.UniqueId;
+        });
     }
+
+    public void Dispose() => _layers.Dispose();
 
     private FamilySymbol Type(double b)
     {
@@ -59,14 +51,7 @@ public class BracingCommandTests
         return type;
     }
 
-    private static VerticalFrameSegment Stud(FamilyInstance beam)
-    {
-        var curve = new ProfileCurve();
-        curve.FramingBeamsMngr.FramingBeams.Add(new FramingBeam(beam, null));
-        return new VerticalFrameSegment { UID = beam.UniqueId, ProfileCurve = curve };
-    }
-
-    private TotalFrame StoredFrame() => Assert.Single(TotalFrameUtils.GetTotalFramesFromElement(_wall));
+    private TotalFrame StoredFrame() => Assert.Single(TotalFrameUtils.GetTotalFramesFromElement(_floor));
 
     private Result Run(string action, params Element[] picks)
     {
@@ -92,9 +77,9 @@ public class BracingCommandTests
     private static bool CutBy(Element cut, Element cutting) => SolidSolidCutUtils.GetCuttingSolids(cut).Contains(cutting.Id);
 
     [Theory]
-    [InlineData(nameof(cAddBracingBetweenStuds), BraceAddPossiton.ToExterior, 0.2)]
-    [InlineData(nameof(cAddBracingBetweenStudsInternal), BraceAddPossiton.ToInterior, -0.2)]
-    public void TheBracingCommandsPlaceOneBraceAcrossTheStudsFlushWithTheirFaceAndCutTheStudsItCrosses(string action, BraceAddPossiton position, double y)
+    [InlineData(nameof(cAddBracingBetweenStuds), BraceAddPossiton.ToExterior, 0.75)]
+    [InlineData(nameof(cAddBracingBetweenStudsInternal), BraceAddPossiton.ToInterior, 0.05)]
+    public void TheBracingCommandsPlaceOneBraceAcrossTheStudsFlushWithTheirFaceAndCutTheStudsItCrosses(string action, BraceAddPossiton position, double z)
     {
         Assert.Equal(Result.Succeeded, Run(action, _studs[0], _studs[3]));
 
@@ -104,9 +89,9 @@ public class BracingCommandTests
         Assert.Equal(_braceType.UniqueId, brace.Settings.TypeUID);
         var beam = Assert.Single(brace.GetAllBeams(_model.Document));
         Assert.Equal(_braceType.Id, beam.GetTypeId());
-        // From the bottom of the first stud to the top of the second; its 0.1 width inside the layer's 0.5.
-        Assert.True(LineOf(beam).GetEndPoint(0).IsAlmostEqualTo(new XYZ(0, y, 0)));
-        Assert.True(LineOf(beam).GetEndPoint(1).IsAlmostEqualTo(new XYZ(6, y, 8)));
+        // From the bottom of the first stud to the top of the second; its 0.1 width inside the layer's 0.8.
+        Assert.True(LineOf(beam).GetEndPoint(0).IsAlmostEqualTo(new XYZ(0.075, 0.15, z)));
+        Assert.True(LineOf(beam).GetEndPoint(1).IsAlmostEqualTo(new XYZ(6, 5.85, z)));
         Assert.All(_studs.Take(4), x => Assert.True(CutBy(x, beam)));
         Assert.False(CutBy(_studs[4], beam));
         Assert.Empty(StoredFrame().BracingGroupManager.Groups);
@@ -121,27 +106,27 @@ public class BracingCommandTests
         Assert.False(brace.Continuous);
         var beams = brace.GetAllBeams(_model.Document);
         Assert.Equal(2, beams.Count);
-        Assert.All(beams, x => Assert.Equal(0, LineOf(x).GetEndPoint(0).Y, 6));
-        Assert.True(LineOf(beams[0]).GetEndPoint(0).IsAlmostEqualTo(new XYZ(6, 0, 0)));
+        Assert.All(beams, x => Assert.Equal(0.4, LineOf(x).GetEndPoint(0).Z, 6));
+        Assert.True(LineOf(beams[0]).GetEndPoint(0).IsAlmostEqualTo(new XYZ(6, 0.15, 0.4)));
         Assert.Equal(new[] { _studs[2].Id, _studs[3].Id }, SolidSolidCutUtils.GetCuttingSolids(beams[0]).OrderBy(x => x.Value));
         Assert.Empty(StoredFrame().BracingGroupManager.Groups);
     }
 
     [Theory]
     [InlineData(nameof(cAddCornerBrace), 0.0)]
-    [InlineData(nameof(cAddCornerBraceExternalSide), 0.1)]
-    [InlineData(nameof(cAddCornerBraceInternalSide), -0.1)]
-    public void TheCornerBraceCommandsRunFromTheTopOfTheNearerEndStudDownToTheBottomPlate(string action, double y)
+    [InlineData(nameof(cAddCornerBraceExternalSide), 0.25)]
+    [InlineData(nameof(cAddCornerBraceInternalSide), -0.25)]
+    public void TheCornerBraceCommandsRunFromTheTopOfTheNearerEndStudDownToTheBottomPlate(string action, double z)
     {
-        Assert.Equal(Result.Succeeded, Run(action, _studs[7]));
+        Assert.Equal(Result.Succeeded, Run(action, _studs[4]));
 
         var beam = Assert.Single(StoredBrace().GetAllBeams(_model.Document));
         Assert.Equal(_cornerType.Id, beam.GetTypeId());
-        // At 45 degrees over the studs' 8 ft, its 0.3 width inside the layer where it is flush with a face.
-        Assert.True(LineOf(beam).GetEndPoint(0).IsAlmostEqualTo(new XYZ(16, y, 8)));
-        Assert.True(LineOf(beam).GetEndPoint(1).IsAlmostEqualTo(new XYZ(8, y, 0)));
-        Assert.All(_studs.Skip(4), x => Assert.True(CutBy(x, beam)));
-        Assert.False(CutBy(_studs[3], beam));
+        // At 45 degrees over the joists' 5.7, its 0.3 width inside the layer where it is flush with a face.
+        Assert.True(LineOf(beam).GetEndPoint(0).IsAlmostEqualTo(new XYZ(9.925, 5.85, 0.4 + z)));
+        Assert.True(LineOf(beam).GetEndPoint(1).IsAlmostEqualTo(new XYZ(4.225, 0.15, 0.4 + z)));
+        Assert.All(_studs.Skip(3), x => Assert.True(CutBy(x, beam)));
+        Assert.False(CutBy(_studs[2], beam));
     }
 
     [Fact]
@@ -150,7 +135,7 @@ public class BracingCommandTests
         Assert.Equal(Result.Cancelled, Run(nameof(cAddBracingBetweenStuds), _studs[0]));
 
         Assert.Null(StoredFrame().BracingManager);
-        Assert.Equal(_studs.Length, _model.Document.Elements.OfType<FamilyInstance>().Count());
+        Assert.Equal(StoredFrame().GetAllFrameBeams(_model.Document).Count, _model.Document.Elements.OfType<FamilyInstance>().Count());
     }
 
     [Fact]
@@ -178,18 +163,18 @@ public class BracingCommandTests
         var brace = Assert.Single(frame.BracingManager.Braces);
         var old = Assert.Single(brace.GetAllBeams(_model.Document));
         brace.Settings.TypeUID = _cornerType.UniqueId;
-        InTransaction(() => FrameBracingService.Update(new FramingHost(_wall), frame, brace));
+        InTransaction(() => FrameBracingService.Update(new FramingHost(_floor), frame, brace));
 
         var beam = Assert.Single(StoredBrace().GetAllBeams(_model.Document));
         Assert.Null(_model.Document.GetElement(old.Id));
         Assert.Equal(_cornerType.Id, beam.GetTypeId());
-        Assert.Equal(0.1, LineOf(beam).GetEndPoint(0).Y, 6);
+        Assert.Equal(0.65, LineOf(beam).GetEndPoint(0).Z, 6);
     }
 
     [Fact]
     public void TheDeleteBraceGroupCommandDeletesThePickedGroupWithItsMembersAndRefusesAPlacedBrace()
     {
-        Run(nameof(cAddBracingBetweenStuds), _studs[4], _studs[6]);
+        Run(nameof(cAddBracingBetweenStuds), _studs[3], _studs[5]);
         var brace = Assert.Single(StoredBrace().GetAllBeams(_model.Document));
         Run(nameof(cAutoAddBracesBetweenTwo), _studs[0], _studs[2]);
         var members = Assert.Single(StoredFrame().BracingGroupManager.Groups).GetAllBeams(_model.Document);
@@ -213,12 +198,12 @@ public class BracingCommandTests
         var frame = StoredFrame();
         var group = Assert.Single(frame.BracingGroupManager.Groups);
         group.Settings.TypeUID = _cornerType.UniqueId;
-        InTransaction(() => BraceGroupModifier.Rebuild(new FramingHost(_wall), frame, group));
+        InTransaction(() => BraceGroupModifier.Rebuild(new FramingHost(_floor), frame, group));
 
         var beams = Assert.Single(StoredFrame().BracingGroupManager.Groups).GetAllBeams(_model.Document);
         Assert.Equal(2, beams.Count);
         Assert.All(beams, x => Assert.Equal(_cornerType.Id, x.GetTypeId()));
         Assert.Equal(new[] { _studs[0].Id, _studs[1].Id }, SolidSolidCutUtils.GetCuttingSolids(beams[0]).OrderBy(x => x.Value));
-        Assert.Equal(2, _model.Document.Elements.OfType<FamilyInstance>().Count() - _studs.Length);
+        Assert.Equal(2, _model.Document.Elements.OfType<FamilyInstance>().Count() - 8); // beside the frame's plates and joists
     }
 }

@@ -36,7 +36,7 @@ public class FrameLayersTests : IDisposable
 {
     internal readonly CopingModel _model = new();
     private readonly string _folder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
-    private readonly FamilySymbol _joist;
+    internal readonly FamilySymbol _joist;
     internal readonly Floor _floor;
 
     public FrameLayersTests()
@@ -45,6 +45,7 @@ public class FrameLayersTests : IDisposable
         ConfigAppDomain.SetValue("ApplicationData_ProductH40", _folder);
         CacheManager.Remove<WallPlusConfigRepository>();
         _joist = doc.Add(new FamilySymbol { Category = Category.GetCategory(doc, BuiltInCategory.OST_StructuralFraming) });
+        _joist.AddParameter(new Parameter(new InternalDefinition("b"), StorageType.Double, 0.15));
         var type = doc.Add(new FloorType());
         type.SetCompoundStructure(CompoundStructure.CreateSimpleCompoundStructure(new List<CompoundStructureLayer>
         {
@@ -194,20 +195,22 @@ public class FrameLayersTests : IDisposable
         Assert.Equal(32, _model.Document.Elements.OfType<FamilyInstance>().Count());
     }
 
+    /// <summary>A window of the floor, 2 x 2 from (x, 2).</summary>
+    internal FamilyInstance Window(Floor floor, double x)
+    {
+        var insert = new FamilyInstance { Host = floor, Category = Category.GetCategory(_model.Document, BuiltInCategory.OST_Windows) };
+        var corners = new[] { new XYZ(x, 2, 0), new XYZ(x + 2, 2, 0), new XYZ(x + 2, 4, 0), new XYZ(x, 4, 0) };
+        insert.Geometry.Add(GeometryCreationUtilities.CreateExtrusionGeometry(
+            new[] { CurveLoop.Create(corners.Select((p, i) => (Curve)Line.CreateBound(p, corners[(i + 1) % 4])).ToList()) }, XYZ.BasisZ, 0.9));
+        return _model.Document.Add(insert);
+    }
+
     [Fact]
     public void FramingSimilarFloorsCopiesOnlyToTheFloorWithItsWindowAtTheSamePlaceAndNamesThatWindow()
     {
         var type = (FloorType)_model.Document.GetElement(_floor.GetTypeId());
         var moved = NewFloor(type, 20);
         var same = NewFloor(type, 40);
-        FamilyInstance Window(Floor floor, double x)
-        {
-            var insert = new FamilyInstance { Host = floor, Category = Category.GetCategory(_model.Document, BuiltInCategory.OST_Windows) };
-            var corners = new[] { new XYZ(x, 2, 0), new XYZ(x + 2, 2, 0), new XYZ(x + 2, 4, 0), new XYZ(x, 4, 0) };
-            insert.Geometry.Add(GeometryCreationUtilities.CreateExtrusionGeometry(
-                new[] { CurveLoop.Create(corners.Select((p, i) => (Curve)Line.CreateBound(p, corners[(i + 1) % 4])).ToList()) }, XYZ.BasisZ, 0.9));
-            return _model.Document.Add(insert);
-        }
         Window(_floor, 3);
         Window(moved, 25);
         var window = Window(same, 43);
