@@ -12,6 +12,7 @@ using Autodesk.Revit.DB.Structure;
 using GarveDex.CompoundStructureExtensions.Classes;
 using GarveDex.ElementUtils;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.OpeningModel.Configurations;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel.Noggings;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Opening;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Opening.Header;
@@ -133,7 +134,9 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing
         /// the spacing's studs out of its span: a stud stands at each side of it, a header of the plates' type above
         /// it and, where it stands over the studs' bottom, a sill below it, with cripples at the spacing above the
         /// header and below the sill (on the studs' spacing where the tool settings align cripples with studs, else at the
-        /// spacing from the opening's left side), stored as the frame's openings. The frame is stored on the host under the
+        /// spacing from the opening's left side), stored as the frame's openings with the opening settings that frame them
+        /// (the size range's configuration where <see cref="OpeningConfigurationRanges"/> gives one, else the configuration's
+        /// own, under its name). The frame is stored on the host under the
         /// layer's keys.
         /// Where the document lacks a configured type the user is told (once a frame) and nothing is made.
         /// </summary>
@@ -207,8 +210,14 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing
                 {
                     OpeningInfo = new FrameOpeningInfo { OpeningUID = o.Insert.UniqueId, Width = o.Right - o.Left },
                     HeaderFrame = Across(o.Left, o.Right, start + up.Multiply(o.Top + depth / 2), plateSymbol, level),
-                    TopCrippleStudsManager = Cripples(cripples, start + up.Multiply(o.Top + depth), studBottomHeight + studHeight - o.Top - depth, studSymbol, level)
+                    TopCrippleStudsManager = Cripples(cripples, start + up.Multiply(o.Top + depth), studBottomHeight + studHeight - o.Top - depth, studSymbol, level),
+                    OpeningSettings = new FrameInfoOpeningConfig
+                    {
+                        ConfigurationName = layout.InitialConfigurationName, CT = config.DefaultCommonFramingSettings.ConfigType,
+                        OpeningType = o.Insert.Category.Id.IntOrLong() == (long)BuiltInCategory.OST_Doors ? WallOpeningType.Door : WallOpeningType.Window
+                    }
                 };
+                FrameDefaultUtilities.ApplySettingsToOpening(opening, FrameHost, Frame, config);
                 if (o.Bottom - depth > studBottomHeight)
                 {
                     opening.SillFrame = Across(o.Left, o.Right, start + up.Multiply(o.Bottom - depth / 2), plateSymbol, level);

@@ -7,9 +7,12 @@ using Autodesk.Revit.UI.Selection;
 using GarveDex.Revit.FloorPlus;
 using GarveDex.Revit.FloorPlus.Commands;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Config;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.OpeningModel.Configurations;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Opening;
+using GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 using GarveDex.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.Model;
 using GarveDex.Revit.FramingExtensions4D.Classes.Validation.FrameHost.View;
 using GarveDex.Revit.FramingExtensions4D.Classes.XmlConfigurations;
@@ -177,6 +180,40 @@ public class FrameModifyCommandTests : IDisposable
         Assert.Contains("Lacking: ", shown);
         Assert.DoesNotContain("Having", shown);
         Assert.DoesNotContain("Floor", shown);
+    }
+
+    /// <summary>The floor, with a window from 3 to 5 along it, framed by cFrameWall; the window picked.</summary>
+    private (TotalFrame Frame, FrameOpening Opening) FramedWindowPicked()
+    {
+        var window = _layers.Window(_layers._floor, 3);
+        _layers.FrameJoists();
+        Selection.SetElementIds(new ElementId[0]);
+        Selection.AddPick(window.Id);
+        var frame = Assert.Single(TotalFrameUtils.GetTotalFramesFromElement(_layers._floor));
+        return (frame, FrameOpeningUtils.FindOpening(frame, window.UniqueId));
+    }
+
+    [Fact]
+    public void SavingAFramedWindowsConfigurationOffersItsConfigurationsNameAndSavesItsSettingsUnderTheNameGiven()
+    {
+        var (frame, opening) = FramedWindowPicked();
+
+        // The name box is WPF, which Mono can't load: the command reaches it with the name the window was framed with.
+        Assert.Contains("PresentationFramework", Assert.ThrowsAny<TypeLoadException>(() => Run(nameof(cSaveOpeningConfiguration))).Message);
+        Assert.Equal("Floor", opening.InitialConfigurationName);
+        Assert.Equal(Result.Succeeded, MultiHostMiscServices.SaveOpeningConfig((FrameConfigurationInfo)frame.DefaultFrameInfo, opening, "Wide"));
+
+        var saved = FrameInfoOpeningConfig.Get(new FrameConfigurationData { ConfigurationName = "Floor" }, "Wide");
+        Assert.Equal(("Wide", WallOpeningType.Window, ConfigurationType.Wood), (saved.ConfigurationName, saved.OpeningType, saved.CT));
+    }
+
+    [Fact]
+    public void ModifyingAFramedWindowReachesTheOpeningWindowWithItsSettings()
+    {
+        FramedWindowPicked();
+
+        // The opening window is WPF, which Mono can't load.
+        Assert.Contains(nameof(MainWindow), Assert.ThrowsAny<TypeLoadException>(() => Run(nameof(cModifyMultiOpening))).Message);
     }
 
     [Theory]

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Runtime.CompilerServices;
 using System.Windows.Forms;
 using Ac.Mui;
 using GarveDex.Common.UI;
@@ -708,55 +709,67 @@ public static class MultiHostMiscServices
         if (frameInfo == null || frameOpening == null)
             return Result.Cancelled;
         var path = WallPlusConfigRepository.GetConfigurationsRepositoryPath(true);
-        string frameConfigName = frameInfo.ConfigurationName;
-        string frameConfigGUID = frameInfo.GUID;
-        if (!File.Exists(Path.Combine(path, $"{frameConfigName}.xml")))
+        if (!File.Exists(Path.Combine(path, $"{frameInfo.ConfigurationName}.xml")))
         {
             MessageBoxUtilities.ShowMessage1(Localization.GetString("messageFailToSaveOpeningConfig"),
                 MessageBoxIcon.Warning);
             return Result.Cancelled;
         }
 
+        var otherName = AskConfigurationName(frameOpening.InitialConfigurationName);
+        return otherName == null ? Result.Succeeded : SaveOpeningConfig(frameInfo, frameOpening, otherName);
+    }
+
+    // the name box (WPF) in a method of its own: the save below runs without loading it
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    private static string AskConfigurationName(string initialName)
+    {
         var getConfigName = new GetValue(showViewElementChecker: false)
         {
             Title = Localization.GetString("globalCaptionSave")
         };
         getConfigName.labelValue.Content =
             Localization.GetString("messageEnterConfigurationName");
-        getConfigName.tbValue.Text = frameOpening.InitialConfigurationName;
-        if (getConfigName.ShowDialog().GetValueOrDefault())
+        getConfigName.tbValue.Text = initialName;
+        return getConfigName.ShowDialog().GetValueOrDefault() ? getConfigName.tbValue.Text : null;
+    }
+
+    /// <summary>
+    /// The opening's settings saved under the name among the opening configurations of the framing configuration
+    /// <paramref name="frameInfo"/> (an existing one of that name overwritten where the user agrees).
+    /// </summary>
+    public static Result SaveOpeningConfig(FrameConfigurationInfo frameInfo, FrameOpening frameOpening, string otherName)
+    {
+        string frameConfigName = frameInfo.ConfigurationName;
+        string frameConfigGUID = frameInfo.GUID;
+        if (FileNameUtils.IsFileNameValid(otherName, true))
         {
-            string otherName = getConfigName.tbValue.Text;
-
-            if (FileNameUtils.IsFileNameValid(otherName, true))
+            var openingInfo = frameOpening.OpeningSettings as FrameInfoOpeningConfig;
+            if (openingInfo != null)
             {
-                var openingInfo = frameOpening.OpeningSettings as FrameInfoOpeningConfig;
-                if (openingInfo != null)
+                var frameConfigurationData = new FrameConfigurationData(frameConfigGUID, frameConfigName,
+                    openingInfo.CT, openingInfo.FrameHostBearingType, openingInfo.OpeningType,
+                    OpeningOpeningJoinType.Invalid);
+                var thisOpeningFramingData = frameOpening.MapToConfig(otherName);
+                if (File.Exists(thisOpeningFramingData.GetFullPath(frameConfigurationData)))
                 {
-                    var frameConfigurationData = new FrameConfigurationData(frameConfigGUID, frameConfigName,
-                        openingInfo.CT, openingInfo.FrameHostBearingType, openingInfo.OpeningType,
-                        OpeningOpeningJoinType.Invalid);
-                    var thisOpeningFramingData = frameOpening.MapToConfig(otherName);
-                    if (File.Exists(thisOpeningFramingData.GetFullPath(frameConfigurationData)))
+                    if (MessageBoxUtilities.ShowMessageYesNo(
+                            Localization.GetString("messageOverwriteExistingConfig")) != DialogResult.Yes)
                     {
-                        if (MessageBoxUtilities.ShowMessageYesNo(
-                                Localization.GetString("messageOverwriteExistingConfig")) != DialogResult.Yes)
-                        {
-                            return Result.Cancelled;
-                        }
-
-                        var existingItem =
-                            FrameInfoOpeningConfig.Get(frameConfigurationData, otherName, ignoreBackup: false);
-                        thisOpeningFramingData.GUID = existingItem.GUID;
-                    }
-                    else
-                    {
-                        thisOpeningFramingData.GUID = Guid.NewGuid().ToString();
-                        thisOpeningFramingData.IsPedefinedConfig = false; //user is creating it
+                        return Result.Cancelled;
                     }
 
-                    thisOpeningFramingData.Persist(frameConfigurationData, otherName);
+                    var existingItem =
+                        FrameInfoOpeningConfig.Get(frameConfigurationData, otherName, ignoreBackup: false);
+                    thisOpeningFramingData.GUID = existingItem.GUID;
                 }
+                else
+                {
+                    thisOpeningFramingData.GUID = Guid.NewGuid().ToString();
+                    thisOpeningFramingData.IsPedefinedConfig = false; //user is creating it
+                }
+
+                thisOpeningFramingData.Persist(frameConfigurationData, otherName);
             }
         }
 
