@@ -11,7 +11,8 @@ using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Profile;
 using GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 using GarveDex.Revit.FramingExtensions4D.Classes.Profile;
 using GarveDex.Revit.FramingExtensions4D.Classes.Split;
-using GarveDex.Revit.FramingExtensions4D.Frame.Layers;
+using GarveDex.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.Model;
+using GarveDex.Tests.Framing.Engine;
 using Xunit;
 
 namespace GarveDex.Tests.Framing.Split;
@@ -66,31 +67,31 @@ public class TopBottomPlateSplitTests
     [Fact]
     public void APickedStudSplitsThePickedTopPlateAndTheSplitIsStoredOnTheFrame()
     {
-        var wall = _model.Document.Add(new Wall { Location = new LocationCurve(Line.CreateBound(XYZ.Zero, new XYZ(10, 0, 0))) });
-        var stud = Beam(wall, new XYZ(4, 0, 0), new XYZ(4, 0, 3));
-        var lowerPlate = Beam(wall, new XYZ(0, 0, 3), new XYZ(10, 0, 3));
-        var upperPlate = Beam(wall, new XYZ(0, 0, 3.1), new XYZ(10, 0, 3.1));
-        new TotalFrame
+        using var layers = new FrameLayersTests();
+        var studs = layers.FrameJoists(c =>
         {
-            CommonWallFrameInfo = Info(),
-            VerticalSegmentGroups = [new VerticalFrameSegmentGroup { Segments = [new VerticalFrameSegment { UID = "stud", ProfileCurve = Beams(stud) }] }],
-            TopLeftProfileSegmentGroup = { Segments = [new TopProfileSegment { UID = "top", ProfileCurve = Beams(lowerPlate, upperPlate) }] },
-        }.PersistOn(new FramingHost(wall), new HostObjectLayerForConfig { LayerIndex = 1, Width = 0.5, FramingLayerType = FrameLayerType.Frame });
-        var selection = _model.UiApp.ActiveUIDocument.Selection;
-        selection.AddPick(new XYZ(4, 0, 1), stud.Id);
-        selection.AddPick(new XYZ(6, 0, 3.1), upperPlate.Id);
-        var core = new Core { UiApp = _model.UiApp, Action = nameof(cSplitTopBottomPlate), TransactionName = nameof(cSplitTopBottomPlate) };
+            c.TopPlateSettings.Block.Definition.Items.Add(new CustomJoinItem { JoinItemDefinition = new JoinItemDefinition { Count = 2, Width = 0.3 } });
+            c.DefaultWallFrame.ToolsSettings.MaximumLegthOfTimberSplitLenthen = 0.25;
+        });
+        var doc = layers._model.Document;
+        var floor = layers._floor;
+        var upperPlate = Assert.Single(TotalFrameUtils.GetTotalFramesFromElement(floor)).TopLeftProfileSegmentGroup.Segments.Single()
+            .ProfileCurve.FramingBeamsMngr.FramingBeams[1].GetBeam(doc);
+        var selection = layers._model.UiApp.ActiveUIDocument.Selection;
+        selection.AddPick(new XYZ(4, 1, 0.4), studs[2].Id);
+        selection.AddPick(new XYZ(6, 5.8, 0.4), upperPlate.Id);
+        var core = new Core { UiApp = layers._model.UiApp, Action = nameof(cSplitTopBottomPlate), TransactionName = nameof(cSplitTopBottomPlate) };
 
         core.StartProtected();
 
         Assert.Equal(Result.Succeeded, core.Result);
-        var split = Assert.Single(Assert.Single(TotalFrameUtils.GetTotalFramesFromElement(wall)).SplitsOfFrame.Splits);
+        var split = Assert.Single(Assert.Single(TotalFrameUtils.GetTotalFramesFromElement(floor)).SplitsOfFrame.Splits);
         Assert.Equal(SplitReasons.TopBottomPlateSplit, split.SplitReason);
         Assert.Equal(SplitPlateTypes.OneWithNumber, split.SplitPlateType);
         Assert.True(split.GetSettingBool(SettingsConstants.SplitTop));
         Assert.Equal(1, split.GetSettingInt(SettingsConstants.PlateNumber));
         Assert.True(split.GetSetting(SettingsConstants.SplitingStudUID, out string studUid));
-        Assert.Equal(stud.UniqueId, studUid);
+        Assert.Equal(studs[2].UniqueId, studUid);
         Assert.Equal(0.25, split.GetSplitLengtheningData().LengthenEnd, 6);
     }
 
@@ -105,22 +106,21 @@ public class TopBottomPlateSplitTests
     [Fact]
     public void DeletingTheSplitsOfASelectedBottomPlateKeepsTheTopPlatesSplitsAndResetsItsLengthening()
     {
-        var wall = _model.Document.Add(new Wall { Location = new LocationCurve(Line.CreateBound(XYZ.Zero, new XYZ(10, 0, 0))) });
-        var plate = Beam(wall, XYZ.Zero, new XYZ(10, 0, 0));
+        using var layers = new FrameLayersTests();
+        layers.FrameJoists();
+        var floor = layers._floor;
+        var frame = Assert.Single(TotalFrameUtils.GetTotalFramesFromElement(floor));
+        var plate = frame.BottomLeftProfileSegmentGroup.Segments.Single().ProfileCurve.FramingBeamsMngr.FramingBeams.Single().GetBeam(layers._model.Document);
         plate.AddParameter(new Parameter(new InternalDefinition(GLOBAL_PARAMETERS.SPLIT_LENGTHEN_END), StorageType.Double, 0.25));
-        new TotalFrame
-        {
-            CommonWallFrameInfo = new CommonWallFrameInfo(),
-            BottomLeftProfileSegmentGroup = { Segments = [new BottomProfileSegment { UID = "bottom", ProfileCurve = Beams(plate) }] },
-            SplitsOfFrame = { Splits = [PlateSplit(SettingsConstants.SplitBottom, 0), PlateSplit(SettingsConstants.SplitTop, 0)] },
-        }.PersistOn(new FramingHost(wall), new HostObjectLayerForConfig { LayerIndex = 1, Width = 0.5, FramingLayerType = FrameLayerType.Frame });
-        _model.UiApp.ActiveUIDocument.Selection.SetElementIds([plate.Id]);
-        var core = new Core { UiApp = _model.UiApp, Action = nameof(cDeleteTopBottomPlateSplits), TransactionName = nameof(cDeleteTopBottomPlateSplits) };
+        frame.SplitsOfFrame.Splits = [PlateSplit(SettingsConstants.SplitBottom, 0), PlateSplit(SettingsConstants.SplitTop, 0)];
+        frame.PersistOn(new FramingHost(floor), frame.LayerInfo.MainLayer);
+        layers._model.UiApp.ActiveUIDocument.Selection.SetElementIds([plate.Id]);
+        var core = new Core { UiApp = layers._model.UiApp, Action = nameof(cDeleteTopBottomPlateSplits), TransactionName = nameof(cDeleteTopBottomPlateSplits) };
 
         core.StartProtected();
 
         Assert.Equal(Result.Succeeded, core.Result);
-        var kept = Assert.Single(Assert.Single(TotalFrameUtils.GetTotalFramesFromElement(wall)).SplitsOfFrame.Splits);
+        var kept = Assert.Single(Assert.Single(TotalFrameUtils.GetTotalFramesFromElement(floor)).SplitsOfFrame.Splits);
         Assert.True(kept.GetSettingBool(SettingsConstants.SplitTop));
         Assert.Equal(0, plate.LookupParameter(GLOBAL_PARAMETERS.SPLIT_LENGTHEN_END).AsDouble());
     }
