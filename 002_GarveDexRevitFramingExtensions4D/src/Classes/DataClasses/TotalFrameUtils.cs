@@ -153,12 +153,16 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses
         }
 
         /// <summary>
-        /// The frame's vectors are its host's, as when it was framed (a Revit XYZ has no XML form, so none are stored).
+        /// The frame's vectors are its host's, as when it was framed (a Revit XYZ has no XML form, so none are stored),
+        /// and so is its start to end direction, whatever the frame kept (one copied from another host kept that host's).
         /// </summary>
         private static CommonWallFrameInfo WithVectorsOf(FramingHost frameHost, CommonWallFrameInfo info)
         {
             if (info != null)
+            {
                 info.FrameV = frameHost.Fv;
+                info.StartToEndDirection = new GarveDex.Revit.Extentions.Serialization.XYZ(frameHost.Fv.LeftToRight);
+            }
             return info;
         }
     }

@@ -6,13 +6,11 @@ using GarveDex.Revit.FloorPlus;
 using GarveDex.Revit.FloorPlus.AdditionalElements;
 using GarveDex.Revit.FloorPlus.Commands;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses;
-using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig;
 using GarveDex.Revit.FramingExtensions4D.Classes.Framing.Bracing;
 using GarveDex.Revit.FramingExtensions4D.Classes.Framing.Bracing.Brace;
 using GarveDex.Revit.FramingExtensions4D.Classes.Framing.Bracing.BraceGroups.Modify;
 using GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
-using GarveDex.Revit.FramingExtensions4D.Classes.Profile;
-using GarveDex.Revit.FramingExtensions4D.Frame.Layers;
+using GarveDex.Revit.FramingExtensions4D.Forms;
 using GarveDex.Tests.SortAndCope;
 using Xunit;
 
@@ -194,9 +192,11 @@ public class BracingCommandTests : IDisposable
     {
         Run(nameof(cAutoAddBracesBetweenTwo), _studs[0], _studs[2]);
         Assert.Equal(Result.Cancelled, Run(nameof(cModifyBraceGroup), _studs[1]));
-
         var frame = StoredFrame();
         var group = Assert.Single(frame.BracingGroupManager.Groups);
+        // A member of the group opens its settings in the configuration dialog, which is WPF and which Mono can't load.
+        Assert.Contains(nameof(MainWindow), Assert.ThrowsAny<TypeLoadException>(() => Run(nameof(cModifyBraceGroup), group.GetAllBeams(_model.Document)[0])).Message);
+
         group.Settings.TypeUID = _cornerType.UniqueId;
         InTransaction(() => BraceGroupModifier.Rebuild(new FramingHost(_floor), frame, group));
 
