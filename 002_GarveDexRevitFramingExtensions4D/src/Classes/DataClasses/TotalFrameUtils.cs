@@ -68,7 +68,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses
             {
                 FramingHost = frameHost,
                 LayerInfo = new TotalFrameLayerInfo(layer),
-                DefaultFrameInfo = GetPart<DefaultFrameInfo>(map, layer.DicNames.DefaultFrameInfo),
+                DefaultFrameInfo = GetPart<FrameConfigurationInfo>(map, layer.DicNames.DefaultFrameInfo) ?? GetPart<DefaultFrameInfo>(map, layer.DicNames.DefaultFrameInfo),
                 CommonWallFrameInfo = WithVectorsOf(frameHost, GetPart<CommonWallFrameInfo>(map, layer.DicNames.CommonWallFrameInfo)),
                 AdditionalDetailsManager = GetPart<AdditionalDetailsManager>(map, layer.DicNames.AdditionalDetailsManager),
                 AdditionalElementsManager = GetPart<AdditionalDetailsManager>(map, layer.DicNames.AdditionalElementsManager),
@@ -153,12 +153,16 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses
         }
 
         /// <summary>
-        /// The frame's vectors are its host's, as when it was framed (a Revit XYZ has no XML form, so none are stored).
+        /// The frame's vectors are its host's, as when it was framed (a Revit XYZ has no XML form, so none are stored),
+        /// and so is its start to end direction, whatever the frame kept (one copied from another host kept that host's).
         /// </summary>
         private static CommonWallFrameInfo WithVectorsOf(FramingHost frameHost, CommonWallFrameInfo info)
         {
             if (info != null)
+            {
                 info.FrameV = frameHost.Fv;
+                info.StartToEndDirection = new GarveDex.Revit.Extentions.Serialization.XYZ(frameHost.Fv.LeftToRight);
+            }
             return info;
         }
     }
