@@ -20,26 +20,30 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses
 
         public string UID { get; set; }
 
+        /// <summary>The unique ids of the pieces after the first (the beam itself) where the beam is laid split.</summary>
+        public List<string> SplittedBeams { get; set; } = new List<string>();
+
         public Element GetBeam(Document doc) => string.IsNullOrEmpty(UID) ? null : doc.GetElement(UID);
 
+        /// <summary>The beam is, or is a piece of, the element with the unique id.</summary>
+        public bool Holds(string uid) => UID == uid || SplittedBeams?.Contains(uid) == true;
+
         /// <summary>
-        /// The beam and the beams it was split into, as the document holds them; with <paramref name="onlyValid"/>,
-        /// none that the document no longer holds. The split pieces are made by the engine's plate creators, which
-        /// this build does not hold, so the beam stands alone.
+        /// The beam and the pieces it was split into, as the document holds them; with <paramref name="onlyValid"/>,
+        /// none that the document no longer holds.
         /// </summary>
         public List<Element> GetBeamAndSplittedBeams(Document doc, bool onlyValid)
         {
-            var beam = GetBeam(doc);
-            return beam == null && onlyValid ? new List<Element>() : new List<Element> { beam };
+            var beams = new[] { UID }.Concat(SplittedBeams ?? new List<string>()).Select(x => string.IsNullOrEmpty(x) ? null : doc.GetElement(x));
+            return (onlyValid ? beams.Where(x => x != null) : beams).ToList();
         }
 
         /// <summary>
-        /// Deletes the beam from the document.
+        /// Deletes the beam and its pieces from the document.
         /// </summary>
         public void RemoveAll(Document doc)
         {
-            var beam = GetBeam(doc);
-            if (beam != null)
+            foreach (var beam in GetBeamAndSplittedBeams(doc, true))
                 doc.Delete(beam.Id);
         }
 
@@ -54,7 +58,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses
     {
         public List<FramingBeam> FramingBeams { get; set; } = new List<FramingBeam>();
 
-        public FramingBeam Find(string uid) => FramingBeams?.FirstOrDefault(x => x != null && x.UID == uid);
+        public FramingBeam Find(string uid) => FramingBeams?.FirstOrDefault(x => x != null && x.Holds(uid));
 
         public bool IsBeamPresent(string uid) => Find(uid) != null;
 

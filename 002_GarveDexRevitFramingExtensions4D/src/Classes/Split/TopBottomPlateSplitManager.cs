@@ -360,7 +360,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Split
             if (noggingBeam == null)
                 return Result.Cancelled;
             var nogging = frame.FindNoggingsByBeamUid(noggingBeam.UniqueId, out var manager);
-            var number = nogging.ProfileCurve.FramingBeamsMngr.FramingBeams.FindIndex(x => x.UID == noggingBeam.UniqueId);
+            var number = nogging.ProfileCurve.FramingBeamsMngr.FramingBeams.FindIndex(x => x.Holds(noggingBeam.UniqueId));
             if (SplitNoggingAt(wallWithFrame.FrameHost, manager, nogging, noggingBeam, number, stud.GetLocationCurveLineAsCopy().GetEndPoint(0), stud.UniqueId) == null)
                 return Result.Cancelled;
             FramingUpdater.GetUpdaterForFrame(wallWithFrame.FrameHost, frame).UpdateFrame(frame);

@@ -47,15 +47,26 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing.Update
         }
 
         /// <summary>
-        /// Updates the frame: stores its model (its segments, managers and splits as they stand now) on its host
-        /// under its layer's keys, unless the user cancelled the update in the progress window. The frame's
-        /// elements are made by the engine's creators, which this build does not hold. True where the update was
-        /// cancelled; the progress window is hidden when <paramref name="hideProgressWhenDone"/>.
+        /// Updates the frame, unless the user cancelled the update in the progress window: its members are laid
+        /// again from its stored model and its host as it is now (<see cref="WallFramingManager.LayAgain"/>) and it
+        /// is stored on its host under its layer's keys; a frame that can't be laid (no settings or layer stored,
+        /// a host with no profile in the layer) is only stored. True where the update was cancelled; the progress
+        /// window is hidden when <paramref name="hideProgressWhenDone"/>.
         /// </summary>
-        public bool UpdateFrame(TotalFrame frame, bool hideProgressWhenDone = true)
+        public bool UpdateFrame(TotalFrame frame, bool hideProgressWhenDone = true) => UpdateFrame(frame, hideProgressWhenDone, null);
+
+        /// <summary>
+        /// Updates the frame as <see cref="UpdateFrame(TotalFrame, bool)"/>, after adding the split (where one is
+        /// given) to the frame's splits; the elements laid before that <paramref name="elementsToKeep"/> names stay
+        /// where the frame lays them no more. The frame is laid whole, so the other options change nothing.
+        /// </summary>
+        public bool UpdateFrame(TotalFrame frame, bool hideProgressWhenDone, SegmentSplitInfo split,
+            bool keepJoinedFrames = false, List<ElementId> elementsToKeep = null, bool onlyOpenings = false)
         {
+            if (split != null && !frame.SplitsOfFrame.Splits.Contains(split))
+                frame.SplitsOfFrame.Splits.Add(split);
             var cancelled = Progress.IsShown && Progress.WasTerminatedByUser;
-            if (!cancelled)
+            if (!cancelled && !WallFramingManager.GetFrameManager(_frameManager.FrameHost, frame).LayAgain(elementsToKeep))
                 frame.PersistOn(_frameManager.FrameHost, frame.LayerInfo?.MainLayer);
             if (hideProgressWhenDone && Progress.IsShown)
                 Progress.Hide();
@@ -63,21 +74,9 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing.Update
         }
 
         /// <summary>
-        /// Updates the frame as <see cref="UpdateFrame(TotalFrame, bool)"/>, after adding the split (where one is
-        /// given) to the frame's splits. The other options steer the engine's creators, which this build does not hold.
-        /// </summary>
-        public bool UpdateFrame(TotalFrame frame, bool hideProgressWhenDone, SegmentSplitInfo split,
-            bool keepJoinedFrames = false, List<ElementId> elementsToKeep = null, bool onlyOpenings = false)
-        {
-            if (split != null && !frame.SplitsOfFrame.Splits.Contains(split))
-                frame.SplitsOfFrame.Splits.Add(split);
-            return UpdateFrame(frame, hideProgressWhenDone);
-        }
-
-        /// <summary>
-        /// The short updates remake only one row of plates after its splits changed; they store the frame's model
-        /// as <see cref="UpdateFrame(TotalFrame, bool)"/> does, keeping the progress window up for the full update
-        /// that follows unless <paramref name="hideProgressWhenDone"/>.
+        /// The short updates remake one row of plates after its splits changed; they run the whole update
+        /// (<see cref="UpdateFrame(TotalFrame, bool)"/>), keeping the progress window up for the update that follows
+        /// unless <paramref name="hideProgressWhenDone"/>.
         /// </summary>
         public bool ShortTopPlatesUpdate(TotalFrame frame, bool hideProgressWhenDone) => UpdateFrame(frame, hideProgressWhenDone);
 
@@ -89,12 +88,12 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing.Update
 
         public bool UpdateSideSegments(TotalFrame frame, bool hideProgressWhenDone, bool shortUpdate) => UpdateFrame(frame, hideProgressWhenDone);
 
-        /// <summary>The short update of the frame's T joins, around the opening boxes; it stores the frame's model as the other short updates do.</summary>
+        /// <summary>The short update of the frame's T joins, around the opening boxes; it runs the whole update, as the other short updates do.</summary>
         public bool UpdateT(List<BoundingBoxXYZ> openingBoxes) => UpdateFrame(_frame, false);
 
         /// <summary>
-        /// Gathers the splits that the short T update makes for the engine's creators, which this build does not
-        /// hold: the splits themselves stay in the frame's splits, so there is nothing to gather.
+        /// Gathers the splits for the short T update: that update lays the whole frame, which reads its splits from
+        /// the frame's splits, so there is nothing to gather.
         /// </summary>
         public void PrepareSplitInfo()
         {
