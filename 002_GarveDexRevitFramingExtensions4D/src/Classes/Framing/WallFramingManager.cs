@@ -296,17 +296,13 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing
                 var cripples = layout.ToolsSettings?.AutoAllignCripplesWithStuds == true || layout.Spacing <= 0
                     ? inOpening.Where(at => at > o.Left && at < o.Right).ToList()
                     : Enumerable.Range(1, (int)System.Math.Ceiling((o.Right - o.Left) / layout.Spacing) - 1).Select(k => o.Left + k * layout.Spacing).ToList();
-                var opening = new FrameOpening
-                {
-                    OpeningInfo = new FrameOpeningInfo { OpeningUID = o.Insert.UniqueId, Width = o.Right - o.Left },
-                    HeaderFrame = Across(o.Left, o.Right, start + up.Multiply(o.Top + depth / 2), plateSymbol, level, laid?.HeaderFrame),
-                    TopCrippleStudsManager = Cripples(cripples, start + up.Multiply(o.Top + depth), studBottomHeight + studHeight - o.Top - depth, studSymbol, level, laid?.TopCrippleStudsManager)
-                };
-                if (o.Bottom - depth > studBottomHeight)
-                {
-                    opening.SillFrame = Across(o.Left, o.Right, start + up.Multiply(o.Bottom - depth / 2), plateSymbol, level, laid?.SillFrame);
-                    opening.BottomCrippleStudsManager = Cripples(cripples, studBottom, o.Bottom - depth - studBottomHeight, studSymbol, level, laid?.BottomCrippleStudsManager);
-                }
+                var opening = laid ?? new FrameOpening { OpeningInfo = new FrameOpeningInfo { OpeningUID = o.Insert.UniqueId } };
+                opening.OpeningInfo.Width = o.Right - o.Left;
+                opening.HeaderFrame = Across(o.Left, o.Right, start + up.Multiply(o.Top + depth / 2), plateSymbol, level, laid?.HeaderFrame);
+                opening.TopCrippleStudsManager = Cripples(cripples, start + up.Multiply(o.Top + depth), studBottomHeight + studHeight - o.Top - depth, studSymbol, level, laid?.TopCrippleStudsManager);
+                var sill = o.Bottom - depth > studBottomHeight;
+                opening.SillFrame = sill ? Across(o.Left, o.Right, start + up.Multiply(o.Bottom - depth / 2), plateSymbol, level, laid?.SillFrame) : null;
+                opening.BottomCrippleStudsManager = sill ? Cripples(cripples, studBottom, o.Bottom - depth - studBottomHeight, studSymbol, level, laid?.BottomCrippleStudsManager) : null;
                 return opening;
             }).ToList();
             Frame.NoggingManagers = new NoggingManagers

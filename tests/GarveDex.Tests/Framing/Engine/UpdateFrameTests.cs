@@ -1,33 +1,51 @@
+using System;
 using System.Linq;
 using Autodesk.Revit.DB;
-using Autodesk.Revit.UI;
-using GarveDex.Revit.FloorPlus;
 using GarveDex.Revit.FloorPlus.Commands;
-using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses;
-using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Profile;
-using GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
-using GarveDex.Revit.FramingExtensions4D.Frame.Layers;
-using GarveDex.Tests.SortAndCope;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Config;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel.Noggings;
+using GarveDex.Revit.FramingExtensions4D.Classes.XmlConfigurations;
 using Xunit;
+using CacheManager = GarveDex.Revit.FramingExtensions4D.Classes.Cache.GlobalCache.CacheManager;
 
 namespace GarveDex.Tests.Framing.Engine;
 
-public class UpdateFrameTests
+/// <summary>
+/// The frame's update on the floor of <see cref="FrameLayersTests"/>, framed by cFrameWall with a row of noggings 3 over
+/// the joists' bottom.
+/// </summary>
+public class UpdateFrameTests : IDisposable
 {
-    [Fact]
-    public void TheUpdateFrameCommandStoresTheSelectedHostsFrameAnew()
+    private readonly FrameLayersTests _layers = new();
+
+    public UpdateFrameTests()
     {
-        var model = new CopingModel();
-        var wall = model.Document.Add(new Wall { Location = new LocationCurve(Line.CreateBound(XYZ.Zero, new XYZ(10, 0, 0))) });
-        new TotalFrame { TopCover = { Segments = [new TopProfileSegment { UID = "cover" }] } }
-            .PersistOn(new FramingHost(wall), new HostObjectLayerForConfig { LayerIndex = 1, Width = 0.5, FramingLayerType = FrameLayerType.Frame });
-        model.UiApp.ActiveUIDocument.Selection.AddPick(wall.Id);
+        FrameLayersTests.Configuration("Floor", ConfigurationType.Wood, _layers._model.Document.Elements.OfType<FamilySymbol>().Single().UniqueId, c =>
+            c.NoggingsConfiguration.Noggings.Add(new NoggingInfo { InsertNoggings = true, Array1 = new ArrayNoggings(ArrayFromTopBottom.FromBottom) { Number = 1, Offset = 3 } }));
+        CacheManager.Remove<WallPlusConfigRepository>();
+        _layers.Run(nameof(cFrameWall));
+    }
 
-        var core = new Core { UiApp = model.UiApp, Action = nameof(cUpdateFrame), TransactionName = nameof(cUpdateFrame) };
-        core.StartProtected();
+    public void Dispose() => _layers.Dispose();
 
-        Assert.Equal(Result.Succeeded, core.Result);
-        Assert.Contains(wall.Id, model.Document.ModifiedElementIds);
-        Assert.Equal("cover", Assert.Single(Assert.Single(TotalFrameUtils.GetTotalFramesFromElement(wall)).GetTopCoverPlateSegments()).UID);
+    /// <summary>The members in the document: where each starts and ends (x, y), those along the floor (plates, noggings) first.</summary>
+    internal static (double, double, double, double)[] Members(Document doc) => doc.Elements.OfType<FamilyInstance>()
+        .Select(x => ((LocationCurve)x.Location).Curve).Select(x => (x.GetEndPoint(0), x.GetEndPoint(1)))
+        .Select(x => (Math.Round(x.Item1.X, 3), Math.Round(x.Item1.Y, 3), Math.Round(x.Item2.X, 3), Math.Round(x.Item2.Y, 3)))
+        .OrderBy(x => x.Item2 == x.Item4 ? 0 : 1).ThenBy(x => x.Item2).ThenBy(x => x.Item1).ToArray();
+
+    [Fact]
+    public void UpdatingTheFrameOfAFloorMadeLongerLaysItsPlatesJoistsAndNoggingsToTheNewEdgeAtItsSpacing()
+    {
+        var corners = new[] { new XYZ(0, 0, 0), new XYZ(14, 0, 0), new XYZ(14, 6, 0), new XYZ(0, 6, 0) };
+        _layers._floor.Geometry.Clear();
+        _layers._floor.Geometry.Add(GeometryCreationUtilities.CreateExtrusionGeometry(
+            new[] { CurveLoop.Create(corners.Select((p, i) => (Curve)Line.CreateBound(p, corners[(i + 1) % 4])).ToList()) }, XYZ.BasisZ, 0.9));
+
+        Assert.Equal(Autodesk.Revit.UI.Result.Succeeded, _layers.Run(nameof(cUpdateFrame)));
+
+        var members = Members(_layers._model.Document);
+        Assert.Equal(new[] { (0.0, 0.075, 14.0, 0.075), (0.15, 3.15, 13.85, 3.15), (0, 5.925, 14, 5.925) }, members.Take(3));
+        Assert.Equal(new[] { 0.075, 2, 4, 6, 8, 10, 12, 13.925 }, members.Skip(3).Select(x => x.Item1));
     }
 }
