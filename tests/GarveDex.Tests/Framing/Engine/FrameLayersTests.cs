@@ -32,7 +32,7 @@ namespace GarveDex.Tests.Framing.Engine;
 /// A floor 10 x 6 with a nailer layer (linked to the configuration "Nailer") over its core layer (linked to "Floor":
 /// joists 0.15 wide, 2 apart).
 /// </summary>
-public class FrameLayersTests : IDisposable
+public partial class FrameLayersTests : IDisposable
 {
     internal readonly CopingModel _model = new();
     private readonly string _folder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());

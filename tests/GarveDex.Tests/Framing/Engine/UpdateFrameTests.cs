@@ -2,29 +2,18 @@ using System;
 using System.Linq;
 using Autodesk.Revit.DB;
 using GarveDex.Revit.FloorPlus.Commands;
-using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Config;
-using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel.Noggings;
-using GarveDex.Revit.FramingExtensions4D.Classes.XmlConfigurations;
 using Xunit;
-using CacheManager = GarveDex.Revit.FramingExtensions4D.Classes.Cache.GlobalCache.CacheManager;
 
 namespace GarveDex.Tests.Framing.Engine;
 
 /// <summary>
-/// The frame's update on the floor of <see cref="FrameLayersTests"/>, framed by cFrameWall with a row of noggings 3 over
-/// the joists' bottom.
+/// The frame's update on the floor of <see cref="FrameLayersTests"/> framed with a row of noggings (<see cref="FrameLayersTests.FrameFloorWithNoggings"/>).
 /// </summary>
 public class UpdateFrameTests : IDisposable
 {
     private readonly FrameLayersTests _layers = new();
 
-    public UpdateFrameTests()
-    {
-        FrameLayersTests.Configuration("Floor", ConfigurationType.Wood, _layers._model.Document.Elements.OfType<FamilySymbol>().Single().UniqueId, c =>
-            c.NoggingsConfiguration.Noggings.Add(new NoggingInfo { InsertNoggings = true, Array1 = new ArrayNoggings(ArrayFromTopBottom.FromBottom) { Number = 1, Offset = 3 } }));
-        CacheManager.Remove<WallPlusConfigRepository>();
-        _layers.Run(nameof(cFrameWall));
-    }
+    public UpdateFrameTests() => _layers.FrameFloorWithNoggings();
 
     public void Dispose() => _layers.Dispose();
 

@@ -1,149 +1,112 @@
+using System;
 using System.Linq;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
+using Autodesk.Revit.UI.Selection;
 using GarveDex.Revit.FloorPlus;
 using GarveDex.Revit.FloorPlus.Commands;
-using GarveDex.Revit.FramingExtensions4D.Classes;
-using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses;
-using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Profile;
-using GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
-using GarveDex.Revit.FramingExtensions4D.Classes.Profile;
-using GarveDex.Revit.FramingExtensions4D.Classes.Split;
-using GarveDex.Revit.FramingExtensions4D.Frame.Layers;
-using GarveDex.Tests.SortAndCope;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig;
+using GarveDex.Tests.Framing.Engine;
 using Xunit;
 
 namespace GarveDex.Tests.Framing.Split;
 
 /// <summary>
-/// Walls 10 long along X (each at its own y) framed by hand: a stud at 2, 4, 6 and 8 from z 0 to 3, a top plate at
-/// z 3 and a nogging at z 1.5 along the whole wall; timber at most 4 long.
+/// The split commands on the floor of <see cref="FrameLayersTests.FrameFloorWithNoggings"/>; timber at most 4 long,
+/// noggings cut at most 4.5 long at the joists, studs split with a gap of 0.1.
 /// </summary>
-public class SplitCommandTests
+public class SplitCommandTests : IDisposable
 {
-    private readonly CopingModel _model = new();
+    private readonly FrameLayersTests _layers = new();
 
-    private FamilyInstance Beam(Wall wall, XYZ start, XYZ end)
-    {
-        var beam = _model.Document.Add(new FamilyInstance { Location = new LocationCurve(Line.CreateBound(start, end)) });
-        StudInfo.PersistOn(beam, wall.UniqueId, string.Empty);
-        return beam;
-    }
+    public void Dispose() => _layers.Dispose();
 
-    private static ProfileCurve Beams(params Element[] beams)
-    {
-        var curve = new ProfileCurve();
-        foreach (var beam in beams) curve.FramingBeamsMngr.FramingBeams.Add(new FramingBeam { UID = beam.UniqueId });
-        return curve;
-    }
+    private Document Doc => _layers._model.Document;
 
-    private (Wall Wall, FamilyInstance[] Studs, FamilyInstance Nogging) Framed(double y, bool splitNoggingAtStud = true, double studHeight = 3)
+    private Selection Selection => _layers._model.UiApp.ActiveUIDocument.Selection;
+
+    private static void Timber(FrameConfigurationInfo config)
     {
-        var wall = _model.Document.Add(new Wall { Location = new LocationCurve(Line.CreateBound(new XYZ(0, y, 0), new XYZ(10, y, 0))) });
-        var studs = new[] { 2.0, 4, 6, 8 }.Select(x => Beam(wall, new XYZ(x, y, 0), new XYZ(x, y, studHeight))).ToArray();
-        var nogging = Beam(wall, new XYZ(0, y, 1.5), new XYZ(10, y, 1.5));
-        var info = new CommonWallFrameInfo { StartToEndDirection = new GarveDex.Revit.Extentions.Serialization.XYZ(XYZ.BasisX), FrameV = new FramingHost(wall).Fv };
-        info.ToolsSettings.MaximumLegthOfTimber = 4;
-        info.ToolsSettings.MaximumNoggingCutLength = 4.5;
-        info.ToolsSettings.MaximumLegthOfTimberSplitLenthen = 0;
-        info.ToolsSettings.MaximumLengthOfTimberForTopCoverBottomPad = 4;
-        info.ToolsSettings.SplitNoggingAtStud = splitNoggingAtStud;
-        info.ToolsSettings.SplitStudGap = 0.1;
-        new TotalFrame
-        {
-            CommonWallFrameInfo = info,
-            VerticalSegmentGroups = [new VerticalFrameSegmentGroup { Segments = studs.Select(x => new VerticalFrameSegment { UID = x.UniqueId, ProfileCurve = Beams(x) }).ToList() }],
-            TopLeftProfileSegmentGroup = { Segments = [new TopProfileSegment { UID = "top", ProfileCurve = Beams(Beam(wall, new XYZ(0, y, 3), new XYZ(10, y, 3))) }] },
-            NoggingManagers = new NoggingManagers { Managers = [new NoggingsManager { Noggings = [new HorizontalFrameSegment { UID = "row", ProfileCurve = Beams(nogging) }] }] },
-        }.PersistOn(new FramingHost(wall), new HostObjectLayerForConfig { LayerIndex = 1, Width = 0.5, FramingLayerType = FrameLayerType.Frame });
-        return (wall, studs, nogging);
+        var tools = config.DefaultWallFrame.ToolsSettings;
+        tools.MaximumLegthOfTimber = 4;
+        tools.MaximumNoggingCutLength = 4.5;
+        tools.SplitNoggingAtStud = true;
+        tools.SplitStudGap = 0.1;
     }
 
     private Result Run(string action)
     {
-        var core = new Core { UiApp = _model.UiApp, Action = action, TransactionName = action };
+        var core = new Core { UiApp = _layers._model.UiApp, Action = action, TransactionName = action };
         core.StartProtected();
         return core.Result;
     }
 
-    private static TotalFrame Frame(Wall wall) => Assert.Single(TotalFrameUtils.GetTotalFramesFromElement(wall));
+    /// <summary>The member whose line starts at x, y.</summary>
+    private FamilyInstance At(double x, double y) => Doc.Elements.OfType<FamilyInstance>()
+        .Single(e => ((LocationCurve)e.Location).Curve.GetEndPoint(0) is var p && Math.Abs(p.X - x) < 1e-3 && Math.Abs(p.Y - y) < 1e-3);
 
-    private static double[] Xs(System.Collections.Generic.IEnumerable<SegmentSplitInfo> splits, bool heights = false) => splits
-        .Select(x => x.GetSetting(SettingsConstants.SplitPoint, out GarveDex.Revit.Extentions.Serialization.XYZ p) ? p.GetXYZ() : null)
-        .Select(x => System.Math.Round(heights ? x.Z : x.X, 6)).ToArray();
+    /// <summary>The members along the floor at y (from x to x, flat) or, not <paramref name="along"/>, across it at x (from y to y).</summary>
+    private double[] Members(bool along, double at) => UpdateFrameTests.Members(Doc)
+        .Where(m => along ? m.Item2 == at && m.Item4 == at : m.Item1 == at && m.Item3 == at)
+        .SelectMany(m => along ? new[] { m.Item1, m.Item3 } : new[] { m.Item2, m.Item4 }).ToArray();
 
     [Fact]
-    public void AutoSplittingPlatesSplitsThePickedFramesPlatesByTheTimberLengthAndAllFramesOnlyAnew()
+    public void SplittingAPlateAtAPickedJoistLaysItInTwoPiecesThereAndDeletingItsSplitsLaysItWholeAgain()
     {
-        var (picked, studs, _) = Framed(0);
-        var (other, _, _) = Framed(20);
-        _model.UiApp.ActiveUIDocument.Selection.AddPick(studs[0].Id);
+        _layers.FrameFloorWithNoggings();
+        Selection.AddPick(new XYZ(4, 2, 0.4), At(4, 0.15).Id);
+        Selection.AddPick(new XYZ(6, 0.075, 0.4), At(0, 0.075).Id);
 
-        Assert.Equal(Result.Succeeded, Run(nameof(cAutoSplitTopBottomPlates)));
-        var splits = Frame(picked).SplitsOfFrame.Splits;
-        Assert.Equal(2, splits.Count);
-        Assert.All(splits, x => Assert.True(x.GetSettingBool(SettingsConstants.SplitTop)));
-        Assert.Empty(Frame(other).SplitsOfFrame.Splits);
+        Assert.Equal(Result.Succeeded, Run(nameof(cSplitTopBottomPlate)));
+        Assert.Equal(new[] { 0, 4, 4, 10.0 }, Members(true, 0.075));
+        Assert.Equal(new[] { 0, 10.0 }, Members(true, 5.925));
 
-        Assert.Equal(Result.Succeeded, Run(nameof(cAutoSplitAllFramesTopBottomPlates)));
-        Assert.Equal(2, Frame(picked).SplitsOfFrame.Splits.Count);
-        Assert.Equal(2, Frame(other).SplitsOfFrame.Splits.Count);
+        Selection.SetElementIds([At(4, 0.075).Id]);
+        Assert.Equal(Result.Succeeded, Run(nameof(cDeleteTopBottomPlateSplits)));
+        Assert.Equal(new[] { 0, 10.0 }, Members(true, 0.075));
+    }
+
+    [Theory]
+    [InlineData(nameof(cAutoSplitTopBottomPlates), true, 5.925, new[] { 0, 2, 2, 6, 6, 10.0 })]
+    [InlineData(nameof(cAutoSplitAllFramesTopBottomPlates), true, 0.075, new[] { 0, 4, 4, 8, 8, 10.0 })]
+    [InlineData(nameof(cAutoSplitNoggings), true, 3.15, new[] { 0.15, 4, 4, 8, 8, 9.85 })]
+    [InlineData(nameof(cAutoSplitAllFramesNoggings), true, 3.15, new[] { 0.15, 4, 4, 8, 8, 9.85 })]
+    [InlineData(nameof(cAutoSplitStud), false, 6, new[] { 0.15, 4.1, 4.2, 5.85 })]
+    [InlineData(nameof(cAutoSplitAllFramesStuds), false, 2, new[] { 0.15, 4.1, 4.2, 5.85 })]
+    public void AutoSplittingLaysTheMembersLongerThanTheTimberInPieces(string action, bool along, double at, double[] pieces)
+    {
+        _layers.FrameFloorWithNoggings(Timber);
+        Selection.AddPick(At(2, 0.15).Id);
+
+        Assert.Equal(Result.Succeeded, Run(action));
+
+        Assert.Equal(pieces, Members(along, at));
     }
 
     [Fact]
-    public void AutoSplittingNoggingsSplitsThemAtTheFarthestStudWithinTheCutLengthOrAtThatLengthWhereNotAtStuds()
+    public void SplittingANoggingAtAPickedJoistLaysItInTwoPiecesThere()
     {
-        var (picked, studs, _) = Framed(0);
-        var (other, _, _) = Framed(20, splitNoggingAtStud: false);
-        _model.UiApp.ActiveUIDocument.Selection.AddPick(studs[0].Id);
-
-        Assert.Equal(Result.Succeeded, Run(nameof(cAutoSplitNoggings)));
-        var atStuds = Frame(picked).NoggingManagers.Managers.Single().Noggings.Single().Splits.Splits;
-        Assert.Equal(new[] { 4.0, 8 }, Xs(atStuds));
-        Assert.Equal(new[] { studs[1].UniqueId, studs[3].UniqueId }, atStuds.Select(x => x.GetSetting(SettingsConstants.SplitingStudUID, out string uid) ? uid : null));
-        Assert.Empty(Frame(other).NoggingManagers.Managers.Single().Noggings.Single().Splits.Splits);
-
-        Assert.Equal(Result.Succeeded, Run(nameof(cAutoSplitAllFramesNoggings)));
-        Assert.Equal(new[] { 4.0, 8 }, Xs(Frame(picked).NoggingManagers.Managers.Single().Noggings.Single().Splits.Splits));
-        Assert.Equal(new[] { 4.5, 9 }, Xs(Frame(other).NoggingManagers.Managers.Single().Noggings.Single().Splits.Splits));
-    }
-
-    [Fact]
-    public void SplittingANoggingAtAPickedStudStoresTheSplitOnTheNoggingWhereTheStudCrossesIt()
-    {
-        var (wall, studs, nogging) = Framed(0);
-        var selection = _model.UiApp.ActiveUIDocument.Selection;
-        selection.AddPick(new XYZ(6, 0, 1), studs[2].Id);
-        selection.AddPick(new XYZ(3, 0, 1.5), nogging.Id);
+        _layers.FrameFloorWithNoggings();
+        Selection.AddPick(new XYZ(6, 2, 0.4), At(6, 0.15).Id);
+        Selection.AddPick(new XYZ(3, 3.15, 0.4), At(0.15, 3.15).Id);
 
         Assert.Equal(Result.Succeeded, Run(nameof(cSplitNogging)));
 
-        var split = Assert.Single(Frame(wall).NoggingManagers.Managers.Single().Noggings.Single().Splits.Splits);
-        Assert.Equal(new[] { 6.0 }, Xs([split]));
-        Assert.Equal((0, 0), (split.GetSettingInt(SettingsConstants.IndexOfNoggingsInNoggingManager), split.GetSettingInt(SettingsConstants.NoggingNumber)));
-        Assert.True(split.GetSetting(SettingsConstants.SplitingStudUID, out string studUid));
-        Assert.Equal(studs[2].UniqueId, studUid);
+        Assert.Equal(new[] { 0.15, 6, 6, 9.85 }, Members(true, 3.15));
     }
 
     [Fact]
-    public void AutoSplittingStudsSplitsEachStudLongerThanTheTimberLengthWithTheFramesGapAndDeletingTakesOnlyTheSelectedStuds()
+    public void DeletingTheSplitsOfAPickedPieceOfAJoistLaysThatJoistWholeAgain()
     {
-        var (wall, studs, _) = Framed(0, studHeight: 10);
-        var (other, otherStuds, _) = Framed(20, studHeight: 3);
-        _model.UiApp.ActiveUIDocument.Selection.AddPick(studs[0].Id);
+        _layers.FrameFloorWithNoggings(Timber);
+        Selection.AddPick(At(2, 0.15).Id);
+        Run(nameof(cAutoSplitStud));
+        Selection.SetElementIds([At(2, 4.2).Id]);
 
-        Assert.Equal(Result.Succeeded, Run(nameof(cAutoSplitStud)));
-        var splits = Frame(wall).SplitsOfFrame.StudSplits.Splits;
-        Assert.Equal(8, splits.Count);
-        Assert.Equal(new[] { 4.0, 8 }, Xs(splits.Where(x => x.GetSetting(SettingsConstants.SplitingStudUID, out string uid) && uid == studs[1].UniqueId), heights: true));
-        Assert.All(splits, x => Assert.True(x.GetSetting(SettingsConstants.SplitStudGap, out double gap) && gap == 0.1));
-        Assert.Equal(Result.Succeeded, Run(nameof(cAutoSplitAllFramesStuds)));
-        Assert.Empty(Frame(other).SplitsOfFrame.StudSplits.Splits);
-
-        _model.UiApp.ActiveUIDocument.Selection.SetElementIds([studs[0].Id, studs[1].Id]);
         Assert.Equal(Result.Succeeded, Run(nameof(cPromptToDeleteStudSplit)));
-        Assert.Equal(4, Frame(wall).SplitsOfFrame.StudSplits.Splits.Count);
-        Assert.DoesNotContain(Frame(wall).SplitsOfFrame.StudSplits.Splits, x => x.GetSetting(SettingsConstants.SplitingStudUID, out string uid) && uid == studs[1].UniqueId);
+
+        Assert.Equal(new[] { 0.15, 5.85 }, Members(false, 2));
+        Assert.Equal(new[] { 0.15, 4.1, 4.2, 5.85 }, Members(false, 4));
     }
 
     [Theory]
@@ -152,13 +115,12 @@ public class SplitCommandTests
     [InlineData(nameof(cAutoSplitStud))]
     public void APickOfAnElementOfTheWrongKindIsRefusedAndTheCommandEndsCancelledWithNothingChanged(string action)
     {
-        var (wall, _, nogging) = Framed(0, studHeight: 10);
-        _model.UiApp.ActiveUIDocument.Selection.AddPick(new XYZ(3, 0, 1.5), action == nameof(cAutoSplitStud) ? wall.Id : nogging.Id);
+        _layers.FrameFloorWithNoggings(Timber);
+        var members = UpdateFrameTests.Members(Doc);
+        Selection.AddPick(new XYZ(3, 3.15, 0.4), action == nameof(cAutoSplitStud) ? _layers._floor.Id : At(0.15, 3.15).Id);
 
         Assert.Equal(Result.Cancelled, Run(action));
 
-        var frame = Frame(wall);
-        Assert.Empty(frame.SplitsOfFrame.StudSplits.Splits);
-        Assert.Empty(frame.NoggingManagers.Managers.Single().Noggings.Single().Splits.Splits);
+        Assert.Equal(members, UpdateFrameTests.Members(Doc));
     }
 }

@@ -63,37 +63,6 @@ public class TopBottomPlateSplitTests
         Assert.Equal(2, split.GetSettingInt(SettingsConstants.PlateNumber));
     }
 
-    [Fact]
-    public void APickedStudSplitsThePickedTopPlateAndTheSplitIsStoredOnTheFrame()
-    {
-        var wall = _model.Document.Add(new Wall { Location = new LocationCurve(Line.CreateBound(XYZ.Zero, new XYZ(10, 0, 0))) });
-        var stud = Beam(wall, new XYZ(4, 0, 0), new XYZ(4, 0, 3));
-        var lowerPlate = Beam(wall, new XYZ(0, 0, 3), new XYZ(10, 0, 3));
-        var upperPlate = Beam(wall, new XYZ(0, 0, 3.1), new XYZ(10, 0, 3.1));
-        new TotalFrame
-        {
-            CommonWallFrameInfo = Info(),
-            VerticalSegmentGroups = [new VerticalFrameSegmentGroup { Segments = [new VerticalFrameSegment { UID = "stud", ProfileCurve = Beams(stud) }] }],
-            TopLeftProfileSegmentGroup = { Segments = [new TopProfileSegment { UID = "top", ProfileCurve = Beams(lowerPlate, upperPlate) }] },
-        }.PersistOn(new FramingHost(wall), new HostObjectLayerForConfig { LayerIndex = 1, Width = 0.5, FramingLayerType = FrameLayerType.Frame });
-        var selection = _model.UiApp.ActiveUIDocument.Selection;
-        selection.AddPick(new XYZ(4, 0, 1), stud.Id);
-        selection.AddPick(new XYZ(6, 0, 3.1), upperPlate.Id);
-        var core = new Core { UiApp = _model.UiApp, Action = nameof(cSplitTopBottomPlate), TransactionName = nameof(cSplitTopBottomPlate) };
-
-        core.StartProtected();
-
-        Assert.Equal(Result.Succeeded, core.Result);
-        var split = Assert.Single(Assert.Single(TotalFrameUtils.GetTotalFramesFromElement(wall)).SplitsOfFrame.Splits);
-        Assert.Equal(SplitReasons.TopBottomPlateSplit, split.SplitReason);
-        Assert.Equal(SplitPlateTypes.OneWithNumber, split.SplitPlateType);
-        Assert.True(split.GetSettingBool(SettingsConstants.SplitTop));
-        Assert.Equal(1, split.GetSettingInt(SettingsConstants.PlateNumber));
-        Assert.True(split.GetSetting(SettingsConstants.SplitingStudUID, out string studUid));
-        Assert.Equal(stud.UniqueId, studUid);
-        Assert.Equal(0.25, split.GetSplitLengtheningData().LengthenEnd, 6);
-    }
-
     private static SegmentSplitInfo PlateSplit(string side, int plateNumber)
     {
         var split = new SegmentSplitInfo { SplitReason = SplitReasons.TopBottomPlateSplit };

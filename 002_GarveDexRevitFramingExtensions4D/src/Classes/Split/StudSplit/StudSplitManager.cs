@@ -81,9 +81,13 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Split.StudSplit
             return split;
         }
 
-        /// <summary>Removes the stored splits of the stud from the frame; true where it had any.</summary>
-        public static bool RemoveSplits(TotalFrame frame, Element stud) =>
-            frame.SplitsOfFrame.StudSplits.Splits.RemoveAll(x => x.GetSetting(SettingsConstants.SplitingStudUID, out string uid) && uid == stud.UniqueId) > 0;
+        /// <summary>Removes the stored splits of the stud (of the stud it is a piece of) from the frame; true where it had any.</summary>
+        public static bool RemoveSplits(TotalFrame frame, Element stud)
+        {
+            var beam = (frame.FindAnySegmentByBeamUid(stud.UniqueId, out _) as VerticalFrameSegment)?.ProfileCurve?.FramingBeamsMngr.Find(stud.UniqueId);
+            return frame.SplitsOfFrame.StudSplits.Splits.RemoveAll(x => x.GetSetting(SettingsConstants.SplitingStudUID, out string uid)
+                                                                        && (uid == stud.UniqueId || beam?.Holds(uid) == true)) > 0;
+        }
 
         /// <summary>
         /// The splits of the selected (else picked) studs are removed and each frame that had any is updated;
