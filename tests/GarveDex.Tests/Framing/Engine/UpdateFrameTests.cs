@@ -2,18 +2,27 @@ using System;
 using System.Linq;
 using Autodesk.Revit.DB;
 using GarveDex.Revit.FloorPlus.Commands;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel.Noggings;
 using Xunit;
 
 namespace GarveDex.Tests.Framing.Engine;
 
 /// <summary>
-/// The frame's update on the floor of <see cref="FrameLayersTests"/> framed with a row of noggings (<see cref="FrameLayersTests.FrameFloorWithNoggings"/>).
+/// The frame's update on the floor of <see cref="FrameLayersTests"/> framed with a row of noggings (<see cref="NoggingRow"/>).
 /// </summary>
 public class UpdateFrameTests : IDisposable
 {
     private readonly FrameLayersTests _layers = new();
 
-    public UpdateFrameTests() => _layers.FrameFloorWithNoggings();
+    public UpdateFrameTests() => _layers.FrameJoists(NoggingRow);
+
+    /// <summary>
+    /// A row of noggings 3 over the joists' bottom: the floor framed so has plates along it at y 0.075 and 5.925, joists
+    /// across it at x 0.075, 2, 4, 6, 8 and 9.925 from y 0.15 to 5.85, and a nogging at y 3.15 from x 0.15 to 9.85.
+    /// </summary>
+    internal static void NoggingRow(FrameConfigurationInfo config) => config.NoggingsConfiguration.Noggings.Add(
+        new NoggingInfo { InsertNoggings = true, Array1 = new ArrayNoggings(ArrayFromTopBottom.FromBottom) { Number = 1, Offset = 3 } });
 
     public void Dispose() => _layers.Dispose();
 

@@ -12,7 +12,7 @@ using Xunit;
 namespace GarveDex.Tests.Framing.Split;
 
 /// <summary>
-/// The split commands on the floor of <see cref="FrameLayersTests.FrameFloorWithNoggings"/>; timber at most 4 long,
+/// The split commands on the floor of <see cref="UpdateFrameTests.NoggingRow"/>; timber at most 4 long,
 /// noggings cut at most 4.5 long at the joists, studs split with a gap of 0.1.
 /// </summary>
 public class SplitCommandTests : IDisposable
@@ -27,6 +27,7 @@ public class SplitCommandTests : IDisposable
 
     private static void Timber(FrameConfigurationInfo config)
     {
+        UpdateFrameTests.NoggingRow(config);
         var tools = config.DefaultWallFrame.ToolsSettings;
         tools.MaximumLegthOfTimber = 4;
         tools.MaximumNoggingCutLength = 4.5;
@@ -53,7 +54,7 @@ public class SplitCommandTests : IDisposable
     [Fact]
     public void SplittingAPlateAtAPickedJoistLaysItInTwoPiecesThereAndDeletingItsSplitsLaysItWholeAgain()
     {
-        _layers.FrameFloorWithNoggings();
+        _layers.FrameJoists(UpdateFrameTests.NoggingRow);
         Selection.AddPick(new XYZ(4, 2, 0.4), At(4, 0.15).Id);
         Selection.AddPick(new XYZ(6, 0.075, 0.4), At(0, 0.075).Id);
 
@@ -75,7 +76,7 @@ public class SplitCommandTests : IDisposable
     [InlineData(nameof(cAutoSplitAllFramesStuds), false, 2, new[] { 0.15, 4.1, 4.2, 5.85 })]
     public void AutoSplittingLaysTheMembersLongerThanTheTimberInPieces(string action, bool along, double at, double[] pieces)
     {
-        _layers.FrameFloorWithNoggings(Timber);
+        _layers.FrameJoists(Timber);
         Selection.AddPick(At(2, 0.15).Id);
 
         Assert.Equal(Result.Succeeded, Run(action));
@@ -86,7 +87,7 @@ public class SplitCommandTests : IDisposable
     [Fact]
     public void SplittingANoggingAtAPickedJoistLaysItInTwoPiecesThere()
     {
-        _layers.FrameFloorWithNoggings();
+        _layers.FrameJoists(UpdateFrameTests.NoggingRow);
         Selection.AddPick(new XYZ(6, 2, 0.4), At(6, 0.15).Id);
         Selection.AddPick(new XYZ(3, 3.15, 0.4), At(0.15, 3.15).Id);
 
@@ -98,7 +99,7 @@ public class SplitCommandTests : IDisposable
     [Fact]
     public void DeletingTheSplitsOfAPickedPieceOfAJoistLaysThatJoistWholeAgain()
     {
-        _layers.FrameFloorWithNoggings(Timber);
+        _layers.FrameJoists(Timber);
         Selection.AddPick(At(2, 0.15).Id);
         Run(nameof(cAutoSplitStud));
         Selection.SetElementIds([At(2, 4.2).Id]);
@@ -115,7 +116,7 @@ public class SplitCommandTests : IDisposable
     [InlineData(nameof(cAutoSplitStud))]
     public void APickOfAnElementOfTheWrongKindIsRefusedAndTheCommandEndsCancelledWithNothingChanged(string action)
     {
-        _layers.FrameFloorWithNoggings(Timber);
+        _layers.FrameJoists(Timber);
         var members = UpdateFrameTests.Members(Doc);
         Selection.AddPick(new XYZ(3, 3.15, 0.4), action == nameof(cAutoSplitStud) ? _layers._floor.Id : At(0.15, 3.15).Id);
 
