@@ -208,7 +208,7 @@ public class StudCommandTests
 
         Assert.Equal(Result.Succeeded, Run(nameof(cUpdateFrameByMaxSpacing), _wall));
 
-        var studs = StoredFrame().VerticalSegmentGroups.Single().Segments.Select(x => (FamilyInstance)x.ProfileCurve.FramingBeamsMngr.FramingBeams.Single().GetBeam(_model.Document)).ToList();
+        var studs = StoredFrame().VerticalSegmentGroups.SelectMany(x => x.Segments).Select(x => (FamilyInstance)x.ProfileCurve.FramingBeamsMngr.FramingBeams.Single().GetBeam(_model.Document)).ToList();
         Assert.Equal(new[] { 0.0, 2, 4, 6, 8 }, studs.Select(X).Select(x => System.Math.Round(x, 6)).OrderBy(x => x));
         Assert.Equal(new[] { _studs[0], _studs[1], _studs[4] }, studs.Take(3));
         Assert.All(studs.Skip(3), x => Assert.Equal(_studs[4].GetTypeId(), x.GetTypeId()));

@@ -4,6 +4,7 @@ using Autodesk.Revit.DB;
 using GarveDex.Revit.FloorPlus.Commands;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel.Noggings;
+using GarveDex.Revit.FramingExtensions4D.Classes.Framing.Studs.Services;
 using Xunit;
 
 namespace GarveDex.Tests.Framing.Engine;
@@ -15,7 +16,9 @@ public class UpdateFrameTests : IDisposable
 {
     private readonly FrameLayersTests _layers = new();
 
-    public UpdateFrameTests() => _layers.FrameJoists(NoggingRow);
+    private readonly FamilyInstance[] _joists;
+
+    public UpdateFrameTests() => _joists = _layers.FrameJoists(NoggingRow);
 
     /// <summary>
     /// A row of noggings 3 over the joists' bottom: the floor framed so has plates along it at y 0.075 and 5.925, joists
@@ -45,5 +48,39 @@ public class UpdateFrameTests : IDisposable
         var members = Members(_layers._model.Document);
         Assert.Equal(new[] { (0.0, 0.075, 14.0, 0.075), (0.15, 3.15, 13.85, 3.15), (0, 5.925, 14, 5.925) }, members.Take(3));
         Assert.Equal(new[] { 0.075, 2, 4, 6, 8, 10, 12, 13.925 }, members.Skip(3).Select(x => x.Item1));
+    }
+
+    [Fact]
+    public void JoistsMovedDeletedRestoredOrAddedByMaxSpacingStayAsTheyAreThroughALaterUpdate()
+    {
+        var doc = _layers._model.Document;
+        var laid = Members(doc);
+        void Picks(params Element[] elements) => elements.ToList().ForEach(x => _layers._model.UiApp.ActiveUIDocument.Selection.AddPick(x.Id));
+        void UpdatedUnchanged()
+        {
+            var before = Members(doc);
+            Assert.Equal(Autodesk.Revit.UI.Result.Succeeded, _layers.Run(nameof(cUpdateFrame)));
+            Assert.Equal(before, Members(doc));
+        }
+
+        Picks(_joists[3]);
+        _layers.Run(nameof(cDeleteElements));
+        Picks(_joists[1]);
+        using (SortAndCope.CopingModel.Answer(true, (MoveStudService.DistanceKey, "152.4")))
+            _layers.Run(nameof(Revit.FloorPlus.Commands.Studs.cMoveStuds));
+        Assert.Equal(new[] { 0.075, 2.5, 4, 8, 9.925 }, Members(doc).Skip(3).Select(x => x.Item1));
+        UpdatedUnchanged();
+
+        Picks(_joists[1]);
+        _layers.Run(nameof(Revit.FloorPlus.Commands.Studs.cRestoreMovedStuds));
+        _layers.Run(nameof(cRestoreDeletedElements));
+        Assert.Equal(laid, Members(doc));
+        UpdatedUnchanged();
+
+        Picks(_joists[3]);
+        _layers.Run(nameof(cDeleteElements));
+        _layers.Run(nameof(cUpdateFrameByMaxSpacing));
+        Assert.Equal(laid, Members(doc));
+        UpdatedUnchanged();
     }
 }

@@ -158,9 +158,12 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices
                     Max: System.Math.Max(x.GetEndPoint(0).DotProduct(leftToRight), x.GetEndPoint(1).DotProduct(leftToRight)))).ToList();
             if (spacing <= 0 || studs.Count < 2)
                 return;
-            var group = frame.VerticalSegmentGroups.FirstOrDefault() ?? new VerticalFrameSegmentGroup();
-            if (!frame.VerticalSegmentGroups.Contains(group))
-                frame.VerticalSegmentGroups.Add(group);
+            // the studs added go in a group of their own, which the frame's update keeps (its first group it lays by the spacing)
+            if (frame.VerticalSegmentGroups.Count == 0)
+                frame.VerticalSegmentGroups.Add(new VerticalFrameSegmentGroup(FramingExtensions4D.Frame.FrameSide.Left, 0));
+            var group = frame.VerticalSegmentGroups.ElementAtOrDefault(1);
+            if (group == null)
+                frame.VerticalSegmentGroups.Add(group = new VerticalFrameSegmentGroup(FramingExtensions4D.Frame.FrameSide.Left, 1));
             for (var i = 1; i < studs.Count; i++)
             {
                 var (left, right) = (Along(studs[i - 1]), Along(studs[i]));
