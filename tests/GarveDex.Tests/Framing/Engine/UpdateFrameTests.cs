@@ -25,7 +25,7 @@ public class UpdateFrameTests : IDisposable
     /// across it at x 0.075, 2, 4, 6, 8 and 9.925 from y 0.15 to 5.85, and a nogging at y 3.15 from x 0.15 to 9.85.
     /// </summary>
     internal static void NoggingRow(FrameConfigurationInfo config) => config.NoggingsConfiguration.Noggings.Add(
-        new NoggingInfo { InsertNoggings = true, Array1 = new ArrayNoggings(ArrayFromTopBottom.FromBottom) { Number = 1, Offset = 3 } });
+        new NoggingInfo { InsertNoggings = true, Array1 = new ArrayNoggings(ArrayFromTopBottom.FromBottom) { Number = 1, Offset = 3, Spacing = 2 } });
 
     public void Dispose() => _layers.Dispose();
 
@@ -35,13 +35,28 @@ public class UpdateFrameTests : IDisposable
         .Select(x => (Math.Round(x.Item1.X, 3), Math.Round(x.Item1.Y, 3), Math.Round(x.Item2.X, 3), Math.Round(x.Item2.Y, 3)))
         .OrderBy(x => x.Item2 == x.Item4 ? 0 : 1).ThenBy(x => x.Item2).ThenBy(x => x.Item1).ToArray();
 
+    /// <summary>The floor's shape becomes the rectangle from x, y, <paramref name="length"/> along X and 6 along Y.</summary>
+    private static void Shape(Floor floor, double x, double y, double length)
+    {
+        var corners = new[] { new XYZ(x, y, 0), new XYZ(x + length, y, 0), new XYZ(x + length, y + 6, 0), new XYZ(x, y + 6, 0) };
+        floor.Geometry.Clear();
+        floor.Geometry.Add(GeometryCreationUtilities.CreateExtrusionGeometry(
+            new[] { CurveLoop.Create(corners.Select((p, i) => (Curve)Line.CreateBound(p, corners[(i + 1) % 4])).ToList()) }, XYZ.BasisZ, 0.9));
+    }
+
+    /// <summary>Runs the action on the elements selected (none, where none given) and those picked next.</summary>
+    private Autodesk.Revit.UI.Result Run(string action, params Element[] selected)
+    {
+        _layers._model.Select(selected);
+        var core = new Revit.FloorPlus.Core { UiApp = _layers._model.UiApp, Action = action, TransactionName = action };
+        core.StartProtected();
+        return core.Result;
+    }
+
     [Fact]
     public void UpdatingTheFrameOfAFloorMadeLongerLaysItsPlatesJoistsAndNoggingsToTheNewEdgeAtItsSpacing()
     {
-        var corners = new[] { new XYZ(0, 0, 0), new XYZ(14, 0, 0), new XYZ(14, 6, 0), new XYZ(0, 6, 0) };
-        _layers._floor.Geometry.Clear();
-        _layers._floor.Geometry.Add(GeometryCreationUtilities.CreateExtrusionGeometry(
-            new[] { CurveLoop.Create(corners.Select((p, i) => (Curve)Line.CreateBound(p, corners[(i + 1) % 4])).ToList()) }, XYZ.BasisZ, 0.9));
+        Shape(_layers._floor, 0, 0, 14);
 
         Assert.Equal(Autodesk.Revit.UI.Result.Succeeded, _layers.Run(nameof(cUpdateFrame)));
 
@@ -82,5 +97,22 @@ public class UpdateFrameTests : IDisposable
         _layers.Run(nameof(cUpdateFrameByMaxSpacing));
         Assert.Equal(laid, Members(doc));
         UpdatedUnchanged();
+    }
+
+    [Fact]
+    public void AligningTheNoggingsOfAFloorWithThoseOfAnotherLaysThemInLine()
+    {
+        var doc = _layers._model.Document;
+        var other = _layers.NewFloor((FloorType)doc.GetElement(_layers._floor.GetTypeId()), 20);
+        Shape(other, 20, 1, 10);
+        Run(nameof(cFrameWall), other);
+        Element Nogging(double x) => doc.Elements.OfType<FamilyInstance>().Single(e => Math.Abs(((LocationCurve)e.Location).Curve.GetEndPoint(0).X - x) < 1e-6);
+        Assert.Equal(4.15, ((LocationCurve)Nogging(20.15).Location).Curve.GetEndPoint(0).Y, 6);
+        _layers._model.UiApp.ActiveUIDocument.Selection.AddPick(Nogging(0.15).Id);
+        _layers._model.UiApp.ActiveUIDocument.Selection.AddPick(Nogging(20.15).Id);
+
+        Assert.Equal(Autodesk.Revit.UI.Result.Succeeded, Run(nameof(cAllignNogging)));
+
+        Assert.Contains((20.15, 3.15, 29.85, 3.15), Members(doc));
     }
 }

@@ -47,8 +47,12 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices.Ali
             
             XYZ p1 = _verticalSidingInAllignToFrame.GetLocationCurveCurve().GetEndPoint(0);
             XYZ p2 = _verticalSidingInToAllignFrame.GetLocationCurveCurve().GetEndPoint(0);
+            // the rows lie across the noggings: along left to right for upright ones (sidings), bottom to top for those that lie along the frame
+            var fv = _allignFrame.CommonWallFrameInfo.FrameV;
+            var across = System.Math.Abs(_verticalSidingInToAllignFrame.GetLocationCurveCurve() is Line line ? line.Direction.DotProduct(fv.LeftToRight) : 0) > 0.5
+                ? fv.BottomToTop : fv.LeftToRight;
 
-            double distance = p1.GetDistance(p2,_allignFrame.CommonWallFrameInfo.FrameV.LeftToRight);
+            double distance = p1.GetDistance(p2, across);
             XYZ direction = XYZ.Zero;
             if (array.ArrayDirection != ArrayFromTopBottom.None)
             {
@@ -56,14 +60,14 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices.Ali
                 
                 if (toLeft)
                 {
-                    direction = _allignFrame.CommonWallFrameInfo.FrameV.LeftToRight.Negate();
+                    direction = across.Negate();
                 }
                 else
                 {
                     var toRight = ArrayFromTopBottomUtils.IsFromTop(array.ArrayDirection);
                     if (toRight)
                     {
-                        direction = _allignFrame.CommonWallFrameInfo.FrameV.LeftToRight;
+                        direction = across;
                     }
                 }
                 
