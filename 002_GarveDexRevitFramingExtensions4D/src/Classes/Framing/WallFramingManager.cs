@@ -23,6 +23,7 @@ using GarveDex.Revit.FramingExtensions4D.Classes.Mark;
 using GarveDex.Revit.FramingExtensions4D.Classes.Profile;
 using GarveDex.Revit.FramingExtensions4D.Classes.Split;
 using GarveDex.Revit.FramingExtensions4D.Classes.Framing.Studs.Services;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.AdditionalElement.Horizontal;
 using GarveDex.Revit.FramingExtensions4D.Frame;
 using GarveDex.Revit.FramingExtensions4D.Frame.Layers;
 using GarveDex.Utilities.Extensions;
@@ -171,7 +172,8 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing
         /// settings and types, its stud layout, its nogging rows, its openings, its splits and the moves and deletes
         /// kept on its studs) and the host as it is now; the studs of its other groups (added by hand) stay where they
         /// stand. A member laid again takes over the element of its place; the elements laid before that are laid no
-        /// more are deleted, but for <paramref name="elementsToKeep"/>. The frame is stored on its host. False, with
+        /// more are deleted, but for <paramref name="elementsToKeep"/>. Then its additional horizontals are laid again
+        /// by their settings between their studs, and the beams joined from outside cut the studs they cross again. The frame is stored on its host. False, with
         /// nothing laid, where the frame has no settings or layer to lay by, its host no profile in the layer or the
         /// document lacks a type.
         /// </summary>
@@ -207,6 +209,14 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing
                 {
                     doc.Delete(element.Id);
                 }
+            }
+
+            foreach (var element in Frame.AdditionalHorizontalElements ?? new List<AdditionalHorizontalElement>())
+            {
+                if (element.CreateData != null)
+                    AdditionalElementsService.LayHorizontalAgain(FrameHost, Frame, element);
+                else if (element.CreatedSegment?.ProfileCurve?.GetAllBeams(doc, true).FirstOrDefault() is FamilyInstance beam)
+                    AdditionalElementsService.CutStuds(FrameHost, Frame, beam);
             }
 
             Frame.PersistOn(FrameHost, Frame.LayerInfo.MainLayer);

@@ -5,6 +5,10 @@ using GarveDex.Revit.FloorPlus.Commands;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel.Noggings;
 using GarveDex.Revit.FramingExtensions4D.Classes.Framing.Studs.Services;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.AdditionalElement;
+using GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
+using GarveDex.Revit.FramingExtensions4D.Classes.Framing.Update;
 using Xunit;
 
 namespace GarveDex.Tests.Framing.Engine;
@@ -114,5 +118,44 @@ public class UpdateFrameTests : IDisposable
         Assert.Equal(Autodesk.Revit.UI.Result.Succeeded, Run(nameof(cAllignNogging)));
 
         Assert.Contains((20.15, 3.15, 29.85, 3.15), Members(doc));
+    }
+
+    [Fact]
+    public void AnAdditionalElementWhoseSettingsChangedIsLaidAgainWithTheNumberSpacingAndTypeChosen()
+    {
+        var doc = _layers._model.Document;
+        var host = new FramingHost(_layers._floor);
+        var frame = Assert.Single(TotalFrameUtils.GetTotalFramesFromElement(_layers._floor));
+        var data = new AdditionalElementCreateData { Settings = { Settings = { Array1 = new ArrayNoggings(ArrayFromTopBottom.FromBottom) { Number = 1, Offset = 1 } } } };
+        Assert.True(AdditionalElementsService.AddHorizontalElement(host, frame, _joists[1], _joists[2], data));
+        var blocking = doc.Add(new FamilySymbol { Category = Category.GetCategory(doc, BuiltInCategory.OST_StructuralFraming) });
+
+        // cChageAdditionalElements' settings window (WPF) changes the element's settings; its OK updates the frame
+        var array = frame.AdditionalHorizontalElements.Single().CreateData.Settings.Settings;
+        (array.Array1.Number, array.Array1.Spacing, array.TypeUID) = (2, 1.5, blocking.UniqueId);
+        FramingUpdater.GetUpdaterForFrame(host, frame).UpdateFrame(frame);
+
+        Assert.Equal(new[] { (2.075, 1.15, 3.925, 1.15), (2.075, 2.65, 3.925, 2.65) }, Members(doc).Where(x => x.Item2 < 3 && x.Item2 == x.Item4 && x.Item1 > 1));
+        Assert.Equal(2, doc.Elements.OfType<FamilyInstance>().Count(x => x.GetTypeId() == blocking.Id));
+    }
+
+    [Fact]
+    public void ABeamJoinedFromOutsideStaysOnTheFrameAndCutsTheJoistsItCrossesAgainThroughAnUpdate()
+    {
+        var doc = _layers._model.Document;
+        var beam = _layers._model.Member(new XYZ(1, 3, 0.4), new XYZ(9, 3, 0.4), h: 0.5);
+        _layers._model.Select(beam);
+        _layers._model.UiApp.ActiveUIDocument.Selection.AddPick(_joists[1].Id);
+        var core = new Revit.FloorPlus.Core { UiApp = _layers._model.UiApp, Action = nameof(cAddExternalElementsAssHorAdditional), TransactionName = "" };
+        core.StartProtected();
+        var cut = Members(doc);
+
+        Assert.Equal(Autodesk.Revit.UI.Result.Succeeded, _layers.Run(nameof(cUpdateFrame)));
+
+        Assert.Equal(cut, Members(doc));
+        Assert.Equal(new[] { (4.0, 0.15, 4.0, 2.75), (4, 3.25, 4, 5.85) }, Members(doc).Where(x => x.Item1 == 4 && x.Item3 == 4));
+        var frame = Assert.Single(TotalFrameUtils.GetTotalFramesFromElement(_layers._floor));
+        Assert.Equal(beam.UniqueId, frame.AdditionalHorizontalElements.Single().CreatedSegment.ProfileCurve.FramingBeamsMngr.FramingBeams.Single().UID);
+        Assert.All(frame.GetVerticalSegmentsSortedFromStart(doc).SelectMany(x => x.ProfileCurve.FramingBeamsMngr.FramingBeams), x => Assert.NotNull(x.GetBeam(doc)));
     }
 }

@@ -71,6 +71,30 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing.Studs.Services
         /// </summary>
         public static bool AddHorizontalElement(FramingHost frameHost, TotalFrame frame, FamilyInstance stud1, FamilyInstance stud2, AdditionalElementCreateData data)
         {
+            var element = new AdditionalHorizontalElement { CreateData = data, StudUIDs = new List<string> { stud1.UniqueId, stud2.UniqueId } };
+            if (!LayHorizontal(frameHost, frame, element, stud1, stud2))
+                return false;
+            frame.AdditionalHorizontalElements.Add(element);
+            frame.PersistOn(frameHost, frame.LayerInfo.MainLayer);
+            return true;
+        }
+
+        /// <summary>
+        /// Lays the rows of an additional horizontal that the frame made again, by its settings, between its two studs
+        /// as they stand now, in place of its rows of before; one whose studs are gone is left as it is.
+        /// </summary>
+        public static void LayHorizontalAgain(FramingHost frameHost, TotalFrame frame, AdditionalHorizontalElement element)
+        {
+            var studs = element.StudUIDs?.Select(x => frameHost.Document.GetElement(x)).OfType<FamilyInstance>().ToList();
+            if (element.CreateData == null || studs?.Count != 2)
+                return;
+            element.CreatedSegment?.ProfileCurve?.RemoveAllBeams(frameHost.Document);
+            LayHorizontal(frameHost, frame, element, studs[0], studs[1]);
+        }
+
+        private static bool LayHorizontal(FramingHost frameHost, TotalFrame frame, AdditionalHorizontalElement element, FamilyInstance stud1, FamilyInstance stud2)
+        {
+            var data = element.CreateData;
             var doc = frameHost.Document;
             var right = frameHost.Fv.LeftToRight;
             var up = frameHost.Fv.BottomToTop;
@@ -89,7 +113,8 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing.Studs.Services
             var count = Math.Max(1, array.Number);
             var spacing = array.Spacing > Tolerance ? array.Spacing : (top - bottom) / (count + 1);
             var offset = array.Offset > Tolerance ? array.Offset : spacing;
-            var segment = new ProfileSegment { UID = Guid.NewGuid().ToString(), ProfileCurve = new ProfileCurve() };
+            var segment = new ProfileSegment { UID = element.CreatedSegment?.UID ?? Guid.NewGuid().ToString(), ProfileCurve = new ProfileCurve() };
+            element.CreatedSegment = segment;
             for (var i = 0; i < count && to - from > Tolerance; i++)
             {
                 var height = array.ArrayDirection == ArrayFromTopBottom.FromTop ? top - offset - i * spacing : bottom + offset + i * spacing;
@@ -102,11 +127,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing.Studs.Services
                 AddBeam(segment.ProfileCurve, frameHost, frame, line, symbol);
             }
 
-            if (!segment.ProfileCurve.HasFramingBeams())
-                return false;
-            frame.AdditionalHorizontalElements.Add(new AdditionalHorizontalElement { CreatedSegment = segment, CreateData = data });
-            frame.PersistOn(frameHost, frame.LayerInfo.MainLayer);
-            return true;
+            return segment.ProfileCurve.HasFramingBeams();
         }
 
         /// <summary>
@@ -282,7 +303,16 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing.Studs.Services
             segment.ProfileCurve.FramingBeamsMngr.FramingBeams.Add(new FramingBeam(beam, null));
             frame.AdditionalHorizontalElements.Add(new AdditionalHorizontalElement { CreatedSegment = segment });
             StudInfo.PersistOn(beam, frameHost.UniqueId, frame.LayerInfo?.Number.ToString() ?? string.Empty);
+            CutStuds(frameHost, frame, beam);
+        }
 
+        /// <summary>
+        /// Each stud of the frame that the beam crosses (within their widths across the frame) is split into a stud
+        /// below its bottom face and one above its top face.
+        /// </summary>
+        public static void CutStuds(FramingHost frameHost, TotalFrame frame, FamilyInstance beam)
+        {
+            var line = beam.GetLocationCurveLine();
             var doc = frameHost.Document;
             var right = frameHost.Fv.LeftToRight;
             var up = frameHost.Fv.BottomToTop;
