@@ -25,13 +25,15 @@ public class SplitCommandTests : IDisposable
 
     private Selection Selection => _layers._model.UiApp.ActiveUIDocument.Selection;
 
-    private static void Timber(FrameConfigurationInfo config)
+    private static void Timber(FrameConfigurationInfo config) => Timber(config, true);
+
+    private static void Timber(FrameConfigurationInfo config, bool splitNoggingAtStud)
     {
         UpdateFrameTests.NoggingRow(config);
         var tools = config.DefaultWallFrame.ToolsSettings;
         tools.MaximumLegthOfTimber = 4;
         tools.MaximumNoggingCutLength = 4.5;
-        tools.SplitNoggingAtStud = true;
+        tools.SplitNoggingAtStud = splitNoggingAtStud;
         tools.SplitStudGap = 0.1;
     }
 
@@ -46,8 +48,12 @@ public class SplitCommandTests : IDisposable
     private FamilyInstance At(double x, double y) => Doc.Elements.OfType<FamilyInstance>()
         .Single(e => ((LocationCurve)e.Location).Curve.GetEndPoint(0) is var p && Math.Abs(p.X - x) < 1e-3 && Math.Abs(p.Y - y) < 1e-3);
 
-    /// <summary>The members along the floor at y (from x to x, flat) or, not <paramref name="along"/>, across it at x (from y to y).</summary>
-    private double[] Members(bool along, double at) => UpdateFrameTests.Members(Doc)
+    /// <summary>
+    /// The members along the floor at y (from x to x, flat) or, not <paramref name="along"/>, across it at x (from y to
+    /// y); of the floor from x 20 on where <paramref name="other"/> (x then counted from 20).
+    /// </summary>
+    private double[] Members(bool along, double at, bool other = false) => UpdateFrameTests.Members(Doc)
+        .Where(m => (m.Item1 >= 20) == other).Select(m => other ? (Math.Round(m.Item1 - 20, 3), m.Item2, Math.Round(m.Item3 - 20, 3), m.Item4) : m)
         .Where(m => along ? m.Item2 == at && m.Item4 == at : m.Item1 == at && m.Item3 == at)
         .SelectMany(m => along ? new[] { m.Item1, m.Item3 } : new[] { m.Item2, m.Item4 }).ToArray();
 
@@ -71,17 +77,22 @@ public class SplitCommandTests : IDisposable
     [InlineData(nameof(cAutoSplitTopBottomPlates), true, 5.925, new[] { 0, 2, 2, 6, 6, 10.0 })]
     [InlineData(nameof(cAutoSplitAllFramesTopBottomPlates), true, 0.075, new[] { 0, 4, 4, 8, 8, 10.0 })]
     [InlineData(nameof(cAutoSplitNoggings), true, 3.15, new[] { 0.15, 4, 4, 8, 8, 9.85 })]
-    [InlineData(nameof(cAutoSplitAllFramesNoggings), true, 3.15, new[] { 0.15, 4, 4, 8, 8, 9.85 })]
+    [InlineData(nameof(cAutoSplitAllFramesNoggings), true, 3.15, new[] { 0.15, 4.65, 4.65, 9.15, 9.15, 9.85 }, false)]
     [InlineData(nameof(cAutoSplitStud), false, 6, new[] { 0.15, 4.1, 4.2, 5.85 })]
     [InlineData(nameof(cAutoSplitAllFramesStuds), false, 2, new[] { 0.15, 4.1, 4.2, 5.85 })]
-    public void AutoSplittingLaysTheMembersLongerThanTheTimberInPieces(string action, bool along, double at, double[] pieces)
+    public void AutoSplittingLaysTheMembersLongerThanTheTimberInPiecesOnThePickedFrameOrOnAll(string action, bool along, double at, double[] pieces,
+        bool splitNoggingAtStud = true)
     {
-        _layers.FrameJoists(Timber);
+        var other = _layers.NewFloor((FloorType)Doc.GetElement(_layers._floor.GetTypeId()), 20);
+        _layers.FrameJoists(c => Timber(c, splitNoggingAtStud), other);
+        var whole = Members(along, at, true);
+        _layers.FrameJoists(c => Timber(c, splitNoggingAtStud));
         Selection.AddPick(At(2, 0.15).Id);
 
         Assert.Equal(Result.Succeeded, Run(action));
 
         Assert.Equal(pieces, Members(along, at));
+        Assert.Equal(action.Contains("AllFrames") ? pieces : whole, Members(along, at, true));
     }
 
     [Fact]
