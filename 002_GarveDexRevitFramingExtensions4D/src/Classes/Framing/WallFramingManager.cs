@@ -24,6 +24,7 @@ using GarveDex.Revit.FramingExtensions4D.Classes.Profile;
 using GarveDex.Revit.FramingExtensions4D.Classes.Split;
 using GarveDex.Revit.FramingExtensions4D.Classes.Framing.Studs.Services;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.AdditionalElement.Horizontal;
+using GarveDex.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.Model;
 using GarveDex.Revit.FramingExtensions4D.Frame;
 using GarveDex.Revit.FramingExtensions4D.Frame.Layers;
 using GarveDex.Utilities.Extensions;
@@ -325,11 +326,15 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing
                 }
 
                 opening.OpeningInfo.Width = o.Right - o.Left;
-                opening.HeaderFrame = Across(o.Left, o.Right, start + up.Multiply(o.Top + depth / 2), plateSymbol, level, laid?.HeaderFrame);
-                opening.TopCrippleStudsManager = Cripples(cripples, start + up.Multiply(o.Top + depth), studBottomHeight + studHeight - o.Top - depth, studSymbol, level, laid?.TopCrippleStudsManager);
+                var settings = opening.OpeningSettings;
+                opening.HeaderFrame = Across(o.Left, o.Right, start + up.Multiply(o.Top + depth / 2), Override(settings?.Header) ?? plateSymbol, level, laid?.HeaderFrame);
+                opening.TopCrippleStudsManager = Cripples(cripples, start + up.Multiply(o.Top + depth), studBottomHeight + studHeight - o.Top - depth,
+                    Override(settings?.TopCripple) ?? studSymbol, level, laid?.TopCrippleStudsManager);
                 var sill = o.Bottom - depth > studBottomHeight;
-                opening.SillFrame = sill ? Across(o.Left, o.Right, start + up.Multiply(o.Bottom - depth / 2), plateSymbol, level, laid?.SillFrame) : null;
-                opening.BottomCrippleStudsManager = sill ? Cripples(cripples, studBottom, o.Bottom - depth - studBottomHeight, studSymbol, level, laid?.BottomCrippleStudsManager) : null;
+                opening.SillFrame = sill ? Across(o.Left, o.Right, start + up.Multiply(o.Bottom - depth / 2), Override(settings?.Sill) ?? plateSymbol, level, laid?.SillFrame) : null;
+                opening.BottomCrippleStudsManager = sill
+                    ? Cripples(cripples, studBottom, o.Bottom - depth - studBottomHeight, Override(settings?.BottomCripple) ?? studSymbol, level, laid?.BottomCrippleStudsManager)
+                    : null;
                 return opening;
             }).ToList();
             Frame.NoggingManagers = new NoggingManagers
@@ -449,6 +454,10 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing
                     Along(x.Box, profile.Up, false), Along(x.Box, profile.Up, true)))
                 .Where(x => x.Item3 > 0 && x.Item2 < length).ToList();
         }
+
+        /// <summary>The type that a connection of an opening's settings gives its members (its override type); null where it names none the document holds.</summary>
+        private FamilySymbol Override(CustomConnectionBase connection) =>
+            string.IsNullOrEmpty(connection?.OverrideTypeUID) ? null : FrameHost.Document.GetElement(connection.OverrideTypeUID) as FamilySymbol;
 
         /// <summary>A header or sill: a beam of the type across the opening from left to right, its line through <paramref name="at"/>'s height.</summary>
         private HeaderFrame Across(double left, double right, XYZ at, FamilySymbol symbol, Level level, HeaderFrame laid)

@@ -366,15 +366,20 @@ public class FrameLayersTests : IDisposable
     }
 
     [Fact]
-    public void ChangingAFrameToDefaultGivesItTheSettingsItsLayerIsLinkedToNow()
+    public void ChangingAFrameToDefaultLaysItAgainWithTheSpacingAndTypeItsLayerIsLinkedToNow()
     {
         Run(nameof(cFrameWall));
-        Configuration("Floor", ConfigurationType.Wood, _joist.UniqueId, c => c.DefaultVerticalStudsInfo.Spacing = 3);
+        var joist = _model.Document.Add(new FamilySymbol { Category = Category.GetCategory(_model.Document, BuiltInCategory.OST_StructuralFraming) });
+        Configuration("Floor", ConfigurationType.Wood, joist.UniqueId, c => c.DefaultVerticalStudsInfo.Spacing = 3);
         CacheManager.Remove<WallPlusConfigRepository>();
 
         Assert.Equal(Result.Succeeded, Run(nameof(cChangeToDefaultWallFraming)));
 
-        Assert.Equal(3, Assert.Single(TotalFrameUtils.GetTotalFramesFromElement(_floor)).CommonWallFrameInfo.Spacing);
+        var frame = Assert.Single(TotalFrameUtils.GetTotalFramesFromElement(_floor));
+        Assert.Equal(3, frame.CommonWallFrameInfo.Spacing);
+        Assert.Equal(new[] { 3.0, 6, 9 }, Xs(frame.VerticalSegmentGroups.Single().Segments));
+        Assert.Equal(7, _model.Document.Elements.OfType<FamilyInstance>().Count());
+        Assert.All(_model.Document.Elements.OfType<FamilyInstance>(), x => Assert.Equal(joist.Id, x.GetTypeId()));
     }
 
     private static void AlignCripples(FrameConfigurationInfo config) => config.DefaultWallFrame.ToolsSettings.AutoAllignCripplesWithStuds = true;

@@ -12,7 +12,9 @@ using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Confi
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.OpeningModel.Configurations;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Opening;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Opening.OpeningModel;
 using GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
+using GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices.ApplyConfig;
 using GarveDex.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.Model;
 using GarveDex.Revit.FramingExtensions4D.Classes.Validation.FrameHost.View;
 using GarveDex.Revit.FramingExtensions4D.Classes.XmlConfigurations;
@@ -79,20 +81,6 @@ public class FrameModifyCommandTests : IDisposable
         Assert.Equal(8, Assert.Single(TotalFrameUtils.GetTotalFramesFromElement(picked)).GetAllFrameBeams(Doc).Count);
         Assert.Empty(TotalFrameUtils.GetTotalFramesFromElement(notPicked));
         Assert.Empty(TotalFrameUtils.GetTotalFramesFromElement(shorter));
-    }
-
-    [Fact]
-    public void ChangingAnOpeningToDefaultKeepsItsFrameStoredWithTheOpening()
-    {
-        FamilyInstance window = null;
-        _layers.FrameWall(null, wall => window = _layers.Insert(wall, BuiltInCategory.OST_Windows, 3));
-        Selection.AddPick(window.Id);
-
-        Assert.Equal(Result.Succeeded, Run(nameof(cChangeToDefaultOpening)));
-
-        var frame = Assert.Single(TotalFrameUtils.GetTotalFramesFromElement((HostObject)window.Host));
-        Assert.NotNull(FrameOpeningUtils.FindOpening(frame, window.UniqueId));
-        Assert.Empty(Selection.GetElementIds());
     }
 
     [Fact]
@@ -233,5 +221,42 @@ public class FrameModifyCommandTests : IDisposable
         Assert.Equal(Result.Cancelled, Run(action));
 
         Assert.Equal(beams, TotalFrameUtils.GetTotalFramesFromElement(_layers._floor).Single().GetAllFrameBeams(Doc).Select(x => x.Id));
+    }
+
+    private FamilySymbol NewType() => Doc.Add(new FamilySymbol { Category = Category.GetCategory(Doc, BuiltInCategory.OST_StructuralFraming) });
+
+    [Fact]
+    public void ChangingAnOpeningToDefaultLaysItsHeaderAndSillAgainByTheSettingsItTakes()
+    {
+        var (_, opening) = FramedWindowPicked();
+        var (header, sill) = (NewType(), NewType());
+        var wide = new FrameInfoOpeningConfig { OpeningType = WallOpeningType.Window, Header = { OverrideTypeUID = header.UniqueId }, Sill = { OverrideTypeUID = sill.UniqueId } };
+        wide.Persist(new FrameConfigurationData("g", "Floor", ConfigurationType.Wood, BearingType.NonBearing, WallOpeningType.Window), "Wide window");
+        var ranges = new OpeningConfigurationRanges();
+        ranges.NonBearingWalls.Ranges.Add(new CobnfigurationFromToItem(1, 4) { ConfigurationGUID = new(wide.GUID, "Wide window") });
+        ranges.Persist(WallOpeningType.Window);
+        var (headerBeam, sillBeam) = (opening.HeaderFrame.ProfileCurve.FramingBeamsMngr.FramingBeams.Single().GetBeam(Doc), opening.SillFrame.ProfileCurve.FramingBeamsMngr.FramingBeams.Single().GetBeam(Doc));
+        var count = Doc.Elements.OfType<FamilyInstance>().Count();
+
+        Assert.Equal(Result.Succeeded, Run(nameof(cChangeToDefaultOpening)));
+
+        Assert.Equal((header.Id, sill.Id), (headerBeam.GetTypeId(), sillBeam.GetTypeId()));
+        Assert.Equal(count, Doc.Elements.OfType<FamilyInstance>().Count());
+    }
+
+    [Fact]
+    public void TheOpeningWindowsOkGivesEveryPickedOpeningItsSettingsAndLaysItsHeaderAgain()
+    {
+        _layers.Window(_layers._floor, 6);
+        var (frame, first) = FramedWindowPicked();
+        var header = NewType();
+
+        // the opening window (WPF) shows the first opening's settings; its OK gives them, changed, to each opening picked
+        first.OpeningSettings.Header.OverrideTypeUID = header.UniqueId;
+        foreach (var opening in frame.FrameOpenings.ToList())
+            new OpeningSettingApplyer(Doc, frame).Apply(opening, first.OpeningSettings);
+
+        Assert.Equal(2, Doc.Elements.OfType<FamilyInstance>().Count(x => x.GetTypeId() == header.Id));
+        Assert.All(Assert.Single(TotalFrameUtils.GetTotalFramesFromElement(_layers._floor)).FrameOpenings, x => Assert.Equal(header.UniqueId, x.OpeningSettings.Header.OverrideTypeUID));
     }
 }

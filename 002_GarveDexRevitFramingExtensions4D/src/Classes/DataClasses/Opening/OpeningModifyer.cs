@@ -56,6 +56,9 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Opening
                 SelectionUtils.ClearSelection(_uiDoc);
                 if (wallAndFrames == null)
                     break;
+                // openings of one frame are changed on one model of it, so that each update keeps the others' changes
+                wallAndFrames = picked.Select(x => x.Host).FirstOrDefault(x => x.FrameHost.UniqueId == wallAndFrames.FrameHost.UniqueId
+                                                                             && x.Frames[0].LayerInfo?.Number == wallAndFrames.Frames.FirstOrDefault()?.LayerInfo?.Number) ?? wallAndFrames;
                 var opening = FrameOpeningUtils.FindOpening(wallAndFrames.Frames.FirstOrDefault(), openingUid);
                 if (opening?.OpeningSettings is FrameInfoOpeningConfig && picked.All(x => x.Opening.OpeningInfo?.OpeningUID != openingUid))
                     picked.Add((wallAndFrames, opening));
@@ -75,10 +78,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Opening
             {
                 window.WPF.PersistOpeningFromModifyOpeningConfigs(doc);
                 foreach (var (host, opening) in picked)
-                {
                     new OpeningSettingApplyer(doc, host.Frames[0]).Apply(opening, openingConfig);
-                    FramingUpdater.GetUpdaterForFrame(host.FrameHost, host.Frames[0]).UpdateFrame(host.Frames[0]);
-                }
             }).Show();
             return Result.Succeeded;
         }

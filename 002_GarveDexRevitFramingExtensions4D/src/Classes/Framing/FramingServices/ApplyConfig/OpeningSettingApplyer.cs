@@ -22,8 +22,17 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices.App
             
         }
         
+        /// <summary>
+        /// The opening takes the opening configuration (a copy of its settings, under its name) and the frame is
+        /// updated, its header, sill and cripples laid again by those settings.
+        /// </summary>
         public void Apply(FrameOpening fOpening, FrameInfoOpeningConfig openingConfig)
         {
+            if (fOpening == null || openingConfig == null)
+                return;
+            FrameOpeningSettingsApplier.ApplyDefault(fOpening, openingConfig, _doc, _frame);
+            var host = _frame.FramingHost ?? new FramingHost(_doc.GetElement(_frame.CommonWallFrameInfo?.FrameHostUniqueId ?? ""));
+            FramingUpdater.GetUpdaterForFrame(host, _frame).UpdateFrame(_frame);
         }
     }
 }
