@@ -56,12 +56,15 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Split
 
         /// <summary>
         /// The frame's plates get the splits that <see cref="MinimalLengthOfLastPlateSplitter"/> computes by the
-        /// maximum timber length, in place of the automatic plate splits it had.
+        /// maximum timber length, in place of the automatic plate splits it had (the plates laid whole of those first,
+        /// so that they are measured whole).
         /// </summary>
         public static bool SplitPlates(FramingHost frameHost, TotalFrame frame)
         {
-            var splits = new MinimalLengthOfLastPlateSplitter(WallFramingManager.GetFrameManager(frameHost, frame)).CalculateAutoSplitsOfPlates();
             var removed = frame.SplitsOfFrame.Splits.RemoveAll(x => x.GetSettingBool(SettingsConstants.SplitReasonIsAutoPlateSplitWithFreeDistance));
+            if (removed > 0)
+                WallFramingManager.GetFrameManager(frameHost, frame).LayAgain(null);
+            var splits = new MinimalLengthOfLastPlateSplitter(WallFramingManager.GetFrameManager(frameHost, frame)).CalculateAutoSplitsOfPlates();
             frame.SplitsOfFrame.Splits.AddRange(splits);
             return removed > 0 || splits.Count > 0;
         }

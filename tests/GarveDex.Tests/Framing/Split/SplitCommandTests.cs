@@ -80,7 +80,7 @@ public class SplitCommandTests : IDisposable
     [InlineData(nameof(cAutoSplitAllFramesNoggings), true, 3.15, new[] { 0.15, 4.65, 4.65, 9.15, 9.15, 9.85 }, false)]
     [InlineData(nameof(cAutoSplitStud), false, 6, new[] { 0.15, 4.1, 4.2, 5.85 })]
     [InlineData(nameof(cAutoSplitAllFramesStuds), false, 2, new[] { 0.15, 4.1, 4.2, 5.85 })]
-    public void AutoSplittingLaysTheMembersLongerThanTheTimberInPiecesOnThePickedFrameOrOnAll(string action, bool along, double at, double[] pieces,
+    public void AutoSplittingTwiceLaysTheMembersLongerThanTheTimberInTheSamePiecesOnThePickedFrameOrOnAll(string action, bool along, double at, double[] pieces,
         bool splitNoggingAtStud = true)
     {
         var other = _layers.NewFloor((FloorType)Doc.GetElement(_layers._floor.GetTypeId()), 20);
@@ -89,6 +89,8 @@ public class SplitCommandTests : IDisposable
         _layers.FrameJoists(c => Timber(c, splitNoggingAtStud));
         Selection.AddPick(At(2, 0.15).Id);
 
+        Assert.Equal(Result.Succeeded, Run(action));
+        Selection.AddPick(At(2, 0.15).Id);
         Assert.Equal(Result.Succeeded, Run(action));
 
         Assert.Equal(pieces, Members(along, at));
