@@ -408,7 +408,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing
         /// <summary>
         /// The row of plates that the settings' block places (one plate where it places none), stacked from the line
         /// from <paramref name="start"/> along the layer, <paramref name="length"/> long, towards <paramref name="inward"/>;
-        /// each plate laid split at the frame's splits of its row (top or bottom) and number.
+        /// each plate laid split at the frame's splits of its row (top or bottom) and number (at all of the row's without one).
         /// </summary>
         private (Line Line, List<FramingBeam> Plates, double Height) CreatePlates(PlateSettings settings, CommonTypeInfoBase plateType,
             FamilySymbol symbol, Level level, XYZ start, XYZ inward, double length, ProfileSegment laid, bool top)
@@ -428,7 +428,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing
                 var p = start + inward.Multiply((i + 0.5) * height / count);
                 var cuts = (Frame.SplitsOfFrame?.Splits ?? new List<SegmentSplitInfo>())
                     .Where(x => x.GetSettingBool(top ? SettingsConstants.SplitTop : SettingsConstants.SplitBottom)
-                                && (x.SplitPlateType == SplitPlateTypes.All || x.GetSettingInt(SettingsConstants.PlateNumber) == plates.Count))
+                                && (!x.GetSetting(SettingsConstants.PlateNumber, out int number) || number == plates.Count))
                     .Select(Cut);
                 plates.Add(Place(Line.CreateBound(p, p + along), symbol, level, laid?.ProfileCurve?.FramingBeamsMngr.FramingBeams.ElementAtOrDefault(i), cuts));
             }
