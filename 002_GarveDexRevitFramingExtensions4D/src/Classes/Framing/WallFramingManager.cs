@@ -174,9 +174,9 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing
         /// kept on its studs) and the host as it is now; the studs of its other groups (added by hand) stay where they
         /// stand. A member laid again takes over the element of its place; the elements laid before that are laid no
         /// more are deleted, but for <paramref name="elementsToKeep"/>. Then its additional horizontals are laid again
-        /// by their settings between their studs, and the beams joined from outside cut the studs they cross again. The frame is stored on its host. False, with
-        /// nothing laid, where the frame has no settings or layer to lay by, its host no profile in the layer or the
-        /// document lacks a type.
+        /// by their settings between their studs, and the beams joined from outside cut the studs they cross again.
+        /// The frame is stored on its host. False, with nothing laid, where the frame has no settings or layer to lay
+        /// by, its host no profile in the layer or the document lacks a type.
         /// </summary>
         public bool LayAgain(ICollection<ElementId> elementsToKeep)
         {
