@@ -98,15 +98,18 @@ public class SplitCommandTests : IDisposable
     }
 
     [Fact]
-    public void SplittingANoggingAtAPickedJoistLaysItInTwoPiecesThere()
+    public void SplittingANoggingAtAPickedJoistLaysItInTwoPiecesThereAndDeletingItsSplitsLaysItWholeAgain()
     {
         _layers.FrameJoists(UpdateFrameTests.NoggingRow);
         Selection.AddPick(new XYZ(6, 2, 0.4), At(6, 0.15).Id);
         Selection.AddPick(new XYZ(3, 3.15, 0.4), At(0.15, 3.15).Id);
 
         Assert.Equal(Result.Succeeded, Run(nameof(cSplitNogging)));
-
         Assert.Equal(new[] { 0.15, 6, 6, 9.85 }, Members(true, 3.15));
+
+        Selection.SetElementIds([At(6, 3.15).Id]);
+        Assert.Equal(Result.Succeeded, Run(nameof(cDeleteTopBottomPlateSplits)));
+        Assert.Equal(new[] { 0.15, 9.85 }, Members(true, 3.15));
     }
 
     [Fact]
