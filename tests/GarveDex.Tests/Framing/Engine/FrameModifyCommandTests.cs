@@ -21,7 +21,9 @@ using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.FaceBasedObjects;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Opening;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Profile;
 using GarveDex.Revit.FramingExtensions4D.Classes.Framing.Studs.Services;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Opening.OpeningModel;
 using GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
+using GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices.ApplyConfig;
 using GarveDex.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.Model;
 using GarveDex.Revit.FramingExtensions4D.Classes.Services.Search;
 using GarveDex.Revit.FramingExtensions4D.Classes.Validation.FrameHost.View;
@@ -181,20 +183,6 @@ public class FrameModifyCommandTests : IDisposable
         Assert.All(frame.VerticalSegmentGroups.Single().Segments.Select(x => x.GetAllBeams(Doc).Single()).Append(EndJoist(frame, 1)), x => Assert.Equal("0;1737", Positions(x)));
         Assert.All(rims, x => Assert.Equal("23;610;1219;1829;2438;3025", Positions(x)));
         Assert.Null(Positions(EndJoist(frame, 0)));
-    }
-
-    [Fact]
-    public void ChangingAnOpeningToDefaultKeepsItsFrameStoredWithTheOpening()
-    {
-        FamilyInstance window = null;
-        _layers.FrameWall(null, wall => window = _layers.Insert(wall, BuiltInCategory.OST_Windows, 3));
-        Selection.AddPick(window.Id);
-
-        Assert.Equal(Result.Succeeded, Run(nameof(cChangeToDefaultOpening)));
-
-        var frame = Assert.Single(TotalFrameUtils.GetTotalFramesFromElement((HostObject)window.Host));
-        Assert.NotNull(FrameOpeningUtils.FindOpening(frame, window.UniqueId));
-        Assert.Empty(Selection.GetElementIds());
     }
 
     [Fact]
@@ -391,5 +379,42 @@ public class FrameModifyCommandTests : IDisposable
         Assert.Equal(Result.Cancelled, Run(action));
 
         Assert.Equal(beams, TotalFrameUtils.GetTotalFramesFromElement(_layers._floor).Single().GetAllFrameBeams(Doc).Select(x => x.Id));
+    }
+
+    private FamilySymbol NewType() => Doc.Add(new FamilySymbol { Category = Category.GetCategory(Doc, BuiltInCategory.OST_StructuralFraming) });
+
+    [Fact]
+    public void ChangingAnOpeningToDefaultLaysItsHeaderAndSillAgainByTheSettingsItTakes()
+    {
+        var (_, opening) = FramedWindowPicked();
+        var (header, sill) = (NewType(), NewType());
+        var wide = new FrameInfoOpeningConfig { OpeningType = WallOpeningType.Window, Header = { OverrideTypeUID = header.UniqueId }, Sill = { OverrideTypeUID = sill.UniqueId } };
+        wide.Persist(new FrameConfigurationData("g", "Floor", ConfigurationType.Wood, BearingType.NonBearing, WallOpeningType.Window), "Wide window");
+        var ranges = new OpeningConfigurationRanges();
+        ranges.NonBearingWalls.Ranges.Add(new CobnfigurationFromToItem(1, 4) { ConfigurationGUID = new(wide.GUID, "Wide window") });
+        ranges.Persist(WallOpeningType.Window);
+        var (headerBeam, sillBeam) = (opening.HeaderFrame.ProfileCurve.FramingBeamsMngr.FramingBeams.Single().GetBeam(Doc), opening.SillFrame.ProfileCurve.FramingBeamsMngr.FramingBeams.Single().GetBeam(Doc));
+        var count = Doc.Elements.OfType<FamilyInstance>().Count();
+
+        Assert.Equal(Result.Succeeded, Run(nameof(cChangeToDefaultOpening)));
+
+        Assert.Equal((header.Id, sill.Id), (headerBeam.GetTypeId(), sillBeam.GetTypeId()));
+        Assert.Equal(count, Doc.Elements.OfType<FamilyInstance>().Count());
+    }
+
+    [Fact]
+    public void TheOpeningWindowsOkGivesEveryPickedOpeningItsSettingsAndLaysItsHeaderAgain()
+    {
+        _layers.Window(_layers._floor, 6);
+        var (frame, first) = FramedWindowPicked();
+        var header = NewType();
+
+        // the opening window (WPF) shows the first opening's settings; its OK gives them, changed, to each opening picked
+        first.OpeningSettings.Header.OverrideTypeUID = header.UniqueId;
+        foreach (var opening in frame.FrameOpenings.ToList())
+            new OpeningSettingApplyer(Doc, frame).Apply(opening, first.OpeningSettings);
+
+        Assert.Equal(2, Doc.Elements.OfType<FamilyInstance>().Count(x => x.GetTypeId() == header.Id));
+        Assert.All(Assert.Single(TotalFrameUtils.GetTotalFramesFromElement(_layers._floor)).FrameOpenings, x => Assert.Equal(header.UniqueId, x.OpeningSettings.Header.OverrideTypeUID));
     }
 }

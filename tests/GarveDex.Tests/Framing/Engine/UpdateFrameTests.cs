@@ -1,33 +1,161 @@
+using System;
 using System.Linq;
 using Autodesk.Revit.DB;
-using Autodesk.Revit.UI;
-using GarveDex.Revit.FloorPlus;
 using GarveDex.Revit.FloorPlus.Commands;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel.Noggings;
+using GarveDex.Revit.FramingExtensions4D.Classes.Framing.Studs.Services;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses;
-using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Profile;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.AdditionalElement;
 using GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
-using GarveDex.Revit.FramingExtensions4D.Frame.Layers;
-using GarveDex.Tests.SortAndCope;
+using GarveDex.Revit.FramingExtensions4D.Classes.Framing.Update;
 using Xunit;
 
 namespace GarveDex.Tests.Framing.Engine;
 
-public class UpdateFrameTests
+/// <summary>
+/// The frame's update on the floor of <see cref="FrameLayersTests"/> framed with a row of noggings (<see cref="NoggingRow"/>).
+/// </summary>
+public class UpdateFrameTests : IDisposable
 {
-    [Fact]
-    public void TheUpdateFrameCommandStoresTheSelectedHostsFrameAnew()
+    private readonly FrameLayersTests _layers = new();
+
+    private readonly FamilyInstance[] _joists;
+
+    public UpdateFrameTests() => _joists = _layers.FrameJoists(NoggingRow);
+
+    /// <summary>
+    /// A row of noggings 3 over the joists' bottom: the floor framed so has plates along it at y 0.075 and 5.925, joists
+    /// across it at x 0.075, 2, 4, 6, 8 and 9.925 from y 0.15 to 5.85, and a nogging at y 3.15 from x 0.15 to 9.85.
+    /// </summary>
+    internal static void NoggingRow(FrameConfigurationInfo config) => config.NoggingsConfiguration.Noggings.Add(
+        new NoggingInfo { InsertNoggings = true, Array1 = new ArrayNoggings(ArrayFromTopBottom.FromBottom) { Number = 1, Offset = 3, Spacing = 2 } });
+
+    public void Dispose() => _layers.Dispose();
+
+    /// <summary>The members in the document: where each starts and ends (x, y), those along the floor (plates, noggings) first.</summary>
+    internal static (double, double, double, double)[] Members(Document doc) => doc.Elements.OfType<FamilyInstance>()
+        .Select(x => ((LocationCurve)x.Location).Curve).Select(x => (x.GetEndPoint(0), x.GetEndPoint(1)))
+        .Select(x => (Math.Round(x.Item1.X, 3), Math.Round(x.Item1.Y, 3), Math.Round(x.Item2.X, 3), Math.Round(x.Item2.Y, 3)))
+        .OrderBy(x => x.Item2 == x.Item4 ? 0 : 1).ThenBy(x => x.Item2).ThenBy(x => x.Item1).ToArray();
+
+    /// <summary>The floor's shape becomes the rectangle from x, y, <paramref name="length"/> along X and 6 along Y.</summary>
+    private static void Shape(Floor floor, double x, double y, double length)
     {
-        var model = new CopingModel();
-        var wall = model.Document.Add(new Wall { Location = new LocationCurve(Line.CreateBound(XYZ.Zero, new XYZ(10, 0, 0))) });
-        new TotalFrame { TopCover = { Segments = [new TopProfileSegment { UID = "cover" }] } }
-            .PersistOn(new FramingHost(wall), new HostObjectLayerForConfig { LayerIndex = 1, Width = 0.5, FramingLayerType = FrameLayerType.Frame });
-        model.UiApp.ActiveUIDocument.Selection.AddPick(wall.Id);
+        var corners = new[] { new XYZ(x, y, 0), new XYZ(x + length, y, 0), new XYZ(x + length, y + 6, 0), new XYZ(x, y + 6, 0) };
+        floor.Geometry.Clear();
+        floor.Geometry.Add(GeometryCreationUtilities.CreateExtrusionGeometry(
+            new[] { CurveLoop.Create(corners.Select((p, i) => (Curve)Line.CreateBound(p, corners[(i + 1) % 4])).ToList()) }, XYZ.BasisZ, 0.9));
+    }
 
-        var core = new Core { UiApp = model.UiApp, Action = nameof(cUpdateFrame), TransactionName = nameof(cUpdateFrame) };
+    /// <summary>Runs the action on the elements selected (none, where none given) and those picked next.</summary>
+    private Autodesk.Revit.UI.Result Run(string action, params Element[] selected)
+    {
+        _layers._model.Select(selected);
+        var core = new Revit.FloorPlus.Core { UiApp = _layers._model.UiApp, Action = action, TransactionName = action };
         core.StartProtected();
+        return core.Result;
+    }
 
-        Assert.Equal(Result.Succeeded, core.Result);
-        Assert.Contains(wall.Id, model.Document.ModifiedElementIds);
-        Assert.Equal("cover", Assert.Single(Assert.Single(TotalFrameUtils.GetTotalFramesFromElement(wall)).GetTopCoverPlateSegments()).UID);
+    [Fact]
+    public void UpdatingTheFrameOfAFloorMadeLongerLaysItsPlatesJoistsAndNoggingsToTheNewEdgeAtItsSpacing()
+    {
+        Shape(_layers._floor, 0, 0, 14);
+
+        Assert.Equal(Autodesk.Revit.UI.Result.Succeeded, _layers.Run(nameof(cUpdateFrame)));
+
+        var members = Members(_layers._model.Document);
+        Assert.Equal(new[] { (0.0, 0.075, 14.0, 0.075), (0.15, 3.15, 13.85, 3.15), (0, 5.925, 14, 5.925) }, members.Take(3));
+        Assert.Equal(new[] { 0.075, 2, 4, 6, 8, 10, 12, 13.925 }, members.Skip(3).Select(x => x.Item1));
+    }
+
+    [Fact]
+    public void JoistsMovedDeletedRestoredOrAddedByMaxSpacingStayAsTheyAreThroughALaterUpdate()
+    {
+        var doc = _layers._model.Document;
+        var laid = Members(doc);
+        void Picks(params Element[] elements) => elements.ToList().ForEach(x => _layers._model.UiApp.ActiveUIDocument.Selection.AddPick(x.Id));
+        void UpdatedUnchanged()
+        {
+            var before = Members(doc);
+            Assert.Equal(Autodesk.Revit.UI.Result.Succeeded, _layers.Run(nameof(cUpdateFrame)));
+            Assert.Equal(before, Members(doc));
+        }
+
+        Picks(_joists[3]);
+        _layers.Run(nameof(cDeleteElements));
+        Picks(_joists[1]);
+        using (SortAndCope.CopingModel.Answer(true, (MoveStudService.DistanceKey, "152.4")))
+            _layers.Run(nameof(Revit.FloorPlus.Commands.Studs.cMoveStuds));
+        Assert.Equal(new[] { 0.075, 2.5, 4, 8, 9.925 }, Members(doc).Skip(3).Select(x => x.Item1));
+        UpdatedUnchanged();
+
+        Picks(_joists[1]);
+        _layers.Run(nameof(Revit.FloorPlus.Commands.Studs.cRestoreMovedStuds));
+        _layers.Run(nameof(cRestoreDeletedElements));
+        Assert.Equal(laid, Members(doc));
+        UpdatedUnchanged();
+
+        Picks(_joists[3]);
+        _layers.Run(nameof(cDeleteElements));
+        _layers.Run(nameof(cUpdateFrameByMaxSpacing));
+        Assert.Equal(laid, Members(doc));
+        UpdatedUnchanged();
+    }
+
+    [Fact]
+    public void AligningTheNoggingsOfAFloorWithThoseOfAnotherLaysThemInLine()
+    {
+        var doc = _layers._model.Document;
+        var other = _layers.NewFloor((FloorType)doc.GetElement(_layers._floor.GetTypeId()), 20);
+        Shape(other, 20, 1, 10);
+        Run(nameof(cFrameWall), other);
+        Element Nogging(double x) => doc.Elements.OfType<FamilyInstance>().Single(e => Math.Abs(((LocationCurve)e.Location).Curve.GetEndPoint(0).X - x) < 1e-6);
+        Assert.Equal(4.15, ((LocationCurve)Nogging(20.15).Location).Curve.GetEndPoint(0).Y, 6);
+        _layers._model.UiApp.ActiveUIDocument.Selection.AddPick(Nogging(0.15).Id);
+        _layers._model.UiApp.ActiveUIDocument.Selection.AddPick(Nogging(20.15).Id);
+
+        Assert.Equal(Autodesk.Revit.UI.Result.Succeeded, Run(nameof(cAllignNogging)));
+
+        Assert.Contains((20.15, 3.15, 29.85, 3.15), Members(doc));
+    }
+
+    [Fact]
+    public void AnAdditionalElementWhoseSettingsChangedIsLaidAgainWithTheNumberSpacingAndTypeChosen()
+    {
+        var doc = _layers._model.Document;
+        var host = new FramingHost(_layers._floor);
+        var frame = Assert.Single(TotalFrameUtils.GetTotalFramesFromElement(_layers._floor));
+        var data = new AdditionalElementCreateData { Settings = { Settings = { Array1 = new ArrayNoggings(ArrayFromTopBottom.FromBottom) { Number = 1, Offset = 1 } } } };
+        Assert.True(AdditionalElementsService.AddHorizontalElement(host, frame, _joists[1], _joists[2], data));
+        var blocking = doc.Add(new FamilySymbol { Category = Category.GetCategory(doc, BuiltInCategory.OST_StructuralFraming) });
+
+        // cChageAdditionalElements' settings window (WPF) changes the element's settings; its OK updates the frame
+        var array = frame.AdditionalHorizontalElements.Single().CreateData.Settings.Settings;
+        (array.Array1.Number, array.Array1.Spacing, array.TypeUID) = (2, 1.5, blocking.UniqueId);
+        FramingUpdater.GetUpdaterForFrame(host, frame).UpdateFrame(frame);
+
+        Assert.Equal(new[] { (2.075, 1.15, 3.925, 1.15), (2.075, 2.65, 3.925, 2.65) }, Members(doc).Where(x => x.Item2 < 3 && x.Item2 == x.Item4 && x.Item1 > 1));
+        Assert.Equal(2, doc.Elements.OfType<FamilyInstance>().Count(x => x.GetTypeId() == blocking.Id));
+    }
+
+    [Fact]
+    public void ABeamJoinedFromOutsideStaysOnTheFrameAndCutsTheJoistsItCrossesAgainThroughAnUpdate()
+    {
+        var doc = _layers._model.Document;
+        var beam = _layers._model.Member(new XYZ(1, 3, 0.4), new XYZ(9, 3, 0.4), h: 0.5);
+        _layers._model.Select(beam);
+        _layers._model.UiApp.ActiveUIDocument.Selection.AddPick(_joists[1].Id);
+        var core = new Revit.FloorPlus.Core { UiApp = _layers._model.UiApp, Action = nameof(cAddExternalElementsAssHorAdditional), TransactionName = "" };
+        core.StartProtected();
+        var cut = Members(doc);
+
+        Assert.Equal(Autodesk.Revit.UI.Result.Succeeded, _layers.Run(nameof(cUpdateFrame)));
+
+        Assert.Equal(cut, Members(doc));
+        Assert.Equal(new[] { (4.0, 0.15, 4.0, 2.75), (4, 3.25, 4, 5.85) }, Members(doc).Where(x => x.Item1 == 4 && x.Item3 == 4));
+        var frame = Assert.Single(TotalFrameUtils.GetTotalFramesFromElement(_layers._floor));
+        Assert.Equal(beam.UniqueId, frame.AdditionalHorizontalElements.Single().CreatedSegment.ProfileCurve.FramingBeamsMngr.FramingBeams.Single().UID);
+        Assert.All(frame.GetVerticalSegmentsSortedFromStart(doc).SelectMany(x => x.ProfileCurve.FramingBeamsMngr.FramingBeams), x => Assert.NotNull(x.GetBeam(doc)));
     }
 }

@@ -2,134 +2,128 @@ using System;
 using System.Linq;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
+using Autodesk.Revit.UI.Selection;
 using GarveDex.Revit.FloorPlus;
 using GarveDex.Revit.FloorPlus.Commands;
-using GarveDex.Revit.FramingExtensions4D.Classes;
-using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses;
-using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel.Noggings;
-using GarveDex.Revit.FramingExtensions4D.Classes.Split;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig;
 using GarveDex.Tests.Framing.Engine;
-using GarveDex.Tests.SortAndCope;
 using Xunit;
 
 namespace GarveDex.Tests.Framing.Split;
 
 /// <summary>
-/// Floors 10 long along X framed by cFrameWall (<see cref="FramedFloor"/>), the second from x 20: joists 5.7 long, rim
-/// plates 10 long and a row of noggings at y 1.5 across the bays; timber at most 4 long.
+/// The split commands on the floor of <see cref="UpdateFrameTests.NoggingRow"/>; timber at most 4 long,
+/// noggings cut at most 4.5 long at the joists, studs split with a gap of 0.1.
 /// </summary>
 public class SplitCommandTests : IDisposable
 {
     private readonly FrameLayersTests _layers = new();
-    private readonly CopingModel _model;
-
-    public SplitCommandTests() => _model = _layers._model;
 
     public void Dispose() => _layers.Dispose();
 
-    private (Floor Floor, FamilyInstance[] Studs, FamilyInstance Nogging) Framed(double x, bool splitNoggingAtStud = true)
+    private Document Doc => _layers._model.Document;
+
+    private Selection Selection => _layers._model.UiApp.ActiveUIDocument.Selection;
+
+    private static void Timber(FrameConfigurationInfo config) => Timber(config, true);
+
+    private static void Timber(FrameConfigurationInfo config, bool splitNoggingAtStud)
     {
-        var floor = x == 0 ? _layers._floor : _layers.NewFloor((FloorType)_model.Document.GetElement(_layers._floor.GetTypeId()), x);
-        var studs = _layers.FrameJoists(c =>
-        {
-            var tools = c.DefaultWallFrame.ToolsSettings;
-            tools.MaximumLegthOfTimber = 4;
-            tools.MaximumNoggingCutLength = 4.5;
-            tools.MaximumLegthOfTimberSplitLenthen = 0;
-            tools.MaximumLengthOfTimberForTopCoverBottomPad = 4;
-            tools.SplitNoggingAtStud = splitNoggingAtStud;
-            tools.SplitStudGap = 0.1;
-            c.NoggingsConfiguration.Noggings.Add(new NoggingInfo { InsertNoggings = true, Array1 = new ArrayNoggings(ArrayFromTopBottom.FromBottom) { Number = 1, Offset = 1.35 } });
-        }, floor);
-        var nogging = Frame(floor).NoggingManagers.Managers.Single().Noggings.Single().ProfileCurve.FramingBeamsMngr.FramingBeams.Single().GetBeam(_model.Document);
-        return (floor, studs, (FamilyInstance)nogging);
+        UpdateFrameTests.NoggingRow(config);
+        var tools = config.DefaultWallFrame.ToolsSettings;
+        tools.MaximumLegthOfTimber = 4;
+        tools.MaximumNoggingCutLength = 4.5;
+        tools.SplitNoggingAtStud = splitNoggingAtStud;
+        tools.SplitStudGap = 0.1;
     }
 
     private Result Run(string action)
     {
-        var core = new Core { UiApp = _model.UiApp, Action = action, TransactionName = action };
+        var core = new Core { UiApp = _layers._model.UiApp, Action = action, TransactionName = action };
         core.StartProtected();
         return core.Result;
     }
 
-    private static TotalFrame Frame(Floor floor) => Assert.Single(TotalFrameUtils.GetTotalFramesFromElement(floor));
+    /// <summary>The member whose line starts at x, y.</summary>
+    private FamilyInstance At(double x, double y) => Doc.Elements.OfType<FamilyInstance>()
+        .Single(e => ((LocationCurve)e.Location).Curve.GetEndPoint(0) is var p && Math.Abs(p.X - x) < 1e-3 && Math.Abs(p.Y - y) < 1e-3);
 
-    private static double[] Xs(System.Collections.Generic.IEnumerable<SegmentSplitInfo> splits, bool alongJoist = false) => splits
-        .Select(x => x.GetSetting(SettingsConstants.SplitPoint, out GarveDex.Revit.Extentions.Serialization.XYZ p) ? p.GetXYZ() : null)
-        .Select(x => System.Math.Round(alongJoist ? x.Y : x.X, 6)).ToArray();
+    /// <summary>
+    /// The members along the floor at y (from x to x, flat) or, not <paramref name="along"/>, across it at x (from y to
+    /// y); of the floor from x 20 on where <paramref name="other"/> (x then counted from 20).
+    /// </summary>
+    private double[] Members(bool along, double at, bool other = false) => UpdateFrameTests.Members(Doc)
+        .Where(m => (m.Item1 >= 20) == other).Select(m => other ? (Math.Round(m.Item1 - 20, 3), m.Item2, Math.Round(m.Item3 - 20, 3), m.Item4) : m)
+        .Where(m => along ? m.Item2 == at && m.Item4 == at : m.Item1 == at && m.Item3 == at)
+        .SelectMany(m => along ? new[] { m.Item1, m.Item3 } : new[] { m.Item2, m.Item4 }).ToArray();
 
     [Fact]
-    public void AutoSplittingPlatesSplitsThePickedFramesPlatesByTheTimberLengthAndAllFramesOnlyAnew()
+    public void SplittingAPlateAtAPickedJoistLaysItInTwoPiecesThereAndDeletingItsSplitsLaysItWholeAgain()
     {
-        var (picked, studs, _) = Framed(0);
-        var (other, _, _) = Framed(20);
-        _model.UiApp.ActiveUIDocument.Selection.AddPick(studs[0].Id);
+        _layers.FrameJoists(UpdateFrameTests.NoggingRow);
+        Selection.AddPick(new XYZ(4, 2, 0.4), At(4, 0.15).Id);
+        Selection.AddPick(new XYZ(6, 0.075, 0.4), At(0, 0.075).Id);
 
-        Assert.Equal(Result.Succeeded, Run(nameof(cAutoSplitTopBottomPlates)));
-        var splits = Frame(picked).SplitsOfFrame.Splits;
-        Assert.Equal(4, splits.Count);
-        Assert.Equal(2, splits.Count(x => x.GetSettingBool(SettingsConstants.SplitTop)));
-        Assert.Empty(Frame(other).SplitsOfFrame.Splits);
+        Assert.Equal(Result.Succeeded, Run(nameof(cSplitTopBottomPlate)));
+        Assert.Equal(new[] { 0, 4, 4, 10.0 }, Members(true, 0.075));
+        Assert.Equal(new[] { 0, 10.0 }, Members(true, 5.925));
 
-        Assert.Equal(Result.Succeeded, Run(nameof(cAutoSplitAllFramesTopBottomPlates)));
-        Assert.Equal(4, Frame(picked).SplitsOfFrame.Splits.Count);
-        Assert.Equal(4, Frame(other).SplitsOfFrame.Splits.Count);
+        Selection.SetElementIds([At(4, 0.075).Id]);
+        Assert.Equal(Result.Succeeded, Run(nameof(cDeleteTopBottomPlateSplits)));
+        Assert.Equal(new[] { 0, 10.0 }, Members(true, 0.075));
+    }
+
+    [Theory]
+    [InlineData(nameof(cAutoSplitTopBottomPlates), true, 5.925, new[] { 0, 2, 2, 6, 6, 10.0 })]
+    [InlineData(nameof(cAutoSplitAllFramesTopBottomPlates), true, 0.075, new[] { 0, 4, 4, 8, 8, 10.0 })]
+    [InlineData(nameof(cAutoSplitNoggings), true, 3.15, new[] { 0.15, 4, 4, 8, 8, 9.85 })]
+    [InlineData(nameof(cAutoSplitAllFramesNoggings), true, 3.15, new[] { 0.15, 4.65, 4.65, 9.15, 9.15, 9.85 }, false)]
+    [InlineData(nameof(cAutoSplitStud), false, 6, new[] { 0.15, 4.1, 4.2, 5.85 })]
+    [InlineData(nameof(cAutoSplitAllFramesStuds), false, 2, new[] { 0.15, 4.1, 4.2, 5.85 })]
+    public void AutoSplittingTwiceLaysTheMembersLongerThanTheTimberInTheSamePiecesOnThePickedFrameOrOnAll(string action, bool along, double at, double[] pieces,
+        bool splitNoggingAtStud = true)
+    {
+        var other = _layers.NewFloor((FloorType)Doc.GetElement(_layers._floor.GetTypeId()), 20);
+        _layers.FrameJoists(c => Timber(c, splitNoggingAtStud), other);
+        var whole = Members(along, at, true);
+        _layers.FrameJoists(c => Timber(c, splitNoggingAtStud));
+        Selection.AddPick(At(2, 0.15).Id);
+
+        Assert.Equal(Result.Succeeded, Run(action));
+        Selection.AddPick(At(2, 0.15).Id);
+        Assert.Equal(Result.Succeeded, Run(action));
+
+        Assert.Equal(pieces, Members(along, at));
+        Assert.Equal(action.Contains("AllFrames") ? pieces : whole, Members(along, at, true));
     }
 
     [Fact]
-    public void AutoSplittingNoggingsSplitsThemAtTheFarthestStudWithinTheCutLengthOrAtThatLengthWhereNotAtStuds()
+    public void SplittingANoggingAtAPickedJoistLaysItInTwoPiecesThereAndDeletingItsSplitsLaysItWholeAgain()
     {
-        var (picked, studs, _) = Framed(0);
-        var (other, _, _) = Framed(20, splitNoggingAtStud: false);
-        _model.UiApp.ActiveUIDocument.Selection.AddPick(studs[0].Id);
-
-        Assert.Equal(Result.Succeeded, Run(nameof(cAutoSplitNoggings)));
-        var atStuds = Frame(picked).NoggingManagers.Managers.Single().Noggings.Single().Splits.Splits;
-        Assert.Equal(new[] { 4.0, 8 }, Xs(atStuds));
-        Assert.Equal(new[] { studs[2].UniqueId, studs[4].UniqueId }, atStuds.Select(x => x.GetSetting(SettingsConstants.SplitingStudUID, out string uid) ? uid : null));
-        Assert.Empty(Frame(other).NoggingManagers.Managers.Single().Noggings.Single().Splits.Splits);
-
-        Assert.Equal(Result.Succeeded, Run(nameof(cAutoSplitAllFramesNoggings)));
-        Assert.Equal(new[] { 4.0, 8 }, Xs(Frame(picked).NoggingManagers.Managers.Single().Noggings.Single().Splits.Splits));
-        Assert.Equal(new[] { 24.65, 29.15 }, Xs(Frame(other).NoggingManagers.Managers.Single().Noggings.Single().Splits.Splits));
-    }
-
-    [Fact]
-    public void SplittingANoggingAtAPickedStudStoresTheSplitOnTheNoggingWhereTheStudCrossesIt()
-    {
-        var (floor, studs, nogging) = Framed(0);
-        var selection = _model.UiApp.ActiveUIDocument.Selection;
-        selection.AddPick(new XYZ(6, 1, 0.4), studs[3].Id);
-        selection.AddPick(new XYZ(3, 1.5, 0.4), nogging.Id);
+        _layers.FrameJoists(UpdateFrameTests.NoggingRow);
+        Selection.AddPick(new XYZ(6, 2, 0.4), At(6, 0.15).Id);
+        Selection.AddPick(new XYZ(3, 3.15, 0.4), At(0.15, 3.15).Id);
 
         Assert.Equal(Result.Succeeded, Run(nameof(cSplitNogging)));
+        Assert.Equal(new[] { 0.15, 6, 6, 9.85 }, Members(true, 3.15));
 
-        var split = Assert.Single(Frame(floor).NoggingManagers.Managers.Single().Noggings.Single().Splits.Splits);
-        Assert.Equal(new[] { 6.0 }, Xs([split]));
-        Assert.Equal((0, 0), (split.GetSettingInt(SettingsConstants.IndexOfNoggingsInNoggingManager), split.GetSettingInt(SettingsConstants.NoggingNumber)));
-        Assert.True(split.GetSetting(SettingsConstants.SplitingStudUID, out string studUid));
-        Assert.Equal(studs[3].UniqueId, studUid);
+        Selection.SetElementIds([At(6, 3.15).Id]);
+        Assert.Equal(Result.Succeeded, Run(nameof(cDeleteTopBottomPlateSplits)));
+        Assert.Equal(new[] { 0.15, 9.85 }, Members(true, 3.15));
     }
 
     [Fact]
-    public void AutoSplittingStudsSplitsEachStudLongerThanTheTimberLengthWithTheFramesGapAndDeletingTakesOnlyTheSelectedStuds()
+    public void DeletingTheSplitsOfAPickedPieceOfAJoistLaysThatJoistWholeAgain()
     {
-        var (floor, studs, _) = Framed(0);
-        var (other, _, _) = Framed(20);
-        _model.UiApp.ActiveUIDocument.Selection.AddPick(studs[0].Id);
+        _layers.FrameJoists(Timber);
+        Selection.AddPick(At(2, 0.15).Id);
+        Run(nameof(cAutoSplitStud));
+        Selection.SetElementIds([At(2, 4.2).Id]);
 
-        Assert.Equal(Result.Succeeded, Run(nameof(cAutoSplitStud)));
-        var splits = Frame(floor).SplitsOfFrame.StudSplits.Splits;
-        Assert.Equal(6, splits.Count);
-        Assert.Equal(new[] { 4.15 }, Xs(splits.Where(x => x.GetSetting(SettingsConstants.SplitingStudUID, out string uid) && uid == studs[1].UniqueId), alongJoist: true));
-        Assert.All(splits, x => Assert.True(x.GetSetting(SettingsConstants.SplitStudGap, out double gap) && gap == 0.1));
-        Assert.Equal(Result.Succeeded, Run(nameof(cAutoSplitAllFramesStuds)));
-        Assert.Equal(6, Frame(other).SplitsOfFrame.StudSplits.Splits.Count);
-
-        _model.UiApp.ActiveUIDocument.Selection.SetElementIds([studs[1].Id, studs[2].Id]);
         Assert.Equal(Result.Succeeded, Run(nameof(cPromptToDeleteStudSplit)));
-        Assert.Equal(4, Frame(floor).SplitsOfFrame.StudSplits.Splits.Count);
-        Assert.DoesNotContain(Frame(floor).SplitsOfFrame.StudSplits.Splits, x => x.GetSetting(SettingsConstants.SplitingStudUID, out string uid) && uid == studs[1].UniqueId);
+
+        Assert.Equal(new[] { 0.15, 5.85 }, Members(false, 2));
+        Assert.Equal(new[] { 0.15, 4.1, 4.2, 5.85 }, Members(false, 4));
     }
 
     [Theory]
@@ -138,13 +132,12 @@ public class SplitCommandTests : IDisposable
     [InlineData(nameof(cAutoSplitStud))]
     public void APickOfAnElementOfTheWrongKindIsRefusedAndTheCommandEndsCancelledWithNothingChanged(string action)
     {
-        var (floor, _, nogging) = Framed(0);
-        _model.UiApp.ActiveUIDocument.Selection.AddPick(new XYZ(3, 1.5, 0.4), action == nameof(cAutoSplitStud) ? floor.Id : nogging.Id);
+        _layers.FrameJoists(Timber);
+        var members = UpdateFrameTests.Members(Doc);
+        Selection.AddPick(new XYZ(3, 3.15, 0.4), action == nameof(cAutoSplitStud) ? _layers._floor.Id : At(0.15, 3.15).Id);
 
         Assert.Equal(Result.Cancelled, Run(action));
 
-        var frame = Frame(floor);
-        Assert.Empty(frame.SplitsOfFrame.StudSplits.Splits);
-        Assert.Empty(frame.NoggingManagers.Managers.Single().Noggings.Single().Splits.Splits);
+        Assert.Equal(members, UpdateFrameTests.Members(Doc));
     }
 }
