@@ -24,6 +24,7 @@ using GarveDex.Revit.FramingExtensions4D.Classes.Profile;
 using GarveDex.Revit.FramingExtensions4D.Classes.Split;
 using GarveDex.Revit.FramingExtensions4D.Classes.Framing.Studs.Services;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.AdditionalElement.Horizontal;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.AdditionalElement.Vertical;
 using GarveDex.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.Model;
 using GarveDex.Revit.FramingExtensions4D.Frame;
 using GarveDex.Revit.FramingExtensions4D.Frame.Layers;
@@ -173,10 +174,11 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing
         /// settings and types, its stud layout, its nogging rows, its openings, its splits and the moves and deletes
         /// kept on its studs) and the host as it is now; the studs of its other groups (added by hand) stay where they
         /// stand. A member laid again takes over the element of its place; the elements laid before that are laid no
-        /// more are deleted, but for <paramref name="elementsToKeep"/>. Then its additional horizontals are laid again
-        /// by their settings between their studs, and the beams joined from outside cut the studs they cross again.
-        /// The frame is stored on its host. False, with nothing laid, where the frame has no settings or layer to lay
-        /// by, its host no profile in the layer or the document lacks a type.
+        /// more are deleted, but for <paramref name="elementsToKeep"/>. Then its additional verticals are laid again by
+        /// their settings by the members they stand by, its additional horizontals by theirs between their studs, and
+        /// the beams joined from outside cut the studs they cross again. The frame is stored on its host. False, with
+        /// nothing laid, where the frame has no settings or layer to lay by, its host no profile in the layer or the
+        /// document lacks a type.
         /// </summary>
         public bool LayAgain(ICollection<ElementId> elementsToKeep)
         {
@@ -210,6 +212,11 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing
                 {
                     doc.Delete(element.Id);
                 }
+            }
+
+            foreach (var element in Frame.AdditionalVerticalElements ?? new List<AdditionalVerticalElement>())
+            {
+                AdditionalElementsService.LayVerticalAgain(this, element);
             }
 
             foreach (var element in Frame.AdditionalHorizontalElements ?? new List<AdditionalHorizontalElement>())
@@ -527,7 +534,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing
         /// <paramref name="cuts"/> cut the line (half the gap off each side of a cut), the pieces of before taken over
         /// in order and those left over deleted. A member kept as deleted stays deleted.
         /// </summary>
-        private FramingBeam Place(Line line, FamilySymbol symbol, Level level, FramingBeam laid = null, IEnumerable<(XYZ Point, double Gap)> cuts = null)
+        internal FramingBeam Place(Line line, FamilySymbol symbol, Level level, FramingBeam laid = null, IEnumerable<(XYZ Point, double Gap)> cuts = null)
         {
             var doc = FrameHost.Document;
             if (DeleteStudService.DeleteStudIfHasDeleteSetting(laid, doc, null, true))

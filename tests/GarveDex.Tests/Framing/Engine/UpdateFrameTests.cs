@@ -7,6 +7,9 @@ using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewM
 using GarveDex.Revit.FramingExtensions4D.Classes.Framing.Studs.Services;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.AdditionalElement;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.AdditionalElement.AdditionalVerticalBlock;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.AdditionalElement.Vertical;
+using GarveDex.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.Model;
 using GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 using GarveDex.Revit.FramingExtensions4D.Classes.Framing.Update;
 using Xunit;
@@ -39,10 +42,10 @@ public class UpdateFrameTests : IDisposable
         .Select(x => (Math.Round(x.Item1.X, 3), Math.Round(x.Item1.Y, 3), Math.Round(x.Item2.X, 3), Math.Round(x.Item2.Y, 3)))
         .OrderBy(x => x.Item2 == x.Item4 ? 0 : 1).ThenBy(x => x.Item2).ThenBy(x => x.Item1).ToArray();
 
-    /// <summary>The floor's shape becomes the rectangle from x, y, <paramref name="length"/> along X and 6 along Y.</summary>
-    private static void Shape(Floor floor, double x, double y, double length)
+    /// <summary>The floor's shape becomes the rectangle from x, y, <paramref name="length"/> along X and <paramref name="width"/> along Y.</summary>
+    private static void Shape(Floor floor, double x, double y, double length, double width = 6)
     {
-        var corners = new[] { new XYZ(x, y, 0), new XYZ(x + length, y, 0), new XYZ(x + length, y + 6, 0), new XYZ(x, y + 6, 0) };
+        var corners = new[] { new XYZ(x, y, 0), new XYZ(x + length, y, 0), new XYZ(x + length, y + width, 0), new XYZ(x, y + width, 0) };
         floor.Geometry.Clear();
         floor.Geometry.Add(GeometryCreationUtilities.CreateExtrusionGeometry(
             new[] { CurveLoop.Create(corners.Select((p, i) => (Curve)Line.CreateBound(p, corners[(i + 1) % 4])).ToList()) }, XYZ.BasisZ, 0.9));
@@ -157,5 +160,38 @@ public class UpdateFrameTests : IDisposable
         var frame = Assert.Single(TotalFrameUtils.GetTotalFramesFromElement(_layers._floor));
         Assert.Equal(beam.UniqueId, frame.AdditionalHorizontalElements.Single().CreatedSegment.ProfileCurve.FramingBeamsMngr.FramingBeams.Single().UID);
         Assert.All(frame.GetVerticalSegmentsSortedFromStart(doc).SelectMany(x => x.ProfileCurve.FramingBeamsMngr.FramingBeams), x => Assert.NotNull(x.GetBeam(doc)));
+    }
+
+    [Fact]
+    public void AdditionalVerticalsAreLaidAgainByTheirJoistsToTheNewRimsOfAFloorMadeWiderOrAlongTheirLinesKeepingTheirElements()
+    {
+        var doc = _layers._model.Document;
+        var host = new FramingHost(_layers._floor);
+        var frame = Assert.Single(TotalFrameUtils.GetTotalFramesFromElement(_layers._floor));
+        doc.GetElement(_joists[1].GetTypeId()).AddParameter(new Parameter(new InternalDefinition("b"), StorageType.Double, 0.15));
+        Assert.True(AdditionalElementsService.AddVerticalElement(host, frame, _joists[1], new XYZ(2.1, 3, 0.4), new AdditionalVerticalInfo(), AdditionalElementType.SupportStudVertical));
+        Assert.True(AdditionalElementsService.AddVerticalElement(host, frame, _joists[2], new XYZ(5.5, 3, 0.4), new AdditionalVerticalInfo(), AdditionalElementType.Vertical));
+        var block = new AdditionalVerticalBlockSettings();
+        block.Block.Definition.Items.Add(new CustomJoinItem { JoinItemDefinition = new() { Count = 2, Width = 0.3 } });
+        Assert.True(AdditionalElementsService.AddVerticalBlock(host, frame, _joists[3], new XYZ(6.5, 3, 0.4), block));
+        var selection = _layers._model.UiApp.ActiveUIDocument.Selection;
+        selection.AddPick(new XYZ(8, 5.8, 0.4), _joists[4].Id);
+        Assert.Equal(Autodesk.Revit.UI.Result.Succeeded, _layers.Run(nameof(cInsertRidgeStud)));
+        var line = doc.Add(new ModelLine { Location = new LocationCurve(Line.CreateBound(new XYZ(9, 1, 0.4), new XYZ(9, 5, 0.4))) });
+        selection.AddPick(_joists[0].Id);
+        selection.AddPick(line.Id);
+        Assert.Equal(Autodesk.Revit.UI.Result.Succeeded, _layers.Run(nameof(Revit.FloorPlus.Commands.AddAdditional.cFrameByLines)));
+        FamilyInstance[] Verticals() => Assert.Single(TotalFrameUtils.GetTotalFramesFromElement(_layers._floor)).AdditionalVerticalElements
+            .SelectMany(x => x.CreatedSegment.GetAllBeams(doc)).ToArray();
+        var ids = Verticals().Select(x => x.Id).ToArray();
+        Shape(_layers._floor, 0, 0, 10, 8);
+        ((LocationCurve)line.Location).Curve = Line.CreateBound(new XYZ(9, 1, 0.4), new XYZ(9, 7, 0.4));
+
+        Assert.Equal(Autodesk.Revit.UI.Result.Succeeded, _layers.Run(nameof(cUpdateFrame)));
+
+        Assert.Equal(ids, Verticals().Select(x => x.Id));
+        Assert.Equal(new[] { (2.15, 0.15, 2.15, 7.85), (5.5, 0.15, 5.5, 7.85), (6.35, 0.15, 6.35, 7.85), (6.65, 0.15, 6.65, 7.85), (8.15, 0.15, 8.15, 7.85), (9, 1, 9, 7) },
+            Members(doc).Where(x => x.Item1 == x.Item3 && !new[] { 0.075, 2, 4, 6, 8, 9.925 }.Contains(x.Item1)));
+        Assert.Contains((8.0, 0.15, 8.0, 7.85), Members(doc));
     }
 }

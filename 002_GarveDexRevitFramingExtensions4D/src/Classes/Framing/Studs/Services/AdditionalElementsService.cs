@@ -155,27 +155,62 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing.Studs.Services
         /// <summary>
         /// Places the element of the settings' type (else the picked element's): a support stud against the face of
         /// the picked element on the side of the point; any other, the frame's stud nearest to the point moved along
-        /// the frame to the point. Stores it on the frame; false where the frame has no stud to take the height of.
+        /// the frame to the point. Stores it on the frame with the picked element and the point's place along the frame;
+        /// false where the frame has no stud to take the height of.
         /// </summary>
         public static bool AddVerticalElement(FramingHost frameHost, TotalFrame frame, FamilyInstance picked, XYZ point, AdditionalVerticalInfo info,
             AdditionalElementType elementType)
         {
-            var doc = frameHost.Document;
-            var right = frameHost.Fv.LeftToRight;
-            var symbol = info.GetFramingSymbol(doc, frame.LayerInfo?.GetCurrentLayerWidth() ?? 0) ?? Symbol(picked);
-            Line line;
-            if (elementType == AdditionalElementType.SupportStudVertical)
-            {
-                line = picked.GetLocationCurveLine();
-                var side = (point - line.GetEndPoint(0)).DotProduct(right) < 0 ? -1 : 1;
-                line = Moved(line, right * (side * (FramingBeamUtils.GetB(Symbol(picked)) + FramingBeamUtils.GetB(symbol)) / 2));
-            }
-            else
-            {
-                line = AtPoint(frameHost, frame, point);
-            }
+            var symbol = info.GetFramingSymbol(frameHost.Document, frame.LayerInfo?.GetCurrentLayerWidth() ?? 0) ?? Symbol(picked);
+            var element = new AdditionalVerticalElement { ElementType = elementType, Info = info, StudUID = picked.UniqueId, Along = point.DotProduct(frameHost.Fv.LeftToRight) };
+            return AddVertical(frameHost, frame, VerticalLine(frameHost, frame, element, symbol), symbol, element);
+        }
 
-            return line != null && AddVertical(frameHost, frame, line, symbol, info, elementType);
+        /// <summary>
+        /// The line an additional vertical stands on, from the frame as it stands now: a support stud against the face
+        /// of its stud on the side of its place; a ridge stud against its stud's face on the frame's left-to-right side,
+        /// from the stud's other end to its end; an additional stud or a block's axis the frame's stud nearest to its
+        /// place, moved there; a member framed by a line along that line. Null where its stud or line is gone or its
+        /// place not stored.
+        /// </summary>
+        private static Line VerticalLine(FramingHost frameHost, TotalFrame frame, AdditionalVerticalElement element, FamilySymbol symbol)
+        {
+            var right = frameHost.Fv.LeftToRight;
+            var by = frameHost.Document.GetElement(element.StudUID ?? string.Empty);
+            var stud = by as FamilyInstance;
+            var line = stud?.GetLocationCurveLine();
+            var shift = right * ((FramingBeamUtils.GetB(Symbol(stud)) + FramingBeamUtils.GetB(symbol)) / 2);
+            return element.ElementType switch
+            {
+                AdditionalElementType.SupportStudVertical when line != null => Moved(line, element.Along < line.GetEndPoint(0).DotProduct(right) ? shift.Negate() : shift),
+                AdditionalElementType.RidgeStud when line != null => Line.CreateBound(line.GetEndPoint(1 - element.End) + shift, line.GetEndPoint(element.End) + shift),
+                AdditionalElementType.Vertical or AdditionalElementType.VerticalBlock when element.Along != null => AtPoint(frameHost, frame, element.Along.Value),
+                AdditionalElementType.ByLine => (by as CurveElement)?.GeometryCurve as Line,
+                _ => null
+            };
+        }
+
+        /// <summary>
+        /// Lays an additional vertical again as it was placed, by its settings and the frame as it stands now: its
+        /// element moved onto its line (a block's items along its axis, through <see cref="AdditionalVerticalBlockUpdater"/>),
+        /// with the move or delete kept on it. One with no line to stand on (see <see cref="VerticalLine"/>) is left as it is.
+        /// </summary>
+        public static void LayVerticalAgain(WallFramingManager manager, AdditionalVerticalElement element)
+        {
+            var doc = manager.FrameHost.Document;
+            var width = manager.Frame.LayerInfo?.GetCurrentLayerWidth() ?? 0;
+            var laid = element.CreatedSegment?.ProfileCurve?.FramingBeamsMngr.FramingBeams.FirstOrDefault();
+            var block = element.ElementType == AdditionalElementType.VerticalBlock;
+            var symbol = (block ? manager.Frame.GetDefaultFrameInfo().DefaultVerticalStudsInfo?.GetDefaultSymbol(doc, width) : element.Info?.GetFramingSymbol(doc, width))
+                         ?? Symbol(laid?.GetBeam(doc));
+            var line = VerticalLine(manager.FrameHost, manager.Frame, element, symbol);
+            if (line == null || symbol == null || laid == null)
+                return;
+            element.CreatedSegment.ProfileCurve.SetCurve(line);
+            if (block)
+                new AdditionalVerticalBlockUpdater(manager, element.Block, symbol).UpdateVertical(element.CreatedSegment);
+            else
+                manager.Place(line, symbol, doc.GetElement(manager.FrameHost.DirectFrameHost.LevelId) as Level, laid);
         }
 
         /// <summary>
@@ -204,7 +239,8 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing.Studs.Services
         {
             var doc = frameHost.Document;
             var symbol = frame.GetDefaultFrameInfo().DefaultVerticalStudsInfo?.GetDefaultSymbol(doc, frame.LayerInfo?.GetCurrentLayerWidth() ?? 0) ?? Symbol(picked);
-            var axis = AtPoint(frameHost, frame, point);
+            var element = new AdditionalVerticalElement { ElementType = AdditionalElementType.VerticalBlock, Block = settings, Along = point.DotProduct(frameHost.Fv.LeftToRight) };
+            var axis = VerticalLine(frameHost, frame, element, symbol);
             if (axis == null || !settings.Block.HasDefinedBeams())
                 return false;
 
@@ -215,20 +251,21 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing.Studs.Services
             if (segment.GetAllBeams(doc).Count == 0)
                 return false;
 
-            frame.AdditionalVerticalElements.Add(new AdditionalVerticalElement { ElementType = AdditionalElementType.VerticalBlock, CreatedSegment = segment, Block = settings });
+            element.CreatedSegment = segment;
+            frame.AdditionalVerticalElements.Add(element);
             frame.PersistOn(frameHost, frame.LayerInfo.MainLayer);
             return true;
         }
 
-        /// <summary>The frame's upright stud nearest to the point along the frame, moved along the frame to the point; null where it has none.</summary>
-        private static Line AtPoint(FramingHost frameHost, TotalFrame frame, XYZ point)
+        /// <summary>The frame's upright stud nearest to the place along the frame (on its left-to-right vector), moved along the frame to it; null where it has none.</summary>
+        private static Line AtPoint(FramingHost frameHost, TotalFrame frame, double along)
         {
             var doc = frameHost.Document;
             var right = frameHost.Fv.LeftToRight;
             var line = frame.GetVerticalSegmentsSortedFromStart(doc).SelectMany(x => x.GetAllBeams(doc)).Select(x => x.GetLocationCurveLine())
                 .Where(x => x != null && Math.Abs(x.Direction.DotProduct(frameHost.Fv.BottomToTop)) > Tolerance)
-                .OrderBy(x => Math.Abs((point - x.GetEndPoint(0)).DotProduct(right))).FirstOrDefault();
-            return line == null ? null : Moved(line, right * (point - line.GetEndPoint(0)).DotProduct(right));
+                .OrderBy(x => Math.Abs(along - x.GetEndPoint(0).DotProduct(right))).FirstOrDefault();
+            return line == null ? null : Moved(line, right * (along - line.GetEndPoint(0).DotProduct(right)));
         }
 
         /// <summary>
@@ -245,9 +282,8 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing.Studs.Services
             var frame = wallAndFrames.Frames[0];
             var frameHost = wallAndFrames.FrameHost;
             var symbol = frame.GetDefaultFrameInfo().RidgeSettings?.GetFramingSymbol(_uiDoc.Document, frame.LayerInfo?.GetCurrentLayerWidth() ?? 0) ?? Symbol(stud);
-            var shift = frameHost.Fv.LeftToRight * ((FramingBeamUtils.GetB(Symbol(stud)) + FramingBeamUtils.GetB(symbol)) / 2);
-            var ridge = Line.CreateBound(line.GetEndPoint(1 - end) + shift, line.GetEndPoint(end) + shift);
-            return AddVertical(frameHost, frame, ridge, symbol, new AdditionalVerticalInfo { TypeUID = symbol?.UniqueId }, AdditionalElementType.RidgeStud)
+            var ridge = new AdditionalVerticalElement { ElementType = AdditionalElementType.RidgeStud, Info = new AdditionalVerticalInfo { TypeUID = symbol?.UniqueId }, StudUID = stud.UniqueId, End = end };
+            return AddVertical(frameHost, frame, VerticalLine(frameHost, frame, ridge, symbol), symbol, ridge)
                 ? Result.Succeeded
                 : Result.Cancelled;
         }
@@ -262,12 +298,13 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing.Studs.Services
             var frame = wallAndFrames?.Frames?.FirstOrDefault();
             if (frame == null)
                 return Result.Cancelled;
-            var lines = SelectionUtils.PromptUserToSelectInModelMultiEscape(_uiDoc, ObjectType.Element, new LineFilter(), _title).Select(x => ((CurveElement)x).GeometryCurve as Line).ToList();
+            var lines = SelectionUtils.PromptUserToSelectInModelMultiEscape(_uiDoc, ObjectType.Element, new LineFilter(), _title);
             var symbol = frame.GetDefaultFrameInfo().DefaultVerticalStudsInfo?.GetDefaultSymbol(_uiDoc.Document, frame.LayerInfo?.GetCurrentLayerWidth() ?? 0) ?? Symbol(picked);
             if (lines.Count == 0 || symbol == null)
                 return Result.Cancelled;
             foreach (var line in lines)
-                AddVertical(wallAndFrames.FrameHost, frame, line, symbol, new AdditionalVerticalInfo { TypeUID = symbol.UniqueId }, AdditionalElementType.ByLine);
+                AddVertical(wallAndFrames.FrameHost, frame, ((CurveElement)line).GeometryCurve as Line, symbol,
+                    new AdditionalVerticalElement { ElementType = AdditionalElementType.ByLine, Info = new AdditionalVerticalInfo { TypeUID = symbol.UniqueId }, StudUID = line.UniqueId });
             return Result.Succeeded;
         }
 
@@ -405,13 +442,13 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing.Studs.Services
         private static Bracing.BraceGroups.BraceGroup FindBraceGroup(TotalFrame frame, Element beam) =>
             frame.BracingGroupManager?.Groups?.FirstOrDefault(x => x.GetAllBeams(beam.Document).Any(b => b.Id == beam.Id));
 
-        private static bool AddVertical(FramingHost frameHost, TotalFrame frame, Line line, FamilySymbol symbol, AdditionalVerticalInfo info, AdditionalElementType elementType)
+        private static bool AddVertical(FramingHost frameHost, TotalFrame frame, Line line, FamilySymbol symbol, AdditionalVerticalElement element)
         {
-            if (symbol == null)
+            if (symbol == null || line == null)
                 return false;
-            var segment = new VerticalFrameSegment { UID = Guid.NewGuid().ToString(), ProfileCurve = new ProfileCurve(line) };
-            AddBeam(segment.ProfileCurve, frameHost, frame, line, symbol);
-            frame.AdditionalVerticalElements.Add(new AdditionalVerticalElement { ElementType = elementType, CreatedSegment = segment, Info = info });
+            element.CreatedSegment = new VerticalFrameSegment { UID = Guid.NewGuid().ToString(), ProfileCurve = new ProfileCurve(line) };
+            AddBeam(element.CreatedSegment.ProfileCurve, frameHost, frame, line, symbol);
+            frame.AdditionalVerticalElements.Add(element);
             frame.PersistOn(frameHost, frame.LayerInfo.MainLayer);
             return true;
         }
