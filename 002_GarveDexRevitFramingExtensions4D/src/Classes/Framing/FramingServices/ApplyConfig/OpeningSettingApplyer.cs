@@ -28,8 +28,6 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices.App
         /// </summary>
         public void Apply(FrameOpening fOpening, FrameInfoOpeningConfig openingConfig)
         {
-            if (fOpening == null || openingConfig == null)
-                return;
             FrameOpeningSettingsApplier.ApplyDefault(fOpening, openingConfig, _doc, _frame);
             var host = _frame.FramingHost ?? new FramingHost(_doc.GetElement(_frame.CommonWallFrameInfo?.FrameHostUniqueId ?? ""));
             FramingUpdater.GetUpdaterForFrame(host, _frame).UpdateFrame(_frame);
