@@ -140,7 +140,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing
 
         /// <summary>
         /// Frames the layer between its side offsets: a bottom and a top row of plates along the layer, a stud at
-        /// each end, and studs between them from the start at the frame's spacing (the first at its left offset,
+        /// each end (its end segment with the end type and connection that the configuration gives for its join), and studs between them from the start at the frame's spacing (the first at its left offset,
         /// DGL1, where it has one), all family instances of the configured types. A door or window of the host keeps
         /// the spacing's studs out of its span: a stud stands at each side of it, a header of the plates' type above
         /// it and, where it stands over the studs' bottom, a sill below it, with cripples at the spacing above the
@@ -285,8 +285,8 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing
             var half = studType.Width / 2;
             Frame.SideSegments = new List<EndFrameSegment>
             {
-                Stud(new EndFrameSegment(), studSymbol, level, studBottom, half, studHeight, 0, FrameSide.Left, _laid.SideSegments.ElementAtOrDefault(0)),
-                Stud(new EndFrameSegment(), studSymbol, level, studBottom, length - half, studHeight, 1, FrameSide.Right, _laid.SideSegments.ElementAtOrDefault(1))
+                Stud(End(_laid.SideSegments.ElementAtOrDefault(0)), studSymbol, level, studBottom, half, studHeight, 0, FrameSide.Left, _laid.SideSegments.ElementAtOrDefault(0)),
+                Stud(End(_laid.SideSegments.ElementAtOrDefault(1)), studSymbol, level, studBottom, length - half, studHeight, 1, FrameSide.Right, _laid.SideSegments.ElementAtOrDefault(1))
             };
             var layout = Frame.CommonWallFrameInfo;
             var group = new VerticalFrameSegmentGroup(FrameSide.Left, 0) { DG = layout.Spacing };
@@ -502,6 +502,20 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing
             stud.Side = side;
             stud.UID = laid?.UID ?? System.Guid.NewGuid().ToString();
             return stud;
+        }
+
+        /// <summary>
+        /// An end of the frame to lay: the join, end type, rotation and connection stored on the end laid before in its
+        /// place where it has a connection, else the end type and connection that the configuration gives for its join.
+        /// </summary>
+        private EndFrameSegment End(EndFrameSegment laid)
+        {
+            if (laid?.ConnectionConfig != null)
+                return new EndFrameSegment { JoinType = laid.JoinType, EndType = laid.EndType, Rotate180 = laid.Rotate180, ConnectionConfig = laid.ConnectionConfig };
+            var end = new EndFrameSegment { JoinType = laid?.JoinType ?? default };
+            end.EndType = Frame.DefaultFrameInfo.DefaultWallFrame.GetFrameEndType(end.JoinType);
+            end.InitConnectionConfig(Frame.DefaultFrameInfo.DefaultWallFrame, end.GetConnectedWall(FrameHost.DirectFrameHost as Wall));
+            return end;
         }
 
         private T Segment<T>(Line line, List<FramingBeam> beams, string uid) where T : ProfileSegment, new()

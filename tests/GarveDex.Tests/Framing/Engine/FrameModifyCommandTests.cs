@@ -14,8 +14,10 @@ using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.AdditionalElement;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.AdditionalElement.Vertical;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Config;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Util;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.OpeningModel.Configurations;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel.Joins;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Details.AdditionalDetails;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.FaceBasedObjects;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Opening;
@@ -144,6 +146,36 @@ public class FrameModifyCommandTests : IDisposable
         Assert.Equal((Result.Succeeded, ""), CopingModel.Shown(() => Run(nameof(cChageWallJoinTParametersDEBUG))));
         Assert.NotNull(frame.FindEndSegmentByStud(EndJoist(frame, 1).UniqueId, out var index));
         Assert.Equal(1, index);
+    }
+
+    [Fact]
+    public void AnEndJoistsJoinWindowShowsTheConnectionTheConfigurationGaveItsEndAndAnUpdateKeepsTheOneStoredOnIt()
+    {
+        var end = _layers.FrameJoists(c => c.DefaultWallFrame.FConnectionConfig.FrameHostEndOffset = 0.25).Last();
+        _layers._model.Select(end);
+        Assert.Equal((Result.Succeeded, ""), CopingModel.Shown(() => Run(nameof(cChageWallJoinTParametersDEBUG))));
+
+        // The join window is WPF: the command finds the end of the joist, whose free join tab shows its connection (in mm).
+        var frame = Assert.Single(TotalFrameUtils.GetTotalFramesFromElement(_layers._floor));
+        var join = frame.FindEndSegmentByStud(end.UniqueId, out _);
+        var tab = new FJoinInfoWPF(join.JoinType, new TypesFilter(), false, new Prism.Events.EventAggregator());
+        tab.CreateRuleParameters(join, Doc, frame, new BeamTypesCahce(), frame.GetConfigurationType());
+        Assert.Equal("76.2", tab.RuleParameters.FindParameter("FrameHostEndOffset").ValueString);
+
+        // The window's OK: the end's connection edited and stored; the update lays the ends again with their own.
+        tab.RuleParameters.FindParameter("FrameHostEndOffset").ValueString = "152.4";
+        tab.UpdateFromRuleParameters(join);
+        using (var transaction = new Transaction(Doc, "OK"))
+        {
+            transaction.Start();
+            frame.PersistOn(new FramingHost(_layers._floor), frame.LayerInfo.MainLayer);
+            transaction.Commit();
+        }
+
+        Assert.Equal(Result.Succeeded, _layers.Run(nameof(cUpdateFrame)));
+
+        var ends = Assert.Single(TotalFrameUtils.GetTotalFramesFromElement(_layers._floor)).SideSegments;
+        Assert.Equal(new[] { 0.25, 0.5 }, ends.Select(x => x.ConnectionConfig.FrameHostEndOffset));
     }
 
     [Fact]
