@@ -322,12 +322,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing
                 {
                     opening = new FrameOpening
                     {
-                        OpeningInfo = new FrameOpeningInfo { OpeningUID = o.Insert.UniqueId, Width = o.Right - o.Left },
-                        OpeningSettings = new FrameInfoOpeningConfig
-                        {
-                            ConfigurationName = layout.InitialConfigurationName, CT = config.DefaultCommonFramingSettings.ConfigType,
-                            OpeningType = o.Insert.Category.Id.IntOrLong() == (long)BuiltInCategory.OST_Doors ? WallOpeningType.Door : WallOpeningType.Window
-                        }
+                        OpeningInfo = new FrameOpeningInfo { OpeningUID = o.Insert.UniqueId, Width = o.Right - o.Left }
                     };
                     FrameDefaultUtilities.ApplySettingsToOpening(opening, FrameHost, Frame, config);
                 }

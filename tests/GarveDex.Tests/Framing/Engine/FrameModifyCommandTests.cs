@@ -361,10 +361,10 @@ public class FrameModifyCommandTests : IDisposable
     }
 
     /// <summary>The floor, with a window from 3 to 5 along it, framed by cFrameWall; the window picked.</summary>
-    private (TotalFrame Frame, FrameOpening Opening) FramedWindowPicked()
+    private (TotalFrame Frame, FrameOpening Opening) FramedWindowPicked(Action<FrameConfigurationInfo> configure = null)
     {
         var window = _layers.Window(_layers._floor, 3);
-        _layers.FrameJoists();
+        _layers.FrameJoists(configure);
         Selection.SetElementIds(new ElementId[0]);
         Selection.AddPick(window.Id);
         var frame = Assert.Single(TotalFrameUtils.GetTotalFramesFromElement(_layers._floor));
@@ -432,6 +432,34 @@ public class FrameModifyCommandTests : IDisposable
 
         Assert.Equal((header.Id, sill.Id), (headerBeam.GetTypeId(), sillBeam.GetTypeId()));
         Assert.Equal(count, Doc.Elements.OfType<FamilyInstance>().Count());
+    }
+
+    [Fact]
+    public void ChangingAChangedOpeningToDefaultLaysItsHeaderSillAndCripplesAgainByTheConfigurationsTypes()
+    {
+        var (frame, opening) = FramedWindowPicked(c => c.DefaultWallFrame.ToolsSettings.AutoAllignCripplesWithStuds = true);
+        var changed = NewType();
+        var settings = opening.OpeningSettings;
+        foreach (var member in new[] { settings.Header, settings.Sill, settings.TopCripple, settings.BottomCripple })
+            member.OverrideTypeUID = changed.UniqueId;
+        using (var transaction = new Transaction(Doc, "OK"))
+        {
+            // what the opening window's OK (cModifyMultiOpening) does with the settings changed there
+            transaction.Start();
+            new OpeningSettingApplyer(Doc, frame).Apply(opening, settings);
+            transaction.Commit();
+        }
+        var count = Doc.Elements.OfType<FamilyInstance>().Count(x => x.GetTypeId() == changed.Id);
+
+        Assert.Equal(Result.Succeeded, Run(nameof(cChangeToDefaultOpening)));
+
+        // The configuration gives the header and sill the plates' type, the cripples the joists'.
+        var reset = FrameOpeningUtils.FindOpening(Assert.Single(TotalFrameUtils.GetTotalFramesFromElement(_layers._floor)), opening.OpeningInfo.OpeningUID);
+        var members = new[] { reset.HeaderFrame.ProfileCurve, reset.SillFrame.ProfileCurve }.Concat(reset.TopCrippleStudsManager.Studs.Concat(reset.BottomCrippleStudsManager.Studs).Select(x => x.ProfileCurve))
+            .Select(x => x.FramingBeamsMngr.FramingBeams.Single().GetBeam(Doc)).ToList();
+        Assert.Equal(count, members.Count);
+        Assert.All(members, x => Assert.Equal(_layers._joist.Id, x.GetTypeId()));
+        Assert.Null(reset.OpeningSettings.Header.OverrideTypeUID);
     }
 
     [Fact]

@@ -33,7 +33,8 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig
         /// <summary>
         /// The opening configuration that the frame's opening is framed with: for a door or window, the one that the
         /// door or window configuration ranges (cDefaultDoorConfig, cDefaultWindowConfig) give for its width among the
-        /// frame's framing configuration's; else the opening's settings under their name; null where it has none.
+        /// frame's framing configuration's; else this configuration's own, the one cFrameWall frames with: under its name and
+        /// type, with no override types (header and sill of the plates' type, cripples of the studs'), a door's or a window's.
         /// </summary>
         public OpeningModel.Configurations.FrameInfoOpeningConfig GetDefaultOpeningFramingSettings(TotalFrame frame,
             FrameConfigurationData configurationData, GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices.FramingHost frameHost,
@@ -47,7 +48,12 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig
                 _ => WallOpeningType.Undefined
             };
             return (openingType == WallOpeningType.Undefined ? null
-                : OpeningConfigurationRanges.Get(openingType).FindConfiguration(configurationData, openingWidth)) ?? opening?.OpeningSettings;
+                : OpeningConfigurationRanges.Get(openingType).FindConfiguration(configurationData, openingWidth)) ?? new OpeningModel.Configurations.FrameInfoOpeningConfig
+            {
+                ConfigurationName = (this as FrameConfigurationInfo)?.ConfigurationName ?? frame?.CommonWallFrameInfo?.InitialConfigurationName,
+                CT = DefaultCommonFramingSettings.ConfigType,
+                OpeningType = openingType == WallOpeningType.Door ? WallOpeningType.Door : WallOpeningType.Window
+            };
         }
 
         /// <summary>The settings of the frame's ends and joins with other frames.</summary>
