@@ -140,8 +140,8 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing
 
         /// <summary>
         /// Frames the layer between its side offsets: a bottom and a top row of plates along the layer, a stud at
-        /// each end (its end segment with the end type and connection that the configuration gives for its join), and studs between them from the start at the frame's spacing (the first at its left offset,
-        /// DGL1, where it has one), all family instances of the configured types. A door or window of the host keeps
+        /// each end (its end segment with the end type and connection that the configuration gives for its join), and
+        /// studs between them from the start at the frame's spacing (the first at its left offset, DGL1, where it has one), all family instances of the configured types. A door or window of the host keeps
         /// the spacing's studs out of its span: a stud stands at each side of it, a header of the plates' type above
         /// it and, where it stands over the studs' bottom, a sill below it, with cripples at the spacing above the
         /// header and below the sill (on the studs' spacing where the tool settings align cripples with studs, else at the
