@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Ac.Revit.Framing4D.UI.ViewModels.FrameHostTypes;
 using Autodesk.Revit.DB;
+using Autodesk.Revit.DB.Structure;
 using Autodesk.Revit.UI;
 using Autodesk.Revit.UI.Selection;
 using GarveDex.Revit.FloorPlus;
@@ -30,6 +31,7 @@ using GarveDex.Revit.FramingExtensions4D.Classes.Validation.FrameHost.View;
 using GarveDex.Revit.FramingExtensions4D.Classes.XmlConfigurations;
 using GarveDex.Revit.FramingExtensions4D.Forms;
 using GarveDex.Revit.FramingExtensions4D.Forms.RP;
+using GarveDex.Revit.FramingExtensions4D.Frame.Layers;
 using GarveDex.Tests.SortAndCope;
 using Xunit;
 using CacheManager = GarveDex.Revit.FramingExtensions4D.Classes.Cache.GlobalCache.CacheManager;
@@ -273,18 +275,29 @@ public class FrameModifyCommandTests : IDisposable
     }
 
     [Fact]
-    public void ALayerLinkedInTheHostLinkWindowIsSavedAndFramedByTheConfigurationChosenThere()
+    public void ANewConfigurationAndOneSavedFromAFrameAreOfferedInTheHostLinkWindowAndALayerLinkedThereIsFramedByIt()
     {
-        FrameLayersTests.Configuration("Joists", ConfigurationType.Wood, _layers._joist.UniqueId, c => c.DefaultVerticalStudsInfo.Spacing = 3);
+        FrameLayersTests.Configuration("Joists", ConfigurationType.Wood, _layers._joist.UniqueId);
+        _layers.FrameJoists();
+        Assert.Equal(Result.Succeeded, _layers.Run(nameof(cSaveFramingAsConfiguration)));
+        // its name is asked in a WPF dialog: what its OK saves under the name "Saved"
+        var saved = TotalWallFrameToDefaultFrameInfoUtils.ConvertToXml(Assert.Single(TotalFrameUtils.GetTotalFramesFromElement(_layers._floor)));
+        saved.GUID = Guid.NewGuid().ToString();
+        saved.Persist("Saved");
+        CacheManager.Remove<WallPlusConfigRepository>();
         var tool = GLOBAL_STATE.FRAME_HOST_TYPE;
         GLOBAL_STATE.FRAME_HOST_TYPE = FrameHostType.FloorFrame;
         try
         {
-            // What cWallLink's window binds (the floor type's layers, the configurations to choose from) and its Save stores.
+            // What cWallLink's window binds (the floor type's layers) and its Save stores; the configurations that its
+            // converter MultiBindingHostLinkConfigs (WPF, so followed) offers a layer: those allowed for its layer type
+            // that a wood tool's are, of material Wood.
             var links = FrameHostTypesMegaConfig.GetAllLinkInfo(Doc);
             var core = links.FindInConfig((HostObjAttributes)Doc.GetElement(_layers._floor.GetTypeId())).LayerInfo[1];
-            Assert.True(core.IsInCoreBoundary);
-            core.ConfigurationName = links.FramingConfigurations.Single(x => x.Name == "Joists").DisplayName;
+            var offered = ConfigurationTypeToFrameLayerTypeMapper.GetAllowed(links.FramingConfigurations, core.FramingLayerType)
+                .Where(x => x.StrMaterialType == StructuralMaterialType.Wood).Select(x => x.DisplayName).ToList();
+            Assert.Contains("Joists", offered);
+            core.ConfigurationName = Assert.Single(offered, x => x == "Saved");
             links.Persist();
         }
         finally
@@ -292,9 +305,9 @@ public class FrameModifyCommandTests : IDisposable
             GLOBAL_STATE.FRAME_HOST_TYPE = tool;
         }
 
-        Assert.Equal(Result.Succeeded, _layers.Run(nameof(cFrameWall)));
+        Assert.Equal(Result.Succeeded, _layers.Run(nameof(cFrameWall), TaskDialogResult.CommandLink2)); // framed again (deleted first)
 
-        Assert.Equal(3, Assert.Single(TotalFrameUtils.GetTotalFramesFromElement(_layers._floor)).CommonWallFrameInfo.Spacing);
+        Assert.Equal("Saved", Assert.Single(TotalFrameUtils.GetTotalFramesFromElement(_layers._floor)).CommonWallFrameInfo.InitialConfigurationName);
     }
 
     [Fact]

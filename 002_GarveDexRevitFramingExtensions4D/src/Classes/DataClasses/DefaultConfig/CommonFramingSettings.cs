@@ -10,8 +10,8 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig
     {
         public ConfigurationType ConfigType { get; set; }
 
-        /// <summary>The structural material (as its number) that the configuration frames with.</summary>
-        public int MaterialClass { get; set; }
+        /// <summary>The structural material (as its number) that the configuration frames with: that of the tool that made it.</summary>
+        public int MaterialClass { get; set; } = (int)GLOBAL_STATE.GetCurrentStructuralMaterialType();
 
         public bool FramePanels { get; set; }
 
