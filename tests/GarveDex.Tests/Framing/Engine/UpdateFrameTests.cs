@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using Autodesk.Revit.DB;
+using Autodesk.Revit.DB.Structure;
 using GarveDex.Revit.FloorPlus.Commands;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel.Noggings;
@@ -12,6 +13,8 @@ using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.AdditionalElement.V
 using GarveDex.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.Model;
 using GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 using GarveDex.Revit.FramingExtensions4D.Classes.Framing.Update;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel;
+using GarveDex.Revit.FramingExtensions4D.Forms.RP;
 using Xunit;
 
 namespace GarveDex.Tests.Framing.Engine;
@@ -124,22 +127,40 @@ public class UpdateFrameTests : IDisposable
     }
 
     [Fact]
-    public void AnAdditionalElementWhoseSettingsChangedIsLaidAgainWithTheNumberSpacingAndTypeChosen()
+    public void AnAdditionalElementWhoseNumberSpacingAndTypeAreChangedInItsTabIsLaidAgainWithThemOnOk()
     {
         var doc = _layers._model.Document;
         var host = new FramingHost(_layers._floor);
-        var frame = Assert.Single(TotalFrameUtils.GetTotalFramesFromElement(_layers._floor));
         var data = new AdditionalElementCreateData { Settings = { Settings = { Array1 = new ArrayNoggings(ArrayFromTopBottom.FromBottom) { Number = 1, Offset = 1 } } } };
-        Assert.True(AdditionalElementsService.AddHorizontalElement(host, frame, _joists[1], _joists[2], data));
+        InTransaction(() => Assert.True(AdditionalElementsService.AddHorizontalElement(host, TotalFrameUtils.GetTotalFramesFromElement(_layers._floor).Single(), _joists[1], _joists[2], data)));
         var blocking = doc.Add(new FamilySymbol { Category = Category.GetCategory(doc, BuiltInCategory.OST_StructuralFraming) });
+        var picked = doc.Elements.OfType<FamilyInstance>().Single(x => ((LocationCurve)x.Location).Curve.GetEndPoint(0).Y == 1.15);
+        _layers._model.UiApp.ActiveUIDocument.Selection.AddPick(picked.Id);
+        Assert.Equal(Autodesk.Revit.UI.Result.Succeeded, Run(nameof(cChageAdditionalElements)));
 
-        // cChageAdditionalElements' settings window (WPF) changes the element's settings; its OK updates the frame
-        var array = frame.AdditionalHorizontalElements.Single().CreateData.Settings.Settings;
-        (array.Array1.Number, array.Array1.Spacing, array.TypeUID) = (2, 1.5, blocking.UniqueId);
-        FramingUpdater.GetUpdaterForFrame(host, frame).UpdateFrame(frame);
+        // Its window (WPF) shows the element's tab, whose rows are those of the element's NoggingInfoVM
+        // (HorizontalAdditonalNoggingVmFactory); OK writes them back and updates the frame.
+        var frame = Assert.Single(TotalFrameUtils.GetTotalFramesFromElement(_layers._floor));
+        var element = frame.AdditionalHorizontalElements.Single();
+        var tab = new HorAdditionalElementVM(element.CreateData.Settings.Settings, frame.GetConfigurationType(), frame.CommonWallFrameInfo.Filter);
+        tab.CreateRuleParameters(doc, null, StructuralMaterialType.Wood);
+        var array = ((RuleParameterGroup)tab.RuleParameters.FindParameter("ArrayN1")).GroupParameters;
+        array.FindParameter("ruleArrayNumber1").ValueString = "2";
+        array.FindParameter("ruleArraySpacing1").SetValueDoubleLength(doc, 1.5);
+        tab.RuleParameters.FindParameter(element.CreateData.Settings.Settings.GroupName + "ruleBeamType").ValueString = blocking.UniqueId;
+        tab.UpdateFromRuleParameters(doc);
+        InTransaction(() => FramingUpdater.GetUpdaterForFrame(host, frame).UpdateFrame(frame));
 
         Assert.Equal(new[] { (2.075, 1.15, 3.925, 1.15), (2.075, 2.65, 3.925, 2.65) }, Members(doc).Where(x => x.Item2 < 3 && x.Item2 == x.Item4 && x.Item1 > 1));
         Assert.Equal(2, doc.Elements.OfType<FamilyInstance>().Count(x => x.GetTypeId() == blocking.Id));
+    }
+
+    private void InTransaction(Action action)
+    {
+        using var transaction = new Transaction(_layers._model.Document, "OK");
+        transaction.Start();
+        action();
+        transaction.Commit();
     }
 
     [Fact]

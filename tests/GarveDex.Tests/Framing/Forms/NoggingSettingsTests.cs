@@ -14,7 +14,7 @@ public class NoggingSettingsTests
     private static NoggingInfoVM CreateTab(NoggingInfo info)
     {
         var vm = new NoggingInfoVM(info, ConfigurationType.Wood, TypeOfNogging.LongNogging, 1, new TypesFilter());
-        vm.CreateRuleParameters(null, "", null, ConfigurationType.Wood, StructuralMaterialType.Wood);
+        vm.CreateRuleParameters(new Autodesk.Revit.DB.Document(), "", null, ConfigurationType.Wood, StructuralMaterialType.Wood);
         return vm;
     }
 
@@ -27,7 +27,7 @@ public class NoggingSettingsTests
         vm.RuleParameters.FindParameter("BayType").ValueString = nameof(BayType.ShortBays);
         vm.RuleParameters.FindParameter("rotateBySlope").ValueString = "True";
 
-        vm.UpdateFromRuleParameters(null);
+        vm.UpdateFromRuleParameters(new Autodesk.Revit.DB.Document());
 
         Assert.True(info.InsertNoggings);
         Assert.Equal(BayType.ShortBays, info.BayType);

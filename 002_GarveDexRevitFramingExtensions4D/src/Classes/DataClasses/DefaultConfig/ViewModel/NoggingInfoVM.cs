@@ -2,6 +2,7 @@ using System.ComponentModel;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Structure;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Config;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Types;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Util;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel.Noggings;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel.Openings;
@@ -14,13 +15,16 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.V
 {
     /// <summary>
     /// The tab of one row of noggings in the configuration dialog: shows the settings of its NoggingInfo as rule
-    /// parameters and writes them back. Rows are numbered from 1.
+    /// parameters (its switches, its type with width and depth, and its two arrays) and writes them back. Rows are
+    /// numbered from 1.
     /// </summary>
     public class NoggingInfoVM : RuleParameterProviderBase
     {
         public NoggingInfo _base1;
 
         private readonly ConfigurationType _ct;
+
+        private readonly CommonTypeInfoBaseVM _typeVm;
 
         public int Index { get; set; }
 
@@ -32,6 +36,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.V
             _base1 = noggingInfo;
             _ct = ct;
             Index = index;
+            _typeVm = new CommonTypeInfoBaseVM(noggingInfo, typesFilter, ct);
             GroupName = typeOfNogging.ToString();
             StudsType = typeOfNogging == TypeOfNogging.VerticalNogging ? StudType.VerticalNoggingStud
                 : typeOfNogging == TypeOfNogging.VerticalFreeNogging ? StudType.VerticalFreeNoggingStud
@@ -47,6 +52,10 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.V
                 RuleParameterExtended.CreateBooleanParameter("ruleUseShortNoggings", FramingLocalizationUtils.GetString("globalCaptionUseShortNoggings"), _base1.UseShortNoggings),
                 RuleParameterExtended.CreateBooleanParameter("rotateBySlope", FramingLocalizationUtils.GetString("globalCaptionRotateBySlope"), _base1.RotateBySlope)
             };
+            _typeVm.CreateRuleParameters(RuleParameters, doc, lengthFormat, beamCache, GLOBAL_STATE.GetFamilyFilter(doc, ct), true, false,
+                GLOBAL_STATE.GetFamilyStrictByFiltervalue(ct), _base1.GroupName, true);
+            RuleParameters.Add(_base1.Array1.CreateRuleParameters(StudsType, _base1.RotateBySlope, doc, lengthFormat, ct, "1"));
+            RuleParameters.Add(_base1.Array2.CreateRuleParameters(StudsType, _base1.RotateBySlope, doc, lengthFormat, ct, "2"));
         }
 
         /// <summary>The rows for the configuration type the tab was made for.</summary>
@@ -59,18 +68,23 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.V
             _base1.BayType = GetBayType();
             _base1.UseShortNoggings = RuleParameters.UpdateBoolean("ruleUseShortNoggings", _base1.UseShortNoggings);
             _base1.RotateBySlope = RuleParameters.UpdateBoolean("rotateBySlope", _base1.RotateBySlope);
+            _typeVm.UpdateFromRuleParameters(RuleParameters, doc, false, _base1.GroupName);
+            _base1.Array1.UpdateFromRuleParameters(RuleParameters, doc, "1");
+            _base1.Array2.UpdateFromRuleParameters(RuleParameters, doc, "2");
         }
 
         public BayType GetBayType() => RuleParameters.UpdateEnum("BayType", _base1.BayType);
 
-        /// <summary>Noggings that are not inserted can't be set.</summary>
+        /// <summary>Noggings that are not inserted can't be set; a type chosen brings its width and depth.</summary>
         public void PropertyChangedMy(object sender, PropertyChangedEventArgs e)
         {
             if (sender is RuleParameterExtended rp && rp.Name == "insertNoggings_Rule")
             {
-                foreach (var name in new[] { "BayType", "ruleUseShortNoggings", "rotateBySlope" })
+                foreach (var name in new[] { "BayType", "ruleUseShortNoggings", "rotateBySlope", _base1.GroupName + "ruleBeamType", "ArrayN1", "ArrayN2" })
                     RuleParameters.SetReadOnlyForParameter(name, !rp.GetValueBoolean());
             }
+            else if (sender is RuleParameterExtended typeRow)
+                _typeVm.PropertyChanged(typeRow, null, RuleParameters, _base1.GroupName);
         }
 
         public string GetInsertNoggingsCaption()
