@@ -15,7 +15,7 @@ using Newtonsoft.Json.Linq;
 
 namespace GarveDex.Host
 {
-    static class Program
+    public static class Program
     {
         static int Main(string[] args)
         {
@@ -146,11 +146,11 @@ namespace GarveDex.Host
         }
 
         /// <summary>
-        /// Opens a model file (JSON) as the stand-in document: its elements (each with its id, a class, category,
+        /// Opens a model file (JSON) as the stand-in document: its elements (each with its id, a class, category, level,
         /// type, name, location, parameters and settable properties of the stand-in class), the active view, the
         /// selection, the picks the run makes and the answers it gives to dialogs.
         /// </summary>
-        static UIDocument Open(string modelFile, Application application)
+        public static UIDocument Open(string modelFile, Application application)
         {
             var model = JObject.Parse(File.ReadAllText(modelFile));
             var document = new Document((string)model["title"] ?? Path.GetFileNameWithoutExtension(modelFile), Path.GetFullPath(modelFile)) { Application = application };
@@ -162,6 +162,8 @@ namespace GarveDex.Host
                 var element = (Element)Activator.CreateInstance(type, true);
                 if (item["name"] != null)
                     element.Name = (string)item["name"];
+                if (item["level"] != null)
+                    element.LevelId = Id(item["level"]);
                 if (item["category"] != null)
                     element.Category = Category.GetCategory(document, (BuiltInCategory)Enum.Parse(typeof(BuiltInCategory), (string)item["category"]));
                 if (item["location"]?["point"] is JArray point)
@@ -190,11 +192,12 @@ namespace GarveDex.Host
 
         static XYZ Xyz(JToken p) => new XYZ((double)p[0], (double)p[1], (double)p[2]);
 
-        // A built-in parameter by its enum name, else a parameter of that name; its storage follows the JSON value.
+        // A built-in parameter by its enum name, else a parameter of that name; its storage follows the JSON value
+        // (an element id is given as {"id": n}).
         static Parameter Parameter(JProperty p)
         {
-            var storage = p.Value.Type == JTokenType.String ? StorageType.String : p.Value.Type == JTokenType.Integer ? StorageType.Integer : StorageType.Double;
-            var value = storage == StorageType.String ? (object)(string)p.Value : storage == StorageType.Integer ? (object)(int)p.Value : (double)p.Value;
+            var storage = p.Value is JObject ? StorageType.ElementId : p.Value.Type == JTokenType.String ? StorageType.String : p.Value.Type == JTokenType.Integer ? StorageType.Integer : StorageType.Double;
+            var value = p.Value is JObject id ? new ElementId((long)id["id"]) : storage == StorageType.String ? (object)(string)p.Value : storage == StorageType.Integer ? (object)(int)p.Value : (double)p.Value;
             return Enum.TryParse(p.Name, out BuiltInParameter builtIn)
                 ? new Parameter(builtIn, storage, value)
                 : new Parameter(new InternalDefinition(p.Name), storage, value);

@@ -7,7 +7,7 @@ namespace Autodesk.Revit.DB
 {
     /// <summary>
     /// A placed family type (beam, column, stud, detail). The host gives it its type (SetTypeId), host element,
-    /// structural type and orientation; it keeps the copings (cuts by other beams) added to and removed from it.
+    /// structural type and orientation (a column's base level is its level); it keeps the copings (cuts by other beams) added to and removed from it.
     /// </summary>
     public class FamilyInstance : Instance, IExtension
     {
@@ -115,6 +115,7 @@ namespace Autodesk.Revit.DB
             {
                 case BuiltInParameter.HOST_ID_PARAM: return ReadOnlyParameter(parameterId, StorageType.ElementId, Host?.Id ?? ElementId.InvalidElementId);
                 case BuiltInParameter.SYMBOL_FAMILY_NAME_PARAM: return ReadOnlyParameter(parameterId, StorageType.String, Symbol?.FamilyName);
+                case BuiltInParameter.FAMILY_BASE_LEVEL_PARAM when StructuralType == StructuralType.Column: return ReadOnlyParameter(parameterId, StorageType.ElementId, LevelId);
                 default: return null;
             }
         }

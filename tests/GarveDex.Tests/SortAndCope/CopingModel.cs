@@ -16,14 +16,19 @@ namespace GarveDex.Tests.SortAndCope;
 /// </summary>
 sealed class CopingModel
 {
-    public readonly Document Document = new Document();
+    public readonly Document Document;
     public readonly UIApplication UiApp;
 
     public CopingModel(DisplayUnit units = DisplayUnit.METRIC)
+        : this(new UIDocument(new Document { DisplayUnitSystem = units, Application = new RevitApplication() })) { }
+
+    /// <summary>A model file of the host example (host/models), opened as the host opens it.</summary>
+    public CopingModel(string modelFile) : this(GarveDex.Host.Program.Open(Path.Combine("models", modelFile), new RevitApplication())) { }
+
+    CopingModel(UIDocument uiDocument)
     {
-        Document.DisplayUnitSystem = units;
-        Document.Application = new RevitApplication();
-        UiApp = new UIApplication(Document.Application) { ActiveUIDocument = new UIDocument(Document) };
+        Document = uiDocument.Document;
+        UiApp = new UIApplication(Document.Application) { ActiveUIDocument = uiDocument };
     }
 
     /// <summary>
@@ -72,17 +77,14 @@ sealed class CopingModel
     /// </summary>
     public FamilyInstance Column(double x, double y)
     {
-        var column = SlantedColumn(new XYZ(x, y, 4), new XYZ(x, y, 10));
+        var column = Member(new XYZ(x, y, 4), new XYZ(x, y, 10), StructuralType.Column, category: BuiltInCategory.OST_StructuralColumns);
         column.Location = new LocationPoint(new XYZ(x, y, 0));
-        column.AddParameter(new Parameter(BuiltInParameter.FAMILY_BASE_LEVEL_PARAM, StorageType.ElementId, Document.Add(new Level { Elevation = 0 }).Id));
+        column.LevelId = Document.Add(new Level { Elevation = 0 }).Id;
         column.AddParameter(new Parameter(BuiltInParameter.FAMILY_BASE_LEVEL_OFFSET_PARAM, StorageType.Double, 4.0));
         column.AddParameter(new Parameter(BuiltInParameter.FAMILY_TOP_LEVEL_PARAM, StorageType.ElementId, Document.Add(new Level { Elevation = 8 }).Id));
         column.AddParameter(new Parameter(BuiltInParameter.FAMILY_TOP_LEVEL_OFFSET_PARAM, StorageType.Double, 2.0));
         return column;
     }
-
-    /// <summary>A slanted column: its location is its line.</summary>
-    public FamilyInstance SlantedColumn(XYZ start, XYZ end) => Member(start, end, StructuralType.Column, category: BuiltInCategory.OST_StructuralColumns);
 
     public Truss Truss(params FamilyInstance[] members)
     {

@@ -193,17 +193,14 @@ public class CopingTests
         Assert.Equal(0, Parameter(selected, BuiltInParameter.STRUCTURAL_COPING_DISTANCE), 9);
     }
 
-    // A vertical column standing from 4 to 10, two beams meeting its top, a beam passing under its foot, and a
-    // slanted column reaching up to the first beam.
+    // The host example's host/models/columns.json: a vertical column standing from 4 to 10 (its base and top
+    // levels and offsets), two beams meeting its top, a beam passing under its foot, and a slanted column reaching
+    // up to the first beam.
     static (CopingModel, FamilyInstance Column, FamilyInstance Slanted, FamilyInstance Beam1, FamilyInstance Beam2, FamilyInstance Under) ColumnModel()
     {
-        var model = new CopingModel();
-        var beam1 = model.Beam(0, 0, 20, 0);
-        var beam2 = model.Beam(10, 0, 10, 10);
-        var under = model.Member(new XYZ(10, -5, 2), new XYZ(10, 5, 2));
-        var column = model.Column(10, 0);
-        var slanted = model.SlantedColumn(new XYZ(5, -5, 0), new XYZ(5, 0, 10));
-        return (model, column, slanted, beam1, beam2, under);
+        var model = new CopingModel("columns.json");
+        FamilyInstance Get(long id) => (FamilyInstance)model.Document.GetElement(new ElementId(id));
+        return (model, Get(9), Get(10), Get(6), Get(7), Get(8));
     }
 
     [Fact]
