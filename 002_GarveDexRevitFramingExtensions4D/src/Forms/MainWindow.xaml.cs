@@ -263,6 +263,9 @@ namespace GarveDex.Revit.FramingExtensions4D.Forms
             HideTreeView();
             btSaveA.Content = Localization.GetString("buttonSave");
             DeleteMenuItem.Content = Localization.GetString("buttonDelete");
+            // the assembly views tab is a view of its own, not a tree tab that tc's templates show
+            tc.ClearValue(ItemsControl.ItemContainerStyleProperty);
+            tc.ClearValue(TabControl.ContentTemplateProperty);
             tc.Items.Add(new TabItem { Header = "Assembly views", DataContext = ConfigManager, Content = new SmartAssemblies.AssemblyViewsConfigView() });
             ConfigManager.RefreshAssemblyViews();
         }

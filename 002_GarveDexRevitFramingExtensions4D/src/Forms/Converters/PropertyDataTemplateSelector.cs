@@ -133,7 +133,8 @@ namespace GarveDex.Revit.FramingExtensions4D.Forms.Converters
                     {
                         return FramingOffsetsTemplate;
                     }
-                    if (ruleParameterExtended.ValueObject is FilterTypesViewModel)
+                    // FilterTypesViewModel stays out of the build (left-out.txt), so it is matched by its name.
+                    if (ruleParameterExtended.ValueObject?.GetType().Name == "FilterTypesViewModel")
                     {
                         return FilterTypesTemplate;
                     }
