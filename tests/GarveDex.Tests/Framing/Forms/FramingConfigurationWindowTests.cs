@@ -1,4 +1,6 @@
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using GarveDex.Revit.FloorPlus;
@@ -103,5 +105,44 @@ public class FramingConfigurationWindowTests
 
         Assert.Equal(Result.Failed, result);
         Assert.Contains("messageNoFramingTypesLoadFamilies", shown);
+    }
+
+    /// <summary>
+    /// PropertyDataTemplateSelector derives from WPF's DataTemplateSelector, which Mono can't load, so its SelectTemplate
+    /// doesn't run here: the built window is read instead. MainWindow merges the rows' dictionary by a relative Source
+    /// that names a page of the build, and that page sets the "templateSelector" a template for each kind of row that a
+    /// framing configuration's tabs hold.
+    /// </summary>
+    [Fact]
+    public void TheConfigurationWindowMergesTheRowTemplatesWithATemplateForEachKindOfRow()
+    {
+        var pages = new Dictionary<string, byte[]>();
+        using (var stream = typeof(GarveDex.Revit.FramingExtensions4D.Forms.MainWindowType).Assembly.GetManifestResourceStream("GarveDex.g.resources"))
+        using (var reader = new System.Resources.ResourceReader(stream))
+            foreach (System.Collections.DictionaryEntry entry in reader)
+                pages[(string)entry.Key] = ReadAll((Stream)entry.Value);
+        string Text(string page) => System.Text.Encoding.UTF8.GetString(pages[page]);
+
+        var window = pages.Keys.Single(x => x.EndsWith("/forms/mainwindow.baml") && x.Contains("002_"));
+        Assert.Contains("Dictionaries/RuleParameterTemplates.xaml", Text(window));
+        var rows = window.Substring(0, window.Length - "mainwindow.baml".Length) + "dictionaries/ruleparametertemplates.baml";
+        Assert.True(pages.ContainsKey(rows), rows);
+        var dictionary = Text(rows);
+        foreach (var kind in new[]
+                 {
+                     "templateSelector", "DefaultnDataTemplate", "BooleanDataTemplate", "DefaultIntegerDataTemplate", "RuleParameterTypeLengthDataTemplate",
+                     "DefaultDataTemplateHalfLength", "DefaultDimensionDataTemplate", "LabelDataTemplate", "EnumDataTemplate", "EnumDataTemplateHalfWidth",
+                     "EnumImageDataTemplate", "GroupBoxItemsTemplateBlack", "ColumnGroupBoxDataTemplate", "CommonConfigurationSettingsTemplate",
+                     "CustomJoinTemplate", "InnerTabsTemplate", "TConnectionWallTypesMappingTemplate", "StudSpacingRestartSettingsDataTemplate",
+                     "OpeningElementsSettingsDataTemplate", "FrameOpeningSettingsDataTemplate", "MarksDefinitionsDataTemplate", "FramingIconTemplate",
+                 })
+            Assert.Contains(kind, dictionary);
+    }
+
+    private static byte[] ReadAll(Stream stream)
+    {
+        using var copy = new MemoryStream();
+        stream.CopyTo(copy);
+        return copy.ToArray();
     }
 }
