@@ -121,7 +121,7 @@ public class FramingConfigurationWindowTests
                 pages[(string)entry.Key] = ReadAll((Stream)entry.Value);
         string Text(string page) => System.Text.Encoding.UTF8.GetString(pages[page]);
 
-        var window = pages.Keys.Single(x => x.EndsWith("/forms/mainwindow.baml") && x.Contains("002_"));
+        var window = pages.Keys.Single(x => ("/" + x).EndsWith("/forms/mainwindow.baml"));
         Assert.Contains("Dictionaries/RuleParameterTemplates.xaml", Text(window));
         var rows = window.Substring(0, window.Length - "mainwindow.baml".Length) + "dictionaries/ruleparametertemplates.baml";
         Assert.True(pages.ContainsKey(rows), rows);
