@@ -17,15 +17,15 @@ namespace Autodesk.Revit.Creation
         {
             var dimension = new Dimension(view, line, references) { Category = Model.Settings.Categories[BuiltInCategory.OST_Dimensions] };
             dimension.SetTypeId(dimensionType?.Id);
-            return Model.Add(dimension);
+            return Model.New(dimension);
         }
 
         public DetailCurve NewDetailCurve(View view, Curve geometryCurve) =>
-            Model.Add(new DetailCurve { OwnerViewId = view.Id, Location = new LocationCurve(geometryCurve) });
+            Model.New(new DetailCurve { OwnerViewId = view.Id, Location = new LocationCurve(geometryCurve) });
 
         /// <summary>A reference plane through the line from bubbleEnd to freeEnd, spanned by it and cutVec.</summary>
         public ReferencePlane NewReferencePlane(XYZ bubbleEnd, XYZ freeEnd, XYZ cutVec, View pView) =>
-            Model.Add(new ReferencePlane
+            Model.New(new ReferencePlane
             {
                 Plane = Plane.CreateByNormalAndOrigin(freeEnd.Subtract(bubbleEnd).CrossProduct(cutVec), bubbleEnd),
                 OwnerViewId = pView?.Id ?? ElementId.InvalidElementId
@@ -66,7 +66,7 @@ namespace Autodesk.Revit.Creation
                 StructuralType = structuralType
             };
             instance.SetTypeId(symbol.Id);
-            return Model.Add(instance);
+            return Model.New(instance);
         }
 
         /// <summary>Orients an instance on a face: hand along the direction given, facing so that hand x facing is the face normal.</summary>
@@ -87,7 +87,7 @@ namespace Autodesk.Revit.Creation
 
         /// <summary>A model curve drawn on the sketch plane.</summary>
         public ModelCurve NewModelCurve(Curve curve, SketchPlane sketchPlane) =>
-            Model.Add(new ModelCurve { Location = new LocationCurve(curve) });
+            Model.New(new ModelCurve { Location = new LocationCurve(curve) });
 
         internal Document(Autodesk.Revit.DB.Document document) { Model = document; }
 

@@ -32,7 +32,7 @@ namespace Autodesk.Revit.DB
                 throw new ArgumentException("The elements can't be put in a new assembly.");
             var category = Category.GetCategory(document, namingCategoryId);
             int number = document.Elements.OfType<AssemblyInstance>().Count() + 1;
-            var assembly = document.Add(new AssemblyInstance
+            var assembly = document.New(new AssemblyInstance
             {
                 Category = document.Settings.Categories[BuiltInCategory.OST_Assemblies],
                 _typeName = (category?.Name ?? "Assembly") + " " + number

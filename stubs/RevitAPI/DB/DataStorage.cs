@@ -4,6 +4,6 @@ namespace Autodesk.Revit.DB
     /// <summary>An element that only carries extensible storage.</summary>
     public partial class DataStorage : Element
     {
-        public static DataStorage Create(Document document) => document.Add(new DataStorage());
+        public static DataStorage Create(Document document) => document.New(new DataStorage());
     }
 }

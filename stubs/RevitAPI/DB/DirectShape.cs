@@ -7,7 +7,7 @@ namespace Autodesk.Revit.DB
     public partial class DirectShape : Element
     {
         public static DirectShape CreateElement(Document document, ElementId categoryId) =>
-            document.Add(new DirectShape { Category = Category.GetCategory(document, categoryId) });
+            document.New(new DirectShape { Category = Category.GetCategory(document, categoryId) });
 
         public void SetShape(IList<GeometryObject> shape)
         {

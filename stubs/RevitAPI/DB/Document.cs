@@ -9,7 +9,8 @@ namespace Autodesk.Revit.DB
     /// A model: the elements it holds, by id. The host and tests give it elements with Add (a stand-in member);
     /// it records which elements were added, modified and deleted (AddedElementIds, ModifiedElementIds,
     /// DeletedElementIds: stand-in members) so the host can print what a command changed. While a transaction
-    /// is open each change is logged with its undo, and a rollback undoes the changes made since its start.
+    /// is open each change is logged with its undo, and a rollback undoes the changes made since its start; while
+    /// none is open a change (an element created by the API, changed or deleted) is refused, as Revit refuses it.
     /// </summary>
     public class Document : IDisposable
     {
@@ -108,6 +109,13 @@ namespace Autodesk.Revit.DB
             return element;
         }
 
+        /// <summary>Stand-in: an element that the API creates (Add is how the host and tests load a model); refused while no transaction is open.</summary>
+        internal T New<T>(T element) where T : Element
+        {
+            RefuseOutsideTransaction();
+            return Add(element);
+        }
+
         private T Insert<T>(T element, ElementId id = null) where T : Element
         {
             if (id == null || id == ElementId.InvalidElementId || _elements.ContainsKey(id)) id = new ElementId(_nextId);
@@ -141,6 +149,7 @@ namespace Autodesk.Revit.DB
         private void DeleteWithDependents(ElementId id, List<ElementId> deleted)
         {
             if (!_elements.TryGetValue(id, out var element)) return;
+            RefuseOutsideTransaction();
             _elements.Remove(id);
             deleted.Add(id);
             if (IsModifiable)
@@ -163,10 +172,17 @@ namespace Autodesk.Revit.DB
         /// <summary>Records a change of an element; inside a transaction, with its undo.</summary>
         internal void RecordModified(Element element, Action undo)
         {
-            if (!IsModifiable || !Contains(element)) return;
+            if (!Contains(element)) return;
+            RefuseOutsideTransaction();
             var id = element.Id;
             bool isNew = !_added.Contains(id) && _modified.Add(id);
             Log(ChangeKind.Modified, id, () => { undo(); if (isNew) _modified.Remove(id); });
+        }
+
+        /// <summary>Revit refuses a change of the model while none of the document's transactions is open.</summary>
+        private void RefuseOutsideTransaction()
+        {
+            if (!IsModifiable) throw new Autodesk.Revit.Exceptions.ModificationOutsideTransactionException();
         }
 
         // Transactions: the undo log, and how many transactions are open.

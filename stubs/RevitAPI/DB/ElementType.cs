@@ -31,7 +31,7 @@ namespace Autodesk.Revit.DB
 
             var copy = (ElementType)CopyWith(Transform.Identity);
             copy.Name = name;
-            return Document.Add(copy);
+            return Document.New(copy);
         }
     }
 }

@@ -18,7 +18,7 @@ namespace Autodesk.Revit.DB
                 Location = new LocationPoint(connector.Origin - connector.CoordinateSystem.BasisZ * distance)
             };
             hanger.SetTypeId(button.PartTypeIds.FirstOrDefault() ?? ElementId.InvalidElementId);
-            return doc.Add(hanger);
+            return doc.New(hanger);
         }
     }
 }

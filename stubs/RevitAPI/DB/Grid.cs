@@ -5,6 +5,6 @@ namespace Autodesk.Revit.DB
     {
         public Curve Curve { get; private set; }
 
-        public static Grid Create(Document document, Line line) => document.Add(new Grid { Curve = line });
+        public static Grid Create(Document document, Line line) => document.New(new Grid { Curve = line });
     }
 }

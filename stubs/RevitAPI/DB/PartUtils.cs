@@ -20,8 +20,8 @@ namespace Autodesk.Revit.DB
             merged.SetTypeId(first.GetTypeId());
             merged.SetSourceElementIds(partIds.SelectMany(id => ((Part)document.GetElement(id)).GetSourceElementIds()).Select(x => x.HostElementId).Distinct());
             document.Delete(partIds);
-            document.Add(merged);
-            return document.Add(new PartMaker());
+            document.New(merged);
+            return document.New(new PartMaker());
         }
 
         /// <summary>
@@ -30,7 +30,7 @@ namespace Autodesk.Revit.DB
         /// </summary>
         public static PartMaker DivideParts(Document document, ICollection<ElementId> elementIdsToDivide, ICollection<ElementId> intersectingReferenceIds, IList<Curve> curveArray, ElementId sketchPlaneId)
         {
-            return document.Add(new PartMaker
+            return document.New(new PartMaker
             {
                 DividedElementIds = elementIdsToDivide.ToList(),
                 DivisionCurves = curveArray.ToList(),

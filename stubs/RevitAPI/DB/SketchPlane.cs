@@ -6,6 +6,6 @@ namespace Autodesk.Revit.DB
         /// <summary>The plane model curves are drawn on.</summary>
         internal Plane Plane { get; private set; }
 
-        public static SketchPlane Create(Document document, Plane plane) => document.Add(new SketchPlane { Plane = plane });
+        public static SketchPlane Create(Document document, Plane plane) => document.New(new SketchPlane { Plane = plane });
     }
 }

@@ -26,6 +26,7 @@ public class ParameterValueTests
     [Fact]
     public void ParamInfoReadsAndWritesTheNamedParameter()
     {
+        using var change = new ModelChange(_doc);
         var element = ElementWith(new Parameter(new InternalDefinition("Comments"), StorageType.String, "old"));
         var pi = new ParamInfo("c", "Comments", ParameterSource.Instance)
         {
@@ -56,6 +57,7 @@ public class ParameterValueTests
     [Fact]
     public void CheckerKeepsInvalidValuesOutAndReadOnlyParametersAreNotWritten()
     {
+        using var change = new ModelChange(_doc);
         var count = new Parameter(new InternalDefinition("Count"), StorageType.Integer, 4);
         var element = ElementWith(count);
         var pi = new ParamInfo
@@ -78,6 +80,7 @@ public class ParameterValueTests
     [Fact]
     public void LengthsAreConvertedBetweenDocumentAndInternalUnits()
     {
+        using var change = new ModelChange(_doc);
         var length = new Parameter(new InternalDefinition("Length"), StorageType.Double, 0.0);
         var element = ElementWith(length);
         var pi = new ParamInfo

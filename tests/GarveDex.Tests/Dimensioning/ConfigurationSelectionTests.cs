@@ -25,7 +25,8 @@ public class ConfigurationSelectionTests : IDisposable
     public ConfigurationSelectionTests()
     {
         var document = new Document();
-        document.ActiveView = ViewSection.CreateDetail(document, ElementId.InvalidElementId, new BoundingBoxXYZ());
+        using (new ModelChange(document))
+            document.ActiveView = ViewSection.CreateDetail(document, ElementId.InvalidElementId, new BoundingBoxXYZ());
         _uiApp = new UIApplication(new Autodesk.Revit.ApplicationServices.Application()) { ActiveUIDocument = new UIDocument(document) };
     }
 

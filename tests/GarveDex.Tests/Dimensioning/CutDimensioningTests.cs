@@ -54,6 +54,7 @@ public class CutDimensioningTests
         frame.BasisX = XYZ.BasisX;
         frame.BasisY = XYZ.BasisZ;
         frame.BasisZ = -XYZ.BasisY;
+        using var change = new ModelChange(document);
         View view = ViewSection.CreateDetail(document, ElementId.InvalidElementId,
             new BoundingBoxXYZ { Transform = frame, Min = new XYZ(-10, -10, -10), Max = new XYZ(10, 10, 10) });
         var box = SolidUtilitiesTests.Box(new XYZ(1, 0, 0), new XYZ(4, 1, 2));

@@ -48,8 +48,9 @@ public class MeasurementTests
         frame.BasisX = XYZ.BasisX;
         frame.BasisY = XYZ.BasisZ;
         frame.BasisZ = -XYZ.BasisY;
-        _view = ViewSection.CreateDetail(_document, ElementId.InvalidElementId,
-            new BoundingBoxXYZ { Transform = frame, Min = new XYZ(-10, -10, -10), Max = new XYZ(10, 10, 10) });
+        using (new ModelChange(_document))
+            _view = ViewSection.CreateDetail(_document, ElementId.InvalidElementId,
+                new BoundingBoxXYZ { Transform = frame, Min = new XYZ(-10, -10, -10), Max = new XYZ(10, 10, 10) });
     }
 
     private (Element Element, List<FaceAndTransfom> Faces) Box(XYZ min, XYZ max)
@@ -64,6 +65,7 @@ public class MeasurementTests
     [Fact]
     public void ABoxIsMeasuredAtItsEdgesAndItsTotalsBecomeDimensionsOfItsSizes()
     {
+        using var change = new ModelChange(_document);
         var (element, faces) = Box(XYZ.Zero, new XYZ(3, 1, 2));
 
         FacesMeasurement measured = new Measurer(_view).MeasureFacesJoined(faces, element, new ElementMeasureRule());

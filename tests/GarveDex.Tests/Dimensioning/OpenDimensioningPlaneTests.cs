@@ -20,10 +20,11 @@ public class OpenDimensioningPlaneTests
         var doc = _model.Document;
         doc.Add(new ViewFamilyType { ViewFamily = ViewFamily.Detail });
         var type = doc.Add(new FloorType());
-        type.SetCompoundStructure(CompoundStructure.CreateSimpleCompoundStructure(new List<CompoundStructureLayer>
-        {
-            new(0.9, MaterialFunctionAssignment.Structure, ElementId.InvalidElementId)
-        }));
+        using (new ModelChange(doc))
+            type.SetCompoundStructure(CompoundStructure.CreateSimpleCompoundStructure(new List<CompoundStructureLayer>
+            {
+                new(0.9, MaterialFunctionAssignment.Structure, ElementId.InvalidElementId)
+            }));
         _floor = new Floor { Category = Category.GetCategory(doc, BuiltInCategory.OST_Floors) };
         _floor.SetTypeId(type.Id);
         var corners = new[] { new XYZ(0, 0, 0), new XYZ(10, 0, 0), new XYZ(10, 6, 0), new XYZ(0, 6, 0) };

@@ -28,8 +28,9 @@ public class RebarDimensioningTests
         frame.BasisX = XYZ.BasisX;
         frame.BasisY = XYZ.BasisZ;
         frame.BasisZ = -XYZ.BasisY;
-        return ViewSection.CreateDetail(doc, ElementId.InvalidElementId,
-            new BoundingBoxXYZ { Transform = frame, Min = new XYZ(-10, -10, -10), Max = new XYZ(10, 10, 10) });
+        using (new ModelChange(doc))
+            return ViewSection.CreateDetail(doc, ElementId.InvalidElementId,
+                new BoundingBoxXYZ { Transform = frame, Min = new XYZ(-10, -10, -10), Max = new XYZ(10, 10, 10) });
     }
 
     [Fact]

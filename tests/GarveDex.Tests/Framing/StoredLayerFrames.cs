@@ -19,6 +19,7 @@ static class StoredLayerFrames
         var entity = new Entity(schema);
         entity.Set<IDictionary<string, string>>(schema.GetField(WallFrameDataPerisistance.FieldName),
             new Dictionary<string, string>(parts ?? new Dictionary<string, string>()) { { TotalFrameUtils.LayerFramesKey, Serializer.SerializeXml(layerFrames) } });
-        host.SetEntity(entity);
+        using (new ModelChange(host.Document))
+            host.SetEntity(entity);
     }
 }

@@ -57,6 +57,7 @@ public class SolidUtilitiesTests
     public void DrawingALineOrAPointAddsModelCurvesToTheDocument()
     {
         var doc = new Document();
+        using var change = new ModelChange(doc);
         var curve = DrawUtils.DrawLine(doc, XYZ.Zero, new XYZ(0, 0, 3));
         Assert.True(curve.GeometryCurve.GetEndPoint(1).IsAlmostEqualTo(new XYZ(0, 0, 3)));
 

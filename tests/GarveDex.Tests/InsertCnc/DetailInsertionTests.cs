@@ -72,6 +72,7 @@ public class DetailInsertionTests
     public void DetailsGoFromTheStartOffsetAtTheSpacingOntoTheTopFaceOfTheBeam()
     {
         var doc = new Document();
+        using var change = new ModelChange(doc);
         var beam = Beam(doc);
         var detailType = doc.Add(new FamilySymbol { Name = "Stiffener" });
         var rule = SidePointRule(LayoutDirection.StartAtStartPoint, LayoutRule.ByTotalNumber_and_maxDist, 1, 4);
@@ -145,6 +146,7 @@ public class DetailInsertionTests
     public void HangersOfTheRunsServiceHangFromItsStartConnectorAtTheLayoutDistances()
     {
         var doc = new Document();
+        using var change = new ModelChange(doc);
         var run = doc.Add(new FabricationPart { ServiceId = 7, Location = new LocationCurve(Line.CreateBound(XYZ.Zero, new XYZ(10, 0, 0))) });
         run.Geometry.Add(Box(new XYZ(0, -0.25, -0.25), 10, 0.5, 0.5));
         var start = Transform.CreateTranslation(XYZ.Zero);
@@ -178,6 +180,7 @@ public class DetailInsertionTests
     public void DetailsAlongAHostSystemGoOnTheMemberUnderEachPoint()
     {
         var doc = new Document();
+        using var change = new ModelChange(doc);
         var first = Beam(doc);
         var second = Beam(doc, 10);
         var detailType = doc.Add(new FamilySymbol { Name = "Clip" });

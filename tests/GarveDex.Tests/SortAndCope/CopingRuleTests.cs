@@ -109,7 +109,8 @@ public class CopingRuleTests
         var model = new CopingModel();
         var selected = model.Beam(0, 0, 20, 0);
         var other = model.Beam(0, 10, 20, 10);
-        selected.get_Parameter(BuiltInParameter.STRUCTURAL_COPING_DISTANCE).Set(30 / 304.8);
+        using (new ModelChange(model.Document))
+            selected.get_Parameter(BuiltInParameter.STRUCTURAL_COPING_DISTANCE).Set(30 / 304.8);
         model.Select(selected);
 
         using (Answer(true, ("CopingDistanceFrom", "20"), ("CopingDistanceTo", "40"), ("CopingDistanceAll", "true"),
@@ -126,8 +127,11 @@ public class CopingRuleTests
         var model = new CopingModel();
         var main = model.Beam(0, 0, 20, 0);
         var joist = model.Beam(5, -10, 5, 0);
-        joist.AddCoping(main);
-        joist.get_Parameter(BuiltInParameter.END_EXTENSION).Set(0.25);
+        using (new ModelChange(model.Document))
+        {
+            joist.AddCoping(main);
+            joist.get_Parameter(BuiltInParameter.END_EXTENSION).Set(0.25);
+        }
         model.Select(joist);
 
         using (Answer(true, ("tbStartExtension", "100"), ("tbEndExtension", "200"), ("checkBoxNotChange", "true")))

@@ -162,7 +162,8 @@ public class CopingTests
         var model = new CopingModel();
         var main = model.Beam(0, 0, 20, 0);
         var joist = model.Beam(5, -10, 5, 0);
-        joist.AddCoping(main);
+        using (new ModelChange(model.Document))
+            joist.AddCoping(main);
         model.Select(joist);
 
         using (Answer(true, ("tbStartExtension", "100"), ("tbEndExtension", "200"), ("checkBoxNotChange", "false")))
@@ -180,8 +181,11 @@ public class CopingTests
         var from = model.Beam(0, 0, 20, 0);
         var other = model.Beam(0, 10, 20, 10);
         var selected = model.Beam(0, 20, 20, 20);
-        from.get_Parameter(BuiltInParameter.STRUCTURAL_COPING_DISTANCE).Set(20 / 304.8);
-        other.get_Parameter(BuiltInParameter.STRUCTURAL_COPING_DISTANCE).Set(30 / 304.8);
+        using (new ModelChange(model.Document))
+        {
+            from.get_Parameter(BuiltInParameter.STRUCTURAL_COPING_DISTANCE).Set(20 / 304.8);
+            other.get_Parameter(BuiltInParameter.STRUCTURAL_COPING_DISTANCE).Set(30 / 304.8);
+        }
         model.Select(selected);
 
         using (Answer(true, ("CopingDistanceFrom", "20"), ("CopingDistanceTo", "40"), ("CopingDistanceAll", "false"),

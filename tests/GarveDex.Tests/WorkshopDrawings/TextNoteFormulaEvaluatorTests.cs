@@ -16,7 +16,8 @@ public class TextNoteFormulaEvaluatorTests
         var references = new ReferenceArray();
         foreach (var element in elements)
             references.Append(new Reference(element));
-        return doc.Create.NewDimension(view, Line.CreateBound(XYZ.Zero, XYZ.BasisX), references);
+        using (new ModelChange(doc))
+            return doc.Create.NewDimension(view, Line.CreateBound(XYZ.Zero, XYZ.BasisX), references);
     }
 
     static Element Stud(Document doc, string name, BuiltInCategory category) =>

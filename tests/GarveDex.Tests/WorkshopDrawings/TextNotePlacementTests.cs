@@ -22,7 +22,8 @@ public class TextNotePlacementTests
     {
         var doc = new Document();
         var view = doc.Add(new ViewPlan());
-        return (view, doc.Create.NewDimension(view, Line.CreateBound(new XYZ(3, -1, 0), new XYZ(4, -1, 0)), new ReferenceArray()));
+        using (new ModelChange(doc))
+            return (view, doc.Create.NewDimension(view, Line.CreateBound(new XYZ(3, -1, 0), new XYZ(4, -1, 0)), new ReferenceArray()));
     }
 
     static ITextNotePossitionStrategy Strategy(View view, TextNotePlacementMode mode, TextNoteUnderlinesMode underlines) =>

@@ -21,9 +21,10 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Library
 
         public void Build(List<AssemblyErrorLogItemFraming> logItems)
         {
-            using (var transaction = new Transaction(_doc, "Build missing types"))
+            // in the transaction of the work that runs it where one is open (the framing windows' executor), else in its own
+            using (var transaction = _doc.IsModifiable ? null : new Transaction(_doc, "Build missing types"))
             {
-                transaction.Start();
+                transaction?.Start();
                 foreach (var missing in logItems.Select(GetMissingType).Where(x => x != null))
                 {
                     var familyTypes = new FilteredElementCollector(_doc).OfClass(typeof(FamilySymbol)).Cast<FamilySymbol>()
@@ -35,7 +36,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Library
                     SetSize(built, "b", missing.Width);
                     SetSize(built, "h", missing.Depth);
                 }
-                transaction.Commit();
+                transaction?.Commit();
             }
         }
 

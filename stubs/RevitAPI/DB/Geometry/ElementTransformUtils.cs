@@ -32,6 +32,6 @@ namespace Autodesk.Revit.DB
         public static ICollection<ElementId> CopyElements(Document sourceDocument, ICollection<ElementId> elementsToCopy, Document destinationDocument,
             Transform transform, CopyPasteOptions options) =>
             elementsToCopy.Select(sourceDocument.GetElement).Where(e => e != null).ToList()
-                .Select(e => destinationDocument.Add(e.CopyWith(transform ?? Transform.Identity)).Id).ToList();
+                .Select(e => destinationDocument.New(e.CopyWith(transform ?? Transform.Identity)).Id).ToList();
     }
 }

@@ -24,7 +24,7 @@ namespace Autodesk.Revit.DB.Structure
         {
             var truss = new Truss { Location = new LocationCurve(trussCurve) };
             truss.SetTypeId(trussTypeId);
-            return document.Add(truss);
+            return document.New(truss);
         }
     }
 }

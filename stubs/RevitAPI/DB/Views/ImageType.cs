@@ -5,6 +5,6 @@ namespace Autodesk.Revit.DB
     public partial class ImageType : ElementType
     {
         public static ImageType Create(Document document, ImageTypeOptions options) =>
-            document.Add(new ImageType { Name = System.IO.Path.GetFileName(options.Path) });
+            document.New(new ImageType { Name = System.IO.Path.GetFileName(options.Path) });
     }
 }

@@ -8,7 +8,7 @@ namespace Autodesk.Revit.DB
 
         public static IndependentTag Create(Document document, ElementId ownerDBViewId, Reference referenceToTag, bool addLeader,
             TagMode tagMode, TagOrientation tagOrientation, XYZ pnt) =>
-            document.Add(new IndependentTag { _taggedElementId = referenceToTag.ElementId, OwnerViewId = ownerDBViewId, Location = new LocationPoint(pnt) });
+            document.New(new IndependentTag { _taggedElementId = referenceToTag.ElementId, OwnerViewId = ownerDBViewId, Location = new LocationPoint(pnt) });
 
         public XYZ TagHeadPosition
         {

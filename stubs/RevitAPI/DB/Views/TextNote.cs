@@ -10,7 +10,7 @@ namespace Autodesk.Revit.DB
         {
             var note = new TextNote { Text = text ?? "", OwnerViewId = viewId, Location = new LocationPoint(position) };
             note.SetTypeId(typeId);
-            return document.Add(note);
+            return document.New(note);
         }
 
         public string Text { get; private set; }

@@ -166,7 +166,7 @@ namespace Autodesk.Revit.DB
             int number = 1;
             while (names.Contains(name + " " + number)) number++;
             view.Name = name + " " + number;
-            return document.Add(view);
+            return document.New(view);
         }
 
         /// <summary>The box of the points in the frame's coordinates, or null without points.</summary>

@@ -10,7 +10,7 @@ namespace Autodesk.Revit.DB
         public ElementId ViewId { get; private set; }
 
         public static Viewport Create(Document document, ElementId viewSheetId, ElementId viewId, XYZ point) =>
-            document.Add(new Viewport { SheetId = viewSheetId, ViewId = viewId, OwnerViewId = viewSheetId, Location = new LocationPoint(point) });
+            document.New(new Viewport { SheetId = viewSheetId, ViewId = viewId, OwnerViewId = viewSheetId, Location = new LocationPoint(point) });
 
         public XYZ GetBoxCenter() => ((LocationPoint)Location).Point;
 

@@ -67,7 +67,8 @@ public class AssemblyCommandTests : IDisposable
     {
         var y = ((LocationCurve)wall.Location).Curve.GetEndPoint(0).Y;
         var stud = _model.Member(new XYZ(x, y, 0), new XYZ(x, y, 8), StructuralType.Column);
-        StudInfo.PersistOn(stud, wall.UniqueId, "0");
+        using (new ModelChange(stud.Document))
+            StudInfo.PersistOn(stud, wall.UniqueId, "0");
         stud.AddParameter(new Parameter(new InternalDefinition(SortMark), StorageType.Integer, 0));
         return stud;
     }
@@ -75,6 +76,7 @@ public class AssemblyCommandTests : IDisposable
     /// <summary>A framing assembly of the wall's studs, made as the framing tool makes it, with its configuration's name.</summary>
     private AssemblyInstance FramingAssembly(params Element[] members)
     {
+        using var change = new ModelChange(_model.Document);
         var assembly = AssemblyInstance.Create(_model.Document, CopingModel.Ids(members), members[0].Category.Id);
         FrameAssemblyInfoExtensions.Perist(new FrameAssemblyInfo(new GuidAndName { Name = "Frames" }), assembly);
         return assembly;
@@ -113,7 +115,8 @@ public class AssemblyCommandTests : IDisposable
     public void CreateAssemblyFromSimilarHostsMakesTheAssemblyOfThePickedHostAndOfTheSameNameOfEachHostLikeIt()
     {
         var type = _model.Document.Add(new WallType());
-        type.SetCompoundStructure(CompoundStructure.CreateSimpleCompoundStructure(new[] { new CompoundStructureLayer(0.5, MaterialFunctionAssignment.Structure, ElementId.InvalidElementId) }));
+        using (new ModelChange(_model.Document))
+            type.SetCompoundStructure(CompoundStructure.CreateSimpleCompoundStructure(new[] { new CompoundStructureLayer(0.5, MaterialFunctionAssignment.Structure, ElementId.InvalidElementId) }));
         var picked = FramedWall("W1", 0, FrameLayerType.Frame, type);
         var similar = FramedWall("W2", 20, FrameLayerType.Frame, type);
         var longer = FramedWall("W3", 40, FrameLayerType.Frame, type, 12);
@@ -131,7 +134,7 @@ public class AssemblyCommandTests : IDisposable
     {
         var wall = FramedWall("W1");
         var assembly = FramingAssembly(Stud(wall, 0), Stud(wall, 10));
-        var sheet = AssemblyViewUtils.CreateSheet(_model.Document, assembly.Id, ElementId.InvalidElementId);
+        var sheet = ModelChange.Made(_model.Document, () => AssemblyViewUtils.CreateSheet(_model.Document, assembly.Id, ElementId.InvalidElementId));
         var added = Stud(wall, 5);
 
         Assert.Equal(Result.Succeeded, Run(nameof(cUpdateAssembliesPartially), assembly));
@@ -206,7 +209,7 @@ public class AssemblyCommandTests : IDisposable
     public void APickCancelledOrOfAnAssemblyTheFramingToolDidNotMakeChangesNothing()
     {
         var stud = Stud(FramedWall("W1"), 0);
-        var foreign = AssemblyInstance.Create(_model.Document, new[] { stud.Id }, stud.Category.Id);
+        var foreign = ModelChange.Made(_model.Document, () => AssemblyInstance.Create(_model.Document, new[] { stud.Id }, stud.Category.Id));
 
         Assert.Equal(Result.Cancelled, Run(nameof(cDisassembleAssembly)));
         Assert.Equal(Result.Cancelled, Run(nameof(cDisassembleAssembly), foreign));
@@ -257,7 +260,8 @@ public class AssemblyCommandTests : IDisposable
         var frames = new[] { FramedWall("W1"), FramedWall("W2", 20) }.Select(x => FramingAssembly(Stud(x, 0))).ToArray();
         FramingAssembly(Stud(FramedWall("N1", 40, FrameLayerType.Nailer), 0));
         var stud = Stud(FramedWall("W3", 60), 0);
-        AssemblyInstance.Create(_model.Document, new[] { stud.Id }, stud.Category.Id);
+        using (new ModelChange(_model.Document))
+            AssemblyInstance.Create(_model.Document, new[] { stud.Id }, stud.Category.Id);
 
         Assert.Equal(Result.Succeeded, Run(nameof(Revit.FloorPlus.Commands.Assembly.cSelectAssembliesByLayer), frames[0]));
 
@@ -268,12 +272,18 @@ public class AssemblyCommandTests : IDisposable
     public void ShowAssembliesListsTheFramingAssembliesByNameAndOpensThePickedOnesSheetOrSelectsIt()
     {
         var withSheet = FramingAssembly(Stud(FramedWall("W1"), 0));
-        withSheet.AssemblyTypeName = "W1";
-        var sheet = AssemblyViewUtils.CreateSheet(_model.Document, withSheet.Id, ElementId.InvalidElementId);
+        var sheet = ModelChange.Made(_model.Document, () =>
+        {
+            withSheet.AssemblyTypeName = "W1";
+            return AssemblyViewUtils.CreateSheet(_model.Document, withSheet.Id, ElementId.InvalidElementId);
+        });
         var bare = FramingAssembly(Stud(FramedWall("W2", 20), 0));
-        bare.AssemblyTypeName = "W2";
         var stud = Stud(FramedWall("W3", 40), 0);
-        AssemblyInstance.Create(_model.Document, new[] { stud.Id }, stud.Category.Id);
+        using (new ModelChange(_model.Document))
+        {
+            bare.AssemblyTypeName = "W2";
+            AssemblyInstance.Create(_model.Document, new[] { stud.Id }, stud.Category.Id);
+        }
         string[] listed = null;
         Result Show(string name)
         {
@@ -333,8 +343,9 @@ public class AssemblyCommandTests : IDisposable
     {
         var wall = FramedWall("W1");
         var studs = new[] { Stud(wall, 10), Stud(wall, 0), Stud(wall, 5) };
-        FramingAssembly(studs[0]).AssemblyTypeName = "B";
-        FramingAssembly(studs[1], studs[2]).AssemblyTypeName = "A";
+        var (first, second) = (FramingAssembly(studs[0]), FramingAssembly(studs[1], studs[2]));
+        using (new ModelChange(_model.Document))
+            (first.AssemblyTypeName, second.AssemblyTypeName) = ("B", "A");
         var free = Stud(wall, 3);
 
         Assert.Equal(Result.Succeeded, Run(nameof(cSortStructuralFramingByAssemblyName)));

@@ -32,6 +32,7 @@ public class AssemblyMassTests
         var unweighed = Member(8, null);
         var family = _model.Document.Add(new Family { Name = "Gravity Center" });
         _model.Document.Add(new FamilySymbol { Family = family, Category = light.Category });
+        using var change = new ModelChange(_model.Document);
         var assembly = AssemblyInstance.Create(_model.Document, CopingModel.Ids(light, heavy, unweighed), light.Category.Id);
         assembly.AddParameter(new Parameter(new InternalDefinition(Mass), StorageType.Double, 0.0));
         var related = new List<Element>();

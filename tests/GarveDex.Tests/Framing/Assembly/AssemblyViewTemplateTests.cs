@@ -16,8 +16,11 @@ public class AssemblyViewTemplateTests
         var wall = doc.Add(new Wall());
 
         Assert.Null(MakeshiftAssemblyIdentity.GetPersisted(wall));
-        new MakeshiftAssemblyIdentity("first").PersistOn(wall);
-        new MakeshiftAssemblyIdentity("second").PersistOn(wall);
+        using (new ModelChange(wall.Document))
+        {
+            new MakeshiftAssemblyIdentity("first").PersistOn(wall);
+            new MakeshiftAssemblyIdentity("second").PersistOn(wall);
+        }
 
         Assert.Equal("second", MakeshiftAssemblyIdentity.GetPersisted(wall).Uid);
         Assert.Null(MakeshiftAssemblyIdentity.GetPersisted(doc.Add(new Wall())));
@@ -27,6 +30,7 @@ public class AssemblyViewTemplateTests
     public void ViewTypeFallsBackToTheFirstProjectTypeAndIsGivenToTheView()
     {
         var doc = new Document();
+        using var change = new ModelChange(doc);
         var section = doc.Add(new ViewFamilyType { Name = "Section" });
         var detail = doc.Add(new ViewFamilyType { Name = "Detail" });
         var view = doc.Add(new ViewSection());

@@ -56,7 +56,8 @@ public class CreateAssemblyTests : IDisposable
     private FamilyInstance Stud(Wall wall, double x)
     {
         var stud = _model.Member(new XYZ(x, 0, 0), new XYZ(x, 0, 8), StructuralType.Column);
-        StudInfo.PersistOn(stud, wall.UniqueId, "0");
+        using (new ModelChange(stud.Document))
+            StudInfo.PersistOn(stud, wall.UniqueId, "0");
         return stud;
     }
 

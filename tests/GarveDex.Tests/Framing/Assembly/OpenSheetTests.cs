@@ -16,6 +16,7 @@ public class OpenSheetTests
     private AssemblyInstance PickedAssembly(bool madeByFraming)
     {
         var member = _model.Member(XYZ.Zero, new XYZ(10, 0, 0));
+        using var change = new ModelChange(_model.Document);
         var assembly = AssemblyInstance.Create(_model.Document, new[] { member.Id }, member.Category.Id);
         if (madeByFraming) FrameAssemblyInfoExtensions.Perist(new FrameAssemblyInfo(new GuidAndName()), assembly);
         _model.UiApp.ActiveUIDocument.Selection.AddPick(assembly.Id);
@@ -24,6 +25,7 @@ public class OpenSheetTests
 
     private ViewSheet Sheet(AssemblyInstance assembly, string number)
     {
+        using var change = new ModelChange(_model.Document);
         var sheet = AssemblyViewUtils.CreateSheet(_model.Document, assembly.Id, ElementId.InvalidElementId);
         sheet.SheetNumber = number;
         return sheet;

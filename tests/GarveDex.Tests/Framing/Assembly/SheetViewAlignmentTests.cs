@@ -10,12 +10,14 @@ public class SheetViewAlignmentTests
     public void ViewportTakesTheTemplateViewportTypeByIdInOneDocumentAndByNameFromAnother()
     {
         var template = new Document();
+        using var templateChange = new ModelChange(template);
         var templateType = template.Add(new ElementType { Name = "Title w Line", FamilyName = "Viewport" });
         var templateViewport = Viewport.Create(template, template.Add(new ViewSheet()).Id, template.Add(new ViewSection()).Id, XYZ.Zero);
         templateViewport.ChangeTypeId(templateType.Id);
         templateViewport.Rotation = ViewportRotation.Clockwise;
 
         var project = new Document();
+        using var projectChange = new ModelChange(project);
         project.Add(new ElementType { Name = "No Title", FamilyName = "Viewport" });
         var projectType = project.Add(new ElementType { Name = "Title w Line", FamilyName = "Viewport" });
         var view = project.Add(new ViewSection());

@@ -53,7 +53,8 @@ public class FrameStudLayoutTests
             DefaultFrameInfo = defaults,
             CommonWallFrameInfo = new CommonWallFrameInfo { StudSpacingType = SpacingType.End, Spacing = 1.5, DGL1 = 0.75, DGR1 = 1.25, SameStartEndOffset = true }
         };
-        frame.PersistOn(new FramingHost(wall), layer);
+        using (new ModelChange(wall.Document))
+            frame.PersistOn(new FramingHost(wall), layer);
 
         var stored = TotalFrameUtils.GetTotalFramesFromElement(wall).Single();
         var dialogDefaults = stored.GetDefaultFrameInfo();

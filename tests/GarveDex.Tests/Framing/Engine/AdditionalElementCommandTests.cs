@@ -21,9 +21,12 @@ public class AdditionalElementCommandTests
         var nogging = model.Member(new XYZ(0, 0, 4), new XYZ(2, 0, 4));
         var curve = new ProfileCurve(Line.CreateBound(new XYZ(0, 0, 4), new XYZ(2, 0, 4)));
         curve.FramingBeamsMngr.FramingBeams.Add(new FramingBeam(nogging, null));
-        StudInfo.PersistOn(nogging, wall.UniqueId, string.Empty);
-        new TotalFrame { NoggingManagers = new NoggingManagers { Managers = [new NoggingsManager { Noggings = [new HorizontalFrameSegment { UID = "row", ProfileCurve = curve }] }] } }
-            .PersistOn(new FramingHost(wall), new HostObjectLayerForConfig { LayerIndex = 1, Width = 0.5, FramingLayerType = FrameLayerType.Frame });
+        using (new ModelChange(model.Document))
+        {
+            StudInfo.PersistOn(nogging, wall.UniqueId, string.Empty);
+            new TotalFrame { NoggingManagers = new NoggingManagers { Managers = [new NoggingsManager { Noggings = [new HorizontalFrameSegment { UID = "row", ProfileCurve = curve }] }] } }
+                .PersistOn(new FramingHost(wall), new HostObjectLayerForConfig { LayerIndex = 1, Width = 0.5, FramingLayerType = FrameLayerType.Frame });
+        }
         model.UiApp.ActiveUIDocument.Selection.AddPick(nogging.Id);
 
         var core = new Core { UiApp = model.UiApp, Action = nameof(cChageAdditionalElements), TransactionName = nameof(cChageAdditionalElements) };

@@ -32,6 +32,7 @@ public class AdditionalElementsCommandTests
     {
         _wall = _model.Document.Add(new Wall { Location = new LocationCurve(Line.CreateBound(XYZ.Zero, new XYZ(10, 0, 0))) });
         _studs = new[] { 0.0, 2, 4, 6, 8 }.Select(x => _model.Member(new XYZ(x, 0, 0), new XYZ(x, 0, 8))).ToArray();
+        using var change = new ModelChange(_model.Document);
         foreach (var stud in _studs)
             StudInfo.PersistOn(stud, _wall.UniqueId, string.Empty);
         new TotalFrame
@@ -77,7 +78,7 @@ public class AdditionalElementsCommandTests
         data.Settings.Settings.Array1.Offset = 1;
         data.Settings.Settings.Array1.Spacing = 3;
 
-        Assert.True(AdditionalElementsService.AddHorizontalElement(new FramingHost(_wall), StoredFrame(), _studs[2], _studs[1], data));
+        Assert.True(ModelChange.Made(_model.Document, () => AdditionalElementsService.AddHorizontalElement(new FramingHost(_wall), StoredFrame(), _studs[2], _studs[1], data)));
 
         var frame = StoredFrame();
         var segment = Assert.Single(frame.AdditionalHorizontalElements).CreatedSegment;
@@ -94,7 +95,7 @@ public class AdditionalElementsCommandTests
     [Fact]
     public void AnAdditionalStudStandsAtThePickedPoint()
     {
-        Assert.True(AdditionalElementsService.AddVerticalElement(new FramingHost(_wall), StoredFrame(), _studs[1], new XYZ(6.8, 0, 5), new AdditionalVerticalInfo(), AdditionalElementType.Vertical));
+        Assert.True(ModelChange.Made(_model.Document, () => AdditionalElementsService.AddVerticalElement(new FramingHost(_wall), StoredFrame(), _studs[1], new XYZ(6.8, 0, 5), new AdditionalVerticalInfo(), AdditionalElementType.Vertical)));
 
         var added = Assert.Single(StoredFrame().AdditionalVerticalElements);
         Assert.Equal(AdditionalElementType.Vertical, added.ElementType);
@@ -111,7 +112,7 @@ public class AdditionalElementsCommandTests
         settings.Block.OverrideTypeUID = blockType.UniqueId;
         settings.Block.Definition.Items.Add(new CustomJoinItem { JoinItemDefinition = new() { Count = 2, Width = 0.3 } });
 
-        Assert.True(AdditionalElementsService.AddVerticalBlock(new FramingHost(_wall), StoredFrame(), _studs[1], new XYZ(3, 0, 2), settings));
+        Assert.True(ModelChange.Made(_model.Document, () => AdditionalElementsService.AddVerticalBlock(new FramingHost(_wall), StoredFrame(), _studs[1], new XYZ(3, 0, 2), settings)));
 
         var block = Assert.Single(StoredFrame().AdditionalVerticalElements);
         Assert.Equal(AdditionalElementType.VerticalBlock, block.ElementType);
@@ -128,7 +129,8 @@ public class AdditionalElementsCommandTests
         var ridgeType = _model.Document.Add(new FamilySymbol { Category = Category.GetCategory(_model.Document, BuiltInCategory.OST_StructuralFraming) });
         var frame = StoredFrame();
         frame.DefaultFrameInfo.RidgeSettings.TypeUID = ridgeType.UniqueId;
-        frame.PersistOn(frame.FramingHost, frame.LayerInfo.MainLayer);
+        using (new ModelChange(_model.Document))
+            frame.PersistOn(frame.FramingHost, frame.LayerInfo.MainLayer);
         Pick(_studs[1], new XYZ(2, 0, 7.5));
 
         Assert.Equal(Result.Succeeded, Run(nameof(cInsertRidgeStud)));
@@ -207,7 +209,8 @@ public class AdditionalElementsCommandTests
     {
         var data = new AdditionalElementCreateData();
         data.Settings.Settings.Array1.Number = 2;
-        AdditionalElementsService.AddHorizontalElement(new FramingHost(_wall), StoredFrame(), _studs[0], _studs[1], data);
+        using (new ModelChange(_model.Document))
+            AdditionalElementsService.AddHorizontalElement(new FramingHost(_wall), StoredFrame(), _studs[0], _studs[1], data);
         var rows = Assert.Single(StoredFrame().AdditionalHorizontalElements).CreatedSegment.ProfileCurve.GetAllBeams(_model.Document, true);
         var count = MemberCount;
         Pick(_studs[3]);

@@ -24,19 +24,22 @@ public class CopyToFrameTests
     public CopyToFrameTests()
     {
         var doc = _model.Document;
-        doc.ActiveView = ViewSection.CreateDetail(doc, ElementId.InvalidElementId, new BoundingBoxXYZ());
+        using (new ModelChange(doc))
+            doc.ActiveView = ViewSection.CreateDetail(doc, ElementId.InvalidElementId, new BoundingBoxXYZ());
         _wall = doc.Add(new Wall { Location = new LocationCurve(Line.CreateBound(XYZ.Zero, new XYZ(10, 0, 0))) });
         _cover = FrameElement(new XYZ(0, 0, 9));
         var curve = new ProfileCurve();
         curve.FramingBeamsMngr.FramingBeams.Add(new FramingBeam { UID = _cover.UniqueId });
-        new TotalFrame { TopCover = { Segments = [new TopProfileSegment { UID = "cover", ProfileCurve = curve }] } }
-            .PersistOn(new FramingHost(_wall), new HostObjectLayerForConfig { LayerIndex = 1, Width = 0.5, FramingLayerType = FrameLayerType.Frame });
+        using (new ModelChange(doc))
+            new TotalFrame { TopCover = { Segments = [new TopProfileSegment { UID = "cover", ProfileCurve = curve }] } }
+                .PersistOn(new FramingHost(_wall), new HostObjectLayerForConfig { LayerIndex = 1, Width = 0.5, FramingLayerType = FrameLayerType.Frame });
     }
 
     private FamilyInstance FrameElement(XYZ start)
     {
         var element = _model.Member(start, start + new XYZ(10, 0, 0));
-        StudInfo.PersistOn(element, _wall.UniqueId, string.Empty);
+        using (new ModelChange(element.Document))
+            StudInfo.PersistOn(element, _wall.UniqueId, string.Empty);
         return element;
     }
 
@@ -72,7 +75,7 @@ public class CopyToFrameTests
     public void TheAddCopiedCommandAddsOnlyCopiesOfTheFramesOwnElements()
     {
         var notInFrame = FrameElement(new XYZ(0, 0, 5));
-        var copies = ElementTransformUtils.CopyElements(_model.Document, [_cover.Id, notInFrame.Id], new XYZ(0, 3, 0)).ToList();
+        var copies = ModelChange.Made(_model.Document, () => ElementTransformUtils.CopyElements(_model.Document, [_cover.Id, notInFrame.Id], new XYZ(0, 3, 0)).ToList());
         _model.UiApp.ActiveUIDocument.Selection.SetElementIds(copies);
 
         Assert.Equal(Result.Succeeded, Run(nameof(cAddCopiedElementToFrame)));

@@ -60,7 +60,8 @@ public class CutTrimBeamsCommandTests
         var beam = model.Beam(0, 0, 10, 0);
         var atEnd = model.Beam(10, -5, 10, 5);
         var acrossMiddle = model.Beam(5, -5, 5, 5);
-        SolidSolidCutUtils.AddCutBetweenSolids(model.Document, atEnd, beam);
+        using (new ModelChange(model.Document))
+            SolidSolidCutUtils.AddCutBetweenSolids(model.Document, atEnd, beam);
         model.UiApp.ActiveUIDocument.Selection.AddPick(beam.Id);
 
         Assert.Equal(Result.Succeeded, Run(model, nameof(cCutBeamEnds)));
@@ -77,8 +78,11 @@ public class CutTrimBeamsCommandTests
         var beam = model.Beam(0, 0, 10, 0);
         var across = model.Beam(5, -5, 5, 5);
         var other = model.Beam(8, -5, 8, 5);
-        SolidSolidCutUtils.AddCutBetweenSolids(model.Document, beam, across);
-        InstanceVoidCutUtils.AddInstanceVoidCut(model.Document, other, beam);
+        using (new ModelChange(model.Document))
+        {
+            SolidSolidCutUtils.AddCutBetweenSolids(model.Document, beam, across);
+            InstanceVoidCutUtils.AddInstanceVoidCut(model.Document, other, beam);
+        }
         model.UiApp.ActiveUIDocument.Selection.AddPick(beam.Id);
 
         Assert.Equal(Result.Succeeded, Run(model, nameof(cUnCutBeams)));
@@ -94,8 +98,11 @@ public class CutTrimBeamsCommandTests
         var beam = model.Beam(0, 0, 10, 0);
         var atEnd = model.Beam(10, -5, 10, 5);
         var acrossMiddle = model.Beam(5, -5, 5, 5);
-        SolidSolidCutUtils.AddCutBetweenSolids(model.Document, atEnd, beam);
-        SolidSolidCutUtils.AddCutBetweenSolids(model.Document, acrossMiddle, beam);
+        using (new ModelChange(model.Document))
+        {
+            SolidSolidCutUtils.AddCutBetweenSolids(model.Document, atEnd, beam);
+            SolidSolidCutUtils.AddCutBetweenSolids(model.Document, acrossMiddle, beam);
+        }
         model.UiApp.ActiveUIDocument.Selection.AddPick(beam.Id);
 
         Assert.Equal(Result.Succeeded, Run(model, nameof(cUnCutBeamEnds)));
@@ -112,9 +119,12 @@ public class CutTrimBeamsCommandTests
         var solidCutting = model.Beam(5, -5, 5, 5);
         var voidCut = model.Beam(8, -5, 8, 5);
         var notPicked = model.Beam(2, -5, 2, 5);
-        SolidSolidCutUtils.AddCutBetweenSolids(model.Document, beam, solidCutting);
-        InstanceVoidCutUtils.AddInstanceVoidCut(model.Document, voidCut, beam);
-        SolidSolidCutUtils.AddCutBetweenSolids(model.Document, beam, notPicked);
+        using (new ModelChange(model.Document))
+        {
+            SolidSolidCutUtils.AddCutBetweenSolids(model.Document, beam, solidCutting);
+            InstanceVoidCutUtils.AddInstanceVoidCut(model.Document, voidCut, beam);
+            SolidSolidCutUtils.AddCutBetweenSolids(model.Document, beam, notPicked);
+        }
         model.Select(beam, solidCutting, voidCut);
 
         Assert.Equal(Result.Succeeded, Run(model, nameof(cInverseCuts)));

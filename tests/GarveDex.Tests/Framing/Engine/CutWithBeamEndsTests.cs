@@ -35,10 +35,11 @@ public class CutWithBeamEndsTests
         var model = new CopingModel();
         var beam = model.Beam(0, 0, 10, 0);
         var atEnd = model.Beam(10, -5, 10, 5);
-        SolidSolidCutUtils.AddCutBetweenSolids(model.Document, beam, atEnd);
+        using (new ModelChange(model.Document))
+            SolidSolidCutUtils.AddCutBetweenSolids(model.Document, beam, atEnd);
         model.UiApp.ActiveUIDocument.Selection.AddPick(beam.Id);
 
-        Assert.Equal(Result.Succeeded, new CutWithBeamEnds(model.UiApp.ActiveUIDocument).CutBeamEnds());
+        Assert.Equal(Result.Succeeded, ModelChange.Made(model.Document, () => new CutWithBeamEnds(model.UiApp.ActiveUIDocument).CutBeamEnds()));
 
         Assert.Empty(SolidSolidCutUtils.GetCuttingSolids(beam));
         Assert.Equal(new[] { beam.Id }, SolidSolidCutUtils.GetCuttingSolids(atEnd));

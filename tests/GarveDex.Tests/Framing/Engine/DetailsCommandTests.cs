@@ -42,6 +42,7 @@ public class DetailsCommandTests : IDisposable
         _wall = doc.Add(new Wall { Location = new LocationCurve(Line.CreateBound(XYZ.Zero, new XYZ(10, 0, 0))) });
         _plate = _model.Member(new XYZ(0, 0, 8), new XYZ(10, 0, 8));
         _stud = _model.Member(new XYZ(2, 0, 0), new XYZ(2, 0, 8));
+        using var change = new ModelChange(doc);
         StudInfo.PersistOn(_plate, _wall.UniqueId, string.Empty);
         StudInfo.PersistOn(_stud, _wall.UniqueId, string.Empty);
         _plateDetail = doc.Add(new FamilySymbol { Name = "plate detail" });

@@ -21,11 +21,12 @@ public class FilteredFramingTests
         var doc = model.Document;
         var joist = doc.Add(new FamilySymbol { Category = Category.GetCategory(doc, BuiltInCategory.OST_StructuralFraming) });
         var type = doc.Add(new FloorType());
-        type.SetCompoundStructure(CompoundStructure.CreateSimpleCompoundStructure(new List<CompoundStructureLayer>
-        {
-            new(0.1, MaterialFunctionAssignment.None, ElementId.InvalidElementId),
-            new(0.8, MaterialFunctionAssignment.Structure, ElementId.InvalidElementId)
-        }));
+        using (new ModelChange(doc))
+            type.SetCompoundStructure(CompoundStructure.CreateSimpleCompoundStructure(new List<CompoundStructureLayer>
+            {
+                new(0.1, MaterialFunctionAssignment.None, ElementId.InvalidElementId),
+                new(0.8, MaterialFunctionAssignment.Structure, ElementId.InvalidElementId)
+            }));
         var floor = new Floor { Category = Category.GetCategory(doc, BuiltInCategory.OST_Floors) };
         floor.SetTypeId(type.Id);
         var corners = new[] { XYZ.Zero, new XYZ(10, 0, 0), new XYZ(10, 6, 0), new XYZ(0, 6, 0) };

@@ -25,7 +25,8 @@ public class FrameConfigurationCommandTests
     private FamilyInstance Stud(Wall wall, double x)
     {
         var stud = _model.Member(new XYZ(x - 1, 0, 0), new XYZ(x + 1, 0, 0));
-        StudInfo.PersistOn(stud, wall.UniqueId, "1");
+        using (new ModelChange(stud.Document))
+            StudInfo.PersistOn(stud, wall.UniqueId, "1");
         return stud;
     }
 

@@ -47,11 +47,12 @@ public class FrameLayersTests : IDisposable
         _joist = doc.Add(new FamilySymbol { Category = Category.GetCategory(doc, BuiltInCategory.OST_StructuralFraming) });
         _joist.AddParameter(new Parameter(new InternalDefinition("b"), StorageType.Double, 0.15));
         var type = doc.Add(new FloorType());
-        type.SetCompoundStructure(CompoundStructure.CreateSimpleCompoundStructure(new List<CompoundStructureLayer>
-        {
-            new(0.1, MaterialFunctionAssignment.None, ElementId.InvalidElementId),
-            new(0.8, MaterialFunctionAssignment.Structure, ElementId.InvalidElementId)
-        }));
+        using (new ModelChange(doc))
+            type.SetCompoundStructure(CompoundStructure.CreateSimpleCompoundStructure(new List<CompoundStructureLayer>
+            {
+                new(0.1, MaterialFunctionAssignment.None, ElementId.InvalidElementId),
+                new(0.8, MaterialFunctionAssignment.Structure, ElementId.InvalidElementId)
+            }));
         _floor = NewFloor(type, 0);
 
         Configuration("Floor", ConfigurationType.Wood, _joist.UniqueId);
@@ -226,11 +227,12 @@ public class FrameLayersTests : IDisposable
     {
         var doc = _model.Document;
         var type = doc.Add(new WallType());
-        type.SetCompoundStructure(CompoundStructure.CreateSimpleCompoundStructure(new List<CompoundStructureLayer>
-        {
-            new(0.1, MaterialFunctionAssignment.None, ElementId.InvalidElementId),
-            new(0.5, MaterialFunctionAssignment.Structure, ElementId.InvalidElementId)
-        }));
+        using (new ModelChange(doc))
+            type.SetCompoundStructure(CompoundStructure.CreateSimpleCompoundStructure(new List<CompoundStructureLayer>
+            {
+                new(0.1, MaterialFunctionAssignment.None, ElementId.InvalidElementId),
+                new(0.5, MaterialFunctionAssignment.Structure, ElementId.InvalidElementId)
+            }));
         Configuration("Wall", ConfigurationType.Wood, _joist.UniqueId, configure);
         Link(type, (FrameLayerType.Sheeting, null), (FrameLayerType.Frame, "Wall"));
         var wall = new Wall { Location = new LocationCurve(Line.CreateBound(XYZ.Zero, new XYZ(0, 10, 0))) };
@@ -242,7 +244,8 @@ public class FrameLayersTests : IDisposable
         GLOBAL_STATE.FRAME_HOST_TYPE = FrameHostType.WallFrame;
         try
         {
-            new MultiHostFramingService(_model.UiApp.ActiveUIDocument).FrameHostObjects(new List<FramingHost> { new(wall) }, FrameLayerType.Frame);
+            using (new ModelChange(doc))
+                new MultiHostFramingService(_model.UiApp.ActiveUIDocument).FrameHostObjects(new List<FramingHost> { new(wall) }, FrameLayerType.Frame);
         }
         finally
         {
@@ -331,7 +334,8 @@ public class FrameLayersTests : IDisposable
     {
         var frame = FrameWall(null);
 
-        frame.CopeBeamsBetweenTopAndBottom(_model.Document);
+        using (new ModelChange(_model.Document))
+            frame.CopeBeamsBetweenTopAndBottom(_model.Document);
 
         var plates = new[] { frame.TopLeftProfileSegmentGroup.Segments.Single(), (ProfileSegment)frame.BottomLeftProfileSegmentGroup.Segments.Single() }
             .Select(x => x.ProfileCurve.FramingBeamsMngr.FramingBeams.Single().GetBeam(_model.Document).Id);

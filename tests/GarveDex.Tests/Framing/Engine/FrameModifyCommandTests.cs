@@ -125,7 +125,7 @@ public class FrameModifyCommandTests : IDisposable
 
         // What the window's OK lays: the support, of the joist's type 0.15 wide, against the joist's face on the side picked.
         Doc.GetElement(Joist(frame, 1).GetTypeId()).AddParameter(new Parameter(new InternalDefinition("b"), StorageType.Double, 0.15));
-        Assert.True(AdditionalElementsService.AddVerticalElement(frame.FramingHost, frame, Joist(frame, 1), new XYZ(4.1, 3, 0.4), new AdditionalVerticalInfo(), AdditionalElementType.SupportStudVertical));
+        Assert.True(ModelChange.Made(Doc, () => AdditionalElementsService.AddVerticalElement(frame.FramingHost, frame, Joist(frame, 1), new XYZ(4.1, 3, 0.4), new AdditionalVerticalInfo(), AdditionalElementType.SupportStudVertical)));
         var stored = Assert.Single(TotalFrameUtils.GetTotalFramesFromElement(_layers._floor));
         var line = ((LocationCurve)Assert.Single(Assert.Single(stored.AdditionalVerticalElements).CreatedSegment.GetAllBeams(Doc)).Location).Curve;
         Assert.True(new XYZ(4.15, 0.15, 0.4).IsAlmostEqualTo(line.GetEndPoint(0)), $"{line.GetEndPoint(0)}");
@@ -222,8 +222,9 @@ public class FrameModifyCommandTests : IDisposable
         try
         {
             Assert.Empty(rows);
-            ((FloorType)Doc.GetElement(_layers._floor.GetTypeId())).SetCompoundStructure(CompoundStructure.CreateSimpleCompoundStructure(
-                new List<CompoundStructureLayer> { new(0.1, MaterialFunctionAssignment.None, ElementId.InvalidElementId), new(0.7, MaterialFunctionAssignment.Structure, ElementId.InvalidElementId) }));
+            using (new ModelChange(Doc))
+                ((FloorType)Doc.GetElement(_layers._floor.GetTypeId())).SetCompoundStructure(CompoundStructure.CreateSimpleCompoundStructure(
+                    new List<CompoundStructureLayer> { new(0.1, MaterialFunctionAssignment.None, ElementId.InvalidElementId), new(0.7, MaterialFunctionAssignment.Structure, ElementId.InvalidElementId) }));
 
             CheckWallFramingsForm.RefreshWallframingsForm(Doc);
 

@@ -46,9 +46,11 @@ public class FrameOfElementTests
         var core = new HostObjectLayerForConfig { LayerIndex = 1, Width = 0.5, FramingLayerType = FrameLayerType.Frame };
         var wall = FramedWall(sheeting, core);
         var stud = _doc.Add(new FamilyInstance());
-        StudInfo.PersistOn(stud, wall.UniqueId, "0");
+        using (new ModelChange(stud.Document))
+            StudInfo.PersistOn(stud, wall.UniqueId, "0");
         var freeElement = _doc.Add(new FamilyInstance());
-        StudInfo.PersistOn(freeElement, wall.UniqueId, string.Empty);
+        using (new ModelChange(freeElement.Document))
+            StudInfo.PersistOn(freeElement, wall.UniqueId, string.Empty);
 
         var ofStud = ExtractFrameRelatedDataFromElement.GetSingleWallAndFrameFromStud(stud);
         var ofFreeElement = ExtractFrameRelatedDataFromElement.GetFrameFromStud(freeElement);
@@ -68,8 +70,10 @@ public class FrameOfElementTests
         var external = new ExternalAdditionalFrameElements();
         external.AddedExternalFrameElements.Add(added, StudType.AddedExternalFreeFrameElement);
         var wall = FramedWall(new Dictionary<string, string> { { core.DicNames.ExternalAdditionalFrameElements, Serializer.SerializeXml(external) } }, core);
-        StudInfo.PersistOn(added, wall.UniqueId, string.Empty);
-        StudInfo.PersistOn(notAdded, wall.UniqueId, string.Empty);
+        using (new ModelChange(added.Document))
+            StudInfo.PersistOn(added, wall.UniqueId, string.Empty);
+        using (new ModelChange(notAdded.Document))
+            StudInfo.PersistOn(notAdded, wall.UniqueId, string.Empty);
         var filter = new AddedExternalFreeFrameelementSelectionFilter();
 
         Assert.True(filter.AllowElement(added));
@@ -110,7 +114,8 @@ public class FrameOfElementTests
         var manager = new AdditionalDetailsManager { AdditionalDetails = ["detail", "elsewhere"] };
         var wall = FramedWall(new Dictionary<string, string> { { core.DicNames.AdditionalElementsManager, Serializer.SerializeXml(manager) } }, core);
         var stud = _doc.Add(new FamilyInstance { Location = new LocationCurve(Line.CreateBound(XYZ.Zero, new XYZ(0, 0, 8))) });
-        StudInfo.PersistOn(stud, wall.UniqueId, string.Empty);
+        using (new ModelChange(stud.Document))
+            StudInfo.PersistOn(stud, wall.UniqueId, string.Empty);
         var family = _doc.Add(new Family());
         family.AddParameter(new Parameter(BuiltInParameter.FAMILY_HOSTING_BEHAVIOR, StorageType.Integer, (int)FamilyHostingBehavior.Face));
         var faceBased = _doc.Add(new FamilySymbol { Family = family });
@@ -169,11 +174,12 @@ public class FrameOfElementTests
     public void TheLayerFilterKeepsOnlyTheElementsOfTheViewsLayer()
     {
         var type = _doc.Add(new WallType());
-        type.SetCompoundStructure(CompoundStructure.CreateSimpleCompoundStructure(new List<CompoundStructureLayer>
-        {
-            new CompoundStructureLayer(0.05, MaterialFunctionAssignment.None, ElementId.InvalidElementId),
-            new CompoundStructureLayer(0.5, MaterialFunctionAssignment.Structure, ElementId.InvalidElementId)
-        }));
+        using (new ModelChange(_doc))
+            type.SetCompoundStructure(CompoundStructure.CreateSimpleCompoundStructure(new List<CompoundStructureLayer>
+            {
+                new CompoundStructureLayer(0.05, MaterialFunctionAssignment.None, ElementId.InvalidElementId),
+                new CompoundStructureLayer(0.5, MaterialFunctionAssignment.Structure, ElementId.InvalidElementId)
+            }));
         var sheeting = new HostObjectLayerForConfig { LayerIndex = 0, Width = 0.05, LayerFunction = "None", FramingLayerType = FrameLayerType.Sheeting };
         var core = new HostObjectLayerForConfig { Number = 1, LayerIndex = 1, Width = 0.5, LayerFunction = "Structure", FramingLayerType = FrameLayerType.Frame };
         var coreStud = _doc.Add(new FamilyInstance());
@@ -192,7 +198,8 @@ public class FrameOfElementTests
         {
             File.WriteAllText(HostObjectAttrbutesAndLayerInfo.GetLinksPath(), Serializer.SerializeXml(new List<HostObjectAttrbutesAndLayerInfo> { links }));
             var view = _doc.Add(new ViewSection());
-            new AssemblyViewInfo { AssemblieViewType = RevitAssemblyViewType.Invalid, LayerType = FrameLayerType.Frame }.PersistOn(view);
+            using (new ModelChange(view.Document))
+                new AssemblyViewInfo { AssemblieViewType = RevitAssemblyViewType.Invalid, LayerType = FrameLayerType.Frame }.PersistOn(view);
 
             var filter = new FilterOnlyCurrentLayerElements(WallAndFrames.Get(wall), view);
             var reversed = new FilterOnlyCurrentLayerElements(WallAndFrames.Get(wall), view, reverse: true);

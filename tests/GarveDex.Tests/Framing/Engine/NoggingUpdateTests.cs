@@ -36,8 +36,10 @@ public class NoggingUpdateTests
         };
         var updater = new FramingUpdater(new FramingHost(wall), frame);
 
-        new UpdateNoggingsProcessManager(updater).UpdateHorizontalNoggings(FrameBoxes.GetRealOpeningBoxes(updater._frameManager),
-            FrameBoxes.GetOpeningBoxesRealHeight(updater._frameManager, out var hasCopiedBox), new List<OrientedBoundingBoxFromElements>(), nm => nm == updated);
+        bool hasCopiedBox;
+        using (new ModelChange(doc))
+            new UpdateNoggingsProcessManager(updater).UpdateHorizontalNoggings(FrameBoxes.GetRealOpeningBoxes(updater._frameManager),
+                FrameBoxes.GetOpeningBoxesRealHeight(updater._frameManager, out hasCopiedBox), new List<OrientedBoundingBoxFromElements>(), nm => nm == updated);
 
         Assert.False(hasCopiedBox);
         Assert.Equal("beside", Assert.Single(updated.Noggings).UID);

@@ -19,7 +19,8 @@ public class PickedFrameElementTests
     private FamilyInstance Stud(Wall wall, double x)
     {
         var beam = _model.Document.Add(new FamilyInstance { Location = new LocationCurve(Line.CreateBound(new XYZ(x, 0, 0), new XYZ(x, 0, 3))) });
-        StudInfo.PersistOn(beam, wall.UniqueId, string.Empty);
+        using (new ModelChange(beam.Document))
+            StudInfo.PersistOn(beam, wall.UniqueId, string.Empty);
         return beam;
     }
 
@@ -35,14 +36,15 @@ public class PickedFrameElementTests
     {
         var wall = _model.Document.Add(new Wall { Location = new LocationCurve(Line.CreateBound(XYZ.Zero, new XYZ(10, 0, 0))) });
         var (end, tStud, cripple, stud) = (Stud(wall, 0), Stud(wall, 3), Stud(wall, 5), Stud(wall, 7));
-        new TotalFrame
-        {
-            CommonWallFrameInfo = new CommonWallFrameInfo(),
-            SideSegments = [new EndFrameSegment { UID = "end", ProfileCurve = Beams(end) }],
-            TJoinsManger = { TJoins = [new TJoinInfo { CenterSegment = new VerticalFrameSegment { UID = "t", ProfileCurve = Beams(tStud) } }] },
-            FrameOpenings = [new FrameOpening { OpeningInfo = new FrameOpeningInfo { OpeningUID = "window" }, TopCrippleStudsManager = new CrippleStudManager { Studs = [new VerticalFrameSegment { ProfileCurve = Beams(cripple) }] } }],
-            VerticalSegmentGroups = [new VerticalFrameSegmentGroup { Segments = [new VerticalFrameSegment { UID = "stud", ProfileCurve = Beams(stud) }] }]
-        }.PersistOn(new FramingHost(wall), new HostObjectLayerForConfig { LayerIndex = 1, Width = 0.5, FramingLayerType = FrameLayerType.Frame });
+        using (new ModelChange(wall.Document))
+            new TotalFrame
+            {
+                CommonWallFrameInfo = new CommonWallFrameInfo(),
+                SideSegments = [new EndFrameSegment { UID = "end", ProfileCurve = Beams(end) }],
+                TJoinsManger = { TJoins = [new TJoinInfo { CenterSegment = new VerticalFrameSegment { UID = "t", ProfileCurve = Beams(tStud) } }] },
+                FrameOpenings = [new FrameOpening { OpeningInfo = new FrameOpeningInfo { OpeningUID = "window" }, TopCrippleStudsManager = new CrippleStudManager { Studs = [new VerticalFrameSegment { ProfileCurve = Beams(cripple) }] } }],
+                VerticalSegmentGroups = [new VerticalFrameSegmentGroup { Segments = [new VerticalFrameSegment { UID = "stud", ProfileCurve = Beams(stud) }] }]
+            }.PersistOn(new FramingHost(wall), new HostObjectLayerForConfig { LayerIndex = 1, Width = 0.5, FramingLayerType = FrameLayerType.Frame });
 
         FrameType Pick(FamilyInstance picked, out string uid, out EndOrTSegment join)
         {

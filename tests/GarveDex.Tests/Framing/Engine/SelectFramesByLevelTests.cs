@@ -39,7 +39,8 @@ public class SelectFramesByLevelTests
     {
         var stud = _model.Document.Add(new FamilyInstance());
         stud.SetTypeId(_studType);
-        StudInfo.PersistOn(stud, wall.UniqueId, layer);
+        using (new ModelChange(stud.Document))
+            StudInfo.PersistOn(stud, wall.UniqueId, layer);
         return stud;
     }
 
@@ -89,7 +90,8 @@ public class SelectFramesByLevelTests
         var level = new ElementId(900);
         var gone = FramedWall(new ElementId(901));
         var orphan = Stud(gone, "1");
-        _model.Document.Delete(gone.Id);
+        using (new ModelChange(_model.Document))
+            _model.Document.Delete(gone.Id);
         var wall = FramedWall(level);
 
         var selected = Run(nameof(cSelectFrameHostsInLevel), orphan, Stud(wall, "1"));

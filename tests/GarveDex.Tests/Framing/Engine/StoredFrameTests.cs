@@ -40,7 +40,8 @@ public class StoredFrameTests
 
     private TotalFrame PersistedAndReadBack(Wall wall, TotalFrame frame, HostObjectLayerForConfig layer)
     {
-        frame.PersistOn(new FramingHost(wall), layer);
+        using (new ModelChange(_doc))
+            frame.PersistOn(new FramingHost(wall), layer);
         return TotalFrameUtils.GetTotalFramesFromElement(wall).Single(x => x.LayerInfo.MainLayer.LayerIndex == layer.LayerIndex);
     }
 
@@ -98,8 +99,11 @@ public class StoredFrameTests
         var wall = NewWall();
         var brace = _doc.Add(new FamilyInstance());
         var stud = _doc.Add(new FamilyInstance());
-        StudInfo.PersistOn(brace, wall.UniqueId, string.Empty);
-        StudInfo.PersistOn(stud, wall.UniqueId, string.Empty);
+        using (new ModelChange(_doc))
+        {
+            StudInfo.PersistOn(brace, wall.UniqueId, string.Empty);
+            StudInfo.PersistOn(stud, wall.UniqueId, string.Empty);
+        }
         var frame = new TotalFrame
         {
             CommonWallFrameInfo = new CommonWallFrameInfo(),

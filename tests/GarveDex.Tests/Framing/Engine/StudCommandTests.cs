@@ -44,6 +44,7 @@ public class StudCommandTests
             VerticalSegmentGroups = [new VerticalFrameSegmentGroup { Segments = studs.Select(Stud).ToList() }],
             BottomLeftProfileSegmentGroup = { Segments = [bottom] }
         };
+        using var change = new ModelChange(wall.Document);
         foreach (var element in studs.Append(plate)) StudInfo.PersistOn(element, wall.UniqueId, string.Empty);
         frame.PersistOn(new FramingHost(wall), new HostObjectLayerForConfig { LayerIndex = 1, Width = 0.5, FramingLayerType = FrameLayerType.Frame });
     }
@@ -181,6 +182,7 @@ public class StudCommandTests
         row.ProfileCurve.FramingBeamsMngr.FramingBeams.Add(new FramingBeam(nogging, null));
         var manager = new NoggingsManager { Noggings = [row] };
         manager.Settings.Settings.Array1 = new ArrayNoggings { ArrayDirection = ArrayFromTopBottom.FromBottom, Spacing = 2, Offset = offset };
+        using var change = new ModelChange(wall.Document);
         StudInfo.PersistOn(nogging, wall.UniqueId, string.Empty);
         new TotalFrame { CommonWallFrameInfo = new CommonWallFrameInfo { FrameV = new FramingHost(wall).Fv }, VerticalNoggingManagers = new NoggingManagers { Managers = [manager] } }
             .PersistOn(new FramingHost(wall), new HostObjectLayerForConfig { LayerIndex = 1, Width = 0.5, FramingLayerType = FrameLayerType.Frame });
@@ -223,8 +225,11 @@ public class StudCommandTests
         headerFrame.ProfileCurve.FramingBeamsMngr.FramingBeams.Add(new FramingBeam(header, null));
         var frame = StoredFrame();
         frame.FrameOpenings = [new FrameOpening { HeaderFrame = headerFrame, TopCrippleStudsManager = new CrippleStudManager { Studs = cripples.Select(Stud).ToList() } }];
-        foreach (var element in cripples.Append(header)) StudInfo.PersistOn(element, _wall.UniqueId, string.Empty);
-        frame.PersistOn(new FramingHost(_wall), frame.LayerInfo.MainLayer);
+        using (new ModelChange(_wall.Document))
+        {
+            foreach (var element in cripples.Append(header)) StudInfo.PersistOn(element, _wall.UniqueId, string.Empty);
+            frame.PersistOn(new FramingHost(_wall), frame.LayerInfo.MainLayer);
+        }
         double[] Cripples() => StoredFrame().FrameOpenings.Single().TopCrippleStudsManager.Studs
             .Select(x => System.Math.Round(X(x.ProfileCurve.FramingBeamsMngr.FramingBeams.Single().GetBeam(_model.Document)), 6)).OrderBy(x => x).ToArray();
 

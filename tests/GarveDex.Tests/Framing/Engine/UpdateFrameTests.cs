@@ -130,13 +130,14 @@ public class UpdateFrameTests : IDisposable
         var host = new FramingHost(_layers._floor);
         var frame = Assert.Single(TotalFrameUtils.GetTotalFramesFromElement(_layers._floor));
         var data = new AdditionalElementCreateData { Settings = { Settings = { Array1 = new ArrayNoggings(ArrayFromTopBottom.FromBottom) { Number = 1, Offset = 1 } } } };
-        Assert.True(AdditionalElementsService.AddHorizontalElement(host, frame, _joists[1], _joists[2], data));
+        Assert.True(ModelChange.Made(_layers._model.Document, () => AdditionalElementsService.AddHorizontalElement(host, frame, _joists[1], _joists[2], data)));
         var blocking = doc.Add(new FamilySymbol { Category = Category.GetCategory(doc, BuiltInCategory.OST_StructuralFraming) });
 
         // cChageAdditionalElements' settings window (WPF) changes the element's settings; its OK updates the frame
         var array = frame.AdditionalHorizontalElements.Single().CreateData.Settings.Settings;
         (array.Array1.Number, array.Array1.Spacing, array.TypeUID) = (2, 1.5, blocking.UniqueId);
-        FramingUpdater.GetUpdaterForFrame(host, frame).UpdateFrame(frame);
+        using (new ModelChange(doc))
+            FramingUpdater.GetUpdaterForFrame(host, frame).UpdateFrame(frame);
 
         Assert.Equal(new[] { (2.075, 1.15, 3.925, 1.15), (2.075, 2.65, 3.925, 2.65) }, Members(doc).Where(x => x.Item2 < 3 && x.Item2 == x.Item4 && x.Item1 > 1));
         Assert.Equal(2, doc.Elements.OfType<FamilyInstance>().Count(x => x.GetTypeId() == blocking.Id));
@@ -169,11 +170,11 @@ public class UpdateFrameTests : IDisposable
         var host = new FramingHost(_layers._floor);
         var frame = Assert.Single(TotalFrameUtils.GetTotalFramesFromElement(_layers._floor));
         doc.GetElement(_joists[1].GetTypeId()).AddParameter(new Parameter(new InternalDefinition("b"), StorageType.Double, 0.15));
-        Assert.True(AdditionalElementsService.AddVerticalElement(host, frame, _joists[1], new XYZ(2.1, 3, 0.4), new AdditionalVerticalInfo(), AdditionalElementType.SupportStudVertical));
-        Assert.True(AdditionalElementsService.AddVerticalElement(host, frame, _joists[2], new XYZ(5.5, 3, 0.4), new AdditionalVerticalInfo(), AdditionalElementType.Vertical));
+        Assert.True(ModelChange.Made(_layers._model.Document, () => AdditionalElementsService.AddVerticalElement(host, frame, _joists[1], new XYZ(2.1, 3, 0.4), new AdditionalVerticalInfo(), AdditionalElementType.SupportStudVertical)));
+        Assert.True(ModelChange.Made(_layers._model.Document, () => AdditionalElementsService.AddVerticalElement(host, frame, _joists[2], new XYZ(5.5, 3, 0.4), new AdditionalVerticalInfo(), AdditionalElementType.Vertical)));
         var block = new AdditionalVerticalBlockSettings();
         block.Block.Definition.Items.Add(new CustomJoinItem { JoinItemDefinition = new() { Count = 2, Width = 0.3 } });
-        Assert.True(AdditionalElementsService.AddVerticalBlock(host, frame, _joists[3], new XYZ(6.5, 3, 0.4), block));
+        Assert.True(ModelChange.Made(_layers._model.Document, () => AdditionalElementsService.AddVerticalBlock(host, frame, _joists[3], new XYZ(6.5, 3, 0.4), block)));
         var selection = _layers._model.UiApp.ActiveUIDocument.Selection;
         selection.AddPick(new XYZ(8, 5.8, 0.4), _joists[4].Id);
         Assert.Equal(Autodesk.Revit.UI.Result.Succeeded, _layers.Run(nameof(cInsertRidgeStud)));
@@ -185,7 +186,8 @@ public class UpdateFrameTests : IDisposable
             .SelectMany(x => x.CreatedSegment.GetAllBeams(doc)).ToArray();
         var ids = Verticals().Select(x => x.Id).ToArray();
         Shape(_layers._floor, 0, 0, 10, 8);
-        ((LocationCurve)line.Location).Curve = Line.CreateBound(new XYZ(9, 1, 0.4), new XYZ(9, 7, 0.4));
+        using (new ModelChange(doc))
+            ((LocationCurve)line.Location).Curve = Line.CreateBound(new XYZ(9, 1, 0.4), new XYZ(9, 7, 0.4));
 
         Assert.Equal(Autodesk.Revit.UI.Result.Succeeded, _layers.Run(nameof(cUpdateFrame)));
 

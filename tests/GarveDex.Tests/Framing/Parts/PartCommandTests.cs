@@ -47,6 +47,7 @@ public class PartCommandTests
     /// </summary>
     private static List<Part> Divide(Document doc, Part part)
     {
+        using var change = new ModelChange(doc);
         PartUtils.DivideParts(doc, new[] { part.Id }, new ElementId[0], new List<Curve> { Line.CreateBound(new XYZ(1, 0, 0), new XYZ(1, 0, 8)) }, ElementId.InvalidElementId);
         return new[] { (0.0, 1.0), (1.0, 4.0) }.Select(x =>
         {
@@ -120,7 +121,8 @@ public class PartCommandTests
         other.SetSourceElementIds(new[] { wall.Id });
         var framedPieces = Divide(model.Document, framedPart);
         var otherPieces = Divide(model.Document, other);
-        new TotalFrame().PersistOn(new FramingHost(framedPieces[0]), new HostObjectLayerForConfig { LayerIndex = 0, FramingLayerType = FrameLayerType.Frame });
+        using (new ModelChange(framedPieces[0].Document))
+            new TotalFrame().PersistOn(new FramingHost(framedPieces[0]), new HostObjectLayerForConfig { LayerIndex = 0, FramingLayerType = FrameLayerType.Frame });
         model.UiApp.ActiveUIDocument.Selection.AddPick(wall.Id);
 
         Assert.Equal(Result.Succeeded, Run(model, nameof(cResetPartsNotPredefinedToBeFramed)).Result);
@@ -159,17 +161,19 @@ public class PartCommandTests
         {
             var model = new CopingModel();
             var doc = model.Document;
-            doc.ActiveView = ViewSection.CreateDetail(doc, ElementId.InvalidElementId, new BoundingBoxXYZ());
+            using (new ModelChange(doc))
+                doc.ActiveView = ViewSection.CreateDetail(doc, ElementId.InvalidElementId, new BoundingBoxXYZ());
             var osb = doc.Add(new Material());
             var board = doc.Add(new Material());
             var gypsum = doc.Add(new Material());
             var type = doc.Add(new WallType());
-            type.SetCompoundStructure(CompoundStructure.CreateSimpleCompoundStructure(new List<CompoundStructureLayer>
-            {
-                new CompoundStructureLayer(0.05, MaterialFunctionAssignment.None, osb.Id),
-                new CompoundStructureLayer(0.5, MaterialFunctionAssignment.Structure, board.Id),
-                new CompoundStructureLayer(0.05, MaterialFunctionAssignment.None, gypsum.Id)
-            }));
+            using (new ModelChange(doc))
+                type.SetCompoundStructure(CompoundStructure.CreateSimpleCompoundStructure(new List<CompoundStructureLayer>
+                {
+                    new CompoundStructureLayer(0.05, MaterialFunctionAssignment.None, osb.Id),
+                    new CompoundStructureLayer(0.5, MaterialFunctionAssignment.Structure, board.Id),
+                    new CompoundStructureLayer(0.05, MaterialFunctionAssignment.None, gypsum.Id)
+                }));
             var wall = doc.Add(new Wall { Location = new LocationCurve(Line.CreateBound(XYZ.Zero, new XYZ(4, 0, 0))) });
             wall.SetTypeId(type.Id);
             Part LayerPart(Material material)

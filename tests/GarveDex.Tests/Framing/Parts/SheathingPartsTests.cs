@@ -45,9 +45,9 @@ public class SheathingPartsTests
     [Fact]
     public void PanelsSideBySideMergeIntoOneWhereTheSheetHoldsThem()
     {
-        var (_, sheathing) = DividedSheathing();
+        var (doc, sheathing) = DividedSheathing();
 
-        Assert.True(new PartsMerger().MergePartsLeftToRight(sheathing, new SheetDimensions { Width = 8, Length = 8 }, WallVectors));
+        Assert.True(ModelChange.Made(doc, () => new PartsMerger().MergePartsLeftToRight(sheathing, new SheetDimensions { Width = 8, Length = 8 }, WallVectors)));
 
         Assert.Single(sheathing.GetAllParts());
     }
@@ -70,7 +70,7 @@ public class SheathingPartsTests
         panel.SetSourceElementIds(new[] { wall.Id });
         panel.Geometry.Add(Box(0.0, 4.0));
 
-        var kept = new OffsetAsSplitOfParts(new FramingHost(wall)).ApplyOffsetAsCutOff(panel, new SheathingLayout { BottomSplitOffOffset = 0.5 });
+        var kept = ModelChange.Made(doc, () => new OffsetAsSplitOfParts(new FramingHost(wall)).ApplyOffsetAsCutOff(panel, new SheathingLayout { BottomSplitOffOffset = 0.5 }));
 
         Assert.Same(panel, kept);
         var division = Assert.Single(doc.Elements.OfType<PartMaker>());

@@ -64,6 +64,7 @@ public class MarkingControllerTests : IDisposable
     private FormExitCodes Sort(CategoryElementsAndParameters data, DialogResult answer)
     {
         string parameterName = "";
+        using var change = new ModelChange(_model.Document);
         using (CopingModel.Answer(form => form is FormSortMark, form => { form.DialogResult = answer; }))
             return MarkingController.SortNew(_model.UiApp, data, ref parameterName, out _, _folder, _folder);
     }

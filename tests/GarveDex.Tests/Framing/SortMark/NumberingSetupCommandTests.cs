@@ -49,7 +49,8 @@ public class NumberingSetupCommandTests : IDisposable
     private FamilyInstance Stud(Wall wall, string size, double x)
     {
         var stud = Sized(new FamilyInstance(), BuiltInCategory.OST_StructuralFraming, size, x);
-        if (wall != null) StudInfo.PersistOn(stud, wall.UniqueId, "1");
+        using (new ModelChange(stud.Document))
+            if (wall != null) StudInfo.PersistOn(stud, wall.UniqueId, "1");
         return stud;
     }
 

@@ -52,6 +52,7 @@ public class SortMarkNumberingTests
     [Fact]
     public void ByPartGivesEqualElementsOneMarkAndCountsEachGroupAnew()
     {
+        using var change = new ModelChange(_doc);
         var elements = new List<Element> { Stud("2x6", "A", 3), Stud("2x4", "A", 2), Stud("2x4", "A", 1), Stud("2x4", "B", 0) };
         var config = ConfigFor(elements, SMNumberingType.ByPart);
         var renumbered = new List<Element>();
@@ -68,6 +69,7 @@ public class SortMarkNumberingTests
     [Fact]
     public void ContinuousNumbersEachElementAndDescendingCountsFromTheEnd()
     {
+        using var change = new ModelChange(_doc);
         var elements = new List<Element> { Stud("2x4", "A", 2), Stud("2x4", "A", 1), Stud("2x6", "A", 0) };
 
         SMNumbering.SortMarkElements(null, elements, ConfigFor(elements, SMNumberingType.Continuous), out _);
@@ -80,6 +82,7 @@ public class SortMarkNumberingTests
     [Fact]
     public void ElementWithoutTheMarkParameterIsReportedNotNumbered()
     {
+        using var change = new ModelChange(_doc);
         var elements = new List<Element> { Stud("2x4", "A", 0), Stud("2x4", "A", 1, withMark: false) };
         var renumbered = new List<Element>();
         var failed = new List<Tuple<Element, RenumberSetParameterResult>>();
@@ -93,6 +96,7 @@ public class SortMarkNumberingTests
     [Fact]
     public void OneByOneNumbersContinueFromTheLastNumbersKeptInTheDocument()
     {
+        using var change = new ModelChange(_doc);
         var config = new SMConfig(_framing, "Mark");
         var kept = SMOneByOneLastConfigNumberSchema.GetSMOneByOneLastConfigByConfig(_doc, config);
         kept.LastNumbers["A"] = 4;
@@ -115,11 +119,14 @@ public class SortMarkNumberingTests
     [Fact]
     public void ElementMarkedInTheCurrentRunIsFilteredOut()
     {
+        using var change = new ModelChange(_doc);
         var schemaProvider = new SMOneByOneElementNumberSchemaProvider();
         var marked = Stud("2x4", "A", 0);
         var markedBefore = Stud("2x4", "A", 1);
-        schemaProvider.Provide().SaveInfo(marked, new SMOneByOneElementNumber { ConfigurationGUID = "c", LastConfigNumberGUID = "run", AssignedNumber = 1 });
-        schemaProvider.Provide().SaveInfo(markedBefore, new SMOneByOneElementNumber { ConfigurationGUID = "c", LastConfigNumberGUID = "old" });
+        using (new ModelChange(marked.Document))
+            schemaProvider.Provide().SaveInfo(marked, new SMOneByOneElementNumber { ConfigurationGUID = "c", LastConfigNumberGUID = "run", AssignedNumber = 1 });
+        using (new ModelChange(markedBefore.Document))
+            schemaProvider.Provide().SaveInfo(markedBefore, new SMOneByOneElementNumber { ConfigurationGUID = "c", LastConfigNumberGUID = "old" });
 
         var filter = new SMOneByOneElementConfigGuidFilter(schemaProvider, "c", "run");
 

@@ -24,7 +24,8 @@ public class TopBottomPlateSplitTests
     private FamilyInstance Beam(Wall wall, XYZ start, XYZ end)
     {
         var beam = _model.Document.Add(new FamilyInstance { Location = new LocationCurve(Line.CreateBound(start, end)) });
-        StudInfo.PersistOn(beam, wall.UniqueId, string.Empty);
+        using (new ModelChange(beam.Document))
+            StudInfo.PersistOn(beam, wall.UniqueId, string.Empty);
         return beam;
     }
 
@@ -113,7 +114,8 @@ public class TopBottomPlateSplitTests
         var plate = frame.BottomLeftProfileSegmentGroup.Segments.Single().ProfileCurve.FramingBeamsMngr.FramingBeams.Single().GetBeam(layers._model.Document);
         plate.AddParameter(new Parameter(new InternalDefinition(GLOBAL_PARAMETERS.SPLIT_LENGTHEN_END), StorageType.Double, 0.25));
         frame.SplitsOfFrame.Splits = [PlateSplit(SettingsConstants.SplitBottom, 0), PlateSplit(SettingsConstants.SplitTop, 0)];
-        frame.PersistOn(new FramingHost(floor), frame.LayerInfo.MainLayer);
+        using (new ModelChange(floor.Document))
+            frame.PersistOn(new FramingHost(floor), frame.LayerInfo.MainLayer);
         layers._model.UiApp.ActiveUIDocument.Selection.SetElementIds([plate.Id]);
         var core = new Core { UiApp = layers._model.UiApp, Action = nameof(cDeleteTopBottomPlateSplits), TransactionName = nameof(cDeleteTopBottomPlateSplits) };
 

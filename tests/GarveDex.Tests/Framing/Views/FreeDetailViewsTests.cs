@@ -32,7 +32,8 @@ public class FreeDetailViewsTests
     private ViewSection FreeDetailView(Element host)
     {
         var view = _model.Document.Add(new ViewSection());
-        new MakeshiftAssemblyIdentity(host.UniqueId).PersistOn(view);
+        using (new ModelChange(view.Document))
+            new MakeshiftAssemblyIdentity(host.UniqueId).PersistOn(view);
         return view;
     }
 
@@ -44,7 +45,8 @@ public class FreeDetailViewsTests
         var keptView = FreeDetailView(kept);
         var goneView = FreeDetailView(gone);
         var plainView = _model.Document.Add(new ViewSection());
-        _model.Document.Delete(gone.Id);
+        using (new ModelChange(_model.Document))
+            _model.Document.Delete(gone.Id);
 
         var core = new Core { UiApp = _model.UiApp, Action = nameof(cPurgeFreeDetailViews), TransactionName = nameof(cPurgeFreeDetailViews) };
         core.StartProtected();
@@ -69,8 +71,9 @@ public class FreeDetailViewsTests
     private Wall Wall()
     {
         var type = _model.Document.Add(new WallType());
-        type.SetCompoundStructure(CompoundStructure.CreateSimpleCompoundStructure(
-            new List<CompoundStructureLayer> { new CompoundStructureLayer(0.5, MaterialFunctionAssignment.Structure, ElementId.InvalidElementId) }));
+        using (new ModelChange(_model.Document))
+            type.SetCompoundStructure(CompoundStructure.CreateSimpleCompoundStructure(
+                new List<CompoundStructureLayer> { new CompoundStructureLayer(0.5, MaterialFunctionAssignment.Structure, ElementId.InvalidElementId) }));
         var wall = _model.Document.Add(new Wall { Location = new LocationCurve(Line.CreateBound(XYZ.Zero, new XYZ(10, 0, 0))) });
         wall.SetTypeId(type.Id);
         var foot = CurveLoop.Create(new List<Curve>
@@ -90,8 +93,9 @@ public class FreeDetailViewsTests
         wall.AddParameter(new Parameter(BuiltInParameter.ALL_MODEL_MARK, StorageType.String, "W1"));
         StoredLayerFrames.StoreOn(wall, null, new HostObjectLayerForConfig { LayerIndex = 0, Width = 0.5, FramingLayerType = FrameLayerType.Frame });
         var studs = new[] { 1.0, 9.0 }.Select(x => _model.Member(new XYZ(x, 0, 0), new XYZ(x, 0, 8), StructuralType.Column)).ToList();
-        studs.ForEach(x => StudInfo.PersistOn(x, wall.UniqueId, "0"));
-        var assembly = AssemblyInstance.Create(_model.Document, CopingModel.Ids(studs.ToArray()), studs[0].Category.Id);
+        using (new ModelChange(wall.Document))
+            studs.ForEach(x => StudInfo.PersistOn(x, wall.UniqueId, "0"));
+        var assembly = ModelChange.Made(_model.Document, () => AssemblyInstance.Create(_model.Document, CopingModel.Ids(studs.ToArray()), studs[0].Category.Id));
         _model.Document.Add(new ViewFamilyType { ViewFamily = ViewFamily.Detail });
         var configuration = new DefaultWorkShopmanager { AssemblyViewsConfig = new AssemblyViewConfig() };
         configuration.AssemblyViewsConfig.AssemblyViewConfigItems = new List<AssemblyViewConfigItem>
@@ -104,8 +108,9 @@ public class FreeDetailViewsTests
         GLOBAL_STATE.FRAME_HOST_TYPE = FrameHostType.Wall;
         try
         {
-            new MultiAssemblyPlusFreeDetailViewsManager(_model.UiApp, assembly, configuration, SmartDimensionsAvailableParametersProvider.Create(_model.Document), null, null)
-                .Create(new List<WallAndFrames> { WallAndFrames.Get(wall) });
+            using (new ModelChange(_model.Document))
+                new MultiAssemblyPlusFreeDetailViewsManager(_model.UiApp, assembly, configuration, SmartDimensionsAvailableParametersProvider.Create(_model.Document), null, null)
+                    .Create(new List<WallAndFrames> { WallAndFrames.Get(wall) });
         }
         finally
         {
