@@ -2,9 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Ac.Revit.Framing4D.UI.ViewModels.FrameHostTypes;
+using Autodesk.Revit.ApplicationServices;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using Autodesk.Revit.UI.Selection;
+using GarveDex.Common.Excecutors.AppDomainBasedStatic;
 using GarveDex.Revit.FloorPlus;
 using GarveDex.Revit.FloorPlus.Commands;
 using GarveDex.Revit.FloorPlus.FramingAssemblies;
@@ -27,6 +29,9 @@ using GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices.ApplyCo
 using GarveDex.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.Model;
 using GarveDex.Revit.FramingExtensions4D.Classes.Services.Search;
 using GarveDex.Revit.FramingExtensions4D.Classes.Validation.FrameHost.View;
+using GarveDex.Revit.FramingExtensions4D.Classes.Analysis.Frame;
+using GarveDex.Revit.FramingExtensions4D.Classes.Framing.Update;
+using GarveDex.Revit.FramingExtensions4D.Classes.StartUp;
 using GarveDex.Revit.FramingExtensions4D.Classes.XmlConfigurations;
 using GarveDex.Revit.FramingExtensions4D.Forms;
 using GarveDex.Revit.FramingExtensions4D.Forms.RP;
@@ -382,6 +387,58 @@ public class FrameModifyCommandTests : IDisposable
         Assert.Equal(beams, TotalFrameUtils.GetTotalFramesFromElement(_layers._floor).Single().GetAllFrameBeams(Doc).Select(x => x.Id));
     }
 
+    /// <summary>
+    /// Runs a window's OK work as the window does: queued to the executor that the framing tool's start publishes, which
+    /// Revit runs when it is idle; the work leaves no transaction open.
+    /// </summary>
+    private void RunOk(Action work)
+    {
+        var application = new UIControlledApplication(new ControlledApplication(), new AddInId(Guid.NewGuid()));
+        FramingStartupUtils.OnAppStartup(application);
+        try
+        {
+            TaskExecutor.GetModellesFramingTaskExecutor("Ac.FramingTaskExecutor")(work);
+            ExternalEvent.ExecuteRaised(_layers._model.UiApp);
+        }
+        finally
+        {
+            FrameCopyTriggerUpdater.UnregisterUpdater(application.ActiveAddInId);
+        }
+        Assert.False(Doc.IsModifiable);
+    }
+
+    [Fact]
+    public void TheFrameWindowsOkLaysTheFrameAgainByItsChangedSettings()
+    {
+        var frame = FramedFloor();
+
+        // cModifyFrame's window (WPF) changes the frame's settings; its OK updates the frame (ModifyFrameApplyManager.RunUpdate)
+        frame.CommonWallFrameInfo.Spacing = 3;
+        RunOk(() => new FramingUpdater(frame.FramingHost, frame) { IsApplyManagerUpdater = true }.UpdateFrame(frame, false));
+
+        Assert.Equal(new[] { 3.0, 6, 9 }, Assert.Single(TotalFrameUtils.GetTotalFramesFromElement(_layers._floor)).VerticalSegmentGroups.Single().Segments
+            .Select(x => Math.Round(((LocationCurve)x.GetAllBeams(Doc).Single().Location).Curve.GetEndPoint(0).X, 3)));
+    }
+
+    [Fact]
+    public void TheEndJoinWindowsOkStoresTheFrameOnItsHostAndLaysItAgainInACommittedTransaction()
+    {
+        var frame = FramedFloor();
+        var updater = FramingUpdater.GetUpdaterForFrame(frame.FramingHost, frame);
+        var changed = new List<ElementId>();
+        Doc.Application.DocumentChanged += (_, e) => changed.AddRange(e.GetModifiedElementIds());
+
+        // cChageWallJoinTParametersDEBUG's window (WPF) changes an end's join; its OK stores the frame and updates it
+        RunOk(() =>
+        {
+            frame.PersistOn(frame.FramingHost, updater.MainLayer);
+            updater.UpdateFrame(frame, true, null);
+        });
+
+        Assert.Contains(_layers._floor.Id, changed);
+        Assert.Equal(frame.SideSegments[1].UID, Assert.Single(TotalFrameUtils.GetTotalFramesFromElement(_layers._floor)).SideSegments[1].UID);
+    }
+
     private FamilySymbol NewType() => Doc.Add(new FamilySymbol { Category = Category.GetCategory(Doc, BuiltInCategory.OST_StructuralFraming) });
 
     [Fact]
@@ -412,8 +469,11 @@ public class FrameModifyCommandTests : IDisposable
 
         // the opening window (WPF) shows the first opening's settings; its OK gives them, changed, to each opening picked
         first.OpeningSettings.Header.OverrideTypeUID = header.UniqueId;
-        foreach (var opening in frame.FrameOpenings.ToList())
-            new OpeningSettingApplyer(Doc, frame).Apply(opening, first.OpeningSettings);
+        RunOk(() =>
+        {
+            foreach (var opening in frame.FrameOpenings.ToList())
+                new OpeningSettingApplyer(Doc, frame).Apply(opening, first.OpeningSettings);
+        });
 
         Assert.Equal(2, Doc.Elements.OfType<FamilyInstance>().Count(x => x.GetTypeId() == header.Id));
         Assert.All(Assert.Single(TotalFrameUtils.GetTotalFramesFromElement(_layers._floor)).FrameOpenings, x => Assert.Equal(header.UniqueId, x.OpeningSettings.Header.OverrideTypeUID));
