@@ -2,10 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Ac.Revit.Framing4D.UI.ViewModels.FrameHostTypes;
+using Autodesk.Revit.ApplicationServices;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Structure;
 using Autodesk.Revit.UI;
 using Autodesk.Revit.UI.Selection;
+using GarveDex.Common.Excecutors.AppDomainBasedStatic;
 using GarveDex.Revit.FloorPlus;
 using GarveDex.Revit.FloorPlus.Commands;
 using GarveDex.Revit.FloorPlus.FramingAssemblies;
@@ -30,6 +32,9 @@ using GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices.ApplyCo
 using GarveDex.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.Model;
 using GarveDex.Revit.FramingExtensions4D.Classes.Services.Search;
 using GarveDex.Revit.FramingExtensions4D.Classes.Validation.FrameHost.View;
+using GarveDex.Revit.FramingExtensions4D.Classes.Analysis.Frame;
+using GarveDex.Revit.FramingExtensions4D.Classes.Framing.Update;
+using GarveDex.Revit.FramingExtensions4D.Classes.StartUp;
 using GarveDex.Revit.FramingExtensions4D.Classes.XmlConfigurations;
 using GarveDex.Revit.FramingExtensions4D.Forms;
 using GarveDex.Revit.FramingExtensions4D.Forms.RP;
@@ -129,7 +134,7 @@ public class FrameModifyCommandTests : IDisposable
 
         // What the window's OK lays: the support, of the joist's type 0.15 wide, against the joist's face on the side picked.
         Doc.GetElement(Joist(frame, 1).GetTypeId()).AddParameter(new Parameter(new InternalDefinition("b"), StorageType.Double, 0.15));
-        Assert.True(AdditionalElementsService.AddVerticalElement(frame.FramingHost, frame, Joist(frame, 1), new XYZ(4.1, 3, 0.4), new AdditionalVerticalInfo(), AdditionalElementType.SupportStudVertical));
+        Assert.True(ModelChange.Made(Doc, () => AdditionalElementsService.AddVerticalElement(frame.FramingHost, frame, Joist(frame, 1), new XYZ(4.1, 3, 0.4), new AdditionalVerticalInfo(), AdditionalElementType.SupportStudVertical)));
         var stored = Assert.Single(TotalFrameUtils.GetTotalFramesFromElement(_layers._floor));
         var line = ((LocationCurve)Assert.Single(Assert.Single(stored.AdditionalVerticalElements).CreatedSegment.GetAllBeams(Doc)).Location).Curve;
         Assert.True(new XYZ(4.15, 0.15, 0.4).IsAlmostEqualTo(line.GetEndPoint(0)), $"{line.GetEndPoint(0)}");
@@ -256,8 +261,9 @@ public class FrameModifyCommandTests : IDisposable
         try
         {
             Assert.Empty(rows);
-            ((FloorType)Doc.GetElement(_layers._floor.GetTypeId())).SetCompoundStructure(CompoundStructure.CreateSimpleCompoundStructure(
-                new List<CompoundStructureLayer> { new(0.1, MaterialFunctionAssignment.None, ElementId.InvalidElementId), new(0.7, MaterialFunctionAssignment.Structure, ElementId.InvalidElementId) }));
+            using (new ModelChange(Doc))
+                ((FloorType)Doc.GetElement(_layers._floor.GetTypeId())).SetCompoundStructure(CompoundStructure.CreateSimpleCompoundStructure(
+                    new List<CompoundStructureLayer> { new(0.1, MaterialFunctionAssignment.None, ElementId.InvalidElementId), new(0.7, MaterialFunctionAssignment.Structure, ElementId.InvalidElementId) }));
 
             CheckWallFramingsForm.RefreshWallframingsForm(Doc);
 
@@ -426,6 +432,58 @@ public class FrameModifyCommandTests : IDisposable
         Assert.Equal(beams, TotalFrameUtils.GetTotalFramesFromElement(_layers._floor).Single().GetAllFrameBeams(Doc).Select(x => x.Id));
     }
 
+    /// <summary>
+    /// Runs a window's OK work as the window does: queued to the executor that the framing tool's start publishes, which
+    /// Revit runs when it is idle; the work leaves no transaction open.
+    /// </summary>
+    private void RunOk(Action work)
+    {
+        var application = new UIControlledApplication(new ControlledApplication(), new AddInId(Guid.NewGuid()));
+        FramingStartupUtils.OnAppStartup(application);
+        try
+        {
+            TaskExecutor.GetModellesFramingTaskExecutor("Ac.FramingTaskExecutor")(work);
+            ExternalEvent.ExecuteRaised(_layers._model.UiApp);
+        }
+        finally
+        {
+            FrameCopyTriggerUpdater.UnregisterUpdater(application.ActiveAddInId);
+        }
+        Assert.False(Doc.IsModifiable);
+    }
+
+    [Fact]
+    public void TheFrameWindowsOkLaysTheFrameAgainByItsChangedSettings()
+    {
+        var frame = FramedFloor();
+
+        // cModifyFrame's window (WPF) changes the frame's settings; its OK updates the frame (ModifyFrameApplyManager.RunUpdate)
+        frame.CommonWallFrameInfo.Spacing = 3;
+        RunOk(() => new FramingUpdater(frame.FramingHost, frame) { IsApplyManagerUpdater = true }.UpdateFrame(frame, false));
+
+        Assert.Equal(new[] { 3.0, 6, 9 }, Assert.Single(TotalFrameUtils.GetTotalFramesFromElement(_layers._floor)).VerticalSegmentGroups.Single().Segments
+            .Select(x => Math.Round(((LocationCurve)x.GetAllBeams(Doc).Single().Location).Curve.GetEndPoint(0).X, 3)));
+    }
+
+    [Fact]
+    public void TheEndJoinWindowsOkStoresTheFrameOnItsHostAndLaysItAgainInACommittedTransaction()
+    {
+        var frame = FramedFloor();
+        var updater = FramingUpdater.GetUpdaterForFrame(frame.FramingHost, frame);
+        var changed = new List<ElementId>();
+        Doc.Application.DocumentChanged += (_, e) => changed.AddRange(e.GetModifiedElementIds());
+
+        // cChageWallJoinTParametersDEBUG's window (WPF) changes an end's join; its OK stores the frame and updates it
+        RunOk(() =>
+        {
+            frame.PersistOn(frame.FramingHost, updater.MainLayer);
+            updater.UpdateFrame(frame, true, null);
+        });
+
+        Assert.Contains(_layers._floor.Id, changed);
+        Assert.Equal(frame.SideSegments[1].UID, Assert.Single(TotalFrameUtils.GetTotalFramesFromElement(_layers._floor)).SideSegments[1].UID);
+    }
+
     private FamilySymbol NewType() => Doc.Add(new FamilySymbol { Category = Category.GetCategory(Doc, BuiltInCategory.OST_StructuralFraming) });
 
     [Fact]
@@ -484,8 +542,11 @@ public class FrameModifyCommandTests : IDisposable
 
         // the opening window (WPF) shows the first opening's settings; its OK gives them, changed, to each opening picked
         first.OpeningSettings.Header.OverrideTypeUID = header.UniqueId;
-        foreach (var opening in frame.FrameOpenings.ToList())
-            new OpeningSettingApplyer(Doc, frame).Apply(opening, first.OpeningSettings);
+        RunOk(() =>
+        {
+            foreach (var opening in frame.FrameOpenings.ToList())
+                new OpeningSettingApplyer(Doc, frame).Apply(opening, first.OpeningSettings);
+        });
 
         Assert.Equal(2, Doc.Elements.OfType<FamilyInstance>().Count(x => x.GetTypeId() == header.Id));
         Assert.All(Assert.Single(TotalFrameUtils.GetTotalFramesFromElement(_layers._floor)).FrameOpenings, x => Assert.Equal(header.UniqueId, x.OpeningSettings.Header.OverrideTypeUID));

@@ -132,7 +132,7 @@ public class UpdateFrameTests : IDisposable
         var doc = _layers._model.Document;
         var host = new FramingHost(_layers._floor);
         var data = new AdditionalElementCreateData { Settings = { Settings = { Array1 = new ArrayNoggings(ArrayFromTopBottom.FromBottom) { Number = 1, Offset = 1 } } } };
-        InTransaction(() => Assert.True(AdditionalElementsService.AddHorizontalElement(host, TotalFrameUtils.GetTotalFramesFromElement(_layers._floor).Single(), _joists[1], _joists[2], data)));
+        Assert.True(ModelChange.Made(doc, () => AdditionalElementsService.AddHorizontalElement(host, TotalFrameUtils.GetTotalFramesFromElement(_layers._floor).Single(), _joists[1], _joists[2], data)));
         var blocking = doc.Add(new FamilySymbol { Category = Category.GetCategory(doc, BuiltInCategory.OST_StructuralFraming) });
         var picked = doc.Elements.OfType<FamilyInstance>().Single(x => ((LocationCurve)x.Location).Curve.GetEndPoint(0).Y == 1.15);
         _layers._model.UiApp.ActiveUIDocument.Selection.AddPick(picked.Id);
@@ -149,18 +149,11 @@ public class UpdateFrameTests : IDisposable
         array.FindParameter("ruleArraySpacing1").SetValueDoubleLength(doc, 1.5);
         tab.RuleParameters.FindParameter(element.CreateData.Settings.Settings.GroupName + "ruleBeamType").ValueString = blocking.UniqueId;
         tab.UpdateFromRuleParameters(doc);
-        InTransaction(() => FramingUpdater.GetUpdaterForFrame(host, frame).UpdateFrame(frame));
+        using (new ModelChange(doc))
+            FramingUpdater.GetUpdaterForFrame(host, frame).UpdateFrame(frame);
 
         Assert.Equal(new[] { (2.075, 1.15, 3.925, 1.15), (2.075, 2.65, 3.925, 2.65) }, Members(doc).Where(x => x.Item2 < 3 && x.Item2 == x.Item4 && x.Item1 > 1));
         Assert.Equal(2, doc.Elements.OfType<FamilyInstance>().Count(x => x.GetTypeId() == blocking.Id));
-    }
-
-    private void InTransaction(Action action)
-    {
-        using var transaction = new Transaction(_layers._model.Document, "OK");
-        transaction.Start();
-        action();
-        transaction.Commit();
     }
 
     [Fact]
@@ -190,11 +183,11 @@ public class UpdateFrameTests : IDisposable
         var host = new FramingHost(_layers._floor);
         var frame = Assert.Single(TotalFrameUtils.GetTotalFramesFromElement(_layers._floor));
         doc.GetElement(_joists[1].GetTypeId()).AddParameter(new Parameter(new InternalDefinition("b"), StorageType.Double, 0.15));
-        Assert.True(AdditionalElementsService.AddVerticalElement(host, frame, _joists[1], new XYZ(2.1, 3, 0.4), new AdditionalVerticalInfo(), AdditionalElementType.SupportStudVertical));
-        Assert.True(AdditionalElementsService.AddVerticalElement(host, frame, _joists[2], new XYZ(5.5, 3, 0.4), new AdditionalVerticalInfo(), AdditionalElementType.Vertical));
+        Assert.True(ModelChange.Made(_layers._model.Document, () => AdditionalElementsService.AddVerticalElement(host, frame, _joists[1], new XYZ(2.1, 3, 0.4), new AdditionalVerticalInfo(), AdditionalElementType.SupportStudVertical)));
+        Assert.True(ModelChange.Made(_layers._model.Document, () => AdditionalElementsService.AddVerticalElement(host, frame, _joists[2], new XYZ(5.5, 3, 0.4), new AdditionalVerticalInfo(), AdditionalElementType.Vertical)));
         var block = new AdditionalVerticalBlockSettings();
         block.Block.Definition.Items.Add(new CustomJoinItem { JoinItemDefinition = new() { Count = 2, Width = 0.3 } });
-        Assert.True(AdditionalElementsService.AddVerticalBlock(host, frame, _joists[3], new XYZ(6.5, 3, 0.4), block));
+        Assert.True(ModelChange.Made(_layers._model.Document, () => AdditionalElementsService.AddVerticalBlock(host, frame, _joists[3], new XYZ(6.5, 3, 0.4), block)));
         var selection = _layers._model.UiApp.ActiveUIDocument.Selection;
         selection.AddPick(new XYZ(8, 5.8, 0.4), _joists[4].Id);
         Assert.Equal(Autodesk.Revit.UI.Result.Succeeded, _layers.Run(nameof(cInsertRidgeStud)));
@@ -206,7 +199,8 @@ public class UpdateFrameTests : IDisposable
             .SelectMany(x => x.CreatedSegment.GetAllBeams(doc)).ToArray();
         var ids = Verticals().Select(x => x.Id).ToArray();
         Shape(_layers._floor, 0, 0, 10, 8);
-        ((LocationCurve)line.Location).Curve = Line.CreateBound(new XYZ(9, 1, 0.4), new XYZ(9, 7, 0.4));
+        using (new ModelChange(doc))
+            ((LocationCurve)line.Location).Curve = Line.CreateBound(new XYZ(9, 1, 0.4), new XYZ(9, 7, 0.4));
 
         Assert.Equal(Autodesk.Revit.UI.Result.Succeeded, _layers.Run(nameof(cUpdateFrame)));
 
