@@ -22,7 +22,7 @@ namespace GarveDex.Wpf.Styles
 
         public ResourceDictionary Resources => _resources ??= new ResourceDictionary
         {
-            Source = new System.Uri($"pack://application:,,,/GarveDex;component/020_GarveDexWpfStyles/src/Themes/{_source}", System.UriKind.Absolute)
+            Source = new System.Uri($"pack://application:,,,/GarveDex;component/Themes/{_source}", System.UriKind.Absolute)
         };
     }
 

@@ -44,6 +44,7 @@ namespace GarveDex.Revit.FramingDimensioning.Plugin.Providers
         public MainTreeViewModel Provide()
         {
             var view = new TreeConfigMainWindow(_windowGuid);
+            TreeConfigWindowHelper.SetTemplateDictionaries(view);
             var eventAggregator = new EventAggregator();
             var document = _itemsProvider.ViewProvider.Provide().Document;
             var tabProviderFactory = new TreeViewTabProviderFactory(new DimensionTypesRepository(document), _setupForMeasureConfig);

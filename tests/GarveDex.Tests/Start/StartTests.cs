@@ -49,6 +49,42 @@ public class StartTests
         Assert.False(UpdaterRegistry.IsUpdaterRegistered(frameCopy));
     }
 
+    // The XAML dictionaries that the code loads by pack URI ("pack://application:,,,/GarveDex.Revit.FramingExtensions4D;component\Forms\...xaml"):
+    // after the start, the part assembly each names is the add-in's, whose GarveDex.g.resources holds the page at that path.
+    [Fact]
+    public void EveryXamlDictionaryThatTheCodeNamesResolvesInTheStartedAddIn()
+    {
+        var application = NewApplication();
+        var start = new GarveDex.Revit.FloorPlus.Applications.StartUp();
+        Assert.Equal(Result.Succeeded, start.OnStartup(application));
+        try
+        {
+            var addIn = typeof(GarveDex.Revit.FloorPlus.Core).Assembly;
+            var resources = new System.Resources.ResourceReader(addIn.GetManifestResourceStream("GarveDex.g.resources"))
+                .Cast<System.Collections.DictionaryEntry>().Select(e => (string)e.Key).ToList();
+            var root = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
+            while (!File.Exists(Path.Combine(root.FullName, "GarveDex.csproj")))
+                root = root.Parent;
+            var leftOut = Directory.GetFiles(root.FullName, "left-out.txt", SearchOption.AllDirectories)
+                .SelectMany(File.ReadAllLines).Select(l => l.Split('#')[0].Trim()).ToList();
+            var uris = Directory.GetDirectories(root.FullName, "0*").SelectMany(part => Directory.GetFiles(Path.Combine(part, "src"), "*.cs", SearchOption.AllDirectories))
+                .Where(f => !leftOut.Contains(f.Substring(root.FullName.Length + 1)))
+                .SelectMany(f => System.Text.RegularExpressions.Regex.Matches(File.ReadAllText(f), @"pack://application:,,,/([\w.]+);component[\\/]([\w\\/.]+\.xaml)").Cast<System.Text.RegularExpressions.Match>())
+                .Select(m => (Assembly: m.Groups[1].Value, Path: m.Groups[2].Value.Replace('\\', '/').ToLowerInvariant())).Distinct().ToList();
+
+            Assert.Equal(11, uris.Count);
+            foreach (var (assembly, path) in uris)
+            {
+                Assert.Same(addIn, System.Reflection.Assembly.Load(assembly));
+                Assert.Contains(Path.ChangeExtension(path, ".baml"), resources);
+            }
+        }
+        finally
+        {
+            start.OnShutdown(application);
+        }
+    }
+
     [Fact]
     public void WithoutProductDataTheStartFailsAndBuildsNoRibbon()
     {

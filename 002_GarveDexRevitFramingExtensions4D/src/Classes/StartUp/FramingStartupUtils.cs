@@ -14,12 +14,25 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.StartUp
         /// <summary>
         /// What the framing tool sets up when the host starts: the updater that copies frames with their hosts, and the
         /// executor ("Ac.FramingTaskExecutor") that runs the framing windows' work (Apply, the missing types report's
-        /// buttons) in the host's API context.
+        /// buttons) in the host's API context; and the part assemblies that the windows' pack URIs name, found in this one.
         /// </summary>
         public static void OnAppStartup(UIControlledApplication application)
         {
             FrameCopyTriggerUpdater.RegisterUpdater(application.ActiveAddInId);
             AppDomain.CurrentDomain.SetData("Ac.FramingTaskExecutor", new Action<Action>(new ActionExecutor(null).Execute));
+            AppDomain.CurrentDomain.AssemblyResolve -= ResolvePartAssembly;
+            AppDomain.CurrentDomain.AssemblyResolve += ResolvePartAssembly;
+        }
+
+        /// <summary>
+        /// The assemblies that the parts were built as, named by their pack URIs ("pack://application:,,,/name;component/..."):
+        /// every part is built into the add-in's assembly, which stores each part's XAML under its path below the part's src/.
+        /// </summary>
+        private static readonly string[] PartAssemblyNames = { "GarveDex.Revit.FramingExtensions4D", "GarveDex.Revit.FloorPlus", "GarveDex.CncUtils", "GarveDex.Wpf.Controls" };
+
+        private static System.Reflection.Assembly ResolvePartAssembly(object sender, ResolveEventArgs args)
+        {
+            return Array.IndexOf(PartAssemblyNames, new System.Reflection.AssemblyName(args.Name).Name) >= 0 ? typeof(FramingStartupUtils).Assembly : null;
         }
 
         /// <summary>

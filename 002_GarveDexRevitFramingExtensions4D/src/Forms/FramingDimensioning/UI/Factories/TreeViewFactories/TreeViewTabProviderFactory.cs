@@ -10,7 +10,8 @@ using GarveDex.Revit.FramingExtensions4D.Forms.FramingDimensioning.UI.ViewModels
 namespace GarveDex.Revit.FramingExtensions4D.Forms.FramingDimensioning.UI.Factories.TreeViewFactories
 {
     /// <summary>
-    /// Makes the tabs of a configuration tree node: one tab for each rule, named after it.
+    /// Makes the tabs of a configuration tree node: one tab for each rule, named after it, shown by the window's
+    /// "DimensionConfigurationView" template.
     /// </summary>
     public class TreeViewTabProviderFactory
     {
@@ -28,7 +29,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Forms.FramingDimensioning.UI.Factor
         public IEnumerable<ITreeViewTabProvider> Create(IEnumerable<MeasureRule> rules) => CreateTabProviders(rules);
 
         public IEnumerable<ITreeViewTabProvider> CreateTabProviders(IEnumerable<MeasureRule> rules)
-            => rules.Select(rule => new TreeViewTabViewModel(new MeasureRuleWrapper(rule, _displayFullTextNoteSettings), rule.DisplayName ?? rule.Name) { Rule = rule }).ToList();
+            => rules.Select(rule => new TreeViewTabViewModel(new MeasureRuleWrapper(rule, _displayFullTextNoteSettings), rule.DisplayName ?? rule.Name) { Rule = rule, TAG = "DimensionConfigurationView" }).ToList();
 
         /// <summary>
         /// A tab that holds tabs of its own (the measure details of a rule); its header is highlighted while one of
