@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using GarveDex.Repository.Configuration;
 using GarveDex.Repository.Repositories.Implementations;
+using GarveDex.Revit.FramingExtensions4D.Forms.PartConfiguration.Model;
 
 namespace GarveDex.Revit.FramingExtensions4D.Forms.PartConfiguration.VM.PartConfiguration
 {
@@ -22,7 +23,13 @@ namespace GarveDex.Revit.FramingExtensions4D.Forms.PartConfiguration.VM.PartConf
             repository.Init();
             if (!repository.Configurations.Any())
             {
-                new T { ConfigurationName = "Default Configuration" }.Persist();
+                var configuration = new T { ConfigurationName = "Default Configuration" };
+                if (configuration is PartConfigurationVM partConfiguration)
+                {
+                    // a new part configuration has no legacy offsets to migrate its opening settings from
+                    partConfiguration.OpeningsSettings = new PanelingAdditionalOpeningOffset();
+                }
+                configuration.Persist();
                 repository.ReLoad();
             }
 
