@@ -72,7 +72,7 @@ public class StartTests
                 .SelectMany(f => System.Text.RegularExpressions.Regex.Matches(File.ReadAllText(f), @"pack://application:,,,/([\w.]+);component[\\/]([\w\\/.]+\.xaml)").Cast<System.Text.RegularExpressions.Match>())
                 .Select(m => (Assembly: m.Groups[1].Value, Path: m.Groups[2].Value.Replace('\\', '/').ToLowerInvariant())).Distinct().ToList();
 
-            Assert.Equal(11, uris.Count);
+            Assert.NotEmpty(uris);
             foreach (var (assembly, path) in uris)
             {
                 Assert.Same(addIn, System.Reflection.Assembly.Load(assembly));

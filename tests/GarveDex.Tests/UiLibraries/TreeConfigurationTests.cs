@@ -1,4 +1,9 @@
+using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using System.Xml.Linq;
 using GarveDex.CommonControls.UI.TreeConfiguration.Classes;
 using GarveDex.Wpf.Extensions.EventsHandlers.WeakAction;
 using Xunit;
@@ -32,4 +37,27 @@ public class TreeConfigurationTests
         tab.RemoveTabCommand.Execute(null);
         Assert.Equal(new[] { "add Studs", "remove Studs" }, _calls);
     }
+
+    // The tree configuration windows' dictionaries: a template of a data type binds members that the type has.
+    [Fact]
+    public void TheTemplatesOfADataTypeBindMembersOfThatType()
+    {
+        var addIn = typeof(TreeViewNodeProvider).Assembly;
+        var root = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
+        while (!File.Exists(Path.Combine(root.FullName, "GarveDex.csproj")))
+            root = root.Parent;
+        var templates = new[] { "Forms/PartConfiguration/View/TabTemplates.xaml", "Forms/FramingDimensioning/UI/Resources/TemplateResources/TabTemplates.xaml", "Forms/Dictionaries/HeaderTemplates.xaml" }
+            .SelectMany(path => XDocument.Load(Path.Combine(root.FullName, "002_GarveDexRevitFramingExtensions4D/src", path)).Root.Elements())
+            .Where(template => template.Attribute("DataType") != null).ToList();
+
+        Assert.NotEmpty(templates);
+        foreach (var template in templates)
+        {
+            var name = Regex.Match(template.Attribute("DataType").Value, @"\{x:Type (\w+):(\w+)\}");
+            var type = addIn.GetType(template.GetNamespaceOfPrefix(name.Groups[1].Value).NamespaceName.Substring("clr-namespace:".Length) + "." + name.Groups[2].Value, true);
+            foreach (var binding in template.Descendants().Attributes().Select(a => Regex.Match(a.Value, @"^\{Binding (\w+)")).Where(m => m.Success))
+                Assert.True(type.GetProperty(binding.Groups[1].Value) != null, type.Name + "." + binding.Groups[1].Value);
+        }
+    }
 }
+
