@@ -12,16 +12,16 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.StartUp
     public static class FramingStartupUtils
     {
         /// <summary>
-        /// What the framing tool sets up when the host starts: the updater that copies frames with their hosts, and the
-        /// executor ("Ac.FramingTaskExecutor") that runs the framing windows' work (Apply, the missing types report's
-        /// buttons) in the host's API context; and the part assemblies that the windows' pack URIs name, found in this one.
+        /// What the framing tool sets up when the host starts: the part assemblies that the windows' pack URIs name, found in
+        /// this one; the updater that copies frames with their hosts; and the executor ("Ac.FramingTaskExecutor") that runs
+        /// the framing windows' work (Apply, the missing types report's buttons) in the host's API context.
         /// </summary>
         public static void OnAppStartup(UIControlledApplication application)
         {
-            FrameCopyTriggerUpdater.RegisterUpdater(application.ActiveAddInId);
-            AppDomain.CurrentDomain.SetData("Ac.FramingTaskExecutor", new Action<Action>(new ActionExecutor(null).Execute));
             AppDomain.CurrentDomain.AssemblyResolve -= ResolvePartAssembly;
             AppDomain.CurrentDomain.AssemblyResolve += ResolvePartAssembly;
+            FrameCopyTriggerUpdater.RegisterUpdater(application.ActiveAddInId);
+            AppDomain.CurrentDomain.SetData("Ac.FramingTaskExecutor", new Action<Action>(new ActionExecutor(null).Execute));
         }
 
         /// <summary>
