@@ -127,33 +127,49 @@ public class UpdateFrameTests : IDisposable
     }
 
     [Fact]
-    public void AnAdditionalElementWhoseNumberSpacingAndTypeAreChangedInItsTabIsLaidAgainWithThemOnOk()
+    public void ARowAddedByTheAddCommandWhoseArrayTypeIsSetThenItsNumberSpacingAndTypeChangedInItsTabIsLaidAgainWithThemOnOk()
     {
+        // A 12 x 8 floor framed by cFrameWall: joists at x 20.075, 22, 24, ... from y 0.15 to 7.85.
         var doc = _layers._model.Document;
-        var host = new FramingHost(_layers._floor);
-        var data = new AdditionalElementCreateData { Settings = { Settings = { Array1 = new ArrayNoggings(ArrayFromTopBottom.FromBottom) { Number = 1, Offset = 1 } } } };
-        Assert.True(ModelChange.Made(doc, () => AdditionalElementsService.AddHorizontalElement(host, TotalFrameUtils.GetTotalFramesFromElement(_layers._floor).Single(), _joists[1], _joists[2], data)));
+        var floor = _layers.NewFloor((FloorType)doc.GetElement(_layers._floor.GetTypeId()), 20, 12);
+        Shape(floor, 20, 0, 12, 8);
+        var joists = _layers.FrameJoists(floor: floor);
+        var host = new FramingHost(floor);
+        // The row as cAddAditionalElement makes it (its window is WPF): the settings' arrays have no direction; two rows 2 apart.
+        var data = new AdditionalElementCreateData { Settings = { Settings = { TypeUID = _layers._joist.UniqueId } } };
+        Assert.True(ModelChange.Made(doc, () => AdditionalElementsService.AddHorizontalElement(host, TotalFrameUtils.GetTotalFramesFromElement(floor).Single(), joists[1], joists[2], data)));
         var blocking = doc.Add(new FamilySymbol { Category = Category.GetCategory(doc, BuiltInCategory.OST_StructuralFraming) });
-        var picked = doc.Elements.OfType<FamilyInstance>().Single(x => ((LocationCurve)x.Location).Curve.GetEndPoint(0).Y == 1.15);
+        var picked = doc.Elements.OfType<FamilyInstance>().Single(x => Math.Abs(((LocationCurve)x.Location).Curve.GetEndPoint(0).Y - 2.15) < 1e-6);
         _layers._model.UiApp.ActiveUIDocument.Selection.AddPick(picked.Id);
         Assert.Equal(Autodesk.Revit.UI.Result.Succeeded, Run(nameof(cChageAdditionalElements)));
 
         // Its window (WPF) shows the element's tab, whose rows are those of the element's NoggingInfoVM
-        // (HorizontalAdditonalNoggingVmFactory); OK writes them back and updates the frame.
-        var frame = Assert.Single(TotalFrameUtils.GetTotalFramesFromElement(_layers._floor));
+        // (HorizontalAdditonalNoggingVmFactory), a row's change passed to its PropertyChangedMy; a read-only row can't be
+        // edited; OK writes them back and updates the frame.
+        var frame = Assert.Single(TotalFrameUtils.GetTotalFramesFromElement(floor));
         var element = frame.AdditionalHorizontalElements.Single();
         var tab = new HorAdditionalElementVM(element.CreateData.Settings.Settings, frame.GetConfigurationType(), frame.CommonWallFrameInfo.Filter);
         tab.CreateRuleParameters(doc, null, StructuralMaterialType.Wood);
+        tab.RuleParameters.SetPropertyChangedEventHandler(tab.PropertyChangedMy);
         var array = ((RuleParameterGroup)tab.RuleParameters.FindParameter("ArrayN1")).GroupParameters;
-        array.FindParameter("ruleArrayNumber1").ValueString = "2";
-        array.FindParameter("ruleArraySpacing1").SetValueDoubleLength(doc, 1.5);
+        RuleParameterExtended Editable(string name)
+        {
+            Assert.False(array.FindParameter(name).ReadOnly, name + " is read-only");
+            return array.FindParameter(name);
+        }
+        Assert.True(array.FindParameter("ruleArrayNumber1").ReadOnly);
+        array.FindParameter("ruleArrayType1").ValueString = nameof(ArrayFromTopBottom.FromBottom);
+        Editable("ruleArrayNumber1").ValueString = "3";
+        Editable("ruleArraySpacing1").SetValueDoubleLength(doc, 1.5);
+        Editable("ruleArrayOffset1").SetValueDoubleLength(doc, 1);
         tab.RuleParameters.FindParameter(element.CreateData.Settings.Settings.GroupName + "ruleBeamType").ValueString = blocking.UniqueId;
         tab.UpdateFromRuleParameters(doc);
         using (new ModelChange(doc))
             FramingUpdater.GetUpdaterForFrame(host, frame).UpdateFrame(frame);
 
-        Assert.Equal(new[] { (2.075, 1.15, 3.925, 1.15), (2.075, 2.65, 3.925, 2.65) }, Members(doc).Where(x => x.Item2 < 3 && x.Item2 == x.Item4 && x.Item1 > 1));
-        Assert.Equal(2, doc.Elements.OfType<FamilyInstance>().Count(x => x.GetTypeId() == blocking.Id));
+        Assert.Equal(new[] { (22.075, 1.15, 23.925, 1.15), (22.075, 2.65, 23.925, 2.65), (22.075, 4.15, 23.925, 4.15) },
+            Members(doc).Where(x => x.Item2 == x.Item4 && x.Item1 > 22 && x.Item1 < 23));
+        Assert.Equal(3, doc.Elements.OfType<FamilyInstance>().Count(x => x.GetTypeId() == blocking.Id));
     }
 
     [Fact]

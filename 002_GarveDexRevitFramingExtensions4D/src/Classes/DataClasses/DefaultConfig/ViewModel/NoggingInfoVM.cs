@@ -56,6 +56,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.V
                 GLOBAL_STATE.GetFamilyStrictByFiltervalue(ct), _base1.GroupName, true);
             RuleParameters.Add(_base1.Array1.CreateRuleParameters(StudsType, _base1.RotateBySlope, doc, lengthFormat, ct, "1"));
             RuleParameters.Add(_base1.Array2.CreateRuleParameters(StudsType, _base1.RotateBySlope, doc, lengthFormat, ct, "2"));
+            RuleParameters.SetPropertyChangedEventHandler(PropertyChangedMy); // the configuration's tabs: no window hooks them
         }
 
         /// <summary>The rows for the configuration type the tab was made for.</summary>
@@ -75,13 +76,24 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.V
 
         public BayType GetBayType() => RuleParameters.UpdateEnum("BayType", _base1.BayType);
 
-        /// <summary>Noggings that are not inserted can't be set; a type chosen brings its width and depth.</summary>
+        /// <summary>
+        /// Noggings that are not inserted can't be set; a type chosen brings its width and depth; an array's rows that
+        /// follow its direction (offset, spacing, number, rows built in place) can be set only while it has one, as
+        /// <see cref="ArrayNoggings.CreateRuleParameters"/> makes them.
+        /// </summary>
         public void PropertyChangedMy(object sender, PropertyChangedEventArgs e)
         {
             if (sender is RuleParameterExtended rp && rp.Name == "insertNoggings_Rule")
             {
                 foreach (var name in new[] { "BayType", "ruleUseShortNoggings", "rotateBySlope", _base1.GroupName + "ruleBeamType", "ArrayN1", "ArrayN2" })
                     RuleParameters.SetReadOnlyForParameter(name, !rp.GetValueBoolean());
+            }
+            else if (sender is RuleParameterExtended direction && direction.Name?.StartsWith("ruleArrayType") == true)
+            {
+                var index = direction.Name.Substring("ruleArrayType".Length);
+                foreach (var name in new[] { "ruleArrayOffset", "ruleArraySpacing", "ruleArrayNumber", "ruleBuildInPlaceFromBottom", "ruleBuildInPlaceFromTop" })
+                    (RuleParameters.FindParameter("ArrayN" + index) as RuleParameterGroup)?.GroupParameters
+                        .SetReadOnlyForParameter(name + index, direction.GetValueString() == nameof(ArrayFromTopBottom.None));
             }
             else if (sender is RuleParameterExtended typeRow)
                 _typeVm.PropertyChanged(typeRow, null, RuleParameters, _base1.GroupName);
