@@ -1753,7 +1753,11 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Parts
         /// settings of the door or window the user picks next) in the configuration window, and divides the part's
         /// layer part again by them. Cancelled where a pick is cancelled or the window is not closed with OK.
         /// </summary>
-        public static Result PromptToModifyPartSplit(UIDocument uiDoc, bool openings)
+        public static Result PromptToModifyPartSplit(UIDocument uiDoc, bool openings) => PromptToModifyPartSplit(uiDoc, openings, PickConfiguration);
+
+        /// <param name="pickConfiguration">The configuration window: the configuration that its OK accepts, else null.</param>
+        public static Result PromptToModifyPartSplit(UIDocument uiDoc, bool openings,
+            Func<UIDocument, HostObjectLayerConfigVM, Part, PartLayerMetadata, bool, PartOrSheathingConfiguration> pickConfiguration)
         {
             var part = SelectPart(uiDoc, new PartSelectionFilter());
             if (part == null)
@@ -1773,10 +1777,11 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Parts
                 return Result.Cancelled;
             }
             SheathingPartManagerBase manager = link.FramingLayerType.IsSheathing() ? new SheathingManager(uiDoc.Document) : new PartManager(uiDoc.Document);
-            return manager.ModifyPartSplit(uiDoc, WallAndFrames.Get(hostObject), layerPart, openings);
+            return manager.ModifyPartSplit(uiDoc, WallAndFrames.Get(hostObject), layerPart, openings, pickConfiguration);
         }
 
-        private Result ModifyPartSplit(UIDocument uiDoc, WallAndFrames host, Part layerPart, bool openings)
+        private Result ModifyPartSplit(UIDocument uiDoc, WallAndFrames host, Part layerPart, bool openings,
+            Func<UIDocument, HostObjectLayerConfigVM, Part, PartLayerMetadata, bool, PartOrSheathingConfiguration> pickConfiguration)
         {
             SelectedFrameHostLayersConfig = ReadLayersAndConfigs(host, out var canceled);
             if (canceled || SelectedFrameHostLayersConfig == null)
@@ -1808,7 +1813,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Parts
                 metadata = new ModifyOpeningPartLayerMetadata(partJoinInfo, SheathingAdditionalOpeningOffset.MapCategoryToSheathingOpeningType(opening.Category.BuiltInCategory),
                     points.Count > 0 ? PointUtils.GetDimensionInVector(points, _frameV.LeftToRight) : 0);
             }
-            var configuration = PickConfiguration(uiDoc, layerConfig, layerPart, metadata, openings);
+            var configuration = pickConfiguration(uiDoc, layerConfig, layerPart, metadata, openings);
             if (configuration == null)
             {
                 return Result.Cancelled;

@@ -8,8 +8,12 @@ using Autodesk.Revit.UI;
 using GarveDex.Revit.FloorPlus;
 using GarveDex.Revit.FloorPlus.Commands;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses;
+using GarveDex.Revit.FramingExtensions4D.Classes.Parts;
+using GarveDex.Revit.FramingExtensions4D.Classes.Parts.Split;
+using GarveDex.Revit.FramingExtensions4D.Classes.Parts.Split.Modify;
 using GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 using GarveDex.Revit.FramingExtensions4D.Forms.PartConfiguration.VM;
+using GarveDex.Revit.FramingExtensions4D.Forms.PartConfiguration.VM.PartConfiguration;
 using GarveDex.Revit.FramingExtensions4D.Frame.Layers;
 using GarveDex.Utilities.AppDomainUtils;
 using GarveDex.Utilities.SerializationUtils;
@@ -279,6 +283,92 @@ public class PartCommandTests
 
             Assert.Equal(new[] { sheathing.Id }, Assert.Single(model.Document.Elements.OfType<PartMaker>()).DividedElementIds);
             Assert.All(pieces, x => Assert.NotNull(model.Document.GetElement(x.Id)));
+        });
+    }
+
+    /// <summary>
+    /// The outer sheathing of the layered wall divided by cApplySheathing ("OSB", bottom split off at 0.5), then
+    /// cModifyPartSplit (<paramref name="openings"/>: cModifySheathingPanelingOpenings, a door 2 wide picked) on it,
+    /// its window's work done as the window does it: <paramref name="window"/> edits the configuration shown first
+    /// and tells whether OK or Cancel closes it. OK hands the configuration shown to the window's repository and
+    /// closes as accepted (the modification window's configuration manager); Cancel closes as not saved.
+    /// </summary>
+    private static void ModifyAppliedSheathing(bool openings, Func<SheathingConfigurationVM, PartLayerMetadata, bool> window,
+        Action<CopingModel, Part, Result> test) => WithLayeredWall((model, wall, outer, _, _) =>
+    {
+        var selection = model.UiApp.ActiveUIDocument.Selection;
+        selection.AddPick(wall.Id);
+        Run(model, nameof(cApplySheathing));
+        selection.AddPick(outer.Id);
+        if (openings)
+        {
+            var door = model.Document.Add(new FamilyInstance { Category = model.Document.Settings.Categories[BuiltInCategory.OST_Doors] });
+            door.Geometry.Add(Box(1, 3));
+            selection.AddPick(door.Id);
+        }
+        using var change = new ModelChange(model.Document);
+        var result = SheathingPartManagerBase.PromptToModifyPartSplit(model.UiApp.ActiveUIDocument, openings, (uiDoc, layer, part, metadata, _) =>
+            SheathingPartManagerBase.PickConfigPanelingOrSheathing<SheathingConfigurationVM>(uiDoc, layer, part, metadata, (_, repository, shownFor) =>
+            {
+                var shown = repository.Configurations.First().Item;
+                if (!window(shown, shownFor))
+                    return false;
+                ((ModifySingePartOrSheathingConfigurationVmRepository<SheathingConfigurationVM>)repository).GetDefaultConfig().Item = shown;
+                return true;
+            }));
+        test(model, outer, result);
+    });
+
+    private static Curve DivisionOf(CopingModel model, Part part) =>
+        Assert.Single(Assert.Single(model.Document.Elements.OfType<PartMaker>(), x => x.DividedElementIds.Contains(part.Id)).DivisionCurves);
+
+    private static SheathingConfigurationVM SavedOsb() =>
+        PartOrSheathingConfigurationVmRepository<SheathingConfigurationVM>.GetRepository().Configurations.Single(x => x.Item.ConfigurationName == "OSB").Item;
+
+    [Fact]
+    public void ModifyPartSplitOkDividesThePartAgainByTheConfigurationAsEditedAndWritesNoConfiguration()
+    {
+        ModifyAppliedSheathing(false, (shown, _) =>
+        {
+            shown.SheatingLayoutSettings.OuterSheathing.FirstLayer.BottomSplitOffOffset = 2;
+            return true;
+        }, (model, outer, result) =>
+        {
+            Assert.Equal(Result.Succeeded, result);
+            Assert.All(DivisionOf(model, outer).Tessellate(), p => Assert.Equal(2.0, p.Z, 6));
+            Assert.Equal(0.5, SavedOsb().SheatingLayoutSettings.OuterSheathing.FirstLayer.BottomSplitOffOffset);
+        });
+    }
+
+    [Fact]
+    public void ModifyPartSplitCancelKeepsThePartsDivision()
+    {
+        ModifyAppliedSheathing(false, (shown, _) =>
+        {
+            shown.SheatingLayoutSettings.OuterSheathing.FirstLayer.BottomSplitOffOffset = 2;
+            return false;
+        }, (model, outer, result) =>
+        {
+            Assert.Equal(Result.Cancelled, result);
+            Assert.All(DivisionOf(model, outer).Tessellate(), p => Assert.Equal(0.5, p.Z, 6));
+        });
+    }
+
+    [Fact]
+    public void ModifySheathingPanelingOpeningsOkKeepsTheDoorsEditedOffsetOnThePartDividedAgain()
+    {
+        ModifyAppliedSheathing(true, (shown, metadata) =>
+        {
+            shown.UpdateForOpeningModification((ModifyOpeningPartLayerMetadata)metadata);
+            shown.AdditionalOpeningOffsets.OuterSheathing.Door.FirstLayer.Offset = 0.25;
+            return true;
+        }, (model, outer, result) =>
+        {
+            Assert.Equal(Result.Succeeded, result);
+            Assert.All(DivisionOf(model, outer).Tessellate(), p => Assert.Equal(0.5, p.Z, 6));
+            var kept = new PartSplitInfoProvider().Provide(outer).Configuration.SheathingConfiguration;
+            Assert.Equal(0.25, kept.AdditionalOpeningOffsets.OuterSheathing.Door.FirstLayer.Offset);
+            Assert.Equal(0.0, SavedOsb().AdditionalOpeningOffsets.OuterSheathing.Door.FirstLayer.Offset);
         });
     }
 }

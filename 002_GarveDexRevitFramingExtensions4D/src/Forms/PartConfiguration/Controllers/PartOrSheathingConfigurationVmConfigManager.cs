@@ -1,4 +1,5 @@
 using System;
+using System.Windows;
 using System.Windows.Controls;
 using Autodesk.Revit.DB;
 using GarveDex.CommonControls.UI.TreeConfiguration;
@@ -6,6 +7,7 @@ using GarveDex.CommonControls.UI.TreeConfiguration.Configuration;
 using GarveDex.Repository.Configuration;
 using GarveDex.Repository.Repositories.Implementations;
 using GarveDex.Revit.FramingExtensions4D.Forms.PartConfiguration.VM;
+using GarveDex.Revit.FramingExtensions4D.Forms.PartConfiguration.VM.PartConfiguration;
 
 namespace GarveDex.Revit.FramingExtensions4D.Forms.PartConfiguration.Controllers
 {
@@ -37,7 +39,9 @@ namespace GarveDex.Revit.FramingExtensions4D.Forms.PartConfiguration.Controllers
 
     /// <summary>
     /// The configuration manager of the window that modifies the configuration of one part: the configurations of
-    /// the repository it is given.
+    /// the repository it is given. The window's OK (its bottom button, which UseOkWithCancel closes it with after
+    /// this) hands the configuration shown, as edited, to the repository as the part's, and closes it as accepted;
+    /// its Save writes the configuration among the saved ones and accepts nothing.
     /// </summary>
     public class SinglePartOrSheathingConfigurationVmConfigManager<T> : PartOrSheathingConfigurationVmConfigManager<T>
         where T : class, IXmlConfiguration, IXmlConfigurationWithPersistance<T>, new()
@@ -45,6 +49,13 @@ namespace GarveDex.Revit.FramingExtensions4D.Forms.PartConfiguration.Controllers
         public SinglePartOrSheathingConfigurationVmConfigManager(TreeConfigMainWindow form, Document doc, GenericRepository<T> repository)
             : base(form, doc, repository)
         {
+            form.buttonSave.Click += (sender, e) =>
+            {
+                ((ModifySingePartOrSheathingConfigurationVmRepository<T>)repository).GetDefaultConfig().Item = GetCurentConfig();
+                Window.Saved = true;
+            };
         }
+
+        public override void btSave_Click(object sender, RoutedEventArgs e) => SaveAndSetDefaultConfig();
     }
 }

@@ -34,7 +34,8 @@ namespace GarveDex.Revit.FramingExtensions4D.Forms.PartConfiguration.VM.PartConf
         }
 
         /// <summary>
-        /// The configuration the window shows first: the one last applied to the part.
+        /// The configuration the window shows first: the one last applied to the part; after the window's OK, the
+        /// one that it accepted.
         /// </summary>
         public DeserializedObjectFromFile<T> GetDefaultConfig()
         {
