@@ -1,5 +1,6 @@
 // Stand-in for the Revit API (RevitAPIUI.dll), written from this project's calls; not Autodesk's code.
 using System;
+using System.Runtime.CompilerServices;
 using Autodesk.Revit.ApplicationServices;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI.Events;
@@ -9,15 +10,24 @@ namespace Autodesk.Revit.UI
     /// <summary>The running application as a command sees it: the session and the document that is active.</summary>
     public class UIApplication
     {
+        // The active document lives with the session's Application, so every UIApplication made over it sees it.
+        static readonly ConditionalWeakTable<Application, StrongBox<UIDocument>> Sessions = new ConditionalWeakTable<Application, StrongBox<UIDocument>>();
+        readonly StrongBox<UIDocument> _active;
+
         public UIApplication(Application application)
         {
             Application = application;
+            _active = application == null ? new StrongBox<UIDocument>() : Sessions.GetOrCreateValue(application);
         }
 
         public Application Application { get; }
 
-        /// <summary>The active document; the host sets it when it opens a model.</summary>
-        public UIDocument ActiveUIDocument { get; set; }
+        /// <summary>The active document of the session; the host sets it when it opens a model.</summary>
+        public UIDocument ActiveUIDocument
+        {
+            get => _active.Value;
+            set => _active.Value = value;
+        }
 
         /// <summary>No window: an empty rectangle.</summary>
         public Rectangle MainWindowExtents => new Rectangle(0, 0, 0, 0);

@@ -8,10 +8,13 @@ using Autodesk.Revit.DB.Structure;
 using Autodesk.Revit.UI;
 using Autodesk.Revit.UI.Selection;
 using GarveDex.Common.Excecutors.AppDomainBasedStatic;
+using GarveDex.ElementUtils;
+using GarveDex.Revit.Extentions.InsertElements;
 using GarveDex.Revit.FloorPlus;
 using GarveDex.Revit.FloorPlus.Commands;
 using GarveDex.Revit.FloorPlus.FramingAssemblies;
 using GarveDex.Revit.FramingExtensions4D;
+using GarveDex.Revit.FramingExtensions4D.Classes;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.AdditionalElement;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.AdditionalElement.Vertical;
@@ -34,6 +37,7 @@ using GarveDex.Revit.FramingExtensions4D.Classes.Services.Search;
 using GarveDex.Revit.FramingExtensions4D.Classes.Validation.FrameHost.View;
 using GarveDex.Revit.FramingExtensions4D.Classes.Analysis.Frame;
 using GarveDex.Revit.FramingExtensions4D.Classes.Framing.Update;
+using GarveDex.Revit.FramingExtensions4D.Classes.Selection;
 using GarveDex.Revit.FramingExtensions4D.Classes.StartUp;
 using GarveDex.Revit.FramingExtensions4D.Classes.XmlConfigurations;
 using GarveDex.Revit.FramingExtensions4D.Forms;
@@ -465,6 +469,62 @@ public class FrameModifyCommandTests : IDisposable
             .Select(x => Math.Round(((LocationCurve)x.GetAllBeams(Doc).Single().Location).Curve.GetEndPoint(0).X, 3)));
     }
 
+    /// <summary>The x of the start of each joist between the end joists of the floor's frame.</summary>
+    private double[] JoistXs(Floor floor) => Assert.Single(TotalFrameUtils.GetTotalFramesFromElement(floor)).VerticalSegmentGroups.Single().Segments
+        .Select(x => Math.Round(((LocationCurve)x.GetAllBeams(Doc).Single().Location).Curve.GetEndPoint(0).X, 3)).ToArray();
+
+    [Fact]
+    public void TheFramingConfigurationWindowsApplyFramesThePickedFloorAgainByTheConfigurationShown()
+    {
+        FramedFloor();
+        // the window (WPF) shows the configuration "Floor", its spacing changed; its Apply frames the floor picked by it
+        var config = WallPlusConfigRepository.GetConfigurationByName("Floor");
+        config.DefaultVerticalStudsInfo.Spacing = 3;
+        var uiApp = new UIApplication(Doc.Application); // as FramingConfigurationsShower hands it to ApplyConfigurationManager
+        Selection.AddPick(_layers._floor.Id);
+
+        // what ApplyConfigurationManager.OnApply queues
+        RunOk(() =>
+        {
+            GlobalTransaction.StartTransaction();
+            SelectionUtils.ClearSelection(uiApp.ActiveUIDocument);
+            var floor = FramedHostObjectSelectionManager.GetSelectedFrameHostToFrameOrPrompt(uiApp.ActiveUIDocument, null).Single();
+            var links = FrameHostTypesMegaConfig.GetAllLinkInfo(Doc).FindInConfig(HostObjectUtilities.GetHostObjectType(floor.ParentHost));
+            new FilteredFramingService(uiApp.ActiveUIDocument, config, ConfigurationPickMode.ByFrameLayerType, null, ApplyFramingConfigurationSource.Frame)
+                .FrameLayers(out _, floor, links);
+            GlobalTransaction.CommitTransactionWallPlus();
+        });
+
+        Assert.Equal(new[] { 3.0, 6, 9 }, JoistXs(_layers._floor));
+    }
+
+    [Fact]
+    public void TheFramesWindowsApplyForSeveralFramesGivesEachTheFirstFramesChangedSettingsAndLaysThemAgain()
+    {
+        var other = _layers.NewFloor((FloorType)Doc.GetElement(_layers._floor.GetTypeId()), 20);
+        _layers._model.Select(_layers._floor, other);
+        Run(nameof(cFrameWall));
+        var frames = new[] { _layers._floor, other }.Select(x => Assert.Single(TotalFrameUtils.GetTotalFramesFromElement(x))).ToList();
+        // cModifyMultipleFrames' window (WPF) shows the first frame's settings; its spacing changed there is taken into the frame
+        frames[0].CommonWallFrameInfo.Spacing = frames[0].DefaultFrameInfo.DefaultVerticalStudsInfo.Spacing = 3;
+        var uiDoc = new UIApplication(Doc.Application).ActiveUIDocument; // as ModifyFrameApplyManager takes it
+
+        // what ModifyFrameApplyManager.RunUpdate does for several frames, on OK and on Apply
+        RunOk(() =>
+        {
+            var settings = TotalWallFrameToDefaultFrameInfoUtils.ConvertToXml(frames[0]);
+            foreach (var frame in frames)
+            {
+                FrameDefaultUtilities.SetDefaultSettingsToFrame(uiDoc.Document, frame, frame.FramingHost.ParentHost, settings, false, true);
+                new FramingUpdater(frame.FramingHost, frame) { IsApplyManagerUpdater = true }.UpdateFrame(frame, false);
+                DocumentRefreshUtils.RegenerateDocument(uiDoc.Document);
+            }
+        });
+
+        Assert.Equal(new[] { 3.0, 6, 9 }, JoistXs(_layers._floor));
+        Assert.Equal(new[] { 23.0, 26, 29 }, JoistXs(other));
+    }
+
     [Fact]
     public void TheEndJoinWindowsOkStoresTheFrameOnItsHostAndLaysItAgainInACommittedTransaction()
     {
@@ -531,6 +591,36 @@ public class FrameModifyCommandTests : IDisposable
         Assert.Equal(count, members.Count);
         Assert.All(members, x => Assert.Equal(_layers._joist.Id, x.GetTypeId()));
         Assert.Null(reset.OpeningSettings.Header.OverrideTypeUID);
+    }
+
+    [Fact]
+    public void TheOpeningConfigurationWindowsApplyLaysThePickedWindowAgainByTheConfigurationShown()
+    {
+        FramedWindowPicked();
+        var (header, sill) = (NewType(), NewType());
+        // cDefaultWindowConfig's opening configuration window (WPF) shows "Wide window" of the framing window's "Floor"
+        var wide = new FrameInfoOpeningConfig { OpeningType = WallOpeningType.Window, Header = { OverrideTypeUID = header.UniqueId }, Sill = { OverrideTypeUID = sill.UniqueId } };
+        var framing = WallPlusConfigRepository.GetConfigurationByName("Floor");
+        var uiDoc = new UIApplication(Doc.Application).ActiveUIDocument; // as ConfigurationRanges hands it to OpeningConfigurationApplyManager
+
+        // what OpeningConfigurationApplyManager.OnApply queues
+        RunOk(() =>
+        {
+            GlobalTransaction.StartTransaction();
+            var predicate = OpeningSelectionFilterFactory.GetSelectionFilter(WallOpeningType.Window, false, false);
+            FramedHostObjectSelectionManager.GetSingleOpeningAndFrame(uiDoc, predicate, out var openingId, out var host, out _, false);
+            var links = FrameHostTypesMegaConfig.GetAllLinkInfo(Doc).FindInConfig(HostObjectUtilities.GetHostObjectType(host.FrameHost.ParentHost));
+            new FilteredFramingService(uiDoc, framing, ConfigurationPickMode.ByFramingConfig, host, ApplyFramingConfigurationSource.Opening)
+                .FrameLayers(out var frames, host.FrameHost, links);
+            var frame = frames.First();
+            var opening = frame.FindOpening(openingId);
+            FrameOpeningSettingsApplier.ApplyDefault(opening, wide, uiDoc.Document, frame);
+            new OpeningSettingApplyer(uiDoc.Document, frame).Apply(opening, wide);
+            FramingUpdater.GetUpdaterForFrame(host.FrameHost, frame).UpdateFrame(frame);
+            GlobalTransaction.CommitTransactionWallPlus();
+        });
+
+        Assert.Equal((1, 1), (Doc.Elements.OfType<FamilyInstance>().Count(x => x.GetTypeId() == header.Id), Doc.Elements.OfType<FamilyInstance>().Count(x => x.GetTypeId() == sill.Id)));
     }
 
     [Fact]
