@@ -10,7 +10,7 @@ namespace Autodesk.Revit.DB
     /// it records which elements were added, modified and deleted (AddedElementIds, ModifiedElementIds,
     /// DeletedElementIds: stand-in members) so the host can print what a command changed. While a transaction
     /// is open each change is logged with its undo, and a rollback undoes the changes made since its start; while
-    /// none is open a change (an element created by the API, changed or deleted) is refused, as Revit refuses it.
+    /// none is open a change (an element created by the API, changed or deleted) is refused and undone, as Revit refuses it.
     /// </summary>
     public class Document : IDisposable
     {
@@ -169,10 +169,11 @@ namespace Autodesk.Revit.DB
 
         internal bool Contains(Element element) => element.Id != null && _elements.TryGetValue(element.Id, out var e) && ReferenceEquals(e, element);
 
-        /// <summary>Records a change of an element; inside a transaction, with its undo.</summary>
+        /// <summary>Records a change of an element, with its undo; outside a transaction the change is undone and refused.</summary>
         internal void RecordModified(Element element, Action undo)
         {
             if (!Contains(element)) return;
+            if (!IsModifiable) undo();
             RefuseOutsideTransaction();
             var id = element.Id;
             bool isNew = !_added.Contains(id) && _modified.Add(id);

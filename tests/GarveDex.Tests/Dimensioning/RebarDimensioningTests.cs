@@ -76,9 +76,11 @@ public class RebarDimensioningTests
         Assert.True(info.CanMeasureWithMultiLines(false));
         Assert.False(info.CanMeasureWithMultiLines(true));
 
-        new RebarCommonMeasureSettings { HideInView = true }.Apply(view, new List<ElementOrLinkedElement> { new ElementOrLinkedElement(bar, doc) });
+        using (new ModelChange(doc))
+            new RebarCommonMeasureSettings { HideInView = true }.Apply(view, new List<ElementOrLinkedElement> { new ElementOrLinkedElement(bar, doc) });
         Assert.True(bar.IsHidden(view));
-        new RebarCommonMeasureSettings { HideInView = false }.Apply(view, new List<ElementOrLinkedElement> { new ElementOrLinkedElement(bar, doc) });
+        using (new ModelChange(doc))
+            new RebarCommonMeasureSettings { HideInView = false }.Apply(view, new List<ElementOrLinkedElement> { new ElementOrLinkedElement(bar, doc) });
         Assert.False(bar.IsHidden(view));
     }
 }

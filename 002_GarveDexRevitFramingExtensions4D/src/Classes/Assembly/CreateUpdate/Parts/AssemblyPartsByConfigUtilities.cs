@@ -28,14 +28,19 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Assembly.CreateUpdate.Parts
         }
 
         /// <summary>
-        /// Adds those parts to the assembly.
+        /// Adds those parts to the assembly, in the transaction open in the document, else in one of its own.
         /// </summary>
         public static void CreateAddParts(FramingHost frameHost, AssemblyInstance assembly, List<int> layers, AssemblyViewConfig assemblyConfig, WallAndFrames wallAndFrames)
         {
             var parts = GetCreatePartsAndTheirHostedElementsBelongingToLayers(frameHost, layers, frameHost.Fv.BottomToTop);
             if (parts.Count > 0)
             {
-                assembly.AddMemberIds(parts.Select(x => x.Id).ToList());
+                using (var transaction = assembly.Document.IsModifiable ? null : new Transaction(assembly.Document, "Add parts"))
+                {
+                    transaction?.Start();
+                    assembly.AddMemberIds(parts.Select(x => x.Id).ToList());
+                    transaction?.Commit();
+                }
             }
         }
     }
