@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace Autodesk.Revit.DB.ExtensibleStorage
 {
-    /// <summary>The values of one schema's fields; Element.SetEntity stores a copy on the element, GetEntity reads it back.</summary>
+    /// <summary>The values of one schema's fields; Element.SetEntity stores a copy on the element, GetEntity reads it back; a map field is read as a copy.</summary>
     public partial class Entity
     {
         private readonly Dictionary<string, object> _values = new Dictionary<string, object>();
@@ -28,7 +28,7 @@ namespace Autodesk.Revit.DB.ExtensibleStorage
         public T Get<T>(string fieldName)
         {
             var field = CheckedField(fieldName);
-            if (_values.TryGetValue(field.FieldName, out var value)) return (T)value;
+            if (_values.TryGetValue(field.FieldName, out var value)) return (T)(value is System.Collections.IDictionary map ? Activator.CreateInstance(value.GetType(), map) : value);
             if (field.KeyType != null) return (T)Activator.CreateInstance(typeof(Dictionary<,>).MakeGenericType(field.KeyType, field.ValueType));
             return default(T);
         }

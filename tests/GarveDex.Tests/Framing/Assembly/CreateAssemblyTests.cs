@@ -66,6 +66,9 @@ public class CreateAssemblyTests : IDisposable
     {
         var wall = FramedWall("W1");
         var studs = new[] { Stud(wall, 0), Stud(wall, 5), Stud(wall, 10) };
+        // Members that weigh something: no report (a WPF window) follows.
+        foreach (var stud in studs)
+            stud.AddParameter(new Parameter(new InternalDefinition("Framing Member Mass"), StorageType.Double, 1.0));
         var otherWallsStud = Stud(FramedWall("W2"), 3);
         _model.UiApp.ActiveUIDocument.Selection.AddPick(wall.Id);
 

@@ -7,6 +7,8 @@ using GarveDex.Revit.FloorPlus.Commands;
 using GarveDex.Revit.FramingExtensions4D;
 using GarveDex.Revit.FramingExtensions4D.Classes.WorkShop;
 using GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.Managers.xx;
+using GarveDex.Revit.FramingExtensions4D.Forms.AssemblyErrorReport;
+using GarveDex.Revit.FramingDimensioning.BusinessLogic.Model.Rule.Global.Measure.CutParser.Model;
 using GarveDex.Tests.Framing.Engine;
 using GarveDex.Utilities.AppDomainUtils;
 using GarveDex.Utilities.SerializationUtils;
@@ -49,6 +51,9 @@ public class FramedFloorAssemblyTests : IDisposable
             Path.Combine(configurations, "Frames.xml"));
         var parts = new[] { Part(floor, 0, 0.8), Part(floor, 0.8, 0.9) };
         var otherPart = Part(other, 0, 0.8);
+        // Members that weigh something: no report (a WPF window) follows.
+        foreach (var member in new FilteredElementCollector(doc).OfClass(typeof(FamilyInstance)).Concat(parts))
+            member.AddParameter(new Parameter(new InternalDefinition("Framing Member Mass"), StorageType.Double, 1.0));
         doc.Application.DocumentChanged += (_, e) =>
         {
             foreach (var assembly in e.GetAddedElementIds().Select(doc.GetElement).OfType<AssemblyInstance>())
@@ -62,5 +67,24 @@ public class FramedFloorAssemblyTests : IDisposable
         Assert.All(joists.Cast<Element>().Concat(parts), x => Assert.Equal(made.Id, x.AssemblyInstanceId));
         Assert.Equal(ElementId.InvalidElementId, otherPart.AssemblyInstanceId);
         Assert.Equal("Frames", made.LookupParameter(GLOBAL_SETTINGS.SDC).AsString());
+    }
+
+    [Fact]
+    public void CreateAssemblyReportsASheetsTitleBlockThatTheProjectLacks()
+    {
+        _layers.FrameJoists();
+        _layers._floor.AddParameter(new Parameter(BuiltInParameter.ALL_MODEL_MARK, StorageType.String, "F1"));
+        var sheet = new AssemblyViewSheetConfigItem { AssemblieViewType = RevitAssemblyViewType.CreateSheet, TitleBlockName = "A0 Frames" };
+        var configurations = Directory.CreateDirectory(GLOBAL_PARAMETERS.GetWorkshopDrawingConfigurationPath()).FullName;
+        ApplicationData.SerializeXmlWithPath(new DefaultWorkShopmanager
+            {
+                ConfigurationName = "Frames",
+                AssemblyViewsConfig = new AssemblyViewConfig { AssemblyViewConfigItems = new() { sheet } }
+            },
+            Path.Combine(configurations, "Frames.xml"));
+
+        // The report window is WPF, which doesn't load under Mono: its items are read instead.
+        Assert.Contains("PresentationFramework", Assert.ThrowsAny<TypeLoadException>(() => _layers.Run(nameof(cCreateAssembly))).Message);
+        Assert.Contains(AssemblyErrorLoger.LogItems, x => x.Message == "Title block 'A0 Frames' was not found in current project.");
     }
 }

@@ -68,7 +68,7 @@ public static class AssemblyViewCreator
                             AssemblyViewSheetConfigItem.SetSheetNumberStatic(vs,
                                 CollectorUtils.GetElement(doc, assId) as AssemblyInstance, item);
                             view = vs;
-                            if (item != null && !string.IsNullOrWhiteSpace(item.TitleBlockName) && tid == null)
+                            if (item != null && !string.IsNullOrWhiteSpace(item.TitleBlockName) && tid == ElementId.InvalidElementId)
                             {
                                 AssemblyErrorLoger.Log(ReportItemType.SheetIssue, view,
                                     string.Format(
