@@ -467,8 +467,7 @@ public class FrameModifyCommandTests : IDisposable
         frame.CommonWallFrameInfo.Spacing = 3;
         RunOk(() => new FramingUpdater(frame.FramingHost, frame) { IsApplyManagerUpdater = true }.UpdateFrame(frame, false));
 
-        Assert.Equal(new[] { 3.0, 6, 9 }, Assert.Single(TotalFrameUtils.GetTotalFramesFromElement(_layers._floor)).VerticalSegmentGroups.Single().Segments
-            .Select(x => Math.Round(((LocationCurve)x.GetAllBeams(Doc).Single().Location).Curve.GetEndPoint(0).X, 3)));
+        Assert.Equal(new[] { 3.0, 6, 9 }, JoistXs(_layers._floor));
     }
 
     /// <summary>The x of the start of each joist between the end joists of the floor's frame.</summary>

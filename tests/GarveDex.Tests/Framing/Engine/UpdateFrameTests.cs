@@ -150,7 +150,6 @@ public class UpdateFrameTests : IDisposable
         var element = frame.AdditionalHorizontalElements.Single();
         var tab = new HorAdditionalElementVM(element.CreateData.Settings.Settings, frame.GetConfigurationType(), frame.CommonWallFrameInfo.Filter);
         tab.CreateRuleParameters(doc, null, StructuralMaterialType.Wood);
-        tab.RuleParameters.SetPropertyChangedEventHandler(tab.PropertyChangedMy);
         var array = ((RuleParameterGroup)tab.RuleParameters.FindParameter("ArrayN1")).GroupParameters;
         RuleParameterExtended Editable(string name)
         {
