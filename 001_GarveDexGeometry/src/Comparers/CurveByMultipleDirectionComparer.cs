@@ -16,7 +16,7 @@ namespace GarveDex.Geometry.Comparers
             {
                 return _xyzComparer.Compare(CurveUtils.GetEndPoint(x, 0), CurveUtils.GetEndPoint(y, 0));
             }
-            catch { }
+            catch { throw; }
             return 0;
         }
 
@@ -52,7 +52,7 @@ namespace GarveDex.Geometry.Comparers
                 }
                 return res;
             }
-            catch { }
+            catch { throw; }
             return 0;
         }
     }
