@@ -23,7 +23,7 @@ namespace GarveDex.Geometry.Comparers
 
                 return _xyzComparer.Compare(xPoint, yPoint);
             }
-            catch { }
+            catch { throw; }
             return 0;
         }
 

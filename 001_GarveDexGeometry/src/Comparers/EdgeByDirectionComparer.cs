@@ -31,7 +31,7 @@ namespace GarveDex.Geometry.Comparers
                 }
 
              }
-            catch { }
+            catch { throw; }
             return 0;
         }
 
