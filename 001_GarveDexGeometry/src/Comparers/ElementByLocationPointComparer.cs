@@ -15,7 +15,11 @@ namespace GarveDex.Geometry.Comparers
         {
             try
             {
-                return _xyzComparer.Compare(LocationUtils.GetLocationPoint(x).Point, LocationUtils.GetLocationPoint(y).Point);
+                var locationX = LocationUtils.GetLocationPoint(x);
+                var locationY = LocationUtils.GetLocationPoint(y);
+                if (locationX == null || locationY == null)
+                    return (locationX == null ? 0 : 1).CompareTo(locationY == null ? 0 : 1);
+                return _xyzComparer.Compare(locationX.Point, locationY.Point);
             }
             catch { }
             return 0;
