@@ -21,7 +21,10 @@ namespace GarveDex.Geometry.Comparers
             }
             else
             {
-                return 1;
+                int c = point.X.CompareTo(q.point.X);
+                if (c == 0) c = point.Y.CompareTo(q.point.Y);
+                if (c == 0) c = point.Z.CompareTo(q.point.Z);
+                return c;
             }
         }
 
@@ -37,7 +40,7 @@ namespace GarveDex.Geometry.Comparers
 
         int IEqualityComparer.GetHashCode(Object bx)
         {
-            return ((MyXYZ)bx).point.GetHashCode();
+            return 0;
         }
 
     }
