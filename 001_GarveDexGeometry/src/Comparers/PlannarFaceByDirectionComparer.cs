@@ -9,7 +9,7 @@ namespace GarveDex.Geometry.Comparers
         {
             _direction = direction;
             if(t != null) _direction = t.Inverse.OfVector(_direction);
-            _tstLine = LineUtils.NewLineUnbound(XYZ.Zero, direction);
+            _tstLine = LineUtils.NewLineUnbound(XYZ.Zero, _direction);
 
         }
 
@@ -19,6 +19,7 @@ namespace GarveDex.Geometry.Comparers
             {
                 XYZ xPoint = ProjectionUtils.GetPointProjected(_tstLine, x.Origin);
                 XYZ yPoint = ProjectionUtils.GetPointProjected(_tstLine, y.Origin);
+                if (xPoint.IsAlmostEqualTo(yPoint)) return 0;
                 if (VectorUtils.GetVector(xPoint, yPoint).IsAlmostEqualTo(_direction)) return -1;
                 else return 1;
             }
