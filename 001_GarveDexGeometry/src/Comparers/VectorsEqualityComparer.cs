@@ -20,7 +20,8 @@ namespace GarveDex.Geometry.Comparers
 
 		public int GetHashCode(XYZ bx)
 		{
-			return VectorsEqualityComparer.PointString(bx, _anyDirection).GetHashCode();
+			// Vectors equal within the tolerance may format differently, so all share one hash bucket.
+			return 0;
 		}
 
 		public static string PointString(XYZ v, bool anyDirection)
