@@ -15,7 +15,19 @@ namespace GarveDex.Geometry.Comparers
 				return 0;
 			}
 
-			return 1;
+			int c = p.X.CompareTo(q.X);
+			if (c != 0)
+			{
+				return c;
+			}
+
+			c = p.Y.CompareTo(q.Y);
+			if (c != 0)
+			{
+				return c;
+			}
+
+			return p.Z.CompareTo(q.Z);
 		}
 	}
 
