@@ -10,7 +10,8 @@ namespace GarveDex.Geometry.Comparers
 
 		public int GetHashCode(XYZ bx)
 		{
-			return XYZEqualityComparer.PointString(bx).GetHashCode();
+			// Points equal within the tolerance may format differently, so all share one hash bucket.
+			return 0;
 		}
 
 		public static string PointString(XYZ p)
