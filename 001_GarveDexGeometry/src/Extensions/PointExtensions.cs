@@ -253,7 +253,7 @@ namespace GarveDex.Geometry.Extensions
 
 		public static List<XYZ> OrderPointsByArcCentroid( this List<XYZ> points, XYZ centroid, XYZ normal, XYZ dir )
 		{
-			var stack = new Dictionary<double, XYZ>();
+			var stack = new List<KeyValuePair<double, XYZ>>();
 			var def = dir;
 
 			foreach ( var pA in points )
@@ -262,15 +262,13 @@ namespace GarveDex.Geometry.Extensions
 				vector = vector.Normalize();
 				var angle =  VectorExtentions.GetAngleOnPlane( vector, def, normal, false, false, false ) * 57.29577951308232;
 
-				stack.Add( angle, pA );
+				stack.Add( new KeyValuePair<double, XYZ>( angle, pA ) );
 			}
 
 			stack = stack.OrderBy( kv => kv.Key )
-				.ToDictionary( 
-					k => k.Key,
-					k => k.Value );
+				.ToList();
 
-			return stack.Values.ToList();
+			return stack.Select( kv => kv.Value ).ToList();
 
 		}
 
