@@ -182,10 +182,7 @@ namespace GarveDex.Geometry.Extensions
 			}
 			catch
 			{
-				if ( operation == BooleanOperationsType.Difference )
-					result = BooleanOperationsUtils.ExecuteBooleanOperation( other, s, operation );
-				else
-					result = null;
+				result = null;
 			}
 
 			if ( returnNullOnZeroVolume )
