@@ -114,6 +114,7 @@ public static class VectorExtentions
             }
         }
         catch {
+            throw;
         }
 
         return a;
