@@ -88,11 +88,17 @@ public static class CopySheathingPaneling
 			Progress.Show(FramingLocalizationUtils.GetString("copyUpdateSheathingPanelingInIdentical", "Copy/Update Sheathing/Paneling in Identical Walls"));
 		}
 		int num = 1;
-		foreach (ProfileComparerData identicalHost in identicalHosts)
+		try
 		{
-			Progress.SetStatus(string.Format(Localization.GetString("globalMessageCopyingTo"), num++, identicalHosts.Count));
-			new CopyParts(sourceFrameHost, identicalHost.Host).Copy();
+			foreach (ProfileComparerData identicalHost in identicalHosts)
+			{
+				Progress.SetStatus(string.Format(Localization.GetString("globalMessageCopyingTo"), num++, identicalHosts.Count));
+				new CopyParts(sourceFrameHost, identicalHost.Host).Copy();
+			}
 		}
-		Progress.Hide();
+		finally
+		{
+			Progress.Hide();
+		}
 	}
 }
