@@ -37,8 +37,10 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Analysis.Frame.IdenticalHos
 					result = similarHostDelter.Delete(wallAndFrames, new List<StudInfo>(), progressCaption);
 				}
 			}
-			catch
+			catch (Exception ex)
 			{
+				TaskDialog.Show(progressCaption, ex.Message);
+				result = Result.Failed;
 			}
 			return result;
 		}
@@ -87,8 +89,10 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Analysis.Frame.IdenticalHos
 					}
 				}
 			}
-			catch
+			catch (Exception ex)
 			{
+				TaskDialog.Show(progressCaption, ex.Message);
+				result = Result.Failed;
 			}
 			return result;
 		}
