@@ -97,6 +97,7 @@ public class SimilarHostFramer
 		}
 		catch
 		{
+			result = Result.Failed;
 		}
 		return result;
 	}
