@@ -45,8 +45,12 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Analysis.Frame.IdenticalHos
 				}
 				return Result.Cancelled;
 			}
+			catch (Autodesk.Revit.Exceptions.OperationCanceledException)
+			{
+			}
 			catch
 			{
+				result = Result.Failed;
 			}
 			return result;
 		}
@@ -70,8 +74,12 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Analysis.Frame.IdenticalHos
 					}
 				}
 			}
+			catch (Autodesk.Revit.Exceptions.OperationCanceledException)
+			{
+			}
 			catch
 			{
+				result = Result.Failed;
 			}
 			return result;
 		}
