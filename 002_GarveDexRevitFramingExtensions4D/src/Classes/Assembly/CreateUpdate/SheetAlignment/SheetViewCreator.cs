@@ -123,6 +123,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Assembly.CreateUpdate.Sheet
             }
             catch
             {
+                throw;
             }
         }
 
