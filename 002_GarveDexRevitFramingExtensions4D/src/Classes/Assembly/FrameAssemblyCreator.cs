@@ -100,9 +100,13 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Assembly
                 var manager = new FrameAssemblyCreator(_uiApp, _documentParameterProvider, _taggingManager);
                 return manager.CreateAssembly(frameHosts);
             }
+            catch (Autodesk.Revit.Exceptions.OperationCanceledException)
+            {
+                return Result.Cancelled;
+            }
             catch
             {
-                return result;
+                return Result.Failed;
             }
             finally
             {
@@ -535,6 +539,9 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Assembly
                                             else
                                             {
                                                 tGroup.RollBack();
+                                                assemblyInstancesIds.RemoveAt(assemblyInstancesIds.Count - 1);
+                                                assemblyInstances.RemoveAt(assemblyInstances.Count - 1);
+                                                instance = null;
                                             }
                                         }
 
@@ -788,6 +795,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Assembly
 
             if (vm.IsSecondaryActionInvoked)
             {
+                Progress.Show(false, false);
                 return ValidationResult.InvalidSkipAndContinueOperation;
             }
 
