@@ -117,8 +117,9 @@ public static class AssemblyViewCreator
                 }
             }
         }
-        catch
+        catch (System.Exception ex)
         {
+            AssemblyErrorLoger.Log(ReportItemType.SheetIssue, view, ex.Message);
         }
 
         return view;
