@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Globalization;
 using GarveDex.Revit.UnitUtilities;
 
 namespace GarveDex.Revit.FramingExtensions4D.Classes.CNC.ExportConfig
@@ -64,10 +65,10 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.CNC.ExportConfig
                     Index = int.Parse(line["INDEX"].ToString()),
                     LsDesignation = line["LS DESIGNATION"].ToString(),
                     LsToolId = uint.Parse(line["LS TOOL ID"].ToString()),
-                    LsExtension = MyUnit.ConvertToInternalUnitsMillimeters(double.Parse(line["LS EXTENSION"].ToString())),
+                    LsExtension = MyUnit.ConvertToInternalUnitsMillimeters(double.Parse(line["LS EXTENSION"].ToString(), CultureInfo.InvariantCulture)),
                     RsDesignation = line["RS DESIGNATION"].ToString(),
                     RsToolId = uint.Parse(line["RS TOOL ID"].ToString()),
-                    RsExtension = MyUnit.ConvertToInternalUnitsMillimeters(double.Parse(line["RS EXTENSION"].ToString()))
+                    RsExtension = MyUnit.ConvertToInternalUnitsMillimeters(double.Parse(line["RS EXTENSION"].ToString(), CultureInfo.InvariantCulture))
                 };
 
 
