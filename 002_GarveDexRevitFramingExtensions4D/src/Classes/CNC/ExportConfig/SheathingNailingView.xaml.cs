@@ -24,7 +24,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.CNC.ExportConfig
 			{
 				InitializeComponent();
 			}
-			catch (Exception) { }
+			catch (Exception) { throw; }
 		}
 
 		#endregion
