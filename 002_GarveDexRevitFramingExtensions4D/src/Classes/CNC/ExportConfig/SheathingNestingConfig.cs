@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using GarveDex.BimCore.Models.Parameters;
@@ -131,9 +132,9 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.CNC.ExportConfig
                 sheathingNestingStockEntry.MaterialType = line["MATERIAL TYPE"].ToString();
                 sheathingNestingStockEntry.MaterialID = line["MATERIAL ID"].ToString();
                 sheathingNestingStockEntry.Annotation = line["ANNOTATION"].ToString();
-                sheathingNestingStockEntry.Length = MyUnit.ConvertToInternalUnitsMillimeters(double.Parse(line["LENGTH"].ToString()));
-                sheathingNestingStockEntry.Height = MyUnit.ConvertToInternalUnitsMillimeters(double.Parse(line["HEIGHT"].ToString()));
-                sheathingNestingStockEntry.Width = MyUnit.ConvertToInternalUnitsMillimeters(double.Parse(line["WIDTH"].ToString()));
+                sheathingNestingStockEntry.Length = MyUnit.ConvertToInternalUnitsMillimeters(double.Parse(line["LENGTH"].ToString(), CultureInfo.InvariantCulture));
+                sheathingNestingStockEntry.Height = MyUnit.ConvertToInternalUnitsMillimeters(double.Parse(line["HEIGHT"].ToString(), CultureInfo.InvariantCulture));
+                sheathingNestingStockEntry.Width = MyUnit.ConvertToInternalUnitsMillimeters(double.Parse(line["WIDTH"].ToString(), CultureInfo.InvariantCulture));
 
                 if (line["STOCK TRIMMING INDEX"] != null)
                     sheathingNestingStockEntry.StockTrimmingIdex = int.Parse(line["STOCK TRIMMING INDEX"].ToString());
@@ -458,8 +459,8 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.CNC.ExportConfig
                 TrimmingBetweenDifferentTypes = TrimmingBetweenDifferentTypes,
                 MaterialIdParam = new EntryGuidAndName
                 {
-                    Guid = SelectedParameter.Uid,
-                    Name = SelectedParameter.NameSource
+                    Guid = SelectedParameter?.Uid,
+                    Name = SelectedParameter?.NameSource
                 }
             };
             return sheathingNestingConfig;
