@@ -291,8 +291,8 @@ public class SheatingNailingConfig : UiGroupCaption
 	{
 		if (!ConfigItems.Any(x => x.NailingOffsetType == splitType1))
 		{
-			SheatingNailingConfigItem item1 = ConfigItems.FirstOrDefault(x => x.NailingOffsetType == origType).Copy();
-			SheatingNailingConfigItem item2 = item1.Copy();
+			SheatingNailingConfigItem item1 = ConfigItems.FirstOrDefault(x => x.NailingOffsetType == origType)?.Copy();
+			SheatingNailingConfigItem item2 = item1?.Copy();
 
 			if (item1 == null)  //it means in the config dont have one of these once at all, then just add two new with default values. If was not null, its old version, then copy it and add into new ones
 			{
