@@ -61,6 +61,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig
         [XmlIgnore]
         private ICommand _new = null;
         private ObservableCollectionWithItemChangeEvent<CobnfigurationFromToItem> _ranges = new ObservableCollectionWithItemChangeEvent<CobnfigurationFromToItem>();
+        private PropertyChangedEventHandler _rangesItemChangedHandler = null;
 
         [XmlIgnore]
         public ICommand EditConfiguration
@@ -387,12 +388,14 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig
             {
                 if (GLOBAL_SETTINGS.USE_WEAK_EVENTS)
                 {
-                    _ranges.ItemPropertyChanged += EventHandlerUtils.MakeWeakSpecial<PropertyChangedEventHandler>(
+                    _rangesItemChangedHandler = EventHandlerUtils.MakeWeakSpecial<PropertyChangedEventHandler>(
                         this.Ranges_ItemPropertyChanged, h => _ranges.ItemPropertyChanged -= h);
+                    _ranges.ItemPropertyChanged += _rangesItemChangedHandler;
                 }
                 else
                 {
-                    _ranges.ItemPropertyChanged += Ranges_ItemPropertyChanged;
+                    _rangesItemChangedHandler = Ranges_ItemPropertyChanged;
+                    _ranges.ItemPropertyChanged += _rangesItemChangedHandler;
                 }
             }
             catch (Exception)
@@ -438,16 +441,22 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig
                 // Assigning a collection subscribes the item handler on it and raises the Ranges
                 // notification, which is why callers here replace the whole collection rather than
                 // edit it in place. The value must not be null.
+                if (_ranges != null && _rangesItemChangedHandler != null)
+                {
+                    _ranges.ItemPropertyChanged -= _rangesItemChangedHandler;
+                }
                 _ranges = null;
                 _ranges = value;
                 if (GLOBAL_SETTINGS.USE_WEAK_EVENTS)
                 {
-                    _ranges.ItemPropertyChanged += EventHandlerUtils.MakeWeakSpecial<PropertyChangedEventHandler>(
+                    _rangesItemChangedHandler = EventHandlerUtils.MakeWeakSpecial<PropertyChangedEventHandler>(
                    this.Ranges_ItemPropertyChanged, h => _ranges.ItemPropertyChanged -= h);
+                    _ranges.ItemPropertyChanged += _rangesItemChangedHandler;
                 }
                 else
                 {
-                    _ranges.ItemPropertyChanged += Ranges_ItemPropertyChanged;
+                    _rangesItemChangedHandler = Ranges_ItemPropertyChanged;
+                    _ranges.ItemPropertyChanged += _rangesItemChangedHandler;
                 }
                 OnPropertyChanged("Ranges");
             }
