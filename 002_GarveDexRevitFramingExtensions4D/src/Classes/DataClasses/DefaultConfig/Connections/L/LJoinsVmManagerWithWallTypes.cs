@@ -153,6 +153,8 @@ public class LJoinsVmManagerWithWallTypes : SimpleModelWrapper<LConnectionConfig
             {
                 ViewModels[selectedTabIndex].UpdateFromRuleParameters();
 
+                ConfigsByWallType[selectedTabIndex].SelectedTypes.Items.Where(x => x.IsSelected).ForEachExt(x => SetIsSelectableForSameTypeInOtherTabs(x, true));
+
                 Model.ConfigsByWallType.RemoveAt(selectedTabIndex);
                 ViewModels.RemoveAt(selectedTabIndex);
 

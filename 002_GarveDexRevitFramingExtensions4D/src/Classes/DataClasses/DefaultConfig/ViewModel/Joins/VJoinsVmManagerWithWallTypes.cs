@@ -208,6 +208,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.V
                 if (conf.IsDefault == false)
                 {
                     ViewModels[selectedTabIndex].UpdateFromRuleParameters();
+                    ConfigsByWallType[selectedTabIndex].SelectedTypes.Items.Where(x => x.IsSelected).ForEachExt(x => SetIsSelectableForSameTypeInOtherTabs(x, true));
                     Model.ConfigsByWallType.RemoveAt(selectedTabIndex);
                     ViewModels.RemoveAt(selectedTabIndex);
                     ConfigsByWallType.RemoveAt(selectedTabIndex);
