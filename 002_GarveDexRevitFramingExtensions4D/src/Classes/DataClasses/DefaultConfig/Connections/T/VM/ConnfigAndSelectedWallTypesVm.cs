@@ -206,6 +206,11 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.C
                 {
                     ViewModels[selectedTabIndex].UpdateFromRuleParameters();
 
+                    foreach (var selectedItem in ConfigsByWallType[selectedTabIndex].SelectedTypes.Items.Where(x => x.IsSelected).ToList())
+                    {
+                        SetIsSelectableForSameTypeInOtherTabs(selectedItem, true);
+                    }
+
                     Model.ConfigsByWallType.RemoveAt(selectedTabIndex);
                     ViewModels.RemoveAt(selectedTabIndex);
                     ConfigsByWallType.RemoveAt(selectedTabIndex);

@@ -124,6 +124,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.C
                     return;
 
                 ViewModels[selectedTabIndex].UpdateFromRuleParameters();
+                ConfigsByWallType[selectedTabIndex].SelectedTypes.Items.Where(x => x.IsSelected).ForEachExt(x => SetIsSelectableForSameTypeInOtherTabs(x, true));
                 Model.ConfigsByWallType.RemoveAt(selectedTabIndex);
                 ViewModels.RemoveAt(selectedTabIndex);
                 ConfigsByWallType.RemoveAt(selectedTabIndex);
