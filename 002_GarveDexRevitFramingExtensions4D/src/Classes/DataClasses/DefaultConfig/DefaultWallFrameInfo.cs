@@ -606,8 +606,6 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig
             List<RotatableConnectionBase> result
                 = new List<RotatableConnectionBase>()
                 {
-                    FConnectionConfig,
-                    FSplittedEndConnectionConfig,
                     FWindowEndConnectionConfig,
                     FWindowStartConnectionConfig
                 };
