@@ -82,12 +82,19 @@ public class FrameInfoOpeningConfigRepository<T> :
       foreach (var c in Configurations)
         if (CurrentMaterialType != StructuralMaterialType.Undefined)
         {
-          MigrateTopBottomCripplesToCustomJoins.Migrate(c.Item, _studBlock);
-          c.Item.OnOpeningConfigurationDeserialized();
-          c.Item.IsValid = c.Item.IsAllOpeningTypesValid(
-            CurrentMaterialType, beamCache,
-            c.Item.GetFullPath(PathToDirectory, ""));
-          MigrateOldOpeningHeadersSillsToCustomJoins.Migrate(c.Item);
+          try
+          {
+            MigrateTopBottomCripplesToCustomJoins.Migrate(c.Item, _studBlock);
+            c.Item.OnOpeningConfigurationDeserialized();
+            c.Item.IsValid = c.Item.IsAllOpeningTypesValid(
+              CurrentMaterialType, beamCache,
+              c.Item.GetFullPath(PathToDirectory, ""));
+            MigrateOldOpeningHeadersSillsToCustomJoins.Migrate(c.Item);
+          }
+          catch
+          {
+            // ignored
+          }
         }
     }
     catch
