@@ -44,13 +44,20 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.O
 
                 foreach (var conf in configurations)
                 {
-                    if (CurrentMaterialType == StructuralMaterialType.Wood || CurrentMaterialType == StructuralMaterialType.Steel ||
-                        CurrentMaterialType == StructuralMaterialType.PrecastConcrete)
+                    try
                     {
-                        conf.Item.IsValid = conf.Item.IsAllOpeningTypesValid(CurrentMaterialType, GlobalBeams, GlobalBeams.LastSeenTypesFilter);
-                    }
+                        if (CurrentMaterialType == StructuralMaterialType.Wood || CurrentMaterialType == StructuralMaterialType.Steel ||
+                            CurrentMaterialType == StructuralMaterialType.PrecastConcrete)
+                        {
+                            conf.Item.IsValid = conf.Item.IsAllOpeningTypesValid(CurrentMaterialType, GlobalBeams, GlobalBeams.LastSeenTypesFilter);
+                        }
 
-                    CustomConnectionLinkToConfiguration.OnJoinedOpeningConfigurationDeserialized(conf.Item);
+                        CustomConnectionLinkToConfiguration.OnJoinedOpeningConfigurationDeserialized(conf.Item);
+                    }
+                    catch
+                    {
+                        // ignored
+                    }
                 }
             }
             catch
