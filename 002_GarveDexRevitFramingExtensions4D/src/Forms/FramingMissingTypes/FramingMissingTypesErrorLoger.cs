@@ -29,7 +29,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Forms.FramingMissingTypes
         public static List<CommonTypeInfoBase> LogMissingTypes(string configurationUid, Document doc, IEnumerable<CommonTypeInfoBase> types)
         {
             var missing = types.Where(x => !string.IsNullOrEmpty(x?.TypeName) && x.GetDefaultSymbol(doc, x.Width) == null).ToList();
-            LogItems.RemoveAll(x => x.FramingUid == configurationUid);
+            LogItems.RemoveAll(x => x != null && x.FramingUid == configurationUid);
             LogItems.AddRange(missing.Select(x =>
                 new AssemblyErrorLogItemFraming { FramingUid = configurationUid, TypeInfo = x, Message = x.TypeFamilyName + ": " + x.TypeName }));
             return missing;

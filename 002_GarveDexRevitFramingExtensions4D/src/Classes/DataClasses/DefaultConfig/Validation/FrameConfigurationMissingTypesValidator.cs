@@ -301,7 +301,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.V
         {
             try
             {
-                FramingMissingTypesErrorLoger.LogItems.RemoveAll(x => x.FramingUid == config.GUID);
+                FramingMissingTypesErrorLoger.LogItems.RemoveAll(x => x != null && x.FramingUid == config.GUID);
                 var allTypesValid = config.IsAllTypesValid(GLOBAL_SETTINGS.DocumentStatic, GLOBAL_SETTINGS.GlobalBeamsCache, GLOBAL_SETTINGS.GlobalDetailsStatic);
                 config.IsValid = allTypesValid;
                 if (config.IsValid)
@@ -365,7 +365,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.V
         {
             try
             {
-                FramingMissingTypesErrorLoger.LogItems.RemoveAll(x => x.FramingUid == config.GUID);
+                FramingMissingTypesErrorLoger.LogItems.RemoveAll(x => x != null && x.FramingUid == config.GUID);
                 if (config is FrameInfoOpeningConfig)
                 {
                     var localConfig = config as FrameInfoOpeningConfig;
@@ -477,7 +477,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.V
             var detailsConfig = config as GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Details.FrameDetailsConfiguration;
             if (detailsConfig != null)
             {
-                FramingMissingTypesErrorLoger.LogItems.RemoveAll(x => x.FramingUid == config.GUID);
+                FramingMissingTypesErrorLoger.LogItems.RemoveAll(x => x != null && x.FramingUid == config.GUID);
 
                 detailsConfig.IsValid = GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Details.FrameDetailsConfigurationUtils.IsAllTypesValid(detailsConfig, GLOBAL_SETTINGS.GlobalDetailsStatic);
                 DetailsConfigurationChanged(config);
