@@ -105,8 +105,8 @@ public class VerticalFreeNogingInfoVM : GarveDex.Revit.FramingExtensions4D.Class
         AddEmptyRule(FramingLocalizationUtils.GetString("globalCaptionAddAndAllignWith") + ":", "   ");
         AddBoolRuleAddAndAlignGroup("includeFrameEnds", space4 + FramingLocalizationUtils.GetString("globalCaptionEndConnectionStud"), _noggingInfo.Settings.FrameEnds);
         AddBoolRuleAddAndAlignGroup("includeStuds", space4 + FramingLocalizationUtils.GetString("globalCaptionVerticalStud"), _noggingInfo.Settings.Studs);
-        AddBoolRuleAddAndAlignGroup("includeTopRidges", space4 + FramingLocalizationUtils.GetString("globalCaptionBottomRidgeStuds"), _noggingInfo.Settings.TopRidges);
-        AddBoolRuleAddAndAlignGroup("includeBottomRidges", space4 + FramingLocalizationUtils.GetString("globalCaptionTopRidgeStuds"), _noggingInfo.Settings.BottomRidges);
+        AddBoolRuleAddAndAlignGroup("includeTopRidges", space4 + FramingLocalizationUtils.GetString("globalCaptionTopRidgeStuds"), _noggingInfo.Settings.TopRidges);
+        AddBoolRuleAddAndAlignGroup("includeBottomRidges", space4 + FramingLocalizationUtils.GetString("globalCaptionBottomRidgeStuds"), _noggingInfo.Settings.BottomRidges);
         AddBoolRuleAddAndAlignGroup("includeTJoinStuds", space4 + FramingLocalizationUtils.GetString("globalCaptionTConnection"), _noggingInfo.Settings.Tjoin);
         AddBoolRuleAddAndAlignGroup("includeKings", space4 + FramingLocalizationUtils.GetString("globalCaptionKingStud"), _noggingInfo.Settings.OpeningSettings.King);
         AddBoolRuleAddAndAlignGroup("includeTrimmers", space4 + FramingLocalizationUtils.GetString("globalCaptionTrimmer"), _noggingInfo.Settings.OpeningSettings.Trimmer);
