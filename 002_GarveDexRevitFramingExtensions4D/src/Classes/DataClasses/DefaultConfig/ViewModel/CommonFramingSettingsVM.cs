@@ -579,17 +579,13 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.V
                                     }
                                     width.SetValueDouble(_doc, rpUnitType, rpWidth.ValueDouble);
                                 }
-                                // Width is only ever locked here, never unlocked, and only while
-                                // setValue is true.
-                                if (forAllBoolValue)
-                                {
-                                    width.ReadOnly = forAllBoolValue;
-                                }
                             }
+                            // Read-only follows the for-all flag, as for depth.
+                            width.ReadOnly = forAllBoolValue;
 
                         }
                         // Depth
-                        var depth = ruleParameters.FindParameter("ruleDepth");
+                        var depth = ruleParameters.FindParameter(group + "ruleDepth");
                         if (depth != null)
                         {
                             if (setValue)
