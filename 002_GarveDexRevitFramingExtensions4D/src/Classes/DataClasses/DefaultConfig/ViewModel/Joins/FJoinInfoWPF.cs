@@ -239,6 +239,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.V
             }
             catch
             {
+                throw;
             }
            
         }
