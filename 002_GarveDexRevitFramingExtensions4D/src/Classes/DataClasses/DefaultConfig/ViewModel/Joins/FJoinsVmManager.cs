@@ -24,45 +24,44 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.V
 
         internal void RetrigerBeamType()
         {
-            try
+            foreach (FJoinInfoWPF vm in ViewModels)
             {
-                foreach (FJoinInfoWPF vm in ViewModels)
+                try
                 {
                     DefaultFrameInfoWPF.ReTriggerFrameJoinBeamTypes(vm.RuleParameters, vm.GroupName);
                 }
-            }
-            catch
-            {
+                catch
+                {
+                }
             }
         }
 
         internal void UpdateFromRuleParameters(EndFrameSegment endSegment, Document doc)
         {
-            try
+            ViewModels.ForEach(x =>
             {
-                ViewModels.ForEach(x =>
+                try
                 {
                     x.UpdateFromRuleParameters(endSegment);
-                }); 
-                  
-            }
-            catch
-            {
-            }
+                }
+                catch
+                {
+                }
+            });
         }
 
         internal void UpdateFromRuleParameters(DefaultWallFrameInfo defaultWallFrameInfo, Document doc)
         {
-            try
+            ViewModels.ForEach(x =>
             {
-                ViewModels.ForEach(x =>
+                try
                 {
                     x.UpdateFromRuleParameters(defaultWallFrameInfo);
-                });
-            }
-            catch
-            {
-            }
+                }
+                catch
+                {
+                }
+            });
         }
 
 
