@@ -143,7 +143,13 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.V
             {
                 try
                 {
-                    base.PropertyChangedMy(sender, e);
+                    try
+                    {
+                        base.PropertyChangedMy(sender, e);
+                    }
+                    catch
+                    {
+                    }
 
                     switch (prop.Name)
                     {
