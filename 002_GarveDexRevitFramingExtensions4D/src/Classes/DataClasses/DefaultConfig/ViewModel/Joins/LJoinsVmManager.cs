@@ -62,14 +62,10 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.V
 
         internal void UpdateFromRuleParameters()
         {
-            try
-            {
-                _lOuter.UpdateFromRuleParameters();
-                _lInner.UpdateFromRuleParameters();
-                _lFreeOuter.UpdateFromRuleParameters();
-                _lFreeInner.UpdateFromRuleParameters();
-            }
-            catch { }
+            try { _lOuter.UpdateFromRuleParameters(); } catch { }
+            try { _lInner.UpdateFromRuleParameters(); } catch { }
+            try { _lFreeOuter.UpdateFromRuleParameters(); } catch { }
+            try { _lFreeInner.UpdateFromRuleParameters(); } catch { }
         }
 
         internal void UpdateFromRuleParameters(EndFrameSegment endSegment)

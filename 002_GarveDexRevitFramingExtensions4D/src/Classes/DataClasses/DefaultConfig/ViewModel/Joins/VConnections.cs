@@ -247,16 +247,10 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.V
 
         internal void UpdateFromRuleParameters(DefaultWallFrameInfo dfi)
         {
-            try
-            {
-                _vLOuter.UpdateFromRuleParameters();
-                _vLInner.UpdateFromRuleParameters();
-                _vFreeOuterX.UpdateFromRuleParameters(dfi);
-                _vFreeInnerX.UpdateFromRuleParameters(dfi);
-            }
-            catch
-            {
-            }
+            try { _vLOuter.UpdateFromRuleParameters(); } catch { }
+            try { _vLInner.UpdateFromRuleParameters(); } catch { }
+            try { _vFreeOuterX.UpdateFromRuleParameters(dfi); } catch { }
+            try { _vFreeInnerX.UpdateFromRuleParameters(dfi); } catch { }
         }
         
         internal void UpdateFromRuleParameters(EndFrameSegment endSegment)
