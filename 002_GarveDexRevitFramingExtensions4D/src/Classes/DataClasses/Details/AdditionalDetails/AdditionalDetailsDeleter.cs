@@ -52,12 +52,17 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Details.Additio
 
                 DocumentRefreshUtils.RefreshActiveView(uiDoc);
             }
-            catch { }
+            catch
+            {
+                if (transaction.GetStatus() == TransactionStatus.Started)
+                    transaction.RollBack();
+            }
             finally
             {
                 try
                 {
-                    transaction.Commit();
+                    if (transaction.GetStatus() == TransactionStatus.Started)
+                        transaction.Commit();
                 }
                 catch { }
             }
