@@ -43,12 +43,12 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Details.Additio
 
         void InitSides()
         {
-            // no support for "from left" anymore but still keep in config file
-            if (_model.DefaultStudSide == OffsetFromType.FromLeft)
+            // no support for "from left" outside the steel tool anymore but still keep in config file
+            if (!GLOBAL_STATE.IsSteelTool() && _model.DefaultStudSide == OffsetFromType.FromLeft)
             {
                 _model.DefaultStudSide = OffsetFromType.FromFrameLeft;
             }
-            if (_model.DefaultStudSide == OffsetFromType.FromRight)
+            if (!GLOBAL_STATE.IsSteelTool() && _model.DefaultStudSide == OffsetFromType.FromRight)
             {
                 _model.DefaultStudSide = OffsetFromType.FromFrameRight;
             }
