@@ -75,6 +75,9 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Opening.Profile
             }
             catch
             {
+                _precalculatedOpeningsInSameHoleGroups.Clear();
+                _openingUidsInSameHoleWithOtherOpening.Clear();
+                _precalculatedProfilesByOpeningUid.Clear();
             }
         }
 
@@ -176,7 +179,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Opening.Profile
         {
             try
             {
-                foreach (var profileGroup in _frameOpenings.Where(x => x?.OpeningInfo?.ProfileOfOpening != null).GroupBy(x => x.OpeningInfo.ProfileOfOpening, new GarveDex.Geometry.DataClasses.ProfileCurveModelEqualityComparer()).ToList())
+                foreach (var profileGroup in frameOpenings.Where(x => x?.OpeningInfo?.ProfileOfOpening != null).GroupBy(x => x.OpeningInfo.ProfileOfOpening, new GarveDex.Geometry.DataClasses.ProfileCurveModelEqualityComparer()).ToList())
                 {
                     if (profileGroup.Count() > 1)
                     {
