@@ -194,9 +194,10 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses
         /// <returns></returns>
         public VerticalFrameSegment CloneWithUID(VerticalFrameSegment additionalData)
         {
-            // MemberwiseClone copies references, so newOne and this share one ProfileCurve. The
-            // beam list set below is seen through both.
+            // MemberwiseClone copies references; newOne gets a ProfileCurve of its own on the same
+            // curve, so the beam list set below is seen only through newOne.
             var newOne = MemberwiseClone() as VerticalFrameSegment;
+            newOne.ProfileCurve = new Classes.Profile.ProfileCurve(ProfileCurve.GetCurve());
             newOne.UID = additionalData.UID;
             newOne.ProfileCurve.FramingBeamsMngr.FramingBeams = additionalData.ProfileCurve.FramingBeamsMngr.FramingBeams;
             return newOne;
@@ -210,9 +211,10 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses
         public EndFrameSegment CloneWithUID(EndFrameSegment additionalData)
         {
             // Must be called on an EndFrameSegment. MemberwiseClone keeps the runtime type, and
-            // for any other type the as-cast yields null. ProfileCurve is shared with this
-            // instance, as in the overload above.
+            // for any other type the as-cast yields null. newOne gets a ProfileCurve of its own, as
+            // in the overload above.
             var newOne = MemberwiseClone() as EndFrameSegment;
+            newOne.ProfileCurve = new Classes.Profile.ProfileCurve(ProfileCurve.GetCurve());
             newOne.UID = additionalData.UID;
             newOne.ProfileCurve.FramingBeamsMngr.FramingBeams = additionalData.ProfileCurve.FramingBeamsMngr.FramingBeams;
             // Rotate180 and PreviousSheathingState are always taken from additionalData. The
