@@ -31,7 +31,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Dimensions.SmartDimensionsI
             _smartDimensionsConfiguration = smartDimensionsConfiguration;
             _uiDoc = uiDoc;
             _documentParameterProvider = documentParameterProvider;
-            _allMeasureRuleConfigs = SmartAssembliesCache.GetAllDimensioningConfigsFullV2();
+            _allMeasureRuleConfigs = allMeasureRuleConfigs ?? SmartAssembliesCache.GetAllDimensioningConfigsFullV2();
         }
 
         public IEnumerable<System.Tuple<Dimension, DimensionMeasure>> CreateDimensions(T view, out IList<DimensionAndTag> tags, out DimensionPersister persister)
@@ -75,7 +75,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Dimensions.SmartDimensionsI
                         return Dimension(view, configuration, dimensionRepository, textNotesRepository, tagRepository,
                             elementsToDimension, _documentParameterProvider, out tags, out persister);
                     }
-                    catch {}
+                    catch { throw; }
                 }
             }
 
@@ -139,6 +139,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Dimensions.SmartDimensionsI
             }
             catch
             {
+                throw;
             }
 
             return System.Linq.Enumerable.Empty<System.Tuple<Dimension, DimensionMeasure>>();
