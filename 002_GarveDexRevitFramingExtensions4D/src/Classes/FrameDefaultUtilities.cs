@@ -55,7 +55,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes
                     var tfCounter = 0;
 
                     // total frame count
-                    int tfCount = selectedWalls.Sum(x => x?.Frames.Count ?? 0);
+                    int tfCount = selectedWalls.Sum(x => x?.Frames?.Count ?? 0);
 
                     foreach (var selWall in selectedWalls)
                     {
@@ -159,7 +159,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes
             }
             catch (Exception e)
             {
-
+                result = Result.Failed;
             }
             finally
             {
@@ -309,6 +309,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes
             }
             catch (Exception e)
             {
+                result = Result.Failed;
             }
             finally
             {
@@ -398,7 +399,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes
             }
             catch
             {
-
+                throw;
             }
         }
 
