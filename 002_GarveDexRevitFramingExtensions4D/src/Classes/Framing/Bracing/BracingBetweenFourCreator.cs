@@ -44,7 +44,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing.Bracing
                         {
                             if (StudSelectionManager.GetSingleStud(_uiDoc, out wallAndFrames, filter) is { } stud4)
                             {
-                                if (!Create(wallAndFrames.Frames.FirstOrDefault()!, wallAndFrames.FrameHost, stud1, stud2, stud3, stud4))
+                                if (Create(wallAndFrames.Frames.FirstOrDefault()!, wallAndFrames.FrameHost, stud1, stud2, stud3, stud4))
                                     return Autodesk.Revit.UI.Result.Succeeded;
                             }
                         }
@@ -104,9 +104,12 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing.Bracing
                     // Если short update недоступен, полный пересчёт
                     if (!GLOBAL_SETTINGS.UseShortUpdateWerePossible)
                     {
-                        return FramingUpdater.GetUpdaterForFrame(frameHost, frame)
+                        // UpdateFrame tells whether the user cancelled the update.
+                        return !FramingUpdater.GetUpdaterForFrame(frameHost, frame)
                         .UpdateFrame(frame);
                     }
+
+                    return true;
                 }
             }
             catch { }
