@@ -33,7 +33,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing.Bracing
                     if (StudSelectionManager.GetSingleStud(_uiDoc,
                         wallAndFrames.Frames.FirstOrDefault()!) is { } stud2)
                     {
-                        if (!CreateBracingBetweenTwo(wallAndFrames.Frames.FirstOrDefault()!,
+                        if (CreateBracingBetweenTwo(wallAndFrames.Frames.FirstOrDefault()!,
                             wallAndFrames.FrameHost, stud1, stud2))
                             return Autodesk.Revit.UI.Result.Succeeded;
                     }
@@ -94,9 +94,12 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing.Bracing
                     // Если short update недоступен, полный пересчёт
                     if (!GLOBAL_SETTINGS.UseShortUpdateWerePossible)
                     {
-                        return FramingUpdater.GetUpdaterForFrame(frameHost, frame)
+                        // UpdateFrame tells whether the user cancelled the update.
+                        return !FramingUpdater.GetUpdaterForFrame(frameHost, frame)
                         .UpdateFrame(frame);
                     }
+
+                    return true;
 
                 }
             }
