@@ -237,12 +237,12 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing.FrameEnds.T
 
                             if (ValidateTopPad(Frame, tButtFrame))
                             {
-                                frameEnd.ConnectionConfig.PlatesSplitInfo.TopCover.Synch(Frame.DefaultFrameInfo.TopCoverSettings.Block);
+                                frameEnd.ConnectionConfig.PlatesSplitInfo.TopCover.Synch(connectedFrame.DefaultFrameInfo.TopCoverSettings.Block);
 
                                 List<PlateAndSplitSettings> allCovers = MapPlatesToSplitPlateSettings(
                                     MapPlatesToSplitPlateSettingsOneToOne(
                                         frameEnd.ConnectionConfig.PlatesSplitInfo.TopCover,
-                                        Frame.DefaultFrameInfo.TopCoverSettings),
+                                        connectedFrame.DefaultFrameInfo.TopCoverSettings),
                                     Frame.DefaultFrameInfo.TopCoverSettings);
                                 foreach (var cover in allCovers)
                                 {
@@ -283,12 +283,12 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing.FrameEnds.T
 
                             if (ValidateBottomPad(Frame, tButtFrame))
                             {
-                                frameEnd.ConnectionConfig.PlatesSplitInfo.BottomPad.Synch(Frame.DefaultFrameInfo.BottomPadSettings.Block);
+                                frameEnd.ConnectionConfig.PlatesSplitInfo.BottomPad.Synch(connectedFrame.DefaultFrameInfo.BottomPadSettings.Block);
 
                                 List<PlateAndSplitSettings> allCovers = MapPlatesToSplitPlateSettings(
                                     MapPlatesToSplitPlateSettingsOneToOne(
                                         frameEnd.ConnectionConfig.PlatesSplitInfo.BottomPad,
-                                        Frame.DefaultFrameInfo.BottomPadSettings),
+                                        connectedFrame.DefaultFrameInfo.BottomPadSettings),
                                     Frame.DefaultFrameInfo.BottomPadSettings);
                                 foreach (var cover in allCovers)
                                 {
@@ -307,7 +307,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing.FrameEnds.T
                     }
                 }
             }
-            catch { }
+            catch { result.Clear(); }
 
             return result;
         }
