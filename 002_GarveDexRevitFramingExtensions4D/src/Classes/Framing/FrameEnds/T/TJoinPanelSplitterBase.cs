@@ -119,7 +119,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing.FrameEnds.T
 
                                         GlobalCache.CacheManager.Set("HostFramesModifiedRefreshIfCollectedFrameInfoPrior-" + connectionInfo.Wall1.UniqueId, true);
                                         currentFrameBeams.ForEach(editFJoinnerBeamLength);
-                                        currentFrameBeams[0].Document.RegenerateDocument();
+                                        doc.RegenerateDocument();
                                         currentFrameBeams.ForEach(editFJoinnerBeamLength);
                                     }
                                 }
@@ -195,7 +195,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing.FrameEnds.T
                                         var currentFrameBeams = GetBeamsForExtendingBottom(Frame, doc, out lenghtenEndCurrent, coreEndPoint);
 
                                         var angle1 = VectorUtils.GetVectorOfCurve(LocationUtils.GetLocationCurveCurve(connectionInfo.Wall0)).GetMinAngle(connectionInfo.Wall1.GetHostObjectNormal());
-                                        var extendDistance = PlateFrameExtensionUtils.GetTop_Plate_h(connectingFrame) / Math.Cos(angle1);
+                                        var extendDistance = PlateFrameExtensionUtils.GetBottom_Plate_h(connectingFrame) / Math.Cos(angle1);
 
                                         Action<Element> editFJoinnerBeamLength = (x) => ParameterUtilsAc.SetParameterValue(x, lenghtenEndCurrent, extendDistance);
                                         currentFrameBeams.ForEach(x => x.SetParameterValue(lenghtenEndCurrent, extendDistance));
@@ -204,7 +204,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing.FrameEnds.T
                                         framingUpdater.UpdateFrame(connectingFrame, false, splitInfo);
 
                                         GlobalCache.CacheManager.Set("HostFramesModifiedRefreshIfCollectedFrameInfoPrior-" + connectionInfo.Wall1.UniqueId, true);
-                                        currentFrameBeams[0].Document.RegenerateDocument();
+                                        doc.RegenerateDocument();
                                         currentFrameBeams.ForEach(editFJoinnerBeamLength);
                                     }
                                 }
