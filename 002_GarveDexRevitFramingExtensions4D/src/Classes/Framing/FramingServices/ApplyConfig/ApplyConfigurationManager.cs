@@ -50,7 +50,12 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices.App
                     try
                     {
                         // in order to see UI changes
-                        TaskExecutor.GetModellesFramingTaskExecutor("Ac.FramingTaskExecutor")?.Invoke(() =>
+                        var executor = TaskExecutor.GetModellesFramingTaskExecutor("Ac.FramingTaskExecutor");
+                        if (executor == null)
+                        {
+                            _window?.Show();
+                        }
+                        executor?.Invoke(() =>
                         {
                             GlobalTransaction.StartTransaction();
                             try
@@ -84,7 +89,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices.App
                     }
                     catch
                     {
-                        // ignored
+                        _window?.Show();
                     }
                 }
             }
