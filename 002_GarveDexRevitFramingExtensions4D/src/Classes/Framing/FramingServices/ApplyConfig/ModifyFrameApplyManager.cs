@@ -40,9 +40,9 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices.App
 
                     RunUpdate();
                 }
-                catch
+                catch (Exception ex)
                 {
-                    // ignored
+                    TaskDialog.Show("Error", ex.Message);
                 }
             });
         }
@@ -60,15 +60,30 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices.App
                 _window?.Hide();
                 try
                 {
-                    TaskExecutor.GetModellesFramingTaskExecutor("Ac.FramingTaskExecutor")?.Invoke(() =>
+                    var executor = TaskExecutor.GetModellesFramingTaskExecutor("Ac.FramingTaskExecutor");
+                    if (executor == null)
                     {
-                        RunUpdate();
-                        _window.Show();
+                        _window?.Show();
+                    }
+                    executor?.Invoke(() =>
+                    {
+                        try
+                        {
+                            RunUpdate();
+                        }
+                        catch (Exception ex)
+                        {
+                            TaskDialog.Show("Error", ex.Message);
+                        }
+                        finally
+                        {
+                            _window.Show();
+                        }
                     });
                 }
                 catch
                 {
-                    // ignored
+                    _window?.Show();
                 }
             }
             catch
@@ -90,32 +105,37 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices.App
             var total = _framesToUpdate.Count;
 
             FramingUpdater.StartProgress(true, "", true);
-            foreach (TotalFrame frameToModify in _framesToUpdate)
+            try
             {
-                // update progress bar
-                Progress.SetStatus($"{counter++}/{total}");
+                foreach (TotalFrame frameToModify in _framesToUpdate)
+                {
+                    // update progress bar
+                    Progress.SetStatus($"{counter++}/{total}");
 
-                if (frameConfigurationInfo != null)
-                {
-                    FrameDefaultUtilities.SetDefaultSettingsToFrame(_uiDoc.Document, frameToModify,
-                        frameToModify.FramingHost.ParentHost, frameConfigurationInfo, false, true);
-                }
+                    if (frameConfigurationInfo != null)
+                    {
+                        FrameDefaultUtilities.SetDefaultSettingsToFrame(_uiDoc.Document, frameToModify,
+                            frameToModify.FramingHost.ParentHost, frameConfigurationInfo, false, true);
+                    }
 
-                var fu = new FramingUpdater(frameToModify.FramingHost, frameToModify)
-                {
-                    IsApplyManagerUpdater = true
-                };
-                fu.UpdateFrame(frameToModify, false);
-                
-                if (frameConfigurationInfo != null)
-                {
-                    DocumentRefreshUtils.RegenerateDocument(_uiDoc.Document);
+                    var fu = new FramingUpdater(frameToModify.FramingHost, frameToModify)
+                    {
+                        IsApplyManagerUpdater = true
+                    };
+                    fu.UpdateFrame(frameToModify, false);
+                    
+                    if (frameConfigurationInfo != null)
+                    {
+                        DocumentRefreshUtils.RegenerateDocument(_uiDoc.Document);
+                    }
                 }
             }
-
-            if (Progress.IsShown)
+            finally
             {
-                Progress.Hide();
+                if (Progress.IsShown)
+                {
+                    Progress.Hide();
+                }
             }
         }
     }
