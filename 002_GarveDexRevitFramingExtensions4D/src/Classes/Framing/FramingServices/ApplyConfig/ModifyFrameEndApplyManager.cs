@@ -36,9 +36,9 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices.App
                 {
                     _onOkAction?.Invoke();
                 }
-                catch
+                catch (Exception ex)
                 {
-                    // ignored
+                    MessageBox.Show(ex.Message);
                 }
             });
         }
@@ -53,16 +53,21 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices.App
                 
                 try
                 {
-                    TaskExecutor.GetModellesFramingTaskExecutor("Ac.FramingTaskExecutor")?.Invoke(() =>
+                    var executor = TaskExecutor.GetModellesFramingTaskExecutor("Ac.FramingTaskExecutor");
+                    if (executor == null)
+                    {
+                        _window?.Show();
+                    }
+                    executor?.Invoke(() =>
                     {
                         try
                         {
                             _onOkAction?.Invoke();
                             
                         }
-                        catch
+                        catch (Exception ex)
                         {
-                            // ignored
+                            MessageBox.Show(ex.Message);
                         }
                        
                         _window.Show();
@@ -70,7 +75,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices.App
                 }
                 catch
                 {
-                    // ignored
+                    _window?.Show();
                 }
             }
             catch
