@@ -47,9 +47,9 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices.App
                 {
                     _onOkAction?.Invoke();
                 }
-                catch
+                catch (Exception ex)
                 {
-                    // ignored
+                    TaskDialog.Show("Error", ex.Message);
                 }
             });
         }
@@ -61,15 +61,20 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices.App
                 _window?.Hide();
                 try
                 {
-                    TaskExecutor.GetModellesFramingTaskExecutor("Ac.FramingTaskExecutor")?.Invoke(() =>
+                    var executor = TaskExecutor.GetModellesFramingTaskExecutor("Ac.FramingTaskExecutor");
+                    if (executor == null)
+                    {
+                        _window?.Show();
+                    }
+                    executor?.Invoke(() =>
                     {
                         try
                         {
                             _onOkAction?.Invoke();
                         }
-                        catch
+                        catch (Exception ex)
                         {
-                            // ignored
+                            TaskDialog.Show("Error", ex.Message);
                         }
 
                         _window.Show();
@@ -77,7 +82,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices.App
                 }
                 catch
                 {
-                    // ignored
+                    _window?.Show();
                 }
             }
             catch
