@@ -62,9 +62,16 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices.App
                     try
                     {
                         // in order to see UI changes
-                        TaskExecutor.GetModellesFramingTaskExecutor("Ac.FramingTaskExecutor")?.Invoke(() =>
+                        var executor = TaskExecutor.GetModellesFramingTaskExecutor("Ac.FramingTaskExecutor");
+                        if (executor == null)
+                        {
+                            _window.Show();
+                        }
+                        executor?.Invoke(() =>
                         {
                             GlobalTransaction.StartTransaction();
+                            try
+                            {
                             var predicate = OpeningSelectionFilterFactory.GetSelectionFilter(_openingType, false, false);
                             FramedHostObjectSelectionManager.GetSingleOpeningAndFrame(_uiDoc, predicate, out var openingId,
                                 out var singleHost, out _, false);
@@ -107,13 +114,17 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices.App
                                 }
                             }
 
-                            GlobalTransaction.CommitTransactionWallPlus();
-                            _window.Show();
+                            }
+                            finally
+                            {
+                                GlobalTransaction.CommitTransactionWallPlus();
+                                _window.Show();
+                            }
                         });
                     }
                     catch
                     {
-                        // ignored
+                        _window.Show();
                     }
                 }
             }
