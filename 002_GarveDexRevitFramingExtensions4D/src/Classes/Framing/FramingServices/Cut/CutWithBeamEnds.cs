@@ -70,6 +70,10 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices.Cut
                     }
 
                     result = MultiHostCutBeamsService.Cut(frameTagPairs, isFindOpenings: false);
+                    if (result == Result.Cancelled)
+                    {
+                        return result;
+                    }
 
                     if (result != Result.Cancelled)
                     {
@@ -89,6 +93,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices.Cut
             }
             catch
             {
+                result = Result.Failed;
             }
             finally
             {
