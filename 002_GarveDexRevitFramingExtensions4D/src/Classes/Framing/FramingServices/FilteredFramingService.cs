@@ -119,6 +119,7 @@ public class FilteredFramingService(UIDocument uiDoc,
         }
         catch (Exception)
         {
+            returnValue = Result.Failed;
         }
         finally
         {
@@ -257,8 +258,8 @@ protected override List<FrameLayerData> ApplyAdditionalFilters(List<FrameLayerDa
                     {
                         if (askedUser==false)
                         {
-                            var isAlreadySetToFrame = !string.IsNullOrWhiteSpace(configurationsRepository.GetConfiguration(layer.LayerLinkInfo)?.ConfigurationName);
-                            var isMarkedToBeFramed = layer.LayerLinkInfo.FramingLayerType != FrameLayerType.None;
+                            var isAlreadySetToFrame = layer.LayerLinkInfo != null && !string.IsNullOrWhiteSpace(configurationsRepository.GetConfiguration(layer.LayerLinkInfo)?.ConfigurationName);
+                            var isMarkedToBeFramed = layer.LayerLinkInfo != null && layer.LayerLinkInfo.FramingLayerType != FrameLayerType.None;
                             if (!isAlreadySetToFrame && !isMarkedToBeFramed)
                             {
                                 askedUser = true;
