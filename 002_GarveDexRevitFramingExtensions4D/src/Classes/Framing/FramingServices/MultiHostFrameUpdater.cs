@@ -47,7 +47,8 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices
                 _uiDoc.ClearSelection();
                 result = UpdateFrame(hosts);
             }
-            catch { }
+            catch (Autodesk.Revit.Exceptions.OperationCanceledException) { result = Result.Cancelled; }
+            catch { result = Result.Failed; }
             finally
             {
                 if (Progress.IsShown) Progress.Hide();
@@ -81,7 +82,9 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices
                                 if (t.LayerInfo != null && t.LayerInfo.MainLayer != null)
                                 {
                                     GlobalTransaction.CommitOnlyTransaction();
-                                    TransactionGroup tr = new TransactionGroup(_doc);
+                                    using (TransactionGroup tr = new TransactionGroup(_doc))
+                                    {
+                                    var updateFailed = false;
                                     try
                                     {
                                         tr.Start(ConfigAppDomain.GetComponentDisplayName() +  "Inner");
@@ -96,14 +99,15 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices
                                             updater.UpdateFrame(t, false);
                                         }
                                     }
-                                    catch { }
+                                    catch { updateFailed = true; }
                                     GlobalTransaction.CommitTransactionWallPlus();
                                     try
                                     {
-                                        if (Progress.IsShown && Progress.WasTerminatedByUser) { tr.RollBack(); }
+                                        if (updateFailed || (Progress.IsShown && Progress.WasTerminatedByUser)) { tr.RollBack(); }
                                         else { tr.Assimilate(); }
                                     }
                                     catch { }
+                                    }
                                     if (Progress.IsShown && Progress.WasTerminatedByUser)
                                         return Result.Cancelled;
 
@@ -124,7 +128,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices
                 }
 
             }
-            catch { }
+            catch { result = Result.Failed; }
             finally
             {
                 if(Progress.IsShown) Progress.Hide();
