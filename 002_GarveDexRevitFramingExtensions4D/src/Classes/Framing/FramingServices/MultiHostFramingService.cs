@@ -91,7 +91,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices
                         return Result.Cancelled;
                 }
             }
-            catch { }
+            catch { result = Result.Failed; }
             finally
             {
                 if (Progress.IsShown) Progress.Hide();
@@ -300,6 +300,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices
             catch { }
             GlobalTransaction.CommitTransactionWallPlus();
             TotalFrame totalFrame = null;
+            Exception frameError = null;
             try
             {
                 switch (action)
@@ -323,14 +324,15 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices
                         break;
                 }
             }
-            catch { }
+            catch (Exception ex) { frameError = ex; totalFrame = null; }
             GlobalTransaction.CommitTransactionWallPlus();
             try
             {
-                if ((Progress.IsShown && Progress.WasTerminatedByUser) || FramingSymbolUtils.ErrorMessageShownDisabledTypeCreation) { tr.RollBack(); }
+                if (frameError != null || (Progress.IsShown && Progress.WasTerminatedByUser) || FramingSymbolUtils.ErrorMessageShownDisabledTypeCreation) { tr.RollBack(); }
                 else { tr.Assimilate(); }
             }
             catch { }
+            if (frameError != null) MessageBoxUtilities.ShowMessage1(frameError.Message, System.Windows.Forms.MessageBoxIcon.Error);
             return totalFrame;
         }
 
@@ -485,6 +487,8 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices
             }
             catch (Exception ex)
             {
+                MessageBoxUtilities.ShowMessage1(ex.Message, System.Windows.Forms.MessageBoxIcon.Error);
+                return Result.Failed;
             }
             return Result.Succeeded;
         }
