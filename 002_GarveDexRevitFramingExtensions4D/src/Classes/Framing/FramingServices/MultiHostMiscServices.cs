@@ -96,7 +96,8 @@ public static class MultiHostMiscServices
         }
         catch (Exception e)
         {
-            //IGNORE
+            //Report failure to the caller
+            result = Result.Failed;
         }
 
         return result;
@@ -177,7 +178,8 @@ public static class MultiHostMiscServices
         }
         catch (Exception e)
         {
-            //IGNORE
+            //Report failure to the caller
+            result = Result.Failed;
         }
 
         return result;
@@ -187,6 +189,7 @@ public static class MultiHostMiscServices
     public static Result ModifyMultipleFrames(UIDocument uiDoc)
     {
         var result = Result.Cancelled;
+        GLOBAL_SETTINGS.GlobalBeamsCache = DefaultSettingsUtilities.InitMaterialClassTypes(uiDoc.Document, true);
         var globalDetails = DefaultSettingsUtilities.InitMaterialClassTypes(uiDoc.Document);
         FrameHostStudSelectionFilter xx = new FrameHostStudSelectionFilter();
         FramedPartSelectionFilter filterBrowserItems = new FramedPartSelectionFilter();
@@ -321,6 +324,7 @@ public static class MultiHostMiscServices
     {
         int iProgress = 1;
         int progressCount = frameToSegmentsMapping.Count;
+        Exception firstError = null;
         FramingUpdater.StartProgress(true);
         foreach (KeyValuePair<TotalFrame, List<EndOrTSegment>> pair in frameToSegmentsMapping)
         {
@@ -399,13 +403,16 @@ public static class MultiHostMiscServices
                     updater.UpdateFrame(frame, true, null);
                 }
             }
-            catch
+            catch (Exception e)
             {
+                firstError ??= e;
             }
         }
 
         if (GarveDex.ProgressBar.Progress.IsShown)
             GarveDex.ProgressBar.Progress.Hide(forceHide: true);
+        if (firstError != null)
+            MessageBoxUtilities.ShowMessage1(firstError.Message, MessageBoxIcon.Warning);
     }
 
     private static Result PromptToChangeFramingParameters(FramingHost frameHost,
@@ -584,7 +591,8 @@ public static class MultiHostMiscServices
         }
         catch (Exception e)
         {
-            //ignore
+            //Report failure to the caller
+            return Result.Failed;
         }
         finally
         {
@@ -663,7 +671,8 @@ public static class MultiHostMiscServices
         }
         catch (Exception e)
         {
-            //Ignore
+            //Report failure to the caller
+            return Result.Failed;
         }
 
         return Result.Succeeded;
