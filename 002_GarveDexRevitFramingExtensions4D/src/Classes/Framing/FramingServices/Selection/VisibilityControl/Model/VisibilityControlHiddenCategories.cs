@@ -121,6 +121,7 @@ public class VisibilityControlHiddenCategoriesViewModel :
         });
 
         OnPropertyChanged(nameof(Items));
+        _model.Categories = Items.ToList();
         PersistSettings();
     }
 
