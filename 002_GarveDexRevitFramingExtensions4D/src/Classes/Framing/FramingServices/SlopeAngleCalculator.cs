@@ -58,7 +58,14 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices
                         {
                             var writeTAngles = true;
 
-                            WriteSlopeWithGroundAndTAngles(beam, frame, frameManager.FrameHost, elemVec, writeTAngles);
+                            try
+                            {
+                                WriteSlopeWithGroundAndTAngles(beam, frame, frameManager.FrameHost, elemVec, writeTAngles);
+                            }
+                            catch
+                            {
+                                // Ignored for this beam; continue with the rest
+                            }
                         }
                     }
                 }
