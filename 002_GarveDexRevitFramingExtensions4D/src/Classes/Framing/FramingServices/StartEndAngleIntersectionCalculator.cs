@@ -49,6 +49,8 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices
 
                     foreach( var vertical in verticals )
                     {
+                        try
+                        {
                         var start = vertical.SegmentLine.GetEndPoint(0);
                         var end   = vertical.SegmentLine.GetEndPoint(1);
 
@@ -80,6 +82,11 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices
                             {
                                 BeamCreator.SetSlopeAngleEnd(vertical.SegmentBeam, slopevalue.Value);
                             }
+                        }
+                        }
+                        catch
+                        {
+                            // Ignored for this vertical; continue with the rest
                         }
                     }
                 }
