@@ -221,21 +221,23 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing.Studs.Calculator
 
         static void CloseLines(List<CurveAndGuid> list)
         {
-            try
+            for (int i = 0; i < list.Count - 1; i++)
             {
-                for (int i = 0; i < list.Count - 1; i++)
+                try
                 {
                     var p = IntersectionUtils.GetCurvesIntersectionPoint(CurveUtils.MakeUnbound(list[i].Curve),
                         CurveUtils.MakeUnbound(list[i + 1].Curve));
                     if (p != null)
                     {
-                        list[i].Curve = LineUtils.NewLineBound(CurveUtils.GetEndPoint(list[i].Curve, 0), p);
-                        list[i + 1].Curve = LineUtils.NewLineBound(p, CurveUtils.GetEndPoint(list[i + 1].Curve, 1));
+                        var first = LineUtils.NewLineBound(CurveUtils.GetEndPoint(list[i].Curve, 0), p);
+                        var second = LineUtils.NewLineBound(p, CurveUtils.GetEndPoint(list[i + 1].Curve, 1));
+                        list[i].Curve = first;
+                        list[i + 1].Curve = second;
                     }
                 }
-            }
-            catch
-            {
+                catch
+                {
+                }
             }
         }
 
