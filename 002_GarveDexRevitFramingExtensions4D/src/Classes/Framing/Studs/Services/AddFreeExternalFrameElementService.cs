@@ -100,6 +100,10 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing.Studs.Services
                     frame?.ExternalAdditionalFrameElements.AddedExternalFrameElements.Remove(single);
                     frame.PersistOn(host, frame.LayerInfo.MainLayer);
                     succesfull = true;
+                    if (customSingleSelected != null)
+                    {
+                        break;
+                    }
                 }
                 catch
                 {
