@@ -88,7 +88,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing.Studs
                         {
                             beam = CreateBeam(item, insertLine);
                             segment.ProfileCurve.FramingBeamsMngr.FramingBeams[count] =
-                                new FramingBeam(beam, String.Empty);
+                                fb = new FramingBeam(beam, String.Empty);
                         }
                         fb.SetSetting("ElementIsMovedWhenIntersectsWithOtherElement", insertLine.ElementIsMovedWhenIntersectsWithOtherElement);
                         if (beam != null)
