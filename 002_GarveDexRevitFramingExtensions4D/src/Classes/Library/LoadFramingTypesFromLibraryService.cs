@@ -176,6 +176,8 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Library
                         catch
                         {
                             // ignored
+                            if (_transaction.GetStatus() == TransactionStatus.Started)
+                                _transaction.RollBack();
                         }
 
                     // Custom folders are searched recursively and also supply shared parameters
@@ -196,6 +198,8 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Library
                         catch
                         {
                             // ignored
+                            if (_transaction.GetStatus() == TransactionStatus.Started)
+                                _transaction.RollBack();
                         }
                         DuplicateViewUtils.DuplicateSchedulesFromLibrary(_uiApp.ActiveUIDocument, item.Item, SearchOption.AllDirectories);
                     }
