@@ -254,7 +254,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Mark.NumberingSetup.View.Vi
             var sortMarkResult = MarkingController.Init(new DocumentContainer(uiApp, false, true))
                 .SetAnalysisCategory(null)
                 .SetCategoriesSelectionFilter(categoryFilter)
-                .SetByConfigParameterOption(true)
+                .SetByConfigParameterOption(setByConfigParameterOption)
                 .InitializeDataForMarking(true);
 
             if (sortMarkResult == null)
