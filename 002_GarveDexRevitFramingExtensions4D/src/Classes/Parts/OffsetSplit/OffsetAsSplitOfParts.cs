@@ -34,6 +34,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Parts.OffsetSplit
         public Part ApplyOffsetAsCutOff(Part part, SheathingLayout sheathingLayout)
         {
             Part p = part; // asume part was as is
+            bool splitWithoutMainPart = false;
 
             try
             {
@@ -119,10 +120,12 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Parts.OffsetSplit
                     {
                         var partSplitter = new SinglePartSplitter(_frameHost);
                         partSplitter.Split(part, splittingCurves);
+                        splitWithoutMainPart = true;
 
                         // find the correct part
                         List<Part> splitOffParts;
                         p = GetMainPartAfterSplitOff(part.GetAllParts(), separationPlanes, out splitOffParts);
+                        splitWithoutMainPart = false;
                         if (!sheathingLayout.DoNotExcludeSplitOffParts)
                         {
                             splitOffParts.ForEach(p => PartUtilities.HidePart(p, true));
@@ -137,7 +140,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Parts.OffsetSplit
                     }
                 }
             }
-            catch
+            catch when (!splitWithoutMainPart)
             {
             }
 
