@@ -277,7 +277,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Parts
                 var current = coreLayers.FindIndex(l => LayerComparer.IsEqual(doc, l.Layer, currentLayer));
                 if (current != -1)
                 {
-                    var half = coreLayers.Count/2;
+                    var half = (coreLayers.Count - 1)/2;
                     if (current <= half)
                     {
                         return true;
@@ -553,11 +553,11 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Parts
                             {
                                 if (VectorUtils.IsVectorsEqual(normal, starToEndDirection))
                                 {
-                                    offset = endConnectionSettings.PartExtension + sheathingLayout.StartOffset;
+                                    offset = endConnectionSettings.PartExtension + sheathingLayout.EndOffset;
                                 }
                                 else if (VectorUtils.IsVectorsEqual(normal, starToEndDirection.Negate()))
                                 {
-                                    offset = startConnectionSettings.PartExtension + sheathingLayout.EndOffset;
+                                    offset = startConnectionSettings.PartExtension + sheathingLayout.StartOffset;
                                 }
                                 else if (IsFaceOnPartEndsAndIsVFace(pf, partJoinInfo, starToEndDirection, normal))
                                 {
@@ -824,6 +824,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Parts
                             }
                         }
                     }
+                    closet = null;
                 }
                 else if(framesInHost.Any())
                 {
