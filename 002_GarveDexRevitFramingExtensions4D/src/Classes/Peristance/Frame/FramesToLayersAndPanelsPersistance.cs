@@ -103,6 +103,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Peristance.Frame
             }
             catch
             {
+                throw;
 
             }
             
@@ -130,6 +131,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Peristance.Frame
             }
             catch
             {
+                throw;
 
             }
             
