@@ -89,6 +89,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Split.PlateSplit {
                     }
                 }
             } catch {
+                throw;
             }
             return ret;
         }
