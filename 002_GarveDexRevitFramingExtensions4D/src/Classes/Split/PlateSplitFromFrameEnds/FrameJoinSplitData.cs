@@ -60,7 +60,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Split.PlateSplitFromFrameEn
                     FramingParameterUtils.SetParameterValue(beam, GLOBAL_PARAMETERS.GetBeamLenghthenStartParameterName(), LengthenDistance);
                 }
             } catch {
-
+                throw;
             }
         }
 
