@@ -119,6 +119,8 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Split
                 output.LengthenEnds = LengthenEndType.End;
             else if (this.LengthenEnds == LengthenEndType.End)
                 output.LengthenEnds = LengthenEndType.Start;
+            else
+                output.LengthenEnds = this.LengthenEnds;
 
             return output;
 
