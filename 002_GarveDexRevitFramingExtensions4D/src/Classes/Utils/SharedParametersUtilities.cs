@@ -68,6 +68,7 @@ public static class SharedParametersUtilities
                 }
                 catch
                 {
+                    throw;
                 }
                 finally
                 {
@@ -76,6 +77,7 @@ public static class SharedParametersUtilities
             }
             catch
             {
+                throw;
             }
         }
     }
@@ -162,6 +164,7 @@ public static class SharedParametersUtilities
             }
             catch
             {
+                throw;
             }
             finally
             {
@@ -170,6 +173,7 @@ public static class SharedParametersUtilities
         }
         catch
         {
+            throw;
         }
     }
 
