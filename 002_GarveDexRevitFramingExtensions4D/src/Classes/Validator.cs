@@ -78,7 +78,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes
             }
 
             // check if value is possitive
-            if (currentValue < 0)
+            else if (currentValue < 0)
             {
                 error = Ac.Mui.Localization.GetString("messageEnterPossitiveNumericValue");
             }
@@ -133,7 +133,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes
                     errorMessage = Ac.Mui.Localization.GetString("messageEnterNumericValue");
                 }
 
-                if (currentValue < 0)
+                else if (currentValue < 0)
                 {
                     errorMessage = Ac.Mui.Localization.GetString("messageEnterPossitiveNumericValue");
                 }
