@@ -40,6 +40,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Views.MakeshiftAssembly
 
         readonly bool _tryToAlignFreeViewsByTemplate;
         readonly AssemblyPartialUpdateSettings _frameAssemblyUpdateSettings;
+        bool _viewCreationFailed;
 
         public DetailViewMakeshiftAssemblyUpdater(UIDocument uiDoc, DefaultWorkShopmanager configuration, ISmartDimensionsAvailableParameterFilters documentParametersProvider) : base(uiDoc)
         {
@@ -62,6 +63,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Views.MakeshiftAssembly
         public Result UpdateVirtualAssemblies(List<WallAndFrames> frameHosts)
         {
             var wasProgressShown = Progress.IsShown;
+            _viewCreationFailed = false;
             try
             {
                 if (!wasProgressShown)
@@ -130,6 +132,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Views.MakeshiftAssembly
             }
             catch
             {
+                return Result.Failed;
             }
             finally
             {
@@ -138,7 +141,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Views.MakeshiftAssembly
                     Progress.Hide();
                 }
             }
-            return Result.Succeeded;
+            return _viewCreationFailed ? Result.Failed : Result.Succeeded;
         }
 
         void Rotate(List<View> allViewsOfHost, AssemblyViewConfig conf)
@@ -227,7 +230,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Views.MakeshiftAssembly
                     }
 
                     var neededSectionBox = DetailViewSectionBoxCalculator.GetViewSectionBoxSmartViews(assemblyConfig, viewParameters, new List<FramingHost> { framingHost }, out gabarits, true);
-                    if (viewParameters.AssemblieViewType == RevitAssemblyViewType.Model3DView)
+                    if (viewParameters?.AssemblieViewType == RevitAssemblyViewType.Model3DView)
                     {
                         ((View3D)v).SetSectionBox(neededSectionBox);
                         ((View3D)v).IsSectionBoxActive = true;
@@ -321,7 +324,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Views.MakeshiftAssembly
                                 var view = ViewSection.CreateDetail(framingHost.Document, viewFamilyTypeId, newBbox);
                                 if (view != null)
                                 {
-                                    SetViewByConfig(item, view, assemblyConfig, false, framingHost.DirectFrameHost);
+                                    SetViewByConfig(item, view, assemblyConfig, false, framingHost.ParentHost);
                                     allViews.Add(view);
                                     PersistLinkBetweenViewAndElement(framingHost.DirectFrameHost, view);
                                 }
@@ -329,12 +332,14 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Views.MakeshiftAssembly
                         }
                         catch (Exception)
                         {
+                            _viewCreationFailed = true;
                         }
                     }
                 }
             }
             catch
             {
+                throw;
             }
         }
 
