@@ -116,12 +116,12 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Views.MakeshiftAssembly
                     // too.
                     DimensionAndTagViews(a, allViews);
                 }
-                // Any exception also ends in Succeeded; only a user cancel returns Cancelled.
+                // Any exception ends in Failed; only a user cancel returns Cancelled.
                 return Result.Succeeded;
 
 
             }
-            catch { }
+            catch { return Result.Failed; }
             finally
             {
                 // The window is hidden only if this call showed it.
