@@ -128,7 +128,10 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Views.MakeshiftAssembly
                                     break;
 
                                 case DetailViewNameParameterItemType.AssemblyMark:
-                                    DetailViewName += GetViewNameFromParam(assembly);
+                                    if (assembly != null)
+                                    {
+                                        DetailViewName += GetViewNameFromParam(assembly);
+                                    }
                                     break;
 
                                 case DetailViewNameParameterItemType.ViewName:
