@@ -495,7 +495,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Views.MakeshiftAssembly
 
             catch
             {
-                // ignored
+                throw;
             }
 
             return null;
