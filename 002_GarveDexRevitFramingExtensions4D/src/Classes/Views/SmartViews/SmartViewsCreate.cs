@@ -387,6 +387,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Views.SmartViews
                         }
                         catch (Exception ex)
                         {
+                            throw;
                         }
 
                         if (Progress.IsShown && Progress.WasTerminatedByUser) return;
@@ -395,6 +396,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Views.SmartViews
             }
             catch
             {
+                throw;
             }
         }
     }
