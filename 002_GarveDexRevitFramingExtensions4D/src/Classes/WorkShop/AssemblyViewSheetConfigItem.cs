@@ -329,6 +329,12 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.WorkShop;
                                 retryCount++;
                             }
                         }
+
+                        if (!success)
+                        {
+                            AssemblyErrorLoger.Log(ReportItemType.Warning, viewSheet,
+								string.Format("Sheet number '{0}' could not be assigned.", sheetNumber));
+                        }
                     }
                 }
 			}
