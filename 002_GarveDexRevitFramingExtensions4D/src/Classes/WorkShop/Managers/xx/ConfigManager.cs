@@ -124,10 +124,10 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.Managers.xx
 
         private void InitializeConfigManager(MainWindow form, Document doc)
         {
+            Doc = doc;
             if (form == null)
                 return;
             _form = form;
-            Doc = doc;
             CropSettingsViews = Utils.GetViewsForCropSettings(doc);
 
 
@@ -177,7 +177,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.Managers.xx
                     }
                 };
 
-                if (configName != "Select Configuration")
+                if (!(currentConfigA.ConfigurationName ?? "").Contains("Select Configuration"))
                 {
                     getValue.tbValue.Text = currentConfigA.ConfigurationName + " 2";
                 }
@@ -200,7 +200,13 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.Managers.xx
 
                         IsAnySavedChangesInSession = true;
 
-                        currentConfigA.Persist(configName);
+                        var oldConfigName = currentConfigA.ConfigurationName;
+                        if (!currentConfigA.Persist(configName))
+                        {
+                            currentConfigA.ConfigurationName = oldConfigName;
+                            System.Windows.MessageBox.Show(Localization.GetString("captionFailed"));
+                            return;
+                        }
 
                         var workShopmanager = WorkShopmanagerBase.Get(configName);
                         if (workShopmanager != null)
@@ -216,8 +222,9 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.Managers.xx
                     }
                 }
             }
-            catch
+            catch (Exception ex)
             {
+                System.Windows.MessageBox.Show(ex.Message);
             }
         }
 
@@ -268,9 +275,17 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.Managers.xx
                     {
                         IsAnySavedChangesInSession = true;
 
-                        DeleteFile(config.ConfigurationName);
+                        var oldConfigName = config.ConfigurationName;
                         config.ConfigurationName = newConfigName;
-                        config.Persist("");
+                        if (!config.Persist(""))
+                        {
+                            config.ConfigurationName = oldConfigName;
+                            System.Windows.MessageBox.Show(Localization.GetString("captionFailed"));
+                            return;
+                        }
+
+                        if (!string.Equals(oldConfigName, newConfigName, StringComparison.OrdinalIgnoreCase))
+                            DeleteFile(oldConfigName);
 
                         _defaultConfigName = newConfigName;
 
@@ -316,12 +331,14 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.Managers.xx
                     if (isValid)
                     {
                         IsAnySavedChangesInSession = true;
-                        currentConfigA.Persist("");
+                        if (!currentConfigA.Persist(""))
+                            System.Windows.MessageBox.Show(Localization.GetString("captionFailed"));
                     }
                 }
             }
-            catch
+            catch (Exception ex)
             {
+                System.Windows.MessageBox.Show(ex.Message);
             }
         }
 
