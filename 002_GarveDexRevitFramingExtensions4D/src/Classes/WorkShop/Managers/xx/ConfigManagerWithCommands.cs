@@ -354,9 +354,9 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.Managers.xx
 
                 OnNewItemAdded(currentConfig, newItem);
             }
-            catch
+            catch (Exception ex)
             {
-
+                MessageBox.Show(ex.Message);
             }
         }
 
