@@ -251,9 +251,9 @@ public class PreferredPosition : INotifyPropertyChanged
         get => _annotationRebarInfo;
         set
         {
-            // Only the first non-null assignment links the info back to this position. Replacing
-            // an existing info leaves the new one's PreferredPosition as it was.
-            if (_annotationRebarInfo is null && value is not null)
+            // Every non-null assignment links the info back to this position, including when it
+            // replaces an existing info.
+            if (value is not null)
                 value.PreferredPosition = this;
             _annotationRebarInfo = value;
         }
