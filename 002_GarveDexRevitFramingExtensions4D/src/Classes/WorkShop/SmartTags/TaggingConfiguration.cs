@@ -64,7 +64,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.SmartTags
         }
 
         /// <summary>
-        /// For every configuration this removes all rules with GroupId 3. If no Category 1 rule has
+        /// For every configuration this removes all rules with GroupId 3. If no GroupId 1 rule has
         /// a tag family set, each removed rule that has one is cloned as GroupId 1 and placed at
         /// the front of the list. Every configuration must have a non-null TaggingRules list.
         /// </summary>
@@ -75,7 +75,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.SmartTags
                 TaggingConfiguration config = lists[i];
                 // This is looked up once, before anything is removed, so when it is null every
                 // qualifying GroupId 3 rule gets copied, not just the first.
-                TaggingRule hostRule = config.TaggingRules.FirstOrDefault(x => x.Category == 1 && x.HasAnyTagFamilySet());
+                TaggingRule hostRule = config.TaggingRules.FirstOrDefault(x => x.GroupId == 1 && x.HasAnyTagFamilySet());
                 List<TaggingRule> newRecords = new List<TaggingRule>();
                 // Walking backwards lets RemoveAt run without moving any index that has not been
                 // visited yet.
