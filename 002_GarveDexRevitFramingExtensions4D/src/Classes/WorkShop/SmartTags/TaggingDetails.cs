@@ -165,12 +165,14 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.SmartTags
         }
 
         /// <summary>
-        /// DoOnChangedGUID is static, so finalizing any instance clears it, even a handler that
-        /// another instance registered.
+        /// DoOnChangedGUID is static, so finalizing an instance clears it only when this instance
+        /// registered the current handler.
         /// </summary>
         ~TaggingDetails()
         {
-            GuidAndName.DoOnChangedGUID = null;
+            var handler = GuidAndName.DoOnChangedGUID;
+            if (handler != null && ReferenceEquals(handler.Target, this))
+                GuidAndName.DoOnChangedGUID = null;
         }
 
         /// <summary>
