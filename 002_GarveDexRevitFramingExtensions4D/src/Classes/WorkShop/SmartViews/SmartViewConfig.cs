@@ -467,6 +467,7 @@ public class SmartViewConfig : IRuleParameterExtendedProvider, INotifyPropertyCh
         }
         catch
         {
+            return false;
         }
 
         return true;
