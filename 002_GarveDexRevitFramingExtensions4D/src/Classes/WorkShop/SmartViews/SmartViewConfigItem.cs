@@ -593,7 +593,7 @@ public class SmartViewConfigItem : ViewConfigItem, INotifyPropertyChanged, IData
         }
         catch (Exception e)
         {
-            return;
+            throw;
         }
     }
 
@@ -631,7 +631,7 @@ public class SmartViewConfigItem : ViewConfigItem, INotifyPropertyChanged, IData
         }
         catch (Exception e)
         {
-            return;
+            throw;
         }
     }
 
