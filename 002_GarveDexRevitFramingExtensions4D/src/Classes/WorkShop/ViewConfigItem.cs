@@ -37,6 +37,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.WorkShop
                             baseName = name + i;
                         }
                     }
+                    name = baseName;
                 }
                 else
                     view.SetViewName(viewNamePrefix + name);
@@ -48,7 +49,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.WorkShop
                 }
             }
         }
-        catch { }
+        catch { return false; }
         return true;
     }
 }
