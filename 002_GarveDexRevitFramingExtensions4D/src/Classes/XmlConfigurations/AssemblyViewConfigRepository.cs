@@ -44,6 +44,10 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.XmlConfigurations
             }
             catch
             {
+                if (Configurations == null)
+                {
+                    Configurations = new List<DeserializedObjectFromFile<DefaultWorkShopmanager>>();
+                }
             }
         }
 
@@ -777,7 +781,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.XmlConfigurations
                     }
                    
 
-                    return conf.Value;
+                    return conf?.Value;
                 }
                 return null;
             }
