@@ -35,7 +35,10 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.XmlConfigurations
 
                 ReLoad();
             }
-            catch { }
+            catch
+            {
+                if (_configurations == null) _configurations = new List<DeserializedObjectFromFile<SmartAssembliesSettingsVM>>();
+            }
 
         }
         public string GetFullPath(string fileName) => Path.Combine(_path, fileName);
