@@ -45,7 +45,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.XmlConfigurations
         {
             lock (_syncRoot)
             {
-                LoadTask.GetAwaiter().GetResult();
+                LoadTask.ContinueWith(t => { }).Wait();
                 _configurations = null;
                 StartLoading();
             }
@@ -77,9 +77,9 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.XmlConfigurations
             {
                 return;
             }
-            var configurations = LoadTask.GetAwaiter().GetResult();
             lock (_syncRoot)
             {
+                var configurations = LoadTask.GetAwaiter().GetResult();
                 if (_configurations == null)
                 {
                     _configurations = configurations ?? new List<DeserializedObjectFromFile<T>>();
