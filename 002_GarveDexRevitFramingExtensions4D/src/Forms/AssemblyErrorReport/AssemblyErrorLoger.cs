@@ -166,7 +166,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Forms.AssemblyErrorReport
 
             try
             {
-                string message = GetMessage(typeOfLogItem, "");
+                string message = GetMessage(typeOfLogItem, subMessage);
                 var errorLogItem = new WorkshopLog.AssemblyErrorLogItem(Assembly, MainElement, message, v.ViewName, typeOfLogItem);
                 LogItems.Add(errorLogItem);
             }
