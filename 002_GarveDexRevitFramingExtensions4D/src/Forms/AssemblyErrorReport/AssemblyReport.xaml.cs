@@ -161,8 +161,17 @@ public partial class AssemblyReport : Window
 
                 XpsDocument xpsd = new XpsDocument(xpsDoc, System.IO.FileAccess.Write);
 
-                System.Windows.Xps.XpsDocumentWriter writer = XpsDocument.CreateXpsDocumentWriter(xpsd);
-                writer.Write(wpfPrintingDocument);
+                try
+                {
+                    System.Windows.Xps.XpsDocumentWriter writer = XpsDocument.CreateXpsDocumentWriter(xpsd);
+                    writer.Write(wpfPrintingDocument);
+                }
+                catch
+                {
+                    xpsd.Close();
+                    File.Delete(xpsDoc);
+                    throw;
+                }
 
 
                 xpsd.Close();
@@ -181,8 +190,9 @@ public partial class AssemblyReport : Window
                 File.Delete(xpsDoc);
             }
         }
-        catch
+        catch (Exception ex)
         {
+            MessageBox.Show(ex.Message);
         }
 
 
