@@ -82,7 +82,7 @@ public class MultiBindingHostLinkConfigs : MarkupExtension, IMultiValueConverter
         {
         }
 
-        return tmp![0].DisplayName;
+        return tmp is { Count: > 0 } ? new List<string> { tmp[0].DisplayName } : new List<string>();
     }
 
     public object[] ConvertBack(object value, Type[] targetTypes, object parameter, CultureInfo culture)
