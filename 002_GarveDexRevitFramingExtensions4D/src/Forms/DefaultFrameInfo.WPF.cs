@@ -140,12 +140,13 @@ namespace GarveDex.Revit.FramingExtensions4D.Forms
                         TConnectionsVm = new NameIRuleParameterProviderExtended(treeInfo.TConnection.DisplayName, treeInfo.TConnection.ResourceImage);
                         _treeTabs.Add(TConnectionsVm);
                     }
-                    // Only one T join is held at a time. Each T segment replaces _tJoinInfo and
-                    // _tJoinInfoVM, so after the loop both refer to the last T segment in the
-                    // list. Every earlier T view model still stays on the T tab.
+                    // Each T segment replaces _tJoinInfo and _tJoinInfoVM, so after the loop both
+                    // refer to the last T segment in the list. Every T view model is also kept by
+                    // its segment index in _tJoinInfoVms and stays on the T tab.
                     _tJoinInfo = tSegment;
                     _tJoinInfoVM = new TJoinInfoVm(_typesFilter, enableFormulasForWoodElements, _eventAggregator);
                     _tJoinInfoVM.CreateRuleParameters(tSegment, doc, frame, GLOBAL_SETTINGS.GlobalBeamsCache, frame.GetConfigurationType());
+                    _tJoinInfoVms[i] = _tJoinInfoVM;
                     TConnectionsVm.RuleParamProvider.Add(_tJoinInfoVM);
                 }
                 #endregion
@@ -262,10 +263,11 @@ namespace GarveDex.Revit.FramingExtensions4D.Forms
                     // persist. Persisting before this would save the values as they were before
                     // editing.
                     UpdateTotalFrameModel(doc);
-                    WallPlusConfigRepository.GetCachedConfigurationsRepository(true).Persist(frameInfo, doc, configurationFileName);
+                    if (!WallPlusConfigRepository.GetCachedConfigurationsRepository(true).TryPersist(frameInfo, configurationFileName))
+                        MessageBox.Show(Ac.Mui.Localization.GetString("captionFailed"));
                 }
             }
-            catch { }
+            catch (Exception ex) { MessageBox.Show(ex.Message); }
         }
 
         public void UpdateTotalFrameModel(Autodesk.Revit.DB.Document doc)
@@ -377,9 +379,9 @@ namespace GarveDex.Revit.FramingExtensions4D.Forms
                         }
                         else if (endOrTSegment.JoinType.IsTJoin())
                         {
-                            // Every T segment in the list updates the same _tJoinInfoVM and
-                            // _tJoinInfo, because the constructor kept only the last T segment.
-                            _tJoinInfoVM.UpdateFromRuleParameters(_tJoinInfo, doc);
+                            // Each T segment is updated from the view model built for it.
+                            if (_tJoinInfoVms.TryGetValue(i, out var tJoinVm))
+                                tJoinVm.UpdateFromRuleParameters(endOrTSegment.TJoinInfo, doc);
                         }
                     }
                 }

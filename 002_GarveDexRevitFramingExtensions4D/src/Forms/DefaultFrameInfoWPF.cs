@@ -95,6 +95,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Forms
         private readonly FrameConfigurationsFilterVm _configurationsFilter;
         public FilterTypesVm _filterTypesVm ;
         private readonly TJoinInfoVm _tJoinInfoVM;
+        private readonly Dictionary<int, TJoinInfoVm> _tJoinInfoVms = new Dictionary<int, TJoinInfoVm>();
         private readonly FJoinsVmManager FreeJoinsManager;
         public readonly VJoinsVmManager VJoinsManager;
         public readonly LJoinsVmManager LJoinsManager;
