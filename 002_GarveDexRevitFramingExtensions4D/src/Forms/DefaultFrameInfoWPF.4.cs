@@ -148,7 +148,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Forms {
                 this._verAdditionalElementInfoVM = new VerAdditionalElementVM(this._additionlVertElementInfo, frame.GetConfigurationType(), this._typesFilter, this.AdditionalStudSelectExternalElementChanged);
             }
             this._verAdditionalElementInfoVM.CreateRuleParameters(doc, beamCache, this._defaultsFrameInfo.DefaultCommonFramingSettings.ConfigType, GLOBAL_STATE.GetCurrentStructuralMaterialType(),additionalElementType, this._eventAggregator, isModify, showSelectStartOffsetElementButton && additionalElementType==AdditionalElementType.SupportStudVertical);
-            var name = this.treeInfo.HorAdditionalElements .DisplayName;
+            var name = this.treeInfo.VerAdditionalElements.DisplayName;
             var htExt = new NameIRuleParameterProviderExtended(name, new ObservableCollectionEx<IRuleParameterExtendedProvider> { this._verAdditionalElementInfoVM }, "VerAdditionalElements", Visibility.Collapsed);
             htExt.ImageResourceName = this.treeInfo.VerAdditionalElements.ResourceImage;
             this._treeTabs.Add(htExt);
