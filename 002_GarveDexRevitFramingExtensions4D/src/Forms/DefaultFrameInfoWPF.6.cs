@@ -151,8 +151,8 @@ namespace GarveDex.Revit.FramingExtensions4D.Forms
                         case SpacingType.Start:
                         case SpacingType.LastCentered:
                         {
-                            newDGR1 = CommonFrameInfo.RecalculateDglrFromSpacing(frWidth - leftOffsetVm - rightOffsetVm - Spacing, TotalSpacing, false, isEqualOrBiggerCanReccess);
                             newDGL1 = CommonFrameInfo.RecalculateDglrFromSpacing(Spacing, TotalSpacing, true, isEqualOrBiggerCanReccess);
+                            newDGR1 = CommonFrameInfo.RecalculateDglrFromSpacing(frWidth - leftOffsetVm - rightOffsetVm - newDGL1, TotalSpacing, false, isEqualOrBiggerCanReccess);
                             break;
                         }
 
