@@ -163,8 +163,9 @@ namespace GarveDex.Revit.FramingExtensions4D.Forms.FramingDimensioning.UI.ViewMo
                 }
             }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                MessageBox.Show(ex.Message);
             }
         }
 
