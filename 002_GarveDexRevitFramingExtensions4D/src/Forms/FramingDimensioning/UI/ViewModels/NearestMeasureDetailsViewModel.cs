@@ -80,6 +80,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Forms.FramingDimensioning.UI.ViewMo
             MeasureDetails?.EventAggregator?.GetEvent<GarveDex.Revit.FramingExtensions4D.Forms.FramingDimensioning.UI.ModelWrappers.MeasureSettingChanged>()?.Unsubscribe(MeasureSettingChanged);
 
             TagVisibility = measureRule.Model is RebarMeasureRule ? Visibility.Visible : Visibility.Collapsed;
+            OnPropertyChanged(nameof(TagVisibility));
 
             MeasureDetails = measureDetails;
             HorizontalDetailsViewModel.ChangeMeasuremenetDetails(measureRule, measureDetails.HorizontalDetails, groupRepository);
