@@ -29,7 +29,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Forms.FramingDimensioning.UI.ViewMo
         {
             try
             {
-                if (_treeViewModel.SelectedMeasureRule.InnerMeasureRules != null)
+                if (_treeViewModel.SelectedMeasureRule?.InnerMeasureRules != null && _treeViewModel.SelectedRule?.TabsProvider != null)
                 {
                     var currentSelectedIndex = _treeViewModel.View.tc.SelectedIndex;
                     int count = _treeViewModel.SelectedRule.TabsProvider.Count;
@@ -41,7 +41,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Forms.FramingDimensioning.UI.ViewMo
                                 _treeViewModel.SelectedMeasureRule.InnerMeasureRules.FindIndex(x =>
                                     x.Model.Equals(tab.Rule));
 
-                            if (elementActionWrapperIndex != index)
+                            if (elementActionWrapperIndex >= 0 && elementActionWrapperIndex != index)
                                 _treeViewModel.SelectedMeasureRule.InnerMeasureRules.SwapIndexes(index,
                                     elementActionWrapperIndex);
                         }
