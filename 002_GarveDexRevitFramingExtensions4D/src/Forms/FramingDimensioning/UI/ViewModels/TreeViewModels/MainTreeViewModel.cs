@@ -206,7 +206,10 @@ namespace GarveDex.Revit.FramingExtensions4D.Forms.FramingDimensioning.UI.ViewMo
             {
                 ConfigurationSelectionViewModel.SaveConfigCommand.Execute(null);
             }
-            catch { }
+            catch (Exception ex)
+            {
+                System.Windows.MessageBox.Show(ex.Message, View.Title, System.Windows.MessageBoxButton.OK, System.Windows.MessageBoxImage.Error);
+            }
         }
 
         private void Initialize()
