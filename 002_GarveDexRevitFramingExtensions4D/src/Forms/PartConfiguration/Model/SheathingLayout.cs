@@ -138,6 +138,9 @@ namespace GarveDex.Revit.FramingExtensions4D.Forms.PartConfiguration.Model
                 }
 
                 OnPropertyChanged();
+                OnPropertyChanged(nameof(AlignWithStudsOrSecondaryStuds));
+                OnPropertyChanged(nameof(SplitByParameterIsEnabled));
+                OnPropertyChanged(nameof(VerticalDivisonOffsetIsEnabaled));
             }
         }
 
@@ -260,16 +263,16 @@ namespace GarveDex.Revit.FramingExtensions4D.Forms.PartConfiguration.Model
         {
             get => _offsetsSettings is { } a ? a
                 .Where(x=>x.Location == OffsetLocationVM.Start)
-                .Select(x => x.LayerOffset)
-                .FirstOrDefault() : _startOffset;
+                .Select(x => (double?)x.LayerOffset)
+                .FirstOrDefault() ?? _startOffset : _startOffset;
             set => _startOffset = value;
         }
         public double EndOffset
         {
             get => _offsetsSettings is { } a ? a
                 .Where(x=>x.Location == OffsetLocationVM.End)
-                .Select(x => x.LayerOffset)
-                .FirstOrDefault() : _endOffset;
+                .Select(x => (double?)x.LayerOffset)
+                .FirstOrDefault() ?? _endOffset : _endOffset;
             set => _endOffset = value;
         }
 
