@@ -100,6 +100,7 @@ public class CncExportDestinationConfiguration : IXmlConfiguration, IConfigurati
         }
         catch
         {
+            return false;
         }
         return true;
     }

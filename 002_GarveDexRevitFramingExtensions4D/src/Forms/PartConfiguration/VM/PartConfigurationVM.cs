@@ -542,6 +542,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Forms.PartConfiguration.VM
             }
             catch
             {
+                return false;
             }
 
             return true;

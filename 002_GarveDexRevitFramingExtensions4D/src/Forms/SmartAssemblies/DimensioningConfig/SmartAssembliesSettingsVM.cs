@@ -33,6 +33,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Forms.SmartAssemblies.DimensioningC
             }
             catch
             {
+                return false;
             }
 
             return true;
