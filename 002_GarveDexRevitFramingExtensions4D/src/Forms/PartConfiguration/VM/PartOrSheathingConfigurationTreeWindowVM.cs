@@ -1230,7 +1230,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Forms.PartConfiguration.VM
                             var method = tab.GetType().GetMethod("RefreshTabImages");
                             if (method != null)
                             {
-                                if (method.GetType() == typeof(PartConfigurationVM) || method.GetType() == typeof(SheathingConfigurationVM))
+                                if (EffectiveConfigurationVm?.GetType() == typeof(PartConfigurationVM) || EffectiveConfigurationVm?.GetType() == typeof(SheathingConfigurationVM))
                                 {
                                     method.Invoke(tab, new Object[]
                                 { EffectiveConfigurationVm });
