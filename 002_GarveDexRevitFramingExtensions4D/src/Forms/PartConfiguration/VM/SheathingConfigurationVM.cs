@@ -626,6 +626,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Forms.PartConfiguration.VM
             }
             catch
             {
+                return false;
             }
 
 
