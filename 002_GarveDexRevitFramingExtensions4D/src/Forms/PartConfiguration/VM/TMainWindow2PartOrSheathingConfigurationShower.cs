@@ -89,13 +89,16 @@ namespace GarveDex.Revit.FramingExtensions4D.Forms.PartConfiguration.VM
             var isExpandedDependencyProperty = DependencyPropertyDescriptor
                 .FromProperty(HostLinkButton.IsExpandedProperty, typeof(HostLinkButton));
 
-            isExpandedDependencyProperty.AddValueChanged(hostLinkButton, (sender, args) =>
+            EventHandler isExpandedChangedHandler = (sender, args) =>
             {
                 if (hostLinkButton.IsExpanded)
                 {
                     ensureHostLinkSettingsLoaded();
                 }
-            });
+            };
+            isExpandedDependencyProperty.AddValueChanged(hostLinkButton, isExpandedChangedHandler);
+            shower.Form.Closed += (sender, args) =>
+                isExpandedDependencyProperty.RemoveValueChanged(hostLinkButton, isExpandedChangedHandler);
 
             var binding = new Binding("IsExpanded")
             {
