@@ -92,6 +92,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Forms.SmartAssemblies
                 {
                     joinedSides |= item.Item;
                 }
+                sideJoined = new PriorityItemOnOff<PositionType>(1, joinedSides, true);
                 if (outsideSettings.JoinDimensionsBetweenPositions && outsideSettings.CreateDimensions && insideSettings.JoinDimensionsBetweenPositions && insideSettings.CreateDimensions)
                 {
                     outsideOnof = insideOnof = sideJoined = new PriorityItemOnOff<PositionType>(1, PositionType.Outside | PositionType.Inside | joinedSides, true);
