@@ -313,6 +313,9 @@ namespace GarveDex.Revit.FramingExtensions4D.Forms.SmartAssemblies.Priority
         public DimensionableItemPrioritys GetCopy()
         {
             var copy = (DimensionableItemPrioritys)MemberwiseClone();
+            copy._moveDown = null;
+            copy._moveUp = null;
+            copy.PropertyChanged = null;
             copy.Priority = GetPrioritiesCopy(this.Priority);
             copy.MarkComments = MarkComments.GetCopy();
             copy.NotePositioningSettings = NotePositioningSettings.GetCopy();

@@ -182,8 +182,10 @@ namespace GarveDex.Revit.FramingExtensions4D.Forms.SmartAssemblies.Priority
 
         public PriorityItemOnOff<T> GetCopy()
         {
-            // Only Suffix gets its own copy; all other members are copied as they are.
+            // Only Suffix gets its own copy, and the copy starts without the original's change
+            // subscribers; all other members are copied as they are.
             var copy = (PriorityItemOnOff<T>)MemberwiseClone();
+            copy.PropertyChanged = null;
             copy.Suffix = Suffix.GetCopy();
             return copy;
         }
