@@ -161,7 +161,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Forms.SmartAssemblies.Priority
 
         public bool CreateDimensionWithSingleHostSideReference
         {
-            get => false;
+            get => _createDimensionWithSingleHostSideReference;
             set
             {
                 _createDimensionWithSingleHostSideReference = value;
