@@ -52,7 +52,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Forms.SmartAssemblies.ViewCrop
             try
             {
                 var cropRegionManager = _view.GetCropRegionShapeManager();
-                if (_pickedViewCropSettings.SplitCropRegion)
+                if (_pickedViewCropSettings != null && _pickedViewCropSettings.SplitCropRegion)
                 {
                     cropRegionManager.RemoveSplit();
                     cropRegionManager.RemoveCropRegionShape();
