@@ -20,10 +20,10 @@ namespace GarveDex.Revit.FramingExtensions4D.Forms.SmartDetails.Converters
             {
                 info.HostInfo?.GetAllInsertedConfigurations().ForEach(insertedConfig =>
                 {
-                    insertedConfig.InsertedElementsToHost.ForEach(rule =>
+                    if (insertedConfig.InsertedElementsToHost.Any())
                     {
                         insertedElements.AddRange(insertedConfig.GetInsertedDetails(element.Document));
-                    });
+                    }
                 });
             });
             return insertedElements;
