@@ -29,7 +29,6 @@ namespace GarveDex.Revit.FramingExtensions4D.Forms.SmartDetails.Converters
             {
                 if (values[1] is XAxisSettings xAxis)
                 {
-                    var connectionType = (ConnTypeSettings)values[0];
                     if (xAxis.LayoutDirection == LayoutDirection.Start || xAxis.LayoutDirection == LayoutDirection.End)
                     {
                         return false;
