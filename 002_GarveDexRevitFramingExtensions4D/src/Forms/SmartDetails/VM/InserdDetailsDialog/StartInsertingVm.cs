@@ -110,7 +110,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Forms.SmartDetails.VM.InserdDetails
             }
             // Forwards every property change of the group view model, so bindings to this view
             // model see them too.
-            _groupsAndConfigurations.PropertyChanged += (sender, args) => { OnPropertyChanged(args?.PropertyName); };
+            _groupsAndConfigurations.PropertyChanged += GroupsAndConfigurations_PropertyChanged;
 
             // Raised once so the preview image is set for the initial selection, even before any
             // view has subscribed.
@@ -130,7 +130,26 @@ namespace GarveDex.Revit.FramingExtensions4D.Forms.SmartDetails.VM.InserdDetails
         }
 
         SmartDetailsFilterConfigurationsByGroupVm _groupsAndConfigurations;
-        public SmartDetailsFilterConfigurationsByGroupVm GroupsAndConfigurations { get => _groupsAndConfigurations; set => _groupsAndConfigurations = value; }        
+        public SmartDetailsFilterConfigurationsByGroupVm GroupsAndConfigurations
+        {
+            get => _groupsAndConfigurations;
+            set
+            {
+                if (_groupsAndConfigurations != null) _groupsAndConfigurations.PropertyChanged -= GroupsAndConfigurations_PropertyChanged;
+                _groupsAndConfigurations = value;
+                OnPropertyChanged("GroupsAndConfigurations");
+                if (_groupsAndConfigurations != null)
+                {
+                    _groupsAndConfigurations.PropertyChanged += GroupsAndConfigurations_PropertyChanged;
+                    OnPropertyChanged("SelectedConfigurationName");
+                }
+            }
+        }
+
+        private void GroupsAndConfigurations_PropertyChanged(object sender, PropertyChangedEventArgs args)
+        {
+            OnPropertyChanged(args?.PropertyName);
+        }
 
         public event PropertyChangedEventHandler PropertyChanged;
         public Visibility TypePreviewVisibility => SmartDetailsGlobalSettings.SmartDetailsToolType.IsMepHanges() ? Visibility.Visible : Visibility.Collapsed;
@@ -251,7 +270,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Forms.SmartDetails.VM.InserdDetails
                 }
                 else if (category == SelectCategory.MechanicalEquipment)
                 {
-                    itemTouse = multiSelectModel.Items.Items.FirstOrDefault(x => x.DisplayName.Contains("Mechaninal Equipment"));
+                    itemTouse = multiSelectModel.Items.Items.FirstOrDefault(x => x.DisplayName.Contains("Mechanical Equipment"));
                 }
 
                 if (itemTouse != null)
