@@ -16,7 +16,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Migrate2014
             }
             catch (Exception e)
             {
-
+                System.Diagnostics.Trace.TraceError("Viewport creation failed: " + e);
             }
 
             return null;
