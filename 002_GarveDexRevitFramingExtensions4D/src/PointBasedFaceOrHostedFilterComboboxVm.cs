@@ -12,6 +12,7 @@ using GarveDex.Revit.FramingExtensions4D.Forms.Extensions.Strings;
     {
 
         private readonly FilterElementsConfiguration _model;
+        private PointFaceOrHostBasedFilter _currentItem;
         public Visibility IsVisible
         {
             get {
@@ -65,11 +66,14 @@ using GarveDex.Revit.FramingExtensions4D.Forms.Extensions.Strings;
         {
             get
             {
-                return this._model.FaceOrHostBasedFilter;
+                return this._model != null ? this._model.FaceOrHostBasedFilter : _currentItem;
             }
             set
             {
-                this._model.FaceOrHostBasedFilter = value;
+                if (this._model != null)
+                    this._model.FaceOrHostBasedFilter = value;
+                else
+                    _currentItem = value;
                 OnPropertyChanged(nameof(CurrentItem));
             }
         }

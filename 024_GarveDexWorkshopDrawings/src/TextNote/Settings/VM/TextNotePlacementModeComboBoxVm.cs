@@ -9,6 +9,7 @@ namespace GarveDex.WorkshopDrawings.TextNote.Settings.VM
     public class TextNotePlacementModeComboBoxVm : ComboBoxVm<TextNotePlacementMode>
     {
         readonly TextNoteAnnotationSettings _model;
+        TextNotePlacementMode _currentItem;
 
         public TextNotePlacementModeComboBoxVm(TextNoteAnnotationSettings model)
         {
@@ -48,18 +49,21 @@ namespace GarveDex.WorkshopDrawings.TextNote.Settings.VM
         }
 
         /// <summary>
-        /// Reads and writes go straight through to the shared settings model, so nothing is cached
-        /// in this view model.
+        /// Reads and writes go straight through to the shared settings model; only without one
+        /// (the parameterless constructor) is the value kept in this view model.
         /// </summary>
         public override TextNotePlacementMode CurrentItem
         {
             get
             {
-                return _model.TextNotePlacementMode;
+                return _model != null ? _model.TextNotePlacementMode : _currentItem;
             }
             set
             {
-                _model.TextNotePlacementMode = value;
+                if (_model != null)
+                    _model.TextNotePlacementMode = value;
+                else
+                    _currentItem = value;
                 OnPropertyChanged(nameof(CurrentItem));
             }
         }

@@ -14,6 +14,7 @@ namespace GarveDex.WorkshopDrawings.TextNote.Settings.VM
     public class TextNoteUnderlinesModeComboBoxVm : ComboBoxVm<TextNoteUnderlinesMode>
     {
         readonly TextNoteAnnotationSettings _model;
+        TextNoteUnderlinesMode _currentItem;
 
         public TextNoteUnderlinesModeComboBoxVm(TextNoteAnnotationSettings model)
         {
@@ -45,13 +46,16 @@ namespace GarveDex.WorkshopDrawings.TextNote.Settings.VM
         {
             get
             {
-                return _model.TextNoteUnderlinesMode;
+                return _model != null ? _model.TextNoteUnderlinesMode : _currentItem;
             }
             set
             {
                 // The preview path and both visibility flags are derived from CurrentItem, so each
                 // needs its own notification after the model changes.
-                _model.TextNoteUnderlinesMode = value;
+                if (_model != null)
+                    _model.TextNoteUnderlinesMode = value;
+                else
+                    _currentItem = value;
                 OnPropertyChanged(nameof(CurrentItem));
                 OnPropertyChanged(nameof(IsUnderlinesVisible));
                 OnPropertyChanged(nameof(JoinCornersUnderlinesVisible));
