@@ -267,7 +267,7 @@ namespace GarveDex.Revit.FramingExtensions4D.SortMark.BuisnessLogic.BatchNumberi
                                         if (renumberedElements == null)
                                             renumberedElements = new List<Element>();
 
-                                        if (renumberedElements.Count == elementsCount)
+                                        if (renumberedElements.Count == elements.Count)
                                             countProcessed++;
                                         else
                                         {
@@ -353,9 +353,9 @@ namespace GarveDex.Revit.FramingExtensions4D.SortMark.BuisnessLogic.BatchNumberi
                 }
             }
             #region Catch
-            catch
+            catch (Exception ex)
             {
-
+                MessageBoxUtilities.ShowMessage1(ex.Message, MessageBoxIcon.Error, true, false);
             }
             #endregion
 
@@ -496,7 +496,7 @@ namespace GarveDex.Revit.FramingExtensions4D.SortMark.BuisnessLogic.BatchNumberi
                     {
                         Perform     = mappingItem.Perform,
                         CategoryId  = mappingItem.SourceItem.Value.Id.IntOrLong(),
-                        ConfigurationGuid = mappingItem.MappedToItem.Value.GUID
+                        ConfigurationGuid = mappingItem.MappedToItem?.Value?.GUID
                     };
 
                     res.BatchNumberingConfigItems.Add(batchItem);
