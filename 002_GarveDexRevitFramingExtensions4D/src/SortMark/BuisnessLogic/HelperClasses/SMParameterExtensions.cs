@@ -53,7 +53,10 @@ namespace GarveDex.Revit.FramingExtensions4D.SortMark.BuisnessLogic.HelperClasse
                         var bip = BuiltInParameter.INVALID;
                         if (smParam.Type == SMParameter.ParameterType.bip)
                         {
-                            bip = (BuiltInParameter)System.Enum.Parse(typeof(BuiltInParameter), smParam.InternalName);
+                            if (System.Enum.TryParse(smParam.InternalName, out BuiltInParameter parsedBip))
+                            {
+                                bip = parsedBip;
+                            }
                         }
                         if (bip == BuiltInParameter.INVALID)
                         {
@@ -130,7 +133,10 @@ namespace GarveDex.Revit.FramingExtensions4D.SortMark.BuisnessLogic.HelperClasse
                     }
                 }
             }
-            catch { }
+            catch (System.Exception ex)
+            {
+                System.Diagnostics.Debug.WriteLine(ex);
+            }
 
 
 
