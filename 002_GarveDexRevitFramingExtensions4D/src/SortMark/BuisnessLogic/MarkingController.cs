@@ -148,8 +148,13 @@ namespace GarveDex.Revit.FramingExtensions4D.SortMark.BuisnessLogic
 					}
 				}
 			}
-			catch (Exception)
+			catch (Exception ex)
 			{
+				MessageBoxUtilities.ShowMessage1(
+					ex.Message,
+					System.Windows.Forms.MessageBoxIcon.Error,
+					true,
+					false);
 			}
 
 			return null;
