@@ -90,8 +90,9 @@ namespace GarveDex.Revit.FramingExtensions4D.SortMark.BuisnessLogic.OneByOneMark
                     string.Format(Ac.Mui.Localization.GetString("messageNoAvailableConfigurationForCategory"), e.Category.Name),
                     MessageBoxIcon.Warning, modal: true);
             }
-            catch
+            catch (Exception ex)
             {
+                MessageBoxUtilities.ShowMessage1(ex.Message, MessageBoxIcon.Error, modal: true);
             }
 
             return null;
