@@ -77,7 +77,10 @@ namespace GarveDex.Revit.FramingExtensions4D.SortMark.BuisnessLogic.OneByOneMark
                     return false;
                 }
             }
-            catch { }
+            catch (System.Exception ex)
+            {
+                ShowMessage1(ex.Message, MessageBoxIcon.Error);
+            }
     
             return false;
         }
