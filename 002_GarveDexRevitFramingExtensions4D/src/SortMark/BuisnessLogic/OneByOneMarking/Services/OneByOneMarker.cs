@@ -151,6 +151,7 @@ namespace GarveDex.Revit.FramingExtensions4D.SortMark.BuisnessLogic.OneByOneMark
             }
             catch (Exception)
             {
+                throw;
             }
 
             return MessageDialogResult.Cancel;
