@@ -44,6 +44,7 @@ public class MarkedElementViewModel : ModelWrapper<MarkedElementModel>
             }
             catch (Exception)
             {
+                return;
             }
            
             SetValue(value); 
