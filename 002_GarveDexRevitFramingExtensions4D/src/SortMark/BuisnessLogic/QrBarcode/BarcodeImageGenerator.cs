@@ -33,6 +33,7 @@ namespace GarveDex.Revit.FramingExtensions4D.SortMark.BuisnessLogic.QrBarcode {
                 };
                 return barcodeWriter.Write(codedMessage);
             } catch(Exception) {
+                throw;
             }
             return image;
         }

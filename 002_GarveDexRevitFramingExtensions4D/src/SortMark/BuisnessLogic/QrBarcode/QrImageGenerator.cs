@@ -55,7 +55,7 @@ public class QrImageGenerator
         }
         catch (Exception)
         {
-            //ignored
+            throw;
         }
 
         return qrCodeImage;
