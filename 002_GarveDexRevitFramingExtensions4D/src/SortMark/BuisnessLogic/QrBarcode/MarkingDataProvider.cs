@@ -169,6 +169,7 @@ namespace GarveDex.Revit.FramingExtensions4D.SortMark.BuisnessLogic.QrBarcode {
                     }
                 }
             } catch (Exception) {
+                throw;
             }
             return catAndElements;
         }
