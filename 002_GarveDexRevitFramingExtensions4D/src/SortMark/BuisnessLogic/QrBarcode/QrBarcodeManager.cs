@@ -137,17 +137,18 @@ public class QrBarcodeManager
 
                         var fileName = FileNameUtils.FixFileNameValid(mark.Replace("\r\n", "_"));
                         var finalPath = Path.Combine(topPath, fileName + ".png");
-                        if (!File.Exists(finalPath) && imageTypesDictionary.ContainsKey(mark.Replace("\r\n", "_")))
+                        if (!File.Exists(finalPath) && imageTypesDictionary.ContainsKey(fileName))
                         {
-                            _docH.ActiveUiDocument.Document.Delete(imageTypesDictionary[mark.Replace("\r\n", "_")]);
-                            imageTypesDictionary.Remove(mark.Replace("\r\n", "_"));
+                            _docH.ActiveUiDocument.Document.Delete(imageTypesDictionary[fileName]);
+                            imageTypesDictionary.Remove(fileName);
                         }
 
-                        if (imageTypesDictionary.ContainsKey(mark.Replace("\r\n", "_")))
+                        if (imageTypesDictionary.ContainsKey(fileName))
                         {
-                            if (MarkParameter.ParameterProvider.SetValue(item.E, imageTypesDictionary[mark.Replace("\r\n", "_")]))
+                            if (MarkParameter.ParameterProvider.SetValue(item.E, imageTypesDictionary[fileName]))
                             {
                                 countMarked++;
+                                markedElements?.Add(item);
                             }
                             else
                             {
@@ -189,7 +190,10 @@ public class QrBarcodeManager
 
                                 if (bitmap != null)
                                 {
-                                    bitmap.Save(finalPath, System.Drawing.Imaging.ImageFormat.Png);
+                                    using (bitmap)
+                                    {
+                                        bitmap.Save(finalPath, System.Drawing.Imaging.ImageFormat.Png);
+                                    }
 
                                     var imopt = new ImageTypeOptions(finalPath, false, ImageTypeSource.Import);
 
@@ -198,7 +202,7 @@ public class QrBarcodeManager
                                     if (MarkParameter.ParameterProvider.SetValue(item.E, image.Id))
                                     {
                                         countMarked++;
-                                        imageTypesDictionary[mark.Replace("\r\n", "_")] = image.Id;
+                                        imageTypesDictionary[fileName] = image.Id;
                                         markedElements?.Add(item);
                                     }
                                     else
@@ -213,6 +217,7 @@ public class QrBarcodeManager
                     }
                     catch (Exception)
                     {
+                        notMarkedElements.Add(new Tuple<IBimElement, RenumberSetParameterResult>(item, RenumberSetParameterResult.NotSuccessSet));
                     }
                 }
 
@@ -325,7 +330,7 @@ public class QrBarcodeManager
                                         value = SMNumbering.NumberToLetter(Convert.ToInt32(value), part.StartNr);
                                     }
 
-                                    if (part.Parameter.ParamStorageType == StorageType.Integer & part.Spaces > 0)
+                                    else if (part.Parameter.ParamStorageType == StorageType.Integer & part.Spaces > 0)
                                     {
                                         value = Convert.ToString(tmpv.DBValueToInteger() - 1 + part.StartNr);
                                         value = value.PadLeft(part.Spaces, '0');
@@ -390,7 +395,8 @@ public class QrBarcodeManager
         }
         catch
         {
-            // ignored
+            // propagated to the caller
+            throw;
         }
 
         return result;
