@@ -214,17 +214,20 @@ namespace GarveDex.Revit.FramingExtensions4D.SortMark.BuisnessLogic.UI.ViewModel
 
         void SaveConfig()
         {
-            _eventAggregator.GetEvent<RepositorySaveEvent<QrBarcodeConfiguration>>().Publish(GetCurrentSBSortMarkConfiguration());
+            var config = GetCurrentSBSortMarkConfiguration();
+            if (config != null) _eventAggregator.GetEvent<RepositorySaveEvent<QrBarcodeConfiguration>>().Publish(config);
         }
 
         void SaveAsConfig()
         {
-            _eventAggregator.GetEvent<RepositorySaveAsEvent<QrBarcodeConfiguration>>().Publish(GetCurrentSBSortMarkConfiguration());
+            var config = GetCurrentSBSortMarkConfiguration();
+            if (config != null) _eventAggregator.GetEvent<RepositorySaveAsEvent<QrBarcodeConfiguration>>().Publish(config);
         }
 
         void RenameConfig()
         {
-            _eventAggregator.GetEvent<RepositoryRenameEvent<QrBarcodeConfiguration>>().Publish(GetCurrentSBSortMarkConfiguration());
+            var config = GetCurrentSBSortMarkConfiguration();
+            if (config != null) _eventAggregator.GetEvent<RepositoryRenameEvent<QrBarcodeConfiguration>>().Publish(config);
         }
 
 
@@ -340,6 +343,7 @@ namespace GarveDex.Revit.FramingExtensions4D.SortMark.BuisnessLogic.UI.ViewModel
 
         void ExecuteOkCommand(object obj)
         {
+            if (GetCurrentSBSortMarkConfiguration() == null) return;
             SaveConfig();
 
             this.CloseView(true);
@@ -349,27 +353,19 @@ namespace GarveDex.Revit.FramingExtensions4D.SortMark.BuisnessLogic.UI.ViewModel
             try
             {
 
-                _currentConfig.CategoryId = Category.Value.Id.IntOrLong();
-                _currentConfig.CategoryName = Category.Name;
+                var categoryId = Category.Value.Id.IntOrLong();
+                var categoryName = Category.Name;
 
 
-                _currentConfig.MarkParameter = new EntryGuidAndName() { Guid = MarkParameter.Value.Uid, Name = MarkParameter.Value.NameSource };
+                var markParameter = new EntryGuidAndName() { Guid = MarkParameter.Value.Uid, Name = MarkParameter.Value.NameSource };
+
+                var filters = _currentConfig.FilterRules.Filters;
+                var filter1 = PersitedFilterWithBooleanOperationManager<Element, Parameter>.Convert(FilteringVM.Filter1);
+                var filter2 = PersitedFilterWithBooleanOperationManager<Element, Parameter>.Convert(FilteringVM.Filter2);
+                var filter3 = PersitedFilterWithBooleanOperationManager<Element, Parameter>.Convert(FilteringVM.Filter3);
 
 
-                if (QrDimensions.W > 0)
-                {
-                    _currentConfig.QrDimensions = new ImageDimensions() { W = QrDimensions.W, H = QrDimensions.W };
-                }
-                if (BarcodeDimensions.W > 0 && BarcodeDimensions.H > 0)
-                {
-                    _currentConfig.BarcodeDimensions = new ImageDimensions() { W = BarcodeDimensions.W, H = BarcodeDimensions.H };
-                }
-
-
-                _currentConfig.Type = MarkingType;
-
-
-                _currentConfig.SortMarkParts = new List<NumberingPart<EntryGuidAndName>>(SortMarkSelectionVM.SelectedItems.Select(x =>
+                var sortMarkParts = new List<NumberingPart<EntryGuidAndName>>(SortMarkSelectionVM.SelectedItems.Select(x =>
                 {
                     var part = new NumberingPart<EntryGuidAndName>(new EntryGuidAndName()
                     {
@@ -393,11 +389,29 @@ namespace GarveDex.Revit.FramingExtensions4D.SortMark.BuisnessLogic.UI.ViewModel
                 }));
 
 
-                _currentConfig.FilterRules.Filters[0] = PersitedFilterWithBooleanOperationManager<Element, Parameter>.Convert(FilteringVM.Filter1);
-                _currentConfig.FilterRules.Filters[1] = PersitedFilterWithBooleanOperationManager<Element, Parameter>.Convert(FilteringVM.Filter2);
-                _currentConfig.FilterRules.Filters[2] = PersitedFilterWithBooleanOperationManager<Element, Parameter>.Convert(FilteringVM.Filter3);
+                filters[2] = filter3;
+                filters[1] = filter2;
+                filters[0] = filter1;
+
+                _currentConfig.CategoryId = categoryId;
+                _currentConfig.CategoryName = categoryName;
+
+                _currentConfig.MarkParameter = markParameter;
+
+                if (QrDimensions.W > 0)
+                {
+                    _currentConfig.QrDimensions = new ImageDimensions() { W = QrDimensions.W, H = QrDimensions.W };
+                }
+                if (BarcodeDimensions.W > 0 && BarcodeDimensions.H > 0)
+                {
+                    _currentConfig.BarcodeDimensions = new ImageDimensions() { W = BarcodeDimensions.W, H = BarcodeDimensions.H };
+                }
+
+                _currentConfig.Type = MarkingType;
+
+                _currentConfig.SortMarkParts = sortMarkParts;
             }
-            catch { }
+            catch { return null; }
 
             return _currentConfig;
         }
