@@ -2,6 +2,7 @@ using GarveDex.Revit.FramingExtensions4D.Translation;
 using System;
 using System.ComponentModel;
 using System.Windows;
+using System.Windows.Threading;
 
 namespace GarveDex.Revit.FramingExtensions4D.Translation
 {
@@ -17,6 +18,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Translation
         public TranslationData(string key)
         {
             _key = key;
+            _dispatcher = Dispatcher.CurrentDispatcher;
             LanguageChangedEventManager.AddListener(TranslationManager.Instance, this);
         }
 
@@ -25,9 +27,10 @@ namespace GarveDex.Revit.FramingExtensions4D.Translation
         /// </summary>
         ~TranslationData()
         {
-            // Runs on the finalizer thread once the object is collectable; it unregisters from the
-            // same TranslationManager.Instance used in the constructor.
-            LanguageChangedEventManager.RemoveListener(TranslationManager.Instance, this);
+            // Runs on the finalizer thread once the object is collectable; it unregisters on the
+            // dispatcher thread that subscribed, from the same TranslationManager.Instance.
+            _dispatcher.BeginInvoke(new Action(() =>
+                LanguageChangedEventManager.RemoveListener(TranslationManager.Instance, this)));
         }
 
         /// <summary>
@@ -81,5 +84,6 @@ namespace GarveDex.Revit.FramingExtensions4D.Translation
 
         public event PropertyChangedEventHandler PropertyChanged;
         private string _key;
+        private readonly Dispatcher _dispatcher;
     }
 }
