@@ -25,6 +25,7 @@ public class VisibilityVM : INotifyPropertyChanged
         this.Back = from.Back;
         this.Front = from.Front;
         this.Side = from.Side;
+        this.IncludePrecastConcreateToConreate = from.IncludePrecastConcreateToConreate;
     }
 
     public bool Front
@@ -122,6 +123,8 @@ public class VisibilityVM : INotifyPropertyChanged
     /// <returns></returns>
     public VisibilityVM GetCopy()
     {
-        return (VisibilityVM)this.MemberwiseClone();
+        var copy = (VisibilityVM)this.MemberwiseClone();
+        copy.PropertyChanged = null;
+        return copy;
     }
 }
