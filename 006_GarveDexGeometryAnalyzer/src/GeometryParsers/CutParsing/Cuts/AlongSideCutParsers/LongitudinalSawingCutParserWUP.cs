@@ -105,7 +105,7 @@ public class LongitudinalSawingCutParserWUP : ICutParser
                 lsc.Position = cut.Position;
 
                 double ang = opPlane.Normal.GetAngleOnPlane(cfaceplane.Normal, beamM.BP.Left);
-                if (ang > Math.PI)
+                if (ang > 3 * Math.PI / 2)
                 {
                     ang = ang - 2 * Math.PI;
                 }
