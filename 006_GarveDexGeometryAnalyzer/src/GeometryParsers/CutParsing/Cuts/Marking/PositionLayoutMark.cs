@@ -32,7 +32,7 @@ namespace GarveDex.GeometryAnalyzer.GeometryParsers.CutParsing.Cuts.Marking
                     }
 
                     var c = new LayoutPositionMarkCut();
-                    c.Position = element.BP.FindPositionByNormal(det.GetTransform().BasisZ);
+                    c.Position = element.BP.FindPositionByNormal(locTrf.OfVector(det.GetTransform().BasisZ));
                     c.LayoutLength = det.GetParameterValueAsDoubleNotNullable("CNC Layout Length",
                                                                               "##FM b"
                                                                               );
