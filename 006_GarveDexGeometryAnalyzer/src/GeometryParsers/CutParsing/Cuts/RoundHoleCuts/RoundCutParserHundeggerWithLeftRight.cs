@@ -77,7 +77,8 @@ public class RoundCutParserHundeggerWithLeftRight : ICutParser
 
             foreach (var item in groupedSurfaces)
             {
-
+                try
+                {
                 CylindricalFace csylFace = item[0].F as CylindricalFace;
 
 
@@ -170,6 +171,10 @@ public class RoundCutParserHundeggerWithLeftRight : ICutParser
                     drill.Radius = centerOfOpeningOnRevitFace.DistanceTo(centerOfOpeningOnRevitFace + r);
                     drill.Diameter = drill.Radius * 2;
                     drills.Add(drill);
+                }
+                catch
+                {
+                }
             }
         }
         catch
