@@ -55,7 +55,8 @@ public static class InnerFacesParser
 			}
 			catch
 			{
-				// ignored
+				// classification failed: treat the face as outer
+				outerFaces.Add( faceAndTransfom );
 			}
 
 			faceAndTransfom.Element = element;
