@@ -54,6 +54,7 @@ public class HostObjectBoundingPlanesCalculator
         }
         catch (Exception)
         { 
+            throw;
         }
         
         return result;
