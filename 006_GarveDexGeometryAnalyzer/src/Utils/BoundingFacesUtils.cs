@@ -65,6 +65,7 @@ public static class BoundingFacesUtils
         }
         catch
         {
+            throw;
         }
 
         return boundingFaces;
