@@ -21,10 +21,12 @@ public static class BoundingPlanesUtils
         try
         {
             var positionVectors = new GeometryParsers.BeamParsers.Implementations.PositionVectorsCalculators.PositionVectorsCalculatorProviderFactory().Provide().Provide(fi).Calculate(fi, tr ?? Transform.Identity);
-            return CreateBoundingPlanes(fi, positionVectors.FrameVectorsBase, includeLocationPoints);
+            return CreateBoundingPlanes(fi, positionVectors.FrameVectorsBase, includeLocationPoints, tr);
         }
-        catch
-        { }
+        catch (System.Exception ex)
+        {
+            System.Diagnostics.Trace.TraceError(ex.ToString());
+        }
 
         return null;
     }
