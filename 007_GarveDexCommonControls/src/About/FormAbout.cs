@@ -71,14 +71,14 @@ public partial class FormAbout : Form
         {
             try
             {
-                new Bitmap
+                using (new Bitmap
                     (
                         System.IO.Path.Combine
                         (
                             InstalledPackage.ProgramLocation,
                             _package.Parameters.GetValue("LogoFileName")
                         )
-                    );
+                    )) { }
             }
             catch
             {
@@ -89,14 +89,14 @@ public partial class FormAbout : Form
         {
             try
             {
-                new Bitmap
+                using (new Bitmap
                     (
                         System.IO.Path.Combine
                         (
                             InstalledPackage.ProgramLocation,
                             _package.Parameters.GetValue("AdditionalLogoFileName")
                         )
-                    );
+                    )) { }
             }
             catch
             {
