@@ -175,6 +175,10 @@ namespace GarveDex.CommonControls.LoadFamilies
                         }
                         catch
                         {
+                            if (_transaction.GetStatus() == TransactionStatus.Started)
+                            {
+                                _transaction.RollBack();
+                            }
                         }
                     }
                     return Result.Succeeded;
@@ -196,7 +200,7 @@ namespace GarveDex.CommonControls.LoadFamilies
                 var catalogToLoadDisplayName = catalogToLoad.DisplayName;
                 if (_removeYearAndMetricSystemFromDisplayNameStart)
                 {
-                    catalogToLoadDisplayName = catalogToLoad.Item;
+                    catalogToLoadDisplayName = Path.GetFileName(catalogToLoad.Item);
                 }
                 // A catalog name that resolves outside the library folder, such as one containing
                 // "..", is skipped.
@@ -221,6 +225,10 @@ namespace GarveDex.CommonControls.LoadFamilies
             }
             catch
             {
+                if (_transaction.GetStatus() == TransactionStatus.Started)
+                {
+                    _transaction.RollBack();
+                }
             }
         }
 
