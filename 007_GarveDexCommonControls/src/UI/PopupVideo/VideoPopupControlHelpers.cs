@@ -18,6 +18,8 @@ namespace GarveDex.CommonControls.UI.PopupVideo
                 {
                     return true;
                 }
+                XDocument doc = XDocument.Load(path);
+                return (int?)doc.Root.Element("LastShownVersion") != versionMinor;
             }
             catch
             {
