@@ -197,7 +197,7 @@ namespace GarveDex.CommonControls.UI.TreeConfiguration
 
         private void form_Closed(object sender, EventArgs e)
         {
-            if (SingletonInstance != null && SingletonInstance.ContainsKey(GUID))
+            if (SingletonInstance != null && SingletonInstance.ContainsKey(GUID) && SingletonInstance[GUID] == this)
             {
                 SingletonInstance.Remove(GUID);
             }
