@@ -4,6 +4,7 @@ using GarveDex.GlobalConstants;
 using GarveDex.Revit.FramingDimensioning.BusinessLogic.Measure.MeasureStrategies.Rebar.Helpper;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Structure;
+using System.Runtime.ExceptionServices;
 
 namespace GarveDex.Revit.Extentions.GravityPoint.Rebar;
 
@@ -48,6 +49,7 @@ public class NoSolidRebarMassBase
 
     public void PostGravityMassCalculation()
     {
+        Exception? failure = null;
         try
         {
             if (_allowCalculation)
@@ -71,18 +73,38 @@ public class NoSolidRebarMassBase
                     }
                 }
 
-                DocumentUtils.DeleteElement(_tempCreatedView);
+                try
+                {
+                    DocumentUtils.DeleteElement(_tempCreatedView);
+                }
+                catch (Exception ex)
+                {
+                    failure = ex;
+                }
                 
                 //Do not allow not solid rebar to 
                 //stay in solid 3d view
                 foreach (var rebar in _rebarsTemporarySetAsSolid)
                 {
-                    rebar.SetSolidInView(rebar.V as View3D, false);
+                    try
+                    {
+                        rebar.SetSolidInView(rebar.V as View3D, false);
+                    }
+                    catch (Exception ex)
+                    {
+                        failure ??= ex;
+                    }
                 }
             }
         }
-        catch
+        catch (Exception ex)
         {
+            failure ??= ex;
+        }
+
+        if (failure != null)
+        {
+            ExceptionDispatchInfo.Capture(failure).Throw();
         }
         
     }
