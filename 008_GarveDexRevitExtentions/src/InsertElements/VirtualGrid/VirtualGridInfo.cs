@@ -264,10 +264,11 @@ namespace GarveDex.Revit.Extentions.InsertElements.VirtualGrid
 
             while (true)
             {
-                var forma = new FormExtendedRuleParameters(ruleSetParameters,
+                using (var forma = new FormExtendedRuleParameters(ruleSetParameters,
                                                              caption,
                                                              false,
-                                                             doc, checkFunction, GridType, vgManager);
+                                                             doc, checkFunction, GridType, vgManager))
+                {
 
                 forma.buttonApply.Click += new EventHandler(buttonApply_Click);
 
@@ -431,6 +432,7 @@ namespace GarveDex.Revit.Extentions.InsertElements.VirtualGrid
                     {
                         break;
                     }
+                }
                 }
             }
 
@@ -680,8 +682,8 @@ namespace GarveDex.Revit.Extentions.InsertElements.VirtualGrid
 
                 try
                 {
-                    calculatedThrowParameterName = ParameterUtilsAc.GetParameter(vgManager.GridFs, GlobalParametersVG.VirtualGridCalculatedThrowParameter).AsString();
-                    calculatedThrowDisplayName = ParameterUtilsAc.GetParameter(vgManager.GridFs, GlobalParametersVG.VirtualGridCalculatedThrowParameterDisplayName).AsString();
+                    calculatedThrowParameterName = ParameterUtilsAc.GetParameter(vgManager.GridFs, GlobalParametersVG.VirtualGridCalculatedThrowParameter)?.AsString();
+                    calculatedThrowDisplayName = ParameterUtilsAc.GetParameter(vgManager.GridFs, GlobalParametersVG.VirtualGridCalculatedThrowParameterDisplayName)?.AsString();
                 }
                 catch
                 {
@@ -923,8 +925,6 @@ namespace GarveDex.Revit.Extentions.InsertElements.VirtualGrid
             Number_Y = rezultParameters.GetValueInteger("Number_Y", Number_Y);
 
             Calculate_Array_Distance = rezultParameters.GetValueBoolean("Calculate_Array_Distance");
-
-            Calculate_Array_Distance = !Calculate_Array_Distance;
 
             if (gridType == VirtualGridType.Supply)
             {
