@@ -603,6 +603,8 @@ namespace GarveDex.Utilities.AppDomainUtils
             }
             catch (Exception)
             {
+                if (!catchExceptions)
+                    throw;
                 return null;
             }
         }
@@ -627,8 +629,8 @@ namespace GarveDex.Utilities.AppDomainUtils
             try
             {
                 var fileNamePathOld = GetFileName(pathOld, false);
-                var fileNamePathNew = GetFileName(pathNew, true);
-                File.Copy(fileNamePathOld, fileNamePathNew);
+                var fileNamePathNew = GetFileName(pathNew, false);
+                File.Copy(fileNamePathOld, fileNamePathNew, true);
                 File.Delete(fileNamePathOld);
             }
             catch (Exception)
