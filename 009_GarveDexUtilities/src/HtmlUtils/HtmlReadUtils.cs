@@ -38,8 +38,6 @@ namespace GarveDex.Utilities.HtmlUtils
 
                         wb.Url = new Uri(fullFilePath);
 
-                        HtmlDocument doc = wb.Document;
-
                         try
                         {
                             // Lets the control process pending messages; failures here are
@@ -50,6 +48,12 @@ namespace GarveDex.Utilities.HtmlUtils
                         {
                         }
 
+                        while (wb.ReadyState != WebBrowserReadyState.Complete)
+                        {
+                            Application.DoEvents();
+                        }
+
+                        HtmlDocument doc = wb.Document;
                         return doc;
                     }
 
