@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.Resources;
 
 namespace GarveDex.Utilities.ResourcesUtils
@@ -24,8 +25,9 @@ namespace GarveDex.Utilities.ResourcesUtils
                 }
                 return ret;
             }
-            catch (System.Exception)
+            catch (System.Exception ex)
             {
+                Trace.TraceError(ex.ToString());
             }
 
             return null;
