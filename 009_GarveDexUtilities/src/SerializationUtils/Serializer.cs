@@ -134,7 +134,7 @@ namespace GarveDex.Utilities.SerializationUtils
         /// </summary>
         public static T CloneObjectByXmlSerialization<T>(this T oSerializationObject) where T : class
         {
-            return Serializer.DeserializeXml(Serializer.SerializeXml((object)oSerializationObject), typeof(T), true) as T;
+            return Serializer.DeserializeXml(Serializer.SerializeXml((object)oSerializationObject), oSerializationObject.GetType(), true) as T;
         }
 
         /// <summary>
@@ -297,6 +297,7 @@ namespace GarveDex.Utilities.SerializationUtils
             }
             catch (Exception)
             {
+                throw;
             }
             object[] customAttributes = assembly.GetCustomAttributes(typeof(XmlSerializerVersionAttribute), false);
 
