@@ -45,6 +45,7 @@ namespace GarveDex.DataAnalytics.GoogleAnalytics
                 return;
 
             var request = new HttpRequestMessage();
+            request.RequestUri = BaseAddress;
             request.Method = HttpMethod.Post;
             request.Content = new StringContent(Serialize(ga4Events), Encoding.UTF8, "application/json");
             try
@@ -66,13 +67,13 @@ namespace GarveDex.DataAnalytics.GoogleAnalytics
             foreach (var e in ga4Events)
             {
                 stringBuilder.Append($"{{");
-                stringBuilder.Append($"\"name\":\"{e.Name}\",");
+                stringBuilder.Append($"\"name\":\"{Escape($"{e.Name}")}\",");
                 stringBuilder.Append($"\"params\":{{");
                 stringBuilder.Append($"\"app_name\":\"{e.ApplicationName}\",");
                 stringBuilder.Append($"\"app_version\":\"{e.ApplicationVersion}\",");
                 stringBuilder.Append($"\"platform_name\":\"{e.PlatformName}\",");
                 stringBuilder.Append($"\"platform_version\":\"{e.PlatformVersion}\",");
-                stringBuilder.Append($"\"additional_info\":\"{e.AdditionalInfo}\",");
+                stringBuilder.Append($"\"additional_info\":\"{Escape($"{e.AdditionalInfo}")}\",");
                 stringBuilder.Append($"\"status\":{e.Status},");
                 stringBuilder.Append($"\"value\":{e.Value},");
                 stringBuilder.Append($"\"region\":\"{region}\"");
@@ -83,6 +84,21 @@ namespace GarveDex.DataAnalytics.GoogleAnalytics
             stringBuilder.Append($"]");
             stringBuilder.Append($"}}");
             return stringBuilder.ToString();
+        }
+
+        static string Escape(string s)
+        {
+            var sb = new StringBuilder();
+            foreach (var c in s)
+            {
+                if (c == '"' || c == '\\')
+                    sb.Append('\\').Append(c);
+                else if (c < ' ')
+                    sb.Append("\\u").Append(((int)c).ToString("x4"));
+                else
+                    sb.Append(c);
+            }
+            return sb.ToString();
         }
 
         readonly HttpClient _client;
