@@ -77,6 +77,28 @@ public class JoinConfigurationTabsTests
     }
 
     [Fact]
+    public void AWallTypeTickedOnARemovedJoinTabCanBeTickedOnTheOtherTabsAgain()
+    {
+        CacheManager.Remove<WallTypesRepository>();
+        var doc = new Document();
+        doc.Add(new WallType { Name = "Brick 300", FamilyName = "Basic Wall", UniqueId = "brick" });
+        var dfi = new DefaultFrameInfo();
+        var lTabs = new LJoinsVmManagerWithWallTypes(dfi, dfi.DefaultWallFrame.LConnectionConfigurations.LOuter, new TypesFilter(), false, new EventAggregator(), new BeamTypesCahce(), doc, WallJoinType.L);
+        var tTabs = new TJoinsVmManager(dfi, dfi.DefaultWallFrame.TConnectionConfiguration, new TypesFilter(), false, new EventAggregator(), new BeamTypesCahce(), doc);
+        lTabs.AddClicked(0);
+        lTabs.AddClicked(0);
+        tTabs.AddClicked(0);
+        lTabs.ConfigsByWallType[1].SelectedTypes.Items.Single(x => x.Item.Guid == "brick").IsSelected = true;
+        tTabs.ConfigsByWallType[1].SelectedTypes.Items.Single(x => x.Item.Guid == "brick").IsSelected = true;
+
+        lTabs.RemoveClicked(1);
+        tTabs.RemoveClicked(1);
+
+        Assert.All(lTabs.ConfigsByWallType.Select(x => x.SelectedTypes).Concat(tTabs.ConfigsByWallType.Select(x => x.SelectedTypes)),
+            x => Assert.True(x.Items.Single(y => y.Item.Guid == "brick").IsAllowedForSelection));
+    }
+
+    [Fact]
     public void AModifiedFramesEndsGetTheTabsOfTheirJoinTypesAndTakeTheirEditsBack()
     {
         var doc = new Document { DisplayUnitSystem = DisplayUnit.IMPERIAL };
