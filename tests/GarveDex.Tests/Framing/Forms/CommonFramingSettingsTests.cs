@@ -2,10 +2,12 @@ using System.Linq;
 using Autodesk.Revit.DB;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Config;
+using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Types;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Util;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel;
 using GarveDex.Revit.FramingExtensions4D;
 using GarveDex.Revit.FramingExtensions4D.Forms.RP;
+using GarveDex.Wpf.Extensions.ObservableCollections;
 using Xunit;
 
 namespace GarveDex.Tests.Framing.Forms;
@@ -50,5 +52,25 @@ public class CommonFramingSettingsTests
         Assert.Equal("45x95", settings.HorizontalPlatesTypeInfo.TypeName);
         Assert.Equal(0.31, settings.HorizontalPlatesTypeInfo.Depth, 3);
         Assert.Same(plate, settings.HorizontalPlatesTypeInfo.GetDefaultSymbol(doc, 0));
+    }
+
+    [Fact]
+    public void TurningUseForAllOffUnlocksTheWidthAndDepthOfAnotherTab()
+    {
+        var doc = new Document();
+        var tab = new CommonFramingSettingsVM(new CommonFramingSettings { ConfigType = ConfigurationType.Wood }, new TypesFilter(), ConfigurationType.Wood);
+        tab.VerticalAndHorizontalElementsRules.GroupParameters.Add(RuleParameterExtended.CreateBooleanParameter("UseForAllFramingElementsStud", "", false));
+        // another tab's type rows, named by their group as the studs' or a join's are, locked while the switch was on
+        var other = new CommonTypeInfoBase { GroupName = "Other" };
+        var rows = new ObservableCollectionEx<RuleParameterExtended>();
+        new CommonTypeInfoBaseVM(other, new TypesFilter(), ConfigurationType.Wood)
+            .CreateRuleParameters(rows, doc, "", new BeamTypesCahce(), null, true, false, false, null, true);
+        rows.FindParameter("OtherruleWidth").ReadOnly = rows.FindParameter("OtherruleDepth").ReadOnly = true;
+
+        // what the configuration window does when the switch is turned off
+        tab.SetForAll(false, rows, other.GroupName, false);
+
+        Assert.False(rows.FindParameter("OtherruleWidth").ReadOnly);
+        Assert.False(rows.FindParameter("OtherruleDepth").ReadOnly);
     }
 }
