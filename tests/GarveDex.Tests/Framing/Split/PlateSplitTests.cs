@@ -104,6 +104,7 @@ public class PlateSplitTests
             var frame = new TotalFrame { CommonWallFrameInfo = new CommonWallFrameInfo { FrameV = vectors } };
             frame.CommonWallFrameInfo.ToolsSettings.MaximumLegthOfTimber = 4;
             frame.CommonWallFrameInfo.ToolsSettings.MaximumLegthOfTimberSplitLenthen = 0;
+            frame.CommonWallFrameInfo.ToolsSettings.MaximumLengthOfTimberForTopCoverBottomPad = 4;
             frame.CommonWallFrameInfo.ToolsSettings.MinimumLegthOfTimberSplit = 3;
             var segment = new TopProfileSegment { UID = "top", ProfileCurve = new ProfileCurve(Line.CreateBound(new XYZ(0, 0, 9), new XYZ(10, 0, 9))) };
             segment.ProfileCurve.FramingBeamsMngr.FramingBeams.Add(new FramingBeam(plate, null));
