@@ -176,7 +176,7 @@ public class FrameModifyCommandTests : IDisposable
         // The window's OK: the end's connection edited and stored; the update lays the ends again with their own.
         tab.RuleParameters.FindParameter("FrameHostEndOffset").ValueString = "152.4";
         tab.UpdateFromRuleParameters(join);
-        frame.PersistOn(new FramingHost(_layers._floor), frame.LayerInfo.MainLayer); // with no transaction open the store is refused: the stored frame stays as it was
+        Assert.Throws<Autodesk.Revit.Exceptions.ModificationOutsideTransactionException>(() => frame.PersistOn(new FramingHost(_layers._floor), frame.LayerInfo.MainLayer)); // with no transaction open the store is refused: the stored frame stays as it was
         Assert.Equal(0.25, Assert.Single(TotalFrameUtils.GetTotalFramesFromElement(_layers._floor)).SideSegments[1].ConnectionConfig.FrameHostEndOffset);
         using (var transaction = new Transaction(Doc, "OK"))
         {
