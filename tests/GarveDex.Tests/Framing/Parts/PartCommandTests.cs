@@ -155,9 +155,10 @@ public class PartCommandTests
     /// <summary>
     /// A wall whose type has an outer and an inner sheathing layer (linked as sheathing to the configuration "OSB",
     /// which splits the outer layer's bottom off at 0.5 and the inner one's at 1) around a core layer (linked as
-    /// paneling to "Board", which splits at 0.5), each with its part. Runs the test in a tool folder of its own.
+    /// paneling to "Board", which splits at 0.5; left out where not <paramref name="withCore"/>), each with its part. Runs the
+    /// test in a tool folder of its own.
     /// </summary>
-    private static void WithLayeredWall(Action<CopingModel, Wall, Part, Part, Part> test)
+    private static void WithLayeredWall(Action<CopingModel, Wall, Part, Part, Part> test, bool withCore = true)
     {
         var folder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
         ConfigAppDomain.SetValue("ApplicationData_ProductH40", folder);
@@ -177,7 +178,7 @@ public class PartCommandTests
                     new CompoundStructureLayer(0.05, MaterialFunctionAssignment.None, osb.Id),
                     new CompoundStructureLayer(0.5, MaterialFunctionAssignment.Structure, board.Id),
                     new CompoundStructureLayer(0.05, MaterialFunctionAssignment.None, gypsum.Id)
-                }));
+                }.Where(x => withCore || x.MaterialId != board.Id).ToList()));
             var wall = doc.Add(new Wall { Location = new LocationCurve(Line.CreateBound(XYZ.Zero, new XYZ(4, 0, 0))) });
             wall.SetTypeId(type.Id);
             Part LayerPart(Material material)
@@ -191,10 +192,13 @@ public class PartCommandTests
             var links = new HostObjectAttrbutesAndLayerInfo(type);
             links.LayerInfo[0].FramingLayerType = FrameLayerType.Sheeting;
             links.LayerInfo[0].SheathingConfigurationName = "OSB";
-            links.LayerInfo[1].FramingLayerType = FrameLayerType.Paneling;
-            links.LayerInfo[1].SheathingConfigurationName = "Board";
-            links.LayerInfo[2].FramingLayerType = FrameLayerType.Sheeting;
-            links.LayerInfo[2].SheathingConfigurationName = "OSB";
+            if (withCore)
+            {
+                links.LayerInfo[1].FramingLayerType = FrameLayerType.Paneling;
+                links.LayerInfo[1].SheathingConfigurationName = "Board";
+            }
+            links.LayerInfo.Last().FramingLayerType = FrameLayerType.Sheeting;
+            links.LayerInfo.Last().SheathingConfigurationName = "OSB";
             links.LayerInfo.ForEach(x => x.AllowToSplitParts = true);
             File.WriteAllText(HostObjectAttrbutesAndLayerInfo.GetLinksPath(), Serializer.SerializeXml(new List<HostObjectAttrbutesAndLayerInfo> { links }));
             var sheathing = new SheathingConfigurationVM { ConfigurationName = "OSB" };
@@ -204,7 +208,7 @@ public class PartCommandTests
             var paneling = new PartConfigurationVM { ConfigurationName = "Board" };
             paneling.SheatingLayoutSettings.BottomSplitOffOffset = 0.5;
             paneling.Persist();
-            test(model, wall, LayerPart(osb), LayerPart(board), LayerPart(gypsum));
+            test(model, wall, LayerPart(osb), withCore ? LayerPart(board) : null, LayerPart(gypsum));
         }
         finally
         {
@@ -228,6 +232,21 @@ public class PartCommandTests
             Assert.All(divisions[outer.Id].Tessellate(), p => Assert.Equal(0.5, p.Z, 6));
             Assert.All(divisions[inner.Id].Tessellate(), p => Assert.Equal(1.0, p.Z, 6));
         });
+    }
+
+    [Fact]
+    public void ApplySheathingDividesTheInnerOfTwoCoreSheathingPartsByTheInnerLayout()
+    {
+        WithLayeredWall((model, wall, outer, _, inner) =>
+        {
+            model.UiApp.ActiveUIDocument.Selection.AddPick(wall.Id);
+
+            Assert.Equal(Result.Succeeded, Run(model, nameof(cApplySheathing)).Result);
+
+            var divisions = model.Document.Elements.OfType<PartMaker>().ToDictionary(x => Assert.Single(x.DividedElementIds), x => Assert.Single(x.DivisionCurves));
+            Assert.All(divisions[outer.Id].Tessellate(), p => Assert.Equal(0.5, p.Z, 6));
+            Assert.All(divisions[inner.Id].Tessellate(), p => Assert.Equal(1.0, p.Z, 6));
+        }, withCore: false);
     }
 
     [Fact]
