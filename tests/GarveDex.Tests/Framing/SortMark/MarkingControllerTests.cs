@@ -5,6 +5,8 @@ using System.Linq;
 using System.Windows.Forms;
 using System.Xml.Serialization;
 using Autodesk.Revit.DB;
+using GarveDex.BimCore.Models.BimElement;
+using GarveDex.Common.DTO;
 using GarveDex.CommonControls.Filtering.Implementations.Persistance;
 using GarveDex.ElementExtentions;
 using GarveDex.Global;
@@ -12,11 +14,14 @@ using GarveDex.Revit.FloorPlus;
 using GarveDex.Revit.FloorPlus.Commands.Workshop;
 using GarveDex.Revit.FramingExtensions4D.Classes.Mark.Numbering;
 using GarveDex.Revit.Extentions.Common.Controls.SortMarkClasses.Config;
+using GarveDex.Revit.Extentions.Common.Controls.SortMarkClasses.Controllers;
 using GarveDex.Revit.Extentions.Common.Controls.SortMarkClasses.Forms;
 using GarveDex.Revit.Extentions.Common.Controls.SortMarkClasses.HellperClasses;
 using GarveDex.Revit.FramingExtensions4D.SortMark.BuisnessLogic;
+using GarveDex.Revit.FramingExtensions4D.SortMark.BuisnessLogic.QrBarcode;
 using GarveDex.Revit.FramingExtensions4D.SortMark.Dto;
 using GarveDex.Tests.SortAndCope;
+using GarveDex.Utilities.AppDomainUtils;
 using Xunit;
 using Result = Autodesk.Revit.UI.Result;
 
@@ -141,5 +146,43 @@ public class MarkingControllerTests : IDisposable
 
         Assert.Equal(FormExitCodes.NoElements, result);
         Assert.Contains("Elements not found.", shown);
+    }
+
+    [Fact]
+    public void QrCodesMadeAgainTakeTheImagesOfTheFirstRunAndCountEveryElementMarked()
+    {
+        var studs = new[] { Stud("A/1", 0), Stud("B1", 1) };
+        foreach (var stud in studs)
+            stud.AddParameter(new Parameter(new InternalDefinition("Image", dataType: SpecTypeId.Reference.Image), StorageType.ElementId, ElementId.InvalidElementId));
+        var provider = new MarkingDataProvider(new DocumentContainer(_model.UiApp), null);
+        var data = provider.CachedCategoryAndElements[BuiltInCategory.OST_StructuralFraming] = provider.CollectDataForCategory(BuiltInCategory.OST_StructuralFraming);
+        string Uid(string name) => data.Parameters.Single(p => p.Name == name).Uid;
+        var config = new QrBarcodeConfiguration { CategoryId = (long)BuiltInCategory.OST_StructuralFraming, Type = SmConfigType.QrCode, MarkParameter = new EntryGuidAndName { Guid = Uid("Image") } };
+        config.SortMarkParts.Add(new NumberingPart<EntryGuidAndName>(new EntryGuidAndName { Guid = Uid("Size") }, Uid("Size")));
+        var manager = provider.ConvertQrBarcodeConfigToParamInfo(config);
+        List<IBimElement> Run()
+        {
+            var marked = new List<IBimElement>();
+            var notMarked = new List<Tuple<IBimElement, RenumberSetParameterResult>>();
+            using (new ModelChange(_model.Document))
+                manager.GenerateQrBarcodes(data.Elements, ref marked, ref notMarked, false);
+            return marked;
+        }
+        List<ElementId> Images() => new FilteredElementCollector(_model.Document).OfClass(typeof(ImageType)).ToElementIds().ToList();
+        ConfigAppDomain.SetValue("ApplicationData_ProductH40", _folder);
+        try
+        {
+            Run();
+            var images = Images();
+            var markedAgain = Run();
+
+            Assert.Equal(2, images.Count);
+            Assert.Equal(images, Images());
+            Assert.Equal(studs.Select(s => s.Id), markedAgain.Select(x => x.E.Id));
+        }
+        finally
+        {
+            ConfigAppDomain.SetValue("ApplicationData_ProductH40", null);
+        }
     }
 }
