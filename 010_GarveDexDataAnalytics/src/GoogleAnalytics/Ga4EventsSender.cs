@@ -4,6 +4,7 @@ using System.Linq;
 using System.Net.Http;
 using System.Text;
 using System.Threading.Tasks;
+using Newtonsoft.Json;
 
 namespace GarveDex.DataAnalytics.GoogleAnalytics
 {
@@ -67,13 +68,13 @@ namespace GarveDex.DataAnalytics.GoogleAnalytics
             foreach (var e in ga4Events)
             {
                 stringBuilder.Append($"{{");
-                stringBuilder.Append($"\"name\":\"{Escape($"{e.Name}")}\",");
+                stringBuilder.Append($"\"name\":{JsonConvert.ToString(e.Name)},");
                 stringBuilder.Append($"\"params\":{{");
                 stringBuilder.Append($"\"app_name\":\"{e.ApplicationName}\",");
                 stringBuilder.Append($"\"app_version\":\"{e.ApplicationVersion}\",");
                 stringBuilder.Append($"\"platform_name\":\"{e.PlatformName}\",");
                 stringBuilder.Append($"\"platform_version\":\"{e.PlatformVersion}\",");
-                stringBuilder.Append($"\"additional_info\":\"{Escape($"{e.AdditionalInfo}")}\",");
+                stringBuilder.Append($"\"additional_info\":{JsonConvert.ToString(e.AdditionalInfo)},");
                 stringBuilder.Append($"\"status\":{e.Status},");
                 stringBuilder.Append($"\"value\":{e.Value},");
                 stringBuilder.Append($"\"region\":\"{region}\"");
@@ -84,21 +85,6 @@ namespace GarveDex.DataAnalytics.GoogleAnalytics
             stringBuilder.Append($"]");
             stringBuilder.Append($"}}");
             return stringBuilder.ToString();
-        }
-
-        static string Escape(string s)
-        {
-            var sb = new StringBuilder();
-            foreach (var c in s)
-            {
-                if (c == '"' || c == '\\')
-                    sb.Append('\\').Append(c);
-                else if (c < ' ')
-                    sb.Append("\\u").Append(((int)c).ToString("x4"));
-                else
-                    sb.Append(c);
-            }
-            return sb.ToString();
         }
 
         readonly HttpClient _client;
