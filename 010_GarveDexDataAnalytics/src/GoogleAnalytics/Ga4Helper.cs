@@ -26,6 +26,8 @@ namespace GarveDex.DataAnalytics.GoogleAnalytics
 
         private bool _isGA4Enabled;
 
+        private readonly object _ga4EventsLock = new object();
+
         private string _currentEventName = string.Empty;
 
         public Ga4Helper()
@@ -94,7 +96,10 @@ namespace GarveDex.DataAnalytics.GoogleAnalytics
                 if (_currentEventName != eventName)
                 {
                     additionalInfo = string.IsNullOrWhiteSpace(additionalInfo) ? "None" : additionalInfo;
-                    _ga4EventsLogger?.AddEvent(eventName, _platformName, _platformVersion, _applicationName, _applicationVersion, status, additionalInfo);
+                    lock (_ga4EventsLock)
+                    {
+                        _ga4EventsLogger?.AddEvent(eventName, _platformName, _platformVersion, _applicationName, _applicationVersion, status, additionalInfo);
+                    }
                     _instance._currentEventName = eventName;
                 }
             }
@@ -144,7 +149,10 @@ namespace GarveDex.DataAnalytics.GoogleAnalytics
             {
                 System.Threading.Tasks.Task.Run(() =>
                 {
-                    _instance._ga4EventsLogger.Send();
+                    lock (_instance._ga4EventsLock)
+                    {
+                        _instance._ga4EventsLogger.Send();
+                    }
                 });
             }
         }
