@@ -273,7 +273,7 @@ namespace GarveDex.DataAnalytics.GoogleAnalytics
                 tgleBtnName = tgleBtnName.Replace("checkBox", "Chk");
                 if (!tgleBtnName.Contains("Chk")) tgleBtnName = tgleBtnName + "Chk";
 
-                if (!(bool)toggleButton.IsChecked) tgleBtnName = tgleBtnName.Replace("Chk", "UnChk");
+                if (toggleButton.IsChecked != true) tgleBtnName = tgleBtnName.Replace("Chk", "UnChk");
             }
             else
             {
