@@ -51,11 +51,15 @@ namespace GarveDex.DataAnalytics.GoogleAnalytics
             request.Content = new StringContent(Serialize(ga4Events), Encoding.UTF8, "application/json");
             try
             {
-                await _client.SendAsync(request);
+                (await _client.SendAsync(request)).Dispose();
             }
             catch
             {
 
+            }
+            finally
+            {
+                request.Dispose();
             }
         }
 

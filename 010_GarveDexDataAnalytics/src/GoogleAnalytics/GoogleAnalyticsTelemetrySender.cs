@@ -4,6 +4,7 @@ using System.Linq;
 using System.Net.Http;
 using System.Text;
 using System.Threading.Tasks;
+using Newtonsoft.Json;
 
 namespace GarveDex.DataAnalytics.GoogleAnalytics
 {
@@ -66,12 +67,14 @@ namespace GarveDex.DataAnalytics.GoogleAnalytics
 
             var request = new HttpRequestMessage();
             request.Method = HttpMethod.Post;
+            request.RequestUri = _baseAddress;
             request.Content = new StringContent(Serialize(events), Encoding.UTF8, "application/json");
             try
             {
-                await _client.SendAsync(request);
+                (await _client.SendAsync(request)).Dispose();
             }
             catch { }
+            finally { request.Dispose(); }
         }
 
         string Serialize(System.Collections.Generic.IEnumerable<TelemetryEvent> events)
@@ -84,13 +87,13 @@ namespace GarveDex.DataAnalytics.GoogleAnalytics
             foreach (var e in events)
             {
                 stringBuilder.Append($"{{");
-                stringBuilder.Append($"\"name\":\"{e.Name}\",");
+                stringBuilder.Append($"\"name\":{JsonConvert.ToString(e.Name)},");
                 stringBuilder.Append($"\"params\":{{");
                 stringBuilder.Append($"\"app_name\":\"{_applicationName}\",");
                 stringBuilder.Append($"\"app_version\":\"{_applicationVersion}\",");
                 stringBuilder.Append($"\"platform_name\":\"{_platformName}\",");
                 stringBuilder.Append($"\"platform_version\":\"{_platformVersion}\",");
-                stringBuilder.Append($"\"additional_info\":\"{e.AdditionalInfo}\",");
+                stringBuilder.Append($"\"additional_info\":{JsonConvert.ToString(e.AdditionalInfo)},");
                 stringBuilder.Append($"\"status\":{e.Status},");
                 stringBuilder.Append($"\"value\":{e.Value},");
                 stringBuilder.Append($"\"region\":\"{_region}\"");
@@ -107,7 +110,7 @@ namespace GarveDex.DataAnalytics.GoogleAnalytics
         public bool DebugMode
         {
             get { return _debugMode; }
-            set { _debugMode = value; _baseAddress = new Uri($"https://www.google-analytics.com{DebugString()}/mp/collect?api_secret={_apiSecret}&measurement_id={_measurementId}"); _client.BaseAddress = _baseAddress; }
+            set { _debugMode = value; _baseAddress = new Uri($"https://www.google-analytics.com{DebugString()}/mp/collect?api_secret={_apiSecret}&measurement_id={_measurementId}"); }
         }
 
         string DebugString()
