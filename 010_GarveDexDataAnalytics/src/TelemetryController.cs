@@ -23,7 +23,7 @@ namespace GarveDex.DataAnalytics
             _dispatchThread.Start();
         }
 
-        private static async void ProcessQueue()
+        private static void ProcessQueue()
         {
             foreach (var firstEvent in _queue.GetConsumingEnumerable())
             {
@@ -31,7 +31,7 @@ namespace GarveDex.DataAnalytics
                 while (_queue.TryTake(out var next))
                     batch.Add(next);
 
-                try { await _instance.Send(batch); }
+                try { _instance.Send(batch).GetAwaiter().GetResult(); }
                 catch { /* ignore */ }
             }
         }
@@ -60,7 +60,8 @@ namespace GarveDex.DataAnalytics
             if (e == null || _isShutdown || _queue.IsAddingCompleted)
                 return;
 
-            _queue.TryAdd(e);
+            try { _queue.TryAdd(e); }
+            catch (InvalidOperationException) { /* queue closed */ }
         }
 
         public static void Send(IEnumerable<TelemetryEvent> events)
@@ -68,8 +69,12 @@ namespace GarveDex.DataAnalytics
             if (events == null || _isShutdown || _queue.IsAddingCompleted)
                 return;
 
-            foreach (var item in events)
-                _queue.TryAdd(item);
+            try
+            {
+                foreach (var item in events)
+                    _queue.TryAdd(item);
+            }
+            catch (InvalidOperationException) { /* queue closed */ }
         }
 
         public static void SendCommand(string eventName, string result, string additionalInfo = "None")
