@@ -101,7 +101,7 @@ namespace GarveDex.DataAnalytics
             value = value.Trim('_');
             if (value.StartsWith("command", StringComparison.OrdinalIgnoreCase))
             {
-                value = value.Substring("command".Length);
+                value = value.Substring("command".Length).TrimStart('_');
             }
 
             if (value.StartsWith("c"))
