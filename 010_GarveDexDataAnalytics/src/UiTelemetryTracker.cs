@@ -34,6 +34,7 @@ namespace GarveDex.DataAnalytics
         Dictionary<object, TelemetryEventClient> _trackedTextBoxEventsDataCache = new Dictionary<object, TelemetryEventClient>();
         HashSet<object> _invalidButtonsCache = new HashSet<object>();
         Dictionary<object, string> _trackedElementNameCache = new Dictionary<object, string>();
+        Dictionary<object, string> _trackedParentNameCache = new Dictionary<object, string>();
         Dictionary<object, bool> _trackedElementNameIsByTelemetryCache = new Dictionary<object, bool>();
         Dictionary<object, string> _trackedElementAdditionalInfoCache = new Dictionary<object, string>();
         UiTelemetryTracker(ContentControl window, string parentSourceName = "", bool addOwner = false)
@@ -97,7 +98,7 @@ namespace GarveDex.DataAnalytics
 
                 var name = $"{GetParentName(textBox)}_{textBoxName}";
                 var additionalInfo = GetAdditionalInformation(textBox);
-                _trackedTextBoxEventsDataCache[textBox] = TelemetryEventClient.Create(name, additionalInfo, 1);
+                _trackedTextBoxEventsDataCache[textBox] = TelemetryEventClient.Create(TelemetryTextValueFormatterClient.First40(name), additionalInfo, 1);
                 TelemetryControllerClient.Send(TelemetryEventClient.Create(TelemetryTextValueFormatterClient.First40(name), additionalInfo, 1));
                 return;
             }
@@ -169,7 +170,7 @@ namespace GarveDex.DataAnalytics
                     telemetryName = $"{telemetryName}_{itemName}";
                 var additionalInfo = GetAdditionalInformation(sourceSelector);
                 if (string.IsNullOrWhiteSpace(itemName))
-                    _trackedSelectorEventsDataCache[sourceSelector] = TelemetryEventClient.Create(telemetryName, additionalInfo, 1);
+                    _trackedSelectorEventsDataCache[sourceSelector] = TelemetryEventClient.Create(TelemetryTextValueFormatterClient.First40(telemetryName), additionalInfo, 1);
                 TelemetryControllerClient.Send(TelemetryEventClient.Create(TelemetryTextValueFormatterClient.First40(telemetryName), additionalInfo, 1));
                 return;
             }
@@ -377,11 +378,11 @@ namespace GarveDex.DataAnalytics
             if (!string.IsNullOrWhiteSpace(_parentSourceName))
                 return _parentSourceName;
 
-            if (_trackedElementNameCache.TryGetValue(element, out var telemetryPath))
+            if (_trackedParentNameCache.TryGetValue(element, out var telemetryPath))
                 return telemetryPath;
 
             var val = TelemetryTextValueFormatterClient.FormatParentName(GetSourceParent(element));
-            _trackedElementNameCache[element] = val;
+            _trackedParentNameCache[element] = val;
             return val;
         }
 
