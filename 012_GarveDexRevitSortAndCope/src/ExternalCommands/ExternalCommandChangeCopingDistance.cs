@@ -151,13 +151,19 @@ namespace GarveDex.Revit.SortAndCope.ExternalCommands
 
                 modifyCoping.Commit();
             }
-            catch
+            catch (Exception ex)
             {
                 if (modifyCoping != null)
                 {
                     if (modifyCoping.GetStatus() == TransactionStatus.Started)
                         modifyCoping.RollBack();
                 }
+                result = Result.Failed;
+                TaskDialog.Show(Ac.Mui.Localization.GetString("commandChangeCopingDistance"), ex.Message);
+            }
+            finally
+            {
+                modifyCoping.Dispose();
             }
             return result;        
         }
