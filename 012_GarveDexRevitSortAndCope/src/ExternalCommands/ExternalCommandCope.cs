@@ -52,6 +52,10 @@ namespace GarveDex.Revit.SortAndCope.ExternalCommands
                 {
                     refBeamTo = uiDoc.Selection.PickObject(ObjectType.Element);
                 }
+                catch (Autodesk.Revit.Exceptions.OperationCanceledException)
+                {
+                    return Result.Cancelled;
+                }
                 catch { }
 
                 beamTo = null;
@@ -65,6 +69,10 @@ namespace GarveDex.Revit.SortAndCope.ExternalCommands
                 try
                 {
                     refBeamWith = uiDoc.Selection.PickObject(ObjectType.Element);
+                }
+                catch (Autodesk.Revit.Exceptions.OperationCanceledException)
+                {
+                    return Result.Cancelled;
                 }
                 catch { }
 
@@ -108,6 +116,9 @@ namespace GarveDex.Revit.SortAndCope.ExternalCommands
             RegistryConfig.SaveLastValue(Resources.SoftwareName, "SetDefaultCopingDistanceTo", Convert.ToString(savedUserSettings["CopingDistanceTo"]));
                         
             MakeCoping4Selected(beamTo, beamWith, (double)savedUserSettings["CopingDistanceTo"], uiApp.ActiveUIDocument.Document);
+
+            if (CopedBeams.Count == 0)
+                return Result.Failed;
 
             if(CopedBeams.Count>0)
             {
