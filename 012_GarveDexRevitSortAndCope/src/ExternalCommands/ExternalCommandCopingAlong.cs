@@ -80,11 +80,16 @@ namespace GarveDex.Revit.SortAndCope.ExternalCommands
                 }
                 catch
                 {
+                    m_result = Autodesk.Revit.UI.Result.Failed;
                     if (trans != null)
                     {
                         if (trans.GetStatus() == TransactionStatus.Started)
                             trans.RollBack();
                     }
+                }
+                finally
+                {
+                    trans.Dispose();
                 }
             }
             return m_result;
@@ -168,6 +173,7 @@ namespace GarveDex.Revit.SortAndCope.ExternalCommands
                 }
                 catch (Exception)
                 {
+                    throw;
                 }
             }
         }
@@ -250,6 +256,7 @@ namespace GarveDex.Revit.SortAndCope.ExternalCommands
                 }
                 catch (Exception)
                 {
+                    throw;
                 }
             }
         }
@@ -306,7 +313,8 @@ namespace GarveDex.Revit.SortAndCope.ExternalCommands
                                     {
                                         foreach (FamilyInstance item in copings)
                                         {
-                                            joist.RemoveCoping(item);
+                                            if (item.Id == oMainBeam.Id)
+                                                joist.RemoveCoping(item);
                                         }
                                     }
                                 }

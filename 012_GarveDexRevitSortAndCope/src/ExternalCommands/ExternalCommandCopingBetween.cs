@@ -110,15 +110,20 @@ namespace GarveDex.Revit.SortAndCope.ExternalCommands
                 }
                 catch { 
                 
+                    rst = Result.Failed;
                     if (tx != null && tx.GetStatus() == TransactionStatus.Started)
                     {
                         tx.RollBack();
                     }
 
                 }
+                finally
+                {
+                    tx.Dispose();
+                }
             }
 
-            return Result.Succeeded;
+            return rst;
         }
 
 

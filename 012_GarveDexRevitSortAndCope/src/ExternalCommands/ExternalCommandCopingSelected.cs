@@ -104,6 +104,10 @@ namespace GarveDex.Revit.SortAndCope.ExternalCommands
                         t.RollBack();
                     }
                 }
+                finally
+                {
+                    t.Dispose();
+                }
             }
             return Result.Succeeded;
         }

@@ -142,10 +142,15 @@ namespace GarveDex.Revit.SortAndCope.ExternalCommands
                 {
                     transaction.RollBack();
                 }
+                result = Result.Failed;
+            }
+            finally
+            {
+                transaction.Dispose();
             }
 
-            // Every path, including a caught exception, reports Succeeded.
-            return Result.Succeeded;
+            // A caught exception reports Failed, every other path Succeeded.
+            return result;
         }
 
     }
