@@ -67,11 +67,12 @@ namespace GarveDex.Revit.SortAndCope.ExternalCommands
 
             ChangeCopingDistanceForm formCopingChange = new ChangeCopingDistanceForm(uiApp.ActiveUIDocument.Document, savedUserSettings, config);
 
-            formCopingChange.ShowDialog();
+            var dialogResult = formCopingChange.ShowDialog();
 
             savedUserSettings = formCopingChange.m_params;
+            formCopingChange.Dispose();
 
-            if (formCopingChange.DialogResult != System.Windows.Forms.DialogResult.OK)
+            if (dialogResult != System.Windows.Forms.DialogResult.OK)
                 return result;
 
             savedUserSettings["CopingDistanceFrom"] = Convert.ToDouble(savedUserSettings["CopingDistanceFrom"]).Document_Length_DUT_ToApi(uiApp.ActiveUIDocument.Document);

@@ -104,11 +104,12 @@ namespace GarveDex.Revit.SortAndCope.ExternalCommands
             
             GetCopingDistanceForm copingForm = new GetCopingDistanceForm(uiApp.ActiveUIDocument.Document, ref savedUserSettings);
         
-            copingForm.ShowDialog();
+            var dialogResult = copingForm.ShowDialog();
 
             savedUserSettings = copingForm.m_params;
+            copingForm.Dispose();
 
-            if (copingForm.DialogResult != DialogResult.OK)
+            if (dialogResult != DialogResult.OK)
                 return result;
 
             savedUserSettings["CopingDistanceTo"] = Convert.ToDouble(savedUserSettings["CopingDistanceTo"]).Document_Length_DUT_ToApi(uiApp.ActiveUIDocument.Document);

@@ -44,9 +44,10 @@ namespace GarveDex.Revit.SortAndCope.ExternalCommands
                             {
                                 parameters["CopingDistanceTo"] = UnitsFromApiConversionExtensionMethods.Document_Length_DUT_FromApi(Convert.ToDouble(RegistryConfig.LoadLastValue(SortAndCope.Properties.Resources.SoftwareName, "SetDefaultCopingDistanceTo", "0")), uiApp.ActiveUIDocument.Document);
                                 SortAndCope.Forms.GetCopingDistanceForm getCopingDistanceForm = new SortAndCope.Forms.GetCopingDistanceForm(uiApp.ActiveUIDocument.Document, ref parameters);
-                                getCopingDistanceForm.ShowDialog();
+                                var dialogResult = getCopingDistanceForm.ShowDialog();
                                 parameters = getCopingDistanceForm.m_params;
-                                if (getCopingDistanceForm.DialogResult != DialogResult.OK)
+                                getCopingDistanceForm.Dispose();
+                                if (dialogResult != DialogResult.OK)
                                 {
                                     if (trans != null)
                                     {

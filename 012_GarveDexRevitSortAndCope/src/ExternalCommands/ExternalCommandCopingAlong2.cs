@@ -68,12 +68,13 @@ namespace GarveDex.Revit.SortAndCope.ExternalCommands
 
                             var getCopingDistanceForm = new GetCopingDistanceForm(_uiApp.ActiveUIDocument.Document,
                                 ref oParameters);
-                            getCopingDistanceForm.ShowDialog();
+                            var copingDialogResult = getCopingDistanceForm.ShowDialog();
                             //Provide the reference with the modified parameters
                             oParameters = getCopingDistanceForm.m_params;
+                            getCopingDistanceForm.Dispose();
 
                             //Stop if the form was cancelled
-                            if (getCopingDistanceForm.DialogResult !=
+                            if (copingDialogResult !=
                                 DialogResult.OK)
                             {
                                 if (transaction != null && transaction.GetStatus() == TransactionStatus.Started)
@@ -111,6 +112,11 @@ namespace GarveDex.Revit.SortAndCope.ExternalCommands
                     {
                         transaction.RollBack();
                     }
+                    returnValue = Result.Failed;
+                }
+                finally
+                {
+                    transaction.Dispose();
                 }
             }
 

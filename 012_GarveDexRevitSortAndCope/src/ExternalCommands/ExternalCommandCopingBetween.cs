@@ -64,10 +64,11 @@ namespace GarveDex.Revit.SortAndCope.ExternalCommands
                                
                                 resultFromForm["CopingDistanceTo"] = UnitsFromApiConversionExtensionMethods.Document_Length_DUT_FromApi(Convert.ToDouble(GarveDex.Revit.Extentions.Utilities.RegistryConfig.LoadLastValue(Properties.Resources.SoftwareName, "SetDefaultCopingDistanceTo", "0")), uiApp.ActiveUIDocument.Document);
                                 GetCopingDistanceForm getCopingDistanceForm = new GetCopingDistanceForm(uiApp.ActiveUIDocument.Document, ref resultFromForm);
-                                getCopingDistanceForm.ShowDialog();
+                                var dialogResult = getCopingDistanceForm.ShowDialog();
                                 resultFromForm = getCopingDistanceForm.m_params;
+                                getCopingDistanceForm.Dispose();
 
-                                if (getCopingDistanceForm.DialogResult != System.Windows.Forms.DialogResult.OK)
+                                if (dialogResult != System.Windows.Forms.DialogResult.OK)
                                 {
                                     if (tx != null && tx.GetStatus() == TransactionStatus.Started)
                                     {

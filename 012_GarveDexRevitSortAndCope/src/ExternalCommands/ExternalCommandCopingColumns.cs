@@ -100,9 +100,10 @@ namespace GarveDex.Revit.SortAndCope.ExternalCommands
             var parameters = new Dictionary<string, object>();
             parameters["CopingDistanceTo"] = Convert.ToDouble(RegistryConfig.LoadLastValue(Resources.SoftwareName, "SetDefaultCopingDistanceTo", "0")).Document_Length_DUT_FromApi(doc);
             var form = new GetCopingDistanceForm(doc, ref parameters);
-            form.ShowDialog();
+            var dialogResult = form.ShowDialog();
             parameters = form.m_params;
-            if (form.DialogResult != DialogResult.OK)
+            form.Dispose();
+            if (dialogResult != DialogResult.OK)
                 return Result.Cancelled;
 
             var copingDistance = Convert.ToDouble(parameters["CopingDistanceTo"]).Document_Length_DUT_ToApi(doc);

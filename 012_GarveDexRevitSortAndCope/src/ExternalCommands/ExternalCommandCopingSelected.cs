@@ -66,9 +66,10 @@ namespace GarveDex.Revit.SortAndCope.ExternalCommands
                             _params["CopingDistanceTo"] = Convert.ToDouble(RegistryConfig.LoadLastValue(Properties.Resources.SoftwareName, "SetDefaultCopingDistanceTo", "0")).Document_Length_DUT_FromApi(uiApp.ActiveUIDocument.Document);
 
                             GetCopingDistanceForm form = new GetCopingDistanceForm(uiApp.ActiveUIDocument.Document, ref _params);
-                            form.ShowDialog();
+                            var dialogResult = form.ShowDialog();
                             _params = form.m_params;
-                            if (form.DialogResult != DialogResult.OK)
+                            form.Dispose();
+                            if (dialogResult != DialogResult.OK)
                             {
                                 return rs;
                             }

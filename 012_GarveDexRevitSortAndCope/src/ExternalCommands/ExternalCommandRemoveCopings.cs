@@ -79,11 +79,12 @@ namespace GarveDex.Revit.SortAndCope.ExternalCommands
                     dicFormItems["checkBoxNotChange"] = RegistryConfig.LoadLastValue(Resources.SoftwareName, "SetDefaultBeamNotChange", false.ToString());
 
                     BeamConstructionParametersForm form = new BeamConstructionParametersForm(uiApp.ActiveUIDocument.Document, ref dicFormItems);
-                    form.ShowDialog();
+                    var dialogResult = form.ShowDialog();
                     // The parameters are read back from the form even when it is cancelled, but
                     // they are only used after OK.
                     dicFormItems = form.m_params;
-                    if (form.DialogResult != DialogResult.OK)
+                    form.Dispose();
+                    if (dialogResult != DialogResult.OK)
                     {
                         return result;
                     }
