@@ -98,12 +98,14 @@ namespace GarveDex.Revit.SortAndCope.ExternalCommands
                         return Result.Succeeded;
                     }
                 }
-                catch
+                catch (Exception ex)
                 {
                     if (t != null && t.GetStatus() == TransactionStatus.Started)
                     {
                         t.RollBack();
                     }
+                    TaskDialog.Show(Localization.GetString("commandCopingSelected"), ex.Message);
+                    return Result.Failed;
                 }
                 finally
                 {
@@ -187,18 +189,20 @@ namespace GarveDex.Revit.SortAndCope.ExternalCommands
                                     continue;
                             }
 
-                            Transaction tx = new Transaction(doc);
-                            tx.Start("Adding Coping");
-                            oBeam.AddCoping(element);
-                            tx.Commit();
+                            using (Transaction tx = new Transaction(doc))
+                            {
+                                tx.Start("Adding Coping");
+                                oBeam.AddCoping(element);
+                                tx.Commit();
 
-                            CopedBeams.Add(oBeam);
+                                CopedBeams.Add(oBeam);
 
-                            tx.Start("changing distance");
-                            var par = ParameterUtilsAc.GetParameter(oBeam, BuiltInParameter.STRUCTURAL_COPING_DISTANCE);
-                            if (par != null)
-                                par.Set(copingDistance);
-                            tx.Commit();
+                                tx.Start("changing distance");
+                                var par = ParameterUtilsAc.GetParameter(oBeam, BuiltInParameter.STRUCTURAL_COPING_DISTANCE);
+                                if (par != null)
+                                    par.Set(copingDistance);
+                                tx.Commit();
+                            }
 
                         }
                     }
@@ -347,7 +351,7 @@ namespace GarveDex.Revit.SortAndCope.ExternalCommands
                                 var bmStr = element.GetBeamBTransformed() / 2;
                                 if (useBAlways)
                                 {
-                                    bmStr = element.GetBeamB();
+                                    bmStr = element.GetBeamB() / 2;
                                 }
 
                                 double extension = 0;
