@@ -63,8 +63,10 @@ namespace GarveDex.Revit.SortAndCope.ExternalCommands
 				var m_form = new GetCopingDistanceForm(_uiApp.ActiveUIDocument.Document, ref m_params);
 				m_form.ShowDialog();
 				m_params = m_form.m_params;
+				var dialogResult = m_form.DialogResult;
+				m_form.Dispose();
 
-				if (m_form.DialogResult != DialogResult.OK)
+				if (dialogResult != DialogResult.OK)
 				{
 					return Result.Cancelled;
 				}
@@ -275,6 +277,7 @@ namespace GarveDex.Revit.SortAndCope.ExternalCommands
 				}
 				catch (Exception ex)
 				{
+					LoggerByDataTable.WriteLine(ex.Message, oBeam);
 
 				}
 			}
@@ -423,6 +426,7 @@ namespace GarveDex.Revit.SortAndCope.ExternalCommands
 				}
 				catch (Exception ex)
 				{
+					LoggerByDataTable.WriteLine(ex.Message, elem);
 				}
 			}
 		}
