@@ -230,7 +230,8 @@ namespace GarveDex.Revit.SortAndCope.ExternalCommands
             }
             catch
             {
-                sc.RollBack();
+                if (sc.HasStarted())
+                    sc.RollBack();
             }          
         }
 

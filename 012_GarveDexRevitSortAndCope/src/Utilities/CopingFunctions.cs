@@ -97,7 +97,9 @@ namespace GarveDex.Revit.SortAndCope.Utilities
             }
             catch
             {
-                trans.RollBack();
+                if (trans.HasStarted())
+                    trans.RollBack();
+                throw;
             }
         }
 
@@ -133,7 +135,7 @@ namespace GarveDex.Revit.SortAndCope.Utilities
                         MitterBeams(fi, oBeam, doc);
                     }
                 }
-                catch (Exception) { }
+                catch (Exception) { throw; }
             }
         }
 
@@ -192,7 +194,7 @@ namespace GarveDex.Revit.SortAndCope.Utilities
             }
             catch
             {
-
+                throw;
             }
         }
     }
