@@ -36,6 +36,7 @@ namespace GarveDex.Revit.SortAndCope.Utilities
             }
             catch
             {
+                throw;
 
             }
 
@@ -66,6 +67,7 @@ namespace GarveDex.Revit.SortAndCope.Utilities
             }
             catch
             {
+                throw;
                 
             }
 
@@ -91,6 +93,7 @@ namespace GarveDex.Revit.SortAndCope.Utilities
             }
             catch
             {
+                throw;
 
             }
 
@@ -116,7 +119,7 @@ namespace GarveDex.Revit.SortAndCope.Utilities
 			}
 			catch
 			{
-
+				throw;
 			}
 
 			return beams;
@@ -202,7 +205,7 @@ namespace GarveDex.Revit.SortAndCope.Utilities
                                     double bTo = BeamUtils.GetBeamBTransformed(oBeam);
                                     bTo = BeamUtils.GetBeamB(oBeam) / 2;
 
-                                    length = width / Math.Sin(angle) + bTo / 2 / Core.Core.Tangent(angle);
+                                    length = width / Math.Sin(angle) + bTo / Core.Core.Tangent(angle);
                                 }
                                 else
                                     length = width;
