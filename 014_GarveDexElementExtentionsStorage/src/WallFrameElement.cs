@@ -118,11 +118,12 @@ public class WallFrameElement : CNCElement
             // points. If no extreme points are found, CuttingLenght is returned instead.
             XYZ most0 = null;
             XYZ most1 = null;
+            XYZ axis = LocationUtils.GetVectorOfElementLocationLine(InstanceElement);
             ElementGeometryBoundaryUtils.GetMostDistantPointsOfElement(InstanceElement,
-                   LocationUtils.GetVectorOfElementLocationLine(InstanceElement), out most0, out most1);
+                   axis, out most0, out most1);
             if (most0 != null && most1 != null)
             {
-                return most0.DistanceTo(most1);
+                return Math.Abs((most1 - most0).DotProduct(axis.Normalize()));
             }
             return CuttingLenght;
         }
@@ -206,7 +207,10 @@ public class WallFrameElement : CNCElement
         Type t = member.GetType();
         foreach (var f in t.GetFields(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance))
         {
-            f.SetValue(this, f.GetValue(member));
+            if (f.DeclaringType != null && f.DeclaringType.IsAssignableFrom(GetType()))
+            {
+                f.SetValue(this, f.GetValue(member));
+            }
         }
     }    
     #endregion
