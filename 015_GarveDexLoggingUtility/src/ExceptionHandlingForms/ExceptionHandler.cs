@@ -10,12 +10,14 @@ namespace GarveDex.LoggingUtility.ExceptionHandlingForms
             var formExceptionHandler = new FormExceptionHandler(ex);
             // Modal: this call blocks the calling thread until the user closes the form.
             formExceptionHandler.ShowDialog();
+            formExceptionHandler.Dispose();
         }
 
         public static void Show(Exception ex, string text, string caption)
         {
             var formExceptionHandler = new FormExceptionHandler(ex, text, caption);
             formExceptionHandler.ShowDialog();
+            formExceptionHandler.Dispose();
         }
     }
 }
