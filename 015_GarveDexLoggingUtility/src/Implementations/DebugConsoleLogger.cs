@@ -157,7 +157,10 @@ namespace GarveDex.LoggingUtility.Implementations
         /// <param name="e">The <see cref="UnhandledExceptionEventArgs"/> instance containing the event data.</param>
         private async void CurrentDomain_UnhandledException(object sender, UnhandledExceptionEventArgs e)
         {
-            await WriteLine(e.ToString());
+            if (e.ExceptionObject is Exception ex)
+                await WriteLine(ex);
+            else
+                await WriteLine(Convert.ToString(e.ExceptionObject));
         }
 
         /// <summary>
