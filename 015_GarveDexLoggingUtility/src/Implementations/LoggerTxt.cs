@@ -22,6 +22,12 @@ namespace GarveDex.LoggingUtility.Implementations
         private string _path = ApplicationData.GetFileName($"Log.{StringUtils.GetTimeStamp().Replace(" ", "")}.txt");
 
         /// <summary>
+        /// Set while the first chance handler is writing on this thread.
+        /// </summary>
+        [ThreadStatic]
+        private static bool _inFirstChanceHandler;
+
+        /// <summary>
         /// Sets the path.
         /// </summary>
         /// <param name="fullLogFilePath">Full path to log file.</param>
@@ -199,7 +205,20 @@ namespace GarveDex.LoggingUtility.Implementations
         {
             // Runs synchronously inside the event, so the throwing thread waits for the file
             // write.
-            WriteLine(e.Exception);
+            if (_inFirstChanceHandler)
+            {
+                return;
+            }
+
+            _inFirstChanceHandler = true;
+            try
+            {
+                WriteLine(e.Exception);
+            }
+            finally
+            {
+                _inFirstChanceHandler = false;
+            }
         }
 
         /// <summary>
@@ -209,7 +228,14 @@ namespace GarveDex.LoggingUtility.Implementations
         /// <param name="e">The <see cref="System.UnhandledExceptionEventArgs"/> instance containing the event data.</param>
         private void CurrentDomain_UnhandledException(object sender, UnhandledExceptionEventArgs e)
         {
-            WriteLine(e.ToString());
+            if (e.ExceptionObject is Exception ex)
+            {
+                WriteLine(ex);
+            }
+            else
+            {
+                WriteLine(Convert.ToString(e.ExceptionObject));
+            }
         }
 
         /// <summary>
