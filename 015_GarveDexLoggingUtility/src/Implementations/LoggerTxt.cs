@@ -17,6 +17,11 @@ namespace GarveDex.LoggingUtility.Implementations
         private IMessageFormatter _messageFormatter = new DefaultMessageFormatter();
 
         /// <summary>
+        /// Serializes access to the log file.
+        /// </summary>
+        private readonly object _fileLock = new object();
+
+        /// <summary>
         /// Path.
         /// </summary>
         private string _path = ApplicationData.GetFileName($"Log.{StringUtils.GetTimeStamp().Replace(" ", "")}.txt");
@@ -161,15 +166,16 @@ namespace GarveDex.LoggingUtility.Implementations
         private void WriteToFile(string text)
         {
             // File.AppendText creates the file if missing and the file is opened and closed for
-            // each entry. The synchronized wrapper covers only this one writer, so concurrent
-            // calls each open their own stream, and a sharing failure drops that entry through the
-            // caller's catch.
-            using (TextWriter varTW = TextWriter.Synchronized(File.AppendText(this._path)))
+            // each entry. Concurrent calls are serialized by a lock, so each opens the file in turn.
+            lock (_fileLock)
             {
-                // Each entry is preceded by a tab and a bare line feed, not Environment.NewLine.
-                varTW.Write("\t\n");
-                varTW.WriteLine(text);
-                varTW.Close();
+                using (TextWriter varTW = TextWriter.Synchronized(File.AppendText(this._path)))
+                {
+                    // Each entry is preceded by a tab and a bare line feed, not Environment.NewLine.
+                    varTW.Write("\t\n");
+                    varTW.WriteLine(text);
+                    varTW.Close();
+                }
             }
         }
 

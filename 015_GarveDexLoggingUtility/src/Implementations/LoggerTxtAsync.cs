@@ -22,6 +22,17 @@ namespace GarveDex.LoggingUtility.Implementations
         private string _path = ApplicationData.GetFileName($"Log.{StringUtils.GetTimeStamp().Replace(" ", "")}.txt");
 
         /// <summary>
+        /// Serializes access to the log file.
+        /// </summary>
+        private readonly object _fileLock = new object();
+
+        /// <summary>
+        /// Set while the current thread is writing to the log file.
+        /// </summary>
+        [ThreadStatic]
+        private static bool _writingLog;
+
+        /// <summary>
         /// Sets the path.
         /// </summary>
         /// <param name="fullLogFilePath">Full path to log file.</param>
@@ -164,15 +175,25 @@ namespace GarveDex.LoggingUtility.Implementations
         /// <param name="text">The text.</param>
         private void WriteToFile(string text)
         {
-            // The file is created if missing and opened per entry. The synchronized wrapper covers
-            // only this writer, so parallel tasks each open their own stream, and a sharing
-            // failure drops that entry.
-            using (TextWriter varTW = TextWriter.Synchronized(File.AppendText(this._path)))
+            // The file is created if missing and opened per entry. Writes from parallel tasks
+            // are serialized by a lock, so each opens the file in turn.
+            lock (_fileLock)
             {
-                // Each entry is preceded by a tab and a bare line feed.
-                varTW.Write("\t\n");
-                varTW.WriteLine(text);
-                varTW.Close();
+                _writingLog = true;
+                try
+                {
+                    using (TextWriter varTW = TextWriter.Synchronized(File.AppendText(this._path)))
+                    {
+                        // Each entry is preceded by a tab and a bare line feed.
+                        varTW.Write("\t\n");
+                        varTW.WriteLine(text);
+                        varTW.Close();
+                    }
+                }
+                finally
+                {
+                    _writingLog = false;
+                }
             }
         }
 
@@ -208,6 +229,11 @@ namespace GarveDex.LoggingUtility.Implementations
         {
             // An async void handler returns at the first await, so the throwing thread continues
             // while the write is queued.
+            if (_writingLog)
+            {
+                return;
+            }
+
             await WriteLine(e.Exception);
         }
 
@@ -216,9 +242,11 @@ namespace GarveDex.LoggingUtility.Implementations
         /// </summary>
         /// <param name="sender">The sender.</param>
         /// <param name="e">The <see cref="System.UnhandledExceptionEventArgs"/> instance containing the event data.</param>
-        private async void CurrentDomain_UnhandledException(object sender, UnhandledExceptionEventArgs e)
+        private void CurrentDomain_UnhandledException(object sender, UnhandledExceptionEventArgs e)
         {
-            await WriteLine(e.ToString());
+            // Written and waited for off this thread's synchronization context, whose posted
+            // continuation this blocked thread could never run.
+            Task.Run(() => WriteLine(Convert.ToString(e.ExceptionObject))).Wait();
         }
 
         /// <summary>
