@@ -21,6 +21,8 @@ namespace GarveDex.Revit.FloorPlus
 
         public void Dispose()
         {
+            _uiApp.ViewActivated -= CanExecuteCopyAndAddElementToFrameTask;
+            _uiApp.Idling -= CanExecuteCopyAndAddElementToFrameTask;
             _disposed = true;
         }
 
