@@ -93,8 +93,9 @@ public class StartUp : IExternalApplication
         {
             FramingStartupUtils.OnAppStartup(application);
         }
-        catch
+        catch (System.Exception ex)
         {
+            System.Diagnostics.Trace.TraceError("Framing startup initialization failed: " + ex);
         }
     }
 
