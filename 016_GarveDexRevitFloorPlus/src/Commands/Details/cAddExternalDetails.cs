@@ -2,11 +2,13 @@ using System;
 using Ac.Mui;
 using GarveDex.Revit.Extentions;
 using Autodesk.Revit.ApplicationServices;
+using Autodesk.Revit.Attributes;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 
 namespace GarveDex.Revit.FloorPlus.Commands.Details
 {
+    [Transaction(TransactionMode.Manual)]
     public class cAddExternalDetails : IExternalCommand
     {
         public Result Execute(ExternalCommandData commandData, ref string message, ElementSet elements)
