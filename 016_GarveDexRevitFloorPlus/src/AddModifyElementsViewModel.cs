@@ -17,7 +17,7 @@ namespace GarveDex.Revit.FloorPlus
         public string Title { get; set; }
         public static bool Disposed => _disposed;
         private static bool _disposed = true;
-        private static string _imagesFolder = $@"pack://application:,,,/GarveDex.Revit.FloorPlus;component/Resources/AddModifyElementsIcons{(CreateMenu.IsConcrete ? "Metal" : "")}/";
+        private static string _imagesFolder = $@"pack://application:,,,/GarveDex.Revit.FloorPlus;component/Resources/AddModifyElementsIcons{(CreateMenu.IsSteel ? "Metal" : "")}/";
 
         public void Dispose()
         {

@@ -41,7 +41,7 @@ namespace GarveDex.Revit.FloorPlus
         IEnumerable<TaskAction> IMovableMenuViewMainVM.CreateTaskActions()
         {
             var isConcrete = CreateMenu.IsConcrete;
-            string concreteOrMetalFolder = isConcrete ? "Metal" : "";
+            string concreteOrMetalFolder = CreateMenu.IsSteel ? "Metal" : "";
             string imagesFolder = "pack://application:,,,/GarveDex.Revit.FloorPlus;component/Resources/EditElementsIcons" + concreteOrMetalFolder + "/";
 
             if (!isConcrete)
