@@ -86,8 +86,9 @@ namespace GarveDex.Revit.FloorPlus.Menu
                         GetLocalizedString, GetLocalizedBitmap, GetEHelpLink);
                     CreateNewStyleMenu(GetTabName(), GetPanelName());
                 }
-                catch
+                catch (Exception ex)
                 {
+                    System.Diagnostics.Trace.TraceError(ex.ToString());
                 }
             }
             catch
