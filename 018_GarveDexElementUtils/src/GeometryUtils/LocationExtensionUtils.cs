@@ -112,7 +112,15 @@ public class LocationExtensionUtils
 
             if (newPipe != null)
             {
-                newPipe.GetLocationCurve().Curve = LineUtils.NewLineBound(point1, point2);
+                try
+                {
+                    newPipe.GetLocationCurve().Curve = LineUtils.NewLineBound(point1, point2);
+                }
+                catch
+                {
+                    doc.Delete(newPipe.Id);
+                    throw;
+                }
             }
 
             DocumentRefreshUtils.RegenerateWithRefreshActiveView(doc);
@@ -162,15 +170,27 @@ public class LocationExtensionUtils
                     DocumentRefreshUtils.RegenerateDocument(doc);
                     var vector = LineUtils.GetEndPoint(line, 1) - LineUtils.GetEndPoint(line, 0);
 
-                    newPipe = TransformationUtils.CopyElement(element, vector);
-
-                    if (newPipe != null)
+                    try
                     {
-                        var newLocation  = newPipe.GetLocationCurve();
+                        newPipe = TransformationUtils.CopyElement(element, vector);
 
-                        var newLine = LineUtils.NewLineBound(projectPoint, endPoint);
+                        if (newPipe != null)
+                        {
+                            var newLocation  = newPipe.GetLocationCurve();
 
-                        newLocation.Curve = newLine;
+                            var newLine = LineUtils.NewLineBound(projectPoint, endPoint);
+
+                            newLocation.Curve = newLine;
+                        }
+                    }
+                    catch
+                    {
+                        if (newPipe != null && newPipe.IsValidObject)
+                        {
+                            doc.Delete(newPipe.Id);
+                        }
+                        location.Curve = original;
+                        throw;
                     }
                     DocumentRefreshUtils.RegenerateDocument(doc);
                 }
