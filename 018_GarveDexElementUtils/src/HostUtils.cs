@@ -183,10 +183,10 @@ public static class HostUtils
         List<Solid> solids = null;
         SolidExtensionUtils.GetSolids( newHost, ref solids, false );
 
+        var min = double.MaxValue;
+
         foreach ( var solid in solids )
         {
-            var min = double.MaxValue;
-
             foreach ( Face face in solid.Faces )
             {
                 var proj = face.Project( oldPoint );
@@ -225,7 +225,7 @@ public static class HostUtils
         newInstance = doc.Create.NewFamilyInstance( newRef, facePoint, facingOrientation, symbol );
 
         // Set IsWorkPlaneFlipped keeping the same
-        newInstance.IsWorkPlaneFlipped = oldInstance.IsWorkPlaneFlipped;
+        if ( newInstance.CanFlipWorkPlane ) newInstance.IsWorkPlaneFlipped = oldInstance.IsWorkPlaneFlipped;
 
         // Rotation if needs
         if ( rotation != 0 )
