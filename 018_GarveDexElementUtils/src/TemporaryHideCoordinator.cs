@@ -78,7 +78,13 @@ namespace GarveDex.ElementUtils
                 List<long> mergedCategories = state.CategoryIdsBySource.Values.SelectMany(x => x).Distinct().ToList();
                 foreach (long categoryId in mergedCategories)
                 {
-                    view.HideCategoryTemporary(ElementIdWrapper.Create(categoryId));
+                    try
+                    {
+                        view.HideCategoryTemporary(ElementIdWrapper.Create(categoryId));
+                    }
+                    catch
+                    {
+                    }
                 }
             }
             catch
@@ -106,7 +112,8 @@ namespace GarveDex.ElementUtils
                         return;
                     }
 
-                    if (state.ElementIdsBySource.Count > 0)
+                    bool removedCategories = state.CategoryIdsBySource.Remove(source);
+                    if (state.ElementIdsBySource.Count > 0 || removedCategories)
                     {
                         state.ElementIdsBySource.Remove(source);
                         ViewUtils.DisableTemporaryHideIsolate(view);
