@@ -174,13 +174,20 @@ namespace GarveDex.ElementUtils
             {
                 foreach (FamilyInstance fmInstance in members)
                 {
-                    if (fmInstance != null)
+                    try
                     {
-                        Curve memberLocationCurve = fmInstance.GetLocationCurveCurve();
-                        if (memberLocationCurve != null)
+                        if (fmInstance != null)
                         {
-                            membersLocationCurves.Add(new FamilyInstanceCurve(fmInstance, memberLocationCurve, trussLocationLinePlane));
+                            Curve memberLocationCurve = fmInstance.GetLocationCurveCurve();
+                            if (memberLocationCurve != null)
+                            {
+                                membersLocationCurves.Add(new FamilyInstanceCurve(fmInstance, memberLocationCurve, trussLocationLinePlane));
+                            }
                         }
+                    }
+                    catch
+                    {
+                        // skip a member whose curve cannot be read due to bad model conditions
                     }
                 }
             }
