@@ -40,16 +40,16 @@ namespace GarveDex.ElementUtils.Utils
 
         public static List<T0> FindPropertiesOfType<T0>(object obj) where T0 : class
         {
+            ReflectionUtilsFramingMissingTypesReport<T0> rut = new ReflectionUtilsFramingMissingTypesReport<T0>();
             try
             {
-                ReflectionUtilsFramingMissingTypesReport<T0> rut = new ReflectionUtilsFramingMissingTypesReport<T0>();
                 rut.FindProperties(obj, 0);
                 return rut._found;
             }
             catch
             {
             }
-            return new List<T0>();
+            return rut._found;
         }
 
         public void FindProperties(object obj, int counter)
@@ -80,14 +80,14 @@ namespace GarveDex.ElementUtils.Utils
                 return false;
             }
 
-            if (obj is T t)
-            {
-                _found.Add(t);
-            }
-
             if (!_visited.Add(obj))
             {
                 return false;
+            }
+
+            if (obj is T t)
+            {
+                _found.Add(t);
             }
 
             Type type = obj.GetType();

@@ -106,16 +106,16 @@ namespace GarveDex.ElementUtils.Utils
 
         public static List<T> FindPropertiesOfTypeFramingMissingTypesReport<T>(object obj) where T : class
         {
+            ReflectionUtilsFramingMissingTypesReport<T> rut = new ReflectionUtilsFramingMissingTypesReport<T>();
             try
             {
-                ReflectionUtilsFramingMissingTypesReport<T> rut = new ReflectionUtilsFramingMissingTypesReport<T>();
                 rut.FindProperties(obj, 0);
                 return rut._found;
             }
             catch
             {
             }
-            return new List<T>();
+            return rut._found;
         }
     }
 }
