@@ -4,16 +4,31 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 
 namespace GarveDex.ElementUtils.Utils
 {
     public class ReflectionUtilsGeneric<T> where T : class
     {
         public List<T> _found = new List<T>();
+        private readonly HashSet<object> _visited = new HashSet<object>(new ReferenceComparer());
+        private readonly HashSet<Type> _valueTypesOnPath = new HashSet<Type>();
+
+        private sealed class ReferenceComparer : IEqualityComparer<object>
+        {
+            bool IEqualityComparer<object>.Equals(object x, object y) { return ReferenceEquals(x, y); }
+            int IEqualityComparer<object>.GetHashCode(object obj) { return RuntimeHelpers.GetHashCode(obj); }
+        }
 
         public void FindProperties(object obj)
         {
             if (obj == null)
+            {
+                return;
+            }
+
+            Type objType = obj.GetType();
+            if (objType.IsValueType ? !_valueTypesOnPath.Add(objType) : !_visited.Add(obj))
             {
                 return;
             }
@@ -27,6 +42,7 @@ namespace GarveDex.ElementUtils.Utils
 
             if (type.AssemblyQualifiedName.Contains("Autodesk.Revit.DB"))
             {
+                _valueTypesOnPath.Remove(type);
                 return;
             }
 
@@ -51,10 +67,6 @@ namespace GarveDex.ElementUtils.Utils
                         }
                         else
                         {
-                            if (property.PropertyType == typeof(T))
-                            {
-                                _found.Add(value as T);
-                            }
                             FindProperties(value);
                         }
                     }
@@ -63,6 +75,7 @@ namespace GarveDex.ElementUtils.Utils
                 {
                 }
             }
+            _valueTypesOnPath.Remove(type);
         }
 
         private static bool ShouldSkipProperty(PropertyInfo property)
