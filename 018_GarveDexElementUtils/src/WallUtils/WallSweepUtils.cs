@@ -77,6 +77,7 @@ namespace GarveDex.ElementUtils.WallUtils
             }
             catch
             {
+                throw;
             }
             return sweepsRemoved;
         }
