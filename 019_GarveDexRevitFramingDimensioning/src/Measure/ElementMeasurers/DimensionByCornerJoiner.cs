@@ -88,6 +88,7 @@ public void JoinDimensionsByCorner(List<Tuple<Dimension, DimensionMeasure>> hori
             try
             {
                 var joinWith = new List<Tuple<Dimension, DimensionMeasure>>();
+                var joinMaps = new Dictionary<Tuple<Dimension, DimensionMeasure>, HashSet<string>>();
                 var measuringSame = vertical.FindAll(x => IsMeasuringSameThings(x, hor));
                 PositionType PositionOnSide1 = hor.Item2?.Measurement?.SimplifiedDimensionPositionOnSide ?? PositionType.Bottom;
                 if (PositionOnSide1 is not (PositionType.Bottom or PositionType.Top))
@@ -107,11 +108,17 @@ public void JoinDimensionsByCorner(List<Tuple<Dimension, DimensionMeasure>> hori
                     {
                         map.Add(other.Item1.UniqueId);
                         joinWith.Add(other);
+                        joinMaps[other] = map;
                     }
                 }
                 foreach (var ver in joinWith)
                 {
+                    var joinedCount = JoinedDimesions.Count;
                     JoinDimensionsByCorner(hor, ver);
+                    if (JoinedDimesions.Count == joinedCount)
+                    {
+                        joinMaps[ver].Remove(ver.Item1.UniqueId);
+                    }
                 }
             }
             catch
@@ -145,7 +152,16 @@ public void JoinDimensionsByCorner(List<Tuple<Dimension, DimensionMeasure>> hori
                     jointPointOnVerticalHorizontalDimension = PointUtils.GetClossetPointTo(jointPointOnVerticalHorizontalDimension, new XYZ[] { start2, end2 });
 
                     var skk = _view.Document.Create.NewDetailCurve(_view, LineUtils.NewLineBound(jointPointOnHorizontalSmartDimension, intersection));
-                    var hykk = _view.Document.Create.NewDetailCurve(_view, LineUtils.NewLineBound(jointPointOnVerticalHorizontalDimension, intersection));
+                    DetailCurve hykk;
+                    try
+                    {
+                        hykk = _view.Document.Create.NewDetailCurve(_view, LineUtils.NewLineBound(jointPointOnVerticalHorizontalDimension, intersection));
+                    }
+                    catch
+                    {
+                        _view.Document.Delete(skk.Id);
+                        throw;
+                    }
 
                     CreatedCorners.Add(skk);
                     CreatedCorners.Add(hykk);
