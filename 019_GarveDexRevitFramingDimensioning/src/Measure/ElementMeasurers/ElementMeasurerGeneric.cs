@@ -530,7 +530,7 @@ namespace GarveDex.Revit.FramingDimensioning.BusinessLogic.Measure.ElementMeasur
                     XYZ direction = rule.VerticalTotalDimensionSide == HorizontalDirection.Left
                         ? -view.RightDirection
                         : view.RightDirection;
-                    if(faceMeasurement.TotalHorizontal.IsSlopedStrFraming())//caso de cota total en sloped
+                    if(faceMeasurement.TotalHorizontal != null && faceMeasurement.TotalHorizontal.IsSlopedStrFraming())//caso de cota total en sloped
                     {
                         direction = VectorUtils.PickVector(faceMeasurement.TotalHorizontal.RealMeasurementDirectionInSlopedStrFraming, direction);
                     }
@@ -1240,7 +1240,7 @@ namespace GarveDex.Revit.FramingDimensioning.BusinessLogic.Measure.ElementMeasur
                     measure.Tag = "DiagonalTotal";
                     measure.DimensionType = systemMeasure.DiagonalDimensionType;
                     measure.TextNoteText = systemMeasure.VerticalTextNoteText;
-                    diagonalMeasurement.CreateTextNotes = systemMeasure.AddDiagonalTotal;
+                    measure.CreateTextNotes = systemMeasure.AddDiagonalTotal;
                     measure.MainTextNoteSettings = systemMeasure.MainTextNoteSettings;
                     measure.MeasurementSettingsFromDimensionConfig = new MeasurementSettingsFromDimensionConfig(
                         systemMeasure.HorizontalTotalDirection, systemMeasure.VerticalTotalDirection,
