@@ -134,9 +134,11 @@ namespace GarveDex.Revit.FramingDimensioning.BusinessLogic.Measure.MeasureStrate
         }
         public RebarTypeFilter GetCopy()
         {
-            // MemberwiseClone also copies the PropertyChanged delegate, so the copy notifies the
-            // original's subscribers.
-            return (RebarTypeFilter)this.MemberwiseClone();
+            // MemberwiseClone also copies the PropertyChanged delegate, so it is cleared on the
+            // copy to keep it from notifying the original's subscribers.
+            RebarTypeFilter copy = (RebarTypeFilter)this.MemberwiseClone();
+            copy.PropertyChanged = null;
+            return copy;
         }
     }
 }
