@@ -52,6 +52,7 @@ namespace GarveDex.Revit.FramingDimensioning.BusinessLogic.Measure.MeasurementSo
         {
             bool increOffsetAfter = false;
             XYZ side = null;
+            var groupedSides = new HashSet<XYZ>(_pointEqualityComparer);
             foreach (var measurement in measurements)
             {
                 side = sideProvider.Provide(measurement);
@@ -66,6 +67,7 @@ namespace GarveDex.Revit.FramingDimensioning.BusinessLogic.Measure.MeasurementSo
                         if (measurement.SplitSettings?.AlignGrouped ?? false)
                         {
                             increOffsetAfter = true;
+                            groupedSides.Add(side);
                         }
                         else
                         {
@@ -93,8 +95,11 @@ namespace GarveDex.Revit.FramingDimensioning.BusinessLogic.Measure.MeasurementSo
 
             if (increOffsetAfter)
             {
-                _sideOffsets.TryGetValue(side, out var offsetCoef);
-                _sideOffsets[side] = offsetCoef + 1;
+                foreach (var groupedSide in groupedSides)
+                {
+                    _sideOffsets.TryGetValue(groupedSide, out var offsetCoef);
+                    _sideOffsets[groupedSide] = offsetCoef + 1;
+                }
             }
         }
 
