@@ -36,8 +36,11 @@ namespace GarveDex.Revit.FramingDimensioning.BusinessLogic.Measure.MeasurementSo
                 if (view?.CropBoxActive == true)
                 {
                     HeightAndWidthBoundingPlanes bounds = GetCropBounds(view);
-                    return (IMeasurementSideProvider sideProvider, bool isVertical) =>
-                        new SideNotFartherThanCropProvider(sideProvider, bounds, isVertical);
+                    if (bounds != null)
+                    {
+                        return (IMeasurementSideProvider sideProvider, bool isVertical) =>
+                            new SideNotFartherThanCropProvider(sideProvider, bounds, isVertical);
+                    }
                 }
             }
             catch
