@@ -95,7 +95,9 @@ namespace GarveDex.Revit.FramingDimensioning.BusinessLogic.Measure
             {
                 // we should sort elements before measuring
                 // it may be important if we will assign dimensions to event in measured element order
-                var ordered = measureGroup.OrderBy(x => sortComparer);
+                var ordered = sortComparer != null
+                    ? measureGroup.OrderBy(x => x.Element.Instance, sortComparer)
+                    : measureGroup.OrderBy(x => 0);
 
                 var measurements = measureInfo.MeasurementStrategy.Measure(ordered);
 
@@ -122,7 +124,7 @@ namespace GarveDex.Revit.FramingDimensioning.BusinessLogic.Measure
                             }
                             else
                             {
-                                ElementOrLinkedElement el = measureInfo.Measurables.FirstOrDefault().Element;
+                                ElementOrLinkedElement el = ordered.FirstOrDefault().Element;
                                 Element e = el.Instance;
                                 List<Curve> curves = LineUtils
                                     .GetLinesAntTransformsAll(e, out Transform linkToElemTransform, true, _view)
