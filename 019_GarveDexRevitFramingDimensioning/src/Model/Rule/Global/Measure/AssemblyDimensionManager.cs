@@ -108,6 +108,10 @@ namespace GarveDex.Revit.FramingDimensioning.BusinessLogic.Model.Rule.Global.Mea
             {
 
             }
+            finally
+            {
+                ResetSectionFilter();
+            }
 
             return result;
         }
