@@ -714,6 +714,8 @@ namespace GarveDex.Revit.FramingDimensioning.BusinessLogic.Model.Rule.Global.Mea
 
                 foreach (var tf in searchBeginFromFaces)
                 {
+                    try
+                    {
                     var allJoinedFaces = FacesUtilities.GetAllJoinedFaces(tf, Doc)
                         ;
 
@@ -965,6 +967,10 @@ namespace GarveDex.Revit.FramingDimensioning.BusinessLogic.Model.Rule.Global.Mea
                                 ret.Add(cut);
                             }
                         }
+                    }
+                    }
+                    catch
+                    {
                     }
                 }
             }
