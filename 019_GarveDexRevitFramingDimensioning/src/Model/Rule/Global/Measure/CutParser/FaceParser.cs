@@ -687,6 +687,7 @@ namespace GarveDex.Revit.FramingDimensioning.BusinessLogic.Model.Rule.Global.Mea
             }
             catch
             {
+                returnbool = false;
             }
 
             return returnbool;
@@ -765,7 +766,8 @@ namespace GarveDex.Revit.FramingDimensioning.BusinessLogic.Model.Rule.Global.Mea
 
                 foreach (var innerJoinedFace in innerJoinedFaces)
                 {
-                    if (innerJoinedFaces.All(x => currentFacesInLoop.Any(y => y.IsEqualTo(x.JoinedFace, doc))))
+                    if (innerJoinedFaces.Any(x => x.JoinedFace.IsEqualTo(currentFacesInLoop[0], doc)) &&
+                        innerJoinedFaces.All(x => currentFacesInLoop.Any(y => y.IsEqualTo(x.JoinedFace, doc))))
                     {
                         return true;
                     }
