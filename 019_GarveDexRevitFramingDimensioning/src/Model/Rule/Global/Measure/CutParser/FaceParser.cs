@@ -81,13 +81,15 @@ namespace GarveDex.Revit.FramingDimensioning.BusinessLogic.Model.Rule.Global.Mea
                         }
                         else
                         {
-                            facesToProcess.RemoveAll(x => x.IsEqualTo(facesToProcess[0], doc));
+                            var firstFace = facesToProcess[0];
+                            facesToProcess.RemoveAll(x => x.IsEqualTo(firstFace, doc));
                         }
                     }
                     //remove all faces with no opposite face
                     else
                     {
-                        facesToProcess.RemoveAll(x => x.IsEqualTo(facesToProcess[0], doc));
+                        var firstFace = facesToProcess[0];
+                        facesToProcess.RemoveAll(x => x.IsEqualTo(firstFace, doc));
                     }
                 }
             }

@@ -71,12 +71,14 @@ namespace GarveDex.Revit.FramingDimensioning.BusinessLogic.Model.Rule.Global.Mea
 						}
 						else
 						{
-							edgesToProcess.RemoveAll(x => x.IsEqualTo(edgesToProcess[0]));
+							var firstEdge = edgesToProcess[0];
+							edgesToProcess.RemoveAll(x => x.IsEqualTo(firstEdge));
 						}
 					}
 					else
 					{
-						edgesToProcess.RemoveAll(x => x.IsEqualTo(edgesToProcess[0]));
+						var firstEdge = edgesToProcess[0];
+						edgesToProcess.RemoveAll(x => x.IsEqualTo(firstEdge));
 					}
 				}
 				
@@ -174,6 +176,8 @@ namespace GarveDex.Revit.FramingDimensioning.BusinessLogic.Model.Rule.Global.Mea
 			}
 			foreach (var lExtEd in convereted)
 			{
+				try
+				{
 					var resupInne= FaceParser.IsInnerLoop(element, lExtEd, mainElementTransform, geometryOptions, planePerpendicularToFacesToSearchFor);
 				if (resupInne)
 				{
@@ -191,7 +195,10 @@ namespace GarveDex.Revit.FramingDimensioning.BusinessLogic.Model.Rule.Global.Mea
 
 					cfls.Add(new ClosedFaceLoop(lExtEd, resupInne, mainElementTransform, type, position, bFacesFound));
 				}
-
+				}
+				catch
+				{
+				}
 			}
 
 			}
@@ -207,7 +214,7 @@ namespace GarveDex.Revit.FramingDimensioning.BusinessLogic.Model.Rule.Global.Mea
 				foreach (var innerJoinedEdge in validToBeInLoop)
 				{
 
-					if (validToBeInLoop.All(x=> currentEdgesInLoop.Any(y=>y.IsEqualTo(x))))
+					if (validToBeInLoop.Any(x => x.IsEqualTo(currentEdgesInLoop[0])) && validToBeInLoop.All(x=> currentEdgesInLoop.Any(y=>y.IsEqualTo(x))))
 					{
 						return true;
 					}
