@@ -43,8 +43,8 @@ namespace GarveDex.Revit.FramingDimensioning.BusinessLogic.Model.Rule.Global.Mea
             {
                 Doc = v.Document;
             }
-            GetViewFaces(v,ShowErrorIfNoSolid);
             Pv = new PositionVectors(assemblyTransform);
+            GetViewFaces(v,ShowErrorIfNoSolid);
         }
 
         public ElementPlanes GetBoundingPlanes(out ElementBoundingFaces boundingFaces)
@@ -299,7 +299,7 @@ namespace GarveDex.Revit.FramingDimensioning.BusinessLogic.Model.Rule.Global.Mea
 
                     if (AllFaces.Count == 0 & ShowErrorIfNoSolid)
                     {
-                        MessageBoxUtilities.ShowMessage1("Selected element - {0}; Id - {1} has no planar faces in geometry.\nDimension creation failed.", System.Windows.Forms.MessageBoxIcon.Warning, true, false);
+                        MessageBoxUtilities.ShowMessage1(string.Format("Selected element - {0}; Id - {1} has no planar faces in geometry.\nDimension creation failed.", Elem.Name, Elem.Id), System.Windows.Forms.MessageBoxIcon.Warning, true, false);
                     }
                 }
 
