@@ -51,9 +51,13 @@ namespace GarveDex.Revit.FramingDimensioning.BusinessLogic.Model.Rule.Global.Mea
             {
                 foreach (Cut c in cuts)
                 {
+                    try
+                    {
                     if (VisibilityFilterAllow(c) == false) continue;
                      var fc = FacesUtilities.FindPlannarFacesByDirection(mainElement.Document, c.FacesInCut, searchDirection, c.FacesInCut[0].T);
                     _cutsForDiemsnion.Add(new CutInfoDimensionInfo(c.Info, fc, c));
+                    }
+                    catch { }
                 }
             }
             catch { }
@@ -107,6 +111,7 @@ namespace GarveDex.Revit.FramingDimensioning.BusinessLogic.Model.Rule.Global.Mea
         }
         List<Measurement> Dimension(Element mainElement, XYZ searchDirection, Line topLine, Line bottomLine, DimensioningType dimType)
         {
+            List<Measurement> measurements = new List<Measurement>();
             CutSorter g = new CutSorter(_cutsForDiemsnion);
             foreach (var c in g.Group(GlobalGeometryMeasureUtils.ToCutSortPriority(false)))
             {
@@ -117,12 +122,12 @@ namespace GarveDex.Revit.FramingDimensioning.BusinessLogic.Model.Rule.Global.Mea
                     List<List<CutInfoDimensionInfo>> cutsInOneLine = GetBySameByPosition(s);
                     try
                     {
-                        return NewDimensionInOneLine(searchDirection, topLine, bottomLine, cutsInOneLine, mainElement, s);
+                        measurements.AddRange(NewDimensionInOneLine(searchDirection, topLine, bottomLine, cutsInOneLine, mainElement, s));
                     }
                     catch { }
                 }
             }
-            return null;
+            return measurements;
         }
 
         List<Measurement> StandartAndNonStandartSeparatly(Element mainElement, XYZ searchDirection, Line topLine, Line bottomLine, DimensionableItemType itemType)
