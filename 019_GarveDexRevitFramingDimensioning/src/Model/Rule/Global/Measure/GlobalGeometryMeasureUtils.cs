@@ -952,7 +952,7 @@ public static class GlobalGeometryMeasureUtils
                                 usedPoints.Add(e1p);
                             }
 
-                            if (!e2pOnLast && !e2pOnFirst && !usedPoints.Any(x => x.IsAlmostEqualTo(e2p)))
+                            if (((!e2pOnLast && !e2pOnFirst) || all) && !usedPoints.Any(x => x.IsAlmostEqualTo(e2p)))
                             {
                                 referenceArray.Append(lastEdge.GetEndPointReference(0));
                                 usedPoints.Add(e2p);
