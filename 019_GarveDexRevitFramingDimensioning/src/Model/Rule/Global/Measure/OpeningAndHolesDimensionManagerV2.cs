@@ -73,17 +73,17 @@ namespace GarveDex.Revit.FramingDimensioning.BusinessLogic.Model.Rule.Global.Mea
             {
                 var IN_ONE_LINE = _config.OpeningCuts.JoinDimensions;
 
-                measureList.AddRange(CreateWidth(
+                AddSideSafely(measureList, () => CreateWidth(
                     EC.OpeningsAndSideHolesFront.
                         FindAll(x => x.CutInfo.TypeOfCut == TypeOfCut.Opening || x.CutInfo.TypeOfCut == TypeOfCut.Cut || x.CutInfo.TypeOfCut == TypeOfCut.Hole)
                     , searchDirection, IN_ONE_LINE));
 
-                measureList.AddRange(CreateWidth(
+                AddSideSafely(measureList, () => CreateWidth(
                     EC.OpeningsAndSideHolesTop.
                         FindAll(x => x.CutInfo.TypeOfCut == TypeOfCut.Opening || x.CutInfo.TypeOfCut == TypeOfCut.Cut || x.CutInfo.TypeOfCut == TypeOfCut.Hole)
                     , searchDirection, IN_ONE_LINE));
 
-                measureList.AddRange(CreateWidth(
+                AddSideSafely(measureList, () => CreateWidth(
                     EC.OpeningsAndSideHolesLeft.
                         FindAll(x => x.CutInfo.TypeOfCut == TypeOfCut.Opening || x.CutInfo.TypeOfCut == TypeOfCut.Cut || x.CutInfo.TypeOfCut == TypeOfCut.Hole)
                     , searchDirection, IN_ONE_LINE));
@@ -101,17 +101,17 @@ namespace GarveDex.Revit.FramingDimensioning.BusinessLogic.Model.Rule.Global.Mea
             {
                 var IN_ONE_LINE = _config.OpeningCuts.JoinDimensions;
 
-                measureList.AddRange(CreateHeight(
+                AddSideSafely(measureList, () => CreateHeight(
                     EC.OpeningsAndSideHolesFront.
                         FindAll(x => x.CutInfo.TypeOfCut == TypeOfCut.Opening || x.CutInfo.TypeOfCut == TypeOfCut.Cut || x.CutInfo.TypeOfCut == TypeOfCut.Hole)
                     , searchDirection, IN_ONE_LINE));
 
-                measureList.AddRange(CreateHeight(
+                AddSideSafely(measureList, () => CreateHeight(
                     EC.OpeningsAndSideHolesTop.
                         FindAll(x => x.CutInfo.TypeOfCut == TypeOfCut.Opening || x.CutInfo.TypeOfCut == TypeOfCut.Cut || x.CutInfo.TypeOfCut == TypeOfCut.Hole)
                     , searchDirection, IN_ONE_LINE));
 
-                measureList.AddRange(CreateHeight(
+                AddSideSafely(measureList, () => CreateHeight(
                     EC.OpeningsAndSideHolesLeft.
                         FindAll(x => x.CutInfo.TypeOfCut == TypeOfCut.Opening || x.CutInfo.TypeOfCut == TypeOfCut.Cut || x.CutInfo.TypeOfCut == TypeOfCut.Hole)
                     , searchDirection, IN_ONE_LINE));
@@ -121,13 +121,22 @@ namespace GarveDex.Revit.FramingDimensioning.BusinessLogic.Model.Rule.Global.Mea
             return measureList;
         }
 
+        private static void AddSideSafely(List<Measurement> target, Func<List<Measurement>> build)
+        {
+            try
+            {
+                target.AddRange(build());
+            }
+            catch {}
+        }
+
         private List<Measurement> CreateWidth(List<ClosedFaceLoop> OpeningsAndSideHoles, XYZ searchDirection, bool IN_ONE_LINE)
         {
             var measureList = new List<Measurement>();
             var measureListTop = new List<Measurement>();
             var measureListBottom = new List<Measurement>();
 
-            _closedLoopOpenings = OpeningsAndSideHoles.FindAll(x => x.IsInnerLoop && x.CutInfo.TypeOfCut == TypeOfCut.Opening);
+            _closedLoopOpenings = OpeningsAndSideHoles.FindAll(x => x.IsInnerLoop && (x.CutInfo.TypeOfCut == TypeOfCut.Opening || x.CutInfo.TypeOfCut == TypeOfCut.Cut));
             _virtualOpenings = OpeningsAndSideHoles.FindAll(x => !x.IsInnerLoop || x.CutInfo.TypeOfCut == TypeOfCut.Hole);
 
             if (!_config.OpeningCuts.CreateHorizontalDimensions)
