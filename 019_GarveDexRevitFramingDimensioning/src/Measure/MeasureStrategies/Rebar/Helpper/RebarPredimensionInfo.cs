@@ -428,7 +428,7 @@ namespace GarveDex.Revit.FramingDimensioning.BusinessLogic.Measure.MeasureStrate
         /// <returns>The normal of the rebar.</returns>
         private Autodesk.Revit.DB.XYZ GetNormal()
         {
-            // Returns null on failure. FillInfo dereferences the result without a check.
+            // A failure to read the normal is thrown on, not hidden behind a null that FillInfo dereferences.
             try
             {
                 if (R != null)
@@ -438,7 +438,7 @@ namespace GarveDex.Revit.FramingDimensioning.BusinessLogic.Measure.MeasureStrate
                 else if (RbContainerItem != null)
                     return RbContainerItem.Normal;
             }
-            catch { }
+            catch { throw; }
 
             return null;
         }

@@ -365,7 +365,7 @@ namespace GarveDex.Revit.FramingDimensioning.BusinessLogic.Model.Rule.Global.Mea
             }
             catch 
             {
-
+                throw;
             }
             
             return null;
