@@ -74,6 +74,9 @@ namespace GarveDex.Revit.FramingDimensioning.BusinessLogic.Model.Rule
         {
             RebarShape shape = GarveDex.ElementUtils.RebarUtils.GetShape(element);
 
+            if (StyleStandard && StyleStirrupTie)
+                return shape != null && (shape.RebarStyle == RebarStyle.Standard || shape.RebarStyle == RebarStyle.StirrupTie);
+
             if (StyleStandard && (shape == null || shape.RebarStyle != RebarStyle.Standard))
                 return false;
 
