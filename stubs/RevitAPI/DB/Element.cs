@@ -20,6 +20,9 @@ namespace Autodesk.Revit.DB
 
         public Document Document { get; internal set; }
         public ElementId Id { get; internal set; } = ElementId.InvalidElementId;
+
+        /// <summary>False once the element is deleted from its document (or was never added to one).</summary>
+        public bool IsValidObject => Document?.GetElement(Id) == this;
         public string UniqueId { get; set; }
 
         public virtual string Name

@@ -481,12 +481,12 @@ namespace GarveDex.Revit.InsertExtensions.Insertion.Inserters
 
         protected PointDetailInsertion InsertPointDetail(InsertInfo insertInfo, FamilySymbol familySymbol)
         {
+            FamilyInstance instance = null;
             try
             {
                 var elementHost = GetElementHost(insertInfo.InsertLocation);
                 if (elementHost == null) return null;
 
-                FamilyInstance instance = null;
                 var referenceDirecton = elementHost.GetReferenceDirection(insertInfo.FaceSearchingLine.Direction, _rule.XAxis.Location, insertInfo.Insertion.PlaceOnHostSideValidator, _rule.DetailSettings.ReverseBeam);
 
                 if (_rule.DetailSettings.ReverseBeam)
@@ -535,7 +535,10 @@ namespace GarveDex.Revit.InsertExtensions.Insertion.Inserters
             }
             catch
             {
-
+                if (instance != null && instance.IsValidObject)
+                {
+                    _doc.Delete(instance.Id);
+                }
             }
 
             return null;
