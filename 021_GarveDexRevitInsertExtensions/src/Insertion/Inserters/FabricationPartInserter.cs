@@ -104,7 +104,8 @@ public class FabricationPartInserter : DetailInserter
                 }
                 catch
                 {
-                    // ignored
+                    pdi = null;
+                    _doc.Delete(hanger.Id);
                 }
             }
         }
