@@ -78,11 +78,12 @@ public class PointDetailOnFabricationInserter : DetailInserter
         XYZ refDirection)
     {
         FamilyInstance instance = null;
+        ReferencePlane referencePlane = null;
         try
         {
             var plane = Plane.CreateByNormalAndOrigin(insertInfo.FaceSearchingLine.Direction,
                 insertInfo.InsertLocation);
-            var referencePlane = _doc.Create.NewReferencePlane(
+            referencePlane = _doc.Create.NewReferencePlane(
                 plane.Origin + (plane.XVec * 10),
                 plane.Origin + plane.XVec * (-10),
                 plane.YVec,
@@ -96,6 +97,10 @@ public class PointDetailOnFabricationInserter : DetailInserter
         catch
         {
             // ignored
+            if (instance == null && referencePlane != null)
+            {
+                referencePlane.DeleteElement();
+            }
         }
 
         return instance;
