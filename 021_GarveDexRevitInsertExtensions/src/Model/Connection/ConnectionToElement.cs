@@ -124,7 +124,7 @@ namespace GarveDex.Revit.InsertExtensions.Model.Connection
             {
                 if (!hasFaces || connectionSettings.ConnectToCategory == ConnectToCategory.Structural)
                 {
-                    var lineToFind = LineUtils.NewLineBound(location, location + direction * 10);
+                    var lineToFind = LineUtils.NewLineBound(Transform.Inverse.OfPoint(location), Transform.Inverse.OfPoint(location + direction * 10));
 
                     return LocationUtils.GetLocationCurveLine(ConnectTo).GetCurvesIntersectionPoint(lineToFind) != null;
                 }
@@ -237,7 +237,7 @@ namespace GarveDex.Revit.InsertExtensions.Model.Connection
         {
             if (SmartDetailsGlobalSettings.IsAllowedPointBasedElemenInConnectionIntersectionSearchIsLikeLineBase(element))
             {
-                return point.GetDistance(element.GetLocationPointPoint(), searchDirection, 0);
+                return point.GetDistance(transform.OfPoint(element.GetLocationPointPoint()), searchDirection, 0);
             }
             var point1 = transform.Inverse.OfPoint(point);
             double max = -1;
@@ -258,7 +258,7 @@ namespace GarveDex.Revit.InsertExtensions.Model.Connection
                 var locationCurve = element.GetLocationCurveCurve();
                 if(locationCurve != null)
                 {
-                    max = locationCurve.Distance(point);
+                    max = locationCurve.Distance(point1);
                 }
             }
 
