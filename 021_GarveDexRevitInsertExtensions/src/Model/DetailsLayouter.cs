@@ -352,7 +352,7 @@ public class DetailsLayouter : IDetailsLayouter {
 
             IEnumerable<PointDetailInsertion> layoutedPoints = null;
 
-            if (_connectionSettings.Categories.All(x => x == BuiltInCategory.OST_Parts)) {
+            if (!_connectionSettings.Categories.All(x => x == BuiltInCategory.OST_Parts)) {
                 if (BuiltInCategory.OST_StructuralFraming.Equals(_connectionSettings.Categories.FirstOrDefault()) && _connectionSettings.ConnectionType.IsVirtualIntersectionType() && !_rule.IsRealIntersection()) {
                     layoutedPoints = ArrayedVirtualIntersectionStrFramingPoints(_elementHostBase.LengthCurve, arrayLine).ToList();
 
@@ -1528,7 +1528,7 @@ public class DetailsLayouter : IDetailsLayouter {
                         foreach (var face in intersectingFaces) {
                             XYZ projectedPoint = face.GetPointProjected(point);
 
-                            double pointDistance = point.DistanceTo(projectedPoint);
+                            double pointDistance = projectedPoint != null ? point.DistanceTo(projectedPoint) : double.MaxValue;
 
                             if (projectedPoint != null && pointDistance < searchDistance) {
                                 if (pointDistance < distance) {
