@@ -105,7 +105,7 @@ namespace GarveDex.Revit.FramingDimensioning.Plugin.Starts
                                                 });
                                             });
 
-            configuration.Value.MigrateCreateTextNotesTagsFromOldToNew();
+            configuration?.Value?.MigrateCreateTextNotesTagsFromOldToNew();
             var elementMeasureBuilder   = itemsProvider.ElementMeasureBuilderByConfigFactory;
             
             var measutementManagerFactory = new MeasurementManagerFactoryByConfig(itemsProvider.ViewProvider);
