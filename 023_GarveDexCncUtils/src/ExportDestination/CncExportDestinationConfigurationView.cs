@@ -92,6 +92,7 @@ namespace GarveDex.CncUtils.ExportDestination
             catch (Exception ex)
             {
                 showMainDlg.WasAlreadyOpened = false;
+                System.Windows.MessageBox.Show(ex.ToString(), caption, MessageBoxButton.OK, MessageBoxImage.Error);
             }
             return null;
         }
