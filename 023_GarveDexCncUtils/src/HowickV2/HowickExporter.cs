@@ -210,11 +210,11 @@ namespace GarveDex.CncUtils.HowickV2
             }
             catch (UnauthorizedAccessException)
             {
-                // ignored
+                throw;
             }
             catch (Exception)
             {
-                // ignored
+                throw;
             }
         }
 
@@ -243,15 +243,15 @@ namespace GarveDex.CncUtils.HowickV2
         {
             if (_numberOfDigitsAfterSeparator == 1)
             {
-                return $"{coord:0.0}";
+                return coord.ToString("0.0", CultureInfo.InvariantCulture);
             }
 
             if(_numberOfDigitsAfterSeparator == 2)
             {
-                return $"{coord:0.00}";
+                return coord.ToString("0.00", CultureInfo.InvariantCulture);
             }
 
-            return $"{coord:0.000}";
+            return coord.ToString("0.000", CultureInfo.InvariantCulture);
         }
 
         protected virtual void AfterComponentLineBeforeCommands(TextWriter writer, CNCElement member)
