@@ -64,7 +64,7 @@ namespace GarveDex.CncUtils.HowickV2
             }
             catch
             {
-                // ignored
+                throw;
             }
 
         }
