@@ -145,9 +145,9 @@ namespace GarveDex.WorkshopDrawings.Dimensioning.Text {
                 fontStyle = fontStyle | FontStyle.Underline;
             }
 
-            var dpi = 96;
-            // TEXT_SIZE is in feet; ×12 gives inches, ×96 a fixed 96 dpi independent of GetDpiX.
-            // Example: 0.01 ft gives 11.52.
+            var dpi = 72;
+            // TEXT_SIZE is in feet; ×12 gives inches, ×72 gives points, the unit the Font constructor takes.
+            // Example: 0.01 ft gives 8.64.
             float emSize = (float) (fontSize*12*dpi);
             return new Font(typeName, emSize, fontStyle);
         }
