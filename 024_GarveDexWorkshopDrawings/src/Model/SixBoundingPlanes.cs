@@ -99,18 +99,18 @@ namespace GarveDex.WorkshopDrawings.Model
             Solid solid = null;
             try
             {
-                var points = GetCornerPoints(Left).ToList();
+                var points = GetCornerPoints(Start).ToList();
                 if (points != null)
                 {
                     var curveList = new List<Curve> {
                         points[0].NewLine(points[1], true),
-                        points[1].NewLine(points[2], true),
-                        points[2].NewLine(points[3], true),
-                        points[3].NewLine(points[0], true),
+                        points[1].NewLine(points[3], true),
+                        points[3].NewLine(points[2], true),
+                        points[2].NewLine(points[0], true),
                     };
 
                     var cloed = CurveLoop.Create(curveList);
-                    solid = GeometryCreationUtilities.CreateExtrusionGeometry(new List<CurveLoop>() { cloed }, Right.Normal, Left.DistanceTo(Right));
+                    solid = GeometryCreationUtilities.CreateExtrusionGeometry(new List<CurveLoop>() { cloed }, End.Normal, Start.DistanceTo(End));
                 }
             }
             catch (System.Exception) { }
