@@ -87,7 +87,7 @@ namespace GarveDex.WorkshopDrawings.Tag.TagAsTextNote
                 SimplifiedPosition = simplifiedPosition,
                 Alignment = _tagPositionStrategy.GetTextNoteTextAlignment(simplifiedPosition),
                 Rotation = verticalRotation,
-                TextNotePositionType = _settings.TextNotePositionType,
+                TextNotePositionType = _settings?.TextNotePositionType ?? default(TextNotePosition),
             };
             return CreateTextNote(creationData, _view, tagSymbol, verticalDirectionForTextNote, dimension);
         }
@@ -150,11 +150,11 @@ namespace GarveDex.WorkshopDrawings.Tag.TagAsTextNote
                         // TNote is always null in these records. The endpoint lookup receives null
                         // for the dimension.
                         CreatedTextNotes.Add(new TextNoteExtendedInfo(null, creationData.TextNodeUnderlineStartPossition, creationData.TextNodeUnderlineDirection,
-                            maxTextNoteWidth + creationData.Offset + length / _view.Scale, creationData.SimplifiedPosition, dim?.DimensionType?.Name, null, _settings.TextNotePositionType));
+                            maxTextNoteWidth + creationData.Offset + length / _view.Scale, creationData.SimplifiedPosition, dim?.DimensionType?.Name, null, creationData.TextNotePositionType));
 
                         // Above-line notes move a further half of the smaller box side: up for
                         // horizontal tags and to the left for vertical ones.
-                        if (_settings.TextNotePositionType == TextNotePosition.AboveLine)
+                        if (creationData.TextNotePositionType == TextNotePosition.AboveLine)
                         {
                             var minTextNoteWidth = DoubleUtilities.GetMin(boundingBox.Min.GetDistance(boundingBox.Max, currentView.UpDirection),
                             boundingBox.Min.GetDistance(boundingBox.Max, currentView.RightDirection));
