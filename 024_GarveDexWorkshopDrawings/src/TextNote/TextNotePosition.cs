@@ -5,9 +5,9 @@ namespace GarveDex.WorkshopDrawings.TextNote {
     /// Implicit values: CenterToLine is 0, AboveLine is 1; reordering swaps stored choices.
     /// </summary>
     public enum TextNotePosition {
-        [LocalizationKey("labelAlignedWithDimensionText", "Center of Dimension Line.")]
+        [LocalizationKey("labelCenterOfDimensionLine", "Center of Dimension Line.")]
         CenterToLine,
-        [LocalizationKey("labelCenterOfDimensionLine", "Aligned with Dimension Text.")]
+        [LocalizationKey("labelAlignedWithDimensionText", "Aligned with Dimension Text.")]
         AboveLine
     }
 }
