@@ -70,7 +70,7 @@ public class TextColumnChainedRule : IColumnFactoryRule
 
     public bool Predicate(IParamInfo pI)
     {
-        return pI?.P != null || pI.ValueType == ParameterValueType.String ||
-               pI.ValueType == ParameterValueType.Double;
+        return pI?.P != null || pI?.ValueType == ParameterValueType.String ||
+               pI?.ValueType == ParameterValueType.Double;
     }
 }
