@@ -229,7 +229,9 @@ namespace GarveDex.BimTreeCore.UI.QuickHide.Windows
 
 			if (elementsAndCategory == null) {
 				QuickHideMainView.SetModel(representerModel);
-				representerModel.ParentView = QuickHideMainView;
+				if (representerModel != null) {
+					representerModel.ParentView = QuickHideMainView;
+				}
 				return this;
 			}
 
