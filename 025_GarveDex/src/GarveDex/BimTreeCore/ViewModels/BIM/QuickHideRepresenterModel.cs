@@ -463,7 +463,7 @@ namespace GarveDex.BimTreeCore.ViewModels.BIM
                             {
                                 IList<ElementId> dependentIds = id.GetDependentElements(null);
 
-                                ids.AddRange(dependentIds.Select(elementId => DocH.ActiveUiDocument.Document.GetElement(elementId)));
+                                ids.AddRange(dependentIds.Select(elementId => id.Document.GetElement(elementId)));
                             }
                         }
 
@@ -507,7 +507,7 @@ namespace GarveDex.BimTreeCore.ViewModels.BIM
                         return;
                     }
                     Transaction transaction = new Transaction(this.DocH.ActiveUiDocument.Document);
-                    transaction.Start("HideCategory");
+                    transaction.Start(transactionName);
                     try
                     {
                         action.Invoke(this.DocH.ActiveUiDocument.ActiveView);
@@ -523,27 +523,24 @@ namespace GarveDex.BimTreeCore.ViewModels.BIM
         private void ExecuteThen(string transactionName, Action<View> action, Action continuation)
         {
             if (DocH?.ActiveUiDocument == null) return;
-            _treeNodeAfterCheckedEventDebouncer.Debounce(() =>
+            _taskExecutor.Execute(() =>
             {
-                _taskExecutor.Execute(() =>
+                if (this.DocH.ActiveUiDocument == null)
                 {
-                    if (this.DocH.ActiveUiDocument == null)
-                    {
-                        return;
-                    }
-                    Transaction transaction = new Transaction(this.DocH.ActiveUiDocument.Document);
-                    transaction.Start(transactionName);
-                    try
-                    {
-                        action.Invoke(this.DocH.ActiveUiDocument.ActiveView);
-                        transaction.Commit();
-                    }
-                    catch
-                    {
-                        transaction.RollBack();
-                    }
-                    continuation?.Invoke();
-                });
+                    return;
+                }
+                Transaction transaction = new Transaction(this.DocH.ActiveUiDocument.Document);
+                transaction.Start(transactionName);
+                try
+                {
+                    action.Invoke(this.DocH.ActiveUiDocument.ActiveView);
+                    transaction.Commit();
+                }
+                catch
+                {
+                    transaction.RollBack();
+                }
+                continuation?.Invoke();
             });
         }
 
@@ -588,7 +585,7 @@ namespace GarveDex.BimTreeCore.ViewModels.BIM
                 var selectedItems = vm.AvailableItems.FindAllExt(x => x.IsSelected)?.Select(x => x.Value).ToList() ?? new List<IParamInfo>();
                 var removed = initialSelectedItems.Except(selectedItems, new ParamInfoComaparer()); ;
                 var added = vm.AvailableItems.FindAllExt(x => x.IsSelected)?.Select(x => x.Value).ToList() ?? new List<IParamInfo>();
-                ModelPropertiesVM.GroupingParameters = removed.Union(added, new ParamInfoComaparer()).ToList();
+                ModelPropertiesVM.GroupingParameters = added;
                 NavigationTreeVM.SelectedParameters = ModelPropertiesVM.GroupingParameters;
                 _repository.ExecuteSaveCommand(new object());
                 OnTreePossibleChangeClearOrPromptUser();
