@@ -135,6 +135,7 @@ namespace GarveDex.BimTreeCore.ViewModels.MenuManager.DataGridCommands
                 if (!ShowValueChange(pi, allCurrentValues, out var newValue))
                     return;
                 
+                var rejectedItems = new List<BimElementDisplayModel>();
                 foreach (var bimElementDisplayModel in validItemsForParameter)
                 {
                     try
@@ -146,9 +147,11 @@ namespace GarveDex.BimTreeCore.ViewModels.MenuManager.DataGridCommands
                     }
                     catch
                     {
-                        // ignored
+                        // element is not written to the model
+                        rejectedItems.Add(bimElementDisplayModel);
                     }
                 }
+                validItemsForParameter.RemoveAll(rejectedItems.Contains);
 
                 if (validItemsForParameter.Any(x => x.Value.HasElement()))
                 {
@@ -156,6 +159,7 @@ namespace GarveDex.BimTreeCore.ViewModels.MenuManager.DataGridCommands
                     {
                         var total = validItemsForParameter.Count();
                         int done = 0;
+                        int failed = 0;
                         _progressReportService?.Show("","");
                         var isTransaction = _docH.StartTransaction(Id.Name);
 
@@ -189,7 +193,7 @@ namespace GarveDex.BimTreeCore.ViewModels.MenuManager.DataGridCommands
                             }
                             catch
                             {
-                                // ignored
+                                failed++;
                             }
                         }
 
@@ -198,6 +202,8 @@ namespace GarveDex.BimTreeCore.ViewModels.MenuManager.DataGridCommands
                         _progressReportService?.Reset();
                         _progressReportService?.ProgressMarque();
                         _progressReportService?.Hide();
+                        if (failed > 0)
+                            MessageBox.Show($"{failed} of {total} elements could not be changed.", Id.Name);
                     });
                 }
                 ((CollectionView)dataGrid.Items).Refresh();
