@@ -75,6 +75,23 @@ public class CopingRuleTests
     }
 
     [Fact]
+    public async System.Threading.Tasks.Task EscapeAtAPickCancelsCope()
+    {
+        var model = new CopingModel();
+        model.Beam(0, 0, 20, 0);
+        var joist = model.Beam(10, -10, 10, 0);
+        model.UiApp.ActiveUIDocument.Selection.AddPick(joist.Id);
+
+        // The joist, then Esc. A command that asks again after Esc never ends: the wait tells it.
+        var cope = System.Threading.Tasks.Task.Run(() => ExternalCommandCope.CopeSelected(model.UiApp));
+
+        Assert.Same(cope, await System.Threading.Tasks.Task.WhenAny(cope, System.Threading.Tasks.Task.Delay(10000)));
+        Assert.Equal(Result.Cancelled, await cope);
+        Assert.Empty(joist.GetCopingIds());
+        Assert.Empty(model.Document.ModifiedElementIds);
+    }
+
+    [Fact]
     public void CopingDistanceIsGivenInTheDocumentsUnits()
     {
         var model = new CopingModel(DisplayUnit.IMPERIAL);
