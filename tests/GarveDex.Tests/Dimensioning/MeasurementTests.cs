@@ -132,6 +132,33 @@ public class MeasurementTests
     }
 
     [Fact]
+    public void AlignedGroupedMeasurementsShareTheirSidesOffsetAndTheNextOnEachOfTheirSidesLiesBeyondThem()
+    {
+        var element = _document.Add(new FamilyInstance());
+        Measurement Grouped(double z)
+        {
+            var measurement = Horizontal(0, 1, z, element);
+            measurement.AppliesToGroupedElement = true;
+            measurement.SplitSettings = new SplitDimensionOnEqualitySettings { AlignGrouped = true };
+            return measurement;
+        }
+        var sorter = new MeasurementSorter(1, 2, 10);
+        var sides = new SideProviderByCenter(new XYZ(0, 0, -1), new XYZ(0, 0, 9)); // the bottom and the top
+        Offset Outward(XYZ side, Measurement m) => new Offset(side.Z > 0 ? XYZ.BasisZ : -XYZ.BasisZ);
+        var top = new[] { Grouped(6), Grouped(7) };
+        var bottom = Grouped(1);
+        sorter.MoveToSide(top.Append(bottom), 0.1, sides, Outward);
+        Assert.All(top, m => Assert.Equal(9 + 0.1 * 1 * 10, m.FirstMeasure.Z, 6));
+        Assert.Equal(-1 - 0.1 * 1 * 10, bottom.FirstMeasure.Z, 6);
+
+        var nextTop = Horizontal(0, 2, 6, element);
+        var nextBottom = Horizontal(0, 2, 1, element);
+        sorter.MoveToSide(new[] { nextTop, nextBottom }, 0.1, sides, Outward);
+        Assert.Equal(9 + 0.1 * 3 * 10, nextTop.FirstMeasure.Z, 6);
+        Assert.Equal(-1 - 0.1 * 3 * 10, nextBottom.FirstMeasure.Z, 6);
+    }
+
+    [Fact]
     public void SortRulesPlaceAMeasurementAtTheTotalsEndChosenOrNearestToIt()
     {
         var element = _document.Add(new FamilyInstance());
