@@ -59,6 +59,18 @@ public class RebarDimensioningTests
     }
 
     [Fact]
+    public void BothStyleFiltersOnLetBarsOfEitherStyleThrough()
+    {
+        var doc = new Document();
+        var standard = Bar(doc, doc.Add(new RebarShape { RebarStyle = RebarStyle.Standard }), RebarLayoutRule.MaximumSpacing, XYZ.Zero, XYZ.BasisX);
+        var stirrup = Bar(doc, doc.Add(new RebarShape { RebarStyle = RebarStyle.StirrupTie }), RebarLayoutRule.MaximumSpacing, XYZ.Zero, XYZ.BasisX);
+
+        var bothStyles = new RebarMeasureFilters { RebarSets = true, StyleStandard = true, StyleStirrupTie = true };
+
+        Assert.Equal(new Element[] { standard, stirrup }, bothStyles.Apply(new Element[] { standard, stirrup }));
+    }
+
+    [Fact]
     public void ABarIsClassedByItsLongestStraightCenterLineAgainstTheViewAndHiddenAsTheRuleSays()
     {
         var doc = new Document();
