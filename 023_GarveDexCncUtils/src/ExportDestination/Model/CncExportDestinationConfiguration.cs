@@ -95,7 +95,7 @@ public class CncExportDestinationConfiguration : IXmlConfiguration, IConfigurati
             }
             else
             {
-                AppDomainUtils.ApplicationData.SerializeXml(this, ConfigurationName + ".xml");
+                AppDomainUtils.ApplicationData.SerializeXml(this, name + ".xml");
             }
         }
         catch
