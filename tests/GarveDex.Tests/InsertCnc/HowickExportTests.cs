@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Structure;
@@ -68,6 +69,31 @@ public class HowickExportTests
             "COMPONENT,W1-1,LABEL_INV,1,3000.00,LIP_CUT,20.00,DIMPLE,100.00",
             "COMPONENT,W1-2,LABEL_NRM,1,2400.00,SWAGE,2380.00",
         }, File.ReadAllLines(filePath));
+    }
+
+    [Fact]
+    public void OnAMachineWhoseCultureWritesADecimalCommaTheFileKeepsItsDecimalPoints()
+    {
+        var (doc, wall, type) = Frame();
+        var config = new CncConfig { CNC_Type = CncType.Howick };
+        var collection = new CNCElementCollection(wall, new DocumentContainer(new UIApplication(null) { ActiveUIDocument = new UIDocument(doc) }),
+            "W1", config.GetCncCommandInfo);
+        var stud = Member(doc, wall, type, "W1-2", XYZ.Zero, new XYZ(0, 0, 2400 * Mm), CNCElementType.Stud, Tuple.Create(2380 * Mm, "SWAGE"));
+        var folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString())).FullName;
+        var filePath = Path.Combine(folder, "frame.csv");
+        var culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        try
+        {
+            new HowickExporter(collection, false, false, null, true, new ProfileNameSettings())
+                .ExportData(new List<CNCElement> { stud }, ref filePath, folder, CncType.Howick);
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+        }
+
+        Assert.Equal("COMPONENT,W1-2,LABEL_NRM,1,2400.00,SWAGE,2380.00", File.ReadAllLines(filePath)[3]);
     }
 
     [Fact]
