@@ -97,6 +97,21 @@ public class HowickExportTests
     }
 
     [Fact]
+    public void AnExportThatCannotWriteItsFileFailsInsteadOfHandingBackThePath()
+    {
+        var (doc, wall, type) = Frame();
+        var config = new CncConfig { CNC_Type = CncType.Howick };
+        var collection = new CNCElementCollection(wall, new DocumentContainer(new UIApplication(null) { ActiveUIDocument = new UIDocument(doc) }),
+            "W1", config.GetCncCommandInfo);
+        var stud = Member(doc, wall, type, "W1-2", XYZ.Zero, new XYZ(0, 0, 2400 * Mm), CNCElementType.Stud, Tuple.Create(2380 * Mm, "SWAGE"));
+        var folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
+        var filePath = Path.Combine(folder, "frame.csv");
+
+        Assert.ThrowsAny<IOException>(() => new HowickExporter(collection, false, false, null, true, new ProfileNameSettings())
+            .ExportData(new List<CNCElement> { stud }, ref filePath, folder, CncType.Howick));
+    }
+
+    [Fact]
     public void InverseCommandsRunFromTheMemberEndAndTheCustomCommandTakesTheDimples()
     {
         var (doc, wall, type) = Frame();
