@@ -16,11 +16,12 @@ namespace GarveDex.Geometry
         }
 
         /// <summary>
-        /// The unit vector from the first end of the curve to the second.
+        /// The unit vector from the first end of the curve to the second; an unbound line (a dimension's) has no
+        /// ends, so its direction.
         /// </summary>
         public static XYZ GetVectorOfCurve(this Curve curve)
         {
-            return GetVector(curve.GetEndPoint(0), curve.GetEndPoint(1));
+            return curve is Line line && !line.IsBound ? line.Direction : GetVector(curve.GetEndPoint(0), curve.GetEndPoint(1));
         }
 
         /// <summary>
