@@ -273,6 +273,36 @@ public class MeasurementTests
         Assert.Equal("2.2, 3.0", Values(modified.Dimensions.Select(id => (Dimension)_document.GetElement(new ElementId(id)))));
     }
 
+    [Fact]
+    public void WithIntersectedTextMovedOutTheTextsOfAChainsCloseSegmentsAreLaidOutInARowOffTheLine()
+    {
+        var type = _document.Add(new DimensionType { StyleType = DimensionStyleType.Linear });
+        type.AddParameter(new Parameter(BuiltInParameter.TEXT_FONT, StorageType.String, "Arial"));
+        type.AddParameter(new Parameter(BuiltInParameter.TEXT_SIZE, StorageType.Double, 3.0 / 32 / 12));
+        type.AddParameter(new Parameter(BuiltInParameter.TEXT_WIDTH_SCALE, StorageType.Double, 1.0));
+        foreach (var style in new[] { BuiltInParameter.TEXT_STYLE_BOLD, BuiltInParameter.TEXT_STYLE_ITALIC, BuiltInParameter.TEXT_STYLE_UNDERLINE })
+            type.AddParameter(new Parameter(style, StorageType.Integer, 0));
+        var studs = new[] { Stud(0), Stud(2) };
+        var configuration = Configuration(BuiltInCategory.OST_StructuralFraming);
+        configuration.Settings.TotalMeasureDetails.MoveOutIntersectedDimensionText = true;
+        var parameters = new EmptyAvailableParametersProvider();
+
+        IList<Dimension> dimensions;
+        using (new ModelChange(_document))
+        {
+            _view.Scale = 200; // at this scale each text is wider than the chain's segments
+            dimensions = SmartMeasurer().MeasureElements(studs.Select(s => new ElementOrLinkedElement(s, _document)),
+                new SystemMeasurementInfoFactoryByConfiguration(configuration, new QuickProvider<Document>(_document), new QuickProvider<View>(_view), parameters),
+                new MeasurementManagerFactoryByConfig(new QuickProvider<View>(_view)).Create(configuration.Settings), parameters, out _, out _,
+                moveOutIntersectedDimensionText: configuration.Settings.TotalMeasureDetails.MoveOutIntersectedDimensionText);
+        }
+
+        var chain = dimensions.Single(d => d.NumberOfSegments == 3);
+        var texts = chain.Segments.Cast<DimensionSegment>().Select(s => s.TextPosition).ToList();
+        Assert.All(texts, t => Assert.True(t.Z > chain.Origin.Z + 0.1));
+        Assert.True(texts[0].X < texts[1].X - 1 && texts[1].X < texts[2].X - 1);
+    }
+
     private Measurement Along(XYZ direction, XYZ side, Element element, params XYZ[] points)
     {
         var measurement = new Measurement(direction, side);
