@@ -270,7 +270,7 @@ namespace GarveDex.ElementUtils.Utils
         }
 
         // IEqualityComparer basado en referencia pura.
-        private sealed class ReferenceEqualityComparer : IEqualityComparer<object>
+        internal sealed class ReferenceEqualityComparer : IEqualityComparer<object>
         {
             public static readonly ReferenceEqualityComparer Instance = new();
 

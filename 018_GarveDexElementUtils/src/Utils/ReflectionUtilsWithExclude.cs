@@ -4,21 +4,14 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
-using System.Runtime.CompilerServices;
 
 namespace GarveDex.ElementUtils.Utils
 {
     public class ReflectionUtilsGeneric<T> where T : class
     {
         public List<T> _found = new List<T>();
-        private readonly HashSet<object> _visited = new HashSet<object>(new ReferenceComparer());
+        private readonly HashSet<object> _visited = new HashSet<object>(ReflectionUtilsFramingMissingTypesReport<T>.ReferenceEqualityComparer.Instance);
         private readonly HashSet<Type> _valueTypesOnPath = new HashSet<Type>();
-
-        private sealed class ReferenceComparer : IEqualityComparer<object>
-        {
-            bool IEqualityComparer<object>.Equals(object x, object y) { return ReferenceEquals(x, y); }
-            int IEqualityComparer<object>.GetHashCode(object obj) { return RuntimeHelpers.GetHashCode(obj); }
-        }
 
         public void FindProperties(object obj)
         {
