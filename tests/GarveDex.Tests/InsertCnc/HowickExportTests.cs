@@ -71,22 +71,29 @@ public class HowickExportTests
         }, File.ReadAllLines(filePath));
     }
 
-    [Fact]
-    public void OnAMachineWhoseCultureWritesADecimalCommaTheFileKeepsItsDecimalPoints()
+    private static string ExportOneStud(string folder)
     {
         var (doc, wall, type) = Frame();
         var config = new CncConfig { CNC_Type = CncType.Howick };
         var collection = new CNCElementCollection(wall, new DocumentContainer(new UIApplication(null) { ActiveUIDocument = new UIDocument(doc) }),
             "W1", config.GetCncCommandInfo);
         var stud = Member(doc, wall, type, "W1-2", XYZ.Zero, new XYZ(0, 0, 2400 * Mm), CNCElementType.Stud, Tuple.Create(2380 * Mm, "SWAGE"));
-        var folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString())).FullName;
         var filePath = Path.Combine(folder, "frame.csv");
+        new HowickExporter(collection, false, false, null, true, new ProfileNameSettings())
+            .ExportData(new List<CNCElement> { stud }, ref filePath, folder, CncType.Howick);
+        return filePath;
+    }
+
+    [Fact]
+    public void OnAMachineWhoseCultureWritesADecimalCommaTheFileKeepsItsDecimalPoints()
+    {
+        var folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString())).FullName;
         var culture = CultureInfo.CurrentCulture;
         CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        string filePath;
         try
         {
-            new HowickExporter(collection, false, false, null, true, new ProfileNameSettings())
-                .ExportData(new List<CNCElement> { stud }, ref filePath, folder, CncType.Howick);
+            filePath = ExportOneStud(folder);
         }
         finally
         {
@@ -99,16 +106,7 @@ public class HowickExportTests
     [Fact]
     public void AnExportThatCannotWriteItsFileFailsInsteadOfHandingBackThePath()
     {
-        var (doc, wall, type) = Frame();
-        var config = new CncConfig { CNC_Type = CncType.Howick };
-        var collection = new CNCElementCollection(wall, new DocumentContainer(new UIApplication(null) { ActiveUIDocument = new UIDocument(doc) }),
-            "W1", config.GetCncCommandInfo);
-        var stud = Member(doc, wall, type, "W1-2", XYZ.Zero, new XYZ(0, 0, 2400 * Mm), CNCElementType.Stud, Tuple.Create(2380 * Mm, "SWAGE"));
-        var folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
-        var filePath = Path.Combine(folder, "frame.csv");
-
-        Assert.ThrowsAny<IOException>(() => new HowickExporter(collection, false, false, null, true, new ProfileNameSettings())
-            .ExportData(new List<CNCElement> { stud }, ref filePath, folder, CncType.Howick));
+        Assert.ThrowsAny<IOException>(() => ExportOneStud(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString())));
     }
 
     [Fact]
