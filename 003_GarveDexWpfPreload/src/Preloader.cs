@@ -1,6 +1,6 @@
 using GarveDex.DataAnalytics;
 using GarveDex.HelpWindow.ToolTipModlessWindow;
-using GarveDex.Microsoft.Xaml.Behaviors.Media;
+using Microsoft.Xaml.Behaviors.Media;
 using GarveDex.TreeListViewControl.TreeListViewCustom;
 using GarveDex.Wpf.Common;
 using GarveDex.Wpf.Controls;

@@ -5,7 +5,7 @@ using System.Collections.ObjectModel;
 using System.Reflection;
 using System.Windows;
 
-namespace GarveDex.Microsoft.Xaml.Behaviors
+namespace Microsoft.Xaml.Behaviors
 {
     public static class Interaction
     {
@@ -104,7 +104,7 @@ namespace GarveDex.Microsoft.Xaml.Behaviors
     }
 }
 
-namespace GarveDex.Microsoft.Xaml.Behaviors.Media
+namespace Microsoft.Xaml.Behaviors.Media
 {
     /// <summary>Plays the sound at <see cref="Source"/> when invoked.</summary>
     public class PlaySoundAction : TriggerAction

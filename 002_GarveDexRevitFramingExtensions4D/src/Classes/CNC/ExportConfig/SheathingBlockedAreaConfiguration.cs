@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using System.Windows;
 using System.Windows.Controls;
-using GarveDex.Microsoft.Xaml.Behaviors.Base;
 using GarveDex.Utilities;
 using GarveDex.Wpf.Extensions.Base;
 using System.Linq;
