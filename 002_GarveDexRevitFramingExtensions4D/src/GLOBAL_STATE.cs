@@ -2,7 +2,7 @@ using Autodesk.Revit.DB.Structure;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses;
 using System.IO;
 using GarveDex.Revit.FramingExtensions4D.Classes.Library;
-using GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.Managers.xx;
+using GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.Managers;
 using Autodesk.Revit.DB;
 using GarveDex.Revit.FramingExtensions4D.Classes.Selection;
 

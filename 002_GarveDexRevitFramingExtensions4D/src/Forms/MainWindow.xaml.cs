@@ -18,7 +18,7 @@ using System.Collections.Generic;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Util;
 using GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 using GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.FramingDimensionConfig;
-using GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.Managers.xx;
+using GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.Managers;
 using GarveDex.Revit.FramingExtensions4D.Forms.VM;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.AdditionalElement;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel.Noggings;

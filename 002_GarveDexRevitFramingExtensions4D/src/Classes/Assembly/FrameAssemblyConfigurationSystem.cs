@@ -10,7 +10,7 @@ using GarveDex.Revit.FramingExtensions4D.Forms.SmartAssemblies.DimensioningConfi
 using GarveDex.Revit.FramingExtensions4D.Classes.Assembly;
 using GarveDex.Revit.FramingExtensions4D.Classes.Assembly.Persistance;
 using GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.FramingDimensionConfig;
-using GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.Managers.xx;
+using GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.Managers;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -33,7 +33,7 @@ using GarveDex.Revit.FramingExtensions4D.Classes.StartUp;
 using GarveDex.Revit.FramingExtensions4D.Classes.Views.MakeshiftAssembly;
 using GarveDex.Revit.FramingExtensions4D.Classes.Selection;
 using GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.ExtendedData;
-using GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.Managers.xx;
+using GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.Managers;
 using GarveDex.Revit.Extentions.GravityPoint;
 using GarveDex.Revit.Extentions.InsertElements;
 using GarveDex.ElementExtentions;

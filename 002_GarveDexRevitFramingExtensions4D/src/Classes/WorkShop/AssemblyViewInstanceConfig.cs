@@ -1,5 +1,5 @@
 using GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.ExtendedData;
-using GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.Managers.xx;
+using GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.Managers;
 using GarveDex.Revit.FramingExtensions4D.Forms.SmartAssemblies.DimensioningConfig;
 using GarveDex.Revit.FramingDimensioning.BusinessLogic.Model.Rule;
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-using GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.Managers.xx;
+using GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.Managers;
 namespace GarveDex.Revit.FramingExtensions4D.Classes.WorkShop;
 
 using GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.ExtendedData;

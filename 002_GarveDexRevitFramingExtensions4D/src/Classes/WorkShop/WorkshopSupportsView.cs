@@ -10,7 +10,7 @@ using GarveDex.Common.Persistance;
 using System.Windows.Interop;
 using GarveDex.Revit.FramingExtensions4D.Forms.SmartAssemblies.DimensioningConfig;
 
-using GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.Managers.xx;
+using GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.Managers;
 using System.Windows;
 using System.Security.Cryptography;
 

@@ -3,7 +3,7 @@ using GarveDex.Common;
 using GarveDex.CollectionExtensions;
 using GarveDex.Repository.Repositories.Interfaces;
 using GarveDex.Revit.FramingExtensions4D.Classes.WorkShop;
-using GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.Managers.xx;
+using GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.Managers;
 using GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.SmartTags;
 using GarveDex.Repository.Common;
 using GarveDex.Repository.Configuration;

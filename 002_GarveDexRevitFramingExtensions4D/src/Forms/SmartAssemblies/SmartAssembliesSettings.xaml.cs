@@ -1,6 +1,6 @@
 using Ac.Mui;
 using GarveDex.Revit.FramingExtensions4D.Classes.Utils;
-using GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.Managers.xx;
+using GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.Managers;
 using GarveDex.Wpf.Preload;
 using System.CodeDom.Compiler;
 using System.Windows;

@@ -10,7 +10,7 @@ using GarveDex.Revit.FloorPlus;
 using GarveDex.Revit.FloorPlus.Commands;
 using GarveDex.Revit.FramingExtensions4D;
 using GarveDex.Revit.FramingExtensions4D.Classes.WorkShop;
-using GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.Managers.xx;
+using GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.Managers;
 using GarveDex.Utilities.AppDomainUtils;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses;
 using GarveDex.Revit.FramingExtensions4D.Classes.Peristance;

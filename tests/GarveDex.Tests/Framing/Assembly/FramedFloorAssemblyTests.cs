@@ -6,7 +6,7 @@ using Autodesk.Revit.UI;
 using GarveDex.Revit.FloorPlus.Commands;
 using GarveDex.Revit.FramingExtensions4D;
 using GarveDex.Revit.FramingExtensions4D.Classes.WorkShop;
-using GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.Managers.xx;
+using GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.Managers;
 using GarveDex.Revit.FramingExtensions4D.Forms.AssemblyErrorReport;
 using GarveDex.Revit.FramingDimensioning.BusinessLogic.Model.Rule.Global.Measure.CutParser.Model;
 using GarveDex.Tests.Framing.Engine;

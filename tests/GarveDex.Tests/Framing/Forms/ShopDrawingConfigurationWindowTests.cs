@@ -6,7 +6,7 @@ using System.Xml.Linq;
 using Autodesk.Revit.DB;
 using GarveDex.Revit.FramingDimensioning.BusinessLogic.Model.Rule.Global.Measure.CutParser.Model;
 using GarveDex.Revit.FramingExtensions4D.Classes.WorkShop;
-using GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.Managers.xx;
+using GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.Managers;
 using GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.SmartTags;
 using GarveDex.Revit.FramingExtensions4D.Classes.XmlConfigurations;
 using GarveDex.Utilities.AppDomainUtils;

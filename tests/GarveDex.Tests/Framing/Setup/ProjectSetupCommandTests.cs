@@ -9,7 +9,7 @@ using GarveDex.Revit.FloorPlus.Commands;
 using GarveDex.Revit.FloorPlus.Commands.Assembly;
 using GarveDex.Revit.FloorPlus.Commands.TemplateProject;
 using GarveDex.Revit.FramingExtensions4D.Classes.Mark.Numbering;
-using GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.Managers.xx;
+using GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.Managers;
 using GarveDex.Revit.Extentions.Common.Controls.SortMarkClasses.Config;
 using GarveDex.Revit.Extentions.Common.Controls.SortMarkClasses.Forms;
 using GarveDex.Tests.SortAndCope;

@@ -9,7 +9,7 @@ using GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 using GarveDex.Revit.FramingExtensions4D.Classes.Selection;
 using GarveDex.Revit.FramingExtensions4D.Classes.WorkShop;
 using GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.CustomViews;
-using GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.Managers.xx;
+using GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.Managers;
 using GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.ViewManagement.VisibilityByLayer;
 using GarveDex.Revit.FramingExtensions4D.Frame.Layers;
 using GarveDex.Revit.FramingExtensions4D.Classes.Mark;

@@ -5,7 +5,7 @@ using GarveDex.Revit.FramingExtensions4D.Classes.Assembly.Utils;
 using GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 using GarveDex.Revit.FramingExtensions4D.Classes.Views.MakeshiftAssembly;
 using GarveDex.Revit.FramingExtensions4D.Classes.WorkShop;
-using GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.Managers.xx;
+using GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.Managers;
 
 namespace GarveDex.Revit.FramingExtensions4D.Classes.Assembly.Services
 {

@@ -3,7 +3,7 @@ using System.Linq;
 using Autodesk.Revit.DB;
 using GarveDex.ElementUtils;
 using GarveDex.Revit.FramingExtensions4D.Classes.Assembly.Utils;
-using GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.Managers.xx;
+using GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.Managers;
 using GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.ViewManagement._3DViewOrientationSync;
 
 namespace GarveDex.Revit.FramingExtensions4D.Classes.Assembly.Services

@@ -11,7 +11,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Views.MakeshiftAssembly
     using GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
     using GarveDex.Revit.FramingExtensions4D.Classes.Selection;
     using GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.AssemblyPartialUpdate;
-    using GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.Managers.xx;
+    using GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.Managers;
     using GarveDex.Revit.FramingExtensions4D.Frame.Layers;
 
     /// <summary>

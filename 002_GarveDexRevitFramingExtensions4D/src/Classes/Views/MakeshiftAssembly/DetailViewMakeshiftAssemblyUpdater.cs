@@ -22,7 +22,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Views.MakeshiftAssembly
     using GarveDex.Revit.FramingExtensions4D.Classes.WorkShop;
     using GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.AssemblyPartialUpdate;
     using GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.CustomViews;
-    using GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.Managers.xx;
+    using GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.Managers;
     using GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.SmartViews;
     using GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.ViewManagement.Rotate;
     using GarveDex.Revit.FramingExtensions4D.Frame.Layers;

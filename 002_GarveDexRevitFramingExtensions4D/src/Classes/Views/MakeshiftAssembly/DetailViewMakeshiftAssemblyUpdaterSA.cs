@@ -12,7 +12,7 @@ using GarveDex.Revit.FramingExtensions4D.Classes.Assembly.CreateUpdate;
 using GarveDex.Revit.FramingExtensions4D.Classes.WorkShop;
 using GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.CustomViews;
 using GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.ExtendedData;
-using GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.Managers.xx;
+using GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.Managers;
 using GarveDex.GeometryAnalyzer.ValueObjects;
 using GarveDex.Revit.FramingExtensions4D.Classes.Utils;
 
@@ -24,18 +24,18 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Views.MakeshiftAssembly
     /// </summary>
     public class DetailViewMakeshiftAssemblyUpdaterSA : DetailViewMakeshiftAssemblyControllerBase
     {
-        GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.Managers.xx.DefaultWorkShopmanager conf;
+        GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.Managers.DefaultWorkShopmanager conf;
         GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.AssemblyViewConfig assemblyConfig;
         Document doc;
         FrameVectorBase fv;
         Element _mainElementOfAssembly;
 
-        private Action<GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.Managers.xx.DefaultWorkShopmanager, List<Element>, Element, List<View>, AssemblyInstance, bool, bool> _createDimensionsCallBack;
+        private Action<GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.Managers.DefaultWorkShopmanager, List<Element>, Element, List<View>, AssemblyInstance, bool, bool> _createDimensionsCallBack;
 
         /// <summary>
         /// config is dereferenced immediately, so a null config throws here.
         /// </summary>
-        public DetailViewMakeshiftAssemblyUpdaterSA(DefaultWorkShopmanager config, UIDocument uiDoc, Action<GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.Managers.xx.DefaultWorkShopmanager, List<Element>, Element, List<View>, AssemblyInstance, bool, bool> createDimensionsCallBack)
+        public DetailViewMakeshiftAssemblyUpdaterSA(DefaultWorkShopmanager config, UIDocument uiDoc, Action<GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.Managers.DefaultWorkShopmanager, List<Element>, Element, List<View>, AssemblyInstance, bool, bool> createDimensionsCallBack)
             : base(uiDoc)
         {
             conf = config;

@@ -8,7 +8,7 @@ using GarveDex.Revit.FramingExtensions4D.Classes.Assembly.CreateUpdate.MultiHost
 using GarveDex.Revit.FramingExtensions4D.Classes.Assembly.Manager;
 using GarveDex.Revit.FramingExtensions4D.Classes.Selection;
 using GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.AssemblyPartialUpdate;
-using GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.Managers.xx;
+using GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.Managers;
 using GarveDex.Revit.FramingExtensions4D.Classes.Assembly.MainAssembly;
 using GarveDex.Revit.FramingDimensioning.DataAccess.Repositories;
 

@@ -1,7 +1,6 @@
 using System;
 using System.ComponentModel;
 using System.IO;
-using GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.Managers.xx;
 using GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.VM;
 using GarveDex.Revit.FramingExtensions4D.Classes.XmlConfigurations;
 using GarveDex.Utilities.AppDomainUtils;

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using GarveDex.Revit.FramingExtensions4D.Classes.Assembly.Utils;
 using GarveDex.Revit.FramingExtensions4D.Classes.WorkShop;
-using GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.Managers.xx;
+using GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.Managers;
 using GarveDex.Revit.FramingExtensions4D.Migrate2014;
 using GarveDex.ElementUtils;
 using Autodesk.Revit.DB;

@@ -4,7 +4,7 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using GarveDex.Revit.FramingDimensioning.DataAccess.Repositories;
 using GarveDex.Revit.FramingExtensions4D.Classes.Selection;
-using GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.Managers.xx;
+using GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.Managers;
 
 namespace GarveDex.Revit.FramingExtensions4D.Classes.Assembly.Views.Dimensions
 {

@@ -1,6 +1,6 @@
 using System.ComponentModel;
 
-namespace GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.Managers.xx
+namespace GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.Managers
 {
     public interface IWorkShopmanager
     {

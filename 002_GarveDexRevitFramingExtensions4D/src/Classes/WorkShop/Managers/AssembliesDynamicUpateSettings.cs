@@ -1,6 +1,6 @@
 using GarveDex.Utilities.AppDomainUtils;
 
-namespace GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.Managers.xx
+namespace GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.Managers
 {
     /// <summary>
     /// Whether smart assemblies are updated as their elements change, kept as an XML file in the tool's folder.

@@ -3,7 +3,7 @@ using Autodesk.Revit.UI;
 using GarveDex.Revit.FramingExtensions4D.Classes.Assembly.CreateUpdate.DynamicUpdate;
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.AssembliesDynamicUpateConfig.ViewModel;
 
-namespace GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.Managers.xx
+namespace GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.Managers
 {
     public class SmartAssembliesAddinInfo : ToolAddinInfo
     {

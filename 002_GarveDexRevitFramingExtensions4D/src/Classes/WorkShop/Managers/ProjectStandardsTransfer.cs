@@ -4,7 +4,7 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using GarveDex.Revit.FramingExtensions4D.Forms.SmartAssemblies;
 
-namespace GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.Managers.xx
+namespace GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.Managers
 {
     /// <summary>
     /// Copies the tool's standards, the structural framing types, from the template project that

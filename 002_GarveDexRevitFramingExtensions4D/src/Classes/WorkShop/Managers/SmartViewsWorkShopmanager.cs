@@ -12,7 +12,7 @@ using GarveDex.Revit.FramingExtensions4D.Classes.XmlConfigurations;
 using GarveDex.Repository.Configuration;
 using GarveDex.Repository.Configuration.Interfaces;
 
-namespace GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.Managers.xx
+namespace GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.Managers
 {
     [Serializable]
     public class SmartViewsWorkShopmanager : WorkShopmanagerBase, IWorkShopmanager, IXmlConfiguration, IXmlConfigurationWithPersistance<SmartViewsWorkShopmanager>

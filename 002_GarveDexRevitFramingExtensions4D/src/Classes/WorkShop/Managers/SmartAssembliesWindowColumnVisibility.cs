@@ -4,7 +4,7 @@ using GarveDex.Revit.FramingExtensions4D.Forms;
 using GarveDex.Wpf.Extensions.Base;
 using System.Windows;
 
-namespace GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.Managers.xx
+namespace GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.Managers
 {
 public class SmartAssembliesWindowColumnVisibility : BindableBase
 {

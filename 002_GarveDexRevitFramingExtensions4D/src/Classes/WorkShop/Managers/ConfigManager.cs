@@ -18,7 +18,7 @@ using MessageBoxEx = GarveDex.CommonControls.UI.MessageBoxEx.MessageBoxZaltezaUt
 using System.IO;
 using AppDomainUtils = GarveDex.Utilities.AppDomainUtils;
 
-namespace GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.Managers.xx
+namespace GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.Managers
 {
     public class ConfigManager
     {

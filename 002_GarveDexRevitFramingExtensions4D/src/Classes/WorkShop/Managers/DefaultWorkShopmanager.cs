@@ -10,7 +10,7 @@ using GarveDex.Revit.FramingExtensions4D.Classes.XmlConfigurations;
 using System.Xml.Serialization;
 
 
-namespace GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.Managers.xx
+namespace GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.Managers
 {
     [Serializable]
     public class DefaultWorkShopmanager: WorkShopmanagerBase, IWorkShopmanager

@@ -3,7 +3,7 @@ using System.Windows.Forms;
 using System.Xml.Serialization;
 using GarveDex.Utilities.AppDomainUtils;
 
-namespace GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.Managers.xx
+namespace GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.Managers
 {
     /// <summary>
     /// The Revit template file (project template) that the shop drawings are set up from: the one a settings file of

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using Autodesk.Revit.DB;
 using GarveDex.Revit.FramingExtensions4D.Forms.SmartAssemblies.DimensioningConfig;
 
-namespace GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.Managers.xx
+namespace GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.Managers
 {
     /// <summary>
     /// The document's part of the workshop's dimensioning configurations.

@@ -26,7 +26,7 @@ using GarveDex.CollectionExtensions;
 using GarveDex.Repository.Configuration;
 using GarveDex.Geometry;
 
-namespace GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.Managers.xx
+namespace GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.Managers
 {
     /// <summary>
     /// Command layer over ConfigManager. Every action edits AssemblyViewConfigItems of the
