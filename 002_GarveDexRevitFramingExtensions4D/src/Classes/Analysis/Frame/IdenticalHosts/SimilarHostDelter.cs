@@ -50,39 +50,39 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Analysis.Frame.IdenticalHos
 			Result result = Result.Cancelled;
 			try
 			{
-				bool flag = selectedHost.Frames.All((TotalFrame x) => x.GetConfigurationType() == ConfigurationType.Wood);
+				bool allWood = selectedHost.Frames.All((TotalFrame x) => x.GetConfigurationType() == ConfigurationType.Wood);
 				if (selectedHost.Frames.Any())
 				{
-					if (flag)
+					if (allWood)
 					{
 						selectedHost = WallAndFrames.Get(selectedHost.FrameHost);
 					}
 					result = _delete(new List<WallAndFrames> { selectedHost }, invalidStuds);
 					if (result == Result.Succeeded && UniqueFrameFilter.IsCommandAllowedToProceed(selectedHost))
 					{
-						List<Element> list = FrameHostSameProfileFinder.GetSimmilarHosts(_uiDoc, selectedHost.FrameHost, FrameHostComaringOptions.GetFindIdenticalOptions());
-						list.RemoveAll((Element x) => x.Id == selectedHost.FrameHost.ParentHost.Id);
-						if (list.Any())
+						List<Element> similarHosts = FrameHostSameProfileFinder.GetSimmilarHosts(_uiDoc, selectedHost.FrameHost, FrameHostComaringOptions.GetFindIdenticalOptions());
+						similarHosts.RemoveAll((Element x) => x.Id == selectedHost.FrameHost.ParentHost.Id);
+						if (similarHosts.Any())
 						{
-							List<WallAndFrames> list2 = new List<WallAndFrames>();
+							List<WallAndFrames> similarHostsAndFrames = new List<WallAndFrames>();
 							{
-								foreach (HostObject item in list)
+								foreach (HostObject similarHost in similarHosts)
 								{
-									WallAndFrames wallAndFrames = new WallAndFrames(item);
-									if (flag)
+									WallAndFrames wallAndFrames = new WallAndFrames(similarHost);
+									if (allWood)
 									{
-										wallAndFrames = WallAndFrames.Get(item);
+										wallAndFrames = WallAndFrames.Get(similarHost);
 									}
 									else
 									{
-										wallAndFrames.Frames.AddRange(TotalFrameUtils.GetTotalFramesFromElement(item).FindAll((TotalFrame x) => selectedHost.Frames.Any((TotalFrame y) => x.GetConfigurationType() == y.GetConfigurationType() && LayerComparer.IsEqual(x.LayerInfo, y.LayerInfo))));
+										wallAndFrames.Frames.AddRange(TotalFrameUtils.GetTotalFramesFromElement(similarHost).FindAll((TotalFrame x) => selectedHost.Frames.Any((TotalFrame y) => x.GetConfigurationType() == y.GetConfigurationType() && LayerComparer.IsEqual(x.LayerInfo, y.LayerInfo))));
 									}
 									if (wallAndFrames != null && wallAndFrames.Frames.Any())
 									{
-										list2.Add(wallAndFrames);
+										similarHostsAndFrames.Add(wallAndFrames);
 									}
 								}
-								result = _delete(list2, new List<StudInfo>());
+								result = _delete(similarHostsAndFrames, new List<StudInfo>());
 								return result;
 							}
 						}
