@@ -54,12 +54,12 @@ public static class CopySheathingPaneling
 			return Result.Cancelled;
 		}
 		FramingHost sourceFrameHost = new FramingHost(selectedOrPrompt);
-		List<ProfileComparerData> list = FrameHostSameProfileFinder.GetIdenticalHosts(uiDoc, sourceFrameHost, FrameHostComaringOptions.GetFindIdenticalOptions());
-		list.RemoveAll((ProfileComparerData x) => x.Host.ParentHost.Id == sourceFrameHost.ParentHost.Id);
-		PredefinedElementFilter selectionFilter = new PredefinedElementFilter(list.Select((ProfileComparerData x) => x.Host.ParentHost).Cast<Element>().ToList());
-		IList<Element> source = SelectionUtils.PromptUserToSelectInModelMulti(uiDoc, ObjectType.Element, selectionFilter, Localization.GetString("globalCaptionSelectWallsToCopySplitPartsTo"));
-		list.RemoveAll((ProfileComparerData x) => source.All((Element s) => s.Id != x.Host.ParentHost.Id));
-		Copy(sourceFrameHost, list);
+		List<ProfileComparerData> identicalHosts = FrameHostSameProfileFinder.GetIdenticalHosts(uiDoc, sourceFrameHost, FrameHostComaringOptions.GetFindIdenticalOptions());
+		identicalHosts.RemoveAll((ProfileComparerData x) => x.Host.ParentHost.Id == sourceFrameHost.ParentHost.Id);
+		PredefinedElementFilter selectionFilter = new PredefinedElementFilter(identicalHosts.Select((ProfileComparerData x) => x.Host.ParentHost).Cast<Element>().ToList());
+		IList<Element> selectedHosts = SelectionUtils.PromptUserToSelectInModelMulti(uiDoc, ObjectType.Element, selectionFilter, Localization.GetString("globalCaptionSelectWallsToCopySplitPartsTo"));
+		identicalHosts.RemoveAll((ProfileComparerData x) => selectedHosts.All((Element s) => s.Id != x.Host.ParentHost.Id));
+		Copy(sourceFrameHost, identicalHosts);
 		return Result.Succeeded;
 	}
 
@@ -87,12 +87,12 @@ public static class CopySheathingPaneling
 		{
 			Progress.Show(FramingLocalizationUtils.GetString("copyUpdateSheathingPanelingInIdentical", "Copy/Update Sheathing/Paneling in Identical Walls"));
 		}
-		int num = 1;
+		int hostNumber = 1;
 		try
 		{
 			foreach (ProfileComparerData identicalHost in identicalHosts)
 			{
-				Progress.SetStatus(string.Format(Localization.GetString("globalMessageCopyingTo"), num++, identicalHosts.Count));
+				Progress.SetStatus(string.Format(Localization.GetString("globalMessageCopyingTo"), hostNumber++, identicalHosts.Count));
 				new CopyParts(sourceFrameHost, identicalHost.Host).Copy();
 			}
 		}

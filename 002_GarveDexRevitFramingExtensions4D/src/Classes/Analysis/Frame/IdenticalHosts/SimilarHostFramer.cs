@@ -32,25 +32,25 @@ public class SimilarHostFramer
 		Result result = Result.Cancelled;
 		try
 		{
-			List<Autodesk.Revit.DB.HostObject> list = FramedHostObjectSelectionManager.PromptToSelectHostObjects(uiDoc);
+			List<Autodesk.Revit.DB.HostObject> hostObjects = FramedHostObjectSelectionManager.PromptToSelectHostObjects(uiDoc);
 			SelectionUtils.ClearSelection(uiDoc);
-			if (list.Any())
+			if (hostObjects.Any())
 			{
-				if (list.Count > 1)
+				if (hostObjects.Count > 1)
 				{
 					Autodesk.Revit.DB.HostObject hostObject = FramedHostObjectSelectionManager.PrompToSelectHostObject(uiDoc);
 					if (hostObject != null)
 					{
-						list.Clear();
-						list.Add(hostObject);
+						hostObjects.Clear();
+						hostObjects.Add(hostObject);
 					}
 				}
-				if (list.Count != 1)
+				if (hostObjects.Count != 1)
 				{
 					return Result.Cancelled;
 				}
 				SimilarHostFramer similarHostFramer = new SimilarHostFramer(uiDoc, frameAllLayers);
-				return similarHostFramer.Frame(new FramingHost(list.FirstOrDefault()), progressCaption);
+				return similarHostFramer.Frame(new FramingHost(hostObjects.FirstOrDefault()), progressCaption);
 			}
 			return Result.Cancelled;
 		}

@@ -27,21 +27,21 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Analysis.Frame.IdenticalHos
 			try
 			{
 				List<StudInfo> invalidStudInfo = new List<StudInfo>();
-				List<WallAndFrames> list = FramedHostObjectSelectionManager.GetHostsAndFramesFromStudOrHost(uiDoc.Document, uiDoc, out invalidStudInfo, "", false, true, false, false, false, null);
-				list = SortUtilities.SortByLevelAndId(list);
+				List<WallAndFrames> hostsAndFrames = FramedHostObjectSelectionManager.GetHostsAndFramesFromStudOrHost(uiDoc.Document, uiDoc, out invalidStudInfo, "", false, true, false, false, false, null);
+				hostsAndFrames = SortUtilities.SortByLevelAndId(hostsAndFrames);
 				SelectionUtils.ClearSelection(uiDoc);
-				if (!list.Any())
+				if (!hostsAndFrames.Any())
 				{
 					return Result.Cancelled;
 				}
-				if (list.Count > 1)
+				if (hostsAndFrames.Count > 1)
 				{
-					list = FramedHostObjectSelectionManager.GetHostsAndFramesFromStudOrHost(uiDoc.Document, uiDoc, out invalidStudInfo, "", false, true, false, false, false, null);
+					hostsAndFrames = FramedHostObjectSelectionManager.GetHostsAndFramesFromStudOrHost(uiDoc.Document, uiDoc, out invalidStudInfo, "", false, true, false, false, false, null);
 				}
-				if (list.Count == 1)
+				if (hostsAndFrames.Count == 1)
 				{
 					SimilarHostUpdater similarHostUpdater = new SimilarHostUpdater(uiDoc, updateCallback);
-					return similarHostUpdater.Update(list.FirstOrDefault(), progressCaption);
+					return similarHostUpdater.Update(hostsAndFrames.FirstOrDefault(), progressCaption);
 				}
 				return Result.Cancelled;
 			}
