@@ -214,10 +214,10 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.WorkShop
             try
             {
                 // Any exception stops the refresh for the remaining sheet items.
-                List<AssemblyViewConfigItem> list = this._assemblyViewConfigItems.Where((AssemblyViewConfigItem x) => (object)x is AssemblyViewSheetConfigItem).ToList<AssemblyViewConfigItem>();
+                List<AssemblyViewConfigItem> list = this._assemblyViewConfigItems.Where((AssemblyViewConfigItem x) => x is AssemblyViewSheetConfigItem).ToList<AssemblyViewConfigItem>();
                 foreach (AssemblyViewConfigItem item in list)
                 {
-                    ((object)item as AssemblyViewSheetConfigItem).GetTitleBlockId(doc);
+                    (item as AssemblyViewSheetConfigItem).GetTitleBlockId(doc);
                 }
             }
             catch
@@ -544,8 +544,8 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.WorkShop
         {
             try
             {
-                List<AssemblyViewConfigItem> sheets = fromXml.AssemblyViewConfigItems.FindAll((AssemblyViewConfigItem x) => (object)x is AssemblyViewSheetConfigItem);
-                fromXml.AssemblyViewConfigItems.RemoveAll((AssemblyViewConfigItem x) => (object)x is AssemblyViewSheetConfigItem);
+                List<AssemblyViewConfigItem> sheets = fromXml.AssemblyViewConfigItems.FindAll((AssemblyViewConfigItem x) => x is AssemblyViewSheetConfigItem);
+                fromXml.AssemblyViewConfigItems.RemoveAll((AssemblyViewConfigItem x) => x is AssemblyViewSheetConfigItem);
                 fromXml.AssemblyViewConfigItems.AddRange(sheets);
                 fromXml.AssemblyViewConfigItems.ForEach(delegate (AssemblyViewConfigItem x)
                 {
@@ -1125,7 +1125,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.WorkShop
                                         // sheet-number prefix and postfix.
                                         if (clones.All((AssemblyViewConfigItem x) => x.ViewTemplate.ViewTemplateId == ElementId.InvalidElementId))
                                         {
-                                            bool isNonFramingSheetName = clones[0].ViewTemplate.AllViewTemplates.FindAll((ElementAndIdAndName x) => (object)x.Elem is ViewSheet).Where((ElementAndIdAndName x) => x.AditionalData == currentConfigName).ToList().Count == 0;
+                                            bool isNonFramingSheetName = clones[0].ViewTemplate.AllViewTemplates.FindAll((ElementAndIdAndName x) => x.Elem is ViewSheet).Where((ElementAndIdAndName x) => x.AditionalData == currentConfigName).ToList().Count == 0;
                                             if (isNonFramingSheetName && !clones.Any(UniqueComparer.IsSheetNumberPrefixAndPostfixEmpty))
                                             {
                                                 continue;

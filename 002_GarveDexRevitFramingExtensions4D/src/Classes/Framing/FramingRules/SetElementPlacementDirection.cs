@@ -29,8 +29,8 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingRules
         {
             elements.ForEachExt(el =>
             {
-                el.SetParameterValue(GLOBAL_PARAMETERS.PlacementIsFromStart, (object)isFromStart);
-                el.SetParameterValue(GLOBAL_PARAMETERS.PlacementIsFromEnd, (object)isFromEnd);
+                el.SetParameterValue(GLOBAL_PARAMETERS.PlacementIsFromStart, isFromStart);
+                el.SetParameterValue(GLOBAL_PARAMETERS.PlacementIsFromEnd, isFromEnd);
             });
         }
     }

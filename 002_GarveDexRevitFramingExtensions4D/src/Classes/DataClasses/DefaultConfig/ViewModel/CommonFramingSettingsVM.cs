@@ -103,7 +103,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.V
             // The selection is stored as the enum member name, which is what Enum.Parse reads
             // back.
             v.ValueString = Enum.GetName
-                (typeof(ConfigurationType), (object)_base.ConfigType);
+                (typeof(ConfigurationType), _base.ConfigType);
             v.SetDataType(typeof(string));
             VerticalAndHorizontalElementsRules.Add(v);
 
