@@ -81,8 +81,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Assembly
         public static FrameAssemblyCreator Create(UIApplication uiApp, ISmartTags staggingManager = null)
         {
             var docParamsProvider = SmartDimensionsAvailableParametersProvider.Create(uiApp.ActiveUIDocument.Document);
-            var result = new FrameAssemblyCreator(uiApp, docParamsProvider, staggingManager);
-            return result;
+            return new FrameAssemblyCreator(uiApp, docParamsProvider, staggingManager);
         }
 
         public Result CreateAssembly()

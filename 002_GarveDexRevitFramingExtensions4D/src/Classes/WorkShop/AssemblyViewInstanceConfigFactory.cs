@@ -15,8 +15,7 @@ using System.Collections.Generic;
 		public AssemblyViewInstanceConfig Create(DefaultWorkShopmanager workshopConf, List<MeasureConfiguration> allSaDimensioningConfigs)
         {
             List<MeasureConfiguration> defaultDimensionsConfig = workshopConf.AssemblyViewsConfig.GetDistinctDimensionConfigs(allSaDimensioningConfigs);
-			AssemblyViewInstanceConfig assemblyViewInstanceConfig = new AssemblyViewInstanceConfig(workshopConf, defaultDimensionsConfig);
-			return assemblyViewInstanceConfig;
+			return new AssemblyViewInstanceConfig(workshopConf, defaultDimensionsConfig);
 		}
 		public AssemblyViewInstanceConfig CreateInstanceConfiguration(Autodesk.Revit.DB.AssemblyInstance assembly)
 		{

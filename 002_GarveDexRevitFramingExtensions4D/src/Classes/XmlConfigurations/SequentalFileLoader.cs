@@ -18,8 +18,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.XmlConfigurations
         {
             SerializedTypeProvider typeProvider = new SerializedTypeProvider(_path);
             //Get configurations
-            var configs = typeProvider.GetObjectsAndFileInfoFromPath<FrameConfigurationInfo>(false);
-            return configs;
+            return typeProvider.GetObjectsAndFileInfoFromPath<FrameConfigurationInfo>(false);
         }
     }
 }

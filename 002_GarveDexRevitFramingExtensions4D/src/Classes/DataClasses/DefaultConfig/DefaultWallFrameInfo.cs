@@ -471,8 +471,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig
 
         public static DefaultWallFrameInfo GetDefaultFramingConfig()
         {
-            DefaultWallFrameInfo wfi = new DefaultWallFrameInfo();
-            return wfi;
+            return new DefaultWallFrameInfo();
         }
 
         public FrameEndType GetFrameEndType(WallJoinType wallJoinType)

@@ -912,8 +912,7 @@ public class SmartViewConfig : IRuleParameterExtendedProvider, INotifyPropertyCh
         {
             if (UniqueComparer.IsFramingTool && v != null)
             {
-                var fromIntance = GetViewParameters(AssemblyViewInfo.GetPersisted(v), v);
-                return fromIntance;
+                return GetViewParameters(AssemblyViewInfo.GetPersisted(v), v);
             }
 
             foreach (var viewConfigItem in AssemblyViewConfigItems)
@@ -1060,8 +1059,6 @@ public class SmartViewConfig : IRuleParameterExtendedProvider, INotifyPropertyCh
     /// </summary>
     public bool GetReverseFrontBackViews(Element frameHost)
     {
-        var val1 = ReverseFrontBackViews;
-
-        return val1 && frameHost is Wall;
+        return ReverseFrontBackViews && frameHost is Wall;
     }
 }

@@ -285,8 +285,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.V
         private string GetDescription(ConfigurationType confType)
         {
             var provider = new LocalizedEnum(typeof(ConfigurationType));
-            var valueString = provider.GetMultilanguageString(confType);
-            return valueString;
+            return provider.GetMultilanguageString(confType);
         }
         /// <summary>
         /// Updates base settings from <see cref="RuleParameterExtended"/>

@@ -320,8 +320,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing.FrameEnds.T
             {
                 connectedHostEnd = (connectedHostEnd + 1) % 2;
             }
-            var frameEnd = tButtFrame.GetSideSegment(connectedHostEnd == 0 ? FrameSide.SideLeft : FrameSide.SideRight);
-            return frameEnd;
+            return tButtFrame.GetSideSegment(connectedHostEnd == 0 ? FrameSide.SideLeft : FrameSide.SideRight);
         }
 
         private List<PlateAndSplitSettings> MapPlatesToSplitPlateSettingsOneToOne(PlateSplitShortenSettings plateSplitSettings, PlateSettings plateSettings)
