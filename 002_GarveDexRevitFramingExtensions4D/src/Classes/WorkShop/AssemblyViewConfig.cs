@@ -214,8 +214,8 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.WorkShop
             try
             {
                 // Any exception stops the refresh for the remaining sheet items.
-                List<AssemblyViewConfigItem> list = this._assemblyViewConfigItems.Where((AssemblyViewConfigItem x) => x is AssemblyViewSheetConfigItem).ToList<AssemblyViewConfigItem>();
-                foreach (AssemblyViewConfigItem item in list)
+                List<AssemblyViewConfigItem> sheetItems = this._assemblyViewConfigItems.Where((AssemblyViewConfigItem x) => x is AssemblyViewSheetConfigItem).ToList<AssemblyViewConfigItem>();
+                foreach (AssemblyViewConfigItem item in sheetItems)
                 {
                     (item as AssemblyViewSheetConfigItem).GetTitleBlockId(doc);
                 }
@@ -1069,11 +1069,11 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.WorkShop
         /// </summary>
         private static AssemblyViewViewNumberId GetFreeViewNumber(List<AssemblyViewConfigItem> allItemsOfSameViewType)
         {
-            foreach (AssemblyViewViewNumberId num in Enum.GetValues(typeof(AssemblyViewViewNumberId)))
+            foreach (AssemblyViewViewNumberId viewNumber in Enum.GetValues(typeof(AssemblyViewViewNumberId)))
             {
-                if (allItemsOfSameViewType.All((AssemblyViewConfigItem x) => x.ViewNumber != num))
+                if (allItemsOfSameViewType.All((AssemblyViewConfigItem x) => x.ViewNumber != viewNumber))
                 {
-                    return num;
+                    return viewNumber;
                 }
             }
             return AssemblyViewViewNumberId.One;
@@ -1107,15 +1107,15 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.WorkShop
                                   select g);
                     bool plan3DDuplicateSheets = false;
                     List<List<AssemblyViewConfigItem>> results = new List<List<AssemblyViewConfigItem>>();
-                    foreach (IGrouping<RevitAssemblyViewType, AssemblyViewConfigItem> gr in groups)
+                    foreach (IGrouping<RevitAssemblyViewType, AssemblyViewConfigItem> viewTypeGroup in groups)
                     {
-                        foreach (AssemblyViewConfigItem temp in gr)
+                        foreach (AssemblyViewConfigItem configItem in viewTypeGroup)
                         {
-                            List<AssemblyViewConfigItem> clones = assemblyViewConfigItemsClone.FindAll((AssemblyViewConfigItem x) => equalityComparer(temp, x, doc));
+                            List<AssemblyViewConfigItem> clones = assemblyViewConfigItemsClone.FindAll((AssemblyViewConfigItem x) => equalityComparer(configItem, x, doc));
                             if (clones.Count > 1)
                             {
 
-                                if (temp.AssemblieViewType == RevitAssemblyViewType.SheetPlanView)
+                                if (configItem.AssemblieViewType == RevitAssemblyViewType.SheetPlanView)
                                 {
                                     try
                                     {
@@ -1151,11 +1151,11 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.WorkShop
                                 // All but the first item are renumbered, then matched again. Only
                                 // items still equal after renumbering are reported, for example
                                 // when every view number is taken and the fallback hands out One.
-                                FixEqualViewConfigItems(clones, gr.ToList<AssemblyViewConfigItem>());
-                                clones = assemblyViewConfigItemsClone.FindAll((AssemblyViewConfigItem x) => equalityComparer(temp, x, doc));
+                                FixEqualViewConfigItems(clones, viewTypeGroup.ToList<AssemblyViewConfigItem>());
+                                clones = assemblyViewConfigItemsClone.FindAll((AssemblyViewConfigItem x) => equalityComparer(configItem, x, doc));
                                 if (clones.Count > 1)
                                 {
-                                    this.AssemblyViewConfigItems.FindAll((AssemblyViewConfigItem x) => equalityComparer(temp, x, doc)).ForEach(delegate (AssemblyViewConfigItem x)
+                                    this.AssemblyViewConfigItems.FindAll((AssemblyViewConfigItem x) => equalityComparer(configItem, x, doc)).ForEach(delegate (AssemblyViewConfigItem x)
                                     {
                                         x.IsDuplicateConfigItem = true;
                                     });
@@ -1180,12 +1180,12 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.WorkShop
                     plan3DDuplicateSheets = (results.Count == 1 && results[0].Any() && results[0][0].AssemblieViewType == RevitAssemblyViewType.SheetPlanView) && results[0].Any(UniqueComparer.IsSheetNumberPrefixAndPostfixEmpty);
                     if (results.Count > 0)
                     {
-                        string text = Localization.GetString("messageConfigurationContainsDuplicateItems", "Configuration contains duplicate items!\n\nSame assembly views must have different View templates.");
+                        string message = Localization.GetString("messageConfigurationContainsDuplicateItems", "Configuration contains duplicate items!\n\nSame assembly views must have different View templates.");
                         if (plan3DDuplicateSheets)
                         {
-                            text = Localization.GetString("messageConfigurationContainsDuplicateItemsSheets", "Configuration contains duplicate items!\n\nSheet Number Postfix must be set.");
+                            message = Localization.GetString("messageConfigurationContainsDuplicateItemsSheets", "Configuration contains duplicate items!\n\nSheet Number Postfix must be set.");
                         }
-                        text.ShowMessage1(System.Windows.Forms.MessageBoxIcon.Warning, true);
+                        message.ShowMessage1(System.Windows.Forms.MessageBoxIcon.Warning, true);
                         // Returns false after the warning, without running the sheet-template
                         // check.
                         return false;
@@ -1216,14 +1216,14 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.WorkShop
                 if (plan3dViews.Count() > 1)
                 {
                     List<Tuple<AssemblyViewConfigItem, ViewSheet>> allSheetTemplates = new List<Tuple<AssemblyViewConfigItem, ViewSheet>>();
-                    foreach (AssemblyViewConfigItem gr in plan3dViews)
+                    foreach (AssemblyViewConfigItem plan3dView in plan3dViews)
                     {
-                        if (gr != null && gr.ViewTemplate != null)
+                        if (plan3dView != null && plan3dView.ViewTemplate != null)
                         {
-                            ViewSheet sheet = gr.ViewTemplate.GetViewTemplate(doc) as ViewSheet;
+                            ViewSheet sheet = plan3dView.ViewTemplate.GetViewTemplate(doc) as ViewSheet;
                             if (sheet != null)
                             {
-                                allSheetTemplates.Add(new Tuple<AssemblyViewConfigItem, ViewSheet>(gr, sheet));
+                                allSheetTemplates.Add(new Tuple<AssemblyViewConfigItem, ViewSheet>(plan3dView, sheet));
                             }
                         }
                     }
@@ -1324,11 +1324,11 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.WorkShop
             bool plan3DDuplicateSheets = false;
             try
             {
-                AssemblyViewConfigItem tmp = new AssemblyViewConfigItem();
+                AssemblyViewConfigItem placeholderItem = new AssemblyViewConfigItem();
                 List<Tuple<AssemblyViewConfigItem, ViewSheet>> allSheetTemplates = new List<Tuple<AssemblyViewConfigItem, ViewSheet>>();
                 sheetTemplates.ForEach(delegate (ViewSheet x)
                 {
-                    allSheetTemplates.Add(new Tuple<AssemblyViewConfigItem, ViewSheet>(tmp, x));
+                    allSheetTemplates.Add(new Tuple<AssemblyViewConfigItem, ViewSheet>(placeholderItem, x));
                 });
                 return !CheckSheetTemplates(allSheetTemplates);
             }
