@@ -57,14 +57,14 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Views.SmartViews
             var view3DCrobBoxOld = view3D.CropBox;
             var result = GetProjectedSizeFor45RotatedCamera(sizeX, sizeY, sizeZ);
             double offsetPlane = 0.00;
-            var view3dCrobBoxMin = new XYZ(-result.result1 / 2 - offsetPlane, -result.result2 / 2 - offsetPlane, 0.0);
-            var view3dCrobBoxMax = new XYZ(result.result1 / 2 + offsetPlane, result.result2 / 2 + offsetPlane, 0.0);
+            var view3dCrobBoxMin = new XYZ(-result.width / 2 - offsetPlane, -result.height / 2 - offsetPlane, 0.0);
+            var view3dCrobBoxMax = new XYZ(result.width / 2 + offsetPlane, result.height / 2 + offsetPlane, 0.0);
             view3DCrobBoxOld.Min = view3dCrobBoxMin;
             view3DCrobBoxOld.Max = view3dCrobBoxMax;
             view3D.CropBox = view3DCrobBoxOld;
         }
 
-        public static (double result1, double result2) GetProjectedSizeFor45RotatedCamera(double sizeX, double sizeY, double sizeZ)
+        public static (double width, double height) GetProjectedSizeFor45RotatedCamera(double sizeX, double sizeY, double sizeZ)
         {
             double cos45 = Math.Cos(45.0 * Math.PI / 180.0);
             var ux = cos45;
