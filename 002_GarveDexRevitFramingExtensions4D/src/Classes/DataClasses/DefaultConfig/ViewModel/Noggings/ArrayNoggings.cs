@@ -638,9 +638,9 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.V
 
                 try
                 {
-                    RuleParameterExtended val5 = rpg.FindParameter("ruleArrayType" + arrayIndex);
-                    if (val5 != null)
-                        ArrayDirection = (ArrayFromTopBottom)Enum.Parse(typeof(ArrayFromTopBottom), val5.GetValueString());
+                    RuleParameterExtended arrayType = rpg.FindParameter("ruleArrayType" + arrayIndex);
+                    if (arrayType != null)
+                        ArrayDirection = (ArrayFromTopBottom)Enum.Parse(typeof(ArrayFromTopBottom), arrayType.GetValueString());
                 }
                 catch
                 {
