@@ -75,7 +75,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing.FrameEnds.T
                         {
                             TotalFrame tButtFrame = GetConnectingFrame(connectionInfo, connectedHostLayer);
 
-                            int r = 0;
+                            int firstCoverRow = 0;
                             if (ValidateTop(tButtFrame, Frame))
                             {
                                 frameEnd.ConnectionConfig.PlatesSplitInfo.TopPlate.Synch(Frame.DefaultFrameInfo.TopPlateSettings.Block);
@@ -96,7 +96,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing.FrameEnds.T
                                         newSplits.Add(splitInfo);
                                     }
 
-                                    r = plate.PlateRowNumber + 1;
+                                    firstCoverRow = plate.PlateRowNumber + 1;
                                 }
                             }
 
@@ -111,7 +111,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing.FrameEnds.T
                                     tButtFrame.DefaultFrameInfo.TopCoverSettings);
                                 foreach (var cover in allCovers)
                                 {
-                                    cover.PlateRowNumber = cover.PlateRowNumber + r;
+                                    cover.PlateRowNumber = cover.PlateRowNumber + firstCoverRow;
 
                                     if (cover.Split.LengthenShortenByConnectedLayer !=
                                         LengthenShortenByConnectedLayer.DoNothing)
@@ -123,7 +123,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing.FrameEnds.T
                                 }
                             }
 
-                            r = 0;
+                            firstCoverRow = 0;
                             if (ValidateBottom(tButtFrame, Frame))
                             {
                                 frameEnd.ConnectionConfig.PlatesSplitInfo.BottomPlate.Synch(Frame.DefaultFrameInfo.BottomPlateSettings.Block);
@@ -144,7 +144,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing.FrameEnds.T
                                         newSplits.Add(splitInfo);
                                     }
 
-                                    r = plate.PlateRowNumber + 1;
+                                    firstCoverRow = plate.PlateRowNumber + 1;
                                 }
                             }
 
@@ -159,7 +159,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing.FrameEnds.T
                                     tButtFrame.DefaultFrameInfo.BottomPadSettings);
                                 foreach (var cover in allCovers)
                                 {
-                                    cover.PlateRowNumber = cover.PlateRowNumber + r;
+                                    cover.PlateRowNumber = cover.PlateRowNumber + firstCoverRow;
 
                                     if (cover.Split.LengthenShortenByConnectedLayer !=
                                         LengthenShortenByConnectedLayer.DoNothing)
@@ -209,7 +209,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing.FrameEnds.T
                         CompoundStructureLayerInfo myLayer = thisHostProfile.GetCurrentLayer();
                         if (myLayer != null)
                         {
-                            int r = 0;
+                            int firstCoverRow = 0;
 
                             EndFrameSegment frameEnd = GetFrameEnd(tButtFrame, connectionInfo);
 
@@ -231,7 +231,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing.FrameEnds.T
                                         result.Add(splitInfo);
                                     }
 
-                                    r = plate.PlateRowNumber + 1;
+                                    firstCoverRow = plate.PlateRowNumber + 1;
                                 }
                             }
 
@@ -246,7 +246,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing.FrameEnds.T
                                     Frame.DefaultFrameInfo.TopCoverSettings);
                                 foreach (var cover in allCovers)
                                 {
-                                    cover.PlateRowNumber = cover.PlateRowNumber + r;
+                                    cover.PlateRowNumber = cover.PlateRowNumber + firstCoverRow;
 
                                     if (cover.Split.LengthenShortenByConnectedLayer !=
                                         LengthenShortenByConnectedLayer.DoNothing)
@@ -258,7 +258,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing.FrameEnds.T
                                 }
                             }
 
-                            r = 0;
+                            firstCoverRow = 0;
                             if (ValidateBottom(Frame, tButtFrame))
                             {
                                 List<PlateAndSplitSettings> allPlates = MapPlatesToSplitPlateSettings(
@@ -277,7 +277,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing.FrameEnds.T
                                         result.Add(splitInfo);
                                     }
 
-                                    r = plate.PlateRowNumber + 1;
+                                    firstCoverRow = plate.PlateRowNumber + 1;
                                 }
                             }
 
@@ -292,7 +292,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing.FrameEnds.T
                                     Frame.DefaultFrameInfo.BottomPadSettings);
                                 foreach (var cover in allCovers)
                                 {
-                                    cover.PlateRowNumber = cover.PlateRowNumber + r;
+                                    cover.PlateRowNumber = cover.PlateRowNumber + firstCoverRow;
 
                                     if (cover.Split.LengthenShortenByConnectedLayer !=
                                         LengthenShortenByConnectedLayer.DoNothing)
@@ -326,16 +326,16 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing.FrameEnds.T
         private List<PlateAndSplitSettings> MapPlatesToSplitPlateSettingsOneToOne(PlateSplitShortenSettings plateSplitSettings, PlateSettings plateSettings)
         {
             var result = new List<PlateAndSplitSettings>();
-            var r = 0;
-            var i = 0;
+            var plateRowNumber = 0;
+            var plateIndex = 0;
             foreach (CustomJoinItemWithType plate in plateSettings.Block.Definition.Items)
             {
                 for (int j = 0; j < plate.JoinItemDefinition.Count; j++)
                 {
-                    result.Add(new PlateAndSplitSettings(r, plate, plateSplitSettings.PlateSplitData[i]));
-                    r++;
+                    result.Add(new PlateAndSplitSettings(plateRowNumber, plate, plateSplitSettings.PlateSplitData[plateIndex]));
+                    plateRowNumber++;
                 }
-                i++;
+                plateIndex++;
             }
 
             return result;
@@ -344,18 +344,18 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing.FrameEnds.T
         private List<PlateAndSplitSettings> MapPlatesToSplitPlateSettings(List<PlateAndSplitSettings> plateSplitSettingsOfTButt, PlateSettings plateSettings)
         {
             var result = new List<PlateAndSplitSettings>();
-            var r = 0;
+            var plateRowNumber = 0;
             foreach (CustomJoinItemWithType plate in plateSettings.Block.Definition.Items)
             {
                 for (int j = 0; j < plate.JoinItemDefinition.Count; j++)
                 {
-                    FrameJoinSplitData split = plateSplitSettingsOfTButt.FirstOrDefault(x => x.PlateRowNumber == r)?.Split;
+                    FrameJoinSplitData split = plateSplitSettingsOfTButt.FirstOrDefault(x => x.PlateRowNumber == plateRowNumber)?.Split;
                     if (split != null)
                     {
-                        result.Add(new PlateAndSplitSettings(r, plate, split));
+                        result.Add(new PlateAndSplitSettings(plateRowNumber, plate, split));
                     }
                      
-                    r++;
+                    plateRowNumber++;
                 }
             }
 
