@@ -82,9 +82,9 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.WorkShop
         {
             if (x is AssemblyViewSheetConfigItem assemblyViewSheetConfigItem)
             {
-                var n3 = string.IsNullOrWhiteSpace(assemblyViewSheetConfigItem.SheetNumberPostfix);
-                var n2 = string.IsNullOrWhiteSpace(assemblyViewSheetConfigItem.SheetNumberPrefix);
-                return n3 && n2;
+                var postfixEmpty = string.IsNullOrWhiteSpace(assemblyViewSheetConfigItem.SheetNumberPostfix);
+                var prefixEmpty = string.IsNullOrWhiteSpace(assemblyViewSheetConfigItem.SheetNumberPrefix);
+                return postfixEmpty && prefixEmpty;
             }
 
             return false;
@@ -248,11 +248,11 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.WorkShop
             {
                 if (x is AssemblyViewSheetConfigItem)
                 {
-                    var temp = x as AssemblyViewSheetConfigItem;
+                    var sheetItem = x as AssemblyViewSheetConfigItem;
                     
-                    var n2 = (v as ViewSheet).SheetNumber.EndsWith(temp.SheetNumberPostfix);
-                    var n1 = (v as ViewSheet).SheetNumber.StartsWith(temp.SheetNumberPrefix);
-                    return n2&&n1;
+                    var endsWithPostfix = (v as ViewSheet).SheetNumber.EndsWith(sheetItem.SheetNumberPostfix);
+                    var startsWithPrefix = (v as ViewSheet).SheetNumber.StartsWith(sheetItem.SheetNumberPrefix);
+                    return endsWithPostfix&&startsWithPrefix;
                 }
             }
             catch
