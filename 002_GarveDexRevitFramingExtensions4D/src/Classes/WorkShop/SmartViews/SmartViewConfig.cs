@@ -1006,9 +1006,9 @@ public class SmartViewConfig : IRuleParameterExtendedProvider, INotifyPropertyCh
 
                 for (var i = index + 1; (i < AssemblyViewConfigItems.Count); i++)
                 {
-                    var assemblyViewConfigItem2 = AssemblyViewConfigItems[i];
-                    if ((!assemblyViewConfigItem2.CreateFreeView) |
-                        assemblyViewConfigItem2.AssemblieViewType is RevitAssemblyViewType.AssemblyHardware
+                    var otherItem = AssemblyViewConfigItems[i];
+                    if ((!otherItem.CreateFreeView) |
+                        otherItem.AssemblieViewType is RevitAssemblyViewType.AssemblyHardware
                             or RevitAssemblyViewType.SummaryHardware)
                     {
                         continue;
@@ -1017,13 +1017,13 @@ public class SmartViewConfig : IRuleParameterExtendedProvider, INotifyPropertyCh
                     // This reads ViewTemplate on both items, so it relies on AssignViewTemplates
                     // having filled it for every item.
                     if (comparer
-                        (assemblyViewConfigItem2, assemblyViewConfigItem, null)
+                        (otherItem, assemblyViewConfigItem, null)
                         && assemblyViewConfigItem.ViewTemplate.ViewTemplateID ==
-                        assemblyViewConfigItem2.ViewTemplate.ViewTemplateID
+                        otherItem.ViewTemplate.ViewTemplateID
                        )
                     {
                         hasIncompos = true;
-                        assemblyViewConfigItem2.IsDuplicateConfigItem = true;
+                        otherItem.IsDuplicateConfigItem = true;
                         assemblyViewConfigItem.IsDuplicateConfigItem = true;
                     }
                 }
