@@ -159,7 +159,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Assembly
                             if (assemblyConfig != null)
                                 rulesetConfig = assemblyConfig;
 
-                            var assemblyConfig3 = rulesetConfig.AssemblyViewsConfig;
+                            var assemblyViewsConfig = rulesetConfig.AssemblyViewsConfig;
 
                             var members = GetMembersForCreateAssembly(frameHost);
 
@@ -167,7 +167,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Assembly
                             
                             var allViews = new List<View>();
                             AssemblyInstance assemblyInstanceFinal;
-                            if (CreateFrameAssembly(members, hostMark, frameHost, assemblyConfig3, out assemblyInstanceFinal, ref allViews, rulesetConfig))
+                            if (CreateFrameAssembly(members, hostMark, frameHost, assemblyViewsConfig, out assemblyInstanceFinal, ref allViews, rulesetConfig))
                                 return Result.Cancelled;
 
                             if (assemblyInstanceFinal != null)
@@ -176,7 +176,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Assembly
 
                                 if (!CreatePartsOptimization)
                                 {
-                                    PostAssemblyCreationCreateAddParts(frameHost, assemblyInstanceFinal, assemblyConfig3);
+                                    PostAssemblyCreationCreateAddParts(frameHost, assemblyInstanceFinal, assemblyViewsConfig);
                                 }
 
 
@@ -195,7 +195,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Assembly
                                 try
                                 {
                                     Progress.SetComment(Localization.GetString("messageHidingElementsInAssemblyViews"));
-                                    ViewSectionHidingUtils.HideViewsInAllAssemblyViews(_doc, new List<ElementId> { assemblyInstanceFinal.Id }, assemblyConfig3, AssemblyViewLayerElementVisibilityFactory.Create(layer));
+                                    ViewSectionHidingUtils.HideViewsInAllAssemblyViews(_doc, new List<ElementId> { assemblyInstanceFinal.Id }, assemblyViewsConfig, AssemblyViewLayerElementVisibilityFactory.Create(layer));
 
                                 }
                                 catch
@@ -212,7 +212,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Assembly
                                 }
 
 
-                                new GridAnnotationPlacer().PlaceGridAnnotations(frameHost.FrameHost, allViews, assemblyConfig3);
+                                new GridAnnotationPlacer().PlaceGridAnnotations(frameHost.FrameHost, allViews, assemblyViewsConfig);
 
 
                                 new AlignViewsByTemplateAssembly().Align(allViews, rulesetConfig,assemblyInstanceFinal);
@@ -381,9 +381,9 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Assembly
                 var title = Localization.GetString("cCreateAssembly");
                 var transGrp = new TransactionGroup(_doc, title);
                 var tGroup = new TransactionGroup(_doc, title);
-                var t2 = new Transaction(_doc, title);
+                var transaction = new Transaction(_doc, title);
                 IFailuresPreprocessor failuresHandler = new AssemblyFailuresPreprocessor();
-                FailureHandlingUtilities.SetFailureHandling(ref t2, failuresHandler);
+                FailureHandlingUtilities.SetFailureHandling(ref transaction, failuresHandler);
 
                 List<ElementId> assemblyInstancesIds = new List<ElementId>();
                 List<AssemblyInstance> assemblyInstances = new List<AssemblyInstance>();
@@ -451,8 +451,8 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Assembly
 
                                         try
                                         {
-                                            FailureHandlingUtilities.SetFailureHandling(ref t2, failuresHandler);
-                                            t2.Start();
+                                            FailureHandlingUtilities.SetFailureHandling(ref transaction, failuresHandler);
+                                            transaction.Start();
 
                                             try
                                             {
@@ -470,7 +470,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Assembly
                                             }
                                             finally
                                             {
-                                                t2.Commit();
+                                                transaction.Commit();
 
                                             }
 
@@ -480,8 +480,8 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Assembly
                                                 assemblyInstancesIds.Add(instance.Id);
                                                 assemblyInstances.Add(instance);
 
-                                                FailureHandlingUtilities.SetFailureHandling(ref t2, failuresHandler);
-                                                t2.Start();
+                                                FailureHandlingUtilities.SetFailureHandling(ref transaction, failuresHandler);
+                                                transaction.Start();
                                                 try
                                                 {
                                                     try
@@ -525,7 +525,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Assembly
                                                 }
                                                 finally
                                                 {
-                                                    t2.Commit();
+                                                    transaction.Commit();
                                                 }
                                             }
                                         }
@@ -566,8 +566,8 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Assembly
                             tGroup.Start();
                             try
                             {
-                                FailureHandlingUtilities.SetFailureHandling(ref t2, failuresHandler);
-                                t2.Start();
+                                FailureHandlingUtilities.SetFailureHandling(ref transaction, failuresHandler);
+                                transaction.Start();
                                 try
                                 {
                                     _doc.Regenerate();
@@ -618,7 +618,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Assembly
                                 {
                                     try
                                     {
-                                        t2.Commit();
+                                        transaction.Commit();
                                     }
                                     catch
                                     {
