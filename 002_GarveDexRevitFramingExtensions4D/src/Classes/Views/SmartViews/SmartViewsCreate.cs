@@ -208,10 +208,10 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Views.SmartViews
                                     View3D iso;
                                     if (c.AssemblieViewType == RevitAssemblyViewType.Unknown)
                                     {
-                                        var sViewFam1 = new FilteredElementCollector(p.Document).OfClass(typeof(ViewFamilyType)).Cast<ViewFamilyType>().FirstOrDefault(x => x.ViewFamily == ViewFamily.ThreeDimensional);
+                                        var threeDViewFamilyType = new FilteredElementCollector(p.Document).OfClass(typeof(ViewFamilyType)).Cast<ViewFamilyType>().FirstOrDefault(x => x.ViewFamily == ViewFamily.ThreeDimensional);
                                         for (int ind = 0; ind < (int)c.ViewNumber + 1; ind++)
                                         {
-                                            iso = View3D.CreateIsometric(p.Document, sViewFam1.Id);
+                                            iso = View3D.CreateIsometric(p.Document, threeDViewFamilyType.Id);
                                             var sectionBox = DetailViewSectionBoxCalculator.GetViewSectionBoxSmartViews(viewConfig, c, lFramingHost, out var gabarits, false, useForStackElementViews, stackViewFv);
                                             iso.SetSectionBox(sectionBox);
                                             var directionTo3dView = new XYZ(0.577350269189626, 0.577350269189626, -0.577350269189626);
@@ -259,17 +259,17 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Views.SmartViews
                                             var level = lvh.GetLevel() ?? new FilteredElementCollector(p.Document).OfClass(typeof(Level)).Cast<Level>().FirstOrDefault();
                                             var viewPlan = ViewPlan.Create(p.Document, vt1.Id, level.Id);
                                             var vt = viewPlan.GetTransform();
-                                            var lFramingHost2 = new List<FramingHost>();
-                                            lFramingHost.ForEachExt(x => lFramingHost2.Add(new FramingHost(x.DirectFrameHost)
+                                            var planFramingHosts = new List<FramingHost>();
+                                            lFramingHost.ForEachExt(x => planFramingHosts.Add(new FramingHost(x.DirectFrameHost)
                                             {
                                                 Document = x.Document,
                                                 Fv = FrameVectors.Create(vt.BasisZ, vt.BasisX, vt.BasisY)
                                             }));
                                             if (useForStackElementViews) stackViewFv.Fv = FrameVectors.Create(vt.BasisZ, vt.BasisX, vt.BasisY);
-                                            var sectionBox = DetailViewSectionBoxCalculator.GetViewSectionBoxSmartViews(viewConfig, c, lFramingHost2, out var gabarits, false, useForStackElementViews, stackViewFv);
-                                            var v1 = sectionBox.Transform.Origin;
-                                            sectionBox.Min += v1;
-                                            sectionBox.Max += v1;
+                                            var sectionBox = DetailViewSectionBoxCalculator.GetViewSectionBoxSmartViews(viewConfig, c, planFramingHosts, out var gabarits, false, useForStackElementViews, stackViewFv);
+                                            var sectionBoxOrigin = sectionBox.Transform.Origin;
+                                            sectionBox.Min += sectionBoxOrigin;
+                                            sectionBox.Max += sectionBoxOrigin;
                                             CopyCropSettingsFrom(p, c, sectionBox);
                                             viewPlan.CropBox = sectionBox;
                                             SetCropRegionForIsolationLogic(viewConfig, viewPlan);
@@ -285,9 +285,9 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Views.SmartViews
                                                 if (callout != null)
                                                 {
                                                     c.SetViewByConfig(callout, viewConfig, null, c);
-                                                    var name2 = viewPlan.Name;
+                                                    var originalName = viewPlan.Name;
                                                     viewPlan.Name = CalloutName(viewPlan.Name);
-                                                    callout.Name = name2;
+                                                    callout.Name = originalName;
                                                     allViews.Add(callout);
                                                     List<BuiltInCategory> elementsOfCategoryToKeep2 = null;
                                                     if (viewConfig.IsolateSelectedCategories)
@@ -339,9 +339,9 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Views.SmartViews
                                                     if (callout != null)
                                                     {
                                                         c.SetViewByConfig(callout, viewConfig, null, c);
-                                                        var name2 = viewSection.Name;
+                                                        var originalName = viewSection.Name;
                                                         viewSection.Name = CalloutName(viewSection.Name);
-                                                        callout.Name = name2;
+                                                        callout.Name = originalName;
                                                         allViews.Add(callout);
                                                         List<BuiltInCategory> elementsOfCategoryToKeep2 = null;
                                                         if (viewConfig.IsolateSelectedCategories)
