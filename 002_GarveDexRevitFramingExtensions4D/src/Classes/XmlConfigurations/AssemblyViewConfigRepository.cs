@@ -737,19 +737,19 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.XmlConfigurations
                             if (aci.DimensioningTemplate != null)
                             {
 
-                                var config1 = aci.DimensioningTemplate;
-                                var tf= assigndConfigsFull.Find(x => x.GUID == config1.DimensioningGUID.GUID);
+                                var dimensioningTemplate = aci.DimensioningTemplate;
+                                var tf= assigndConfigsFull.Find(x => x.GUID == dimensioningTemplate.DimensioningGUID.GUID);
 
                                 if (tf != null)
                                 {
-                                    var config2 = GetConfiguration(tf, assigndConfigs);
+                                    var assignedConfig = GetConfiguration(tf, assigndConfigs);
 
-                                    if (config2 != null)
+                                    if (assignedConfig != null)
                                     {
                                         aci.SmartDimensionsConfiguration.Configuration = new ConfigurationNameAndGuid()
                                         {
-                                            ConfigurationName = config2.ConfigurationName,
-                                            GUID = config2.GUID
+                                            ConfigurationName = assignedConfig.ConfigurationName,
+                                            GUID = assignedConfig.GUID
                                         };
                                     }
                                 }
