@@ -409,11 +409,11 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes
         {
             if (fOpening != null)
             {
-                var wct1 = frame.GetFrameConfigurationData(frameHost, WallOpeningType.Window);
+                var windowConfigurationData = frame.GetFrameConfigurationData(frameHost, WallOpeningType.Window);
 
                 FrameOpeningSettingsApplier.ApplyDefault(
                     fOpening,
-                    defaultLayerSettings.GetDefaultOpeningFramingSettings(frame, wct1, frameHost, fOpening, frameHost.Document, fOpening.OpeningInfo.Width),
+                    defaultLayerSettings.GetDefaultOpeningFramingSettings(frame, windowConfigurationData, frameHost, fOpening, frameHost.Document, fOpening.OpeningInfo.Width),
                     frameHost.Document,
                     frame);
 
