@@ -19,7 +19,6 @@ using GarveDex.Revit.FramingExtensions4D.Classes.Selection;
 using GarveDex.Revit.FramingExtensions4D.Classes.Utils;
 using GarveDex.Revit.FramingExtensions4D.Forms;
 using GarveDex.ProgressBar;
-using AcHWall = Autodesk.Revit.DB.Wall;
 
 
 namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices.ApplyConfig

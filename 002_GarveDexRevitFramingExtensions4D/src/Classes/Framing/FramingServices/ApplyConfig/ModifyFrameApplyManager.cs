@@ -8,8 +8,6 @@ using GarveDex.Revit.FramingExtensions4D.Classes.Framing.Update;
 using GarveDex.Revit.FramingExtensions4D.Classes.Utils;
 using GarveDex.Revit.FramingExtensions4D.Forms;
 using Autodesk.Revit.UI;
-using AcHWall = Autodesk.Revit.DB.Wall;
-using AcHFamilyInstance = Autodesk.Revit.DB.FamilyInstance;
 using GarveDex.ElementUtils;
 using System;
 

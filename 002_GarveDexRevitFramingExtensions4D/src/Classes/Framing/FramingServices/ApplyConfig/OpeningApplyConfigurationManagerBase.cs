@@ -13,8 +13,6 @@ using GarveDex.Revit.FramingExtensions4D.Forms;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using Autodesk.Revit.UI.Selection;
-using AcHFamilyInstance = Autodesk.Revit.DB.FamilyInstance;
-using AcHWall = Autodesk.Revit.DB.Wall;
 
 namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices.ApplyConfig
 {

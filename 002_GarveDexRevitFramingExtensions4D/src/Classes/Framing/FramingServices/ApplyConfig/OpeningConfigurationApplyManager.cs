@@ -16,7 +16,6 @@ using GarveDex.Revit.FramingExtensions4D.Classes.Selection;
 using GarveDex.Revit.FramingExtensions4D.Classes.Utils;
 using GarveDex.Revit.FramingExtensions4D.Forms;
 using GarveDex.ProgressBar;
-using AcHWall = Autodesk.Revit.DB.Wall;
 using Autodesk.Revit.UI;
 using GarveDex.Wpf.Extensions.EventsHandlers.WeakAction;
 

@@ -5,8 +5,6 @@ using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Openi
 using GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Opening;
 using GarveDex.Revit.FramingExtensions4D.Classes.Framing.Update;
 using Autodesk.Revit.DB;
-using AcHWall = Autodesk.Revit.DB.Wall;
-using AcHFamilyInstance = Autodesk.Revit.DB.FamilyInstance;
 
 namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices.ApplyConfig
 {
