@@ -64,11 +64,11 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices
                 {
                     Progress.Show(Mui.Localization.GetString("messageUpdatingFrame"), true, false);
                     Progress.ShowCancelButton();
-                    var xx = 0;
+                    var hostNumber = 0;
                     foreach (var f in selectedWalls)
                     {
                         Progress.SetStatus(string.Format(
-                            FramingLocalizationUtils.GetString("messageUpdatingMultipleFrames"), ++xx, selectedWalls.Count,
+                            FramingLocalizationUtils.GetString("messageUpdatingMultipleFrames"), ++hostNumber, selectedWalls.Count,
                             f.FrameHost.DirectFrameHost.Id.IntOrLong(), f.FrameHost.DirectFrameHost.GetMark()));
                         if (GlobalCache.CacheManager.IsSet("HostFramesModifiedRefreshIfCollectedFrameInfoPrior-" + f.FrameHost.DirectFrameHost.UniqueId))
                         {

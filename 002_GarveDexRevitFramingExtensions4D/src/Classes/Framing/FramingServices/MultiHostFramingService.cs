@@ -242,13 +242,13 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices
 
         public Result FrameLayers(List<FrameLayerData> layersToFrame, FrameAction frameActionForAllConflicts = FrameAction.PromtToSelectAction)
         {
-            var xx = 0;
+            var layerNumber = 0;
             FramingSymbolUtils.ErrorMessageShownDisabledTypeCreationAndContinue = false;
 
             foreach (var input in layersToFrame)
             {
                 Progress.SetStatus(string.Format(
-                            FramingLocalizationUtils.GetString("messageCreatingMultipleFrames"), ++xx, layersToFrame.Count,
+                            FramingLocalizationUtils.GetString("messageCreatingMultipleFrames"), ++layerNumber, layersToFrame.Count,
                             input.FrameHost.DirectFrameHost.Id.IntOrLong(), input.FrameHost.DirectFrameHost.GetMark()));
                 var frame = FrameValidatedLayer(input.FrameHost, input.Layer, input.LayerFramingConfig, ref frameActionForAllConflicts);
                 input.Frame = frame;

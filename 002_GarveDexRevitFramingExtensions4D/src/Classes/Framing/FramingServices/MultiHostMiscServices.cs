@@ -191,7 +191,7 @@ public static class MultiHostMiscServices
         var result = Result.Cancelled;
         GLOBAL_SETTINGS.GlobalBeamsCache = DefaultSettingsUtilities.InitMaterialClassTypes(uiDoc.Document, true);
         var globalDetails = DefaultSettingsUtilities.InitMaterialClassTypes(uiDoc.Document);
-        FrameHostStudSelectionFilter xx = new FrameHostStudSelectionFilter();
+        FrameHostStudSelectionFilter frameHostStudFilter = new FrameHostStudSelectionFilter();
         FramedPartSelectionFilter filterBrowserItems = new FramedPartSelectionFilter();
         ISelectionFilter notStudInOpeningFilter = new InverseSelectionFilter(new StudInOpeningSelectionFilter());
         var logicalAndFilter = new LogicalOrSelectionFilter(new[]
@@ -199,7 +199,7 @@ public static class MultiHostMiscServices
                 new LogicalAndSelectionFilter(new[]
                 {
                     notStudInOpeningFilter,
-                    xx
+                    frameHostStudFilter
                 }),
                 new LogicalAndSelectionFilter(new[]
                 {
@@ -334,13 +334,13 @@ public static class MultiHostMiscServices
                 var frame = pair.Key;
                 var updater = FramingUpdater.GetUpdaterForFrame(frame.FramingHost, frame);
                 frame.PersistOn(frame.FramingHost, updater.MainLayer);
-                var xx = pair.Value;
+                var frameSegments = pair.Value;
                 var selectedEndSegments =
-                    xx.Where(x =>
+                    frameSegments.Where(x =>
                             x.EndSegment != null)
                         .Select(x => x.EndSegment).ToList();
                 var selectedTSegments =
-                    xx.Where(x =>
+                    frameSegments.Where(x =>
                             x.TJoinInfo != null)
                         .Select(x => x.TJoinInfo).ToList();
                 bool updateEndSegments = false;
