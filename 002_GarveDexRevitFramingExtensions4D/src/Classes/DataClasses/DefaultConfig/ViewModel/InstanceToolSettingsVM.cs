@@ -1341,24 +1341,24 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.V
         /// </summary>
         public void PropertyChangedMy(object sender, PropertyChangedEventArgs e)
         {
-            var obj = sender as RuleParameterExtended;
-            if (obj != null)
+            var changedParameter = sender as RuleParameterExtended;
+            if (changedParameter != null)
             {
                 // RotatePlateByHostFace can be edited only while layer-profile framing is on. Its
                 // creation call passes the same negated value, so the starting lock agrees with
                 // this rule.
-                if (obj.Name == "frameLayersByCurrentLayerProfile")
+                if (changedParameter.Name == "frameLayersByCurrentLayerProfile")
                 {
-                    _allParameters.SetReadOnlyForParameter("RotatePlateByHostFace", !obj.GetValueBoolean());
+                    _allParameters.SetReadOnlyForParameter("RotatePlateByHostFace", !changedParameter.GetValueBoolean());
                 }
 
                 // Turning crippled-stud auto alignment on switches the nearest-stud alignment off,
                 // so the two are never on together. Whatever the new value, the four distance and
                 // new-stud options below are locked while this alignment is off and unlocked while
                 // it is on.
-                if (obj.Name == "AutoAllignCripplesWithStudsRule")
+                if (changedParameter.Name == "AutoAllignCripplesWithStudsRule")
                 {
-                    if (obj.GetValueBoolean())
+                    if (changedParameter.GetValueBoolean())
                     {
                         var an =
                             _allParameters.FirstOrDefault(x => x.Name == "AutoAllignCripplesWithNearestStudsRule");
@@ -1376,18 +1376,18 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.V
                     }
 
                     _allParameters.SetReadOnlyForParameter("MinimumStudCrippleDistanceFromOpeningEdge",
-                        !obj.GetValueBoolean());
+                        !changedParameter.GetValueBoolean());
                     _allParameters.SetReadOnlyForParameter("CreateNewStudIfMovedByDistanceFromOpeningEdge",
-                        !obj.GetValueBoolean());
+                        !changedParameter.GetValueBoolean());
                     _allParameters.SetReadOnlyForParameter("CreateNewStudForMostExternalPartOnExternalCorner",
-                        !obj.GetValueBoolean());
+                        !changedParameter.GetValueBoolean());
                     _allParameters.SetReadOnlyForParameter("MinimumDistanceOnInternalCornerSideFromMostExternalPart",
-                        !obj.GetValueBoolean());
+                        !changedParameter.GetValueBoolean());
                 }
 
-                if (obj.Name == "AutoAllignCripplesWithNearestStudsRule")
+                if (changedParameter.Name == "AutoAllignCripplesWithNearestStudsRule")
                 {
-                    if (obj.GetValueBoolean())
+                    if (changedParameter.GetValueBoolean())
                     {
                         var an = _allParameters.FirstOrDefault(x => x.Name == "AutoAllignCripplesWithStudsRule");
                         if (an != null)
@@ -1407,35 +1407,35 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.V
                 // AlignWithMainFramePhysicalElements, and that option in turn unlocks its
                 // copy-parameters and skip-start-studs followers. Locking the first link does not
                 // lock the last two; they follow only the middle option's own value.
-                if (obj.Name == "allignWithMainFrameRule")
+                if (changedParameter.Name == "allignWithMainFrameRule")
                 {
                     _allParameters.SetReadOnlyForParameter("AlignWithMainFramePhysicalElements",
-                        !obj.GetValueBoolean());
+                        !changedParameter.GetValueBoolean());
                 }
 
-                if (obj.Name == "AlignWithMainFramePhysicalElements")
+                if (changedParameter.Name == "AlignWithMainFramePhysicalElements")
                 {
                     _allParameters.SetReadOnlyForParameter("AlignWithMainFramePhysicalElementsCopyParameters",
-                        !obj.GetValueBoolean());
+                        !changedParameter.GetValueBoolean());
                     _allParameters.SetReadOnlyForParameter("AlignWithMainFramePhysicalElementsSkipStartStuds",
-                        !obj.GetValueBoolean());
+                        !changedParameter.GetValueBoolean());
                 }
 
                 // With formulas on, Z-justification is reset to Origin and made read-only. With
                 // formulas off it is unlocked but keeps its last value; for example, turning
                 // formulas on and then off leaves Origin selected. The try keeps a failing lookup
                 // or write from skipping the forwarding at the end.
-                if (obj.Name == "enableFormulasForWood")
+                if (changedParameter.Name == "enableFormulasForWood")
                 {
                     try
                     {
                         var pa = _allParameters.FindParameter("rpZJustification");
-                        if (obj.GetValueBoolean() && pa != null)
+                        if (changedParameter.GetValueBoolean() && pa != null)
                         {
                             pa.ValueString = Enum.GetName(typeof (BeamZJustification), BeamZJustification.Origin);
                         }
 
-                        _allParameters.SetReadOnlyForParameter("rpZJustification", obj.GetValueBoolean());
+                        _allParameters.SetReadOnlyForParameter("rpZJustification", changedParameter.GetValueBoolean());
                     }
                     catch
                     {
