@@ -71,12 +71,12 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.VM
 
         public override bool Equals(object obj)
         {
-            if (!(obj is ElementIdAndName temp))
+            if (!(obj is ElementIdAndName other))
             {
                 return false;
             }
             
-             return ElementID.Equals(temp.ElementID);
+             return ElementID.Equals(other.ElementID);
 
         }
 
