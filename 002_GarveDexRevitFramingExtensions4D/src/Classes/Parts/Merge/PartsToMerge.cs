@@ -20,27 +20,27 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Parts.Merge
 
         public void MergeParts(ElementId p1, ElementId p2)
         {
-            var list = _merge.Find(x => x.Contains(p1));
-            if (list == null)
+            var mergeGroup = _merge.Find(x => x.Contains(p1));
+            if (mergeGroup == null)
             {
-                list = _merge.Find(x => x.Contains(p2));
+                mergeGroup = _merge.Find(x => x.Contains(p2));
             }
 
-            if (list == null)
+            if (mergeGroup == null)
             {
-                List<ElementId> ln = new List<ElementId> { p1, p2 };
-                _merge.Add(ln);
+                List<ElementId> newMergeGroup = new List<ElementId> { p1, p2 };
+                _merge.Add(newMergeGroup);
             }
             else
             {
-                if (!list.Contains(p1))
+                if (!mergeGroup.Contains(p1))
                 {
-                    list.Add(p1);
+                    mergeGroup.Add(p1);
                 }
 
-                if (!list.Contains(p2))
+                if (!mergeGroup.Contains(p2))
                 {
-                    list.Add(p2);
+                    mergeGroup.Add(p2);
                 }
             }
         }
