@@ -448,12 +448,12 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.WorkShop
         /// </summary>
         public static string GetPathToMetricImperial(string fileName)
         {
-            string fileName2 = ApplicationData.GetApplicationDataAndToolFolder() + "\\Metric\\" + fileName;
+            string path = ApplicationData.GetApplicationDataAndToolFolder() + "\\Metric\\" + fileName;
             if (GLOBAL_PARAMETERS.DUT == DisplayUnit.IMPERIAL)
             {
-                fileName2 = ApplicationData.GetApplicationDataAndToolFolder() + "\\Imperial\\" + fileName;
+                path = ApplicationData.GetApplicationDataAndToolFolder() + "\\Imperial\\" + fileName;
             }
-            return fileName2;
+            return path;
         }
 
         /// <summary>
@@ -496,8 +496,8 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.WorkShop
                         {
                             // Here the library path value is joined directly with "Metric\", so it
                             // must end with a separator.
-                            string fileName2 = ConfigAppDomain.GetValue("PelreLiaRevitBidExtentionsH40.4MG.LibraryPath", "") + "Metric\\" + AssemblyViewConfig._configFileName;
-                            fromXml = (ApplicationData.DeserializeXml(typeof(AssemblyViewConfig), fileName2) as AssemblyViewConfig);
+                            string libraryFileName = ConfigAppDomain.GetValue("PelreLiaRevitBidExtentionsH40.4MG.LibraryPath", "") + "Metric\\" + AssemblyViewConfig._configFileName;
+                            fromXml = (ApplicationData.DeserializeXml(typeof(AssemblyViewConfig), libraryFileName) as AssemblyViewConfig);
                         }
                         catch
                         {
