@@ -138,18 +138,18 @@ public static class SharedParametersUtilities
                 if (definitionFile != null)
                 {
                     DefinitionGroups definitionGroups = definitionFile.Groups;
-                    foreach (DefinitionGroup group2 in definitionGroups)
+                    foreach (DefinitionGroup definitionGroup in definitionGroups)
                     {
                         bool createAsInstance = false;
-                        ForgeTypeId group = ParseGroupName(group2.Name, defaultParameterGroup, out createAsInstance);
-                        allDefinitions.Add(group2.Name, new Dictionary<string, GarveDex.Revit.Extentions.Utilities.SharedParameters.Definition>());
+                        ForgeTypeId group = ParseGroupName(definitionGroup.Name, defaultParameterGroup, out createAsInstance);
+                        allDefinitions.Add(definitionGroup.Name, new Dictionary<string, GarveDex.Revit.Extentions.Utilities.SharedParameters.Definition>());
                         createAsInstance |= createAllAsTypeParameters;
-                        DefinitionMap groupDefinitions = group2.Definitions;
+                        DefinitionMap groupDefinitions = definitionGroup.Definitions;
                         foreach (ExternalDefinition definition in groupDefinitions)
                         {
-                            if (definition != null && parameterFilter(group2, definition))
+                            if (definition != null && parameterFilter(definitionGroup, definition))
                             {
-                                allDefinitions[group2.Name][definition.Name] = CreateFramingSharedParameterDefinitionSimple(definition, elementsCategories, group, createAsInstance);
+                                allDefinitions[definitionGroup.Name][definition.Name] = CreateFramingSharedParameterDefinitionSimple(definition, elementsCategories, group, createAsInstance);
                             }
                         }
                     }
