@@ -50,9 +50,9 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Library
             return Load(typeInfo?.TypeFamilyName);
         }
 
-        internal bool Load(OriginalTypeInfoNotFoundInCurrentProject typeInfo3)
+        internal bool Load(OriginalTypeInfoNotFoundInCurrentProject typeInfo)
         {
-            return Load(typeInfo3?.TypeFamilyName);
+            return Load(typeInfo?.TypeFamilyName);
         }
 
         public bool Load(SerializedType typeInfo)
