@@ -1025,10 +1025,10 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.WorkShop
                         {
                             return results.First();
                         }
-                        List<AssemblyViewConfigItem> results2 = results.FindAll((AssemblyViewConfigItem x) => x.ViewTemplate != null && x.ViewTemplate.ViewTemplateID == viewInfo.ViewTemplateId);
-                        if (results2.Any())
+                        List<AssemblyViewConfigItem> sameTemplateResults = results.FindAll((AssemblyViewConfigItem x) => x.ViewTemplate != null && x.ViewTemplate.ViewTemplateID == viewInfo.ViewTemplateId);
+                        if (sameTemplateResults.Any())
                         {
-                            return results2.First();
+                            return sameTemplateResults.First();
                         }
                     }
                 }
