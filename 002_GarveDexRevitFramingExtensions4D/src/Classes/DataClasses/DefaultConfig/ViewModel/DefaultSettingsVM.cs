@@ -133,9 +133,9 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.V
             OpeningElementsSettings.Add(bottomCrippleTrimmer);
 
 
-            RuleParameterExtended parameter3 = RuleParameterExtended.CreateDoubleLengthParameter("OpeningDistanceFromBottomToCutOutProfile", FramingLocalizationUtils.GetString("globalCaptionOpeningDistanceFromBottomToCutOutProfile"), model.OpeningDistanceFromBottomToCutOutProfile, doc,GLOBAL_STATE.IsWall());
-            parameter3.ToolTipDescription = "DefaultDataTemplateHalfLength";
-            OtherSettings.Add(parameter3);
+            RuleParameterExtended distanceToCutOutProfile = RuleParameterExtended.CreateDoubleLengthParameter("OpeningDistanceFromBottomToCutOutProfile", FramingLocalizationUtils.GetString("globalCaptionOpeningDistanceFromBottomToCutOutProfile"), model.OpeningDistanceFromBottomToCutOutProfile, doc,GLOBAL_STATE.IsWall());
+            distanceToCutOutProfile.ToolTipDescription = "DefaultDataTemplateHalfLength";
+            OtherSettings.Add(distanceToCutOutProfile);
         }
 
         public void UpdateModel(Document doc)
