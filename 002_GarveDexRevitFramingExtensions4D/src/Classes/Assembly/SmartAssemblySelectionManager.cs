@@ -26,7 +26,7 @@ public static class SmartAssemblySelectionManager
                 message = Localization.GetString("messageSlectAssemblyToUpdate");
             }
 
-            var assemblySelectionFilter = isFramingAssembly ? new FramingAssemblySelectionFilter(false) as ISelectionFilter :SmartAssembliesServiceLocator.GetCreateAssembliesSelectionFilter(); 
+            var assemblySelectionFilter = isFramingAssembly ? new FramingAssemblySelectionFilter(false) :SmartAssembliesServiceLocator.GetCreateAssembliesSelectionFilter(); 
 
             var elements = uiDoc.GetElementsFromSelection(assemblySelectionFilter);
             if (elements != null && elements.Count > 0)

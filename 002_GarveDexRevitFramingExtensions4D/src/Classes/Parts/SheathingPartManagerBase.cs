@@ -1559,19 +1559,19 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Parts
                 if (lastAppliedConf == null)
                 {
                     var suitableConfigTobeModified = (confRepository.Configurations.FirstOrDefault(x => x.Item.ConfigurationName ==
-                        layerConfigVM.SheathingConfigurationName || x.Item.GUID == layerConfigVM.SheathingConfigurationGUID)?.Item as T);
+                        layerConfigVM.SheathingConfigurationName || x.Item.GUID == layerConfigVM.SheathingConfigurationGUID)?.Item);
                     if (suitableConfigTobeModified == null)
                     {
                         var appliedSplitInfo = new PartSplitInfoProvider().Provide(PartUtilities.GetPartsMostParentPart(partToModify));
                         if (appliedSplitInfo?.AppliedSplitConfiguration != null)
                         {
                             suitableConfigTobeModified =
-                                (confRepository.Configurations.FirstOrDefault(x=> x.Item.ConfigurationName == appliedSplitInfo.AppliedSplitConfiguration.ConfigurationName || x.Item.GUID == appliedSplitInfo.AppliedSplitConfiguration.GUID)?.Item as T);
+                                (confRepository.Configurations.FirstOrDefault(x=> x.Item.ConfigurationName == appliedSplitInfo.AppliedSplitConfiguration.ConfigurationName || x.Item.GUID == appliedSplitInfo.AppliedSplitConfiguration.GUID)?.Item);
                         }
                     }
                     if (suitableConfigTobeModified == null)
                     {
-                        suitableConfigTobeModified = confRepository.Configurations.FirstOrDefault()?.Item as T;
+                        suitableConfigTobeModified = confRepository.Configurations.FirstOrDefault()?.Item;
                     }
 
                     if (suitableConfigTobeModified != null)

@@ -58,7 +58,7 @@ public class VerticalFreeNogingInfo : GarveDex.Revit.FramingExtensions4D.Classes
     }
 
     public VerticalFreeNogingInfo(VerticalFreeNogingInfo fromBase, bool temp)
-        : this((NoggingInfo)fromBase)
+        : this(fromBase)
     {
         Settings = fromBase.Settings;
         AddByFrame = fromBase.AddByFrame;

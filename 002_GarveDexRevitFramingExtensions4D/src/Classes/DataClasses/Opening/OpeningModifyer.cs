@@ -71,7 +71,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.Opening
         private Result ShowOpeningsWindow(List<(WallAndFrames Host, FrameOpening Opening)> picked, BeamTypesCahce beamCache)
         {
             var doc = _uiDoc.Document;
-            var openingConfig = (FrameInfoOpeningConfig)picked[0].Opening.OpeningSettings;
+            var openingConfig = picked[0].Opening.OpeningSettings;
             var window = new MainWindow(GLOBAL_STATE.FRAME_HOST_TYPE, MainWindowType.Other);
             window.Init(openingConfig, picked[0].Host.Frames[0], doc, beamCache);
             new ModifyOpeningApplyManager(window, _uiDoc, OpeningOpeningJoinType.Invalid, openingConfig.OpeningType, () =>

@@ -753,7 +753,7 @@ public static class MultiHostMiscServices
         string frameConfigGUID = frameInfo.GUID;
         if (FileNameUtils.IsFileNameValid(otherName, true))
         {
-            var openingInfo = frameOpening.OpeningSettings as FrameInfoOpeningConfig;
+            var openingInfo = frameOpening.OpeningSettings;
             if (openingInfo != null)
             {
                 var frameConfigurationData = new FrameConfigurationData(frameConfigGUID, frameConfigName,

@@ -131,21 +131,21 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Services.Search
             var topBottomSegment = frame.SearchTopBottomSegment(segmentUid);
             if (topBottomSegment != null)
             {
-                return new VerticalFrameSegment(topBottomSegment as IProfileCurve, topBottomSegment.UID);
+                return new VerticalFrameSegment(topBottomSegment, topBottomSegment.UID);
             }
 
             var horizontalSegment = frame.FindHorizontalNoggingSegment(segmentUid);
 
             if (horizontalSegment != null)
             {
-                return new VerticalFrameSegment(horizontalSegment as IProfileCurve, horizontalSegment.UID);
+                return new VerticalFrameSegment(horizontalSegment, horizontalSegment.UID);
             }
 
             var padSegment = frame.FindAdditionalHorizontalBySegmentUid(segmentUid)?.CreatedSegment;
 
             if (padSegment != null)
             {
-                return new VerticalFrameSegment(padSegment as IProfileCurve, padSegment.UID);
+                return new VerticalFrameSegment(padSegment, padSegment.UID);
             }
 
             return null;

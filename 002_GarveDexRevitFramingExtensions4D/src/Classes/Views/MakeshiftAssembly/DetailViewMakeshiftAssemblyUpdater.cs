@@ -220,7 +220,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Views.MakeshiftAssembly
                 try
                 {
                     var cropBoxElement = v.GetViewer();
-                    var viewParameters = (SmartViewConfigItem)conf.SmartViewsConfig.GetViewConfigItem(v);
+                    var viewParameters = conf.SmartViewsConfig.GetViewConfigItem(v);
                     ElementInDetailViewGabarits gabarits;
 
                     if (viewParameters != null && viewParameters.AssemblieViewType == RevitAssemblyViewType.CurvedWallFreeSectionView)

@@ -67,7 +67,7 @@ public class ViewTagGroupsPersister
         {
             var DimID = (int)dimension;
 
-            var Dimension = _doc.GetElement((long)DimID);
+            var Dimension = _doc.GetElement(DimID);
             if (Dimension != null) Dimension.DeleteElement();
         }
 
@@ -112,7 +112,7 @@ public class ViewTagGroupsPersister
                 {
                     var dimID = (int)dimension;
 
-                    var element = _doc.GetElement((long)dimID);
+                    var element = _doc.GetElement(dimID);
                     if (element != null) ids.Add(element.Id);
                 }
 

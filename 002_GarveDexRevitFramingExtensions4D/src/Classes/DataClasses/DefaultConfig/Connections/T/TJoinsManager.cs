@@ -99,7 +99,7 @@ public class WallTypesRepository : Repository.Repositories.Interfaces.IGetReposi
         var items = ElementUtils
             .CollectorUtils
             .GetElementTypesOfClass(doc, typeof(Autodesk.Revit.DB.WallType))
-            .Select(x => new HostObjAttributesInfoExtended((HostObjAttributes)(x as Autodesk.Revit.DB.WallType), false))
+            .Select(x => new HostObjAttributesInfoExtended(x as Autodesk.Revit.DB.WallType, false))
             .OrderBy(x=>x.FamilyAndTypeName)
             .ToList();
 

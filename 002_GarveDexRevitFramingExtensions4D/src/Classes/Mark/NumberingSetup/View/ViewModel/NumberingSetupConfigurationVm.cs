@@ -418,7 +418,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Mark.NumberingSetup.View.Vi
             _model = model;
 
             // Each Item must derive from BindableBase, or this cast throws.
-            _model.Items.ForEach(x => { ((Wpf.Extensions.Base.BindableBase)x.Item).PropertyChanged += ItemPropertyChanged; });
+            _model.Items.ForEach(x => { x.Item.PropertyChanged += ItemPropertyChanged; });
             // This applies the "None is read-only" rule to the stored selection before any Id
             // change is seen.
             _model.Items.ForEach(DoNotAllowToSelectNoneItems);
