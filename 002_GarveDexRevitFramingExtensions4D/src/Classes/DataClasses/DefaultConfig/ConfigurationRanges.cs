@@ -311,7 +311,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig
                 object[] objAssigment = parameters as object[];
 
                 Autodesk.Revit.DB.Document curDocument = objAssigment[0] as Autodesk.Revit.DB.Document;
-                BearingType bearingType2 = (BearingType)Enum.Parse(typeof(BearingType), objAssigment[1].ToString());
+                BearingType bearingType = (BearingType)Enum.Parse(typeof(BearingType), objAssigment[1].ToString());
 
                 if (curDocument != null)
                 {
@@ -348,7 +348,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig
                 if (newItem.AllTemplates == null)
                 {
                     List<GuidAndName> validConfigs = new List<GuidAndName>();
-                    ConfData = new FrameConfigurationData(ConfData.ConfigurationGUID, ConfData.ConfigurationName, CT, bearingType2, OpeningType, OpeningToOpeningJoinType);
+                    ConfData = new FrameConfigurationData(ConfData.ConfigurationGUID, ConfData.ConfigurationName, CT, bearingType, OpeningType, OpeningToOpeningJoinType);
                     if (OpeningToOpeningJoinType == OpeningOpeningJoinType.Invalid)
                     {
                         CobnfigurationFromToItem.GetAllDimensioningConfigsFull(ConfData, StructuralMaterialType.Wood, new BeamTypesCahce(), null, false).Where<FrameInfoOpeningConfig>(x => x.OpeningType == OpeningType)
