@@ -168,7 +168,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Forms
         {
             try
             {
-                var tstggrhggr = "DimensionPrioritySide";
+                var imageName = "DimensionPrioritySide";
                 try
                 {
                     var selectedDimPriority = settings.DimesnionPrioritys.Priority.Find(x => x.IsSelected);
@@ -179,31 +179,31 @@ namespace GarveDex.Revit.FramingExtensions4D.Forms
                             // Both horizontal element kinds share one image.
                             case DimensionableItemType.HorisontalElement:
                             case DimensionableItemType.SecondaryHorisontalElement:
-                                tstggrhggr += "HE";
+                                imageName += "HE";
                                 break;
                             case DimensionableItemType.OpeningOnHorisontal:
-                                tstggrhggr += "OO";
+                                imageName += "OO";
                                 break;
                             case DimensionableItemType.HeightGrid:
-                                tstggrhggr += "HH";
+                                imageName += "HH";
                                 break;
                             case DimensionableItemType.TopDownPlate:
-                                tstggrhggr += "TD";
+                                imageName += "TD";
                                 break;
                             case DimensionableItemType.StudCenter:
-                                tstggrhggr += "SC";
+                                imageName += "SC";
                                 break;
                             case DimensionableItemType.NailerCenter:
-                                tstggrhggr += "NC";
+                                imageName += "NC";
                                 break;
                             case DimensionableItemType.PlateCenter:
-                                tstggrhggr += "PC";
+                                imageName += "PC";
                                 break;
                             case DimensionableItemType.RowBlocking:
-                                tstggrhggr += "RB";
+                                imageName += "RB";
                                 break;
                             case DimensionableItemType.WallSheathing:
-                                tstggrhggr += "WS";
+                                imageName += "WS";
                                 break;
                             default:
                                 break;
@@ -211,7 +211,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Forms
                     }
                 }
                 catch { }
-                TabOutterImage = "pack://application:,,,/GarveDex.Revit.FramingExtensions4D;component\\Forms\\Resources\\Images\\SM\\TabSide\\" + tstggrhggr + ".png";
+                TabOutterImage = "pack://application:,,,/GarveDex.Revit.FramingExtensions4D;component\\Forms\\Resources\\Images\\SM\\TabSide\\" + imageName + ".png";
             }
             catch { }
         }
@@ -236,25 +236,25 @@ namespace GarveDex.Revit.FramingExtensions4D.Forms
         {
             try
             {
-                var tstggrhggr = "NotePositioning";
+                var imageName = "NotePositioning";
                 // The side flags count only while underlines are on. With underlines off, only C
                 // can be added.
                 if (settings.DimesnionPrioritys.NotePositioningSettings.PutNoteUnderlines)
                 {
                     if (settings.DimesnionPrioritys.NotePositioningSettings.NoteUnderlineTop)
-                        tstggrhggr += "T";
+                        imageName += "T";
                     if (settings.DimesnionPrioritys.NotePositioningSettings.NoteUnderlineBottom)
-                        tstggrhggr += "B";
+                        imageName += "B";
                     if (settings.DimesnionPrioritys.NotePositioningSettings.NoteUnderlineLeft)
-                        tstggrhggr += "L";
+                        imageName += "L";
                     if (settings.DimesnionPrioritys.NotePositioningSettings.NoteUnderlineRight)
-                        tstggrhggr += "R";
+                        imageName += "R";
                 }
                 if (settings.DimesnionPrioritys.NotePositioningSettings.JoinDimensionCorners)
-                    tstggrhggr += "C";
-                tstggrhggr += ".png";
+                    imageName += "C";
+                imageName += ".png";
 
-                TabInnerImage = "..\\Resources\\Images\\SM\\Tabs\\" + tstggrhggr;
+                TabInnerImage = "..\\Resources\\Images\\SM\\Tabs\\" + imageName;
             }
             catch { }
         }
@@ -289,15 +289,15 @@ namespace GarveDex.Revit.FramingExtensions4D.Forms
         {
             try
             {
-                var tstggrhggr = "CommonDimensioning";
+                var imageName = "CommonDimensioning";
                 if (settings.MainElementPriorities.Front())
-                    tstggrhggr += "F";
+                    imageName += "F";
                 if (settings.MainElementPriorities.Side())
-                    tstggrhggr += "S";
+                    imageName += "S";
                 if (settings.MainElementPriorities.Back())
-                    tstggrhggr += "B";
-                tstggrhggr += ".png";
-                TabInnerImage = "..\\Resources\\Images\\SM\\Tabs\\" + tstggrhggr;
+                    imageName += "B";
+                imageName += ".png";
+                TabInnerImage = "..\\Resources\\Images\\SM\\Tabs\\" + imageName;
             }
             catch { }
         }
@@ -318,13 +318,13 @@ namespace GarveDex.Revit.FramingExtensions4D.Forms
         {
             try
             {
-                var tstggrhggr = "DimensioningRules";
+                var imageName = "DimensioningRules";
                 if (settings.PositioningRule == DimensionPositioningRules.TopAndLeft)
-                    tstggrhggr += "TL";
+                    imageName += "TL";
                 if (settings.PositioningRule == DimensionPositioningRules.NearAssembly)
-                    tstggrhggr += "NS";
-                tstggrhggr += ".png";
-                TabInnerImage = "..\\Resources\\Images\\SM\\Tabs\\" + tstggrhggr;
+                    imageName += "NS";
+                imageName += ".png";
+                TabInnerImage = "..\\Resources\\Images\\SM\\Tabs\\" + imageName;
             }
             catch { }
         }
@@ -347,16 +347,16 @@ namespace GarveDex.Revit.FramingExtensions4D.Forms
         {
             try
             {
-                var tstggrhggr = "NonStandartCuts";
+                var imageName = "NonStandartCuts";
                 if (settings.PositioningRule == DimensionPositioningRules.TopAndLeft)
-                    tstggrhggr += "TL";
+                    imageName += "TL";
                 else
                 if (settings.PositioningRule == DimensionPositioningRules.NearAssembly)
-                    tstggrhggr += "NS";
+                    imageName += "NS";
                 if (settings.JoinNonStandartCuts)
-                    tstggrhggr += "J";
-                tstggrhggr += ".png";
-                TabInnerImage = "..\\Resources\\Images\\SM\\Tabs\\" + tstggrhggr;
+                    imageName += "J";
+                imageName += ".png";
+                TabInnerImage = "..\\Resources\\Images\\SM\\Tabs\\" + imageName;
             }
             catch { }
         }
@@ -375,22 +375,22 @@ namespace GarveDex.Revit.FramingExtensions4D.Forms
         {
             try
             {
-                var tstggrhggr = "StandartCuts";
+                var imageName = "StandartCuts";
                 if (settings.PositioningRule == DimensionPositioningRules.TopAndLeft)
-                    tstggrhggr += "TL";
+                    imageName += "TL";
                 else
                 if (settings.PositioningRule == DimensionPositioningRules.NearAssembly)
-                    tstggrhggr += "NS";
+                    imageName += "NS";
                 // Joining all cuts takes precedence over joining standard cuts, so both flags
                 // together add only JALL. TopAndLeft with both gives StandartCutsTLJALL.png.
                 if (settings.JoinStandartAndNonStandartCuts)
-                    tstggrhggr += "JALL";
+                    imageName += "JALL";
                 else
                 if (settings.JoinStandartCuts)
-                    tstggrhggr += "J";
-                tstggrhggr += ".png";
+                    imageName += "J";
+                imageName += ".png";
 
-                TabInnerImage = "..\\Resources\\Images\\SM\\Tabs\\" + tstggrhggr;
+                TabInnerImage = "..\\Resources\\Images\\SM\\Tabs\\" + imageName;
             }
             catch { }
         }
@@ -413,22 +413,22 @@ namespace GarveDex.Revit.FramingExtensions4D.Forms
         {
             try
             {
-                var tstggrhggr = "Openings";
+                var imageName = "Openings";
                 if (settings.PositioningRule == DimensionPositioningRules.TopAndLeft)
-                    tstggrhggr += "TL";
+                    imageName += "TL";
                 else
                 if (settings.PositioningRule == DimensionPositioningRules.NearAssembly)
-                    tstggrhggr += "NS";
+                    imageName += "NS";
                 if (settings.JoinOpeningsInOneLine)
-                    tstggrhggr += "J";
+                    imageName += "J";
                 // Strictly greater, so a threshold of exactly 4.0 selects DC.
                 if (settings.CutIsOpeningIfBiggerThen > 4.0)
-                    tstggrhggr += "DO";
+                    imageName += "DO";
                 else
-                    tstggrhggr += "DC";
-                tstggrhggr += ".png";
+                    imageName += "DC";
+                imageName += ".png";
 
-                TabInnerImage = "..\\Resources\\Images\\SM\\Tabs\\" + tstggrhggr;
+                TabInnerImage = "..\\Resources\\Images\\SM\\Tabs\\" + imageName;
             }
             catch { }
         }
@@ -449,13 +449,13 @@ namespace GarveDex.Revit.FramingExtensions4D.Forms
         {
             try
             {
-                var tstggrhggr = "JointDimensions";
+                var imageName = "JointDimensions";
                 if (settings.MainElementSplitOnEquality.SplitDimensionsOnEquality)
-                    tstggrhggr += "J";
+                    imageName += "J";
 
-                tstggrhggr += ".png";
+                imageName += ".png";
 
-                TabInnerImage = "..\\Resources\\Images\\SM\\Tabs\\" + tstggrhggr;
+                TabInnerImage = "..\\Resources\\Images\\SM\\Tabs\\" + imageName;
             }
             catch { }
         }
