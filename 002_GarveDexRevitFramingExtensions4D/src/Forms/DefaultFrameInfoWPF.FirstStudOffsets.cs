@@ -48,7 +48,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Forms
                 var frWidth = 0.0;
                 try
                 {
-                    frWidth = TotalFrameUtils.GetFrameWidth(doc, sideSegments, (GarveDex.Revit.FramingExtensions4D.Classes.Profile.HostObjectProfileInLayer)null, _frame);
+                    frWidth = TotalFrameUtils.GetFrameWidth(doc, sideSegments, null, _frame);
                 }
                 catch
                 {

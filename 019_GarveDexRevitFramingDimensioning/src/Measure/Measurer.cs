@@ -253,7 +253,7 @@ namespace GarveDex.Revit.FramingDimensioning.BusinessLogic.Measure
 
 
                     var horizontalPoints = allFaces.AllReferences.Keys.OrderBy(
-                            x => (XYZ)x, new XYZ_ByDirectionComparer(UpDirection, false));
+                            x => x, new XYZ_ByDirectionComparer(UpDirection, false));
 
                     if (rule.HorizontalTotalDimensionSide == VerticalDirection.Top)
                     {
@@ -265,7 +265,7 @@ namespace GarveDex.Revit.FramingDimensioning.BusinessLogic.Measure
                     }
 
                     var verticalPoints = allFaces.AllReferences.Keys.OrderBy(
-                            x => (XYZ)x, new XYZ_ByDirectionComparer(
+                            x => x, new XYZ_ByDirectionComparer(
                                 RightDirection, false));
 
                     if (rule.VerticalTotalDimensionSide == HorizontalDirection.Left)

@@ -140,7 +140,7 @@ namespace GarveDex.Revit.FramingExtensions4D.SortMark.BuisnessLogic
 							return null;
 						}
 
-						writeToParameterProvider.AvailableItems.RemoveAll(x => AdditionalCalculatedParamInfoUtils.IsByConfigParam(((DisplayModel)x).Id));
+						writeToParameterProvider.AvailableItems.RemoveAll(x => AdditionalCalculatedParamInfoUtils.IsByConfigParam(x.Id));
 						categoryElementsAndParameters.MarkParameterProvider = writeToParameterProvider;
 						categoryElementsAndParameters.MarkParameter = markedParamInfo;
 

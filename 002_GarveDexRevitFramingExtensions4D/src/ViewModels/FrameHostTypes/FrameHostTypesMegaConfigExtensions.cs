@@ -33,12 +33,12 @@ namespace GarveDex.Revit.FramingExtensions4D.ViewModels.FrameHostTypes {
             List<Ac.Revit.Framing4D.UI.ViewModels.FrameConfigurationBase> framingConfigurations = m_GenericRepository.GetConfigBaseInfo();
             List<Ac.Revit.Framing4D.UI.ViewModels.FrameConfigurationBase> sheathingConfigurations = sheathingConfigurationVmRepository
                                                                                                       .GetConfigBaseInfo(false)
-                                                                                                      .Select(config => new Ac.Revit.Framing4D.UI.ViewModels.FrameConfigurationBase(config.ConfigurationName, config.GUID, Config.ConfigurationType.NONE, 0, (string)null))
+                                                                                                      .Select(config => new Ac.Revit.Framing4D.UI.ViewModels.FrameConfigurationBase(config.ConfigurationName, config.GUID, Config.ConfigurationType.NONE, 0, null))
                                                                                                       .ToList();
 
             var partConfigurations = partConfigurationVmRepository                                            
                                     .GetConfigBaseInfo(false)
-                                    .Select(config => new Ac.Revit.Framing4D.UI.ViewModels.FrameConfigurationBase(config.ConfigurationName, config.GUID, Config.ConfigurationType.NONE, 0, (string)null))
+                                    .Select(config => new Ac.Revit.Framing4D.UI.ViewModels.FrameConfigurationBase(config.ConfigurationName, config.GUID, Config.ConfigurationType.NONE, 0, null))
                                     .ToList();
 
 

@@ -265,7 +265,7 @@ public class QrBarcodeManager
         string fileLocation = null;
         if (AppDomainUtils.ConfigAppDomain.IsWoodFramingCltOrSmartDocumentation())
         {
-            fileLocation = AppDomainUtils.ConfigAppDomain.GetValue("PelreLiaRevitBidExtentionsH40.SpecialFolderForUserSpecificFiles", (string)null);
+            fileLocation = AppDomainUtils.ConfigAppDomain.GetValue("PelreLiaRevitBidExtentionsH40.SpecialFolderForUserSpecificFiles", null);
             fileLocation = Path.Combine(fileLocation, QrBarcodeConfiguration.QrBarcodeFileLocationFileNameInUserSettings);
         }
         else
@@ -453,7 +453,7 @@ public class QrBarcodeManager
             return "";
         }
 
-        return NumberToLetter((number - 1) / 26) + (char)((int)'A' + (number - 1) % 26);
+        return NumberToLetter((number - 1) / 26) + (char)('A' + (number - 1) % 26);
     }
 
     private static string NumberToLetter(int number, int startNr)
@@ -464,7 +464,7 @@ public class QrBarcodeManager
         }
         
         number = number - startNr;
-        return NumberToLetter((number) / 26) + (char)((int)'A' + (number) % 26);
+        return NumberToLetter((number) / 26) + (char)('A' + (number) % 26);
     }
         
     #endregion

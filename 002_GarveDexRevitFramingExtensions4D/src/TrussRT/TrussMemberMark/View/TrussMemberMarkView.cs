@@ -26,7 +26,7 @@ namespace GarveDex.Revit.FramingExtensions4D.TrussRT.TrussMemberMark.View {
                 winShower.Form.Title = caption;
 
                 GarveDex.Common.UI.ConfigurabelWindowSettingsAutomatic.BindWindowSettingsToFile(winShower.Form, "TrussMemberMarkWindowSettings.xml", true, true);
-                Ga4TrackerHelper.AttachGATrakcingToWindow((ContentControl)winShower.Form, false);
+                Ga4TrackerHelper.AttachGATrakcingToWindow(winShower.Form, false);
                 return winShower.Form.ShowDialog();
             } catch (System.Exception e) {
                 ExceptionHandler.Show(e);

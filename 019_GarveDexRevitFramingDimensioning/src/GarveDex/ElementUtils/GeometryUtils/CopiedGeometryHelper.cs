@@ -58,7 +58,7 @@ namespace GarveDex.ElementUtils.GeometryUtils
                 }
                 else if (geometry is Solid solid)
                 {
-                    solids.Add((solid, (Transform)null));
+                    solids.Add((solid, null));
                 }
             }
             solids = solids.Where(s => s.Solid.Faces.Size > 0).ToList();

@@ -31,10 +31,10 @@ namespace GarveDex.Revit.FramingDimensioning.BusinessLogic.Model.Rule.Global.Mea
 
         public ElementPlanes(SixBoundingPlanes boundingPlanes)
         {
-            this.Left = new ElementSidePlane(((FourBoundingPlanes)boundingPlanes).Left, false);
-            this.Right = new ElementSidePlane(((FourBoundingPlanes)boundingPlanes).Right, false);
-            this.Top = new ElementSidePlane(((FourBoundingPlanes)boundingPlanes).Top, false);
-            this.Bottom = new ElementSidePlane(((FourBoundingPlanes)boundingPlanes).Bottom, false);
+            this.Left = new ElementSidePlane(boundingPlanes.Left, false);
+            this.Right = new ElementSidePlane(boundingPlanes.Right, false);
+            this.Top = new ElementSidePlane(boundingPlanes.Top, false);
+            this.Bottom = new ElementSidePlane(boundingPlanes.Bottom, false);
             this.Front = new ElementSidePlane(boundingPlanes.Start, false);
             this.Back = new ElementSidePlane(boundingPlanes.End, false);
         }

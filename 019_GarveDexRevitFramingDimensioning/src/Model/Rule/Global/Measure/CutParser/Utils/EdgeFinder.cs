@@ -125,7 +125,7 @@ namespace GarveDex.Revit.FramingDimensioning.BusinessLogic.Model.Rule.Global.Mea
                  CrossWithZResult,
                  CrossWith,
                  TstLine);
-            Line tstLine1 = GarveDex.Geometry.LineUtils.NewLineUnbound(((Curve)TstLine).Evaluate(1.0d, false), FindEdgeDirection.Negate());
+            Line tstLine1 = GarveDex.Geometry.LineUtils.NewLineUnbound(TstLine.Evaluate(1.0d, false), FindEdgeDirection.Negate());
             e2 = EdgeUtils.GetMostDistantEdgeDontCheckNoDirectionOfEdges(Doc, AllEdges,
               FindEdgeDirection.Negate(),
               CrossWithZResult,
@@ -145,7 +145,7 @@ namespace GarveDex.Revit.FramingDimensioning.BusinessLogic.Model.Rule.Global.Mea
                 CrossWithZResult,
                 CrossWith,
                 TstLine);
-            TstLine = GarveDex.Geometry.LineUtils.NewLineUnbound(((Curve)TstLine).Evaluate(1.0d, false), TstLine.Direction.Negate());
+            TstLine = GarveDex.Geometry.LineUtils.NewLineUnbound(TstLine.Evaluate(1.0d, false), TstLine.Direction.Negate());
             List<Edge> g2 = EdgeUtils.GetMostDistantEdges(Doc, AllEdges,
                 FindEdgeDirection.Negate(),
                 CrossWithZResult,
