@@ -11,8 +11,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Migrate2014
         {
             try
             {
-                var vp = Viewport.Create(newSheet.Document, newSheet.Id, neededViewOnSheet.Id, new XYZ(newLocCenter.U, newLocCenter.V, 0));
-                return vp;
+                return Viewport.Create(newSheet.Document, newSheet.Id, neededViewOnSheet.Id, new XYZ(newLocCenter.U, newLocCenter.V, 0));
             }
             catch (Exception e)
             {

@@ -133,8 +133,7 @@ namespace GarveDex.Revit.FramingDimensioning.BusinessLogic.Measure.MeasurementSo
         private XYZ GetOffsetVector(XYZ direction, double snapDist, double times)
         {
             var offsetCoef = _baseOffsetCoef + _offsetCoef * times;
-            var offsetVector = direction * snapDist * offsetCoef * _viewScale;
-            return offsetVector;
+            return direction * snapDist * offsetCoef * _viewScale;
         }
     }
 }

@@ -273,8 +273,7 @@ public class QrBarcodeManager
             fileLocation = AppDomainUtils.ApplicationData.GetFileName(QrBarcodeConfiguration.QrBarcodeFileLocationFileNameInUserSettings, false);
         }
 
-        var topPath = ConfigurePathsController.GetGetActiveLocationFromCustomUserSettingsFile(fileLocation, QrBarcodeConfiguration.QrBarcodeDefaultFolderNameForQrImages, doc);
-        return topPath;
+        return ConfigurePathsController.GetGetActiveLocationFromCustomUserSettingsFile(fileLocation, QrBarcodeConfiguration.QrBarcodeDefaultFolderNameForQrImages, doc);
     }
 
     private Dictionary<string, ElementId> InitDicitionaryOfAvailableImageTypes()

@@ -348,8 +348,7 @@ namespace GarveDex.Revit.FramingDimensioning.BusinessLogic.Model.Rule.Global.Mea
                 }
             }
             catch { }
-            var longest = CurveArrayUtils.GetLongestEdgeLoop(mainFace.JoinedFace.Face.EdgeLoops);
-            return longest;
+            return CurveArrayUtils.GetLongestEdgeLoop(mainFace.JoinedFace.Face.EdgeLoops);
         }
 
         public static List<EdgeArray> GetNeededLoopsMainFace(JoinedFaceInfo mainFace)
