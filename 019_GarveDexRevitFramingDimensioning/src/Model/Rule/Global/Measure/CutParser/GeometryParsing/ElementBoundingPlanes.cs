@@ -105,7 +105,7 @@ namespace GarveDex.Revit.FramingDimensioning.BusinessLogic.Model.Rule.Global.Mea
                 }
 
 
-                List<FaceAndReference> faces_2 = GetFacesByDirection(Pv.Top);
+                List<FaceAndReference> topDirectionFaces = GetFacesByDirection(Pv.Top);
 
 
                 ElementSidePlane bottomPlane = null;
@@ -116,14 +116,14 @@ namespace GarveDex.Revit.FramingDimensioning.BusinessLogic.Model.Rule.Global.Mea
                     PointAndItem mdp0 = null;
                     PointAndItem mdp1 = null;
                     EdgeUtils.GetMostDistantPointsByDirection(Doc, AllFaces, Pv.Top, Transformation, ref mdp0, ref mdp1);
-                    FaceAndReference findFront = faces_2.Find(x => PointUtils.IsPointOnFace(x.Face, ConvertEdgeP(mdp0.Point), 0.0001));
-                    FaceAndReference findBack = faces_2.Find(x => PointUtils.IsPointOnFace(x.Face, ConvertEdgeP(mdp1.Point), 0.0001));
+                    FaceAndReference findFront = topDirectionFaces.Find(x => PointUtils.IsPointOnFace(x.Face, ConvertEdgeP(mdp0.Point), 0.0001));
+                    FaceAndReference findBack = topDirectionFaces.Find(x => PointUtils.IsPointOnFace(x.Face, ConvertEdgeP(mdp1.Point), 0.0001));
 
                     if (findFront != null)
                     {
                         XYZ p0 = findFront.GetOrigin();
                         bottomPlane = new ElementSidePlane(PlaneUtils.NewPlane(Pv.Bottom, p0), false);
-                        boundingFaces.BottomFaces = faces_2.FindAll(x => ProjectionUtils.PointProjectionOnPlane(bottomPlane.Plane, x.GetOrigin()).DistanceTo(x.GetOrigin()) < 0.01);
+                        boundingFaces.BottomFaces = topDirectionFaces.FindAll(x => ProjectionUtils.PointProjectionOnPlane(bottomPlane.Plane, x.GetOrigin()).DistanceTo(x.GetOrigin()) < 0.01);
                     }
                     else if (mdp0 != null)
                     {
@@ -136,7 +136,7 @@ namespace GarveDex.Revit.FramingDimensioning.BusinessLogic.Model.Rule.Global.Mea
                     {
                         XYZ p1 = findBack.GetOrigin();
                         topPlane = new ElementSidePlane(PlaneUtils.NewPlane(Pv.Top, p1), false);
-                        boundingFaces.TopFaces = faces_2.FindAll(x => ProjectionUtils.PointProjectionOnPlane(topPlane.Plane, x.GetOrigin()).DistanceTo(x.GetOrigin()) < 0.01);
+                        boundingFaces.TopFaces = topDirectionFaces.FindAll(x => ProjectionUtils.PointProjectionOnPlane(topPlane.Plane, x.GetOrigin()).DistanceTo(x.GetOrigin()) < 0.01);
                     }
                     else if (mdp1 != null)
                     {
@@ -151,7 +151,7 @@ namespace GarveDex.Revit.FramingDimensioning.BusinessLogic.Model.Rule.Global.Mea
                 }
 
 
-                List<FaceAndReference> faces_4 = GetFacesByDirection(Pv.Right);
+                List<FaceAndReference> rightDirectionFaces = GetFacesByDirection(Pv.Right);
 
 
                 ElementSidePlane leftPlane = null;
@@ -162,14 +162,14 @@ namespace GarveDex.Revit.FramingDimensioning.BusinessLogic.Model.Rule.Global.Mea
                     PointAndItem mdp0 = null;
                     PointAndItem mdp1 = null;
                     EdgeUtils.GetMostDistantPointsByDirection(Doc, AllFaces, Pv.Right, Transformation, ref mdp0, ref mdp1);
-                    FaceAndReference findFront = faces_4.Find(x => PointUtils.IsPointOnFace(x.Face, ConvertEdgeP(mdp0.Point), 0.0001));
-                    FaceAndReference findBack = faces_4.Find(x => PointUtils.IsPointOnFace(x.Face, ConvertEdgeP(mdp1.Point), 0.0001));
+                    FaceAndReference findFront = rightDirectionFaces.Find(x => PointUtils.IsPointOnFace(x.Face, ConvertEdgeP(mdp0.Point), 0.0001));
+                    FaceAndReference findBack = rightDirectionFaces.Find(x => PointUtils.IsPointOnFace(x.Face, ConvertEdgeP(mdp1.Point), 0.0001));
 
                     if (findFront != null)
                     {
                         XYZ p0 = findFront.GetOrigin();
                         leftPlane = new ElementSidePlane(PlaneUtils.NewPlane(Pv.Left, p0), false);
-                        boundingFaces.LeftFaces = faces_4.FindAll(x => ProjectionUtils.PointProjectionOnPlane(leftPlane.Plane, x.GetOrigin()).DistanceTo(x.GetOrigin()) < 0.01);
+                        boundingFaces.LeftFaces = rightDirectionFaces.FindAll(x => ProjectionUtils.PointProjectionOnPlane(leftPlane.Plane, x.GetOrigin()).DistanceTo(x.GetOrigin()) < 0.01);
                     }
                     else if (mdp0 != null)
                     {
@@ -182,7 +182,7 @@ namespace GarveDex.Revit.FramingDimensioning.BusinessLogic.Model.Rule.Global.Mea
                     {
                         XYZ p1 = findBack.GetOrigin();
                         rightPlane = new ElementSidePlane(PlaneUtils.NewPlane(Pv.Right, p1), false);
-                        boundingFaces.RightFaces = faces_4.FindAll(x => ProjectionUtils.PointProjectionOnPlane(rightPlane.Plane, x.GetOrigin()).DistanceTo(x.GetOrigin()) < 0.01);
+                        boundingFaces.RightFaces = rightDirectionFaces.FindAll(x => ProjectionUtils.PointProjectionOnPlane(rightPlane.Plane, x.GetOrigin()).DistanceTo(x.GetOrigin()) < 0.01);
                     }
                     else if (mdp1 != null)
                     {
@@ -532,13 +532,13 @@ namespace GarveDex.Revit.FramingDimensioning.BusinessLogic.Model.Rule.Global.Mea
             return false;
         }
 
-        private static bool IsCurvesEqual(Curve curve, Curve curve_2)
+        private static bool IsCurvesEqual(Curve curve, Curve otherCurve)
         {
-            if (CurveUtils.GetEndPoint(curve, 0).IsAlmostEqualTo(CurveUtils.GetEndPoint(curve_2, 0)) && CurveUtils.GetEndPoint(curve, 1).IsAlmostEqualTo(CurveUtils.GetEndPoint(curve_2, 1)))
+            if (CurveUtils.GetEndPoint(curve, 0).IsAlmostEqualTo(CurveUtils.GetEndPoint(otherCurve, 0)) && CurveUtils.GetEndPoint(curve, 1).IsAlmostEqualTo(CurveUtils.GetEndPoint(otherCurve, 1)))
             {
                 return true;
             }
-            else if (CurveUtils.GetEndPoint(curve, 0).IsAlmostEqualTo(CurveUtils.GetEndPoint(curve_2, 1)) && CurveUtils.GetEndPoint(curve, 1).IsAlmostEqualTo(CurveUtils.GetEndPoint(curve_2, 0)))
+            else if (CurveUtils.GetEndPoint(curve, 0).IsAlmostEqualTo(CurveUtils.GetEndPoint(otherCurve, 1)) && CurveUtils.GetEndPoint(curve, 1).IsAlmostEqualTo(CurveUtils.GetEndPoint(otherCurve, 0)))
             {
                 return true;
             }

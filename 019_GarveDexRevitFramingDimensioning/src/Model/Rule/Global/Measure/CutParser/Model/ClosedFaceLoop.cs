@@ -73,17 +73,17 @@ namespace GarveDex.Revit.FramingDimensioning.BusinessLogic.Model.Rule.Global.Mea
             set { _faces = value; }
         }
 
-        public static bool IsSame(ClosedFaceLoop cut, ClosedFaceLoop cut_2, Document doc)
+        public static bool IsSame(ClosedFaceLoop cut, ClosedFaceLoop otherCut, Document doc)
         {
             try
             {
-                if (cut.Faces.Count == cut_2.Faces.Count)
+                if (cut.Faces.Count == otherCut.Faces.Count)
                 {
                     var equals = true;
 
                     for (int i = 0; i < cut.Faces.Count; i++)
                     {
-                        if (!cut_2.Faces.Any(x => x.Reference.ConvertToStableRepresentation(doc) == cut.Faces[i].Reference.ConvertToStableRepresentation(doc)))
+                        if (!otherCut.Faces.Any(x => x.Reference.ConvertToStableRepresentation(doc) == cut.Faces[i].Reference.ConvertToStableRepresentation(doc)))
                         {
                             equals = false;
                             break;

@@ -69,17 +69,17 @@ namespace GarveDex.Revit.FramingDimensioning.BusinessLogic.Model.Rule.Global.Mea
 
     public class CutComparerEq 
     {
-        public static bool IsSame(Cut cut, Cut cut_2, Document doc)
+        public static bool IsSame(Cut cut, Cut otherCut, Document doc)
         {
             try
             {
-                if (cut.FacesInCut.Count == cut_2.FacesInCut.Count)
+                if (cut.FacesInCut.Count == otherCut.FacesInCut.Count)
                 {
                     var equals = true;
 
                     for (int i = 0; i < cut.FacesInCut.Count; i++)
                     {
-                        if (!cut_2.FacesInCut.Any(x => x.Reference.ConvertToStableRepresentation(doc) == cut.FacesInCut[i].Reference.ConvertToStableRepresentation(doc)))
+                        if (!otherCut.FacesInCut.Any(x => x.Reference.ConvertToStableRepresentation(doc) == cut.FacesInCut[i].Reference.ConvertToStableRepresentation(doc)))
                         {
                             equals = false;
                             break;
