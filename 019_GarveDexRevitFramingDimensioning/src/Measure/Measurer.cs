@@ -239,9 +239,9 @@ namespace GarveDex.Revit.FramingDimensioning.BusinessLogic.Measure
 
                 XYZ depthFromStructuralFramingInViewSpace = elementLocationVector.CrossProduct(viewDepthDirection).Negate();
 
-                if (!VectorUtils.IsVectorsEqualAnySideByPointCompare(elementLocationVector, XYZ.Zero, 0.0001)
-                    && !VectorUtils.IsVectorsEqualAnySideByPointCompare(viewDepthDirection, XYZ.Zero, 0.0001)
-                    && !VectorUtils.IsVectorsEqualAnySideByPointCompare(depthFromStructuralFramingInViewSpace, XYZ.Zero, 0.0001))
+                if (!VectorUtils.IsVectorsEqualAnySideByPointCompare(elementLocationVector, XYZ.Zero, VectorUtils.DefaultTolerance)
+                    && !VectorUtils.IsVectorsEqualAnySideByPointCompare(viewDepthDirection, XYZ.Zero, VectorUtils.DefaultTolerance)
+                    && !VectorUtils.IsVectorsEqualAnySideByPointCompare(depthFromStructuralFramingInViewSpace, XYZ.Zero, VectorUtils.DefaultTolerance))
                 {
                     allFaces = new FaceSystemMeasureWithInvisibleLinesForSloped(
                         element, faces, elementLocationVector, depthFromStructuralFramingInViewSpace, _view);

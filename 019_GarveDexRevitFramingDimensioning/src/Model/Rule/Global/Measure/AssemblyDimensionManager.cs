@@ -513,8 +513,8 @@ namespace GarveDex.Revit.FramingDimensioning.BusinessLogic.Model.Rule.Global.Mea
                 GetMostDistantPointsByDirection(doc, allFaces, searchDirection, t,  out mdp0, out mdp1,frontCuttingPlanes,true);
 
 
-                PlanarFace face0 = allFacesByDirection.Find(x => PointUtils.IsPointOnFace(x, ConvertEdgeP(mdp0.Point, t), .0001));
-                PlanarFace face1 = allFacesByDirection.Find(x => PointUtils.IsPointOnFace(x,ConvertEdgeP(mdp1.Point, t), .0001));
+                PlanarFace face0 = allFacesByDirection.Find(x => PointUtils.IsPointOnFace(x, ConvertEdgeP(mdp0.Point, t), PointUtils.DefaultTolerance));
+                PlanarFace face1 = allFacesByDirection.Find(x => PointUtils.IsPointOnFace(x,ConvertEdgeP(mdp1.Point, t), PointUtils.DefaultTolerance));
 
 
                 if (face0 != null)

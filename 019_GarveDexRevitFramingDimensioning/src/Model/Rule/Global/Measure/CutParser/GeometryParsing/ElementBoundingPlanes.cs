@@ -69,8 +69,8 @@ namespace GarveDex.Revit.FramingDimensioning.BusinessLogic.Model.Rule.Global.Mea
                     PointAndItem mdp0 = null;
                     PointAndItem mdp1 = null;
                     EdgeUtils.GetMostDistantPointsByDirection(Doc, AllFaces, Pv.Front, Transformation, ref mdp0, ref mdp1);
-                    FaceAndReference findFront = faces.Find(x => PointUtils.IsPointOnFace(x.Face, ConvertEdgeP(mdp0.Point), 0.0001));
-                    FaceAndReference findBack = faces.Find(x => PointUtils.IsPointOnFace(x.Face, ConvertEdgeP(mdp1.Point), 0.0001));
+                    FaceAndReference findFront = faces.Find(x => PointUtils.IsPointOnFace(x.Face, ConvertEdgeP(mdp0.Point), PointUtils.DefaultTolerance));
+                    FaceAndReference findBack = faces.Find(x => PointUtils.IsPointOnFace(x.Face, ConvertEdgeP(mdp1.Point), PointUtils.DefaultTolerance));
 
                     if (findFront != null)
                     {
@@ -82,7 +82,7 @@ namespace GarveDex.Revit.FramingDimensioning.BusinessLogic.Model.Rule.Global.Mea
                     else if (mdp0 != null)
                     {
                         backPlane = new ElementSidePlane(PlaneUtils.NewPlane(Pv.Back, mdp0.Point), true);
-                        boundingFaces.BackFaces = AllFaces.FindAll(x => PointUtils.IsPointOnFace(x.Face, ConvertEdgeP(mdp0.Point), 0.0001));
+                        boundingFaces.BackFaces = AllFaces.FindAll(x => PointUtils.IsPointOnFace(x.Face, ConvertEdgeP(mdp0.Point), PointUtils.DefaultTolerance));
                         boundingFaces.BackFaces.ForEach(x => x.Edge = mdp0);
                         boundingFaces.BackFaces.RemoveAll(x => VectorUtils.GetVectorOnPlane(x.GetNormal(), topPlaneMain).IsAlmostEqualTo(x.GetNormal()));
                     }
@@ -95,7 +95,7 @@ namespace GarveDex.Revit.FramingDimensioning.BusinessLogic.Model.Rule.Global.Mea
                     else if (mdp1 != null)
                     {
                         frontPlane = new ElementSidePlane(PlaneUtils.NewPlane(Pv.Front, mdp1.Point), true);
-                        boundingFaces.FrontFaces = AllFaces.FindAll(x => PointUtils.IsPointOnFace(x.Face, ConvertEdgeP(mdp1.Point), 0.0001));
+                        boundingFaces.FrontFaces = AllFaces.FindAll(x => PointUtils.IsPointOnFace(x.Face, ConvertEdgeP(mdp1.Point), PointUtils.DefaultTolerance));
                         boundingFaces.FrontFaces.ForEach(x => x.Edge = mdp1);
                         boundingFaces.FrontFaces.RemoveAll(x => VectorUtils.GetVectorOnPlane(x.GetNormal(), topPlaneMain).IsAlmostEqualTo(x.GetNormal()));
                     }
@@ -116,8 +116,8 @@ namespace GarveDex.Revit.FramingDimensioning.BusinessLogic.Model.Rule.Global.Mea
                     PointAndItem mdp0 = null;
                     PointAndItem mdp1 = null;
                     EdgeUtils.GetMostDistantPointsByDirection(Doc, AllFaces, Pv.Top, Transformation, ref mdp0, ref mdp1);
-                    FaceAndReference findFront = topDirectionFaces.Find(x => PointUtils.IsPointOnFace(x.Face, ConvertEdgeP(mdp0.Point), 0.0001));
-                    FaceAndReference findBack = topDirectionFaces.Find(x => PointUtils.IsPointOnFace(x.Face, ConvertEdgeP(mdp1.Point), 0.0001));
+                    FaceAndReference findFront = topDirectionFaces.Find(x => PointUtils.IsPointOnFace(x.Face, ConvertEdgeP(mdp0.Point), PointUtils.DefaultTolerance));
+                    FaceAndReference findBack = topDirectionFaces.Find(x => PointUtils.IsPointOnFace(x.Face, ConvertEdgeP(mdp1.Point), PointUtils.DefaultTolerance));
 
                     if (findFront != null)
                     {
@@ -128,7 +128,7 @@ namespace GarveDex.Revit.FramingDimensioning.BusinessLogic.Model.Rule.Global.Mea
                     else if (mdp0 != null)
                     {
                         bottomPlane = new ElementSidePlane(PlaneUtils.NewPlane(Pv.Bottom, mdp0.Point), true);
-                        boundingFaces.BottomFaces = AllFaces.FindAll(x => PointUtils.IsPointOnFace(x.Face, ConvertEdgeP(mdp0.Point), 0.0001));
+                        boundingFaces.BottomFaces = AllFaces.FindAll(x => PointUtils.IsPointOnFace(x.Face, ConvertEdgeP(mdp0.Point), PointUtils.DefaultTolerance));
                         boundingFaces.BottomFaces.ForEach(x => x.Edge = mdp0);
                         boundingFaces.BottomFaces.RemoveAll(x => VectorUtils.GetVectorOnPlane(x.GetNormal(), topPlaneReal).IsAlmostEqualTo(x.GetNormal()));
                     }
@@ -141,7 +141,7 @@ namespace GarveDex.Revit.FramingDimensioning.BusinessLogic.Model.Rule.Global.Mea
                     else if (mdp1 != null)
                     {
                         topPlane = new ElementSidePlane(PlaneUtils.NewPlane(Pv.Top, mdp1.Point), true);
-                        boundingFaces.TopFaces = AllFaces.FindAll(x => PointUtils.IsPointOnFace(x.Face, ConvertEdgeP(mdp1.Point), 0.0001));
+                        boundingFaces.TopFaces = AllFaces.FindAll(x => PointUtils.IsPointOnFace(x.Face, ConvertEdgeP(mdp1.Point), PointUtils.DefaultTolerance));
                         boundingFaces.TopFaces.ForEach(x => x.Edge = mdp1);
                         boundingFaces.TopFaces.RemoveAll(x => VectorUtils.GetVectorOnPlane(x.GetNormal(), topPlaneReal).IsAlmostEqualTo(x.GetNormal()));
                     }
@@ -162,8 +162,8 @@ namespace GarveDex.Revit.FramingDimensioning.BusinessLogic.Model.Rule.Global.Mea
                     PointAndItem mdp0 = null;
                     PointAndItem mdp1 = null;
                     EdgeUtils.GetMostDistantPointsByDirection(Doc, AllFaces, Pv.Right, Transformation, ref mdp0, ref mdp1);
-                    FaceAndReference findFront = rightDirectionFaces.Find(x => PointUtils.IsPointOnFace(x.Face, ConvertEdgeP(mdp0.Point), 0.0001));
-                    FaceAndReference findBack = rightDirectionFaces.Find(x => PointUtils.IsPointOnFace(x.Face, ConvertEdgeP(mdp1.Point), 0.0001));
+                    FaceAndReference findFront = rightDirectionFaces.Find(x => PointUtils.IsPointOnFace(x.Face, ConvertEdgeP(mdp0.Point), PointUtils.DefaultTolerance));
+                    FaceAndReference findBack = rightDirectionFaces.Find(x => PointUtils.IsPointOnFace(x.Face, ConvertEdgeP(mdp1.Point), PointUtils.DefaultTolerance));
 
                     if (findFront != null)
                     {
@@ -174,7 +174,7 @@ namespace GarveDex.Revit.FramingDimensioning.BusinessLogic.Model.Rule.Global.Mea
                     else if (mdp0 != null)
                     {
                         leftPlane = new ElementSidePlane(PlaneUtils.NewPlane(Pv.Left, mdp0.Point), true);
-                        boundingFaces.LeftFaces = AllFaces.FindAll(x => PointUtils.IsPointOnFace(x.Face, ConvertEdgeP(mdp0.Point), 0.0001));
+                        boundingFaces.LeftFaces = AllFaces.FindAll(x => PointUtils.IsPointOnFace(x.Face, ConvertEdgeP(mdp0.Point), PointUtils.DefaultTolerance));
                         boundingFaces.LeftFaces.ForEach(x => x.Edge = mdp0);
                         boundingFaces.LeftFaces.RemoveAll(x => VectorUtils.GetVectorOnPlane(x.GetNormal(), leftPlaneMain).IsAlmostEqualTo(x.GetNormal()));
                     }
@@ -187,7 +187,7 @@ namespace GarveDex.Revit.FramingDimensioning.BusinessLogic.Model.Rule.Global.Mea
                     else if (mdp1 != null)
                     {
                         rightPlane = new ElementSidePlane(PlaneUtils.NewPlane(Pv.Right, mdp1.Point), true);
-                        boundingFaces.RightFaces = AllFaces.FindAll(x => PointUtils.IsPointOnFace(x.Face, ConvertEdgeP(mdp1.Point), 0.0001));
+                        boundingFaces.RightFaces = AllFaces.FindAll(x => PointUtils.IsPointOnFace(x.Face, ConvertEdgeP(mdp1.Point), PointUtils.DefaultTolerance));
                         boundingFaces.RightFaces.ForEach(x => x.Edge = mdp1);
                         boundingFaces.RightFaces.RemoveAll(x => VectorUtils.GetVectorOnPlane(x.GetNormal(), leftPlaneMain).IsAlmostEqualTo(x.GetNormal()));
                     }
