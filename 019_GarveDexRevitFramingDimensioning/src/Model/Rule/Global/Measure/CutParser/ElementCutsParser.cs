@@ -780,8 +780,8 @@ namespace GarveDex.Revit.FramingDimensioning.BusinessLogic.Model.Rule.Global.Mea
                         }
 
 
-                        var tmpDebug = new List<FaceAndReference>();
-                        var jfTmp = new List<JoinedFaceInfo>();
+                        var facesOnWhichSearchTerminated = new List<FaceAndReference>();
+                        var facesOnWhichSearchTerminatedJ = new List<JoinedFaceInfo>();
                         if (!planes.IsFaceOnAnyPlane(jf, searchPositionType))
                         {
                             if (IsFaceValidForInclude(jf.JoinedFace.Face)
@@ -789,11 +789,11 @@ namespace GarveDex.Revit.FramingDimensioning.BusinessLogic.Model.Rule.Global.Mea
                             {
                                 facesInCut.Add(jf.JoinedFace);
                             }
-                            tmpDebug.Add(tf);
-                            jfTmp.Add(jf);
+                            facesOnWhichSearchTerminated.Add(tf);
+                            facesOnWhichSearchTerminatedJ.Add(jf);
 
-                            ProceedSearchInCut(planarFacesLocal, jf, planePerpendicularToFacesToSearchFor, planes, facesInCut, tmpDebug, t, Doc,
-                                jfTmp);
+                            ProceedSearchInCut(planarFacesLocal, jf, planePerpendicularToFacesToSearchFor, planes, facesInCut, facesOnWhichSearchTerminated, t, Doc,
+                                facesOnWhichSearchTerminatedJ);
                         }
 
 
@@ -841,7 +841,7 @@ namespace GarveDex.Revit.FramingDimensioning.BusinessLogic.Model.Rule.Global.Mea
                                     try
                                     {
                                         isOnBottomFacePos =
-                                        jfTmp.Any(x => ElementPlanes.IsFaceOnPlane(x, planes.Bottom));
+                                        facesOnWhichSearchTerminatedJ.Any(x => ElementPlanes.IsFaceOnPlane(x, planes.Bottom));
                                     }
                                     catch
                                     { }
@@ -942,7 +942,7 @@ namespace GarveDex.Revit.FramingDimensioning.BusinessLogic.Model.Rule.Global.Mea
 
                             }
 
-                            var isOpening = IsCutConsideredAsOpening(tf, facesInCut, tmpDebug, isSlantwise, subType, cutInfo);
+                            var isOpening = IsCutConsideredAsOpening(tf, facesInCut, facesOnWhichSearchTerminated, isSlantwise, subType, cutInfo);
 
                             if (cutInfo.SubTypeOfCut == TypeOfCut.Opening)
                             {
