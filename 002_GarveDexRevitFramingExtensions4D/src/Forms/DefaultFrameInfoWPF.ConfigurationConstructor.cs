@@ -405,13 +405,13 @@ namespace GarveDex.Revit.FramingExtensions4D.Forms
 
             var tabName = treeInfo.Brace.DisplayName;
 
-            var tstBraces = new ObservableCollectionEx<IRuleParameterExtendedProvider>();
-            tstBraces.Add(_bracingInfoVM);
-            tstBraces.Add(_bracingCornerInfoVM);
-            tstBraces.Add(_bracingGroupInfoVM);
+            var braceTabProviders = new ObservableCollectionEx<IRuleParameterExtendedProvider>();
+            braceTabProviders.Add(_bracingInfoVM);
+            braceTabProviders.Add(_bracingCornerInfoVM);
+            braceTabProviders.Add(_bracingGroupInfoVM);
 
 
-            NameIRuleParameterProviderExtended _bracingTab = new NameIRuleParameterProviderExtended(tabName, tstBraces, "Brace", System.Windows.Visibility.Collapsed);
+            NameIRuleParameterProviderExtended _bracingTab = new NameIRuleParameterProviderExtended(tabName, braceTabProviders, "Brace", System.Windows.Visibility.Collapsed);
             _bracingTab.ImageResourceName = treeInfo.Brace.ResourceImage;
             _treeTabs.Add(_bracingTab);
 
