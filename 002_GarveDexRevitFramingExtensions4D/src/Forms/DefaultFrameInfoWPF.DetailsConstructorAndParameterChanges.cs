@@ -89,9 +89,9 @@ namespace GarveDex.Revit.FramingExtensions4D.Forms  {
                 DetailsOnPlateManager.UpdateNames(Ac.Mui.Localization.GetString("globalCaptionDetails"));
 
 
-                var x = new NameIRuleParameterProviderExtended(treeInfo.DetailsOnHorElements.DisplayName, new ObservableCollectionEx<IRuleParameterExtendedProvider>(DetailsOnPlateManager.ViewModels), "DetailsOnHorElements", Visibility.Collapsed) {
+                var detailsOnPlateNode = new NameIRuleParameterProviderExtended(treeInfo.DetailsOnHorElements.DisplayName, new ObservableCollectionEx<IRuleParameterExtendedProvider>(DetailsOnPlateManager.ViewModels), "DetailsOnHorElements", Visibility.Collapsed) {
                     ImageResourceName = treeInfo.DetailsOnHorElements.ResourceImage};
-                _treeTabs.Add(x);
+                _treeTabs.Add(detailsOnPlateNode);
 
                
 
@@ -109,9 +109,9 @@ namespace GarveDex.Revit.FramingExtensions4D.Forms  {
                 HolesOnPlateManager.CreateRuleParameters();
                 HolesOnPlateManager.UpdateNames(Ac.Mui.Localization.GetString("tabVerticalHoles"));
 
-                var x2 = new NameIRuleParameterProviderExtended(treeInfo.VertHolesElements.DisplayName, new ObservableCollectionEx<IRuleParameterExtendedProvider>(HolesOnPlateManager.ViewModels), "VerHoleElements", Visibility.Collapsed) {
+                var verticalHolesNode = new NameIRuleParameterProviderExtended(treeInfo.VertHolesElements.DisplayName, new ObservableCollectionEx<IRuleParameterExtendedProvider>(HolesOnPlateManager.ViewModels), "VerHoleElements", Visibility.Collapsed) {
                     ImageResourceName = treeInfo.VertHolesElements.ResourceImage };
-                _treeTabs.Add(x2);
+                _treeTabs.Add(verticalHolesNode);
 
 
 
@@ -127,9 +127,9 @@ namespace GarveDex.Revit.FramingExtensions4D.Forms  {
                 // Unlike the two plate managers, this call passes no caption.
                 DetailsOnStudManager.UpdateNames();
 
-                var x3 = new NameIRuleParameterProviderExtended(treeInfo.DetailsOnStud.DisplayName, new ObservableCollectionEx<IRuleParameterExtendedProvider>(DetailsOnStudManager.ViewModels), "DetailsOnStud", Visibility.Collapsed) {
+                var detailsOnStudNode = new NameIRuleParameterProviderExtended(treeInfo.DetailsOnStud.DisplayName, new ObservableCollectionEx<IRuleParameterExtendedProvider>(DetailsOnStudManager.ViewModels), "DetailsOnStud", Visibility.Collapsed) {
                     ImageResourceName = treeInfo.DetailsOnStud.ResourceImage };
-                _treeTabs.Add(x3);
+                _treeTabs.Add(detailsOnStudNode);
 
                 #region Additional Detail Manager
 
@@ -146,9 +146,9 @@ namespace GarveDex.Revit.FramingExtensions4D.Forms  {
                 AdditionalDetailsManager.CreateRuleParameters(doc, "", globalDetails, ct);
                 AdditionalDetailsManager.UpdateNames();
 
-                var x4 = new NameIRuleParameterProviderExtended(newName, new ObservableCollectionEx<IRuleParameterExtendedProvider>(AdditionalDetailsManager.ViewModels), "AdditionalDetails", Visibility.Collapsed) {
+                var additionalDetailsNode = new NameIRuleParameterProviderExtended(newName, new ObservableCollectionEx<IRuleParameterExtendedProvider>(AdditionalDetailsManager.ViewModels), "AdditionalDetails", Visibility.Collapsed) {
                     ImageResourceName = treeInfo.DetailsOnStud.ResourceImage};
-                _treeTabs.Add(x4);
+                _treeTabs.Add(additionalDetailsNode);
 
                 #endregion
 

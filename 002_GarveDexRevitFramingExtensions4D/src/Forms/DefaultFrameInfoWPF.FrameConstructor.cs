@@ -114,11 +114,11 @@ namespace GarveDex.Revit.FramingExtensions4D.Forms
             this._frame.InitBracingGroupManagerIfEmpty(this._defaultsFrameInfo, false);
             this._ridgeVmsManager = new RidgeVmsManager(this._doc, this._defaultsFrameInfo.RidgeSettings, this._eventAggregator, this._frame);
             this._ridgeVmsManager.Create(beamCache, ct, mt, this._typesFilter);
-            var nameIRuleParameterProviderExtended = new NameIRuleParameterProviderExtended(treeInfo.Ridge.DisplayName, this._ridgeVmsManager.GetTabs(), "Ridge", Visibility.Collapsed)
+            var ridgeNode = new NameIRuleParameterProviderExtended(treeInfo.Ridge.DisplayName, this._ridgeVmsManager.GetTabs(), "Ridge", Visibility.Collapsed)
             {
                 ImageResourceName = treeInfo.Ridge.ResourceImage
             };
-            this._treeTabs.Add(nameIRuleParameterProviderExtended);
+            this._treeTabs.Add(ridgeNode);
             // Builds StandartNoggingsManager now. The delegate rebuilds it from scratch with the
             // same captured document, cache, configuration type, flag and material.
             this.CreateInitStandardNoggingManagersModifyFrameCommand(doc, beamCache, ct, extendEndsEnabled, mt);
@@ -141,10 +141,10 @@ namespace GarveDex.Revit.FramingExtensions4D.Forms
             this.VerticalFreeNoggingsManager.Add(NoggingVmFactory.CreateStandard(this._frame.VerticalFreeNoggingManager.Settings, ct, TypeOfNogging.VerticalFreeNogging, 1, this._typesFilter, extendEndsEnabled, doc, this._eventAggregator, this._frame.GetBeamExistInFramePredicate(StudType.VerticalFreeNoggingStud)));
             this.VerticalFreeNoggingsManager.CreateRuleParameters(doc, "", beamCache, ct, mt);
 			ObservableCollectionEx<IRuleParameterExtendedProvider> noggingVMs = new ObservableCollectionEx<IRuleParameterExtendedProvider>(this.StandartNoggingsManager.ViewModels);
-			var js = new NameIRuleParameterProviderExtended(treeInfo.Nogging.DisplayName, noggingVMs, "Nogging", Visibility.Collapsed);
-            this.StandartNoggingsManager.SetTreeNode(js, this._frame);
-            js.ImageResourceName = treeInfo.Nogging.ResourceImage;
-            this._treeTabs.Add(js);
+			var noggingNode = new NameIRuleParameterProviderExtended(treeInfo.Nogging.DisplayName, noggingVMs, "Nogging", Visibility.Collapsed);
+            this.StandartNoggingsManager.SetTreeNode(noggingNode, this._frame);
+            noggingNode.ImageResourceName = treeInfo.Nogging.ResourceImage;
+            this._treeTabs.Add(noggingNode);
             ObservableCollectionEx<IRuleParameterExtendedProvider> verticalNoggingVms = new ObservableCollectionEx<IRuleParameterExtendedProvider>(this.VerticalNoggingsManager.ViewModels);
 			// Vertical nogging view models come first, then the free nogging one, in one node.
 			verticalNoggingVms.AddRange(this.VerticalFreeNoggingsManager.ViewModels);
@@ -174,23 +174,23 @@ namespace GarveDex.Revit.FramingExtensions4D.Forms
             this._bracingCornerInfoVM.CreateRuleParameters(doc, beamCache, ct);
             this._bracingGroupInfoVM = new BraceGroupSettingsVM(this._frame.BracingGroupManager.Settings, FormShowReason.ModifyTypeConfiguration, this._typesFilter, ct, extendEndsEnabled);
             this._bracingGroupInfoVM.CreateRuleParameters(doc, "", beamCache, ct);
-			var bt = treeInfo.Brace.DisplayName;
-			ObservableCollectionEx<IRuleParameterExtendedProvider> by = new ObservableCollectionEx<IRuleParameterExtendedProvider>
+			var braceDisplayName = treeInfo.Brace.DisplayName;
+			ObservableCollectionEx<IRuleParameterExtendedProvider> braceVms = new ObservableCollectionEx<IRuleParameterExtendedProvider>
             {
                 this._bracingInfoVM,
                 this._bracingCornerInfoVM,
                 this._bracingGroupInfoVM
             };
-            var js2 = new NameIRuleParameterProviderExtended(bt, by, "Brace", Visibility.Collapsed);
-            js2.ImageResourceName = treeInfo.Brace.ResourceImage;
-            this._treeTabs.Add(js2);
+            var braceNode = new NameIRuleParameterProviderExtended(braceDisplayName, braceVms, "Brace", Visibility.Collapsed);
+            braceNode.ImageResourceName = treeInfo.Brace.ResourceImage;
+            this._treeTabs.Add(braceNode);
 			// The frame ends tab is built from both end segments of the frame.
 			this._bothFrameEndsModifyVm = new BothEndModifyVmManager(frame.GetLeftEndFrameSegment(), frame.GetRightEndFrameSegment(), frame, doc, beamCache, this._eventAggregator);
-			var nameIRuleParameterProviderExtended2 = new NameIRuleParameterProviderExtended(treeInfo.FConnection.DisplayName, this._bothFrameEndsModifyVm.GetTabs(), "FConnection", Visibility.Collapsed)
+			var frameEndsNode = new NameIRuleParameterProviderExtended(treeInfo.FConnection.DisplayName, this._bothFrameEndsModifyVm.GetTabs(), "FConnection", Visibility.Collapsed)
             {
                 ImageResourceName = treeInfo.FConnection.ResourceImage
             };
-            this._treeTabs.Add(nameIRuleParameterProviderExtended2);
+            this._treeTabs.Add(frameEndsNode);
 			// Runs only after every node has been added, so each one sets its list items.
 			this._treeTabs.ForEachExt(delegate (NameIRuleParameterProviderExtended x)
             {
@@ -313,13 +313,13 @@ namespace GarveDex.Revit.FramingExtensions4D.Forms
             this._tJoinInfoVM.CreateRuleParameters(tJoinInfo, doc, frame, beamCache, frame.GetConfigurationType());
             // The display label is fixed text, not taken from treeInfo like the other nodes.
             var tconnection = "T Connection";
-			ObservableCollectionEx<IRuleParameterExtendedProvider> by = new ObservableCollectionEx<IRuleParameterExtendedProvider>
+			ObservableCollectionEx<IRuleParameterExtendedProvider> tJoinVms = new ObservableCollectionEx<IRuleParameterExtendedProvider>
             {
                 this._tJoinInfoVM
             };
-            var tjosni = new NameIRuleParameterProviderExtended(tconnection, by, "", Visibility.Collapsed);
-            tjosni.ImageResourceName = "pack://application:,,,/GarveDex.Revit.FramingExtensions4D;component/Forms/Resources/Images/Tree/T_Connections.png";
-            this._treeTabs.Add(tjosni);
+            var tJoinNode = new NameIRuleParameterProviderExtended(tconnection, tJoinVms, "", Visibility.Collapsed);
+            tJoinNode.ImageResourceName = "pack://application:,,,/GarveDex.Revit.FramingExtensions4D;component/Forms/Resources/Images/Tree/T_Connections.png";
+            this._treeTabs.Add(tJoinNode);
             this.ReTriggerBeamTypesTJoin();
             this.ReInitByConfigurationType(frame.GetConfigurationType());
         }
