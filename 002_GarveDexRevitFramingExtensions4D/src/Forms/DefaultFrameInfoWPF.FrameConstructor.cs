@@ -91,12 +91,11 @@ namespace GarveDex.Revit.FramingExtensions4D.Forms
             this._plateVmsManager.Create(beamCache, ct, mt, this._typesFilter);
             // Tab order under the wall framing node: common, vertical studs, plate tabs, types
             // filter, instance tool settings.
-            ObservableCollectionEx<IRuleParameterExtendedProvider> keyValuePairs = new ObservableCollectionEx<IRuleParameterExtendedProvider>
+            ObservableCollectionEx<IRuleParameterExtendedProvider> tabs = new ObservableCollectionEx<IRuleParameterExtendedProvider>
             {
                 this._defaultsFrameInfo.DefaultWallCommonInfo,
                 this._defaultsFrameInfo.DefaultVerticalStudsInfo
             };
-			ObservableCollectionEx<IRuleParameterExtendedProvider> tabs = keyValuePairs;
             tabs.AddRange(this._plateVmsManager.GetTabs());
             tabs.Add(this._filterTypesVm);
             tabs.Add(this.instanceToolSettingsVM);
