@@ -238,18 +238,18 @@ namespace GarveDex.Revit.FramingExtensions4D.Forms
         /// "BraceruleBeamType". FirstOrDefault passes null to RetriggerRuleParameter when nothing
         /// matches.
         /// </summary>
-        private void ReTriggerBeamTypes(DefaultFrameInfo defaultsFrameInfo2)
+        private void ReTriggerBeamTypes(DefaultFrameInfo defaultsFrameInfo)
         {
             try
             {
-                RetriggerRuleParameter(defaultsFrameInfo2.DefaultWallOffsetsInfo.RuleParameters.FirstOrDefault((RP.RuleParameterExtended x) => x.Name == defaultsFrameInfo2.DefaultWallOffsetsInfo.GroupName + "ruleBeamType"));
+                RetriggerRuleParameter(defaultsFrameInfo.DefaultWallOffsetsInfo.RuleParameters.FirstOrDefault((RP.RuleParameterExtended x) => x.Name == defaultsFrameInfo.DefaultWallOffsetsInfo.GroupName + "ruleBeamType"));
             }
             catch
             {
             }
             try
             {
-                RetriggerRuleParameter(defaultsFrameInfo2.DefaultWallCommonInfo.RuleParameters.FirstOrDefault((RP.RuleParameterExtended x) => x.Name == defaultsFrameInfo2.DefaultWallCommonInfo.GroupName + "ruleBeamType"));
+                RetriggerRuleParameter(defaultsFrameInfo.DefaultWallCommonInfo.RuleParameters.FirstOrDefault((RP.RuleParameterExtended x) => x.Name == defaultsFrameInfo.DefaultWallCommonInfo.GroupName + "ruleBeamType"));
             }
             catch
             {
