@@ -82,12 +82,11 @@ namespace GarveDex.Revit.FramingExtensions4D.Forms.Converters
                     if (values[1] != null && values[1] is Document ||
                         values[2] != null && values[2] is Document)
                     {
-                        Document ddoc = values[1] as Document;
-                        if (ddoc == null)
-                            ddoc = values[2] as Document;
+                        Document doc = values[1] as Document;
+                        if (doc == null)
+                            doc = values[2] as Document;
 
                         double val = (double)values[0];
-                        var doc = ddoc;
                         if (doc != null)
                         {
                             Document = doc;

@@ -337,9 +337,8 @@ namespace GarveDex.Revit.FramingDimensioning.BusinessLogic.Model.Rule.Global.Mea
                         {
                             if (((Edge)e).Reference.ConvertToStableRepresentation(DOCUMENT) == connectorRefStable)
                             {
-                                var edgeArrayResult = eArray;
                                 foundOnJoined = true;
-                                return edgeArrayResult;
+                                return eArray;
                             }
                         }
                         
