@@ -69,10 +69,10 @@ namespace GarveDex.Revit.FramingDimensioning.Plugin.Starts
 
             IRepository<MeasureConfiguration> measureConfigRepository = itemsProvider.MeasureConfigRepository;
 
-            var configSelectionMainWindow = new ConfigurationSelectionMainViewModel(itemsProvider.AvailableConfigurationRepository, new MainTreeViewModelProvider(itemsProvider, load: true, setupForMeasureConfig: true), itemsProvider.LastConfigProvider); 
-            configSelectionMainWindow.SetSmartDimensionsTexts();
+            var configSelectionViewModel = new ConfigurationSelectionMainViewModel(itemsProvider.AvailableConfigurationRepository, new MainTreeViewModelProvider(itemsProvider, load: true, setupForMeasureConfig: true), itemsProvider.LastConfigProvider); 
+            configSelectionViewModel.SetSmartDimensionsTexts();
             
-            var mainwindow = new ConfigurationSelectionMainView(configSelectionMainWindow, new ViewPositionInitializer());
+            var mainwindow = new ConfigurationSelectionMainView(configSelectionViewModel, new ViewPositionInitializer());
             ConfigurabelWindowSettingsAutomatic.BindWindowSettingsToFile(mainwindow, "DimensionElements.xml", false, true);
 
             var r = mainwindow.ShowDialog();
@@ -81,7 +81,7 @@ namespace GarveDex.Revit.FramingDimensioning.Plugin.Starts
                 return Result.Cancelled;
             }
 
-            string selectedConfig = configSelectionMainWindow.SelectedConfiguration;
+            string selectedConfig = configSelectionViewModel.SelectedConfiguration;
             Maybe<MeasureConfiguration> configuration = measureConfigRepository.Get(selectedConfig);
             IEnumerable<ElementOrLinkedElement> elementsToMeasure = Enumerable.Empty<ElementOrLinkedElement>();
             if (configuration?.Value != null)

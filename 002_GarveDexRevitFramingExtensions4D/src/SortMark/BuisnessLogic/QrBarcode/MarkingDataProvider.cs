@@ -114,13 +114,13 @@ namespace GarveDex.Revit.FramingExtensions4D.SortMark.BuisnessLogic.QrBarcode {
                     catSelectionVM.OnlyOneCategory = true;
                     catSelectionVM.AnnotationCategoriesVisible = false;
                     catSelectionVM.AnalyticalModelCategoriesVisible = false;
-                    var catVM = new CategoriesWithGroupingSelectMainView(catSelectionVM) {
+                    var catSelectionView = new CategoriesWithGroupingSelectMainView(catSelectionVM) {
                         Title = Ac.Mui.Localization.GetString("globalCaptionSelectCategory")
                     };
-                    catVM.BindWindowSettingsToFile("QRBarcodeGeneratorCatagorySel.xml", true, true);
-                    var result = catVM.ShowDialog();
+                    catSelectionView.BindWindowSettingsToFile("QRBarcodeGeneratorCatagorySel.xml", true, true);
+                    var result = catSelectionView.ShowDialog();
                     if(result.HasValue && result.Value) {
-                        cat = (catVM?.DataContext as CategoriesSelectionWithGroupingViewModel)?.SelectedCategories[0];
+                        cat = (catSelectionView?.DataContext as CategoriesSelectionWithGroupingViewModel)?.SelectedCategories[0];
                     }
                 }
             } catch (Exception) {
