@@ -59,13 +59,13 @@ namespace GarveDex.Revit.FramingExtensions4D.Forms
              
             // Runs last, so SettingsChangeed has both the settings and the event wiring in place
             // when it renders the first images.
-            TestInit();
+            InitTreeNodes();
         }
 
         /// <summary>
         /// Nodes appear in the tree in the order they are added to TreeNodes.
         /// </summary>
-        private void TestInit()
+        private void InitTreeNodes()
         {
             var cdiv = new CommonDimensioningInViewTabProvider();
             var cdrule = new DimensioningRulesTabProvider();
@@ -94,23 +94,23 @@ namespace GarveDex.Revit.FramingExtensions4D.Forms
             TreeNodes.Add(smartDimGroupNode);
 
 
-            var NodeTAg2 = new DimensionPriorityTabProvider();
-            var treeItr = new TreeViewNodeProvider("Dimensioning Priority & Notes",
+            var dimPriorityTab = new DimensionPriorityTabProvider();
+            var dimPriorityNode = new TreeViewNodeProvider("Dimensioning Priority & Notes",
                 new ObservableCollectionEx<ITreeViewTabProvider>()
                 {
-                    NodeTAg2
+                    dimPriorityTab
                 }, "DimPriority")
             { ImageResourceName = "pack://application:,,,/GarveDex.Revit.FramingExtensions4D;component\\Forms\\Resources\\Images\\SM\\Tree\\DimensioningPriority.png" };
-            TreeNodes.Add(treeItr);
+            TreeNodes.Add(dimPriorityNode);
 
-            var tab1 = new NotePositioningTabProvider();
-            var treeItr2 = new TreeViewNodeProvider("Note Positioning",
+            var notePositioningTab = new NotePositioningTabProvider();
+            var notePositioningNode = new TreeViewNodeProvider("Note Positioning",
                new ObservableCollectionEx<ITreeViewTabProvider>()
                {
-                            tab1
+                            notePositioningTab
                }, "DimPriority")
             { ImageResourceName = "pack://application:,,,/GarveDex.Revit.FramingExtensions4D;component\\Forms\\Resources\\Images\\SM\\Tree\\NotePositioning.png" };
-            TreeNodes.Add(treeItr2);
+            TreeNodes.Add(notePositioningNode);
             // Renders the first images from the current settings. Without this call, tabs keep
             // their constructor images until the first change.
             SettingsChangeed(null, null);
@@ -126,16 +126,16 @@ namespace GarveDex.Revit.FramingExtensions4D.Forms
         {
             try
             {
-                foreach (var tabsProvider in TreeNodes)
+                foreach (var node in TreeNodes)
                 {
-                    foreach (var dimPriority in tabsProvider.TabsProvider)
+                    foreach (var tab in node.TabsProvider)
                     {
                         // Each tab is isolated, so one failing refresh or an ambiguous overload
                         // does not stop the tabs after it.
                         try
                         {
-                            var imgRefreshMethodForTabType = dimPriority.GetType().GetMethod("RefreshTabImages");
-                            imgRefreshMethodForTabType?.Invoke(dimPriority, new object[] { SAS });
+                            var imgRefreshMethodForTabType = tab.GetType().GetMethod("RefreshTabImages");
+                            imgRefreshMethodForTabType?.Invoke(tab, new object[] { SAS });
                         }
                         catch { }
                     }
