@@ -82,7 +82,7 @@ public partial class OneByOneMarkingMainView : Window
     /// <summary>
     /// Закрывает представление.
     /// </summary>
-    private void CloseView(bool b)
+    private void CloseView(bool dialogResult)
     {
         (this.DataContext as ViewModelBaseWithUIValidation)?.Dispose();
         ((ViewModelBaseWithUIValidation)this.DataContext).Close -= this.CloseView;

@@ -32,9 +32,9 @@ namespace GarveDex.Revit.FramingExtensions4D.SortMark.BuisnessLogic.UI.Views
 			}
 		}
 
-		public void CloseView(bool b)
+		public void CloseView(bool dialogResult)
 		{
-			this.DialogResult = b;
+			this.DialogResult = dialogResult;
 			if (DataContext is ViewModelBase vm)
 			{
 				vm.Close -= CloseView;
