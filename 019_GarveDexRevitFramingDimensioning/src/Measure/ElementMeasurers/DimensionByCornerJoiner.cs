@@ -151,22 +151,22 @@ public void JoinDimensionsByCorner(List<Tuple<Dimension, DimensionMeasure>> hori
                     jointPointOnHorizontalSmartDimension = PointUtils.GetClossetPointTo(jointPointOnHorizontalSmartDimension, new XYZ[] { start1, end1 });
                     jointPointOnVerticalHorizontalDimension = PointUtils.GetClossetPointTo(jointPointOnVerticalHorizontalDimension, new XYZ[] { start2, end2 });
 
-                    var skk = _view.Document.Create.NewDetailCurve(_view, LineUtils.NewLineBound(jointPointOnHorizontalSmartDimension, intersection));
-                    DetailCurve hykk;
+                    var horizontalCornerLine = _view.Document.Create.NewDetailCurve(_view, LineUtils.NewLineBound(jointPointOnHorizontalSmartDimension, intersection));
+                    DetailCurve verticalCornerLine;
                     try
                     {
-                        hykk = _view.Document.Create.NewDetailCurve(_view, LineUtils.NewLineBound(jointPointOnVerticalHorizontalDimension, intersection));
+                        verticalCornerLine = _view.Document.Create.NewDetailCurve(_view, LineUtils.NewLineBound(jointPointOnVerticalHorizontalDimension, intersection));
                     }
                     catch
                     {
-                        _view.Document.Delete(skk.Id);
+                        _view.Document.Delete(horizontalCornerLine.Id);
                         throw;
                     }
 
-                    CreatedCorners.Add(skk);
-                    CreatedCorners.Add(hykk);
-                    _detailLineStyleSetter.SetDetailLineStyleIfNeeded(skk, hor.Item1?.DimensionType?.Name);
-                    _detailLineStyleSetter.SetDetailLineStyleIfNeeded(hykk, ver.Item1?.DimensionType?.Name);
+                    CreatedCorners.Add(horizontalCornerLine);
+                    CreatedCorners.Add(verticalCornerLine);
+                    _detailLineStyleSetter.SetDetailLineStyleIfNeeded(horizontalCornerLine, hor.Item1?.DimensionType?.Name);
+                    _detailLineStyleSetter.SetDetailLineStyleIfNeeded(verticalCornerLine, ver.Item1?.DimensionType?.Name);
                     JoinedDimesions.Add(new Tuple<ElementId, ElementId>(hor.Item1.Id, ver.Item1.Id));
                 }
             }
