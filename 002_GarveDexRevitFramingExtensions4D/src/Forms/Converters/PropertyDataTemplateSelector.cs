@@ -264,11 +264,11 @@ namespace GarveDex.Revit.FramingExtensions4D.Forms.Converters
                 }
                 // These checks run last, so a DoubleColumn or grouped extended parameter gets its
                 // group template only if no earlier rule matched.
-                if (ruleParameter is RuleParameterExtended t1t)
+                if (ruleParameter is RuleParameterExtended extendedRuleParameter)
                 {
-                    if (t1t.RuleParameterType == RuleParameterType.DoubleColumn)
+                    if (extendedRuleParameter.RuleParameterType == RuleParameterType.DoubleColumn)
                         return ColumnGroupBoxDataTemplate;
-                    if (t1t.ValueObject is ObservableCollectionEx<RuleParameterExtended>)
+                    if (extendedRuleParameter.ValueObject is ObservableCollectionEx<RuleParameterExtended>)
                         return GroupBoxItemsTemplateBlack;
                 }
             }
