@@ -161,30 +161,30 @@ namespace GarveDex.Revit.SortAndCope.ExternalCommands
                             if (b != null)
                             {
                                 var bmStr = (double)b / 2;
-                                double num2 = 0;
-                                var num3 = element.Angle(oBeam);
+                                double extension = 0;
+                                var angle = element.Angle(oBeam);
 
                                 // caso a angulagem não seja 90 graus, tem de se aumentar o valor de distanceTo a colocar nos parametros
-                                if (Math.Abs(num3 - (Math.PI / 2)) > 0.001)
+                                if (Math.Abs(angle - (Math.PI / 2)) > 0.001)
                                 {
-                                    if (num3 > Math.PI / 2)
+                                    if (angle > Math.PI / 2)
                                     {
-                                        num3 = Math.PI - num3;
+                                        angle = Math.PI - angle;
                                     }
 
-                                    num2 = (bmStr / Math.Sin(num3)) + ((double)oBeam.Symbol.GetValue("b", "bf") / 2 / Core.Core.Tangent(num3));
+                                    extension = (bmStr / Math.Sin(angle)) + ((double)oBeam.Symbol.GetValue("b", "bf") / 2 / Core.Core.Tangent(angle));
                                 }
                                 else
                                 {
                                     // caso seja 90 ha um acrascimo praticamente nas cotas do topo da viga
-                                    num2 = bmStr;
+                                    extension = bmStr;
                                 }
 
                                 // aplicar os novos valores;
                                 if (Math.Abs(line2.Project(line1.GetEndPoint(0)).Distance) < 0.001)
-                                    SortCopeUtilities.SetStartExtension(oBeam, num2);
+                                    SortCopeUtilities.SetStartExtension(oBeam, extension);
                                 else if (Math.Abs(line2.Project(line1.GetEndPoint(1)).Distance) < 0.001)
-                                    SortCopeUtilities.SetEndExtension(oBeam, num2);
+                                    SortCopeUtilities.SetEndExtension(oBeam, extension);
                                 else
                                     continue;
                             }
@@ -258,31 +258,31 @@ namespace GarveDex.Revit.SortAndCope.ExternalCommands
                         if (intersectResult == SetComparisonResult.Overlap)
                         {
                             var bmStr = element.GetBeamBTransformed() / 2;
-                            double num2 = 0;
-                            var num3 = element.Angle(oBeam);
+                            double extension = 0;
+                            var angle = element.Angle(oBeam);
 
                             // caso a angulagem não seja 90 graus, tem de se aumentar o valor de distanceTo a colocar nos parametros
-                            if (Math.Abs(num3 - (Math.PI / 2)) > 0.001)
+                            if (Math.Abs(angle - (Math.PI / 2)) > 0.001)
                             {
-                                if (num3 > Math.PI / 2)
+                                if (angle > Math.PI / 2)
                                 {
-                                    num3 = Math.PI - num3;
+                                    angle = Math.PI - angle;
                                 }
 
-                                var temp = oBeam.GetBeamBTransformed();
-                                num2 = (bmStr / Math.Sin(num3)) + temp / 2 / Core.Core.Tangent(num3);
+                                var supportingBeamB = oBeam.GetBeamBTransformed();
+                                extension = (bmStr / Math.Sin(angle)) + supportingBeamB / 2 / Core.Core.Tangent(angle);
                             }
                             else
                             {
                                 // caso seja 90 ha um acrascimo praticamente nas cotas do topo da viga
-                                num2 = bmStr;
+                                extension = bmStr;
                             }
 
                             // aplicar os novos valores;
                             if (Math.Abs(line2.Project(line1.GetEndPoint(0)).Distance) < 0.001)
-                                SortCopeUtilities.SetStartExtension(oBeam, num2);
+                                SortCopeUtilities.SetStartExtension(oBeam, extension);
                             else if (Math.Abs(line2.Project(line1.GetEndPoint(1)).Distance) < 0.001)
-                                SortCopeUtilities.SetEndExtension(oBeam, num2);
+                                SortCopeUtilities.SetEndExtension(oBeam, extension);
                             else
                                 continue;
                             oBeam.AddCoping(element);
@@ -488,31 +488,31 @@ namespace GarveDex.Revit.SortAndCope.ExternalCommands
                             if (useCut == false)
                             {
                                 var bmStr = element.GetBeamBTransformed() / 2;
-                                double num2 = 0;
-                                var num3 = element.Angle(oBeam);
+                                double extension = 0;
+                                var angle = element.Angle(oBeam);
 
                                 // caso a angulagem não seja 90 graus, tem de se aumentar o valor de distanceTo a colocar nos parametros
-                                if (Math.Abs(num3 - (Math.PI / 2)) > 0.001)
+                                if (Math.Abs(angle - (Math.PI / 2)) > 0.001)
                                 {
-                                    if (num3 > Math.PI / 2)
+                                    if (angle > Math.PI / 2)
                                     {
-                                        num3 = Math.PI - num3;
+                                        angle = Math.PI - angle;
                                     }
 
-                                    var temp = oBeam.GetBeamBTransformed();
-                                    num2 = (bmStr / Math.Sin(num3)) + temp / 2 / Core.Core.Tangent(num3);
+                                    var supportingBeamB = oBeam.GetBeamBTransformed();
+                                    extension = (bmStr / Math.Sin(angle)) + supportingBeamB / 2 / Core.Core.Tangent(angle);
                                 }
                                 else
                                 {
                                     // caso seja 90 ha um acrascimo praticamente nas cotas do topo da viga
-                                    num2 = bmStr;
+                                    extension = bmStr;
                                 }
 
                                 // aplicar os novos valores;
                                 if (Math.Abs(line2.Project(line1.GetEndPoint(0)).Distance) < 0.001)
-                                    SortCopeUtilities.SetStartExtension(oBeam, num2);
+                                    SortCopeUtilities.SetStartExtension(oBeam, extension);
                                 else if (Math.Abs(line2.Project(line1.GetEndPoint(1)).Distance) < 0.001)
-                                    SortCopeUtilities.SetEndExtension(oBeam, num2);
+                                    SortCopeUtilities.SetEndExtension(oBeam, extension);
                                 else
                                     continue;
 
