@@ -1,7 +1,7 @@
 namespace GarveDex.Revit.FramingExtensions4D.Utils
 {
     /// <summary>
-    /// Names of the parameters that frame members carry. The first commit does not hold their text: each is its own name.
+    /// Names of the parameters that frame members carry. No file gives their text: each is its own name.
     /// </summary>
     public static class GlobalSettings
     {
@@ -10,7 +10,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Utils
     }
 
     /// <summary>
-    /// Descriptions of frame members. The first commit does not hold their text: each is its own name.
+    /// Descriptions of frame members. No file gives their text: each is its own name.
     /// </summary>
     public static class GlobalParameters
     {
