@@ -388,11 +388,11 @@ namespace GarveDex.DataAnalytics
 
         string GetSourceParent(object element, int parentLevel = 0)
         {
-            if (_window is Window && ((FrameworkElement)_window).DataContext != null)
-                return ((FrameworkElement)_window).DataContext.ToString();
+            if (_window is Window && _window.DataContext != null)
+                return _window.DataContext.ToString();
 
-            if ((_window != null) && (_window is UserControl) && !string.IsNullOrEmpty(((FrameworkElement)_window).Name))
-                return ((FrameworkElement)_window).Name;
+            if ((_window != null) && (_window is UserControl) && !string.IsNullOrEmpty(_window.Name))
+                return _window.Name;
 
             string s = String.Format("{0}", element?.GetType());
             if (element is FrameworkElement fel)

@@ -98,7 +98,7 @@ namespace GarveDex.Revit.SortAndCope.ExternalCommands
                 {
                     foreach (var element in new FilteredElementCollector(uiApp.ActiveUIDocument.Document)
                         .OfClass(typeof(FamilyInstance))
-                        .OfCategory((BuiltInCategory)BuiltInCategory.OST_StructuralFraming)
+                        .OfCategory(BuiltInCategory.OST_StructuralFraming)
                         .ToElements())
                     {
                         var fam = element as FamilyInstance;

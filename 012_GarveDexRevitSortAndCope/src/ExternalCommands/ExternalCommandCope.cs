@@ -241,7 +241,7 @@ namespace GarveDex.Revit.SortAndCope.ExternalCommands
 
             foreach (var fam in new FilteredElementCollector(_uiApp.ActiveUIDocument.Document)
                 .OfClass(typeof(FamilyInstance))
-                .OfCategory((BuiltInCategory)BuiltInCategory.OST_StructuralFraming)
+                .OfCategory(BuiltInCategory.OST_StructuralFraming)
                 .ToElements())
             {
                 allBeamOrTruss.Add((FamilyInstance)fam);

@@ -146,7 +146,7 @@ namespace GarveDex.Revit.SortAndCope.ExternalCommands
                     if (!Core.Core.isBeam(element))
                         continue;
 
-                    var lc1 = ((Element)element).Location as LocationCurve;
+                    var lc1 = element.Location as LocationCurve;
 
                     if (lc1.Curve is Line)
                     {
@@ -246,7 +246,7 @@ namespace GarveDex.Revit.SortAndCope.ExternalCommands
                     if (!Core.Core.isBeam(element))
                         continue;
 
-                    var lc1 = ((Element)element).Location as LocationCurve;
+                    var lc1 = element.Location as LocationCurve;
 
                     if (lc1.Curve is Line)
                     {
@@ -336,7 +336,7 @@ namespace GarveDex.Revit.SortAndCope.ExternalCommands
                     if (!Core.Core.isBeam(element))
                         continue;
 
-                    var lc1 = ((Element)element).Location as LocationCurve;
+                    var lc1 = element.Location as LocationCurve;
 
                     if (lc1.Curve is Line)
                     {
@@ -475,7 +475,7 @@ namespace GarveDex.Revit.SortAndCope.ExternalCommands
                     if (!Core.Core.isBeam(element))
                         continue;
 
-                    var lc1 = ((Element)element).Location as LocationCurve;
+                    var lc1 = element.Location as LocationCurve;
 
                     if (lc1.Curve is Line)
                     {

@@ -158,13 +158,13 @@ namespace GarveDex.CncUtils.HowickV2
 
                             if (member.MemberType.IsPlate() || member.MemberType.IsStud())
                             {
-                                if (((FamilyInstanceCurve)member).InstanceElement.GetParameterValueAsDoubleNotNullable(GlobalSettings.CUT_ANGLE_START) != 0)
+                                if (member.InstanceElement.GetParameterValueAsDoubleNotNullable(GlobalSettings.CUT_ANGLE_START) != 0)
                                 {
                                     var cncCommandInfo = _cncElementCollection.GetCncCommandInfo(CncCommand.RANDOM2);
                                     member.RawCommandsAndDistances.Add(new System.Tuple<double, string>(cncCommandInfo.DimensionFromStartEnd, cncCommandInfo.CommandCode));
                                 }
 
-                                if (((FamilyInstanceCurve)member).InstanceElement.GetParameterValueAsDoubleNotNullable(GlobalSettings.CUT_ANGLE_END) != 0)
+                                if (member.InstanceElement.GetParameterValueAsDoubleNotNullable(GlobalSettings.CUT_ANGLE_END) != 0)
                                 {
                                     var cncCommandInfo = _cncElementCollection.GetCncCommandInfo(CncCommand.RANDOM2);
                                     member.RawCommandsAndDistances.Add(new System.Tuple<double, string>(member.memberLenght - cncCommandInfo.DimensionFromStartEnd, cncCommandInfo.CommandCode));

@@ -144,7 +144,7 @@ namespace GarveDex.WorkshopDrawings.TextNote
 
                     tNote.MoveElement(verticalDirectionForTextOriginal * (tNote.Height / 2.0 * _view.Scale), true);
 
-                    var textScale = (double)_view.Scale / 10.0;
+                    var textScale = _view.Scale / 10.0;
                     var fixLinePlacementToOriginal = tNote.Height * .3 * textScale;
                     tNote.MoveElement(verticalDirectionForTextOriginal.Negate() * fixLinePlacementToOriginal, false);
 

@@ -40,7 +40,7 @@ namespace GarveDex.WorkshopDrawings.TextNote
             if (!string.IsNullOrWhiteSpace(dimensionComment))
             {
                 var textNoteExtendedInfo= CreateTextNote(dimension, simplifiedPosition, dimensionComment,
-                    _textNotePositionStrategy, (TextNoteGeneralSettingsBase)settingsBase); 
+                    _textNotePositionStrategy, settingsBase); 
 
                 return textNoteExtendedInfo;
             }
