@@ -46,8 +46,7 @@ namespace GarveDex.DataAnalytics
 
         public static UiTelemetryTracker Init(ContentControl window, string parentSourceName = "", bool addOwner = false)
         {
-            var tracker = new UiTelemetryTracker(window, parentSourceName, addOwner);
-            return tracker;
+            return new UiTelemetryTracker(window, parentSourceName, addOwner);
         }
 
         public UiTelemetryTracker SetTrackedElements(bool trackButtonClicks, bool trackToggleButtonClicks, bool trackCheckBox, bool trackTextChanged)

@@ -51,8 +51,7 @@ namespace GarveDex.DataAnalytics.GoogleAnalytics
                               string applicationVersion,
                               string region = "")
         {
-            var sender = new GoogleAnalyticsTelemetrySender(clientId, measurementId, apiSecret, platformVersion, applicationName, applicationVersion, region);
-            return sender;
+            return new GoogleAnalyticsTelemetrySender(clientId, measurementId, apiSecret, platformVersion, applicationName, applicationVersion, region);
         }
 
         public async Task Send(TelemetryEvent e)

@@ -86,8 +86,7 @@ namespace GarveDex.CncUtils.ExportDestination
 
                 Ga4TrackerHelper.AttachGATrakcingToWindow(showMainDlg.Form, false);
 
-                var result = showMainDlg.Form.ShowDialog();
-                return result;
+                return showMainDlg.Form.ShowDialog();
             }
             catch (Exception ex)
             {

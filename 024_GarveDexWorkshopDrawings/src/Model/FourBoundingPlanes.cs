@@ -34,8 +34,7 @@ namespace GarveDex.WorkshopDrawings.Model
             Plane middleVertical = this.GetHeightBounds().GetMidPlane();
             Plane middleHorizontal = this.GetLengthBounds().GetMidPlane();
 
-            Line midLine = IntersectionUtils.PlanePlaneIntersection(middleVertical, middleHorizontal);
-            return midLine;
+            return IntersectionUtils.PlanePlaneIntersection(middleVertical, middleHorizontal);
         }
 
         public static FourBoundingPlanes GetBoundingPlanesOfElements(List<Element> elements, XYZ upVector, XYZ rightVector)

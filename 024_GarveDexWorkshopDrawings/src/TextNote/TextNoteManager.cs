@@ -74,10 +74,9 @@ namespace GarveDex.WorkshopDrawings.TextNote
                 TextNotePositionType = settings?.TextNotePositionType ?? textNotePositionType
             };
 
-            var result = CreateTextNote(creationData, _view, _tnType, upDirection,
+            return CreateTextNote(creationData, _view, _tnType, upDirection,
                 dimension
             );
-            return result;
         }
 
         protected double GetTextNoteOffset(TextNoteGeneralSettingsBase settings)

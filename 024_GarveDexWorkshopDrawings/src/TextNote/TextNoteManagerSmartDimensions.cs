@@ -39,10 +39,8 @@ namespace GarveDex.WorkshopDrawings.TextNote
 
             if (!string.IsNullOrWhiteSpace(dimensionComment))
             {
-                var textNoteExtendedInfo= CreateTextNote(dimension, simplifiedPosition, dimensionComment,
-                    _textNotePositionStrategy, settingsBase); 
-
-                return textNoteExtendedInfo;
+                return CreateTextNote(dimension, simplifiedPosition, dimensionComment,
+                    _textNotePositionStrategy, settingsBase);
             }
 
             return null;

@@ -53,8 +53,7 @@ namespace GarveDex.CommonControls.UI.TreeConfiguration.Converters
                 }
             }
             catch { }
-            object brush = Theme.GetResource(ThemeResourceKey.TreeConfigurationBoxBackgroundColor); ;
-            return brush;
+            return Theme.GetResource(ThemeResourceKey.TreeConfigurationBoxBackgroundColor);
         }
 
         public object[] ConvertBack(object value, Type[] targetTypes, object parameter, CultureInfo culture)
