@@ -203,11 +203,11 @@ namespace GarveDex.Revit.SortAndCope.ExternalCommands
 				return;
 			}
 
-			var a = oBeam.Location as LocationCurve;
+			var beamLocation = oBeam.Location as LocationCurve;
 			Line oBeamCurve = null;
-			if (a.Curve is Line)
+			if (beamLocation.Curve is Line)
 			{
-				oBeamCurve = a.Curve as Line;
+				oBeamCurve = beamLocation.Curve as Line;
                 CurveUtils.GetEndPoint(oBeamCurve, 0);
                 CurveUtils.GetEndPoint(oBeamCurve, 1);
 			}
@@ -225,10 +225,10 @@ namespace GarveDex.Revit.SortAndCope.ExternalCommands
 						continue;
                     }
 
-					var b = el.Location as LocationCurve;
-					if (b.Curve is Line)
+					var webLocation = el.Location as LocationCurve;
+					if (webLocation.Curve is Line)
 					{
-						var checkLine = b.Curve as Line;
+						var checkLine = webLocation.Curve as Line;
 						List<XYZ> intersPointsList;
 						if (IntersectionUtils.GetIntersections(checkLine, oBeamCurve, out intersPointsList) ==
 							SetComparisonResult.Overlap)
