@@ -228,14 +228,14 @@ namespace GarveDex.WorkshopDrawings.Features.TextNoteFormula
                 var item = this.SelectedItems.FirstOrDefault(x => x.IsSelectedSelected);
                 if (item != null)
                 {
-                    int a, b, oldIndex = this.SelectedItems.IndexOf(item);
-                    // a and b both keep the original index; oldIndex and newIndex become the
+                    int originalIndex, itemIndex, oldIndex = this.SelectedItems.IndexOf(item);
+                    // originalIndex and itemIndex both keep the original index; oldIndex and newIndex become the
                     // target.
-                    int newIndex = (oldIndex = (a = oldIndex) + 1);
-                    var temp = this.SelectedItems[b = a];
-                    this.SelectedItems[b] = this.SelectedItems[newIndex];
+                    int newIndex = (oldIndex = (originalIndex = oldIndex) + 1);
+                    var movedItem = this.SelectedItems[itemIndex = originalIndex];
+                    this.SelectedItems[itemIndex] = this.SelectedItems[newIndex];
 
-                    this.SelectedItems[newIndex] = temp;
+                    this.SelectedItems[newIndex] = movedItem;
 
                     // The list is copied into a new collection and assigned after null. This
                     // raises PropertyChanged twice so bound views rebuild from the new instance.
@@ -262,12 +262,12 @@ namespace GarveDex.WorkshopDrawings.Features.TextNoteFormula
                 var item = this.SelectedItems.FirstOrDefault(x => x.IsSelectedSelected);
                 if (item != null)
                 {
-                    int a, b, oldIndex = this.SelectedItems.IndexOf(item);
-                    int newIndex = (oldIndex = (a = oldIndex) - 1);
-                    var temp = this.SelectedItems[b = a];
-                    this.SelectedItems[b] = this.SelectedItems[newIndex];
+                    int originalIndex, itemIndex, oldIndex = this.SelectedItems.IndexOf(item);
+                    int newIndex = (oldIndex = (originalIndex = oldIndex) - 1);
+                    var movedItem = this.SelectedItems[itemIndex = originalIndex];
+                    this.SelectedItems[itemIndex] = this.SelectedItems[newIndex];
 
-                    this.SelectedItems[newIndex] = temp;
+                    this.SelectedItems[newIndex] = movedItem;
 
                     var newSelected = new TrulyObservableCollection<T>();
                     foreach (var i in this.SelectedItems)
