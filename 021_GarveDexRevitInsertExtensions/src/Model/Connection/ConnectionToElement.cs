@@ -239,17 +239,17 @@ namespace GarveDex.Revit.InsertExtensions.Model.Connection
             {
                 return point.GetDistance(transform.OfPoint(element.GetLocationPointPoint()), searchDirection, 0);
             }
-            var point1 = transform.Inverse.OfPoint(point);
-            double max = -1;
+            var localPoint = transform.Inverse.OfPoint(point);
+            double closestDistance = -1;
             bool hasFaces;
 
             foreach (var r in GetIntersectionsWithElementFaces(point, searchDirection, element, transform, out hasFaces))
             {
-                var distance = (r.XYZPoint - point1).GetLength();
+                var distance = (r.XYZPoint - localPoint).GetLength();
 
-                if (max == -1 || distance < max)
+                if (closestDistance == -1 || distance < closestDistance)
                 {
-                    max = distance;
+                    closestDistance = distance;
                 }
             }
 
@@ -258,11 +258,11 @@ namespace GarveDex.Revit.InsertExtensions.Model.Connection
                 var locationCurve = element.GetLocationCurveCurve();
                 if(locationCurve != null)
                 {
-                    max = locationCurve.Distance(point1);
+                    closestDistance = locationCurve.Distance(localPoint);
                 }
             }
 
-            return max;
+            return closestDistance;
         }
 
 
@@ -273,11 +273,11 @@ namespace GarveDex.Revit.InsertExtensions.Model.Connection
 
             foreach (var face in faces)
             {
-                var point2 = ProjectionUtils.GetPointProjected(face, point);
+                var projectedPoint = ProjectionUtils.GetPointProjected(face, point);
 
-                if (point2 != null)
+                if (projectedPoint != null)
                 {
-                    result.Add(point2);
+                    result.Add(projectedPoint);
                 }
             }
             return result;
