@@ -160,7 +160,7 @@ namespace GarveDex.Revit.SortAndCope.ExternalCommands
                             object b = oBeam.Symbol.GetValue("b", "bf");
                             if (b != null)
                             {
-                                var bmStr = (double)b / 2;
+                                var halfBeamWidth = (double)b / 2;
                                 double extension = 0;
                                 var angle = element.Angle(oBeam);
 
@@ -172,12 +172,12 @@ namespace GarveDex.Revit.SortAndCope.ExternalCommands
                                         angle = Math.PI - angle;
                                     }
 
-                                    extension = (bmStr / Math.Sin(angle)) + ((double)oBeam.Symbol.GetValue("b", "bf") / 2 / Core.Core.Tangent(angle));
+                                    extension = (halfBeamWidth / Math.Sin(angle)) + ((double)oBeam.Symbol.GetValue("b", "bf") / 2 / Core.Core.Tangent(angle));
                                 }
                                 else
                                 {
                                     // caso seja 90 ha um acrascimo praticamente nas cotas do topo da viga
-                                    extension = bmStr;
+                                    extension = halfBeamWidth;
                                 }
 
                                 // aplicar os novos valores;
@@ -257,7 +257,7 @@ namespace GarveDex.Revit.SortAndCope.ExternalCommands
 
                         if (intersectResult == SetComparisonResult.Overlap)
                         {
-                            var bmStr = element.GetBeamBTransformed() / 2;
+                            var halfBeamWidth = element.GetBeamBTransformed() / 2;
                             double extension = 0;
                             var angle = element.Angle(oBeam);
 
@@ -270,12 +270,12 @@ namespace GarveDex.Revit.SortAndCope.ExternalCommands
                                 }
 
                                 var supportingBeamB = oBeam.GetBeamBTransformed();
-                                extension = (bmStr / Math.Sin(angle)) + supportingBeamB / 2 / Core.Core.Tangent(angle);
+                                extension = (halfBeamWidth / Math.Sin(angle)) + supportingBeamB / 2 / Core.Core.Tangent(angle);
                             }
                             else
                             {
                                 // caso seja 90 ha um acrascimo praticamente nas cotas do topo da viga
-                                extension = bmStr;
+                                extension = halfBeamWidth;
                             }
 
                             // aplicar os novos valores;
@@ -348,10 +348,10 @@ namespace GarveDex.Revit.SortAndCope.ExternalCommands
                         {
                             if (useCut == false)
                             {
-                                var bmStr = element.GetBeamBTransformed() / 2;
+                                var halfBeamWidth = element.GetBeamBTransformed() / 2;
                                 if (useBAlways)
                                 {
-                                    bmStr = element.GetBeamB() / 2;
+                                    halfBeamWidth = element.GetBeamB() / 2;
                                 }
 
                                 double extension = 0;
@@ -371,12 +371,12 @@ namespace GarveDex.Revit.SortAndCope.ExternalCommands
                                         supportingBeamBtransformed = oBeam.GetBeamB();
                                     }
 
-                                    extension = ( bmStr / Math.Sin(coupedElementAngle)) + supportingBeamBtransformed / 2 / Core.Core.Tangent(coupedElementAngle);
+                                    extension = ( halfBeamWidth / Math.Sin(coupedElementAngle)) + supportingBeamBtransformed / 2 / Core.Core.Tangent(coupedElementAngle);
                                 }
                                 else
                                 {
                                     // caso seja 90 ha um acrascimo praticamente nas cotas do topo da viga
-                                    extension = bmStr;
+                                    extension = halfBeamWidth;
                                 }
 
                                 // aplicar os novos valores;
@@ -487,7 +487,7 @@ namespace GarveDex.Revit.SortAndCope.ExternalCommands
                         {
                             if (useCut == false)
                             {
-                                var bmStr = element.GetBeamBTransformed() / 2;
+                                var halfBeamWidth = element.GetBeamBTransformed() / 2;
                                 double extension = 0;
                                 var angle = element.Angle(oBeam);
 
@@ -500,12 +500,12 @@ namespace GarveDex.Revit.SortAndCope.ExternalCommands
                                     }
 
                                     var supportingBeamB = oBeam.GetBeamBTransformed();
-                                    extension = (bmStr / Math.Sin(angle)) + supportingBeamB / 2 / Core.Core.Tangent(angle);
+                                    extension = (halfBeamWidth / Math.Sin(angle)) + supportingBeamB / 2 / Core.Core.Tangent(angle);
                                 }
                                 else
                                 {
                                     // caso seja 90 ha um acrascimo praticamente nas cotas do topo da viga
-                                    extension = bmStr;
+                                    extension = halfBeamWidth;
                                 }
 
                                 // aplicar os novos valores;
