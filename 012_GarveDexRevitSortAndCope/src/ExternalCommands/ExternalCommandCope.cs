@@ -217,11 +217,11 @@ namespace GarveDex.Revit.SortAndCope.ExternalCommands
 
                 beamTo.AddCoping(beamWith);
 
-                var copingDistance1 = beamTo.GetParameter(BuiltInParameter.STRUCTURAL_COPING_DISTANCE);
+                var copingDistanceParameter = beamTo.GetParameter(BuiltInParameter.STRUCTURAL_COPING_DISTANCE);
 
-                if (copingDistance1 != null)
+                if (copingDistanceParameter != null)
                 {
-                    copingDistance1.Set(0.1);
+                    copingDistanceParameter.Set(0.1);
                 }
 
                 sc.Commit();
