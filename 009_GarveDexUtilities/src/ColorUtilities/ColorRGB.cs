@@ -72,52 +72,52 @@ namespace GarveDex.Utilities.ColorUtilities
             {
                 A = 1.0;
             }
-            double num;
-            double num2 = L;
-            double num3 = L;
-            double num4 = L;
-            num = ((!(L <= 0.5)) ? (L + S - L * S) : (L * (1.0 + S)));
-            if (num > 0.0)
+            double max;
+            double red = L;
+            double green = L;
+            double blue = L;
+            max = ((!(L <= 0.5)) ? (L + S - L * S) : (L * (1.0 + S)));
+            if (max > 0.0)
             {
-                double num5 = L + L - num;
-                double num6 = (num - num5) / num;
+                double min = L + L - max;
+                double saturationOfMax = (max - min) / max;
                 H *= 6.0;
-                int num7 = (int)H;
-                double num8 = H - (double)num7;
-                double num9 = num * num6 * num8;
-                double num10 = num5 + num9;
-                double num11 = num - num9;
-                switch (num7)
+                int sextant = (int)H;
+                double fraction = H - (double)sextant;
+                double step = max * saturationOfMax * fraction;
+                double rising = min + step;
+                double falling = max - step;
+                switch (sextant)
                 {
                     case 0:
-                        num2 = num;
-                        num3 = num10;
-                        num4 = num5;
+                        red = max;
+                        green = rising;
+                        blue = min;
                         break;
                     case 1:
-                        num2 = num11;
-                        num3 = num;
-                        num4 = num5;
+                        red = falling;
+                        green = max;
+                        blue = min;
                         break;
                     case 2:
-                        num2 = num5;
-                        num3 = num;
-                        num4 = num10;
+                        red = min;
+                        green = max;
+                        blue = rising;
                         break;
                     case 3:
-                        num2 = num5;
-                        num3 = num11;
-                        num4 = num;
+                        red = min;
+                        green = falling;
+                        blue = max;
                         break;
                     case 4:
-                        num2 = num10;
-                        num3 = num5;
-                        num4 = num;
+                        red = rising;
+                        green = min;
+                        blue = max;
                         break;
                     case 5:
-                        num2 = num;
-                        num3 = num5;
-                        num4 = num11;
+                        red = max;
+                        green = min;
+                        blue = falling;
                         break;
                     default:
                         break;
@@ -125,9 +125,9 @@ namespace GarveDex.Utilities.ColorUtilities
             }
             return new ColorRGB
             {
-                R = Convert.ToByte(num2 * 255.0),
-                G = Convert.ToByte(num3 * 255.0),
-                B = Convert.ToByte(num4 * 255.0),
+                R = Convert.ToByte(red * 255.0),
+                G = Convert.ToByte(green * 255.0),
+                B = Convert.ToByte(blue * 255.0),
                 A = Convert.ToByte(A * 255.0)
             };
         }
