@@ -83,7 +83,7 @@ namespace GarveDex.Utilities.ColorUtilities
                 double saturationOfMax = (max - min) / max;
                 H *= 6.0;
                 int sextant = (int)H;
-                double fraction = H - (double)sextant;
+                double fraction = H - sextant;
                 double step = max * saturationOfMax * fraction;
                 double rising = min + step;
                 double falling = max - step;
