@@ -31,11 +31,11 @@ public class IgnoreDirectionLineEqualityComparer : IEqualityComparer<Line>
 
     public bool Equals(Line line1, Line line2)
     {
-        XYZ endPoint = line1.GetEndPoint(0);
-        XYZ endPoint2 = line1.GetEndPoint(1);
-        XYZ endPoint3 = line2.GetEndPoint(0);
-        XYZ endPoint4 = line2.GetEndPoint(1);
-        return (_pointEqualityComparer.Equals(endPoint, endPoint3) && _pointEqualityComparer.Equals(endPoint2, endPoint4)) || (_pointEqualityComparer.Equals(endPoint, endPoint4) && _pointEqualityComparer.Equals(endPoint2, endPoint3));
+        XYZ start1 = line1.GetEndPoint(0);
+        XYZ end1 = line1.GetEndPoint(1);
+        XYZ start2 = line2.GetEndPoint(0);
+        XYZ end2 = line2.GetEndPoint(1);
+        return (_pointEqualityComparer.Equals(start1, start2) && _pointEqualityComparer.Equals(end1, end2)) || (_pointEqualityComparer.Equals(start1, end2) && _pointEqualityComparer.Equals(end1, start2));
     }
 
     public int GetHashCode(Line line)
