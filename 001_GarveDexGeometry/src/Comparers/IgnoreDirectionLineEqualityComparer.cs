@@ -25,7 +25,7 @@ public class IgnoreDirectionLineEqualityComparer : IEqualityComparer<Line>
     public IgnoreDirectionLineEqualityComparer(int precision, IEqualityComparer<XYZ> pointEqualityComparer)
     {
         _precision = precision;
-        _tolerance = Math.Pow(10, -(double)_precision);
+        _tolerance = Math.Pow(10, -_precision);
         _pointEqualityComparer = pointEqualityComparer;
     }
 
