@@ -27,24 +27,24 @@ namespace GarveDex.Utilities.SerializationUtils
             string productFolder,
             string subProductFolder)
         {
-            string str1 = Path.Combine(productFolder, subProductFolder);
+            string relativeFolder = Path.Combine(productFolder, subProductFolder);
             string folderPath = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData);
-            string str2 = Path.Combine(folderPath, str1);
-            if (!Directory.Exists(str2))
+            string toolFolder = Path.Combine(folderPath, relativeFolder);
+            if (!Directory.Exists(toolFolder))
             {
                 // The relative part is split on backslashes so that each nested level is created
                 // in turn. For "A\B" this creates AppData\A and then AppData\A\B.
-                string[] strArray = str1.Split('\\');
+                string[] folderLevels = relativeFolder.Split('\\');
                 string path = folderPath;
-                for (int index = 0; index <= strArray.Length - 1; ++index)
+                for (int index = 0; index <= folderLevels.Length - 1; ++index)
                 {
-                    path += "\\" + strArray[index];
+                    path += "\\" + folderLevels[index];
                     if (!Directory.Exists(path))
                         Directory.CreateDirectory(path);
                 }
             }
             // Passing true deletes any older file before it is written.
-            string fullPath = GetFullPath(str2, sFileName, true);
+            string fullPath = GetFullPath(toolFolder, sFileName, true);
             SerializeXml(oSerializationObject, fullPath);
         }
 
@@ -58,9 +58,9 @@ namespace GarveDex.Utilities.SerializationUtils
             string productFolder,
             string subProductFolder)
         {
-            string str = Path.Combine(productFolder, subProductFolder);
+            string relativeFolder = Path.Combine(productFolder, subProductFolder);
             // Passing false keeps the existing file, because this path is only read.
-            string fullPath = GetFullPath(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), str), sFileName, false);
+            string fullPath = GetFullPath(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), relativeFolder), sFileName, false);
             return File.Exists(fullPath) ? Serializer.DeserializeXml(oSerializationClass, fullPath) : (object)null;
         }
 
