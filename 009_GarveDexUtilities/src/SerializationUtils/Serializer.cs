@@ -61,7 +61,7 @@ namespace GarveDex.Utilities.SerializationUtils
             string relativeFolder = Path.Combine(productFolder, subProductFolder);
             // Passing false keeps the existing file, because this path is only read.
             string fullPath = GetFullPath(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), relativeFolder), sFileName, false);
-            return File.Exists(fullPath) ? Serializer.DeserializeXml(oSerializationClass, fullPath) : (object)null;
+            return File.Exists(fullPath) ? Serializer.DeserializeXml(oSerializationClass, fullPath) : null;
         }
 
         /// <summary>
@@ -100,7 +100,7 @@ namespace GarveDex.Utilities.SerializationUtils
         {
             sFileName = StringUtils.PrepareFileName(sFileName);
             using (FileStream fileStream = new FileStream(sFileName, FileMode.Create))
-                serializer.Serialize((Stream)fileStream, oSerializationObject);
+                serializer.Serialize(fileStream, oSerializationObject);
         }
 
         public static string SerializeXmlToString(
@@ -109,7 +109,7 @@ namespace GarveDex.Utilities.SerializationUtils
         {
             using (StringWriter stringWriter = new StringWriter())
             {
-                serializer.Serialize((TextWriter)stringWriter, oSerializationObject);
+                serializer.Serialize(stringWriter, oSerializationObject);
                 return stringWriter.GetStringBuilder().ToString();
             }
         }
@@ -123,7 +123,7 @@ namespace GarveDex.Utilities.SerializationUtils
             XmlSerializer xmlSerializer = new XmlSerializer(oSerializationObject.GetType());
             using (StringWriter stringWriter = new StringWriter())
             {
-                xmlSerializer.Serialize((TextWriter)stringWriter, oSerializationObject);
+                xmlSerializer.Serialize(stringWriter, oSerializationObject);
                 return stringWriter.GetStringBuilder().ToString();
             }
         }
@@ -134,7 +134,7 @@ namespace GarveDex.Utilities.SerializationUtils
         /// </summary>
         public static T CloneObjectByXmlSerialization<T>(this T oSerializationObject) where T : class
         {
-            return Serializer.DeserializeXml(Serializer.SerializeXml((object)oSerializationObject), oSerializationObject.GetType(), true) as T;
+            return Serializer.DeserializeXml(Serializer.SerializeXml(oSerializationObject), oSerializationObject.GetType(), true) as T;
         }
 
         /// <summary>
@@ -146,7 +146,7 @@ namespace GarveDex.Utilities.SerializationUtils
         {
             // Same round trip, but with a cast. If the round trip fails, a reference T gives null
             // and a value T throws on unboxing.
-            return (T)Serializer.DeserializeXml(Serializer.SerializeXml((object)oSerializationObject), typeof(T), true);
+            return (T)Serializer.DeserializeXml(Serializer.SerializeXml(oSerializationObject), typeof(T), true);
         }
 
         /// <summary>
@@ -172,14 +172,14 @@ namespace GarveDex.Utilities.SerializationUtils
                 if (useFileStreamForDeserializer)
                 {
                     using (FileStream fileStream = new FileStream(sFileName, FileMode.Open, FileAccess.Read))
-                        obj = xmlSerializer.Deserialize((Stream)fileStream);
+                        obj = xmlSerializer.Deserialize(fileStream);
                 }
                 else if (!useCanDeserializeToCheck || (Serializer.CanDeserializeFile(sFileName, xmlSerializer)))
                 {
                     // XmlResolver is null, so no external resources referenced by the document are
                     // fetched.
-                    using (XmlTextReader xmlTextReader = new XmlTextReader((TextReader)new StreamReader(sFileName)) { XmlResolver = null })
-                        obj = xmlSerializer.Deserialize((XmlReader)xmlTextReader);
+                    using (XmlTextReader xmlTextReader = new XmlTextReader(new StreamReader(sFileName)) { XmlResolver = null })
+                        obj = xmlSerializer.Deserialize(xmlTextReader);
                 }
                 return obj;
             }
@@ -269,7 +269,7 @@ namespace GarveDex.Utilities.SerializationUtils
             Module[] modules = type.Assembly.GetModules();
             ArrayList arrayList = new ArrayList();
             for (int index = 0; index < modules.Length; ++index)
-                arrayList.Add((object)modules[index].ModuleVersionId.ToString());
+                arrayList.Add(modules[index].ModuleVersionId.ToString());
             arrayList.Sort();
             StringBuilder stringBuilder = new StringBuilder();
             for (int index = 0; index < arrayList.Count; ++index)
@@ -282,14 +282,14 @@ namespace GarveDex.Utilities.SerializationUtils
 
         public static void AssertCanLoadXmlSerializers(Type type)
         {
-            if (type == (Type)null)
+            if (type == null)
                 throw new ArgumentNullException(nameof(type));
-            Assembly assembly = (Assembly)null;
+            Assembly assembly = null;
             AssemblyName name = type.Assembly.GetName(true);
             name.Name += ".XmlSerializers";
             // CodeBase is cleared and the culture is invariant, so the ".XmlSerializers" assembly
             // is resolved by name only.
-            name.CodeBase = (string)null;
+            name.CodeBase = null;
             name.CultureInfo = System.Globalization.CultureInfo.InvariantCulture;
             try
             {
@@ -327,8 +327,8 @@ namespace GarveDex.Utilities.SerializationUtils
                 object obj = null;
                 XmlSerializer xmlSerializer = new XmlSerializer(oSerializationClass);
 
-                using (XmlTextReader xmlTextReader = new XmlTextReader((TextReader)new StreamReader(sFileName)) { XmlResolver = null })
-                    obj = xmlSerializer.Deserialize((XmlReader)xmlTextReader);
+                using (XmlTextReader xmlTextReader = new XmlTextReader(new StreamReader(sFileName)) { XmlResolver = null })
+                    obj = xmlSerializer.Deserialize(xmlTextReader);
                 return obj;
             }
             catch (Exception ex)
