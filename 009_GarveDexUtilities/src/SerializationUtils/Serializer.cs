@@ -340,7 +340,7 @@ namespace GarveDex.Utilities.SerializationUtils
 
         //https://msdn.microsoft.com/en-us/library/ms172873.aspx
         //https://msdn.microsoft.com/en-us/library/ms172831(v=vs.120).aspx
-        public static object DeserializeXml1(string s, Type oSerializationClass)
+        public static object DeserializeXmlUnchecked(string s, Type oSerializationClass)
         {
             try
             {

@@ -22,7 +22,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Parts.Split
             var schema = Schema.Lookup(SchemaGuid);
             var entity = schema == null || part == null ? null : part.GetEntity(schema);
             return entity != null && entity.IsValid()
-                ? Serializer.DeserializeXml1(entity.Get<string>(FieldName), typeof(PartSplitInfo)) as PartSplitInfo
+                ? Serializer.DeserializeXmlUnchecked(entity.Get<string>(FieldName), typeof(PartSplitInfo)) as PartSplitInfo
                 : null;
         }
 
