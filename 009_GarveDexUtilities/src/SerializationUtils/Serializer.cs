@@ -348,7 +348,6 @@ namespace GarveDex.Utilities.SerializationUtils
                 {
                     XmlSerializer xmlSerializer = new XmlSerializer(oSerializationClass);
 
-                    StringBuilder sb = new StringBuilder(s);
                     Object result = null;
                     using (StringReader sr = new StringReader(s))
                     {
