@@ -381,12 +381,12 @@ namespace GarveDex.Utilities.AppDomainUtils
 
         public static void SerializeXml(Object oSerializationObject, string sFileName, string productFolder, string subProductFolder)
         {
-            var magFol = Path.Combine(productFolder, subProductFolder);
+            var relativeFolder = Path.Combine(productFolder, subProductFolder);
             var source = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData);
-            var folderName = Path.Combine(source, magFol);
+            var folderName = Path.Combine(source, relativeFolder);
             if (!Directory.Exists(folderName))
             {
-                string[] folderNodes = magFol.Split(new char[] { '\\' });
+                string[] folderNodes = relativeFolder.Split(new char[] { '\\' });
                 string allFoldersPath = source;
 
                 for (int i = 0; i <= folderNodes.Length - 1; i++)
@@ -432,8 +432,8 @@ namespace GarveDex.Utilities.AppDomainUtils
         }
         public static object DeserializeXml(Type oSerializationClass, string sFileName, string productFolder, string subProductFolder)
         {
-            var magFol = Path.Combine(productFolder, subProductFolder);
-            var fileName = GetFullPath(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), magFol), sFileName, FileExistsAction.None);
+            var relativeFolder = Path.Combine(productFolder, subProductFolder);
+            var fileName = GetFullPath(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), relativeFolder), sFileName, FileExistsAction.None);
 
 
             if (File.Exists(fileName))
@@ -445,8 +445,8 @@ namespace GarveDex.Utilities.AppDomainUtils
         }
         public static string GetFilePath(string sFileName, string productFolder, string subProductFolder)
         {
-            var magFol = Path.Combine(productFolder, subProductFolder);
-            var fileName = GetFullPath(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), magFol), sFileName, FileExistsAction.None);
+            var relativeFolder = Path.Combine(productFolder, subProductFolder);
+            var fileName = GetFullPath(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), relativeFolder), sFileName, FileExistsAction.None);
             return fileName;
         }
         public static string GetFullPath(string folder, string FileName, FileExistsAction fileExistsAction)
@@ -678,8 +678,8 @@ namespace GarveDex.Utilities.AppDomainUtils
 
         public static string GetFolderPath(string productFolder, string subProductFolder)
         {
-            var magFol = Path.Combine(productFolder, subProductFolder);
-            return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), magFol);
+            var relativeFolder = Path.Combine(productFolder, subProductFolder);
+            return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), relativeFolder);
         }
 
         public static void DeleteFileByFullPath(string fullPath)
