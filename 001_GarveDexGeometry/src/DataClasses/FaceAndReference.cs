@@ -83,8 +83,7 @@ public class FaceAndReference
 
     public XYZ GetNormalNotTransformed()
     {
-        var n = Face.GetNormal();
-        return n;
+        return Face.GetNormal();
     }
 
     public Plane GetPlane()

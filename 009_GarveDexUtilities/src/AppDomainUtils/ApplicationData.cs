@@ -446,8 +446,7 @@ namespace GarveDex.Utilities.AppDomainUtils
         public static string GetFilePath(string sFileName, string productFolder, string subProductFolder)
         {
             var relativeFolder = Path.Combine(productFolder, subProductFolder);
-            var fileName = GetFullPath(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), relativeFolder), sFileName, FileExistsAction.None);
-            return fileName;
+            return GetFullPath(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), relativeFolder), sFileName, FileExistsAction.None);
         }
         public static string GetFullPath(string folder, string FileName, FileExistsAction fileExistsAction)
         {

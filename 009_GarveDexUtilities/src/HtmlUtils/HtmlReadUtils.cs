@@ -53,8 +53,7 @@ namespace GarveDex.Utilities.HtmlUtils
                             Application.DoEvents();
                         }
 
-                        HtmlDocument doc = wb.Document;
-                        return doc;
+                        return wb.Document;
                     }
 
                 }
