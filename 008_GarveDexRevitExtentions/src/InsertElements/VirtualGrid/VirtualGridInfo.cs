@@ -498,7 +498,7 @@ namespace GarveDex.Revit.Extentions.InsertElements.VirtualGrid
                 Air_Speed_in_Space = 0.6561679790033333;
             }
 
-            var t4 = "   ";
+            var indent = "   ";
 
             var format = GetFormat(MyUnit.GetDisplayUnitRounding(SpecTypeId.Length, doc));
 
@@ -521,13 +521,13 @@ namespace GarveDex.Revit.Extentions.InsertElements.VirtualGrid
 
             ruleSetParameters.RuleParameters.Add(ruleParameterSeparator);
 
-            ruleSetParameters.AddRuleParameter(doc, "Length", t4 + Localization.GetString("globalCaptionLengthXDirection"), SpecTypeId.Length, Length, format);
-            ruleSetParameters.AddRuleParameter(doc, "Width", t4 + Localization.GetString("globalCaptionWidthYDirection"), SpecTypeId.Length, Width, format);
+            ruleSetParameters.AddRuleParameter(doc, "Length", indent + Localization.GetString("globalCaptionLengthXDirection"), SpecTypeId.Length, Length, format);
+            ruleSetParameters.AddRuleParameter(doc, "Width", indent + Localization.GetString("globalCaptionWidthYDirection"), SpecTypeId.Length, Width, format);
 
             RuleParameter ruleParameter = new RuleParameter();
 
             ruleParameter.Name = "boundingWallPicker";
-            ruleParameter.Caption = t4 + Localization.GetString("globalCaptionXBaseWall");
+            ruleParameter.Caption = indent + Localization.GetString("globalCaptionXBaseWall");
             ruleParameter.ValueString = Localization.GetString("messagePickAWall");
             ruleParameter.SetDataType(typeof(DataGridViewButtonCell));
 
@@ -552,7 +552,7 @@ namespace GarveDex.Revit.Extentions.InsertElements.VirtualGrid
             RuleParameter spaceNameRule = new RuleParameter();
 
             spaceNameRule.Name = "spaceNameRule";
-            spaceNameRule.Caption = t4 + Localization.GetString("globalCaptionRoomSpaceName");
+            spaceNameRule.Caption = indent + Localization.GetString("globalCaptionRoomSpaceName");
 
             if (spatialElement != null)
             {
@@ -566,7 +566,7 @@ namespace GarveDex.Revit.Extentions.InsertElements.VirtualGrid
 
             RuleParameter spaceNroRule = new RuleParameter();
             spaceNroRule.Name = "spaceNumberRule";
-            spaceNroRule.Caption = t4 + Localization.GetString("globalCaptionRoomSpaceNumber");
+            spaceNroRule.Caption = indent + Localization.GetString("globalCaptionRoomSpaceNumber");
 
             if (spatialElement != null)
             {
@@ -581,7 +581,7 @@ namespace GarveDex.Revit.Extentions.InsertElements.VirtualGrid
 
             RuleParameter spaceLevelRule = new RuleParameter();
             spaceLevelRule.Name = "spaceLevelRule";
-            spaceLevelRule.Caption = t4 + Localization.GetString("globalCaptionRoomSpaceLevel");
+            spaceLevelRule.Caption = indent + Localization.GetString("globalCaptionRoomSpaceLevel");
 
             if (spatialElement != null)
             {
@@ -600,7 +600,7 @@ namespace GarveDex.Revit.Extentions.InsertElements.VirtualGrid
 
             if (gridType == VirtualGridType.Supply)
             {
-                ruleSetParameters.AddRuleParameter(doc, "Air_Speed_in_Space", t4 + Localization.GetString("globalCaptionMaximalAirSpeedInSpace"), SpecTypeId.HvacVelocity, Air_Speed_in_Space,
+                ruleSetParameters.AddRuleParameter(doc, "Air_Speed_in_Space", indent + Localization.GetString("globalCaptionMaximalAirSpeedInSpace"), SpecTypeId.HvacVelocity, Air_Speed_in_Space,
                                                       GetFormat(MyUnit.GetDisplayUnitRounding(SpecTypeId.HvacVelocity, doc)));
             }
 
@@ -617,20 +617,20 @@ namespace GarveDex.Revit.Extentions.InsertElements.VirtualGrid
 
             if (!WallBased)
             {
-                ruleSetParameters.AddRuleParameter(doc, "Default_Diffuser_Elevation", t4 + Localization.GetString("globalCaptionDefaultElevation"), SpecTypeId.Length, defaultDiffuser_Elevation, format);
+                ruleSetParameters.AddRuleParameter(doc, "Default_Diffuser_Elevation", indent + Localization.GetString("globalCaptionDefaultElevation"), SpecTypeId.Length, defaultDiffuser_Elevation, format);
             }
             else
             {
-                ruleSetParameters.AddRuleParameter(doc, "Default_Diffuser_Elevation", t4 + Localization.GetString("globalCaptionDefaultFaceOffset"), SpecTypeId.Length, defaultDiffuser_Elevation, format);   
+                ruleSetParameters.AddRuleParameter(doc, "Default_Diffuser_Elevation", indent + Localization.GetString("globalCaptionDefaultFaceOffset"), SpecTypeId.Length, defaultDiffuser_Elevation, format);   
             }
 
             if (!WallBased)
             {
-                ruleSetParameters.AddRuleParameter(doc, "Diffuser_Elevation", t4 + Localization.GetString("globalCaptionElementPlacementElevation"), SpecTypeId.Length, Diffuser_Elevation, format);
+                ruleSetParameters.AddRuleParameter(doc, "Diffuser_Elevation", indent + Localization.GetString("globalCaptionElementPlacementElevation"), SpecTypeId.Length, Diffuser_Elevation, format);
             }
             else
             {
-                ruleSetParameters.AddRuleParameter(doc, "Diffuser_Elevation", t4 + Localization.GetString("globalCaptionElementPlacementFaceOffset"), SpecTypeId.Length, Diffuser_Elevation, format);
+                ruleSetParameters.AddRuleParameter(doc, "Diffuser_Elevation", indent + Localization.GetString("globalCaptionElementPlacementFaceOffset"), SpecTypeId.Length, Diffuser_Elevation, format);
             }
 
             try
@@ -668,12 +668,12 @@ namespace GarveDex.Revit.Extentions.InsertElements.VirtualGrid
 
             if (gridType == VirtualGridType.Supply)
             {
-                ruleSetParameters.AddRuleParameter(doc, "Throw", t4 + throwCaption, SpecTypeId.Length, Throw, format);
+                ruleSetParameters.AddRuleParameter(doc, "Throw", indent + throwCaption, SpecTypeId.Length, Throw, format);
             }
 
             if (gridType == VirtualGridType.Supply)
             {
-                ruleSetParameters.AddRuleParameter(doc, "Calculation_Elevation", t4 + Localization.GetString("globalCaptionCalculationElevation"), SpecTypeId.Length, Calculation_Elevation,
+                ruleSetParameters.AddRuleParameter(doc, "Calculation_Elevation", indent + Localization.GetString("globalCaptionCalculationElevation"), SpecTypeId.Length, Calculation_Elevation,
                                                        format);
 
                 string calculatedThrowDisplayName = "";
@@ -696,7 +696,7 @@ namespace GarveDex.Revit.Extentions.InsertElements.VirtualGrid
                     calc_Throw_Caption = calculatedThrowDisplayName;
                 }
 
-                ruleSetParameters.AddRuleParameter(doc, "Calculated_Throw", t4 + calc_Throw_Caption, SpecTypeId.Length, Calculated_Throw, format, false, true);
+                ruleSetParameters.AddRuleParameter(doc, "Calculated_Throw", indent + calc_Throw_Caption, SpecTypeId.Length, Calculated_Throw, format, false, true);
 
                 if (!string.IsNullOrWhiteSpace(calculatedThrowParameterName))
                 {
@@ -719,15 +719,15 @@ namespace GarveDex.Revit.Extentions.InsertElements.VirtualGrid
             RuleParameter ruleParameterForMaxNumberOfDiffusers = new RuleParameter();
 
             ruleParameterForMaxNumberOfDiffusers.Name = "Real_Nr_Of_DiffusersRule";
-            ruleParameterForMaxNumberOfDiffusers.Caption = t4 + Localization.GetString("globalCaptionRealNumberOfDiffusers");
+            ruleParameterForMaxNumberOfDiffusers.Caption = indent + Localization.GetString("globalCaptionRealNumberOfDiffusers");
             ruleParameterForMaxNumberOfDiffusers.ValueString = Convert.ToString(vgManager.RealSubComponentCount);
             ruleParameterForMaxNumberOfDiffusers.SetDataType(typeof(int));
             ruleParameterForMaxNumberOfDiffusers.ReadOnly = true;
 
             ruleSetParameters.RuleParameters.Add(ruleParameterForMaxNumberOfDiffusers);
 
-            ruleSetParameters.AddRuleParameter(doc, "Distance_X", t4 + Localization.GetString("globalCaptionDistanceX"), SpecTypeId.Length, Distance_X, format);
-            ruleSetParameters.AddRuleParameter(doc, "Distance_Y", t4 + Localization.GetString("globalCaptionDistanceY"), SpecTypeId.Length, Distance_Y, format);
+            ruleSetParameters.AddRuleParameter(doc, "Distance_X", indent + Localization.GetString("globalCaptionDistanceX"), SpecTypeId.Length, Distance_X, format);
+            ruleSetParameters.AddRuleParameter(doc, "Distance_Y", indent + Localization.GetString("globalCaptionDistanceY"), SpecTypeId.Length, Distance_Y, format);
 
             if (Calculate_Array_Distance)
             {
@@ -743,7 +743,7 @@ namespace GarveDex.Revit.Extentions.InsertElements.VirtualGrid
 
             RuleParameter ruleParameterNumberX = new RuleParameter();
             ruleParameterNumberX.Name = "Number_X";
-            ruleParameterNumberX.Caption = t4 + Localization.GetString("globalCaptionNumberInXDirection");
+            ruleParameterNumberX.Caption = indent + Localization.GetString("globalCaptionNumberInXDirection");
             ruleParameterNumberX.ValueString = Convert.ToString(Number_X);
             ruleParameterNumberX.SetDataType(typeof(int));
 
@@ -751,7 +751,7 @@ namespace GarveDex.Revit.Extentions.InsertElements.VirtualGrid
 
             RuleParameter ruleParameterNumberY = new RuleParameter();
             ruleParameterNumberY.Name = "Number_Y";
-            ruleParameterNumberY.Caption = t4 + Localization.GetString("globalCaptionNumberInYDirection");
+            ruleParameterNumberY.Caption = indent + Localization.GetString("globalCaptionNumberInYDirection");
             ruleParameterNumberY.ValueString = Convert.ToString(Number_Y);
             ruleParameterNumberY.SetDataType(typeof(int));
 
@@ -759,7 +759,7 @@ namespace GarveDex.Revit.Extentions.InsertElements.VirtualGrid
 
             RuleParameter array_Distance_Rule = new RuleParameter();
             array_Distance_Rule.Name = "Calculate_Array_Distance";
-            array_Distance_Rule.Caption = t4 + Localization.GetString("globalCaptionDistributeByCalculatedThrow");
+            array_Distance_Rule.Caption = indent + Localization.GetString("globalCaptionDistributeByCalculatedThrow");
             array_Distance_Rule.ValueString = Convert.ToString(Calculate_Array_Distance);
             array_Distance_Rule.SetDataType(typeof(bool));
 
@@ -768,7 +768,7 @@ namespace GarveDex.Revit.Extentions.InsertElements.VirtualGrid
             RuleParameter calculateBySpaceingButton = new RuleParameter();
 
             calculateBySpaceingButton.Name = "calculateBySpacingButton";
-            calculateBySpaceingButton.Caption = t4 + Localization.GetString("globalCaptionCalculateByThrowButton");
+            calculateBySpaceingButton.Caption = indent + Localization.GetString("globalCaptionCalculateByThrowButton");
             calculateBySpaceingButton.ValueString = Localization.GetString("buttonCalculateFormula");
             calculateBySpaceingButton.SetDataType(typeof(DataGridViewButtonCell));
 
@@ -785,15 +785,15 @@ namespace GarveDex.Revit.Extentions.InsertElements.VirtualGrid
 
             ruleSetParameters.RuleParameters.Add(placemntParameters);
 
-            ruleSetParameters.AddRuleParameter(doc, "Default_X", t4 + Localization.GetString("globalCaptionOffsetFromOriginInXDirection"), SpecTypeId.Length, Default_X, format);
-            ruleSetParameters.AddRuleParameter(doc, "Default_Y", t4 + Localization.GetString("globalCaptionOffsetFromOriginInYDirection"), SpecTypeId.Length, Default_Y, format);
+            ruleSetParameters.AddRuleParameter(doc, "Default_X", indent + Localization.GetString("globalCaptionOffsetFromOriginInXDirection"), SpecTypeId.Length, Default_X, format);
+            ruleSetParameters.AddRuleParameter(doc, "Default_Y", indent + Localization.GetString("globalCaptionOffsetFromOriginInYDirection"), SpecTypeId.Length, Default_Y, format);
 
-            ruleSetParameters.AddRuleParameter(doc, "Distances_Round_To", t4 + Localization.GetString("globalCaptionDistancesRoundTo"), SpecTypeId.Length, Distances_Round_To, format);
-            ruleSetParameters.AddRuleParameter(doc, "Min_Distance_From_Wall", t4 + Localization.GetString("globalCaptionMinimumDistanceFromWall"), SpecTypeId.Length, Min_Distance_From_Wall, format);
+            ruleSetParameters.AddRuleParameter(doc, "Distances_Round_To", indent + Localization.GetString("globalCaptionDistancesRoundTo"), SpecTypeId.Length, Distances_Round_To, format);
+            ruleSetParameters.AddRuleParameter(doc, "Min_Distance_From_Wall", indent + Localization.GetString("globalCaptionMinimumDistanceFromWall"), SpecTypeId.Length, Min_Distance_From_Wall, format);
 
             RuleParameter reverseXParameter = new RuleParameter();
             reverseXParameter.Name = "Reverse_X";
-            reverseXParameter.Caption = t4 + Localization.GetString("globalCaptionMirrorX");
+            reverseXParameter.Caption = indent + Localization.GetString("globalCaptionMirrorX");
             reverseXParameter.ValueString = Convert.ToString(Reverse_X);
             reverseXParameter.SetDataType(typeof(bool));
 
@@ -801,7 +801,7 @@ namespace GarveDex.Revit.Extentions.InsertElements.VirtualGrid
 
             RuleParameter reverseYParameter = new RuleParameter();
             reverseYParameter.Name = "Reverse_Y";
-            reverseYParameter.Caption = t4 + Localization.GetString("globalCaptionMirrorY");
+            reverseYParameter.Caption = indent + Localization.GetString("globalCaptionMirrorY");
             reverseYParameter.ValueString = Convert.ToString(Reverse_Y);
             reverseYParameter.SetDataType(typeof(bool));
 
@@ -821,7 +821,7 @@ namespace GarveDex.Revit.Extentions.InsertElements.VirtualGrid
             RuleParameter nedded_X_number = new RuleParameter();
 
             nedded_X_number.Name = "X_MaxNumber_Rule";
-            nedded_X_number.Caption = t4 + Localization.GetString("globalCaptionMaxNumberInXDirection");
+            nedded_X_number.Caption = indent + Localization.GetString("globalCaptionMaxNumberInXDirection");
             nedded_X_number.ValueString = Convert.ToString(MaximumCountX);
             nedded_X_number.SetDataType(typeof(int));
 
@@ -829,7 +829,7 @@ namespace GarveDex.Revit.Extentions.InsertElements.VirtualGrid
 
             RuleParameter nedded_Y_number = new RuleParameter();
             nedded_Y_number.Name = "Y_MaxNumber_Rule";
-            nedded_Y_number.Caption = t4 + Localization.GetString("globalCaptionMaxNumberInYDirection");
+            nedded_Y_number.Caption = indent + Localization.GetString("globalCaptionMaxNumberInYDirection");
             nedded_Y_number.ValueString = Convert.ToString(MaximumCountY);
             nedded_Y_number.SetDataType(typeof(int));
 
@@ -846,15 +846,15 @@ namespace GarveDex.Revit.Extentions.InsertElements.VirtualGrid
 
             ruleSetParameters.RuleParameters.Add(resultSeparatorConfiguration);
 
-            ruleSetParameters.AddRuleParameter(doc, "X_Start", t4 + Localization.GetString("globalCaptionXDirectionStart"), SpecTypeId.Length, X_Start, format, false, true);
-            ruleSetParameters.AddRuleParameter(doc, "Y_Start", t4 + Localization.GetString("globalCaptionYDirectionStart"), SpecTypeId.Length, Y_Start, format, false, true);
-            ruleSetParameters.AddRuleParameter(doc, "X_End", t4 + Localization.GetString("globalCaptionXDirectionEnd"), SpecTypeId.Length, X_End, format, false, true);
-            ruleSetParameters.AddRuleParameter(doc, "Y_End", t4 + Localization.GetString("globalCaptionYDirectionEnd"), SpecTypeId.Length, Y_End, format, false, true);
+            ruleSetParameters.AddRuleParameter(doc, "X_Start", indent + Localization.GetString("globalCaptionXDirectionStart"), SpecTypeId.Length, X_Start, format, false, true);
+            ruleSetParameters.AddRuleParameter(doc, "Y_Start", indent + Localization.GetString("globalCaptionYDirectionStart"), SpecTypeId.Length, Y_Start, format, false, true);
+            ruleSetParameters.AddRuleParameter(doc, "X_End", indent + Localization.GetString("globalCaptionXDirectionEnd"), SpecTypeId.Length, X_End, format, false, true);
+            ruleSetParameters.AddRuleParameter(doc, "Y_End", indent + Localization.GetString("globalCaptionYDirectionEnd"), SpecTypeId.Length, Y_End, format, false, true);
 
             RuleParameter nedded_X_number_true = new RuleParameter();
 
             nedded_X_number_true.Name = "X_Number_True";
-            nedded_X_number_true.Caption = t4 + Localization.GetString("globalCaptionX_Number_True");
+            nedded_X_number_true.Caption = indent + Localization.GetString("globalCaptionX_Number_True");
             nedded_X_number_true.ValueString = Convert.ToString(X_Number_True);
             nedded_X_number_true.SetDataType(typeof(int));
             nedded_X_number_true.ReadOnly = true;
@@ -863,7 +863,7 @@ namespace GarveDex.Revit.Extentions.InsertElements.VirtualGrid
 
             RuleParameter nedded_Y_number_true = new RuleParameter();
             nedded_Y_number_true.Name = "Y_Number_True";
-            nedded_Y_number_true.Caption = t4 + Localization.GetString("globalCaptionY_Number_True");
+            nedded_Y_number_true.Caption = indent + Localization.GetString("globalCaptionY_Number_True");
             nedded_Y_number_true.ValueString = Convert.ToString(Y_Number_True);
             nedded_Y_number_true.SetDataType(typeof(int));
             nedded_Y_number_true.ReadOnly = true;
@@ -871,8 +871,8 @@ namespace GarveDex.Revit.Extentions.InsertElements.VirtualGrid
             ruleSetParameters.RuleParameters.Add(nedded_Y_number_true);
 
 
-            ruleSetParameters.AddRuleParameter(doc, "Dx_True", t4 + Localization.GetString("globalCaptionRealDistance") + " X", SpecTypeId.Length, Dx_True, format, false, true);
-            ruleSetParameters.AddRuleParameter(doc, "Sy_True", t4 + Localization.GetString("globalCaptionRealDistance") + " Y", SpecTypeId.Length, Sy_True, format, false, true);
+            ruleSetParameters.AddRuleParameter(doc, "Dx_True", indent + Localization.GetString("globalCaptionRealDistance") + " X", SpecTypeId.Length, Dx_True, format, false, true);
+            ruleSetParameters.AddRuleParameter(doc, "Sy_True", indent + Localization.GetString("globalCaptionRealDistance") + " Y", SpecTypeId.Length, Sy_True, format, false, true);
 
             return ruleSetParameters;
         }
