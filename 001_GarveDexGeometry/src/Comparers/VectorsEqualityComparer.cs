@@ -13,9 +13,9 @@ namespace GarveDex.Geometry.Comparers
 		public bool Equals(XYZ v1, XYZ v2)
 		{
             if (_anyDirection)
-                return VectorUtils.IsVectorsEqualAnySideByPointCompare(v1, v2, 0.0001);
+                return VectorUtils.IsVectorsEqualAnySideByPointCompare(v1, v2, VectorUtils.DefaultTolerance);
             else
-			    return PointUtils.IsTwoPointsEqualByDoubleComparison(v1, v2, 0.0001);
+			    return PointUtils.IsTwoPointsEqualByDoubleComparison(v1, v2, PointUtils.DefaultTolerance);
 		}
 
 		public int GetHashCode(XYZ bx)

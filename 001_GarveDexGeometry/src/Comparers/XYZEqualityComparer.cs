@@ -5,7 +5,7 @@ namespace GarveDex.Geometry.Comparers
 	{
 		public bool Equals(XYZ b1, XYZ b2)
 		{
-			return PointUtils.IsTwoPointsEqualByDoubleComparison(b1, b2, 0.0001);
+			return PointUtils.IsTwoPointsEqualByDoubleComparison(b1, b2, PointUtils.DefaultTolerance);
 		}
 
 		public int GetHashCode(XYZ bx)

@@ -25,12 +25,12 @@ namespace GarveDex.Geometry.Comparers
                 else if (x == null && y != null) return -1;
                 else if (x != null && y == null) return 1;
 
-                if (x.ArePointsEqual(y, 0.0001)) return 0;
+                if (x.ArePointsEqual(y, PointUtils.DefaultTolerance)) return 0;
                 List<XYZ> ls = new List<XYZ> { x, y };
                 var res = ls.OrderPointsByArcCentroid(_centroid, _n, _direction);
                 // Points at one angle keep the order they are given in either way round: they rank equal.
                 if (ReferenceEquals(res[0], new List<XYZ> { y, x }.OrderPointsByArcCentroid(_centroid, _n, _direction)[1])) return 0;
-                if (res[1].ArePointsEqual(y, 0.0001)) return -1;
+                if (res[1].ArePointsEqual(y, PointUtils.DefaultTolerance)) return -1;
                 else return 1;
 
             }

@@ -221,17 +221,17 @@ namespace GarveDex.Geometry.Extensions
 			return PlaneUtils.IsPointInFrontOfPlaneByNormal( p, plane, checkIfPointIsOnPlane );
 		}
 
-		public static bool IsOnFace( this XYZ p, Face f, double treshold = 0.0001 )
+		public static bool IsOnFace( this XYZ p, Face f, double treshold = PointUtils.DefaultTolerance )
 		{
 			return PointUtils.IsPointOnFaceByPointDoubleCompare( f, p, treshold );
 		}
 
-		public static bool ArePointsEqual( this XYZ p, XYZ other, double treshold = 0.0001 )
+		public static bool ArePointsEqual( this XYZ p, XYZ other, double treshold = PointUtils.DefaultTolerance )
 		{
 			return PointUtils.IsTwoPointsEqualByDoubleComparison( p, other, treshold );
 		}
 
-        public static bool ArePointsNotEqual(this XYZ p, XYZ other, double treshold = 0.0001)
+        public static bool ArePointsNotEqual(this XYZ p, XYZ other, double treshold = PointUtils.DefaultTolerance)
         {
             return ! PointUtils.IsTwoPointsEqualByDoubleComparison(p, other, treshold);
         }

@@ -21,7 +21,7 @@ public static class VectorExtentions
 
     public static bool IsParallel(this XYZ v1, XYZ v2)
     {
-        return v1.IsParallel(v2, 0.0001);
+        return v1.IsParallel(v2, VectorUtils.DefaultTolerance);
     }
 
     public static bool IsParallel(this XYZ v1, XYZ v2, double precision)
@@ -49,15 +49,15 @@ public static class VectorExtentions
 
     public static bool AreEqual(this XYZ v1, XYZ v2)
     {
-        return v1.IsVectorsEqual(v2, 0.0001);
+        return v1.IsVectorsEqual(v2, VectorUtils.DefaultTolerance);
     }
 
-    public static bool AreEqualInAnyDirection(this XYZ v1, XYZ v2, double treshold = 0.0001)
+    public static bool AreEqualInAnyDirection(this XYZ v1, XYZ v2, double treshold = VectorUtils.DefaultTolerance)
     {
         return v1.IsVectorsEqualAnySideByPointCompare(v2, treshold);
     }
 
-    public static bool AreEqualInAnyDirection(this XYZ v1, Plane plane, double treshold = 0.0001)
+    public static bool AreEqualInAnyDirection(this XYZ v1, Plane plane, double treshold = VectorUtils.DefaultTolerance)
     {
         return v1.IsVectorsEqualAnySideByPointCompare(plane?.Normal, treshold);
     }
