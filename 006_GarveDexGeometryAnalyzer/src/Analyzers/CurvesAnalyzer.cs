@@ -19,20 +19,20 @@ namespace GarveDex.GeometryAnalyzer.Analyzers
 			var loop = true;
 			while(loop)
 			{
-				var connectedC = profileCurves.GetCurveByEndPointEqualToPoint(startPoint, 0.0001);
+				var connectedC = profileCurves.GetCurveByEndPointEqualToPoint(startPoint, GeometryConfig.DefaultTolerance);
 
 				if( connectedC != null)
 				{
-					profileCurves.RemoveAll(x=>x.IsCurvesEqual(connectedC, 0.0001));
+					profileCurves.RemoveAll(x=>x.IsCurvesEqual(connectedC, GeometryConfig.DefaultTolerance));
 					searchedCurves.Add(connectedC);
 
-					if (endSide.Any(x => connectedC.AreConnected(x, 0.0001)))
+					if (endSide.Any(x => connectedC.AreConnected(x, GeometryConfig.DefaultTolerance)))
 					{
 						loop = false;
 						break;
 					}
 
-					startPoint = CurveUtils.GetEndPoint(connectedC, 0).IsTwoPointsEqualByDoubleComparison(startPoint, 0.0001)? CurveUtils.GetEndPoint(connectedC, 1):CurveUtils.GetEndPoint(connectedC, 0);
+					startPoint = CurveUtils.GetEndPoint(connectedC, 0).IsTwoPointsEqualByDoubleComparison(startPoint, GeometryConfig.DefaultTolerance)? CurveUtils.GetEndPoint(connectedC, 1):CurveUtils.GetEndPoint(connectedC, 0);
 					
 				}
 				else
@@ -52,7 +52,7 @@ namespace GarveDex.GeometryAnalyzer.Analyzers
 		/// Make curves go clockwise starting from lowest & most left Point
 		/// if arc then orient it
 		/// </summary>
-		public static List<Curve> MakeCurvesGoClockwiseByLowestLeftPoint(this List<Curve> curves, XYZ leftToRight, XYZ bottomToTop, double curvesTolerance = 0.0001, bool loopIsNotClosed = false, Document doc = null)
+		public static List<Curve> MakeCurvesGoClockwiseByLowestLeftPoint(this List<Curve> curves, XYZ leftToRight, XYZ bottomToTop, double curvesTolerance = GeometryConfig.DefaultTolerance, bool loopIsNotClosed = false, Document doc = null)
 		{
 
 			List<Curve> orderedCurves = new List<Curve>();
@@ -223,7 +223,7 @@ namespace GarveDex.GeometryAnalyzer.Analyzers
 			return null;
 		}
 		
-		public static List<Curve> FindCurvesBetween(List<Curve> sideCurves, List<Curve> curves, double curvesTolerance = 0.0001)
+		public static List<Curve> FindCurvesBetween(List<Curve> sideCurves, List<Curve> curves, double curvesTolerance = GeometryConfig.DefaultTolerance)
 		{
 			var curvesBetween = new List<Curve>();
 			try
@@ -345,13 +345,13 @@ namespace GarveDex.GeometryAnalyzer.Analyzers
 			{
 				var endPoint = curve.EndPoint(1);
 				
-				if(endPoint.ArePointsEqual(startCurvePoint, 0.0001))
+				if(endPoint.ArePointsEqual(startCurvePoint, GeometryConfig.DefaultTolerance))
 				{
 					break;
 				}
 
 				var curvesWithEndPoint = curves.GetCurvesWithEndPoint(endPoint, tolerance);
-				curvesWithEndPoint?.RemoveAll(x => contour.Any(c => c.AreEqualInAnyDirection(x, 0.0001)));
+				curvesWithEndPoint?.RemoveAll(x => contour.Any(c => c.AreEqualInAnyDirection(x, GeometryConfig.DefaultTolerance)));
 
 				if (curvesWithEndPoint.IsEmpty())
 				{
@@ -423,7 +423,7 @@ namespace GarveDex.GeometryAnalyzer.Analyzers
 				if (newLoop.IsNotEmpty())
 				{
 					loops.Add(newLoop);
-					FindAllPossibleLoops(curves.FindAll(c => !newLoop.Any(l => l.AreEqualInAnyDirection(c, 0.0001))), ref loops);
+					FindAllPossibleLoops(curves.FindAll(c => !newLoop.Any(l => l.AreEqualInAnyDirection(c, GeometryConfig.DefaultTolerance))), ref loops);
 				}
 			}
 			catch
@@ -453,7 +453,7 @@ namespace GarveDex.GeometryAnalyzer.Analyzers
 				if (curves.Count != newLoop.Count)
 				{
 
-					curves.RemoveAll(x => newLoop.Any(y => x.AreEqualInAnyDirection(y, 0.0001)));
+					curves.RemoveAll(x => newLoop.Any(y => x.AreEqualInAnyDirection(y, GeometryConfig.DefaultTolerance)));
 				}
 				else
 				{
@@ -468,7 +468,7 @@ namespace GarveDex.GeometryAnalyzer.Analyzers
 		/// <summary>
 		/// The same as : MakeCurvesGoClockwiseByLowestLeftPoint but it tried to close gaps
 		/// </summary>
-		public static List<Curve> MakeCurvesGoClockwiseByLowestLeftPointIncludingGap(Document doc, List<Curve> curves, XYZ leftToRight, XYZ bottomToTop, double curvesTolerance = 0.0001, bool loopIsNotClosed = false)
+		public static List<Curve> MakeCurvesGoClockwiseByLowestLeftPointIncludingGap(Document doc, List<Curve> curves, XYZ leftToRight, XYZ bottomToTop, double curvesTolerance = GeometryConfig.DefaultTolerance, bool loopIsNotClosed = false)
 		{
 			
 			var orderedCurves = new List<Curve>();
@@ -538,7 +538,7 @@ namespace GarveDex.GeometryAnalyzer.Analyzers
 
 					for (int i = 0; i < curves.Count; i++)
 					{
-						var curvesWithEndPoint = curves.FindAll(c => !orderedCurves.Any(x => c.AreEqualInAnyDirection(x, 0.0001))).GetCurvesWithEndPoint(nexttt, curvesTolerance);
+						var curvesWithEndPoint = curves.FindAll(c => !orderedCurves.Any(x => c.AreEqualInAnyDirection(x, GeometryConfig.DefaultTolerance))).GetCurvesWithEndPoint(nexttt, curvesTolerance);
 
 						var curveWithEndPoint = curvesWithEndPoint?.FirstOrDefault();
 					
@@ -578,7 +578,7 @@ namespace GarveDex.GeometryAnalyzer.Analyzers
 
 		public static Tuple<bool, bool> IsLoopClockwise(List<Curve> curves, XYZ viewDirection)
 		{
-			if (curves.CheckIfLoopIsClosed(tolerance: 0.0001) &&
+			if (curves.CheckIfLoopIsClosed(tolerance: GeometryConfig.DefaultTolerance) &&
 				curves.Count > 2)
 			{
 				var summation = XYZ.Zero;

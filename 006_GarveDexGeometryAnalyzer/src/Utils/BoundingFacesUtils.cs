@@ -21,7 +21,7 @@ public static class BoundingFacesUtils
 
             var remainingFaces = facesToProceed.FindAll(x => x.F is not CylindricalFace);
 
-            var remainingSidePlanes = bp.AllPlanes.FindAll(x => !PointUtils.IsTwoPointsEqualByDoubleComparison(side.Normal, x.Normal, 0.0001));
+            var remainingSidePlanes = bp.AllPlanes.FindAll(x => !PointUtils.IsTwoPointsEqualByDoubleComparison(side.Normal, x.Normal, GeometryConfig.DefaultTolerance));
 
             List<FaceInfo> facesInSideDirection = FaceInfo.FindFacesByDirection(side.Normal, null, remainingFaces);
             if (GarveDex.Utilities.CollectionUtils.IsNullOrEmptyIList(facesInSideDirection) is false)
