@@ -534,30 +534,30 @@ namespace GarveDex.GeometryAnalyzer.Analyzers
 
 					orderedCurves.Add(moveCurve);
 
-					var nexttt = firstCurve.GetCurvePoints(false, false).Find(p => !p.IsTwoPointsEqualByDoubleComparison(leftLP, curvesTolerance));
+					var nextPoint = firstCurve.GetCurvePoints(false, false).Find(p => !p.IsTwoPointsEqualByDoubleComparison(leftLP, curvesTolerance));
 
 					for (int i = 0; i < curves.Count; i++)
 					{
-						var curvesWithEndPoint = curves.FindAll(c => !orderedCurves.Any(x => c.AreEqualInAnyDirection(x, GeometryConfig.DefaultTolerance))).GetCurvesWithEndPoint(nexttt, curvesTolerance);
+						var curvesWithEndPoint = curves.FindAll(c => !orderedCurves.Any(x => c.AreEqualInAnyDirection(x, GeometryConfig.DefaultTolerance))).GetCurvesWithEndPoint(nextPoint, curvesTolerance);
 
 						var curveWithEndPoint = curvesWithEndPoint?.FirstOrDefault();
 					
 						if (curveWithEndPoint != null)
 						{
-							var curveCreatedByPoint = curveWithEndPoint.StartCurvePromPoint(nexttt, curvesTolerance);
-							nexttt = curveCreatedByPoint.GetEndPoint(1);
+							var curveCreatedByPoint = curveWithEndPoint.StartCurvePromPoint(nextPoint, curvesTolerance);
+							nextPoint = curveCreatedByPoint.GetEndPoint(1);
 							orderedCurves.Add(curveCreatedByPoint);
 							i = -1;
 							continue;
 						}
 						// Overcome gaps between orderedCurves and the rest of the curves
-						var nearestCurve = curves.FindAll(c => !orderedCurves.Any(x => c.AreEqualInAnyDirection(x, curvesTolerance))).GetNearestCurve(nexttt);
+						var nearestCurve = curves.FindAll(c => !orderedCurves.Any(x => c.AreEqualInAnyDirection(x, curvesTolerance))).GetNearestCurve(nextPoint);
 
 						if (nearestCurve != null)
 						{
-							var pt = nearestCurve.EndPoint(nearestCurve.CloserEndToPoint(nexttt));
+							var pt = nearestCurve.EndPoint(nearestCurve.CloserEndToPoint(nextPoint));
 							var curveCreatedByPoint = nearestCurve.StartCurvePromPoint(pt,curvesTolerance);
-							nexttt = curveCreatedByPoint.GetEndPoint(1);
+							nextPoint = curveCreatedByPoint.GetEndPoint(1);
 							orderedCurves.Add(curveCreatedByPoint);
 							i = -1;
 						}
