@@ -18,7 +18,7 @@ namespace GarveDex.ElementUtils.MaterialUtils
             var structural = instance.get_Parameter(BuiltInParameter.STRUCTURAL_MATERIAL_PARAM) ?? type?.get_Parameter(BuiltInParameter.STRUCTURAL_MATERIAL_PARAM);
             if (doc?.GetElement(structural?.AsElementId()) is Material material)
                 return material;
-            return new[] { (Element)instance, type }.Where(e => e != null)
+            return new[] { instance, type }.Where(e => e != null)
                 .SelectMany(e => e.GetOrderedParameters())
                 .Where(p => p.StorageType == StorageType.ElementId)
                 .Select(p => doc.GetElement(p.AsElementId()) as Material)

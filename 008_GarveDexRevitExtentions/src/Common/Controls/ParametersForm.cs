@@ -52,7 +52,7 @@ namespace GarveDex.Revit.Extentions.Common.Controls
         private void Save()
         {
             foreach (var input in _inputs)
-                m_params[input.Name] = input is CheckBox box ? (object)box.Checked : input.Text;
+                m_params[input.Name] = input is CheckBox box ? box.Checked : input.Text;
         }
     }
 }

@@ -68,7 +68,7 @@ namespace GarveDex.BimCore.Services.Parameters
                 : bip != BuiltInParameter.INVALID ? ParameterSource.BuiltIn : ParameterSource.Instance;
             string name = parameter.Definition.Name;
             IValueProvider<Element, Parameter> parameterProvider = bip != BuiltInParameter.INVALID
-                ? ofType ? new ParameterByTypeBuiltInProvider(bip) : (IValueProvider<Element, Parameter>)new ParameterByBuiltInProvider(bip)
+                ? ofType ? new ParameterByTypeBuiltInProvider(bip) : new ParameterByBuiltInProvider(bip)
                 : ofType ? new ParameterByTypeParameterNameProviderAndSharedOrNot(name, parameter.IsShared)
                 : new ParameterByParameterNameProviderAndSharedOrNot(name, parameter.IsShared);
             IValueCheckForObject checker = new EmptyValueChecker();

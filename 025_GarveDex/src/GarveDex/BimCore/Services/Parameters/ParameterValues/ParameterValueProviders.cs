@@ -20,7 +20,7 @@ namespace GarveDex.BimCore.Services.Parameters.ParameterValues.Double
         }
 
         protected override object Read(Parameter parameter) =>
-            _asValueString ? (object)parameter.AsValueString() : parameter.AsDouble();
+            _asValueString ? parameter.AsValueString() : parameter.AsDouble();
 
         protected override bool Write(Parameter parameter, object value) =>
             ValueParsing.TryDouble(value, out double number) && parameter.Set(number);
