@@ -40,7 +40,7 @@ namespace Autodesk.Revit.DB.ExtensibleStorage
             var field = CheckedField(fieldName);
             _values[field.FieldName] = field.KeyType != null && value is System.Collections.IDictionary map
                 ? Activator.CreateInstance(typeof(Dictionary<,>).MakeGenericType(field.KeyType, field.ValueType), map)
-                : (object)value;
+                : value;
         }
 
         private Field CheckedField(string fieldName)

@@ -54,10 +54,10 @@ namespace Autodesk.Revit.DB
         {
             var point = index >= 0 && index < References.Size ? References[index]?.GetPoint() : null;
             var line = (Line)Curve;
-            return point == null ? (double?)null : point.Subtract(line.Origin).DotProduct(line.Direction);
+            return point == null ? null : point.Subtract(line.Origin).DotProduct(line.Direction);
         }
 
-        internal double? Span(int from, int to) => Position(to) - Position(from) is double d ? Math.Abs(d) : (double?)null;
+        internal double? Span(int from, int to) => Position(to) - Position(from) is double d ? Math.Abs(d) : null;
 
         internal XYZ Middle(int from, int to)
         {

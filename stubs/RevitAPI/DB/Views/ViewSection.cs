@@ -23,7 +23,7 @@ namespace Autodesk.Revit.DB
             box.Min = new XYZ(box.Min.X, box.Min.Y, depth?.Min.Z ?? 0);
             box.Max = new XYZ(box.Max.X, box.Max.Y, depth?.Max.Z ?? 0);
             var viewType = (document.GetElement(viewFamilyTypeId) as ViewFamilyType)?.ViewFamily == ViewFamily.Detail ? ViewType.Detail : parent.ViewType;
-            View view = parent is ViewPlan ? (View)new ViewPlan() : new ViewSection();
+            View view = parent is ViewPlan ? new ViewPlan() : new ViewSection();
             view = Create(document, view, viewType, viewFamilyTypeId, parent.Frame, box, "Callout");
             view.CropBoxActive = true;
             return view;
