@@ -86,9 +86,9 @@ namespace GarveDex.ElementUtils.WallUtils
         {
             if (wall != null)
             {
-                bool b1 = RemoveCompoundStructureSweepsReveals(wall);
-                bool b2 = RemoveSweepsOrRevealsInstances(wall);
-                return b1 || b2;
+                bool typeSweepsRemoved = RemoveCompoundStructureSweepsReveals(wall);
+                bool instanceSweepsRemoved = RemoveSweepsOrRevealsInstances(wall);
+                return typeSweepsRemoved || instanceSweepsRemoved;
             }
             return false;
         }
