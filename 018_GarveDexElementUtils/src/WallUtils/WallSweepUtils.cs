@@ -70,8 +70,7 @@ namespace GarveDex.ElementUtils.WallUtils
                     // Then all joined walls
                     WallUtilities.GetJoinedWallsToEnds(wall).ForEachExt(joinedWall =>
                     {
-                        bool b = RemoveInstanceAndTypeSweepsReveals(joinedWall);
-                        sweepsRemoved |= b;
+                        sweepsRemoved |= RemoveInstanceAndTypeSweepsReveals(joinedWall);
                     });
                 }
             }
