@@ -31,6 +31,9 @@ public class ProjectSetupCommandTests : IDisposable
 
     public ProjectSetupCommandTests()
     {
+        // Mono's file dialog opens on the desktop where the folder it showed last is gone, and stops at a message
+        // where the desktop is missing too, as on a machine without one.
+        Directory.CreateDirectory(Environment.GetFolderPath(Environment.SpecialFolder.Desktop));
         foreach (var name in _settings) File.Delete(ApplicationData.GetFileName(name, false));
     }
 
