@@ -191,10 +191,10 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Split
                     {
                         FamilyInstance = x,
                         WallWithFrame = frameData,
-                        Frame = frameData.Frames.FirstOrDefault()
+                        Frame = frameData?.Frames.FirstOrDefault()
                     };
                 })
-                .Where(x => x.WallWithFrame.FrameHost != null && x.Frame != null)
+                .Where(x => x.WallWithFrame?.FrameHost != null && x.Frame != null)
                 .GroupBy(x => x.WallWithFrame.FrameHost.UniqueId)
                 .Select(x => new
                 {

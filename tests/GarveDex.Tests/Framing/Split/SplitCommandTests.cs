@@ -73,6 +73,20 @@ public class SplitCommandTests : IDisposable
         Assert.Equal(new[] { 0, 10.0 }, Members(true, 0.075));
     }
 
+    [Fact]
+    public void DeletingSplitsPassesOverASelectedElementOfNoFrameAndLaysThePickedPlateWholeAgain()
+    {
+        _layers.FrameJoists(UpdateFrameTests.NoggingRow);
+        Selection.AddPick(new XYZ(4, 2, 0.4), At(4, 0.15).Id);
+        Selection.AddPick(new XYZ(6, 0.075, 0.4), At(0, 0.075).Id);
+        Run(nameof(cSplitTopBottomPlate));
+        var piece = At(4, 0.075);
+        Selection.SetElementIds([ModelChange.Made(Doc, () => Doc.Add(new FamilyInstance { Location = new LocationCurve(Line.CreateBound(new XYZ(30, 30, 0), new XYZ(31, 30, 0))) })).Id, piece.Id]);
+
+        Assert.Equal(Result.Succeeded, Run(nameof(cDeleteTopBottomPlateSplits)));
+        Assert.Equal(new[] { 0, 10.0 }, Members(true, 0.075));
+    }
+
     [Theory]
     [InlineData(nameof(cAutoSplitTopBottomPlates), true, 5.925, new[] { 0, 2, 2, 6, 6, 10.0 })]
     [InlineData(nameof(cAutoSplitAllFramesTopBottomPlates), true, 0.075, new[] { 0, 4, 4, 8, 8, 10.0 })]
