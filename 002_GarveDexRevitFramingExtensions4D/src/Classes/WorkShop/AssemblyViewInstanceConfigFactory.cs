@@ -21,6 +21,12 @@ using System.Collections.Generic;
 		{
 			AssemblyInfo assemblyInfo = AssemblyInfo.Get(assembly);
 			DefaultWorkShopmanager defaultWorkShopmanager = FramingExtensions4D.Classes.WorkShop.Managers.WorkShopmanagerBase.Get(assemblyInfo.ConfigurationName);
-			return defaultWorkShopmanager != null ? Create(defaultWorkShopmanager, SmartAssembliesCache.GetAllDimensioningConfigsFullV2()) : null;
+			AssemblyViewInstanceConfig instanceConfig = defaultWorkShopmanager != null ? Create(defaultWorkShopmanager, SmartAssembliesCache.GetAllDimensioningConfigsFullV2()) : null;
+			if (instanceConfig != null)
+			{
+				instanceConfig.Element = assembly;
+				instanceConfig.IsInstanceConfiguration = true;
+			}
+			return instanceConfig;
 		}
 	}
