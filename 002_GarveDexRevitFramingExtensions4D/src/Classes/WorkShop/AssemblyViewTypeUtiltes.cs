@@ -286,9 +286,9 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.WorkShop;
 				case RevitAssemblyViewType.PlanDetail:
 					return gizmoAssemblyTransform.FromGizmoToBottomView();
 				case RevitAssemblyViewType.Right:
-				case RevitAssemblyViewType.MaterialHatchLeft:
 					return gizmoAssemblyTransform.FromGizmoToRightView();
 				case RevitAssemblyViewType.Left:
+				case RevitAssemblyViewType.MaterialHatchLeft:
 					return gizmoAssemblyTransform.FromGizmoToLeftView();
 				case RevitAssemblyViewType.Front:
 				case RevitAssemblyViewType.MaterialHatchFront:
