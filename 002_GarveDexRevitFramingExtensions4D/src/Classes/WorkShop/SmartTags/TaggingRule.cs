@@ -170,12 +170,12 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.SmartTags
 
         public TaggingRule(ElementViewType[] elementViewTypes, long category = (long)BuiltInCategory.INVALID, int groupId = -1)
         {
-            TaggingDetails = elementViewTypes.Select(v => new TaggingDetails() { ViewType = v }).ToArray();
-
             Category = category;
 
 
             GroupId = groupId;
+
+            TaggingDetails = elementViewTypes.Select(v => new TaggingDetails() { ViewType = v }).ToArray();
 
 
             Initialize();
