@@ -110,7 +110,7 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.WorkShop.ViewManagement.Rot
 
         public static ViewSectionRotation PickRotationType(AssemblyViewConfigItem viewConfig, AssemblyViewConfig assemblyConfig)
         {
-            if (assemblyConfig.ViewSectionRotationType == ViewSectionRotation.None)
+            if (assemblyConfig is null || assemblyConfig.ViewSectionRotationType == ViewSectionRotation.None)
             {
                 return viewConfig.ViewSectionRotationType;
             }
