@@ -5,13 +5,17 @@ using System.IO;
 using System.Linq;
 using System.Xml.Serialization;
 using Autodesk.Revit.DB;
+using GarveDex.CommonControls.Services;
 using GarveDex.Revit.Extentions.Common.Controls.SortMarkClasses.Config;
 using GarveDex.Revit.Extentions.Common.Controls.SortMarkClasses.Controllers;
 using GarveDex.Revit.Extentions.Common.Controls.SortMarkClasses.MultiConfig;
+using GarveDex.Revit.FramingExtensions4D.SortMark.BuisnessLogic.BatchNumbering.Persistance;
 using GarveDex.Revit.FramingExtensions4D.SortMark.BuisnessLogic.OneByOneMarking.Persistance;
 using GarveDex.Revit.FramingExtensions4D.SortMark.BuisnessLogic.OneByOneMarking.Persistance.Schemas;
 using GarveDex.Revit.FramingExtensions4D.SortMark.BuisnessLogic.OneByOneMarking.Persistance.Schemas.FIlter;
 using GarveDex.Revit.FramingExtensions4D.SortMark.BuisnessLogic.OneByOneMarking.Services.SMNumbers;
+using GarveDex.Utilities.AppDomainUtils;
+using GarveDex.Utilities.SerializationUtils;
 using Xunit;
 
 namespace GarveDex.Tests.Framing.SortMark;
@@ -155,6 +159,26 @@ public class SortMarkNumberingTests
         finally
         {
             Directory.Delete(folder, true);
+        }
+    }
+
+    [Fact]
+    public void CltBatchNumberingGuidsAreReadFromTheSettingsFileWhenNoSubProductFolderIsSet()
+    {
+        var folder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+        ConfigAppDomain.SetValue("ApplicationData_ProductH40", folder);
+        try
+        {
+            var file = Path.Combine(ConfigurePathsController.Create().GetActiveLocation(), "BatchNumberingNumberElementsAndTypes.xml");
+            Serializer.SerializeXml(new BatchNumberingNumberElementsAndTypes { NumberTypesGUID = "types" }, file);
+
+            Assert.Equal("types", BatchNumberingDataContextForCLT.GetCltTypesGUID(BatchNumberingDataContextForCLT.BatchNumeringCltTypes.Types));
+        }
+        finally
+        {
+            ConfigAppDomain.SetValue("ApplicationData_ProductH40", null);
+            if (Directory.Exists(folder))
+                Directory.Delete(folder, true);
         }
     }
 }

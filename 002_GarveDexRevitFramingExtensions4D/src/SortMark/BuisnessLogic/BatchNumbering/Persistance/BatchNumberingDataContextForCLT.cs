@@ -43,8 +43,8 @@ namespace GarveDex.Revit.FramingExtensions4D.SortMark.BuisnessLogic.BatchNumberi
             if (!string.IsNullOrEmpty(toAddFolder))
             {
                 myDocPath = Path.Combine(myDocPath, toAddFolder);
-                myDocPath = Path.Combine(myDocPath, @"BatchNumberingNumberElementsAndTypes.xml");
             }
+            myDocPath = Path.Combine(myDocPath, @"BatchNumberingNumberElementsAndTypes.xml");
 
             configPath = myDocPath;
 
@@ -83,8 +83,8 @@ namespace GarveDex.Revit.FramingExtensions4D.SortMark.BuisnessLogic.BatchNumberi
             if (!string.IsNullOrEmpty(toAddFolder))
             {
                 myDocPath = Path.Combine(myDocPath, toAddFolder);
-                myDocPath = Path.Combine(myDocPath, @"BatchNumberingNumberElementsAndTypes.xml");
             }
+            myDocPath = Path.Combine(myDocPath, @"BatchNumberingNumberElementsAndTypes.xml");
            
 
             var result = SerializationUtils.Serializer.DeserializeXml(typeof(BatchNumberingNumberElementsAndTypes),myDocPath, false, false) as BatchNumberingNumberElementsAndTypes;
@@ -147,8 +147,8 @@ namespace GarveDex.Revit.FramingExtensions4D.SortMark.BuisnessLogic.BatchNumberi
             if (!string.IsNullOrEmpty(toAddFolder))
             {
                 myDocPath = Path.Combine(myDocPath, toAddFolder);
-                myDocPath = Path.Combine(myDocPath, @"BatchNumberingNumberElementsAndTypes.xml");
             }
+            myDocPath = Path.Combine(myDocPath, @"BatchNumberingNumberElementsAndTypes.xml");
           
 
             var currentSetup = new BatchNumberingNumberElementsAndTypes()
