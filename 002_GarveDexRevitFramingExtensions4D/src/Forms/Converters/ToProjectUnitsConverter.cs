@@ -51,13 +51,14 @@ namespace GarveDex.Revit.FramingExtensions4D.Forms.Converters
         {
             try
             {
-                double red = MyUnit.ConvertLengthToApiFromVisibleStringValue(value.ToString(), Document);
-                return new object[] { red };
+                double red = MyUnit.ConvertLengthToApiFromVisibleStringValue(value.ToString(), Document, out bool valid);
+                if (valid)
+                    return new object[] { red };
             }
             catch
             {
             }
-            return new object[] { 0 };
+            return new object[] { DependencyProperty.UnsetValue };
         }
 
         public override object ProvideValue(IServiceProvider serviceProvider)
@@ -196,13 +197,14 @@ namespace GarveDex.Revit.FramingExtensions4D.Forms.Converters
                 // Otherwise the text is parsed as a length in the project's display units, using
                 // the stored Document.
                 res = MyUnit.ConvertLengthToApiFromVisibleStringValue(val, Document, out dimensionValid);
-                return new object[] { res };
+                if (dimensionValid)
+                    return new object[] { res };
             }
             catch
             {
             }
-            // Holds 0, or whatever res held when the exception occurred.
-            return new object[] { res };
+            // Text that doesn't parse leaves the source as it was.
+            return new object[] { DependencyProperty.UnsetValue };
         }
 
         public override object ProvideValue(IServiceProvider serviceProvider)
@@ -322,12 +324,13 @@ namespace GarveDex.Revit.FramingExtensions4D.Forms.Converters
                 var dimensionValid = false;
 
                 double red = MyUnit.ConvertAngleToApiFromVisibleStringValue(val, Document, out dimensionValid);
-                return new object[] { red };
+                if (dimensionValid)
+                    return new object[] { red };
             }
             catch
             {
             }
-            return new object[] { 0 };
+            return new object[] { DependencyProperty.UnsetValue };
         }
 
         public override object ProvideValue(IServiceProvider serviceProvider)
