@@ -21,6 +21,7 @@ public class cAddSecondaryFrame : IExternalCommand
         core.UiApp = uiApp;
         core.Action = nameof(cAddSecondaryFrame);
         core.TransactionName = Localization.GetString(nameof(cAddSecondaryFrame));
+        core.CalledFromCLT = calledFromCLT;
         if (checkForLicence)
             core.Start();
         else
