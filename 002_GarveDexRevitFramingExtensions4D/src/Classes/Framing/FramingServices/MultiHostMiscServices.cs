@@ -299,16 +299,16 @@ public static class MultiHostMiscServices
             frameConfigurator.configGrid.Visibility = frameConfigurator.configBorder.Visibility =
                 Visibility.Hidden;
             frameConfigurator.SetTitle("", null, null);
-            var sideOffsetBefore =
-                joinTypeToSegmentMapping.Values.FirstOrDefault().EndSegment?.ConnectionConfig?.FrameHostEndOffset ??
-                0;
+            var sideOffsetsBefore = frameToSegmentsMapping.Values.SelectMany(x => x).Select(x => x.EndSegment)
+                .Where(x => x != null).Distinct()
+                .ToDictionary(x => x, x => x.ConnectionConfig?.FrameHostEndOffset ?? 0);
             frameConfigurator.BindWindowSettingsToFile(ModifyMultipleConnectionsWindowSettingsFilename,
                 true, true);
             var modifyFrameEndApplyManager = new ModifyFrameEndApplyManager(frameConfigurator,
                 new UIApplication(uiDoc.Document.Application), () =>
                 {
                     ModifyConnections(frameToSegmentsMapping, joinTypeToSegmentMapping, uiDoc.Document,
-                        sideOffsetBefore);
+                        sideOffsetsBefore);
                 });
             modifyFrameEndApplyManager.Show();
             result = Result.Succeeded;
@@ -320,7 +320,7 @@ public static class MultiHostMiscServices
     private static void ModifyConnections(Dictionary<TotalFrame, List<EndOrTSegment>> frameToSegmentsMapping,
         Dictionary<WallJoinType, EndOrTSegment> joinTypeToSegmentMapping,
         Document doc,
-        double sideOffsetBefore)
+        Dictionary<EndFrameSegment, double> sideOffsetsBefore)
     {
         int iProgress = 1;
         int progressCount = frameToSegmentsMapping.Count;
@@ -374,7 +374,8 @@ public static class MultiHostMiscServices
                     {
                         if (selectedEndSegments.All(x => x.ConnectionConfig.PlatesSplitInfo.LengthenIsZero()) &&
                             selectedEndSegments.All(x =>
-                                DoubleUtilities.IsDoublesEqual(sideOffsetBefore, x.ConnectionConfig.FrameHostEndOffset)))
+                                DoubleUtilities.IsDoublesEqual(sideOffsetsBefore[x],
+                                    joinTypeToSegmentMapping[x.JoinType].EndSegment.ConnectionConfig.FrameHostEndOffset)))
                         {
                             updater.UpdateSideSegments(updater._frame, true,
                                 GLOBAL_SETTINGS.UseShortUpdateWerePossible);
