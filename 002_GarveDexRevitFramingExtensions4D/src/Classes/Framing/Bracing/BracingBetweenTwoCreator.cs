@@ -7,6 +7,8 @@ using GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 using GarveDex.Revit.FramingExtensions4D.Classes.Framing.FramingServices.Mark;
 using GarveDex.Revit.FramingExtensions4D.Classes.Framing.Update;
 using GarveDex.Revit.FramingExtensions4D.Classes.Selection;
+using GarveDex.Revit.Extentions.Utilities;
+using System;
 using System.Linq;
 using UIDocument = Autodesk.Revit.UI.UIDocument;
 
@@ -103,7 +105,10 @@ namespace GarveDex.Revit.FramingExtensions4D.Classes.Framing.Bracing
 
                 }
             }
-            catch { }
+            catch (Exception ex)
+            {
+                MessageBoxUtilities.ShowMessage1(ex.Message, System.Windows.Forms.MessageBoxIcon.Error);
+            }
             return false;
         }
     }
