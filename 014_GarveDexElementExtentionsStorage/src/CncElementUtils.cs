@@ -1,5 +1,6 @@
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Visual;
+using Autodesk.Revit.UI;
 using GarveDex.ElementUtils;
 using GarveDex.ElementUtils.StorageClasses;
 using GarveDex.Geometry;
@@ -26,8 +27,8 @@ public static class CncElementUtils
         // Null members, and members for which CNCElement.Create returns null, are skipped. Every
         // kept element has its MemberType overwritten with cncElementType.
         List<CNCElement> eLis = new();
-        // An exception ends the loop quietly. Elements built before it are kept and still passed
-        // to postAction.
+        // An exception ends the loop and is shown to the user. Elements built before it are kept
+        // and still passed to postAction.
         try
         {
             foreach (FamilyInstance i in members)
@@ -43,7 +44,10 @@ public static class CncElementUtils
                 }
             }
         }
-        catch { }
+        catch (Exception e)
+        {
+            TaskDialog.Show("Error", e.Message);
+        }
         // postAction runs even on an empty list, and its return value replaces the list, so it may
         // filter or rebuild it.
         if (postAction!=null)
