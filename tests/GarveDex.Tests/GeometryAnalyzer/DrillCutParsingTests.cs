@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Revit.DB;
 using GarveDex.GeometryAnalyzer.Enums;
+using GarveDex.GeometryAnalyzer.GeometryParsers.CutParsing.Common;
 using GarveDex.GeometryAnalyzer.GeometryParsers.CutParsing.CutTypes;
 using GarveDex.GeometryAnalyzer.GeometryParsers.CutParsing.Cuts.RoundHoleCuts;
 using GarveDex.GeometryAnalyzer.GeometryParsers.PartParsers;
@@ -73,6 +74,23 @@ public class DrillCutParsingTests
         Assert.Equal(CutType.RoundHole, drill.Type);
         Assert.Equal(0.4, drill.Depth, 6);
         Assert.Equal(0.6, drill.DepthPoint.Z, 6);
+    }
+
+    [Fact]
+    public void TheWidthLineOfAFaceCrossesItAtTheMiddleOfItsLength()
+    {
+        var beamSolid = GeometryCreationUtilities.CreateExtrusionGeometry(new[] { CurveLoop.Create(new List<Curve>
+        {
+            Line.CreateBound(XYZ.Zero, new XYZ(10, 0, 0)), Line.CreateBound(new XYZ(10, 0, 0), new XYZ(10, 0.5, 0)),
+            Line.CreateBound(new XYZ(10, 0.5, 0), new XYZ(0, 0.5, 0)), Line.CreateBound(new XYZ(0, 0.5, 0), XYZ.Zero)
+        }) }, XYZ.BasisZ, 1);
+        var top = Faces(beamSolid).Single(f => f.N.IsAlmostEqualTo(XYZ.BasisZ)).F;
+
+        var analyzer = FaceAnalyzerForDimensions.Create(top).Analyze().SwapForBiggerLength();
+
+        Assert.Equal(10, analyzer.GetLengthLine().Length, 6);
+        Assert.Equal(0.5, analyzer.GetWidthLine().Length, 6);
+        Assert.True(analyzer.GetWidthLine().Evaluate(0.5, true).IsAlmostEqualTo(new XYZ(5, 0.25, 1)));
     }
 
     [Fact]

@@ -62,7 +62,8 @@ namespace GarveDex.GeometryAnalyzer.GeometryParsers.CutParsing.Common
 
         public Curve GetWidthLine() 
         {
-            return _faceBoundary.CenterL;
+            XYZ center = _faceBoundary.CenterL.Evaluate(0.5, true);
+            return Line.CreateBound(_faceBoundary.Bottom.Project(center), _faceBoundary.Top.Project(center));
         }
 
         public FaceAnalyzerForDimensions SwapForBiggerLength()
