@@ -71,14 +71,18 @@ public partial class FormAbout : Form
         {
             try
             {
-                using (new Bitmap
+                tableLayoutPanel3.Controls.Add(new PictureBox
+                {
+                    SizeMode = PictureBoxSizeMode.AutoSize,
+                    Image = new Bitmap
                     (
                         System.IO.Path.Combine
                         (
                             InstalledPackage.ProgramLocation,
                             _package.Parameters.GetValue("LogoFileName")
                         )
-                    )) { }
+                    )
+                }, 0, 0);
             }
             catch
             {
@@ -89,14 +93,18 @@ public partial class FormAbout : Form
         {
             try
             {
-                using (new Bitmap
+                tableLayoutPanel3.Controls.Add(new PictureBox
+                {
+                    SizeMode = PictureBoxSizeMode.AutoSize,
+                    Image = new Bitmap
                     (
                         System.IO.Path.Combine
                         (
                             InstalledPackage.ProgramLocation,
                             _package.Parameters.GetValue("AdditionalLogoFileName")
                         )
-                    )) { }
+                    )
+                }, 0, 1);
             }
             catch
             {

@@ -1,3 +1,6 @@
+using System.Drawing;
+using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using Ac.Mui;
 using Ac.Products;
@@ -32,5 +35,23 @@ public class AboutFormTests
         Assert.Equal("office@example.com", Find("LabelEmailUrl").Text);
         Assert.Equal("www.vendor.example/resellers", Find("LabelResellersUrl").Text);
         Assert.Equal(FormAbout.FormResultOperation.None, form.ResultOperation);
+    }
+
+    [Fact]
+    public void ThePackagesLogoShowsInTheDialog()
+    {
+        var folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName())).FullName;
+        using (var logo = new Bitmap(40, 20)) logo.Save(Path.Combine(folder, "logo.png"));
+        var package = new Package { DisplayName = "Framing" };
+        package.Definition.Solution = "Timber";
+        package.Parameters.Add(new Parameter("LogoFileName", "logo.png"));
+        var component = new Component { DisplayName = "Tools", DisplayVersion = "1.0" };
+        component.Definition.Id = "CG";
+        package.Components.Add(component);
+
+        using var form = new FormAbout(new InstalledPackageBase { ProgramLocation = folder }, package, "CG", "");
+
+        var shown = Assert.Single(form.Controls.Find("tableLayoutPanel3", true)[0].Controls.OfType<PictureBox>());
+        Assert.Equal(new Size(40, 20), shown.Image.Size);
     }
 }
