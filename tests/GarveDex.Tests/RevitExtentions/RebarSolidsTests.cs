@@ -27,4 +27,25 @@ public class RebarSolidsTests
         Assert.True(alreadySolid.IsSolidInView(view));
         Assert.True(calculator.IsSpecialElement(new Rebar { Category = doc.Settings.Categories[BuiltInCategory.OST_Rebar] }));
     }
+
+    [Fact]
+    public void TheMassCalculationGetsTheRebarsSolidsFromTheActive3DView()
+    {
+        var doc = new Document();
+        var view = doc.Add(new View3D());
+        doc.ActiveView = view;
+        var rebar = doc.Add(new Rebar());
+        rebar.Geometry.Add(GeometryCreationUtilities.CreateExtrusionGeometry(new[] { CurveLoop.Create(new List<Curve>
+        {
+            Line.CreateBound(XYZ.Zero, new XYZ(1, 0, 0)), Line.CreateBound(new XYZ(1, 0, 0), new XYZ(1, 0.1, 0)),
+            Line.CreateBound(new XYZ(1, 0.1, 0), new XYZ(0, 0.1, 0)), Line.CreateBound(new XYZ(0, 0.1, 0), XYZ.Zero)
+        }) }, XYZ.BasisZ, 0.1));
+        var calculator = new DefaultSpecCasesSolidCalculator(doc);
+
+        calculator.PreGravityMassCalculation(new List<Element> { rebar });
+        Assert.Single(calculator.GetRebarSolidFunc()(rebar));
+
+        calculator.PostGravityMassCalculation();
+        Assert.Equal(ViewDetailLevel.Coarse, view.DetailLevel);
+    }
 }

@@ -13,7 +13,9 @@ public class DefaultSpecCasesSolidCalculator: NoSolidRebarMassBase
 
     protected override View3D? GetView()
     {
-        return new Autodesk.Revit.UI.UIDocument(_doc).ActiveView as View3D;
+        _viewForCalculation = new Autodesk.Revit.UI.UIDocument(_doc).ActiveView as View3D;
+        _existingViewDetailLevel = _viewForCalculation?.DetailLevel ?? _existingViewDetailLevel;
+        return _viewForCalculation;
     }
 
     
