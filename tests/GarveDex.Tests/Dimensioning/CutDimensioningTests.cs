@@ -67,6 +67,19 @@ public class CutDimensioningTests
     }
 
     [Fact]
+    public void FacesSortedWithoutPriorityFacesComeInTheirOrderAlongTheDirection()
+    {
+        var document = new Document();
+        var element = document.Add(new FamilyInstance());
+        var near = new FaceAndReference(new Reference(element), new XYZ(1, 0, 0));
+        var far = new FaceAndReference(new Reference(element), new XYZ(3, 0, 0));
+
+        var sorted = new FaceSortComaparer(new List<FaceAndReference> { near, far }).Sort(document, XYZ.BasisX, null);
+
+        Assert.Equal(new[] { far, near }, sorted);
+    }
+
+    [Fact]
     public void TheMainElementToDimensionIsTheLargestOfAnAssemblysCategoriesOtherThanRebar()
     {
         var document = new Document();

@@ -182,7 +182,7 @@ namespace GarveDex.Revit.FramingDimensioning.BusinessLogic.Model.Rule.Global.Mea
                 }
             }
 
-            if (priorityFaces != null)
+            priorityFaces ??= new List<FaceAndReference>();
             {
                 faces.AddRange(priorityFaces);
                 
