@@ -38,7 +38,7 @@ public class ComboBoxChainedRule
     
     public DataGridColumn Construct(ParamInfoViewModel pIVm)
     {
-        DataGridComboBoxColumn dataGridTemplateColumn = new DataGridComboBoxColumn(){ItemsSource = (pIVm.Pi as IEnumParamInfo).Members};
+        DataGridComboBoxColumn dataGridTemplateColumn = new DataGridComboBoxColumn(){ItemsSource = (pIVm.Pi as IEnumParamInfo).Members, DisplayMemberPath = "Description", SelectedValuePath = "Value"};
         ParamInfoMultiValueConverter converter = ParamInfoMultiValueConverter.Init(DocH, TaskExecutor)
             .ForParameter(pIVm)
             .ParameterIsEnumeration(true)
