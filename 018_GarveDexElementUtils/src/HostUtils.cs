@@ -315,6 +315,11 @@ public static class HostUtils
                             var reversedLine = line.CreateReversed() as Line;
                             newInstance = doc.Create.NewFamilyInstance( reversedLine, symbol, oldLevel,
                                 oldInstance.StructuralType );
+                            if ( newInstance == null || newInstance.Host == null )
+                            {
+                                if ( newInstance != null ) doc.Delete( newInstance.Id );
+                                newInstance = null;
+                            }
                         }
 
                         // without any hands flipping in most of cases
