@@ -33,7 +33,7 @@ namespace GarveDex.BimTreeCore.ViewModels.MenuManager.DataGridCommands
             _docH = docH;
             _eventAggregator = eventAggregator;
             Group = groupId;
-            Id = MenuItemIdentification.Create(Localization.GetString("globalCaptionIsolateElement", "Reveal Hidden"), Uid);
+            Id = MenuItemIdentification.Create(Localization.GetString("globalCaptionRevealHidden", "Reveal Hidden"), Uid);
             Command = new RelayCommand(Execute, CanExecute);
         }
 
